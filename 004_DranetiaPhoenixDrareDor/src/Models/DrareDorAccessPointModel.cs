@@ -1,0 +1,386 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Model;
+using Dranetia.Phoenix.Maps.Icons;
+using Dranetia.Phoenix.Maps.Models;
+using Dranetia.Phoenix.DrareDor.Components.Dialogs;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
+using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Resources;
+using DeviceState = Dranetia.Phoenix.Common.Model.DeviceState;
+using PhoenixAccessPointStatus = Dranetia.Phoenix.Common.Model.AccessStatus;
+using PhoenixAccessPointType = Dranetia.Phoenix.Common.Model.AccessPointType;
+using Dranetia.Phoenix.Common.Extensions;
+
+namespace Dranetia.Phoenix.DrareDor.Models
+{
+    /// <summary>
+    /// A model that represents an <see cref="ISerAccessPoint"/>.
+    /// </summary>
+    public class DrareDorAccessPointModel : AccessPointModel, ICanConfig, IMapResource, ISourceTag
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Parameterless constructor leaves DataSources as the empty list from its initializer, no
+        /// bound service object, and IsSourceAvailable true.
+        /// </summary>
+        public DrareDorAccessPointModel()
+        {
+        }
+
+        public DrareDorAccessPointModel(ISerAccessPoint serAccessPoint, DrareDorDeviceModel device)
+        {
+            // A newly built model always starts as available, whether or not a service object is
+            // passed.
+            _isAccessPointAvailable = true;
+
+            DataSources = new List<DrareDorDataSourceModel>();
+
+            // With a null service object the model stays empty but usable; Name and Type setters
+            // then skip write-through because _serAccessPoint stays null.
+            if (serAccessPoint != null)
+            {
+                // Assigned before Name and Type so their setters also copy the values back onto
+                // this same object.
+                _serAccessPoint = serAccessPoint;
+
+                Device = device;
+
+                ID = serAccessPoint.ID;
+                Name = serAccessPoint.Name;
+                State = serAccessPoint.State;
+                // Status is copied into a new list so later edits on the model do not change the
+                // service object's list; a null source gives an empty list.
+                Status = serAccessPoint.Status != null ? new List<AccessStatus>(serAccessPoint.Status) : new List<AccessStatus>();
+                Type = serAccessPoint.AccessType;
+            }
+        }
+
+        /// <summary>
+        /// No service object is kept here, so Name and Type edits stay local and SaveAsync returns
+        /// false.
+        /// </summary>
+        public DrareDorAccessPointModel(Draredor.AccessPoint accessPoint, DrareDorDeviceModel device)
+        {
+            _isAccessPointAvailable = true;
+
+            DataSources = new List<DrareDorDataSourceModel>();
+
+            if (accessPoint != null)
+            {
+                Device = device;
+
+                ID = accessPoint.Id;
+                Name = accessPoint.Name;
+                State = ToDeviceState(accessPoint.State);
+                // Each status is mapped one by one; values the UI enum lacks become Unknown.
+                Status = accessPoint.Status != null ? new List<AccessStatus>(accessPoint.Status.Select(status => ToAccessStatus(status))) : new List<AccessStatus>();
+                Type = ToAccessPointType(accessPoint.Type);
+            }
+        }
+
+        /// <summary>
+        /// A copy shares the other model's service object, so Name or Type edits on either one
+        /// write to that same object.
+        /// </summary>
+        public DrareDorAccessPointModel(DrareDorAccessPointModel other)
+        {
+            UpdateFrom(other);
+        }
+
+        #endregion
+
+        #region Properties
+
+        public IList<DrareDorDataSourceModel> DataSources { get; } = new List<DrareDorDataSourceModel>();
+
+        /// <inheritdoc />
+        public DrareDorDeviceModel Device
+        {
+            get { return _device; }
+            set { Set(ref _device, value, nameof(Device)); }
+        }
+
+        /// <inheritdoc />
+        public override string Name
+        {
+            get { return _name; }
+            set
+            {
+                // Write-through happens only when the value actually changed and a service object
+                // is bound.
+                if (Set(ref _name, value, nameof(Name)) && _serAccessPoint != null)
+                {
+                    _serAccessPoint.Name = value;
+                }
+            }
+        }
+
+        public MapResourceType ResourceType => MapResourceType.AccessPoint;
+
+        string IMapResource.Id => ID;
+
+        public IconTargetType MapIconTargetType
+        {
+            // Every type other than AudioInput, including AudioMic and Unknown, is shown with the
+            // audio output icon.
+            get { return (Type == PhoenixAccessPointType.AudioInput ? IconTargetType.AudioInput : IconTargetType.AudioOutput); }
+        }
+
+        public override PhoenixAccessPointType Type
+        {
+            get => _type;
+            set
+            {
+                if (Set(ref _type, value, nameof(Type)) && _serAccessPoint != null)
+                {
+                    _serAccessPoint.AccessType = value;
+                }
+            }
+        }
+
+        public string IDForSnapshot => null;
+
+        public string DisplayName => Name;
+        public bool Deleting => false;
+
+        public IEnumerable<DataSourceInfoStatusModel> InfoStatuses
+        {
+            get
+            {
+                // Throws if Device is null, unlike the properties below that use null-conditional
+                // access.
+                var isDeviceAvailable = Device.DeviceState == DeviceState.Online;
+                var isSiteConnected = Device.DeviceSiteState == DeviceState.Online;
+                yield return new DataSourceInfoStatusModel(isDeviceAvailable, isSiteConnected, SiteId);
+            }
+        }
+        public string UserName => Device?.UserName;
+        public string Model => Device?.Model;
+        public string WebUrl => string.Empty;
+        public string ParentDeviceID => Device?.DeviceID;
+        public string SiteId => Device?.SiteId;
+        /// <summary>
+        /// With no device the source counts as not commissioned.
+        /// </summary>
+        public bool Commissioned => Device?.Commissioned ?? false;
+        public IDictionary<string, DeviceLicenseModel> Licenses => null;
+        public string SourceID => ID;
+        public string SourceName => Name;
+        public string SourceProperty => string.Empty;
+        public string SourceNameWithProperty => Name;
+        public string SourceImageIconName => string.Empty;
+
+        public bool IsSourceAvailable
+        {
+            get => _isAccessPointAvailable;
+            set => Set(ref _isAccessPointAvailable, value, nameof(IsSourceAvailable));
+        }
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// A null argument leaves the model unchanged. The service object is assigned before Name
+        /// and Type so their setters write to the new object.
+        /// </summary>
+        public void UpdateFrom(DrareDorAccessPointModel other)
+        {
+            if (other != null)
+            {
+                _serAccessPoint = other._serAccessPoint;
+                Device = other.Device;
+
+                ID = other.ID;
+                Name = other.Name;
+                State = other.State;
+                // Copies into a new list so the two models never share one status list.
+                Status = other.Status != null ? new List<AccessStatus>(other.Status) : new List<AccessStatus>();
+                Type = other.Type;
+            }
+        }
+
+        #region Conversions
+
+        /// <summary>
+        /// Enabled maps to Online and Disabled to Offline; DoNotUse and any unlisted value map to
+        /// Unknown.
+        /// </summary>
+        public DeviceState ToDeviceState(Draredor.AccessPoint.Types.State convertFromState)
+        {
+            var convertToState = DeviceState.Unknown;
+            switch (convertFromState)
+            {
+                case Draredor.AccessPoint.Types.State.Enabled: convertToState = DeviceState.Online;	break;
+                case Draredor.AccessPoint.Types.State.Disabled: convertToState = DeviceState.Offline; break;
+                case Draredor.AccessPoint.Types.State.DoNotUse: convertToState = DeviceState.Unknown; break;
+                default: convertToState = DeviceState.Unknown;	break;
+            }
+            return convertToState;
+        }
+
+        /// <summary>
+        /// Reverse of ToDeviceState. Unknown and unlisted states map to DoNotUse, so a round trip
+        /// keeps only Online and Offline exactly.
+        /// </summary>
+        public Draredor.AccessPoint.Types.State FromDeviceState(DeviceState convertFromState)
+        {
+            var convertToState = Draredor.AccessPoint.Types.State.DoNotUse;
+            switch (convertFromState)
+            {
+                case DeviceState.Online: convertToState = Draredor.AccessPoint.Types.State.Enabled; break;
+                case DeviceState.Offline: convertToState = Draredor.AccessPoint.Types.State.Disabled; break;
+                case DeviceState.Unknown: convertToState = Draredor.AccessPoint.Types.State.DoNotUse; break;
+                default: convertToState = Draredor.AccessPoint.Types.State.DoNotUse; break;
+            }
+            return convertToState;
+        }
+
+        /// <summary>
+        /// The service's Available maps to Ready and Starting to Queued; all other names match one
+        /// to one. Unlisted values become Unknown.
+        /// </summary>
+        public PhoenixAccessPointStatus ToAccessStatus(Draredor.AccessPoint.Types.Status convertFromStatus)
+        {
+            var convertToStatus = PhoenixAccessPointStatus.Unknown;
+            switch (convertFromStatus)
+            {
+                case Draredor.AccessPoint.Types.Status.Available: convertToStatus = PhoenixAccessPointStatus.Ready; break;
+                case Draredor.AccessPoint.Types.Status.Used: convertToStatus = PhoenixAccessPointStatus.Used; break;
+                case Draredor.AccessPoint.Types.Status.Locked: convertToStatus = PhoenixAccessPointStatus.Locked; break;
+                case Draredor.AccessPoint.Types.Status.Error: convertToStatus = PhoenixAccessPointStatus.Error; break;
+                case Draredor.AccessPoint.Types.Status.Starting: convertToStatus = PhoenixAccessPointStatus.Queued; break;
+                case Draredor.AccessPoint.Types.Status.Ended: convertToStatus = PhoenixAccessPointStatus.Ended; break;
+                case Draredor.AccessPoint.Types.Status.Suspended: convertToStatus = PhoenixAccessPointStatus.Suspended; break;
+                case Draredor.AccessPoint.Types.Status.Unknown: convertToStatus = PhoenixAccessPointStatus.Unknown; break;
+                default: convertToStatus = PhoenixAccessPointStatus.Unknown; break;
+            }
+
+            return convertToStatus;
+        }
+
+        /// <summary>
+        /// Exact inverse of ToAccessStatus for every listed value.
+        /// </summary>
+        public Draredor.AccessPoint.Types.Status FromAccessStatus(PhoenixAccessPointStatus convertFromStatus)
+        {
+            var convertToStatus = Draredor.AccessPoint.Types.Status.Unknown;
+            switch (convertFromStatus)
+            {
+                case PhoenixAccessPointStatus.Ready: convertToStatus = Draredor.AccessPoint.Types.Status.Available; break;
+                case PhoenixAccessPointStatus.Used: convertToStatus = Draredor.AccessPoint.Types.Status.Used; break;
+                case PhoenixAccessPointStatus.Locked: convertToStatus = Draredor.AccessPoint.Types.Status.Locked; break;
+                case PhoenixAccessPointStatus.Error: convertToStatus = Draredor.AccessPoint.Types.Status.Error; break;
+                case PhoenixAccessPointStatus.Queued: convertToStatus = Draredor.AccessPoint.Types.Status.Starting; break;
+                case PhoenixAccessPointStatus.Ended: convertToStatus = Draredor.AccessPoint.Types.Status.Ended; break;
+                case PhoenixAccessPointStatus.Suspended: convertToStatus = Draredor.AccessPoint.Types.Status.Suspended; break;
+                case PhoenixAccessPointStatus.Unknown: convertToStatus = Draredor.AccessPoint.Types.Status.Unknown; break;
+                default: convertToStatus = Draredor.AccessPoint.Types.Status.Unknown; break;
+            }
+
+            return convertToStatus;
+        }
+
+        /// <summary>
+        /// Unlisted service types become Unknown instead of throwing.
+        /// </summary>
+        public PhoenixAccessPointType ToAccessPointType(Draredor.AccessPoint.Types.Type convertFromType)
+        {
+            PhoenixAccessPointType convertToType;
+            switch (convertFromType)
+            {
+                case Draredor.AccessPoint.Types.Type.AudioInput: convertToType = PhoenixAccessPointType.AudioInput; break;
+                case Draredor.AccessPoint.Types.Type.AudioOutput: convertToType = PhoenixAccessPointType.AudioOutput; break;
+                case Draredor.AccessPoint.Types.Type.AudioMic: convertToType = PhoenixAccessPointType.AudioMic; break;
+                case Draredor.AccessPoint.Types.Type.Unknown: convertToType = PhoenixAccessPointType.Unknown; break;
+                default: convertToType = PhoenixAccessPointType.Unknown; break;
+            }
+
+            return convertToType;
+        }
+
+        /// <summary>
+        /// Exact inverse of ToAccessPointType for the four listed types.
+        /// </summary>
+        public Draredor.AccessPoint.Types.Type FromAccessPointType(PhoenixAccessPointType convertFromType)
+        {
+            Draredor.AccessPoint.Types.Type convertToType;
+            switch (convertFromType)
+            {
+                case PhoenixAccessPointType.AudioInput: convertToType = Draredor.AccessPoint.Types.Type.AudioInput; break;
+                case PhoenixAccessPointType.AudioOutput: convertToType = Draredor.AccessPoint.Types.Type.AudioOutput; break;
+                case PhoenixAccessPointType.AudioMic: convertToType = Draredor.AccessPoint.Types.Type.AudioMic; break;
+                case PhoenixAccessPointType.Unknown: convertToType = Draredor.AccessPoint.Types.Type.Unknown; break;
+                default: convertToType = Draredor.AccessPoint.Types.Type.Unknown; break;
+            }
+
+            return convertToType;
+        }
+
+        #endregion Conversions
+
+        #region Resource Access
+        public Task<ISerDevice> GetDevice()
+        {
+            // An unbound model returns a completed task with null in place of a service call.
+            return _serAccessPoint?.GetDevice() ?? Task.FromResult((ISerDevice)null);
+        }
+
+        public Task<IList<SerResourceRel>> GetResourceRels()
+        {
+            return _serAccessPoint?.GetResourceRels() ?? Task.FromResult((IList<SerResourceRel>)null);
+        }
+
+        public Task Lock(int timeout)
+        {
+            // Without a service object this completes at once and no lock is taken.
+            return _serAccessPoint?.Lock(timeout) ?? Task.FromResult(false);
+        }
+
+        public Task Unlock(int timeout)
+        {
+            return _serAccessPoint?.Unlock(timeout) ?? Task.FromResult(false);
+        }
+
+        public async Task<bool> SaveAsync()
+        {
+            if (_serAccessPoint == null)
+            {
+                return false;
+            }
+
+            // The service object is cast to IModifiableResource; an object that does not implement
+            // it throws InvalidCastException.
+            var result = await ((IModifiableResource)_serAccessPoint).SaveAsync();
+            return result.IsSuccess;
+        }
+        #endregion
+
+        public bool IsFilterByText(string filterText)
+        {
+            // An empty or null Name never matches. filterText must not be null, since Trim is
+            // called on it.
+            return Name.HasValue() &&
+                   Name.IndexOf(filterText.Trim(), StringComparison.CurrentCultureIgnoreCase) >= 0;
+        }
+
+        #endregion
+
+        #region ICanConfig Implementation
+
+        string ICanConfig.ID => ID;
+
+        #region Private Members
+
+        private ISerAccessPoint _serAccessPoint;
+        private DrareDorDeviceModel _device;
+        private bool _isAccessPointAvailable = true;
+        #endregion
+
+        #endregion
+    }
+}

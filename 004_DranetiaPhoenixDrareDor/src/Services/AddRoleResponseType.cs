@@ -1,0 +1,17 @@
+using Grpc.Core;
+using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
+using Dranetia.Phoenix.DrareDor.Models;
+using Dranetia.Phoenix.DrareDor.Tabs.Roles;
+
+namespace Dranetia.Phoenix.DrareDor.Services
+{
+    /// <summary>
+    /// Result of adding a role; this enum has no DUPLICATE value.
+    /// </summary>
+    public enum AddRoleResponseType
+    {
+        ADDED,
+        FAILED,
+        CANCEL,
+    }
+}

@@ -1,0 +1,15 @@
+using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
+
+namespace Dranetia.Phoenix.DrareDor.Services
+{
+    /// <summary>
+    /// Result of adding a rule.
+    /// </summary>
+    public enum AddRuleResponseType
+    {
+        ADDED,
+        DUPLICATE,
+        FAILED,
+        CANCEL
+    }
+}

@@ -1,0 +1,17 @@
+using Grpc.Core;
+using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
+using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+
+namespace Dranetia.Phoenix.DrareDor.Services
+{
+    /// <summary>
+    /// Result of adding a site.
+    /// </summary>
+    public enum AddSiteResponseType
+    {
+        ADDED,
+        DUPLICATE,
+        FAILED,
+        CANCEL
+    }
+}

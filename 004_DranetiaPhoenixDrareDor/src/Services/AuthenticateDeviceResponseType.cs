@@ -1,0 +1,17 @@
+using Dranetia.Phoenix.Common.Model;
+using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
+using Proto = Dranetia.Phoenix.DrareDor.GrpcClient.Service;
+
+namespace Dranetia.Phoenix.DrareDor.Services
+{
+    /// <summary>
+    /// Authentication state of a device.
+    /// </summary>
+    public enum AuthenticateDeviceResponseType
+    {
+        UNAUTHORIZED,
+        INITIALIZING,
+        AUTHORIZED,
+        FAILED,
+    }
+}

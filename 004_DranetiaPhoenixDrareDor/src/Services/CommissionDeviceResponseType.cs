@@ -1,0 +1,15 @@
+using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
+
+namespace Dranetia.Phoenix.DrareDor.Services
+{
+    /// <summary>
+    /// Result of commissioning a device.
+    /// </summary>
+    public enum CommissionDeviceResponseType
+    {
+        ADDED,
+        LICENESE_REQUIRED,
+        NOT_FOUND,
+        ERROR,
+    }
+}

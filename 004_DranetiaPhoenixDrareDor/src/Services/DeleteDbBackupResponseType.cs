@@ -1,0 +1,16 @@
+using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
+using Dranetia.Phoenix.DrareDor.Tabs.Site_Management;
+
+
+namespace Dranetia.Phoenix.DrareDor.Services
+{
+    /// <summary>
+    /// Result of deleting a database backup.
+    /// </summary>
+    public enum DeleteDbBackupResponseType
+    {
+        DELETED,
+        FAILED,
+        NOT_FOUND
+    }
+}

@@ -1,0 +1,14 @@
+using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
+
+namespace Dranetia.Phoenix.DrareDor.Services
+{
+    /// <summary>
+    /// Result of deleting a rule.
+    /// </summary>
+    public enum DeleteRuleResponseType
+    {
+        DELETED,
+        FAILED,
+        NOT_FOUND
+    }
+}

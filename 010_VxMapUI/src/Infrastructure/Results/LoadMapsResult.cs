@@ -1,0 +1,14 @@
+namespace VxMap.UI.Infrastructure.Results
+{
+    /// <summary>
+    /// Outcome of loading maps; NoMaps is distinct from Error so an empty list is not reported as a
+    /// failure.
+    /// </summary>
+    public enum LoadMapsResult
+    {
+        NotSupported,
+        NoMaps,
+        Error,
+        Success
+    }
+}

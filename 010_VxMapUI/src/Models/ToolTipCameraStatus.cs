@@ -1,0 +1,13 @@
+namespace VxMap.UI.Models
+{
+    /// <summary>
+    /// Camera state shown in a tooltip; LoadingSpinner covers a status still being fetched.
+    /// </summary>
+    public enum ToolTipCameraStatus
+    {
+        StatusOff,
+        StatusOn,
+        LoadingSpinner,
+        Unknown
+    }
+}

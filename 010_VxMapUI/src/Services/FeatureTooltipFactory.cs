@@ -1,0 +1,120 @@
+using System;
+using System.Reactive.Concurrency;
+using System.Windows;
+using Common.Schedulers;
+using EsriImpl.Extensions;
+using Esri.ArcGISRuntime.Data;
+using VxMap.UI.Models.DataItems;
+using VxMap.UI.Views;
+
+namespace VxMap.UI.Services
+{
+    /// <summary>
+    /// Keeps one camera view and one drawing view and reuses them for every tooltip, so only the
+    /// latest request's data is shown.
+    /// </summary>
+    internal class FeatureTooltipFactory : Business.Services.IFeatureTooltipFactory
+    {
+        private readonly ISchedulers _schedulers;
+        private readonly TooltipInfoViewModelFactory _viewModelFactory;
+        private readonly FrameworkElement _cameraCalloutView;
+        private readonly FrameworkElement _drawingInfoView;
+
+        public FeatureTooltipFactory(TooltipInfoViewModelFactory viewModelFactory, ISchedulers schedulers)
+        {
+            _viewModelFactory = viewModelFactory;
+            _schedulers = schedulers;
+            _cameraCalloutView = new CameraCalloutView();
+            _drawingInfoView = new DrawingInfoView();
+        }
+
+        public FrameworkElement Get(Feature feature)
+        {
+            // Drawings, access points and alarm inputs all share the drawing view. Any other
+            // feature type throws.
+            if (feature.IsCamera())
+                return Get(_cameraCalloutView, feature);
+
+            if (feature.IsDrawing())
+                return Get(_drawingInfoView, feature);
+
+            if (feature.IsAccessPoint())
+                return Get(_drawingInfoView, feature);
+
+            if (feature.IsAlarmInput())
+                return Get(_drawingInfoView, feature);
+
+            throw new NotImplementedException("Only Camera, Drawing, AccessPoint and AlarmInput features are supported at this time.");
+        }
+
+        public FrameworkElement GetDrawingCalloutTooltip(string id)
+        {
+            // The old DataContext is cleared first so the reused view does not show the previous
+            // item while the new view model loads.
+            _drawingInfoView.DataContext = null;
+
+            // The view model loads asynchronously on the UI scheduler and is assigned when ready.
+            // The view is returned at once with no DataContext until then.
+            _schedulers.UIScheduler.Schedule(async () =>
+                _drawingInfoView.DataContext =
+                    await _viewModelFactory.GetDrawingInfoViewModel(id)
+            );
+
+            return _drawingInfoView;
+        }
+
+        public FrameworkElement GetAccessPointCalloutTooltip(string id)
+        {
+            _drawingInfoView.DataContext = null;
+
+            _schedulers.UIScheduler.Schedule(async () =>
+                _drawingInfoView.DataContext =
+                    await _viewModelFactory.GetAccessPointInfoViewModel(id)
+            );
+
+            return _drawingInfoView;
+        }
+
+        public FrameworkElement GetAlarmInputCalloutTooltip(string id)
+        {
+            _drawingInfoView.DataContext = null;
+
+            _schedulers.UIScheduler.Schedule(async () =>
+            _drawingInfoView.DataContext =
+                await _viewModelFactory.GetAlarmInputInfoViewModel(id)
+            );
+
+            return _drawingInfoView;
+        }
+
+        public FrameworkElement GetCameraCalloutTooltip(string id)
+        {
+            _cameraCalloutView.DataContext = null;
+
+            _schedulers.UIScheduler.Schedule(async () =>
+                _cameraCalloutView.DataContext =
+                    await _viewModelFactory.GetCameraCalloutViewModel(id)
+            );
+
+            return _cameraCalloutView;
+        }
+
+        /// <summary>
+        /// The view is returned immediately. Its DataContext is filled in later once the feature's
+        /// view model resolves.
+        /// </summary>
+        private FrameworkElement Get<T>(T view, Feature feature) where T : FrameworkElement
+        {
+            if (view == null) throw new ArgumentNullException(nameof(view));
+
+            view.DataContext = null;
+
+            _schedulers.UIScheduler.Schedule(async () =>
+                view.DataContext =
+                    await _viewModelFactory.Get(feature)
+            );
+
+            return view;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.ObjectModel;
+using Dranetia.Phoenix.EventViewer.Models.Types;
+
+namespace Dranetia.Phoenix.EventViewer.Collections
+{
+    /// <summary>
+    /// A named observable list of MainSituationName for binding change notifications.
+    /// </summary>
+    internal class MainSituationNameCollection : ObservableCollection<MainSituationName>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema
+{
+    /// <summary>
+    /// Starts at 1, so a default of 0 is not a valid layout.
+    /// </summary>
+    public enum CellLayout
+    {
+        PANORAMIC_ONLY = 1,
+        IMMERSIVE_ONLY,
+        PANORAMIC_AND_IMMERSIVE
+    }
+}

@@ -1,0 +1,13 @@
+namespace Dranetia.Phoenix.UI.Tucson.SourceManagers
+{
+    /// <summary>
+    /// None means no refresh; the rest rise from Lowest to High.
+    /// </summary>
+    public enum RefreshRate
+    {
+        None,
+        Lowest,
+        Low,
+        High
+    }
+}

@@ -1,0 +1,11 @@
+#pragma warning disable 0414, 1591
+#region Designer generated code
+
+using grpc = global::Grpc.Core;
+
+namespace Draredor {
+  public static partial class DrareDorService
+  {
+  }
+}
+#endregion

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using Dranetia.Phoenix.Interfaces.Services.UCA.Alerts;
+using Dranetia.Phoenix.Interfaces.Services.Notification;
+using Dranetia.Phoenix.Services.Notification;
+using System.Threading.Tasks;
+
+namespace Dranetia.Phoenix.UI.Alerts
+{
+    /// <summary>
+    /// Provides all functionality required to operate versatile alerts.
+    /// </summary>
+    public interface IAlertsManager
+    {
+        /// <summary>
+        /// Raised when alerts have been processed.
+        /// </summary>
+        event EventHandler<AlertsProcessedEventArgs> AlertsProcessed;
+
+        /// <summary>
+        /// The current alerts.
+        /// </summary>
+        IEnumerable<IAlert> Alerts { get; }
+
+        /// <summary>
+        /// The view that displays the alerts.
+        /// </summary>
+        AlertsView AlertsView { get; }
+
+        /// <summary>
+        /// Acknowledge an alert.
+        /// </summary>
+        /// <param name="alert">Model to acknowledge</param>
+        /// <returns>Returns true if the alert was successfully acknowledged, otherwise false</returns>
+        Task<bool> Acknowledge(IAlert alert);
+
+        /// <summary>
+        /// Acknowledges all alerts.
+        /// </summary>
+        Task<bool> AcknowledgeAll();
+        
+        /// <summary>
+        /// Dismisses an alert.
+        /// </summary>
+        /// <param name="alert">Model to dismiss</param>
+        void Dismiss(IAlert alert);
+
+        /// <summary>
+        /// Dismisses all alerts.
+        /// </summary>
+        void DismissAll();
+
+        /// <summary>
+        /// Changes an alert's snooze to the specified time.
+        /// </summary>
+        /// <param name="alert">Alert to snooze</param>
+        /// <param name="snoozeMinutes">Amount of time to snooze in minutes</param>
+        bool Snooze(IAlert alert, int snoozeMinutes);
+
+        /// <summary>
+        /// Suppress an alert.
+        /// </summary>
+        /// <param name="alert">Alert to suppress</param>
+        /// <param name="notifyError">If this is true this method will account for that and will enqueue it for future processing.</param>
+        /// <returns>Returns true if the alert was successfully suppressed, otherwise false</returns>
+        Task<bool> Suppress(IAlert alert, bool notifyError = true);
+
+        /// <summary>
+        /// Un-suppress an alert.
+        /// </summary>
+        /// <param name="alert">Alert to un-suppress</param>
+        void Unsuppress(IAlert alert);
+
+        /// <summary>
+        /// Launches the video associated with an alert.
+        /// </summary>
+        /// <param name="alert">Alert whose video to launch</param>
+        void LaunchAssociatedVideo(IAlert alert);
+
+        /// <summary>
+        /// Launches the event log.
+        /// </summary>
+        void LaunchEventLog();
+
+        /// <summary>
+        /// Indicates whether the event viewer plugin is available.
+        /// </summary>
+        bool IsEventViewerPluginAvailable();
+    }
+    
+}

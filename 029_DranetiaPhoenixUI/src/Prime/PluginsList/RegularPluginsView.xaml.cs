@@ -1,0 +1,24 @@
+#region
+
+using System.Windows;
+using System.Windows.Controls;
+
+#endregion
+
+namespace Dranetia.Phoenix.UI.Prime.PluginsList
+{
+    public partial class RegularPluginsView : UserControl
+    {
+        public RegularPluginsView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Kept empty. The handler only needs to exist because the XAML wires it.
+        /// </summary>
+        private void RegularPluginList_Unloaded(object sender, RoutedEventArgs e)
+        {
+        }
+    }
+}

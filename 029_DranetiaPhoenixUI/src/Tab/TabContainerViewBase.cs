@@ -1,0 +1,14 @@
+using System.Windows;
+using Dranetia.Phoenix.UI.HybridLogicalClock;
+using Dranetia.Phoenix.UI.View;
+using Dranetia.Phoenix.UI.Workspace;
+
+namespace Dranetia.Phoenix.UI.Tab
+{    
+    /// <summary>
+    /// Shared base type for tab container views; it adds no members.
+    /// </summary>
+    public class TabContainerViewBase : SeViewBase
+    {
+    }
+}

@@ -1,0 +1,21 @@
+namespace Dranetia.Phoenix.UI.Util.Shutdown
+{
+    /// <summary>
+    /// Identifies the status of shut down process for an object (cell, tab, window, etc)
+    /// </summary>
+    public enum PhxShutdownStatus
+    {
+        /// <summary>
+        /// No shutdown has begun.
+        /// </summary>
+        None,
+        /// <summary>
+        /// Shutdown is in progress.
+        /// </summary>
+        ShuttingDown,
+        /// <summary>
+        /// Shutdown is complete.
+        /// </summary>
+        Shutdown
+    }
+}

@@ -1,0 +1,31 @@
+using Google.ProtocolBuffers;
+using elnoVex.utils;
+using System.IO;
+
+namespace elnoVex.Common.Messages
+{
+  /// <summary>
+  /// Requests information about the audio stream chosen by handle.
+  /// </summary>
+  public class GetAudioInfoMsg : MsgWrap
+  {
+    private GetAudioInfo.Builder _bgai;
+
+    public GetAudioInfoMsg(Stream outstrm, uint msgID) :
+      base(outstrm, msgID, CmdType.AUDIO_GETINFO)
+    {
+      _bgai = GetAudioInfo.CreateBuilder();
+    }
+
+    public void SetHandle(uint hndl)
+    {
+      _bgai.Handle = hndl;
+    }
+
+    protected override void Attach(Msg.Builder msgBldr)
+    {
+      GetAudioInfo bgai = _bgai.Build();
+      msgBldr.GetAudioInfo = bgai;
+    }
+  }
+}
