@@ -21,7 +21,7 @@ namespace ModifyOldInstaller
             {
                 // Only Windows 10 and Server 2016 are skipped; every other reported version runs
                 // the script.
-                if (Version.GetWindowsVersion() == WindowsOsVersion.Windows10 || Version.GetWindowsVersion() == WindowsOsVersion.Windows2016)
+                if (WindowsVersion.Version.GetWindowsVersion() == WindowsOsVersion.Windows10 || WindowsVersion.Version.GetWindowsVersion() == WindowsOsVersion.WindowsServer2016)
                 {
                     LogMessage("We don't need to modify the old installers in Windows 10 and Windows 2016.");
                     return;

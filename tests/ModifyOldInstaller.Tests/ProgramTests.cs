@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using TestSupport;
+using Xunit;
+
+namespace ModifyOldInstaller.Tests
+{
+    /// <summary>
+    /// Runs the program's Main with the cscript stand-in (stubs/cscript) first on the PATH; the stand-in writes
+    /// each script it is given to the file that CSCRIPT_LOG names.
+    /// </summary>
+    public class ProgramTests
+    {
+        private static readonly string StubFolder = Path.GetFullPath(Path.Combine(
+            AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "cscript"));
+
+        private static (string output, string scripts) RunMain(params string[] args)
+        {
+            MonoRegistry.SetWindowsVersion("WinNT", "6.1", null, null);
+            var log = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("CSCRIPT_LOG", log);
+            var path = Environment.GetEnvironmentVariable("PATH") ?? string.Empty;
+            if (!path.StartsWith(StubFolder))
+            {
+                Environment.SetEnvironmentVariable("PATH", StubFolder + Path.PathSeparator + path);
+            }
+            var console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                typeof(ModifyOldInstaller.Program).Assembly.EntryPoint.Invoke(null, new object[] { args });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            var scripts = File.ReadAllText(log);
+            File.Delete(log);
+            return (output.ToString(), scripts);
+        }
+
+        [Fact]
+        public void OneRunsTheModifyScript()
+        {
+            var (_, scripts) = RunMain("1");
+
+            Assert.Contains("Modifying the old installer.", scripts);
+            Assert.DoesNotContain("Rolling back", scripts);
+        }
+
+        [Fact]
+        public void ZeroRunsTheRollbackScript()
+        {
+            var (_, scripts) = RunMain("0");
+
+            Assert.Contains("Rolling back the changes made to the old installer.", scripts);
+        }
+
+        [Theory]
+        [InlineData(new string[0], "Need one argument")]
+        [InlineData(new[] { "2" }, "Invalid argument")]
+        public void OtherArgumentsRunNoScript(string[] args, string message)
+        {
+            var (output, scripts) = RunMain(args);
+
+            Assert.Contains(message, output);
+            Assert.Equal(string.Empty, scripts);
+        }
+
+        [Fact]
+        public void Windows10IsSkipped()
+        {
+            MonoRegistry.SetWindowsVersion("WinNT", "6.3", 10, 0);
+            var console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                typeof(ModifyOldInstaller.Program).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "1" } });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains("don't need to modify", output.ToString());
+        }
+    }
+}
