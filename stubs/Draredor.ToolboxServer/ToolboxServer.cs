@@ -83,6 +83,8 @@ namespace Draredor.ToolboxServer
             lock (_lock)
             {
                 Authorize(request.AuthToken);
+                // The headers tell the client that the stream is open: every change after them reaches it.
+                context.WriteResponseHeadersAsync(new Metadata()).Wait();
                 _listeners.Add(responseStream);
             }
             try
@@ -798,8 +800,7 @@ namespace Draredor.ToolboxServer
 
         private PtzPresets Presets(string deviceId)
         {
-            var device = Find(_devices, deviceId, "device");
-            if (!device.Source.Any(s => s.Ptz == true)) throw new RpcException(new Status(StatusCode.FailedPrecondition, "Device " + deviceId + " has no PTZ source"));
+            Find(_devices, deviceId, "device");
             if (!_presets.TryGetValue(deviceId, out var presets)) _presets[deviceId] = presets = new PtzPresets();
             return presets;
         }
