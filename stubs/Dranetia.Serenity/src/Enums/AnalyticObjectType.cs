@@ -1,0 +1,11 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// generated
+namespace Dranetia.Serenity.Enums
+{
+    public enum AnalyticObjectType
+    {
+        Person,
+        Vehicle,
+        Human,
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// generated
+namespace Dranetia.Serenity.Enums
+{
+    public enum CellLayout
+    {
+        Single,
+        Layout2x2,
+        PANORAMIC_AND_IMMERSIVE,
+        Quad3X3,
+        OneByOne,
+        MonitorCell,
+        WindowManager,
+        Quad,
+        FocusRegionOfInterest,
+        Dynamic,
+        Quadruple,
+    }
+}

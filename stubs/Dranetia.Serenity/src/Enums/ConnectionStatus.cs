@@ -1,0 +1,15 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// generated
+namespace Dranetia.Serenity.Enums
+{
+    public enum ConnectionStatus
+    {
+        Unavailable,
+        Declined,
+        Enabled,
+        Disabled,
+        Enabling,
+        Connected,
+        Connecting,
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// generated
+namespace Dranetia.Serenity.Enums
+{
+    public enum ConnectionStatusReason
+    {
+        CustomerRejected,
+        Removed,
+        Expired,
+        Denied,
+        Interrupted,
+        Missing,
+        Unavailable,
+        Dissociated,
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// generated
+namespace Dranetia.Serenity.Enums
+{
+    public enum PtzControlProtocol
+    {
+        Coaxitron,
+        Disabled,
+        DProtocol,
+        ExtendedCoaxitron,
+        PProtocol,
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// generated
+namespace Dranetia.Serenity.Interfaces.Custom
+{
+    public enum LaunchReplyStatus
+    {
+        Failed,
+        Launched,
+        Accepted,
+        Denied,
+        Timeout,
+        NotConnected,
+        Error,
+        TerminalAccepted,
+        ForceDisplay,
+        Rejected,
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// generated
+namespace Dranetia.Serenity.Interfaces.Custom
+{
+    public enum StorageSource
+    {
+        All,
+        CameraStorage,
+        LocalStorage,
+        ServerlStorage,
+        LTS,
+        CameraEdge,
+        SmartStore,
+        LiveOrNearline,
+        Edge,
+        Continuous,
+        AllClips,
+        Event,
+        Default,
+        Current,
+        EDGE,
+        DownloadedOnly,
+        OriginalOnly,
+        Both,
+        Cloud,
+        IngestedVideo,
+        EdgeVideo,
+        Recorded,
+        Unknown,
+        None,
+        Remote,
+        Local,
+        AUTO,
+        EdgeRecording,
+        DownloadedClips,
+        Server,
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// generated
+namespace Dranetia.Serenity.Interfaces
+{
+    public enum MemberState
+    {
+        Unknown,
+        Attached,
+        Pending,
+        Removing,
+        UnauthorizedAndDetached,
+        Undefined,
+    }
+}

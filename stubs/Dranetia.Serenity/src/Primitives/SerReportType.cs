@@ -1,0 +1,20 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// generated
+namespace Dranetia.Serenity.Primitives
+{
+    public enum SerReportType
+    {
+        Cameras,
+        CameraRoleAccess,
+        Devices,
+        Event,
+        License,
+        LineCount,
+        RecordingGap,
+        Role,
+        Storage,
+        SystemStatus,
+        User,
+        UserAction,
+    }
+}

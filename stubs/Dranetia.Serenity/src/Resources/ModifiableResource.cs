@@ -1,0 +1,24 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): base of the resources a client may change.
+namespace Dranetia.Serenity.Resources
+{
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+
+    /// <summary>
+    /// A resource that is saved to, or deleted from, the store of the system that handed it out.
+    /// A resource that no system handed out (made by the client itself) has nowhere to go and is refused.
+    /// </summary>
+    public abstract class ModifiableResource : IModifiableResource
+    {
+        /// <summary>The system store that holds this resource, set when the system hands it out.</summary>
+        internal Server.SerenityStore Store { get; set; }
+
+        public virtual bool CanEdit => Store != null;
+
+        public virtual bool CanDelete => Store != null;
+
+        public virtual Task<bool> SaveAsync() => Task.FromResult(Store != null && Store.Save(this));
+
+        public virtual Task<bool> DeleteAsync() => Task.FromResult(Store != null && Store.Delete(this));
+    }
+}

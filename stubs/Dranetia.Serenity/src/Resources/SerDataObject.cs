@@ -1,0 +1,26 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a data object, a piece of client state kept on the server.
+namespace Dranetia.Serenity.Resources
+{
+    using Newtonsoft.Json;
+
+    public class SerDataObject : ModifiableResource
+    {
+        protected string _owner;
+
+        [JsonProperty(PropertyName = "id")]
+        public string Id { get; set; }
+
+        [JsonProperty(PropertyName = "client_type")]
+        public string ClientType { get; set; }
+
+        [JsonProperty(PropertyName = "data")]
+        public string Data { get; set; }
+
+        [JsonProperty(PropertyName = "owner")]
+        public virtual string Owner
+        {
+            get { return _owner; }
+            set { _owner = value; }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+// generated
+namespace Dranetia.Serenity.Resources
+{
+    public class SerPtzLockState
+    {
+    }
+}
