@@ -1,5 +1,4 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
     public enum DataStorageType

@@ -1,8 +1,35 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerAlarmInput
     {
+        object AlarmType { get; set; }
+
+        string Description { get; set; }
+
+        ISerDevice EmbeddedDevice { get; }
+
+        Task<ISerDevice> GetDeviceAsync();
+
+        string Id { get; }
+
+        string Name { get; set; }
+
+        Task<bool> SaveAsync();
+
+        object State { get; }
     }
 }

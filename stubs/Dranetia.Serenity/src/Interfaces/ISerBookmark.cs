@@ -1,8 +1,47 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerBookmark
     {
+        bool CanDelete { get; }
+
+        bool CanEdit { get; }
+
+        string DataSourceID { get; }
+
+        Task<bool> DeleteAsync();
+
+        string Description { get; set; }
+
+        ISerDataSource EmbeddedDataSource { get; }
+
+        Task<ISerDataSource> GetDataSourceAsync();
+
+        string GroupID { get; }
+
+        StringComparison Id { get; }
+
+        bool Lock { get; }
+
+        string Name { get; set; }
+
+        Task<bool> SaveAsync();
+
+        string SystemId { get; }
+
+        string Time { get; }
     }
 }

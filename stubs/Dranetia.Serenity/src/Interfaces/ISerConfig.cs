@@ -1,8 +1,66 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerConfig
     {
+        Task<ISerConfigAuth> GetConfigAuthAsync();
+
+        Task<ISerConfigServer> GetConfigServerAsync();
+
+        Task<ISerConfigTime> GetConfigTimeAsync();
+
+        Task<ISerDbBackups> GetDbBackupsAsync();
+
+        Task<object> GetSettingsBackupData();
+
+        bool HasAuthLink { get; }
+
+        bool HasBackupSettingsLink { get; }
+
+        bool HasRestoreSettingsLink { get; }
+
+        bool HasServerLinks { get; }
+
+        bool HasTimeLink { get; }
+
+        Task<bool> RestoreSettings(System.IO.Stream arg0);
+
+        Task<ISerConfigAnalytic> GetAnalyticConfigAsync();
+
+        Task<ISerConfigBookmark> GetConfigBookmarkAsync();
+
+        Task<ISerConfigExport> GetConfigExportAsync();
+
+        Task<ISerConfigResourceMeta> GetConfigResourceMetaAsync();
+
+        Task<ISerConfigSmtp> GetConfigSmtpAsync();
+
+        Task<ISerConfigTwilio> GetConfigTwilioAsync();
+
+        Task<ISerConfigVxConnection> GetConfigVxConnectionAsync();
+
+        Task<object> GetLdapConfigAsync();
+
+        bool HasExportLinks { get; }
+
+        bool HasResourceMetaLink { get; }
+
+        bool HasTwilioLinks { get; }
+
+        bool HasVxConnectionLinks { get; }
     }
 }

@@ -1,8 +1,57 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerConfigVxCluster
     {
+        Task<object> AddNewNodes(IList<string> nodes, IList<string> vxdb);
+
+        object AvailabilityMode { get; set; }
+
+        object EnableVxsStreamProxy { get; set; }
+
+        string ExportPath { get; set; }
+
+        object ExportPathEnabled { get; set; }
+
+        string ExportPathPassword { get; set; }
+
+        string ExportPathUsername { get; set; }
+
+        Task<ISerConfigTime> GetConfigTimeAsync();
+
+        Task<object> GetLdapConfigAsync();
+
+        bool IsFieldSupported(string arg0);
+
+        string MgTranscast { get; set; }
+
+        object NodeLicenseLimit { get; }
+
+        object Nodes { get; }
+
+        Task<SerenityResponse> SaveConfigAsync();
+
+        Task<object> SetNewConfig(ClusterAvailabilityMode availabilityMode, IList<string> hosts, IList<string> vxDbNodes, string mgTranscast, string vxCoreVIP, string vxMediaGatewayVIP);
+
+        ClusterStatus Status { get; }
+
+        Task<bool> ValidateNetworkStoragePath(string path, string username, string password);
+
+        string VxCoreVIP { get; set; }
+
+        string VxMediaGatewayVIP { get; set; }
     }
 }

@@ -1,6 +1,16 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a camera or other data source of a system.
 namespace Dranetia.Serenity.Interfaces
 {
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
@@ -76,5 +86,21 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerConfigMotion> GetConfigMotionAsync();
         Task<ISerAnalyticConfig> GetAnalyticConfigAsync();
         Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync();
+
+        object DeviceInfo { get; }
+
+        ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; }
+
+        Task EnsurePtzCapabilitiesAreAccurate();
+
+        Task<ISerConfigPtz> GetConfigPtzAsync();
+
+        Task<ISerConfigSmartCompression> GetConfigSmartCompressionAsync();
+
+        Task<List<ISerConfigVideoEncoding>> GetConfigVideoEncodingsAsync();
+
+        Task<SerResourceRels> GetVideoRels();
+
+        int PruningThreshold { get; set; }
     }
 }

@@ -1,8 +1,134 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerDevice
     {
+        bool CanEdit { get; }
+
+        object Commissioned { get; }
+
+        Task<bool> DeleteAsync();
+
+        Task<bool> DeleteDeviceAsync();
+
+        DeviceInitializationStatusReason? DeviceInitializationStatusReason { get; }
+
+        DeviceType DeviceType { get; }
+
+        object Discovered { get; }
+
+        object DriverData { get; }
+
+        string DriverType { get; set; }
+
+        object EmbeddedAccessPoints { get; }
+
+        ISerAlarmInputs EmbeddedAlarmInputs { get; }
+
+        object EmbeddedDataSources { get; }
+
+        ISerLicense EmbeddedLicense { get; }
+
+        ISerRelayOutputs EmbeddedRelayOutputs { get; }
+
+        Task<IList<ISerAccessPoint>> GetAccessPointsAsync();
+
+        Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId);
+
+        Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string dataSourceId);
+
+        Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync();
+
+        object GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice);
+
+        Task<ISerConfig> GetConfigAsync();
+
+        Task<ISerConfigVxStorage> GetConfigVxStorageAsync();
+
+        Task<IList<ISerDataSource>> GetDataSourcesAsync(Dictionary<string, string> arg0);
+
+        Task<ISerDataStorage> GetDataStorageAsync();
+
+        Task<List<ISerMonitor>> GetMonitorsAsync();
+
+        object GetSerAlarmInputsAsync();
+
+        Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync();
+
+        Task<ISerDiagnostic> GetSerDiagnostic();
+
+        Task<object> GetSerLogs();
+
+        Task<object> GetSerRelayOutputsAsync(bool arg0);
+
+        Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync();
+
+        bool HasConfigPermission { get; }
+
+        bool HasDeletePermission { get; }
+
+        bool HasManageAnalyticSessionsPermission { get; }
+
+        bool HasRebootPermission { get; }
+
+        bool HasSoftwareUpdatePermission { get; }
+
+        string Hostname { get; set; }
+
+        string Id { get; }
+
+        string Ip { get; set; }
+
+        object LicensableFeatures { get; }
+
+        object LicensedFeatures { get; }
+
+        string MacAddress { get; }
+
+        string Name { get; set; }
+
+        string Password { get; set; }
+
+        int Port { get; set; }
+
+        Task RebootAsync();
+
+        object RefreshAsync();
+
+        Task<bool> SaveAsync();
+
+        string Serial { get; }
+
+        string State { get; }
+
+        object Status { get; }
+
+        string SystemId { get; }
+
+        Task<bool> UpdateSoftware(string fileId);
+
+        string Username { get; set; }
+
+        object Vendor { get; }
+
+        string Version { get; set; }
+
+        string WebAppUrl { get; }
+
+        bool Enabled { get; }
     }
 }

@@ -1,8 +1,41 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerDrawing
     {
+        object AddMarker(SerNewMarker newMarker);
+
+        Task<bool> DeleteAsync();
+
+        Task<IList<ISerMarker>> GetMarkers(object arg0, bool arg1);
+
+        string ID { get; }
+
+        DrawingImageType ImageType { get; }
+
+        System.DateTime LastModified { get; }
+
+        string Name { get; set; }
+
+        string Provider { get; set; }
+
+        Task Refresh();
+
+        Task<bool> SaveAsync();
+
+        Task<object> SetImage(string filePath, DrawingImageType imageType);
     }
 }

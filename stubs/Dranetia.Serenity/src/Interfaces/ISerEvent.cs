@@ -1,8 +1,91 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerEvent
     {
+        string Ack_Client_Id { get; set; }
+
+        string Ack_State { get; }
+
+        string Ack_Time { get; }
+
+        string Ack_User { get; }
+
+        Task<object> AcknowledgeAsync();
+
+        bool Audible_Notify { get; }
+
+        ISerDevice EmbeddedDevice { get; }
+
+        string Generator_Device_ID { get; }
+
+        Task<object> GetAccessPointFromProperties();
+
+        object GetAccessPointIdFromProperties();
+
+        object GetAlarmIndexFromProperties();
+
+        Task<object> GetAlarmInputFromProperties();
+
+        object GetAlarmInputIdFromProperties();
+
+        Task<object> GetAllAssociatedDataSources();
+
+        Task<object> GetDataSourceFromProperties();
+
+        string GetDataSourceIdFromProperties();
+
+        Task<object> GetDataSourcesFromResources();
+
+        Dictionary<string, object> GetModChangesFromProperties();
+
+        Task<ISerSituation> GetSituationAsync();
+
+        Task<ISerDevice> GetSourceDeviceAsync();
+
+        string ID { get; }
+
+        bool IsClientPushAckEvent();
+
+        bool IsClientPushEvent();
+
+        IList<KeyValuePair<string, object>> Properties { get; }
+
+        int Severity { get; }
+
+        Task<object> SilenceAsync(bool arg0);
+
+        string Situation_Type { get; }
+
+        string Source_Client_ID { get; }
+
+        string Source_Device_ID { get; }
+
+        string Source_User_Name { get; }
+
+        string SystemId { get; }
+
+        string Time { get; }
+
+        bool TryGetPayloadDataType(out object arg0);
+
+        bool TryGetRequestId(out Guid arg0);
+
+        bool TryGetTabUpdateData(out ISerTabUpdate update);
+
+        int Wakeup { get; }
     }
 }

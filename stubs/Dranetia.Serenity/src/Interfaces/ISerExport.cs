@@ -1,8 +1,55 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerExport
     {
+        bool CanDelete { get; }
+
+        System.DateTime Completed { get; set; }
+
+        Task<bool> DeleteAsync();
+
+        void DownloadExportAsync(string filePath, SerDownloadCallbacks downloadCallback);
+
+        object EmbeddedResources { get; }
+
+        object ExportClips { get; }
+
+        Task<string> GetPassword();
+
+        bool HasDownloadExportPermission { get; }
+
+        System.DateTime Initiated { get; set; }
+
+        string Name { get; set; }
+
+        string Owner { get; }
+
+        float PercentComplete { get; set; }
+
+        int Remaining { get; set; }
+
+        Task<bool> RestoreExportAsync();
+
+        Task<bool> SaveAsync();
+
+        object Size { get; }
+
+        object Status { get; set; }
+
+        Task<System.Net.HttpStatusCode> TrashExportAsync();
     }
 }

@@ -1,8 +1,43 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerLicense
     {
+        Task<SerenityResponse> ActivateLicenseAsync(object count, object activationId);
+
+        Task<SerenityResponse> AutoActivateLicenseAsync(object count, object activationId, object licenseServer);
+
+        string CanSetCompanyName { get; }
+
+        Task<SerenityResponse> CommissionDevicesAsync(IList<string> idList);
+
+        string Company_Name { get; }
+
+        Task<SerenityResponse> DecommissionDevicesAsync(IList<string> idList);
+
+        object Features { get; }
+
+        bool HasDecommissionPermission();
+
+        object LicenseSup { get; }
+
+        Task<bool> SetCompanyName(string companyName);
+
+        SystemType System_Type { get; }
+
+        Task<SerenityResponse> UploadLicenseFile(string fileName);
     }
 }

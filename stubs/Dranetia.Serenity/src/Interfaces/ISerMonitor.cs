@@ -1,8 +1,39 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerMonitor
     {
+        object Cells { get; }
+
+        Task<bool> DeleteAsync();
+
+        Task<ISerDevice> GetDeviceAsync();
+
+        string Id { get; }
+
+        System.DateTime? LastModified { get; }
+
+        CellLayout Layout { get; set; }
+
+        Task<bool> LoadDataSourceAsync(int cellIndex, string dataSourceId, int? speed, System.DateTime? startTime);
+
+        string Name { get; set; }
+
+        int? Number { get; set; }
+
+        Task<bool> SaveAsync();
     }
 }

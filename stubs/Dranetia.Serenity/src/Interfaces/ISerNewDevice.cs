@@ -1,8 +1,47 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerNewDevice
     {
+        bool AutoCommission { get; set; }
+
+        DeviceType DeviceType { get; set; }
+
+        object DriverData { get; set; }
+
+        object DriverType { get; set; }
+
+        HashSet<Uri> Endpoints { get; set; }
+
+        string Host { get; set; }
+
+        string Id { get; set; }
+
+        string Ip { get; set; }
+
+        string Name { get; set; }
+
+        string Password { get; set; }
+
+        int Port { get; set; }
+
+        object Serial { get; set; }
+
+        string UserName { get; set; }
+
+        object Vendor { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerNewEvent

@@ -1,8 +1,43 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerPrivilege
     {
+        IList<ISerResource> ExcludedResources { get; }
+
+        bool ExcludeRestricted { get; }
+
+        Task GetResources(Delegate arg0);
+
+        string Id { get; }
+
+        Task<bool> LinkResource(object resourceIds, string restrictions);
+
+        string PermissionId { get; }
+
+        int Priority { get; }
+
+        IList<ISerResource> Resources { get; }
+
+        bool Restricted { get; }
+
+        int TotalExcludedResourcesCount { get; }
+
+        int TotalResourcesCount { get; }
+
+        Task<bool> UnLinkResource(List<string> unlinkedSources, string restrictions);
     }
 }

@@ -1,8 +1,63 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerPtzController
     {
+        bool CanLock { get; }
+
+        Task ClickToCenter(int xAbsoluteOffset, int arg1, int arg2);
+
+        Task Connect();
+
+        Task Disconnect();
+
+        Task Focus(int? focusAbsolute, int? focusVelocity);
+
+        Task<SerPtzLockState> GetPtzLock();
+
+        Task<SerPtzPatterns> GetPtzPatternsAsync();
+
+        Task<SerPtzPresets> GetPtzPresetsAsync();
+
+        Task<ISerUser> GetPtzUser();
+
+        Task Iris(int? irisAbsolute, int? irisVelocity);
+
+        bool IsClickToCenterAvailable { get; }
+
+        bool IsRefreshPresetsAndPatternsAvailable { get; }
+
+        object Limits { get; }
+
+        bool? Locked { get; }
+
+        object PresetIndexRange { get; }
+
+        Task PTZ(int? vx, int? vy, int? vz, int? xOffset, int? yOffset, int? zOffset, int? focusAbsolute, int? focusVelocity, int? irisAbsolute, int? irisVelocity);
+
+        object PtzStarted { get; set; }
+
+        object PtzStopped { get; set; }
+
+        Task RefreshPresetsAndPatterns();
+
+        Task SetPtzLock(SerPtzLockState lockState);
+
+        int? z { get; }
+
+        Task ZoomAbsolute(int z);
     }
 }

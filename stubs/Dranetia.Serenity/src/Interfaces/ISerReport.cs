@@ -1,8 +1,37 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerReport
     {
+        Task<bool> DeleteAsync();
+
+        object Format { get; }
+
+        string Id { get; }
+
+        string Name { get; }
+
+        Task<object> Refresh();
+
+        object Status { get; }
+
+        object StatusReason { get; }
+
+        System.DateTime Time { get; }
+
+        Task<bool> WriteDataAsync(System.IO.Stream outputStream);
     }
 }

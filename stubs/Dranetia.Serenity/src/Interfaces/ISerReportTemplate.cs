@@ -1,8 +1,47 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerReportTemplate
     {
+        Task<bool> DeleteAsync();
+
+        double Duration { get; }
+
+        object EndTime { get; }
+
+        object Fields { get; }
+
+        object Filters { get; }
+
+        object Format { get; }
+
+        string Id { get; }
+
+        object Interval { get; }
+
+        string Name { get; }
+
+        object Recur { get; }
+
+        object RecurTime { get; }
+
+        object ReportType { get; }
+
+        Task<bool> SaveAsync();
+
+        object StorageLocation { get; }
     }
 }

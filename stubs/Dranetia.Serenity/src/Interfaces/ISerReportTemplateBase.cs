@@ -1,8 +1,41 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerReportTemplateBase
     {
+        int Duration { get; set; }
+
+        System.DateTime EndTime { get; set; }
+
+        List<SerReportField> Fields { get; set; }
+
+        List<SerReportFilter> Filters { get; set; }
+
+        SerReportFormat Format { get; set; }
+
+        SerTimeInterval? Interval { get; set; }
+
+        object Language { get; set; }
+
+        string Name { get; set; }
+
+        List<SerDayOfWeek> Recur { get; set; }
+
+        SerTimeOfDay RecurTime { get; set; }
+
+        SerNetworkStorageInfo StorageLocation { get; set; }
     }
 }

@@ -1,8 +1,63 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerRepository
     {
+        Task<bool> AddExport(ISerNewExport serNewExport);
+
+        object Bookmarks { get; }
+
+        void ClearData();
+
+        object ConnectionStore { get; }
+
+        object Events { get; }
+
+        object GetAllDataSourcesAsync();
+
+        object GetAllDataSourcesByTagAsync(List<string> tagTexts);
+
+        Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1);
+
+        Task<object> GetAllFolderTags();
+
+        object GetAuthToken(string systemId);
+
+        Task<ISerDataSource> GetDataSourceAsync(string dataSourceId, bool forceRefresh);
+
+        Task<object> GetDataSourcesByTagAsync(string[] tags);
+
+        Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0, bool includeEdge, bool restrictAggregatedDevices);
+
+        Task<ISerMembers> GetMembersAsync();
+
+        Task<ISerMonitorWalls> GetMonitorWallsAsync();
+
+        ISerSystem GetSystem(object wrappedSystem);
+
+        Task<bool> HasAddExportPermission(string systemId);
+
+        Task<bool> HasCollabTabPermission();
+
+        object LastDataSourceRequestResults { get; }
+
+        object Monitors { get; }
+
+        object RefreshDataSources();
+
+        object Tags { get; }
     }
 }

@@ -1,8 +1,39 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerRule
     {
+        Task<bool> DeleteAsync();
+
+        bool Enabled { get; set; }
+
+        object GetNewSerRuleTrigger(string situationType, List<SerResourceRef> resourceRefs);
+
+        Task<List<ISerTimeTable>> GetTimeTablesAsync();
+
+        string Id { get; }
+
+        string Name { get; set; }
+
+        List<SerResourceBase> Responses { get; }
+
+        Task<bool> SaveAsync();
+
+        List<string> TimeTableIds { get; set; }
+
+        IList<ISerRuleTrigger> Triggers { get; }
     }
 }

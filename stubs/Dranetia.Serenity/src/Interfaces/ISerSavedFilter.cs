@@ -1,8 +1,41 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerSavedFilter
     {
+        string FilterText { get; }
+
+        object GenerateFilterName();
+
+        string Name { get; set; }
+
+        int OnboardStorageFilter { get; set; }
+
+        int OnScreenFilter { get; set; }
+
+        int RecordingFilter { get; set; }
+
+        string SiteIdFilter { get; set; }
+
+        int StatusFilter { get; set; }
+
+        int StreamingFilter { get; set; }
+
+        List<string> TagIDs { get; set; }
+
+        int TypeFilter { get; set; }
     }
 }

@@ -1,8 +1,39 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerSchedule
     {
+        Action Action { get; }
+
+        object AllDataSources { get; }
+
+        Task<bool> DeleteAsync();
+
+        object GetLinkedDataSources();
+
+        string Id { get; }
+
+        Task<bool> LinkDataSource(List<string> dataSourceList);
+
+        string Name { get; }
+
+        IEnumerable<ISerScheduleTrigger> ScheduleTriggers { get; }
+
+        IEnumerable<ISerDataSource> Sources { get; }
+
+        Task<bool> UnLinkDataSource(List<string> dataSourceList);
     }
 }

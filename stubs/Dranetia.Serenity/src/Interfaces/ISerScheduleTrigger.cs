@@ -1,8 +1,53 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerScheduleTrigger
     {
+        Action Action { get; }
+
+        bool CanDelete { get; }
+
+        object DailyEndTime { get; }
+
+        object DailyStartTime { get; }
+
+        Task<bool> DeleteAsync();
+
+        ISerEvent Event { get; }
+
+        object EventInactive { get; }
+
+        object Framerate { get; }
+
+        string Id { get; }
+
+        object PostTrigger { get; }
+
+        object PreTrigger { get; }
+
+        object RecurMonthly { get; }
+
+        object Recurrence { get; }
+
+        object RecurWeekly { get; }
+
+        object RecurYearly { get; }
+
+        object Timeout { get; }
+
+        string TimeTableId { get; set; }
     }
 }

@@ -1,8 +1,69 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerSituation
     {
+        bool AckNeeded { get; set; }
+
+        int AudibleLoopDelay { get; set; }
+
+        bool AudibleNotify { get; set; }
+
+        int AudiblePlayCount { get; set; }
+
+        int AutoAck { get; set; }
+
+        Task<bool> DeleteAsync();
+
+        Task DeleteAudioAsync();
+
+        bool ExpandBanner { get; set; }
+
+        Task<SerByteArray> GetAudioAsync(object arg0, bool ensureNotNew);
+
+        bool IsWritableFieldReadOnly(string arg0);
+
+        ISerLog Log { get; set; }
+
+        string Name { get; set; }
+
+        ISerNotifications Notifications { get; }
+
+        bool Notify { get; set; }
+
+        object OppositeSituationType { get; set; }
+
+        object PopupBanner { get; set; }
+
+        Task<bool> SaveAsync();
+
+        ServiceType ServiceType { get; }
+
+        Task SetAudioAsync(ISerByteArray customAudioBinary);
+
+        object Severity { get; set; }
+
+        string SituationType { get; set; }
+
+        object SnoozeIntervals { get; set; }
+
+        string SourceDeviceId { get; set; }
+
+        object SourceDeviceTypes { get; }
+
+        object WindowsEventLogging { get; set; }
     }
 }

@@ -1,6 +1,14 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a video system the client is logged in to.
 namespace Dranetia.Serenity.Interfaces
 {
+
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
@@ -127,5 +135,45 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerAlarmInput> GetSerAlarmInputAsync(string id, bool forceRefresh = false);
         Task<ISerMonitor> GetSerMonitorAsync(string id);
         Task<ISerAccessPoint> GetAccessPointAsync(string id, bool forceRefresh);
+
+        bool CanEdit { get; }
+
+        object EventManager { get; }
+
+        Task<object> GetAvailableReportTemplatesAsync();
+
+        Task<ISerConfig> GetConfigAsync();
+
+        Task<object> GetDataSourcesByParams(Dictionary<string, string> parameters);
+
+        Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync();
+
+        Task<ISerDiscovery> GetDiscovery();
+
+        Task<object> GetEmptyDrawingsCollection();
+
+        Task<ISerConfigEvent> GetEventConfig();
+
+        Task<ISerExports> GetExportsAsync();
+
+        Task<ISerFiles> GetFilesAsync(string name);
+
+        Task<ISerReports> GetReportsAsync();
+
+        Task<ISerReportTemplates> GetReportTemplatesAsync(object arg0);
+
+        Task<ISerFiles> GetSerFilesAsync();
+
+        Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime();
+
+        Task GetValidDrawingsAsync(Delegate arg0);
+
+        Task<bool> HasAdminPermission();
+
+        bool HasManageFilesPermission { get; }
+
+        Task<bool> SaveAsync();
+
+        Task<bool> HasAddRolePermission();
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
-// generated
 namespace Dranetia.Serenity.Resources
 {
     public class SerNewReportTemplate

@@ -1,8 +1,88 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces.Custom
 {
+
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerPhxUserPreferences
     {
+        object ActiveTabIsFullOption { get; }
+
+        object AlertSortType { get; }
+
+        object AutoPlayAudioOption { get; }
+
+        bool AutoSaveSnapshots { get; }
+
+        bool AutoStartAudio { get; }
+
+        object CollapseSpaceBetweenCells { get; }
+
+        List<string> DisabledWarningMessageKeys { get; set; }
+
+        string InitialImmersiveCellLayout { get; }
+
+        bool IsAutomaticPTZModeEnabled { get; }
+
+        bool IsFeedbackOverlayEnabled { get; }
+
+        bool IsHighlightSelectedCameraEnabled { get; }
+
+        bool IsMissionControlDockable { get; }
+
+        bool IsScrollToSelectedCameraEnabled { get; }
+
+        bool KeepOpenWindows { get; }
+
+        object PlacingMultipleCamerasOption { get; }
+
+        object PrimeDockPosition { get; set; }
+
+        object PropertyChanged { get; set; }
+
+        object ShowImmersivePositionIndicator { get; }
+
+        bool ShowOverlayOnSnapshots { get; }
+
+        bool ShowSourceNames { get; set; }
+
+        bool ShowThumbnailsInInfoPanels { get; set; }
+
+        bool ShowTimeInWindow { get; set; }
+
+        bool ShowTimelineTimestamp { get; }
+
+        bool ShowTopOverlayBar { get; }
+
+        object SnapshotFileFormat { get; }
+
+        string SnapshotFolderPath { get; set; }
+
+        object SourceDoubleClickOption { get; }
+
+        bool UseLiveLabelForTimestamp { get; }
+
+        object VideoAspectRatioOption { get; }
+
+        object WANStreamingOption { get; }
+
+        bool IsDetailsExpanded { get; set; }
+
+        bool IsLinkedDataSourcesExpanded { get; set; }
+
+        bool IsTagsExpanded { get; set; }
+
+        bool IsWatchedExpanded { get; set; }
     }
 }

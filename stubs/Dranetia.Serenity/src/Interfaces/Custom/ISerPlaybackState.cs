@@ -1,8 +1,37 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces.Custom
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerPlaybackState
     {
+        object Clone();
+
+        System.DateTime EndRange { get; set; }
+
+        bool IsMultiTabSyncMode { get; set; }
+
+        double PlaybackScopeInMinutes { get; set; }
+
+        object PlayParameter { get; set; }
+
+        int Speed { get; set; }
+
+        System.DateTime StartRange { get; set; }
+
+        System.DateTime Timestamp { get; set; }
+
+        object VcrMode { get; set; }
     }
 }

@@ -1,8 +1,65 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces.Custom
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerTab
     {
+        uint ActiveCellIndex { get; set; }
+
+        void ApplyVideoQualitySettingsToTab();
+
+        object Cells { get; }
+
+        object Clone();
+
+        object CollaborationOption { get; set; }
+
+        LayoutType CurrentLayoutId { get; set; }
+
+        Guid Id { get; set; }
+
+        System.DateTime InvestigationCurrentTime { get; set; }
+
+        System.DateTime InvestigationEndTime { get; set; }
+
+        System.DateTime InvestigationStartTime { get; set; }
+
+        object KeyboardShortcut { get; set; }
+
+        int MaximizedCellIndex { get; set; }
+
+        System.DateTime ModifiedDate { get; set; }
+
+        string Name { get; set; }
+
+        void RemoveTabSettings();
+
+        Guid SavedID { get; set; }
+
+        string SelectedMonitorWallId { get; set; }
+
+        ISerDataObject SerDataObject { get; set; }
+
+        void StoreTabSettings();
+
+        ISerPlaybackState SyncPlaybackState { get; set; }
+
+        object TabModeModelSerialized { get; set; }
+
+        TabType TabType { get; set; }
+
+        int VideoQuality { get; set; }
     }
 }

@@ -1,8 +1,43 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces.Custom
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerWindow
     {
+        object DockPosition { get; set; }
+
+        double Height { get; set; }
+
+        Guid Id { get; set; }
+
+        bool IsFullScreenTabMode { get; set; }
+
+        double Left { get; set; }
+
+        int SelectedTabIndex { get; set; }
+
+        IList<ISerTab> Tabs { get; }
+
+        double Top { get; set; }
+
+        double Width { get; set; }
+
+        object WindowState { get; set; }
+
+        object WindowType { get; set; }
+
+        int ZIndex { get; set; }
     }
 }

@@ -1,8 +1,57 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
 namespace Dranetia.Serenity.Interfaces.Custom
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
     public interface ISerWorkspace
     {
+        Guid ActiveWindowId { get; set; }
+
+        void ApplyStoredSettingsToTabs();
+
+        object Clone();
+
+        Guid Id { get; set; }
+
+        bool IsDirty { get; set; }
+
+        bool IsExplicitlySaved { get; set; }
+
+        string KeyboardShortcut { get; set; }
+
+        bool LastLoaded { get; set; }
+
+        System.DateTime ModifiedDate { get; set; }
+
+        string Name { get; set; }
+
+        string Owner { get; set; }
+
+        string OwnerFriendlyName { get; }
+
+        ISerWindow PrimeWindow { get; set; }
+
+        void RemoveWorkspaceTabSettings();
+
+        Guid SavedFromId { get; set; }
+
+        ISerDataObject SerDataObject { get; set; }
+
+        void StoreWorkspaceTabSettings(string name);
+
+        List<ISerWindow> Windows { get; set; }
+
+        byte WorkspacePresetIndex { get; set; }
     }
 }

@@ -1,8 +1,25 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
-// generated
 namespace Dranetia.Serenity.Resources.Requests
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Utils;
+
     public class SerNewDataObjectRequest
     {
+        public string ClientType { get; set; }
+
+        public string Data { get; set; }
+
+        public bool Global { get; set; }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
-// generated
-namespace Dranetia.Serenity
+namespace Dranetia.Serenity.Utils
 {
-    public class SerDeviceSearch
+    public class SerDownloadCallbacks
     {
     }
 }

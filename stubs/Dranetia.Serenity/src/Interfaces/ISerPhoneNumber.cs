@@ -1,8 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
-// generated
-namespace Dranetia.Serenity.Credentials
+namespace Dranetia.Serenity.Interfaces
 {
-    public interface ISerConfigBookmark
+    public interface ISerPhoneNumber
     {
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
-// generated
-namespace Dranetia.Serenity.Resources
+namespace Dranetia.Serenity.Primitives
 {
     public enum SerReportFormat
     {

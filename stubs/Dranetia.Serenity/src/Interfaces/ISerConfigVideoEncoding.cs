@@ -1,0 +1,45 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
+    public interface ISerConfigVideoEncoding
+    {
+        int Bitrate { get; set; }
+
+        object ConfigurationOptions { get; }
+
+        object Format { get; set; }
+
+        float Framerate { get; set; }
+
+        int Gop { get; set; }
+
+        string MulticastIP { get; set; }
+
+        int MulticastPort { get; set; }
+
+        string Name { get; set; }
+
+        object Profile { get; set; }
+
+        string RateControl { get; set; }
+
+        SerResolution Resolution { get; set; }
+
+        Task<bool> SaveAsync();
+
+        VideoStreamSourceType Stream { get; }
+    }
+}

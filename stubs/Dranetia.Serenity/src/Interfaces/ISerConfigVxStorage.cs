@@ -1,0 +1,43 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
+    public interface ISerConfigVxStorage
+    {
+        bool GapFiller { get; }
+
+        int GapFillerAttempts { get; }
+
+        int GapFillerDownloads { get; }
+
+        int GapFillerInterval { get; }
+
+        bool IsVideoStreamSource2Supported { get; }
+
+        int MaxOutboundBitrate { get; }
+
+        int PruningThreshold { get; }
+
+        double RetentionLimit { get; }
+
+        VideoStreamSourceType VideoStreamSource { get; }
+
+        object VideoStreamSource2 { get; }
+
+        List<VideoStreamSourceType> VideoStreamSourceSupportedTypes { get; }
+
+        object XCast { get; }
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+namespace Dranetia.Serenity.Resources
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
+    public class SerNewUser
+    {
+        public bool AllowRunAs { get; set; }
+
+        public bool BypassLdap { get; set; }
+
+        public string ChangePassword { get; set; }
+
+        public string Email { get; set; }
+
+        public string EmployeeId { get; set; }
+
+        public string FirstName { get; set; }
+
+        public string LastName { get; set; }
+
+        public string Name { get; set; }
+
+        public string NewUserId { get; set; }
+
+        public string Notes { get; set; }
+
+        public string Password { get; set; }
+
+        public bool PasswordExpirationDisabled { get; set; }
+
+        public List<ISerPhoneNumber> PhoneNumbers { get; set; }
+    }
+}
