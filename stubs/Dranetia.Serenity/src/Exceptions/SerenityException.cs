@@ -1,29 +1,32 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): an error the client may catch.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the error a server call ends with.
 namespace Dranetia.Serenity.Exceptions
 {
     using System;
-    using System.Collections.Generic;
-    using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
+    using System.Net;
 
-    public class SerenityException : System.Exception
+    public class SerenityException : Exception
     {
-        public SerenityException() { }
+        public SerenityException()
+        {
+        }
 
-        public SerenityException(string message) : base(message) { }
+        public SerenityException(string message)
+            : base(message)
+        {
+        }
+
+        public SerenityException(HttpStatusCode httpCode, SerenityCode code, string message = null)
+            : base(message ?? code.ToString())
+        {
+            HttpCode = httpCode;
+            Code = code;
+            SerenityError = new SerenityError { Code = code, Message = Message };
+        }
+
+        public HttpStatusCode HttpCode { get; set; }
 
         public SerenityCode Code { get; set; }
 
-        public string HttpCode { get; set; }
-
-        public object SerenityError { get; set; }
+        public SerenityError SerenityError { get; set; }
     }
 }

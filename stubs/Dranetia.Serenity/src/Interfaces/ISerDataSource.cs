@@ -66,7 +66,7 @@ namespace Dranetia.Serenity.Interfaces
         bool HasPtzController { get; }
         bool CanSnapShot();
         Task<bool> DeleteAsync();
-        Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh);
+        Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default);
         Task<ISerDataSource> GetAudioDataSourceAsync();
         string GetAudioDataSourceId();
         Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime? startTimeUtc, DateTime? endTimeUtc, IDictionary<string, string> queryParams = null, bool edge = false);

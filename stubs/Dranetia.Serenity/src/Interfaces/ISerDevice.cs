@@ -49,7 +49,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId);
 
-        Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string dataSourceId);
+        Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string dataSourceId = default);
 
         Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync();
 
@@ -59,7 +59,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerConfigVxStorage> GetConfigVxStorageAsync();
 
-        Task<IList<ISerDataSource>> GetDataSourcesAsync(Dictionary<string, string> arg0);
+        Task<IList<ISerDataSource>> GetDataSourcesAsync(Dictionary<string, string> arg0 = default);
 
         Task<ISerDataStorage> GetDataStorageAsync();
 
@@ -73,7 +73,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<object> GetSerLogs();
 
-        Task<object> GetSerRelayOutputsAsync(bool arg0);
+        Task<object> GetSerRelayOutputsAsync(bool arg0 = default);
 
         Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync();
 

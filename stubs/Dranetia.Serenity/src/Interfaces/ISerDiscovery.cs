@@ -28,6 +28,6 @@ namespace Dranetia.Serenity.Interfaces
 
         object NumInitialized { get; }
 
-        Task Trigger(bool isUpnpSelected, bool isOnvifSelected);
+        Task Trigger(bool isUpnpSelected = default, bool isOnvifSelected = default);
     }
 }

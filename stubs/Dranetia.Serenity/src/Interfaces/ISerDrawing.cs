@@ -20,7 +20,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> DeleteAsync();
 
-        Task<IList<ISerMarker>> GetMarkers(object arg0, bool arg1);
+        Task<IList<ISerMarker>> GetMarkers(object arg0 = default, bool arg1 = default);
 
         string ID { get; }
 
@@ -36,6 +36,6 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> SaveAsync();
 
-        Task<object> SetImage(string filePath, DrawingImageType imageType);
+        Task<object> SetImage(string filePath = default, DrawingImageType imageType = default);
     }
 }

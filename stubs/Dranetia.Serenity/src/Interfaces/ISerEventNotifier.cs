@@ -16,7 +16,8 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerEventNotifier
     {
-        object OnEventReceived { get; set; }
+        /// <summary>Raised for each event of the system once subscribed.</summary>
+        event EventHandler<ISerEvent> OnEventReceived;
 
         void SubscribeForNotifications();
     }

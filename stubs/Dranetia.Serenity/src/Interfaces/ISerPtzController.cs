@@ -46,7 +46,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object PresetIndexRange { get; }
 
-        Task PTZ(int? vx, int? vy, int? vz, int? xOffset, int? yOffset, int? zOffset, int? focusAbsolute, int? focusVelocity, int? irisAbsolute, int? irisVelocity);
+        Task PTZ(int? vx = default, int? vy = default, int? vz = default, int? xOffset = default, int? yOffset = default, int? zOffset = default, int? focusAbsolute = default, int? focusVelocity = default, int? irisAbsolute = default, int? irisVelocity = default);
 
         object PtzStarted { get; set; }
 

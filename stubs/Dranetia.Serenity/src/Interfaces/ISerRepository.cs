@@ -36,11 +36,11 @@ namespace Dranetia.Serenity.Interfaces
 
         object GetAuthToken(string systemId);
 
-        Task<ISerDataSource> GetDataSourceAsync(string dataSourceId, bool forceRefresh);
+        Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = default, bool forceRefresh = default);
 
         Task<object> GetDataSourcesByTagAsync(string[] tags);
 
-        Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0, bool includeEdge, bool restrictAggregatedDevices);
+        Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default);
 
         Task<ISerMembers> GetMembersAsync();
 

@@ -16,7 +16,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerSchedules
     {
-        Task<bool> CreateNewSchedule(object name, object alwaysOn, bool arg2);
+        Task<bool> CreateNewSchedule(object name = default, object alwaysOn = default, bool arg2 = default);
 
         Task<ISerSchedules> GetSchedules(object name);
 

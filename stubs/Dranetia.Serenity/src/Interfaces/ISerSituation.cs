@@ -32,7 +32,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool ExpandBanner { get; set; }
 
-        Task<SerByteArray> GetAudioAsync(object arg0, bool ensureNotNew);
+        Task<SerByteArray> GetAudioAsync(object arg0 = default, bool ensureNotNew = default);
 
         bool IsWritableFieldReadOnly(string arg0);
 

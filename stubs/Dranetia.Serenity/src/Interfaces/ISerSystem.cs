@@ -134,7 +134,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerRelayOutput> GetSerRelayOutputAsync(string id, bool forceRefresh = false);
         Task<ISerAlarmInput> GetSerAlarmInputAsync(string id, bool forceRefresh = false);
         Task<ISerMonitor> GetSerMonitorAsync(string id);
-        Task<ISerAccessPoint> GetAccessPointAsync(string id, bool forceRefresh);
+        Task<ISerAccessPoint> GetAccessPointAsync(string id = default, bool forceRefresh = default);
 
         bool CanEdit { get; }
 
@@ -160,7 +160,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerReports> GetReportsAsync();
 
-        Task<ISerReportTemplates> GetReportTemplatesAsync(object arg0);
+        Task<ISerReportTemplates> GetReportTemplatesAsync(object arg0 = default);
 
         Task<ISerFiles> GetSerFilesAsync();
 

@@ -1,9 +1,10 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a data object, a piece of client state kept on the server.
 namespace Dranetia.Serenity.Resources
 {
+    using Dranetia.Serenity.Interfaces;
     using Newtonsoft.Json;
 
-    public class SerDataObject : ModifiableResource
+    public class SerDataObject : ModifiableResource, ISerDataObject
     {
         protected string _owner;
 

@@ -16,6 +16,24 @@ namespace Dranetia.Serenity.Utils
 
     public class SerenityResponse
     {
+        public SerenityResponse()
+        {
+        }
+
+        public SerenityResponse(bool isSuccess, string message, SerenityException serException)
+        {
+            IsSuccess = isSuccess;
+            Message = message;
+            SerException = serException;
+            if (serException != null)
+            {
+                Code = serException.Code;
+                HttpCode = serException.HttpCode;
+            }
+        }
+
+        public SerenityException SerException { get; set; }
+
         public SerenityCode Code { get; set; }
 
         public string ErrorField { get; set; }

@@ -1,21 +1,18 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): makes a logged-in client of a system.
 namespace Dranetia.Serenity.Interfaces.Transport
 {
-    using System;
-    using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public interface ISerClientFactory
     {
-        Task<ISerenityClient> CreateClientAsync(string serverAddress, string username, string password, int serverPort, bool serverUseSSL, string arg5, object arg6, bool arg7, object arg8);
+        /// <summary>Logs in with a user name and password; throws a SerenityException when the server refuses.</summary>
+        Task<ISerenityClient> CreateClientAsync(string serverAddress, string username, string password, int serverPort, bool serverUseSSL,
+            string clientId, object certificateValidator = null, bool autoRefresh = false, string callLocation = null, string[] supportedVersions = null);
+
+        /// <summary>Logs in with a user name and password at a host given as an address or URI.</summary>
+        Task<ISerenityClient> CreateClientAsync(string host, string username, string password, string clientId, string callLocation);
+
+        /// <summary>Resumes a session from the auth token an earlier login handed out.</summary>
+        Task<ISerenityClient> CreateClientAsync(string hostUri, string authToken, string callLocation);
     }
 }

@@ -1,29 +1,18 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a logged-in session with one system.
 namespace Dranetia.Serenity.Interfaces.Transport
 {
     using System;
-    using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
-    public interface ISerenityClient
+    public interface ISerenityClient : IDisposable
     {
-        object CachedSystem { get; }
+        /// <summary>The system of this session; null once the session is closed.</summary>
+        ISerSystem CachedSystem { get; }
 
-        void Dispose();
+        string Version { get; }
 
-        Task<ISerSystem> GetSystemAsync(bool arg0);
+        Task<ISerSystem> GetSystemAsync(bool forceRefresh = false);
 
-        Task<ISerVersions> GetVersionsAsync(bool arg0);
-
-        object Version { get; }
+        Task<ISerVersions> GetVersionsAsync(bool forceRefresh = false);
     }
 }

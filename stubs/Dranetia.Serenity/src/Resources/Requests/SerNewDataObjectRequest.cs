@@ -16,6 +16,16 @@ namespace Dranetia.Serenity.Resources.Requests
 
     public class SerNewDataObjectRequest
     {
+        public SerNewDataObjectRequest()
+        {
+        }
+
+        public SerNewDataObjectRequest(string clientType, string data)
+        {
+            ClientType = clientType;
+            Data = data;
+        }
+
         public string ClientType { get; set; }
 
         public string Data { get; set; }

@@ -1,0 +1,39 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the data objects a user sees.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Requests;
+
+    internal class StoreDataObjects : SerCollectionBase<SerDataObject>, ISerDataObjects
+    {
+        private readonly SerenityStore _store;
+        private readonly string _owner;
+
+        public StoreDataObjects(SerenityStore store, string owner, List<SerDataObject> items)
+        {
+            _store = store;
+            _owner = owner;
+            Items = items;
+        }
+
+        public bool HasManageViewsPermission => true;
+
+        public Task<bool> AddDataObjectAsync(SerNewDataObjectRequest request)
+        {
+            var dataObject = new SerDataObject
+            {
+                Id = Guid.NewGuid().ToString(),
+                ClientType = request.ClientType,
+                Data = request.Data,
+                Owner = request.Global ? null : _owner,
+                Store = _store,
+            };
+            _store.Save(dataObject);
+            Items.Add(dataObject);
+            return Task.FromResult(true);
+        }
+    }
+}

@@ -1,0 +1,149 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the members of ISerDataSource that the
+// in-memory server does not hold. Properties keep what is set; calls are refused, no answer is made up.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using System.Windows;
+    using System.Windows.Media.Imaging;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
+    public partial class StoreDataSource
+    {
+        public bool Enabled { get; set; }
+
+        public ISerDataSource AudioDataSource { get; set; }
+
+        public bool Capturing { get; set; }
+
+        public IList<ISerDataInterface> DataInterfaces { get; set; }
+
+        public int DeviceType { get; set; }
+
+        public IList<ISerDataStorage> EmbeddedDataStorages { get; set; }
+
+        public ISerPtzController EmbeddedPtzController { get; set; }
+
+        public bool HasAudio { get; set; }
+
+        public bool HasClips { get; set; }
+
+        public int? Index { get; set; }
+
+        public string IP { get; set; }
+
+        public string Encoding { get; set; }
+
+        public bool IsAggregated { get; set; }
+
+        public bool IsAlarmActive { get; set; }
+
+        public bool IsOnline { get; set; }
+
+        public bool IsPTZ { get; set; }
+
+        public BitmapImage LastSnapShot { get; set; }
+
+        public bool Live { get; set; }
+
+        public ISerMember Member { get; set; }
+
+        public bool Recorded { get; set; }
+
+        public bool Recording { get; set; }
+
+        public int? RetentionLimit { get; set; }
+
+        public string State { get; set; }
+
+        public bool SupportsEdgeStorage { get; set; }
+
+        public object UIData { get; set; }
+
+        public bool IsPixelSearchEnabled { get; set; }
+
+        public bool IsMotionDetectionConfigurable { get; set; }
+
+        public Task<ISerPixelSearch> CreateNewPixelSearch(int rows, int columns, DateTime startTime, DateTime endTime, IEnumerable<Int32Rect> zones) => throw Unsupported();
+
+        public bool IsAuthenticated { get; set; }
+
+        public bool IdInconsistent { get; set; }
+
+        public bool IsStreaming { get; set; }
+
+        public int InstanceID { get; set; }
+
+        public IList<ISerLinkedPtzInfo> LinkedPtzInfo { get; set; }
+
+        public Uri DeviceEndpoint { get; set; }
+
+        public bool HasPtzController { get; set; }
+
+        public bool CanSnapShot() => throw Unsupported();
+
+        public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default) => throw Unsupported();
+
+        public Task<ISerDataSource> GetAudioDataSourceAsync() => throw Unsupported();
+
+        public string GetAudioDataSourceId() => throw Unsupported();
+
+        public Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime? startTimeUtc, DateTime? endTimeUtc, IDictionary<string, string> queryParams = null, bool edge = false) => throw Unsupported();
+
+        public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
+
+        public Task<IList<ISerDataStorage>> GetDataStoragesAsync(bool forceRefresh) => throw Unsupported();
+
+        public Task<ISerMember> GetMember() => throw Unsupported();
+
+        public Task<ISerMultiview> GetMultiviewAsync() => throw Unsupported();
+
+        public Task<ISerPtzController> GetPtzControllerFromCache() => throw Unsupported();
+
+        public Task<ISerPtzController> GetPtzControllerFromServer() => throw Unsupported();
+
+        public Task<IList<ISerTag>> GetTags() => throw Unsupported();
+
+        public void RefreshAlarmStatus() => throw Unsupported();
+
+        public Task RefreshDataInterfaces() => throw Unsupported();
+
+        public Task RefreshEmbeddedDevice() => throw Unsupported();
+
+        public Task<BitmapImage> SnapShot(int width) => throw Unsupported();
+
+        public Task<ISerConfigMotion> GetConfigMotionAsync() => throw Unsupported();
+
+        public Task<ISerAnalyticConfig> GetAnalyticConfigAsync() => throw Unsupported();
+
+        public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync() => throw Unsupported();
+
+        public object DeviceInfo { get; set; }
+
+        public ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; set; }
+
+        public Task EnsurePtzCapabilitiesAreAccurate() => throw Unsupported();
+
+        public Task<ISerConfigPtz> GetConfigPtzAsync() => throw Unsupported();
+
+        public Task<ISerConfigSmartCompression> GetConfigSmartCompressionAsync() => throw Unsupported();
+
+        public Task<List<ISerConfigVideoEncoding>> GetConfigVideoEncodingsAsync() => throw Unsupported();
+
+        public Task<SerResourceRels> GetVideoRels() => throw Unsupported();
+
+        public int PruningThreshold { get; set; }
+
+        private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
+            new NotSupportedException(member + " is not held by the stand-in server.");
+    }
+}

@@ -1,0 +1,119 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the members of ISerDevice that the
+// in-memory server does not hold. Properties keep what is set; calls are refused, no answer is made up.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using System.Windows;
+    using System.Windows.Media.Imaging;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
+    public partial class StoreDevice
+    {
+        public object Commissioned { get; set; }
+
+        public DeviceInitializationStatusReason? DeviceInitializationStatusReason { get; set; }
+
+        public object Discovered { get; set; }
+
+        public object DriverData { get; set; }
+
+        public string DriverType { get; set; }
+
+        public object EmbeddedAccessPoints { get; set; }
+
+        public ISerAlarmInputs EmbeddedAlarmInputs { get; set; }
+
+        public object EmbeddedDataSources { get; set; }
+
+        public ISerLicense EmbeddedLicense { get; set; }
+
+        public ISerRelayOutputs EmbeddedRelayOutputs { get; set; }
+
+        public Task<IList<ISerAccessPoint>> GetAccessPointsAsync() => throw Unsupported();
+
+        public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
+
+        public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string dataSourceId = default) => throw Unsupported();
+
+        public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() => throw Unsupported();
+
+        public object GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice) => throw Unsupported();
+
+        public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
+
+        public Task<ISerConfigVxStorage> GetConfigVxStorageAsync() => throw Unsupported();
+
+        public Task<ISerDataStorage> GetDataStorageAsync() => throw Unsupported();
+
+        public Task<List<ISerMonitor>> GetMonitorsAsync() => throw Unsupported();
+
+        public object GetSerAlarmInputsAsync() => throw Unsupported();
+
+        public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() => throw Unsupported();
+
+        public Task<ISerDiagnostic> GetSerDiagnostic() => throw Unsupported();
+
+        public Task<object> GetSerLogs() => throw Unsupported();
+
+        public Task<object> GetSerRelayOutputsAsync(bool arg0 = default) => throw Unsupported();
+
+        public Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync() => throw Unsupported();
+
+        public bool HasConfigPermission { get; set; } = true;
+
+        public bool HasDeletePermission { get; set; } = true;
+
+        public bool HasManageAnalyticSessionsPermission { get; set; } = true;
+
+        public bool HasRebootPermission { get; set; } = true;
+
+        public bool HasSoftwareUpdatePermission { get; set; } = true;
+
+        public string Hostname { get; set; }
+
+        public object LicensableFeatures { get; set; }
+
+        public object LicensedFeatures { get; set; }
+
+        public string MacAddress { get; set; }
+
+        public string Password { get; set; }
+
+        public int Port { get; set; }
+
+        public Task RebootAsync() => throw Unsupported();
+
+        public object RefreshAsync() => throw Unsupported();
+
+        public string Serial { get; set; }
+
+        public string State { get; set; }
+
+        public object Status { get; set; }
+
+        public Task<bool> UpdateSoftware(string fileId) => throw Unsupported();
+
+        public string Username { get; set; }
+
+        public object Vendor { get; set; }
+
+        public string Version { get; set; }
+
+        public string WebAppUrl { get; set; }
+
+        public bool Enabled { get; set; }
+
+        private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
+            new NotSupportedException(member + " is not held by the stand-in server.");
+    }
+}

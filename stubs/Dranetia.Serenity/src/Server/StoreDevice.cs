@@ -1,0 +1,38 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a device a system holds.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+
+    public partial class StoreDevice : ModifiableResource, ISerDevice
+    {
+        internal StoreDevice(SerenityStore store)
+        {
+            Store = store;
+            Id = Guid.NewGuid().ToString();
+            SystemId = store.Id;
+        }
+
+        public string Id { get; }
+
+        public string Name { get; set; }
+
+        public string Ip { get; set; }
+
+        public DeviceType DeviceType { get; set; }
+
+        public string SystemId { get; }
+
+        public Task<IList<ISerDataSource>> GetDataSourcesAsync(Dictionary<string, string> queryParams = null)
+        {
+            IList<ISerDataSource> list = Store.DataSources().Where(d => d.DeviceId == Id).Cast<ISerDataSource>().ToList();
+            return Task.FromResult(list);
+        }
+
+        public Task<bool> DeleteDeviceAsync() => DeleteAsync();
+    }
+}

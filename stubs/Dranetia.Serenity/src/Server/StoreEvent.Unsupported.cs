@@ -1,0 +1,73 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the members of ISerEvent that the
+// in-memory server does not hold. Properties keep what is set; calls are refused, no answer is made up.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using System.Windows;
+    using System.Windows.Media.Imaging;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
+    public partial class StoreEvent
+    {
+        public string Ack_Client_Id { get; set; }
+
+        public string Ack_State { get; set; }
+
+        public string Ack_Time { get; set; }
+
+        public string Ack_User { get; set; }
+
+        public Task<object> AcknowledgeAsync() => throw Unsupported();
+
+        public bool Audible_Notify { get; set; }
+
+        public ISerDevice EmbeddedDevice { get; set; }
+
+        public string Generator_Device_ID { get; set; }
+
+        public Task<object> GetAccessPointFromProperties() => throw Unsupported();
+
+        public object GetAccessPointIdFromProperties() => throw Unsupported();
+
+        public object GetAlarmIndexFromProperties() => throw Unsupported();
+
+        public Task<object> GetAlarmInputFromProperties() => throw Unsupported();
+
+        public object GetAlarmInputIdFromProperties() => throw Unsupported();
+
+        public Task<object> GetAllAssociatedDataSources() => throw Unsupported();
+
+        public Task<object> GetDataSourceFromProperties() => throw Unsupported();
+
+        public Task<object> GetDataSourcesFromResources() => throw Unsupported();
+
+        public Task<ISerSituation> GetSituationAsync() => throw Unsupported();
+
+        public int Severity { get; set; }
+
+        public Task<object> SilenceAsync(bool arg0) => throw Unsupported();
+
+        public string Source_Client_ID { get; set; }
+
+        public bool TryGetPayloadDataType(out object arg0) => throw Unsupported();
+
+        public bool TryGetRequestId(out Guid arg0) => throw Unsupported();
+
+        public bool TryGetTabUpdateData(out ISerTabUpdate update) => throw Unsupported();
+
+        public int Wakeup { get; set; }
+
+        private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
+            new NotSupportedException(member + " is not held by the stand-in server.");
+    }
+}

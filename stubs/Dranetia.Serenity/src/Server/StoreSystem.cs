@@ -1,0 +1,158 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a system as one logged-in user sees it.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
+    /// <summary>
+    /// The lists and look-ups answer from the store; what the store does not hold is refused (see the
+    /// other part of this class). The stand-in has no role model: a user it holds has every permission.
+    /// </summary>
+    public partial class StoreSystem : ISerSystem
+    {
+        private readonly SerenityStore _store;
+        private readonly StoreUser _user;
+
+        internal StoreSystem(SerenityStore store, StoreUser user)
+        {
+            _store = store;
+            _user = user;
+        }
+
+        public string ID => _store.Id;
+
+        public string Name
+        {
+            get => _store.Name;
+            set => _store.Name = value;
+        }
+
+        public string UserName => _user.Name;
+
+        public string Version => _store.Version?.ToString();
+
+        public string SerBaseURI => _store.Address;
+
+        public Task<ISerUser> GetUserAsync() => Task.FromResult<ISerUser>(_user);
+
+        public Task<List<ISerUser>> GetUsersAsync() => Task.FromResult(_store.Users().Cast<ISerUser>().ToList());
+
+        public Task<ISerUser> GetUsersByIdAsync(string userId) =>
+            Task.FromResult<ISerUser>(_store.Users().FirstOrDefault(u => u.Id == userId));
+
+        public Task<ISerUser> GetUsersByNameAsync(string userName, bool includeRoleDetails = false) =>
+            Task.FromResult<ISerUser>(_store.Users().FirstOrDefault(u => string.Equals(u.Name, userName, StringComparison.OrdinalIgnoreCase)));
+
+        public Task<IList<ISerDataSource>> GetAllDataSourcesAsync(Func<PageData<ISerDataSource>, bool> pageCallback = null) =>
+            GetAllDataSourcesAsync(null, false, null, pageCallback);
+
+        public Task<IList<ISerDataSource>> GetAllDataSourcesAsync(string dataSourceId = null, bool embedStorageDetails = false, IList<string> tags = null,
+            Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string type = null)
+        {
+            var all = _store.DataSources().Where(d => dataSourceId == null || d.ID == dataSourceId).Cast<ISerDataSource>().ToList();
+            return Task.FromResult(Paged(all, pageCallback, pageSize));
+        }
+
+        public Task<ISerDataSource> GetDataSourceAsync(string id) =>
+            Task.FromResult<ISerDataSource>(_store.DataSources().FirstOrDefault(d => d.ID == id));
+
+        public Task<int> GetDataSourcesCountAsync(IDictionary<string, string> queryParams, bool includeAggregatedSources = false) =>
+            Task.FromResult(_store.DataSources().Count);
+
+        public Task<List<ISerDevice>> GetDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool queryBySystemID = false) =>
+            Task.FromResult(Devices(deviceID, typeFilter).ToList());
+
+        public Task<IList<ISerDevice>> GetAllDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool embedDataSources = false,
+            Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100) =>
+            Task.FromResult(Paged(Devices(deviceID, typeFilter).ToList(), pageCallback, pageSize));
+
+        public Task<IList<ISerDevice>> GetAllDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool embedDataSources = false,
+            Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null) =>
+            GetAllDevicesAsync(deviceID, typeFilter, embedDataSources, pageCallback, pageSize);
+
+        public Task<SerenityResponse> AddDevice(ISerNewDevice newDevice)
+        {
+            var device = _store.AddDevice(newDevice.Name, newDevice.Ip ?? newDevice.Host, newDevice.DeviceType);
+            newDevice.Id = device.Id;
+            return Task.FromResult(new SerenityResponse(true, null, null));
+        }
+
+        public Task<ISerDataObjects> GetSerDataObjectsAsync() => GetSerDataObjectsAsync(null, false);
+
+        public Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create)
+        {
+            var items = _store.DataObjects()
+                .Where(o => (clientType == null || o.ClientType == clientType) && (o.Owner == null || o.Owner == _user.Name))
+                .ToList();
+            var dataObjects = new StoreDataObjects(_store, _user.Name, items);
+            if (create && items.Count == 0)
+            {
+                dataObjects.AddDataObjectAsync(new SerNewDataObjectRequest(clientType, null));
+            }
+
+            return Task.FromResult<ISerDataObjects>(dataObjects);
+        }
+
+        public Task<ISerEventNotifier> GetSerEventNotifierAsync(bool userNotifications) => GetSerEventNotifierAsync(userNotifications, false);
+
+        /// <summary>A notifier of this system's events; with allEvents false, the events of other users' client pushes are left out.</summary>
+        public Task<ISerEventNotifier> GetSerEventNotifierAsync(bool userNotifications, bool allEvents) =>
+            Task.FromResult<ISerEventNotifier>(new StoreEventNotifier(_store, e => allEvents || !e.IsClientPushEvent() || e.Source_User_Name != _user.Name));
+
+        public Task<bool> AddClientEvent(ISerNewEvent newEvent)
+        {
+            _store.Publish(newEvent.SituationType, newEvent.SourceDeviceID, null, newEvent.SourceUserName ?? _user.Name, newEvent.Properties);
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> AddClientEvent2(ISerNewEvent newEvent) => AddClientEvent(newEvent);
+
+        public Task<IList<ISerEvent>> GetRetroactiveWebSocketEvents(int maxEvents, DateTime? searchStartTime = null) =>
+            Task.FromResult(Latest(_store.Events(), maxEvents, searchStartTime));
+
+        public Task<IList<ISerEvent>> GetRetroactiveClientPushWebSocketEvents(int maxEvents, DateTime searchStartTime) =>
+            Task.FromResult(Latest(_store.Events().Where(e => e.IsClientPushEvent()), maxEvents, searchStartTime));
+
+        public void Dispose()
+        {
+        }
+
+        private static IList<ISerEvent> Latest(IEnumerable<StoreEvent> events, int maxEvents, DateTime? since)
+        {
+            var startText = since?.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            return events.Where(e => startText == null || string.CompareOrdinal(e.Time, startText) >= 0)
+                .Reverse().Take(maxEvents).Cast<ISerEvent>().ToList();
+        }
+
+        private static IList<T> Paged<T>(List<T> all, Func<PageData<T>, bool> pageCallback, int pageSize)
+        {
+            if (pageCallback == null)
+            {
+                return all;
+            }
+
+            var size = pageSize > 0 ? pageSize : all.Count;
+            var retrieved = new List<T>();
+            for (var start = 0; start == 0 || start < all.Count; start += Math.Max(size, 1))
+            {
+                var page = all.Skip(start).Take(size).ToList();
+                retrieved.AddRange(page);
+                if (!pageCallback(new PageData<T>(page, retrieved.Count, all.Count)) || page.Count == 0)
+                {
+                    break;
+                }
+            }
+
+            return retrieved;
+        }
+
+        private IEnumerable<ISerDevice> Devices(string deviceId, DeviceType? typeFilter) =>
+            _store.Devices().Where(d => (deviceId == null || d.Id == deviceId) && (typeFilter == null || d.DeviceType == typeFilter));
+    }
+}

@@ -1,0 +1,95 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the members of ISerUser that the
+// in-memory server does not hold. Properties keep what is set; calls are refused, no answer is made up.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using System.Windows;
+    using System.Windows.Media.Imaging;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
+    public partial class StoreUser
+    {
+        public string Domain { get; set; }
+
+        public string EmployeeId { get; set; }
+
+        public string FirstName { get; set; }
+
+        public string FriendlyName { get; set; }
+
+        public bool IsDomainLocal { get; set; }
+
+        public bool IsLocalAdmin { get; set; }
+
+        public string LastName { get; set; }
+
+        public bool HasAdministratorRole { get; set; }
+
+        public string Note { get; set; }
+
+        public DateTime PasswordExpiration { get; set; }
+
+        public string PhoneNumber { get; set; }
+
+        public List<SerPhoneNumber> PhoneNumbers { get; set; }
+
+        public List<ISerRole> Roles { get; set; }
+
+        public string UPN { get; set; }
+
+        public string Email { get; set; }
+
+        public bool IsRestrictedUser { get; set; }
+
+        public ISerUserAccount UserAccount { get; set; }
+
+        public string Type { get; set; }
+
+        public Dictionary<string, string> Links { get; set; }
+
+        public Dictionary<string, SerLimit> Limits { get; set; }
+
+        public Task AddNewTag(string name, bool isPublic, IList<ISerDataSource> relatedDataSources) => throw Unsupported();
+
+        public Task<IList<ISerRole>> GetRolesAsync() => throw Unsupported();
+
+        public Task<ISerDataObjects> GetSerDataObjectsAsync() => throw Unsupported();
+
+        public Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create) => throw Unsupported();
+
+        public Task<ISerUserAuth> GetUserAuthAsync() => throw Unsupported();
+
+        public Task<bool> HasAddPrivateTagPermission() => Task.FromResult(true);
+
+        public Task<bool> HasAddPublicTagPermission() => Task.FromResult(true);
+
+        public bool HasChangeRolePermission() => true;
+
+        public bool HasEditPermission() => true;
+
+        public bool HasDeletePermission() => true;
+
+        public Task AddNewFolderTag(string name, string parentId = null) => throw Unsupported();
+
+        public bool IsFieldSupported(string propertyName) => throw Unsupported();
+
+        public ISerLimit GetLimit(string propertyName) => throw Unsupported();
+
+        public T GetDefaultValue<T>(string propertyName, T fallbackValue) => throw Unsupported();
+
+        public bool IsWritableFieldReadOnly(string arg0) => throw Unsupported();
+
+        private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
+            new NotSupportedException(member + " is not held by the stand-in server.");
+    }
+}

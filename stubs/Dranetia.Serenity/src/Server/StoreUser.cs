@@ -1,0 +1,52 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a user a system holds.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Net;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Utils;
+
+    public partial class StoreUser : ModifiableResource, ISerUser
+    {
+        internal StoreUser(SerenityStore store, string name, string password)
+        {
+            Store = store;
+            Id = Guid.NewGuid().ToString();
+            Name = name;
+            Password = password;
+        }
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        internal string Password { get; private set; }
+
+        public bool CanChangePassword() => true;
+
+        /// <summary>Changes the password when the current one is given right; else the server refuses.</summary>
+        public Task ChangePassword(string currentPassword, string newPassword)
+        {
+            if (currentPassword != Password)
+            {
+                throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.WrongCredentials);
+            }
+
+            Password = newPassword;
+            Store.Publish("admin/user_new_password", Id, null, Name);
+            return Task.CompletedTask;
+        }
+
+        public Task<SerenityResponse> ChangePassword(string newPassword, bool changePassword)
+        {
+            Password = newPassword;
+            Store.Publish("admin/user_new_password", Id, null, Name);
+            return Task.FromResult(new SerenityResponse(true, null, null));
+        }
+
+        public bool IsSameAs(string userRepresentation) => string.Equals(userRepresentation, Name, StringComparison.OrdinalIgnoreCase);
+    }
+}
