@@ -1,0 +1,15 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+namespace Dranetia.Serenity.Enums
+{
+    public enum AnalyticBehaviorType
+    {
+        zone,
+        Zone,
+        Wrongway,
+        Counter,
+        ZONE,
+        ObjectCounter,
+        Counting,
+        LineCrossing,
+    }
+}

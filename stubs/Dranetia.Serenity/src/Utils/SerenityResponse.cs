@@ -1,0 +1,47 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+namespace Dranetia.Serenity.Utils
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+
+    public class SerenityResponse
+    {
+        public SerenityResponse()
+        {
+        }
+
+        public SerenityResponse(bool isSuccess, string message, SerenityException serException)
+        {
+            IsSuccess = isSuccess;
+            Message = message;
+            SerException = serException;
+            if (serException != null)
+            {
+                Code = serException.Code;
+                HttpCode = serException.HttpCode;
+            }
+        }
+
+        public SerenityException SerException { get; set; }
+
+        public SerenityCode Code { get; set; }
+
+        public string ErrorField { get; set; }
+
+        public System.Net.HttpStatusCode HttpCode { get; set; }
+
+        public bool IsSuccess { get; set; }
+
+        public string Message { get; set; }
+    }
+}
