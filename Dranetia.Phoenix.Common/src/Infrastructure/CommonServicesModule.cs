@@ -1,0 +1,21 @@
+using Dranetia.Phoenix.Common.Disk;
+using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Phoenix.Common.Threading;
+using Unity;
+using Unity.Lifetime;
+
+namespace Dranetia.Phoenix.Common.Infrastructure
+{
+    /// <summary>
+    /// Registers the services of this library that the programs resolve: dispatcher, schedulers and file access.
+    /// </summary>
+    public class CommonServicesModule : IModule
+    {
+        public void RegisterTypes(IUnityContainer container)
+        {
+            container.RegisterType<IDispatcher, ApplicationDispatcher>(new ContainerControlledLifetimeManager());
+            container.RegisterType<ISchedulerFactory, SchedulerFactory>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IFileIO, FileIO>(new ContainerControlledLifetimeManager());
+        }
+    }
+}

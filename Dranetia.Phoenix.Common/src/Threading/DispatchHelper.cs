@@ -1,0 +1,42 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Threading;
+
+namespace Dranetia.Phoenix.Common.Threading
+{
+    /// <summary>
+    /// Runs an action on the thread of a dispatcher object (an Application, a window, a control): at once when
+    /// the caller is on that thread, else through its dispatcher.
+    /// </summary>
+    public static class DispatchHelper
+    {
+        public static void DispatchIfNeeded(DispatcherObject target, Action action)
+        {
+            Dispatcher dispatcher = target?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess())
+            {
+                action();
+            }
+            else
+            {
+                dispatcher.Invoke(action);
+            }
+        }
+
+        public static void DispatchIfNeeded(Action action) => DispatchIfNeeded(Application.Current, action);
+
+        public static Task DispatchIfNeededAsync(DispatcherObject target, Action action)
+        {
+            Dispatcher dispatcher = target?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess())
+            {
+                action();
+                return Task.CompletedTask;
+            }
+            return dispatcher.InvokeAsync(action).Task;
+        }
+
+        public static Task DispatchIfNeededAsync(Action action) => DispatchIfNeededAsync(Application.Current, action);
+    }
+}
