@@ -1,0 +1,26 @@
+using System.Linq;
+
+namespace Dranetia.Phoenix.Common.Extensions
+{
+    /// <summary>Reads the values and parameters that WPF hands to converters and commands.</summary>
+    public static class ConverterExtensions
+    {
+        /// <summary>The value at the index when it is a T, else the default.</summary>
+        public static T ExtractValue<T>(object[] values, int index, T defaultValue)
+        {
+            return values != null && index >= 0 && index < values.Length && values[index] is T value ? value : defaultValue;
+        }
+
+        /// <summary>The parameter itself when it is a T, or the first T of a parameter array.</summary>
+        public static T GetFirstOrDefault<T>(this object parameter)
+        {
+            if (parameter is T value)
+            {
+                return value;
+            }
+            return parameter is object[] values ? values.OfType<T>().FirstOrDefault() : default(T);
+        }
+
+        public static T GetFirstOrDefault<T>(this object[] values) => values == null ? default(T) : values.OfType<T>().FirstOrDefault();
+    }
+}
