@@ -107,6 +107,29 @@ namespace Dranetia.Phoenix.Common.Windows
             }
         }
 
+        /// <summary>
+        /// Moves and sizes the window; a null value keeps that coordinate or dimension as it is.
+        /// </summary>
+        public static void MoveAndResizeWindow(Window window, double? left, double? top, double? width, double? height)
+        {
+            if (left.HasValue)
+            {
+                window.Left = left.Value;
+            }
+            if (top.HasValue)
+            {
+                window.Top = top.Value;
+            }
+            if (width.HasValue)
+            {
+                window.Width = width.Value;
+            }
+            if (height.HasValue)
+            {
+                window.Height = height.Value;
+            }
+        }
+
         private static Microsoft.Win32.OpenFileDialog CreateOpenFileDialog(string title, string defaultExt, string filter, string defaultPath, bool multiselect)
         {
             var dialog = new Microsoft.Win32.OpenFileDialog

@@ -1,0 +1,56 @@
+namespace Dranetia.Phoenix.Common.Playback
+{
+    /// <summary>
+    /// The playback command that a cell briefly shows an icon for after the user gave it (key, joystick or button).
+    /// </summary>
+    public enum PlaybackCommandFeedback
+    {
+        None,
+        Play,
+        Pause,
+        Live,
+        Play_Live,
+        PlayBack30,
+        PlayBackFrame,
+        PlayForwardFrame,
+        FrameForward,
+        FrameReverse,
+        FastForward1_8,
+        FastForward1_4,
+        FastForward1_2,
+        FastForward2,
+        FastForward4,
+        FastForward8,
+        FastForward16,
+        FastForward32,
+        FastForward64,
+        FastForward128,
+        FastReverse,
+        FastReverse2,
+        FastReverse4,
+        FastReverse8,
+        FastReverse16,
+        FastReverse32,
+        FastReverse64,
+        FastReverse128,
+        JumpBack_Thirty_Seconds,
+        JumpBack_Minute,
+        JumpBack_Thirty_Minutes,
+        JumpBack_Hour,
+        JumpForward_Thirty_Seconds,
+        JumpForward_Minute,
+        JumpForward_Thirty_Minutes,
+        JumpForward_Hour,
+        Bookmark,
+        Record,
+        RecordStop,
+        InstantReplay,
+        ShowPreviousClip,
+        PreviousClip,
+        NextClip,
+        JumpToPreviousClip,
+        JumpToNextClip,
+        Earliest,
+        Latest
+    }
+}
