@@ -1,0 +1,10 @@
+namespace Dranetia.Phoenix.DataTypes.Enum
+{
+    /// <summary>
+    /// The state of a long-running operation.
+    /// </summary>
+    public enum OperationStatus
+    {
+        Completed
+    }
+}

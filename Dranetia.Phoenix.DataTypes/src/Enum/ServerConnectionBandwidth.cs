@@ -1,0 +1,27 @@
+namespace Dranetia.Phoenix.DataTypes.Enum
+{
+    /// <summary>
+    /// The bandwidth of the link to a video system, which caps the stream quality. The later names are older callers' names for the same steps.
+    /// </summary>
+    public enum ServerConnectionBandwidth
+    {
+        NotSpecified,
+        Kbps512,
+        Mbps1,
+        Mbps5,
+        Mbps10,
+        Mbps50,
+        Mbps100,
+        Gbps1,
+        Gbps10,
+        Infinite,
+        InfiniteWithoutCap,
+        Unlimited = Infinite,
+        Ten_Mbps = Mbps10,
+        Kbits10000 = Mbps10,
+        ISDN = Kbps512,
+        BandwidthOfT1Line = Mbps1,
+        BandwidthOfTenBaseTLan = Mbps10,
+        BandwidthOfOneHundredBaseTLan = Mbps100
+    }
+}

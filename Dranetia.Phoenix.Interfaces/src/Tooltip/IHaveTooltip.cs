@@ -1,0 +1,7 @@
+namespace Dranetia.Phoenix.Interfaces.Tooltip
+{
+    public interface IHaveTooltip
+    {
+        string GetTooltip(string tooltip = "");
+    }
+}
