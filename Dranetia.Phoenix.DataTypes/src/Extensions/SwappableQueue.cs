@@ -122,13 +122,101 @@ namespace Dranetia.Phoenix.DataTypes.Extensions
         }
     }
 
-    /// <summary>A blocking producer/consumer collection over a <see cref="SwappableQueue{T}"/>.</summary>
-    public class BlockingSwappableCollection<T> : BlockingCollection<StrongBox<T>>
+    /// <summary>
+    /// A blocking producer/consumer collection over a <see cref="SwappableQueue{T}"/>: consumers
+    /// wait for work, and a swapped item adds no extra work to wait for.
+    /// </summary>
+    public class BlockingSwappableCollection<T> : IDisposable
         where T : class, ISwappable<T>, IEquatable<T>
     {
+        private readonly SwappableQueue<T> _queue;
+        private readonly object _lock = new object();
+        private bool _addingCompleted;
+
         public BlockingSwappableCollection(SwappableQueue<T> queue)
-            : base(queue)
         {
+            _queue = queue;
+        }
+
+        public int Count => _queue.Count;
+
+        public bool IsAddingCompleted
+        {
+            get { lock (_lock) { return _addingCompleted; } }
+        }
+
+        public void Add(StrongBox<T> item)
+        {
+            Add(item, CancellationToken.None);
+        }
+
+        public void Add(StrongBox<T> item, CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            lock (_lock)
+            {
+                if (_addingCompleted)
+                {
+                    throw new InvalidOperationException("The collection has been marked as complete with regards to additions.");
+                }
+
+                _queue.TryAdd(item);
+                Monitor.PulseAll(_lock);
+            }
+        }
+
+        public bool TryTake(out StrongBox<T> item)
+        {
+            return _queue.TryTake(out item);
+        }
+
+        public void CompleteAdding()
+        {
+            lock (_lock)
+            {
+                _addingCompleted = true;
+                Monitor.PulseAll(_lock);
+            }
+        }
+
+        /// <summary>
+        /// Takes items as they come until adding is complete and the queue is empty, or until the
+        /// token is cancelled (which throws <see cref="OperationCanceledException"/>).
+        /// </summary>
+        public IEnumerable<StrongBox<T>> GetConsumingEnumerable(CancellationToken cancellationToken)
+        {
+            while (true)
+            {
+                StrongBox<T> item;
+                using (cancellationToken.Register(() => { lock (_lock) { Monitor.PulseAll(_lock); } }))
+                {
+                    lock (_lock)
+                    {
+                        while (!_queue.TryTake(out item))
+                        {
+                            cancellationToken.ThrowIfCancellationRequested();
+                            if (_addingCompleted)
+                            {
+                                yield break;
+                            }
+
+                            Monitor.Wait(_lock);
+                        }
+                    }
+                }
+
+                yield return item;
+            }
+        }
+
+        public IEnumerable<StrongBox<T>> GetConsumingEnumerable()
+        {
+            return GetConsumingEnumerable(CancellationToken.None);
+        }
+
+        public void Dispose()
+        {
+            CompleteAdding();
         }
     }
 }
