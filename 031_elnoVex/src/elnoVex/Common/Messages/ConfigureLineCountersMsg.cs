@@ -3,6 +3,8 @@ using elnoVex.utils;
 
 namespace elnoVex.Common.Messages
 {
+  using LineCounterConfig = elnoVex.utils.LineCounterConfig;
+
   /// <summary>
   /// Sends line counter settings for one stream, chosen by stream handle.
   /// </summary>
