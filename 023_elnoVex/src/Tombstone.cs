@@ -419,7 +419,7 @@ namespace elnoVex
             }
         }
 
-        public void AddSocketErrorListener(SocketError se)
+        public void AddSocketErrorListener(Common.SocketError se)
         {
             if (this._se != null)
             {
@@ -451,7 +451,7 @@ namespace elnoVex
             }
         }
 
-        public void RemoveSocketErrorListener(SocketError se)
+        public void RemoveSocketErrorListener(Common.SocketError se)
         {
             if (this._se != null)
             {

@@ -1,4 +1,4 @@
-using elnoVex;
+﻿using elnoVex;
 using Google.ProtocolBuffers;
 using System.Security.Cryptography;
 
@@ -109,6 +109,13 @@ namespace elnoVex.utils
         SET_LINE_COUNTER_SELECTION = 95,
         VIDEO_SET_LOW_LATENCY_MODE = 96,
         FTP_SET_PASSWORD = 97,
+        // The names the engine (023 Tombstone.cs) and 022 use for the same codes:
+        KEEP = KEEP_ALIVE, GETSTATUS = STATUS_GET, TSLAYEREVENT = EVENT, TSEVENT = CMD_ERROR, TSVIDEOEVENT = VIDEO_EVENT,
+        TSVXDERROR = VXD_ERROR, TSAUDIOEVENT = AUDIO_EVENT, VIDEOELEMENTDATA = VIDEO_ELEMENT_CONTROL, GROUPVIDEOADD = GROUP_ADD_VIDEO,
+        GROUPVIDEODELETE = GROUP_DELETE_VIDEO, GROUPVIDEOADDMULTI = GROUP_ADD_MULTI_VIDEO, GROUPVIDEODELETEMULTI = GROUP_DELETE_MULTI_VIDEO,
+        GROUPVIDEOADDALL = GROUP_ADD_ALL_VIDEO, GROUPVIDEODELETEALL = GROUP_DELETE_ALL_VIDEO,
+        // Commands of the newer protocol revision (see Common/Messages/NewerFields.cs):
+        CONFIGURE_DNN_ANALYTICS_OVERLAY = 98, EXPORT_ADD = 99, EXPORT_DELETE = 100,
     }
 
     /// <summary>
@@ -121,6 +128,8 @@ namespace elnoVex.utils
         ERROR_MAJOR_MISMATCH = 3,
         ERROR_UNKNOWN_CMD = 4,
         ERROR_MINOR_UNSUPPORTED = 5,
+        // The names the engine (023 Tombstone.cs) and 022 use for the same codes:
+        NONE = ERROR_NONE, ERROR_VERSION_TOO_HIGH = ERROR_MAJOR_MISMATCH, ERROR_VERSION_NOT_SUPPORTED = ERROR_MINOR_UNSUPPORTED,
     }
 
     /// <summary>
@@ -135,6 +144,8 @@ namespace elnoVex.utils
         EVENT_MINOR_MISMATCH = 4,
         EVENT_SYSTEM_STATUS = 5,
         EVENT_LOW_CPU = 6,
+        // The names the engine (023 Tombstone.cs) and 022 use for the same codes:
+        GETSTATUS_RESPONSE = EVENT_SYSTEM_STATUS,
     }
 
     /// <summary>
@@ -159,6 +170,13 @@ namespace elnoVex.utils
         CMD_UNKNOWN = 49,
         API_VERSION_ERR = 50,
         NOT_READY = 51,
+        // The names the engine (023 Tombstone.cs) and 022 use for the same codes:
+        SUCCESS = OK, Ok = OK, Success = OK, eStatus_Success = OK, ERROR_INVALID_ARG = INV_VAL, InvalidValue = INV_VAL,
+        NullPointer = NUL_PTR, InsufficientMemory = INSUF_MEM, InUse = IN_USE, NotInUse = NOT_IN_USE, Impermissible = IMPERMISSIBLE,
+        ERROR_OPERATION_TIMEOUT = TIME_OUT, TcnTimeOut = TIME_OUT, SystemError = SYS_ERR, ERROR_BAD_GETINFO = RESPONSE_ERROR,
+        TcnResponseError = RESPONSE_ERROR, ERROR_NO_SOCKET = NOSOCKET, ERROR_SOCKET_FAIL = NOSOCKET, TcnNoSocket = NOSOCKET,
+        ERROR_NOT_CONNECTED = DISCONNECTED, TcnDisconnected = DISCONNECTED, ERROR_SEND = SENDERROR, TcnSendError = SENDERROR,
+        CommandUnknown = CMD_UNKNOWN, ERROR_INCOMPATIBLE_VERSION = API_VERSION_ERR,
     }
 
     #region VIDEO COMMANDS & EVENTS
@@ -184,6 +202,10 @@ namespace elnoVex.utils
         VEVENT_TIMESTAMP = 18,
         VEVENT_BUFFERING = 19,
         VEVENT_LINE_COUNTERS_CHANGED = 20,
+        // The names the engine (023 Tombstone.cs) and 022 use for the same codes:
+        None = VEVENT_NONE, VideoOut = VEVENT_VIDEOOUT, END_OF_STREAM = VEVENT_APP_ENDOFSTREAM, NetworkDown = VEVENT_NETWORKDN,
+        CELL_CHANGE = VEVENT_VCELLCHANGED, TIMESTAMP_CHANGE = VEVENT_TIMESTAMP, BUFFERING_UPDATE = VEVENT_BUFFERING,
+        LINE_COUNTERS_UPDATE = VEVENT_LINE_COUNTERS_CHANGED,
     }
 
     public enum AudioEvent : int
@@ -209,6 +231,9 @@ namespace elnoVex.utils
         VXDERROR_PLAYER_DEATH = 9,
         VXDERROR_FAILURE = 10,
         VXDERROR_SIGNALERR = 11,
+        // The engine's names; file I/O errors (VXDERR_FILEIO) are a code of the newer protocol revision.
+        VXDERR_INTERNAL = VXDERROR_FAILURE, VXDERR_RTSPCALL = VXDERROR_RTSPERROR, VXDERR_HTTP = VXDERROR_HTTPERROR,
+        VXDERR_STREAM = VXDERROR_STREAMERROR, VXDERR_FILEIO = 12, None = VXDERROR_NONE,
     }
 
     #endregion
@@ -251,6 +276,8 @@ namespace elnoVex.utils
         PRIMARY_IFRAME = 1,
         SECONDARY_FULL_FRAME = 2,
         SECONDARY_IFRAME = 3,
+        // None: no start-up mode is sent. Primary, IFrame and Secondary are 022's names.
+        None = -1, Primary = PRIMARY_FULL_FRAME, IFrame = PRIMARY_IFRAME, Secondary = SECONDARY_FULL_FRAME,
     }
 
     /// <summary>
