@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.ServiceModel;
-using Dranetia.Phoenix.Common.Configuration;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Serialization;
 using Dranetia.Phoenix.Common.Threading;

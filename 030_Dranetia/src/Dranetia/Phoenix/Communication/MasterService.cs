@@ -3,7 +3,6 @@ using System.Reactive.Concurrency;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using Communication.Services;
-using Dranetia.Phoenix.Common.Configuration;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Instrumentation;
 using Dranetia.Phoenix.Common.Logging;
@@ -86,6 +85,9 @@ namespace Dranetia.Phoenix.Communication
 
                 _serviceHost.Close();
                 _serviceHost = null;
+
+                _sharedDisplayServiceHost?.Close();
+                _sharedDisplayServiceHost = null;
 
                 _memoryUsageWatcher.Dispose();
                 _memoryUsageWatcher = null;

@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.Common.Configuration;
 using Dranetia.Phoenix.Communication;
 using Topshelf;
 
