@@ -17,8 +17,13 @@ namespace Dranetia.Serenity.Resources
 
         public virtual bool CanDelete => Store != null;
 
-        public virtual Task<bool> SaveAsync() => Task.FromResult(Store != null && Store.Save(this));
+        public virtual Task<bool> SaveAsync() => Task.FromResult(Store != null && SaveToStore());
 
-        public virtual Task<bool> DeleteAsync() => Task.FromResult(Store != null && Store.Delete(this));
+        public virtual Task<bool> DeleteAsync() => Task.FromResult(Store != null && DeleteFromStore());
+
+        /// <summary>Writes this resource to its store; each kind of resource says how.</summary>
+        internal virtual bool SaveToStore() => false;
+
+        internal virtual bool DeleteFromStore() => false;
     }
 }

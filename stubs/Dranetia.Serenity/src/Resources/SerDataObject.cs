@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a data object, a piece of client state kept on the server.
 namespace Dranetia.Serenity.Resources
 {
+    using System.Collections.Generic;
     using Dranetia.Serenity.Interfaces;
     using Newtonsoft.Json;
 
@@ -16,6 +17,10 @@ namespace Dranetia.Serenity.Resources
 
         [JsonProperty(PropertyName = "data")]
         public string Data { get; set; }
+
+        internal override bool SaveToStore() => Store.Save(this, Store.DataObjectList, null, Id, new Dictionary<string, object>());
+
+        internal override bool DeleteFromStore() => Store.Delete(this, Store.DataObjectList, null, Id);
 
         [JsonProperty(PropertyName = "owner")]
         public virtual string Owner

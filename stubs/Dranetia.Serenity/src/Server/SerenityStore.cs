@@ -21,7 +21,7 @@ namespace Dranetia.Serenity.Server
         private readonly object _lock = new object();
         private readonly List<StoreUser> _users = new List<StoreUser>();
         private readonly List<StoreDevice> _devices = new List<StoreDevice>();
-        private readonly List<StoreDataSource> _dataSources = new List<StoreDataSource>();
+        private readonly List<ISerDataSource> _dataSources = new List<ISerDataSource>();
         private readonly List<StoreEvent> _events = new List<StoreEvent>();
         private readonly List<SerDataObject> _dataObjects = new List<SerDataObject>();
         private readonly List<StoreEventNotifier> _notifiers = new List<StoreEventNotifier>();
@@ -52,26 +52,22 @@ namespace Dranetia.Serenity.Server
         public ISerUser AddUser(string name, string password)
         {
             var user = new StoreUser(this, name, password);
-            lock (_lock)
-            {
-                _users.Add(user);
-            }
-
-            Publish("admin/user_added", user.Id, null);
+            user.SaveAsync();
             return user;
         }
 
         public ISerDevice AddDevice(string name, string ip, DeviceType type)
         {
             var device = new StoreDevice(this) { Name = name, Ip = ip, DeviceType = type };
-            return Add(device, _devices, "admin/device_added", device.Id);
+            device.SaveAsync();
+            return device;
         }
 
         public ISerDataSource AddDataSource(string name, int? number, ISerDevice device = null)
         {
             var dataSource = new StoreDataSource(this, device as StoreDevice) { Name = name, Number = number };
-            dataSource.Saved();
-            return Add(dataSource, _dataSources, "admin/data_source_added", dataSource.ID);
+            dataSource.SaveAsync();
+            return dataSource;
         }
 
         internal static string HostOf(string address)
@@ -95,11 +91,19 @@ namespace Dranetia.Serenity.Server
             }
         }
 
+        internal List<StoreUser> UserList => _users;
+
+        internal List<StoreDevice> DeviceList => _devices;
+
+        internal List<ISerDataSource> DataSourceList => _dataSources;
+
+        internal List<SerDataObject> DataObjectList => _dataObjects;
+
         internal List<StoreUser> Users() => Snapshot(_users);
 
         internal List<StoreDevice> Devices() => Snapshot(_devices);
 
-        internal List<StoreDataSource> DataSources() => Snapshot(_dataSources);
+        internal List<ISerDataSource> DataSources() => Snapshot(_dataSources);
 
         internal List<StoreEvent> Events() => Snapshot(_events);
 
@@ -136,73 +140,28 @@ namespace Dranetia.Serenity.Server
             return evt;
         }
 
-        internal bool Save(ModifiableResource resource)
+        /// <summary>Stores a resource that is new, or reports the fields that changed on one it holds.</summary>
+        internal bool Save<T>(T item, List<T> list, string kind, string id, IDictionary<string, object> changes)
         {
-            switch (resource)
-            {
-                case StoreDataSource ds:
-                    var changes = ds.Changes();
-                    ds.Saved();
-                    if (changes.Count > 0)
-                    {
-                        Publish("admin/data_source_modified", ds.ID, changes);
-                    }
-
-                    return true;
-                case StoreDevice device:
-                    Publish("admin/device_modified", device.Id, null);
-                    return true;
-                case StoreUser user:
-                    Publish("admin/user_modified", user.Id, null);
-                    return true;
-                case SerDataObject dataObject:
-                    lock (_lock)
-                    {
-                        if (!_dataObjects.Contains(dataObject))
-                        {
-                            _dataObjects.Add(dataObject);
-                        }
-                    }
-
-                    return true;
-                default:
-                    return false;
-            }
-        }
-
-        internal bool Delete(ModifiableResource resource)
-        {
-            switch (resource)
-            {
-                case StoreDataSource ds:
-                    return Remove(ds, _dataSources, "admin/data_source_removed", ds.ID);
-                case StoreDevice device:
-                    return Remove(device, _devices, "admin/device_removed", device.Id);
-                case StoreUser user:
-                    return Remove(user, _users, "admin/user_removed", user.Id);
-                case SerDataObject dataObject:
-                    lock (_lock)
-                    {
-                        return _dataObjects.Remove(dataObject);
-                    }
-
-                default:
-                    return false;
-            }
-        }
-
-        private T Add<T>(T item, List<T> list, string situationType, string id)
-        {
+            bool added;
             lock (_lock)
             {
-                list.Add(item);
+                added = !list.Contains(item);
+                if (added)
+                {
+                    list.Add(item);
+                }
             }
 
-            Publish(situationType, id, null);
-            return item;
+            if (kind != null && (added || changes == null || changes.Count > 0))
+            {
+                Publish("admin/" + kind + (added ? "_added" : "_modified"), id, added ? null : changes);
+            }
+
+            return true;
         }
 
-        private bool Remove<T>(T item, List<T> list, string situationType, string id)
+        internal bool Delete<T>(T item, List<T> list, string kind, string id)
         {
             bool removed;
             lock (_lock)
@@ -210,9 +169,9 @@ namespace Dranetia.Serenity.Server
                 removed = list.Remove(item);
             }
 
-            if (removed)
+            if (removed && kind != null)
             {
-                Publish(situationType, id, null);
+                Publish("admin/" + kind + "_removed", id, null);
             }
 
             return removed;

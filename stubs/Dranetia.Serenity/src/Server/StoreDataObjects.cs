@@ -31,7 +31,7 @@ namespace Dranetia.Serenity.Server
                 Owner = request.Global ? null : _owner,
                 Store = _store,
             };
-            _store.Save(dataObject);
+            dataObject.SaveAsync();
             Items.Add(dataObject);
             return Task.FromResult(true);
         }

@@ -51,8 +51,6 @@ namespace Dranetia.Serenity.Server
 
         public bool IsPTZ { get; set; }
 
-        public BitmapImage LastSnapShot { get; set; }
-
         public bool Live { get; set; }
 
         public ISerMember Member { get; set; }

@@ -4,6 +4,7 @@ namespace Dranetia.Serenity.Server
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
+    using System.Windows.Media.Imaging;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Resources;
 
@@ -12,6 +13,7 @@ namespace Dranetia.Serenity.Server
         private readonly StoreDevice _device;
         private string _savedName;
         private int? _savedNumber;
+        private object _lastSnapShot;
 
         internal StoreDataSource(SerenityStore store, StoreDevice device)
         {
@@ -38,7 +40,23 @@ namespace Dranetia.Serenity.Server
 
         public DataSourceType DataSourceType => DataSourceType.Video;
 
+        /// <summary>Kept as a plain object, so that the type loads where WPF does not (tests under Mono).</summary>
+        public BitmapImage LastSnapShot
+        {
+            get => (BitmapImage)_lastSnapShot;
+            set => _lastSnapShot = value;
+        }
+
         public Task<ISerDevice> GetDevice() => Task.FromResult<ISerDevice>(_device);
+
+        internal override bool SaveToStore()
+        {
+            var changes = Changes();
+            Saved();
+            return Store.Save<ISerDataSource>(this, Store.DataSourceList, "data_source", ID, changes);
+        }
+
+        internal override bool DeleteFromStore() => Store.Delete<ISerDataSource>(this, Store.DataSourceList, "data_source", ID);
 
         /// <summary>The fields changed since the last save, as the server reports them in a modified event.</summary>
         internal Dictionary<string, object> Changes()

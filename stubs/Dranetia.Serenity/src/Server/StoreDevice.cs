@@ -10,6 +10,9 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreDevice : ModifiableResource, ISerDevice
     {
+        private string _savedName;
+        private string _savedIp;
+
         internal StoreDevice(SerenityStore store)
         {
             Store = store;
@@ -34,5 +37,25 @@ namespace Dranetia.Serenity.Server
         }
 
         public Task<bool> DeleteDeviceAsync() => DeleteAsync();
+
+        internal override bool SaveToStore()
+        {
+            var changes = new Dictionary<string, object>();
+            if (Name != _savedName)
+            {
+                changes["name"] = Name;
+            }
+
+            if (Ip != _savedIp)
+            {
+                changes["ip"] = Ip;
+            }
+
+            _savedName = Name;
+            _savedIp = Ip;
+            return Store.Save(this, Store.DeviceList, "device", Id, changes);
+        }
+
+        internal override bool DeleteFromStore() => Store.Delete(this, Store.DeviceList, "device", Id);
     }
 }

@@ -47,6 +47,10 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult(new SerenityResponse(true, null, null));
         }
 
+        internal override bool SaveToStore() => Store.Save(this, Store.UserList, "user", Id, null);
+
+        internal override bool DeleteFromStore() => Store.Delete(this, Store.UserList, "user", Id);
+
         public bool IsSameAs(string userRepresentation) => string.Equals(userRepresentation, Name, StringComparison.OrdinalIgnoreCase);
     }
 }
