@@ -130,5 +130,7 @@ namespace Dranetia.Serenity.Interfaces
         string WebAppUrl { get; }
 
         bool Enabled { get; }
+
+        string Model { get; }
     }
 }

@@ -43,5 +43,7 @@ namespace Dranetia.Serenity.Interfaces
         string UserName { get; set; }
 
         object Vendor { get; set; }
+
+        string Model { get; set; }
     }
 }

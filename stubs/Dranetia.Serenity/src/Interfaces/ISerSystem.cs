@@ -75,7 +75,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<IList<ISerEvent>> GetRetroactiveWebSocketEvents(int maxEvents, DateTime? searchStartTime = null);
         Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams);
         Task<ISerDataObjects> GetSerDataObjectsAsync();
-        Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create);
+        Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create = false);
         Task<ISerEventNotifier> GetSerEventNotifierAsync(bool userNotifications);
         Task<ISerEventNotifier> GetSerEventNotifierAsync(bool userNotifications, bool allEvents);
         Task<IList<ISerSituation>> GetSituationsAsync(IDictionary<string, string> queryParams = null, bool forceReload = false);

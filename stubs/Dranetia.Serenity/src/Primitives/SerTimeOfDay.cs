@@ -3,5 +3,15 @@ namespace Dranetia.Serenity.Primitives
 {
     public class SerTimeOfDay
     {
+        public SerTimeOfDay()
+        {
+        }
+
+        public SerTimeOfDay(System.TimeSpan timeOfDay)
+        {
+            TimeOfDay = timeOfDay;
+        }
+
+        public System.TimeSpan TimeOfDay { get; set; }
     }
 }

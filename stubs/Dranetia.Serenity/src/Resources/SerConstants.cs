@@ -1,35 +1,19 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): constants of the server's API.
 namespace Dranetia.Serenity.Resources
 {
     using System;
-    using System.Collections.Generic;
-    using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
-    public class SerConstants
+    public static class SerConstants
     {
-        public Version SERENITY_VERSION_51 { get; set; }
+        /// <summary>The query key of a sort order.</summary>
+        public const string SORT = "sort";
 
-        public Version SERENITY_VERSION_510 { get; set; }
-
-        public Version SERENITY_VERSION_53 { get; set; }
-
-        public Version SERENITY_VERSION_54 { get; set; }
-
-        public Version SERENITY_VERSION_56 { get; set; }
-
-        public Version SERENITY_VERSION_58 { get; set; }
-
-        public Version SERENITY_VERSION_59 { get; set; }
-
-        public string SORT { get; set; }
+        public static readonly Version SERENITY_VERSION_51 = new Version(5, 1);
+        public static readonly Version SERENITY_VERSION_53 = new Version(5, 3);
+        public static readonly Version SERENITY_VERSION_54 = new Version(5, 4);
+        public static readonly Version SERENITY_VERSION_56 = new Version(5, 6);
+        public static readonly Version SERENITY_VERSION_58 = new Version(5, 8);
+        public static readonly Version SERENITY_VERSION_59 = new Version(5, 9);
+        public static readonly Version SERENITY_VERSION_510 = new Version(5, 10);
     }
 }

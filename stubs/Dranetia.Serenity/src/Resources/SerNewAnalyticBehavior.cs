@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Resources
     using Dranetia.Serenity.Resources.Requests;
     using Dranetia.Serenity.Utils;
 
-    public class SerNewAnalyticBehavior
+    public class SerNewAnalyticBehavior : ISerNewAnalyticBehavior
     {
         public SerObjectInZone ObjectInZone { get; set; }
 
@@ -23,5 +23,9 @@ namespace Dranetia.Serenity.Resources
         public SerObjectWrongWayZone ObjectWrongWayZone { get; set; }
 
         public object Severity { get; set; }
+
+        public AnalyticBehaviorType BehaviorType { get; set; }
+
+        public string Name { get; set; }
     }
 }

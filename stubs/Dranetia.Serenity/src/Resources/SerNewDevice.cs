@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Resources
     using Dranetia.Serenity.Resources.Requests;
     using Dranetia.Serenity.Utils;
 
-    public class SerNewDevice
+    public class SerNewDevice : ISerNewDevice
     {
         public string Host { get; set; }
 
@@ -23,5 +23,27 @@ namespace Dranetia.Serenity.Resources
         public string Password { get; set; }
 
         public string UserName { get; set; }
+
+        public bool AutoCommission { get; set; }
+
+        public DeviceType DeviceType { get; set; }
+
+        public object DriverData { get; set; }
+
+        public object DriverType { get; set; }
+
+        public HashSet<Uri> Endpoints { get; set; }
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public int Port { get; set; }
+
+        public object Serial { get; set; }
+
+        public object Vendor { get; set; }
+
+        public string Model { get; set; }
     }
 }

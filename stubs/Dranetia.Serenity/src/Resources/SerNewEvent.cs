@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Resources
     using Dranetia.Serenity.Resources.Requests;
     using Dranetia.Serenity.Utils;
 
-    public class SerNewEvent
+    public class SerNewEvent : ISerNewEvent
     {
         public string SituationType { get; set; }
 
@@ -23,5 +23,7 @@ namespace Dranetia.Serenity.Resources
         public string SourceUserName { get; set; }
 
         public System.DateTime Time { get; set; }
+
+        public IEnumerable<KeyValuePair<string, object>> Properties { get; set; }
     }
 }

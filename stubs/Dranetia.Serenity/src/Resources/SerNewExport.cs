@@ -14,10 +14,14 @@ namespace Dranetia.Serenity.Resources
     using Dranetia.Serenity.Resources.Requests;
     using Dranetia.Serenity.Utils;
 
-    public class SerNewExport
+    public class SerNewExport : ISerNewExport
     {
         public object Export_Clips { get; set; }
 
         public string SystemId { get; set; }
+
+        public string Name { get; set; }
+
+        public object Protect { get; set; }
     }
 }

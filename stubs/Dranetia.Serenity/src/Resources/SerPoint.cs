@@ -19,5 +19,15 @@ namespace Dranetia.Serenity.Resources
         public double X { get; set; }
 
         public double Y { get; set; }
+
+        public SerPoint()
+        {
+        }
+
+        public SerPoint(System.Windows.Point point)
+        {
+            X = point.X;
+            Y = point.Y;
+        }
     }
 }

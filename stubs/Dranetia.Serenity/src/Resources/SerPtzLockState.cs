@@ -19,5 +19,18 @@ namespace Dranetia.Serenity.Resources
         public bool Lock { get; set; }
 
         public string Owner { get; set; }
+
+        public SerPtzLockState()
+        {
+        }
+
+        /// <summary>A lock request: held for the given seconds (null: until released), or a release.</summary>
+        public SerPtzLockState(uint? expireSeconds, bool lockState)
+        {
+            ExpireSeconds = expireSeconds;
+            Lock = lockState;
+        }
+
+        public uint? ExpireSeconds { get; set; }
     }
 }

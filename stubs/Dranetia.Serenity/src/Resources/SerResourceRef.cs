@@ -3,5 +3,18 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerResourceRef
     {
+        public SerResourceRef()
+        {
+        }
+
+        public SerResourceRef(string id, string type)
+        {
+            Id = id;
+            Type = type;
+        }
+
+        public string Id { get; set; }
+
+        public string Type { get; set; }
     }
 }

@@ -113,6 +113,8 @@ namespace Dranetia.Serenity.Server
 
         public bool Enabled { get; set; }
 
+        public string Model { get; set; }
+
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");
     }

@@ -39,6 +39,7 @@ namespace Dranetia.Serenity.Transport
                        ?? throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.AuthBadCredentials);
 
             var client = new SerenityClient(store, user, clientId);
+            SerCoreSupportedVersion.SerenityVersion = store.Version;
             Sessions[client.AuthToken] = client;
             return Task.FromResult<ISerenityClient>(client);
         }

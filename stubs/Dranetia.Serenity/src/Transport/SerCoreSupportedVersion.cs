@@ -1,22 +1,13 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the API version of the system last logged in to.
 namespace Dranetia.Serenity.Transport
 {
     using System;
-    using System.Collections.Generic;
-    using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
-    public class SerCoreSupportedVersion
+    public static class SerCoreSupportedVersion
     {
-        public Version SerenityVersion { get; set; }
+        /// <summary>Set by each login to the version the system serves; null before any login.</summary>
+        public static Version SerenityVersion { get; set; }
+
+        public static bool IsSerenityVersionFourOrGreater() => SerenityVersion != null && SerenityVersion.Major >= 4;
     }
 }

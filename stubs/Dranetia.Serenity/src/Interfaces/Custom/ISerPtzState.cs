@@ -16,13 +16,13 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
     public interface ISerPtzState
     {
-        System.Windows.Point CropBounds { get; }
+        System.Windows.Rect CropBounds { get; }
 
-        object ImmersiveCoordinate { get; }
+        SerCoordinate ImmersiveCoordinate { get; }
 
-        object ImmersiveDividerPos { get; }
+        double? ImmersiveDividerPos { get; }
 
-        bool IsImmersiveDividerDynamic { get; }
+        bool? IsImmersiveDividerDynamic { get; }
 
         bool IsNull();
 

@@ -1,7 +1,22 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources.Custom
 {
-    public class SerLaunchReply
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Enums;
+    using System.Threading.Tasks;
+    using System.Collections.Generic;
+    using System;
+    public class SerLaunchReply : ISerLaunchReply
     {
+        public ISerDestination Destination { get; set; }
+
+        public string RequestId { get; set; }
+
+        public LaunchReplyStatus Status { get; set; }
+
+        public static ISerLaunchReply ParseData(string data) => data.DeserializeSerDataObject<SerLaunchReply>();
     }
 }

@@ -19,5 +19,7 @@ namespace Dranetia.Serenity.Resources.Custom
         public string ClientId { get; set; }
 
         public object ViewsToDestinations { get; set; }
+
+        public static SerLaunchViews ParseData(string data) => data.DeserializeSerDataObject<SerLaunchViews>();
     }
 }

@@ -1,7 +1,22 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources.Custom
 {
-    public class SerNewClientPushEvent
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Enums;
+    using System.Threading.Tasks;
+    using System.Collections.Generic;
+    using System;
+    public class SerNewClientPushEvent : ISerNewEvent
     {
+        public string SituationType { get; set; }
+
+        public string SourceDeviceID { get; set; }
+
+        public string SourceUserName { get; set; }
+
+        public IEnumerable<KeyValuePair<string, object>> Properties { get; set; }
     }
 }

@@ -1,7 +1,32 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources.Custom
 {
-    public class SerPlaybackState
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Enums;
+    using System.Threading.Tasks;
+    using System.Collections.Generic;
+    using System;
+    public class SerPlaybackState : ISerPlaybackState
     {
+        public object Clone() => MemberwiseClone();
+
+        public System.DateTime EndRange { get; set; }
+
+        public bool IsMultiTabSyncMode { get; set; }
+
+        public double PlaybackScopeInMinutes { get; set; }
+
+        public object PlayParameter { get; set; }
+
+        public int Speed { get; set; }
+
+        public System.DateTime StartRange { get; set; }
+
+        public System.DateTime Timestamp { get; set; }
+
+        public object VcrMode { get; set; }
     }
 }

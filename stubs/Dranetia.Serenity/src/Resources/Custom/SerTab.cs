@@ -14,8 +14,67 @@ namespace Dranetia.Serenity.Resources.Custom
     using Dranetia.Serenity.Resources.Requests;
     using Dranetia.Serenity.Utils;
 
-    public class SerTab
+    public class SerTab : ISerTab
     {
-        public object CLIENT_TYPE { get; set; }
+        public uint ActiveCellIndex { get; set; }
+
+        public void ApplyVideoQualitySettingsToTab() => throw new NotSupportedException(nameof(ApplyVideoQualitySettingsToTab) + " is not held by the stand-in.");
+
+        public object Cells { get; set; }
+
+        public object Clone() => MemberwiseClone();
+
+        public object CollaborationOption { get; set; }
+
+        public LayoutType CurrentLayoutId { get; set; }
+
+        public Guid Id { get; set; }
+
+        public System.DateTime InvestigationCurrentTime { get; set; }
+
+        public System.DateTime InvestigationEndTime { get; set; }
+
+        public System.DateTime InvestigationStartTime { get; set; }
+
+        public object KeyboardShortcut { get; set; }
+
+        public int MaximizedCellIndex { get; set; }
+
+        public System.DateTime ModifiedDate { get; set; }
+
+        public string Name { get; set; }
+
+        public void RemoveTabSettings() => throw new NotSupportedException(nameof(RemoveTabSettings) + " is not held by the stand-in.");
+
+        public Guid SavedID { get; set; }
+
+        public string SelectedMonitorWallId { get; set; }
+
+        public ISerDataObject SerDataObject { get; set; }
+
+        public void StoreTabSettings() => throw new NotSupportedException(nameof(StoreTabSettings) + " is not held by the stand-in.");
+
+        public ISerPlaybackState SyncPlaybackState { get; set; }
+
+        public object TabModeModelSerialized { get; set; }
+
+        public TabType TabType { get; set; }
+
+        public int VideoQuality { get; set; }
+
+        /// <summary>The client type under which tabs are kept as data objects.</summary>
+        public const string CLIENT_TYPE = "phx_tab";
+
+        /// <summary>Reads a tab from the JSON of its data object, keeping the data object with it.</summary>
+        public static ISerTab ParseDataObject(ISerDataObject serDataObject)
+        {
+            var tab = serDataObject?.Data.DeserializeSerDataObject<SerTab>();
+            if (tab != null)
+            {
+                tab.SerDataObject = serDataObject;
+            }
+
+            return tab;
+        }
     }
 }

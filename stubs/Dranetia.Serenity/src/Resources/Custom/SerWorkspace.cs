@@ -1,7 +1,67 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources.Custom
 {
-    public class SerWorkspace
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Enums;
+    using System.Threading.Tasks;
+    using System.Collections.Generic;
+    using System;
+    public class SerWorkspace : ISerWorkspace
     {
+        public Guid ActiveWindowId { get; set; }
+
+        public void ApplyStoredSettingsToTabs() => throw new NotSupportedException(nameof(ApplyStoredSettingsToTabs) + " is not held by the stand-in.");
+
+        public object Clone() => MemberwiseClone();
+
+        public Guid Id { get; set; }
+
+        public bool IsDirty { get; set; }
+
+        public bool IsExplicitlySaved { get; set; }
+
+        public string KeyboardShortcut { get; set; }
+
+        public bool LastLoaded { get; set; }
+
+        public System.DateTime ModifiedDate { get; set; }
+
+        public string Name { get; set; }
+
+        public string Owner { get; set; }
+
+        public string OwnerFriendlyName { get; set; }
+
+        public ISerWindow PrimeWindow { get; set; }
+
+        public void RemoveWorkspaceTabSettings() => throw new NotSupportedException(nameof(RemoveWorkspaceTabSettings) + " is not held by the stand-in.");
+
+        public Guid SavedFromId { get; set; }
+
+        public ISerDataObject SerDataObject { get; set; }
+
+        public void StoreWorkspaceTabSettings(string name) => throw new NotSupportedException(nameof(StoreWorkspaceTabSettings) + " is not held by the stand-in.");
+
+        public List<ISerWindow> Windows { get; set; }
+
+        public byte WorkspacePresetIndex { get; set; }
+
+        /// <summary>The client type under which workspaces are kept as data objects.</summary>
+        public const string CLIENT_TYPE = "phx_workspace";
+
+        /// <summary>Reads a workspace from the JSON of its data object, keeping the data object with it.</summary>
+        public static ISerWorkspace ParseDataObject(ISerDataObject serDataObject)
+        {
+            var workspace = serDataObject?.Data.DeserializeSerDataObject<SerWorkspace>();
+            if (workspace != null)
+            {
+                workspace.SerDataObject = serDataObject;
+            }
+
+            return workspace;
+        }
     }
 }
