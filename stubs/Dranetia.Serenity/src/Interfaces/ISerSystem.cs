@@ -55,7 +55,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<bool> AddExport(ISerNewExport serNewExport);
         Task<ISerRole> GetRoleByNameAsync(string roleName);
         Task<bool> DoesUIOrMonitorDeviceAlreadyExist(string workstationName);
-        Task<IList<ISerDataSource>> GetAllDataSourcesAsync(Func<PageData<ISerDataSource>, bool> pageCallback = null);
+        Task<IList<ISerDataSource>> GetAllDataSourcesAsync(Func<PageData<ISerDataSource>, bool> pageCallback);
         Task<IList<ISerDataSource>> GetAllDataSourcesAsync(string dataSourceId = null, bool embedStorageDetails = false, IList<string> tags = null, Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string type = null);
         Task<IList<ISerDevice>> GetAllDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool embedDataSources = false, Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100);
         Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime startTime, DateTime endTime, string dataSourceID);
@@ -75,7 +75,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<IList<ISerEvent>> GetRetroactiveWebSocketEvents(int maxEvents, DateTime? searchStartTime = null);
         Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams);
         Task<ISerDataObjects> GetSerDataObjectsAsync();
-        Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create);
+        Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create = false);
         Task<ISerEventNotifier> GetSerEventNotifierAsync(bool userNotifications);
         Task<ISerEventNotifier> GetSerEventNotifierAsync(bool userNotifications, bool allEvents);
         Task<IList<ISerSituation>> GetSituationsAsync(IDictionary<string, string> queryParams = null, bool forceReload = false);
