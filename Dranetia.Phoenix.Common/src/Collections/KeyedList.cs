@@ -25,7 +25,15 @@ namespace Dranetia.Phoenix.Common.Collections
             AddRange(items);
         }
 
+        private static readonly System.Random Randomizer = new System.Random();
+
         public IEnumerable<TKey> Keys => _byKey.Keys;
+
+        /// <summary>Reads an item's key.</summary>
+        public Func<TItem, TKey> KeySelector => _keySelector;
+
+        /// <summary>Open while a batch of changes runs; an observable list tells its views once, when it ends.</summary>
+        public SimpleScope MajorChange { get; } = new SimpleScope();
 
         public TItem this[TKey key] => _byKey[key];
 
@@ -42,6 +50,20 @@ namespace Dranetia.Phoenix.Common.Collections
         public TItem GetValueOrDefault(TKey key) => TryGetValue(key, out TItem item) ? item : default(TItem);
 
         public bool Remove(TKey key) => TryGetValue(key, out TItem item) && Remove(item);
+
+        public bool RemoveKey(TKey key) => Remove(key);
+
+        /// <summary>The item with the key, or default.</summary>
+        public TItem Find(TKey key) => GetValueOrDefault(key);
+
+        /// <summary>Any one of the items, or default when there is none.</summary>
+        public TItem Random()
+        {
+            lock (Randomizer)
+            {
+                return Count == 0 ? default(TItem) : this[Randomizer.Next(Count)];
+            }
+        }
 
         public virtual void AddRange(IEnumerable<TItem> items)
         {

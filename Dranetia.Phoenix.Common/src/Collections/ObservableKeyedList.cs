@@ -9,19 +9,47 @@ namespace Dranetia.Phoenix.Common.Collections
     public class ObservableKeyedList<TKey, TItem> : KeyedList<TKey, TItem>, INotifyCollectionChanged, INotifyPropertyChanged
     {
         private bool _suppressNotifications;
+        private bool _notificationsDisabled;
+        private bool _changedWhileQuiet;
+        private NotifyCollectionChangedEventHandler _collectionChanged;
 
         public ObservableKeyedList(Func<TItem, TKey> keySelector)
             : base(keySelector)
         {
+            MajorChange.Ended += (s, e) => OnQuietEnded();
         }
 
         public ObservableKeyedList(Func<TItem, TKey> keySelector, IEnumerable<TItem> items)
-            : base(keySelector)
+            : this(keySelector)
         {
             AddRange(items);
         }
 
-        public event NotifyCollectionChangedEventHandler CollectionChanged;
+        public event NotifyCollectionChangedEventHandler CollectionChanged
+        {
+            add
+            {
+                _collectionChanged += value;
+                Notifier.IsBound = _collectionChanged != null;
+            }
+            remove
+            {
+                _collectionChanged -= value;
+                Notifier.IsBound = _collectionChanged != null;
+            }
+        }
+
+        /// <summary>Tells whether a view is bound to the list (listens to its changes).</summary>
+        public CollectionNotifier Notifier { get; } = new CollectionNotifier();
+
+        /// <summary>Holds back the change events until <see cref="EnableNotifications"/>, which raises one Reset.</summary>
+        public void DisableNotifications() => _notificationsDisabled = true;
+
+        public void EnableNotifications()
+        {
+            _notificationsDisabled = false;
+            OnQuietEnded();
+        }
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -72,15 +100,29 @@ namespace Dranetia.Phoenix.Common.Collections
 
         private void OnReset() => Raise(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 
+        private void OnQuietEnded()
+        {
+            if (_changedWhileQuiet && !_notificationsDisabled && !MajorChange.IsActive)
+            {
+                _changedWhileQuiet = false;
+                OnReset();
+            }
+        }
+
         private void Raise(NotifyCollectionChangedEventArgs args)
         {
             if (_suppressNotifications)
             {
                 return;
             }
+            if (_notificationsDisabled || MajorChange.IsActive)
+            {
+                _changedWhileQuiet = true;
+                return;
+            }
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Count"));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Item[]"));
-            CollectionChanged?.Invoke(this, args);
+            _collectionChanged?.Invoke(this, args);
         }
     }
 }

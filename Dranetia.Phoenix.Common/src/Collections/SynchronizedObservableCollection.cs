@@ -3,16 +3,19 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using Dranetia.Phoenix.Common.Threading;
 
 namespace Dranetia.Phoenix.Common.Collections
 {
     /// <summary>
     /// An observable collection that background threads may change: every change takes one lock, and
-    /// <see cref="ToList"/> gives a copy taken under it.
+    /// <see cref="ToList"/> gives a copy taken under it. One made by <see cref="Create"/> raises its change events on
+    /// the given dispatcher, so views bound to it are told on their own thread.
     /// </summary>
     public class SynchronizedObservableCollection<T> : ObservableCollection<T>
     {
         private readonly object _sync = new object();
+        private IDispatcher _dispatcher;
 
         public SynchronizedObservableCollection()
         {
@@ -24,6 +27,35 @@ namespace Dranetia.Phoenix.Common.Collections
         }
 
         public object SyncRoot => _sync;
+
+        public static SynchronizedObservableCollection<T> Create(IDispatcher dispatcher, IEnumerable<T> items = null)
+        {
+            return new SynchronizedObservableCollection<T>(items) { _dispatcher = dispatcher };
+        }
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            if (_dispatcher == null)
+            {
+                base.OnCollectionChanged(e);
+            }
+            else
+            {
+                _dispatcher.Dispatch(() => base.OnCollectionChanged(e));
+            }
+        }
+
+        protected override void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            if (_dispatcher == null)
+            {
+                base.OnPropertyChanged(e);
+            }
+            else
+            {
+                _dispatcher.Dispatch(() => base.OnPropertyChanged(e));
+            }
+        }
 
         public List<T> ToList()
         {

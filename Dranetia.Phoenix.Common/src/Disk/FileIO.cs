@@ -15,6 +15,8 @@ namespace Dranetia.Phoenix.Common.Disk
 
         public string ReadAllText(string path) => File.ReadAllText(path);
 
+        public string[] ReadAllLines(string path) => File.ReadAllLines(path);
+
         public byte[] ReadAllBytes(string path) => File.ReadAllBytes(path);
 
         public void WriteAllText(string path, string contents)

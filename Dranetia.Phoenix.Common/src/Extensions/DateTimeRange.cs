@@ -29,6 +29,11 @@ namespace Dranetia.Phoenix.Common.Extensions
 
         public bool Contains(DateTimeRange other) => other != null && Contains(other.Start) && Contains(other.End);
 
+        /// <summary>The same range with both ends of unspecified kind marked as the given kind.</summary>
+        public DateTimeRange SpecifyKindIfUnspecified(DateTimeKind kind) => new DateTimeRange(
+            Start.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(Start, kind) : Start,
+            End.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(End, kind) : End);
+
         public bool Intersects(DateTimeRange other) => other != null && Start <= other.End && other.Start <= End;
 
         public bool Equals(DateTimeRange other) => other != null && Start == other.Start && End == other.End;
@@ -55,7 +60,12 @@ namespace Dranetia.Phoenix.Common.Extensions
 
         public bool HasValue => Start.HasValue || End.HasValue;
 
+        /// <summary>True unless both ends are set and the end lies before the start.</summary>
+        public bool IsValid => !Start.HasValue || !End.HasValue || Start.Value <= End.Value;
+
         public bool Contains(DateTime time) => (!Start.HasValue || time >= Start.Value) && (!End.HasValue || time <= End.Value);
+
+        public bool IsWithinRange(DateTime time) => Contains(time);
 
         public bool Equals(DateTimeRangeNullable other) => other != null && Start == other.Start && End == other.End;
 

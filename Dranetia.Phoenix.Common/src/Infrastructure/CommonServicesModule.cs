@@ -13,7 +13,7 @@ namespace Dranetia.Phoenix.Common.Infrastructure
     {
         public void RegisterTypes(IUnityContainer container)
         {
-            container.RegisterType<IDispatcher, ApplicationDispatcher>(new ContainerControlledLifetimeManager());
+            container.RegisterInstance<IDispatcher>(new ApplicationDispatcher());
             container.RegisterType<ISchedulerFactory, SchedulerFactory>(new ContainerControlledLifetimeManager());
             container.RegisterType<IFileIO, FileIO>(new ContainerControlledLifetimeManager());
         }

@@ -13,6 +13,8 @@ namespace Dranetia.Phoenix.Common.Interfaces
 
         string ReadAllText(string path);
 
+        string[] ReadAllLines(string path);
+
         byte[] ReadAllBytes(string path);
 
         void WriteAllText(string path, string contents);

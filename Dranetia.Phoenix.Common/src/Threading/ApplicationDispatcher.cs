@@ -3,15 +3,23 @@ using System.Windows.Threading;
 namespace Dranetia.Phoenix.Common.Threading
 {
     /// <summary>
-    /// The dispatcher of the running WPF application (or of the current thread when there is none).
+    /// The program's UI dispatcher: the one it is given, else that of the running WPF application.
     /// </summary>
     public class ApplicationDispatcher : DispatcherWrapper
     {
+        private readonly Dispatcher _given;
+
         public ApplicationDispatcher()
             : base(null)
         {
         }
 
-        public override Dispatcher UnderlyingDispatcher => System.Windows.Application.Current?.Dispatcher;
+        public ApplicationDispatcher(Dispatcher dispatcher)
+            : base(dispatcher)
+        {
+            _given = dispatcher;
+        }
+
+        public override Dispatcher UnderlyingDispatcher => _given ?? System.Windows.Application.Current?.Dispatcher;
     }
 }

@@ -1,19 +1,63 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Messaging;
 
 namespace Dranetia.Phoenix.Common.ViewModel
 {
     /// <summary>
-    /// The base of the products' view models: an observable, validating object that its owner cleans up
-    /// (unsubscribes, stops timers) when its view goes away.
+    /// The base of the products' view models: an MvvmLight view model (messenger, Set, Cleanup) that validates
+    /// its properties by their DataAnnotations attributes and knows when its owner has cleaned it up.
     /// </summary>
-    public abstract class CommonViewModelBase : SeObservableObject, ICleanup
+    public abstract class CommonViewModelBase : ViewModelBase, INotifyDataErrorInfo
     {
+        private ValidationErrors _errors;
+
+        protected CommonViewModelBase()
+        {
+        }
+
+        protected CommonViewModelBase(IMessenger messenger)
+            : base(messenger)
+        {
+        }
+
+        public event EventHandler<DataErrorsChangedEventArgs> ErrorsChanged;
+
         /// <summary>True once <see cref="Cleanup"/> has run.</summary>
         public bool IsCleanedUp { get; private set; }
 
-        public virtual void Cleanup()
+        public bool HasErrors => Errors.HasErrors;
+
+        private ValidationErrors Errors => _errors ?? (_errors = new ValidationErrors(this, name => ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(name))));
+
+        public IEnumerable GetErrors(string propertyName) => Errors.Get(propertyName);
+
+        public override void Cleanup()
         {
+            base.Cleanup();
             IsCleanedUp = true;
         }
+
+        protected void NotifyPropertyChanged([CallerMemberName] string propertyName = null) => RaisePropertyChanged(propertyName);
+
+        protected void NotifyPropertyChanged<T>(Expression<Func<T>> propertyExpression) => RaisePropertyChanged(propertyExpression);
+
+        protected void ValidateProperty(string propertyName, object value) => Errors.Validate(propertyName, value);
+
+        /// <summary>Validates the property again when it holds errors, so that they clear once the value is mended.</summary>
+        protected void RevalidateProperty(object value, [CallerMemberName] string propertyName = null)
+        {
+            if (Errors.Contains(propertyName))
+            {
+                ValidateProperty(propertyName, value);
+            }
+        }
+
+        /// <summary>Validates every property that carries a validation attribute; true when none fails.</summary>
+        public virtual bool ValidateObject() => Errors.ValidateAll();
     }
 }

@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.ComponentModel.DataAnnotations;
-using System.Linq;
 using System.Linq.Expressions;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
@@ -18,7 +15,7 @@ namespace Dranetia.Phoenix.Common.ViewModel
     [DataContract]
     public class SeObservableObject : INotifyPropertyChanged, INotifyDataErrorInfo
     {
-        private IDictionary<string, IList<string>> _errors;
+        private ValidationErrors _errors;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -26,15 +23,11 @@ namespace Dranetia.Phoenix.Common.ViewModel
 
         protected PropertyChangedEventHandler PropertyChangedHandler => PropertyChanged;
 
-        private IDictionary<string, IList<string>> Errors => _errors ?? (_errors = new Dictionary<string, IList<string>>());
+        private ValidationErrors Errors => _errors ?? (_errors = new ValidationErrors(this, NotifyErrorsChanged));
 
-        public bool HasErrors => Errors.Count > 0;
+        public bool HasErrors => Errors.HasErrors;
 
-        public IEnumerable GetErrors(string propertyName)
-        {
-            IList<string> errors;
-            return propertyName != null && Errors.TryGetValue(propertyName, out errors) ? errors.ToList() : new List<string>();
-        }
+        public IEnumerable GetErrors(string propertyName) => Errors.Get(propertyName);
 
         protected virtual void RaisePropertyChanged([CallerMemberName] string propertyName = null)
         {
@@ -83,20 +76,7 @@ namespace Dranetia.Phoenix.Common.ViewModel
         }
 
         /// <summary>Checks the value against the property's validation attributes and records the failures.</summary>
-        protected void ValidateProperty(string propertyName, object value)
-        {
-            var results = new List<ValidationResult>();
-            var context = new ValidationContext(this, null, null) { MemberName = propertyName };
-            if (Validator.TryValidateProperty(value, context, results))
-            {
-                Errors.Remove(propertyName);
-            }
-            else
-            {
-                Errors[propertyName] = results.Select(r => r.ErrorMessage).ToList();
-            }
-            NotifyErrorsChanged(propertyName);
-        }
+        protected void ValidateProperty(string propertyName, object value) => Errors.Validate(propertyName, value);
 
         protected virtual void ValidateProperty<T>(Expression<Func<T>> propertyExpression, object value)
         {
@@ -109,24 +89,13 @@ namespace Dranetia.Phoenix.Common.ViewModel
         /// <summary>Validates the property again when it holds errors, so that they clear once the value is mended.</summary>
         protected void RevalidateProperty(object value, [CallerMemberName] string propertyName = null)
         {
-            if (propertyName != null && Errors.ContainsKey(propertyName))
+            if (Errors.Contains(propertyName))
             {
                 ValidateProperty(propertyName, value);
             }
         }
 
         /// <summary>Validates every property that carries a validation attribute; true when none fails.</summary>
-        public virtual bool ValidateObject()
-        {
-            Errors.Clear();
-            foreach (PropertyInfo property in GetType().GetProperties())
-            {
-                if (property.GetIndexParameters().Length == 0 && property.GetCustomAttributes(typeof(ValidationAttribute), true).Any())
-                {
-                    ValidateProperty(property.Name, property.GetValue(this, null));
-                }
-            }
-            return !HasErrors;
-        }
+        public virtual bool ValidateObject() => Errors.ValidateAll();
     }
 }

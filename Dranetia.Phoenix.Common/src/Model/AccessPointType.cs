@@ -1,0 +1,14 @@
+namespace Dranetia.Phoenix.Common.Model
+{
+    /// <summary>The kind of an access point.</summary>
+    public enum AccessPointType
+    {
+        Unknown,
+        Door,
+        DoorWithReader,
+        Gate,
+        DOOR = Door,
+        DOOR_WITH_READER = DoorWithReader,
+        GATE = Gate
+    }
+}

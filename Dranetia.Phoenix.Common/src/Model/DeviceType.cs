@@ -1,0 +1,76 @@
+using System;
+
+namespace Dranetia.Phoenix.Common.Model
+{
+    /// <summary>
+    /// The kinds of devices, as flags so that a filter can hold several. The low bits form the groups that the
+    /// device list filters by: cameras 18, recorders 128, servers 58916, others 6473.
+    /// </summary>
+    [Flags]
+    public enum DeviceType : long
+    {
+        None = 0,
+        Unset = 0,
+        Unknown = 0,
+        UNKNOWN = 0,
+        IO = 1L << 0,
+        Camera = 1L << 1,
+        Decoder = 1L << 2,
+        Monitor = 1L << 3,
+        IpCamera = 1L << 4,
+        Encoder = 1L << 5,
+        Joystick = 1L << 6,
+        Recorder = 1L << 7,
+        Panel = 1L << 8,
+        MediaGateway = 1L << 9,
+        NVR = 1L << 10,
+        Sensor = 1L << 11,
+        Switcher = 1L << 12,
+        Player = 1L << 13,
+        Vms = 1L << 14,
+        ArchivePool = 1L << 15,
+        ADC = 1L << 16,
+        ANALOG = 1L << 17,
+        AnalogCamera = 1L << 18,
+        AnalyticCamera = 1L << 19,
+        AnalyticInput = 1L << 20,
+        AnalyticMap = 1L << 21,
+        ArchiveExporter = 1L << 22,
+        BridgeIO = 1L << 23,
+        CloudFound = 1L << 24,
+        Control = 1L << 25,
+        CouchDefault = 1L << 26,
+        Data = 1L << 27,
+        EncoderRelayOutput = 1L << 28,
+        ExpertPTZ = 1L << 29,
+        FailedADC = 1L << 30,
+        FixedDimCamera = 1L << 31,
+        IP = 1L << 32,
+        Interactor = 1L << 33,
+        IoInput = 1L << 34,
+        IoModule = 1L << 35,
+        IoOutput = 1L << 36,
+        MegaPixelCamera = 1L << 37,
+        MegaPixelPTZ = 1L << 38,
+        MonitorDecoder = 1L << 39,
+        MultiSensor = 1L << 40,
+        NetworkPlayer = 1L << 41,
+        OutSight = 1L << 42,
+        Panoramic = 1L << 43,
+        PassiveAnalyticsPanel = 1L << 44,
+        Ptz = 1L << 45,
+        SPECIAL_IP = 1L << 46,
+        Sps = 1L << 47,
+        TMA = 1L << 48,
+        ThermalCamera = 1L << 49,
+        UnMgdDevice = 1L << 50,
+        VXCamera = 1L << 51,
+        VidiusCamera = 1L << 52,
+        Viewer = 1L << 53,
+        Vx1600 = 1L << 54,
+        eSCR = 1L << 55,
+        All = ~0L,
+        Any = All,
+        ALL_DEVICE_TYPES = All
+    }
+}

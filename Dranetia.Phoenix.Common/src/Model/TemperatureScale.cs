@@ -1,0 +1,9 @@
+namespace Dranetia.Phoenix.Common.Model
+{
+    /// <summary>The scale temperatures are shown in.</summary>
+    public enum TemperatureScale
+    {
+        CELSIUS,
+        FARENHEIT
+    }
+}
