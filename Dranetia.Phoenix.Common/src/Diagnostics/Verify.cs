@@ -1,6 +1,6 @@
 using System;
 
-namespace Dranetia.Phoenix.Common.Util
+namespace Dranetia.Phoenix.Common.Diagnostics
 {
     /// <summary>Argument checks at the top of constructors and methods.</summary>
     public static class Verify
