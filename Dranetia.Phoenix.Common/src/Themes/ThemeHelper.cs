@@ -8,7 +8,7 @@ namespace Dranetia.Phoenix.Common.Themes
     /// </summary>
     public static class ThemeHelper
     {
-        private const string GlobalDictionary = "pack://application:,,,/Dranetia.Phoenix.Common;component/src/Themes/Global.xaml";
+        private const string GlobalDictionary = "pack://application:,,,/Dranetia.Phoenix.Common;component/Themes/Global.xaml";
 
         /// <summary>
         /// Merges the resources that every application of the product shares into the given resources.
