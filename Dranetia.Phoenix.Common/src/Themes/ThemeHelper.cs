@@ -9,13 +9,15 @@ namespace Dranetia.Phoenix.Common.Themes
     public static class ThemeHelper
     {
         private const string GlobalDictionary = "pack://application:,,,/Dranetia.Phoenix.Common;component/Themes/Global.xaml";
+        private const string ImagesDictionary = "pack://application:,,,/Dranetia.Phoenix.Common;component/Resources/Images.xaml";
+        private const string ColorsDictionary = "pack://application:,,,/Dranetia.Phoenix.Common;component/Resources/UXGGlobalStyles.xaml";
 
         /// <summary>
         /// Merges the resources that every application of the product shares into the given resources.
         /// </summary>
         public static void ImportGlobalResourceDictionaries(ResourceDictionary resources)
         {
-            AddMergedDictionaries(resources, UriKind.Absolute, GlobalDictionary);
+            AddMergedDictionaries(resources, UriKind.Absolute, GlobalDictionary, ImagesDictionary, ColorsDictionary);
         }
 
         /// <summary>
