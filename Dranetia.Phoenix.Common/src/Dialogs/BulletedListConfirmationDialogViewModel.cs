@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Dranetia.Phoenix.Common.Dialogs
+{
+    /// <summary>
+    /// A confirmation that lists items as bullets below its message (failed devices, errors), with an optional footer.
+    /// Without buttons it gets a default "OK".
+    /// </summary>
+    public class BulletedListConfirmationDialogViewModel : ConfirmationDialogViewModel
+    {
+        private string _footerText;
+        private bool _isHighlightedDialogText;
+
+        public BulletedListConfirmationDialogViewModel(string title, string message, IEnumerable<string> bulletedItems, params DialogButtonModel[] buttons)
+            : base(title, message, buttons)
+        {
+            BulletedItems = (bulletedItems ?? Enumerable.Empty<string>()).ToList();
+        }
+
+        public IList<string> BulletedItems { get; }
+
+        public string FooterText
+        {
+            get { return _footerText; }
+            set { Set(ref _footerText, value); }
+        }
+
+        /// <summary>
+        /// Shows the message in bold.
+        /// </summary>
+        public bool IsHighlightedDialogText
+        {
+            get { return _isHighlightedDialogText; }
+            set { Set(ref _isHighlightedDialogText, value); }
+        }
+    }
+}
