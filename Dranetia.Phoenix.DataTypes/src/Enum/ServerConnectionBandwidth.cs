@@ -19,9 +19,18 @@ namespace Dranetia.Phoenix.DataTypes.Enum
         Unlimited = Infinite,
         Ten_Mbps = Mbps10,
         Kbits10000 = Mbps10,
-        ISDN = Kbps512,
+        ISDN = Mbps5,
         BandwidthOfT1Line = Mbps1,
         BandwidthOfTenBaseTLan = Mbps10,
         BandwidthOfOneHundredBaseTLan = Mbps100
+    }
+
+    public static class ServerConnectionBandwidthExtensions
+    {
+        /// <summary>A link of at most 1 Mbps, too slow for streaming by default.</summary>
+        public static bool IsLowBandwidth(this ServerConnectionBandwidth bandwidth)
+        {
+            return bandwidth == ServerConnectionBandwidth.Kbps512 || bandwidth == ServerConnectionBandwidth.Mbps1;
+        }
     }
 }
