@@ -1,0 +1,566 @@
+// Plain stand-in for the decoder unit that elnoVex drives (a device that can't be had). It keeps in memory what a
+// client adds, changes and removes (layers, graphics, video and audio streams, the playback group, settings), answers
+// each command from that state, and announces a started stream with a video event. Files (snapshots, system log,
+// firmware) live in the folder its FTP server serves.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using elnoVex.Common.Messages;
+using elnoVex.utils;
+using Google.ProtocolBuffers;
+
+namespace ElnoVexDecoder
+{
+    public sealed class DecoderUnit : IDisposable
+    {
+        private class Stream_
+        {
+            public string Url;
+            public Coordinates Position;
+            public Size Size;
+            public uint Layer;
+            public double Speed;
+            public bool Paused;
+            public long Anchor;
+            public int Rotation;
+            public VideoCellChange Cell;
+        }
+
+        private readonly TcpListener _listener;
+        private readonly FtpServer _ftp;
+        private readonly object _lock = new object();
+        private readonly List<TcpClient> _clients = new List<TcpClient>();
+        private readonly Dictionary<uint, Size> _layers = new Dictionary<uint, Size>();
+        private readonly Dictionary<uint, Stream_> _videos = new Dictionary<uint, Stream_>();
+        private readonly Dictionary<uint, Stream_> _audio = new Dictionary<uint, Stream_>();
+        private readonly HashSet<uint> _exports = new HashSet<uint>();
+        private readonly SortedSet<uint> _group = new SortedSet<uint>();
+        private readonly List<string> _syslog = new List<string>();
+        private int _lockOwner;
+        private int _nextClient;
+        private uint _nextHandle = 1;
+        private string _downloaded;
+        private string _installed;
+        private volatile bool _stopped;
+
+        public DecoderUnit(IPEndPoint commandEndPoint, IPEndPoint ftpEndPoint, string root)
+        {
+            this._listener = new TcpListener(commandEndPoint);
+            this.Root = root;
+            Directory.CreateDirectory(root);
+            this._ftp = new FtpServer(ftpEndPoint, root, () => this.FtpPassword);
+        }
+
+        public string Root { get; }
+
+        public string Name { get; set; } = "decoder-stand-in";
+
+        public string SystemVersion { get; set; } = "3.0.0.0";
+
+        /// <summary>The API version the unit reports on lock, "major:minor".</summary>
+        public string ApiVersion { get; set; } = "3:0";
+
+        public int ScreenWidth { get; set; } = 1920;
+
+        public int ScreenHeight { get; set; } = 1080;
+
+        public string[] NtpServers { get; private set; } = new string[0];
+
+        public string TimeZone { get; private set; } = "UTC";
+
+        public bool DesktopConnected { get; private set; }
+
+        /// <summary>The FTP password the client set, decoded; until then the FTP server takes no login.</summary>
+        public string FtpPassword { get; private set; }
+
+        public IPEndPoint CommandEndPoint => (IPEndPoint)this._listener.LocalEndpoint;
+
+        public IPEndPoint FtpEndPoint => this._ftp.EndPoint;
+
+        public int VideoCount
+        {
+            get { lock (this._lock) return this._videos.Count; }
+        }
+
+        public void Start()
+        {
+            this._listener.Start();
+            this._ftp.Start();
+            new Thread(this.Accept) { IsBackground = true, Name = "decoder stand-in" }.Start();
+        }
+
+        public void Dispose()
+        {
+            this._stopped = true;
+            this._listener.Stop();
+            this._ftp.Dispose();
+            this.DropClients();
+        }
+
+        /// <summary>Drops every client connection, as a unit that restarts does.</summary>
+        public void DropClients()
+        {
+            lock (this._clients)
+            {
+                foreach (var client in this._clients)
+                {
+                    client.Close();
+                }
+
+                this._clients.Clear();
+            }
+        }
+
+        private void Accept()
+        {
+            while (!this._stopped)
+            {
+                TcpClient client;
+                try
+                {
+                    client = this._listener.AcceptTcpClient();
+                }
+                catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
+                {
+                    return;
+                }
+
+                lock (this._clients)
+                {
+                    this._clients.Add(client);
+                }
+
+                int id = Interlocked.Increment(ref this._nextClient);
+                new Thread(() => this.Serve(client, id)) { IsBackground = true }.Start();
+            }
+        }
+
+        private void Serve(TcpClient client, int id)
+        {
+            var stream = client.GetStream();
+            try
+            {
+                byte[] payload;
+                while ((payload = ReadFrame(stream)) != null)
+                {
+                    Msg msg = Msg.ParseFrom(payload);
+                    var reply = this.Execute(msg, id, out ResponseMsg evt);
+                    Send(reply.Build());
+                    if (evt != null)
+                    {
+                        Send(evt);
+                    }
+
+                    if (msg.Cmd == CmdType.REBOOT)
+                    {
+                        this.DropClients();
+                    }
+                }
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidProtocolBufferException)
+            {
+            }
+            finally
+            {
+                lock (this._lock)
+                {
+                    if (this._lockOwner == id)
+                    {
+                        this._lockOwner = 0;
+                    }
+                }
+
+                client.Close();
+            }
+
+            void Send(ResponseMsg response)
+            {
+                byte[] frame = ResponseMessageSignature.Frame(response.ToByteArray());
+                stream.Write(frame, 0, frame.Length);
+            }
+        }
+
+        /// <summary>Reads to the next signature, then one length-prefixed message; null at the end of the stream.</summary>
+        private static byte[] ReadFrame(Stream stream)
+        {
+            var sig = new[] { ResponseMessageSignature.Sig1, ResponseMessageSignature.Sig2, ResponseMessageSignature.Sig3, ResponseMessageSignature.Sig4 };
+            int matched = 0;
+            while (matched < sig.Length)
+            {
+                int b = stream.ReadByte();
+                if (b < 0)
+                {
+                    return null;
+                }
+
+                matched = b == sig[matched] ? matched + 1 : (b == sig[0] ? 1 : 0);
+            }
+
+            int size = 0;
+            for (int shift = 0; ; shift += 7)
+            {
+                int b = stream.ReadByte();
+                if (b < 0 || shift > 28)
+                {
+                    return null;
+                }
+
+                size |= (b & 0x7F) << shift;
+                if ((b & 0x80) == 0)
+                {
+                    break;
+                }
+            }
+
+            var payload = new byte[size];
+            for (int read = 0; read < size;)
+            {
+                int n = stream.Read(payload, read, size - read);
+                if (n <= 0)
+                {
+                    return null;
+                }
+
+                read += n;
+            }
+
+            return payload;
+        }
+
+        private static readonly HashSet<CmdType> NeedNoLock = new HashSet<CmdType>
+        {
+            CmdType.LOCK, CmdType.UNLOCK, CmdType.FORCE_UNLOCK, CmdType.KEEP_ALIVE, CmdType.STATUS_GET, CmdType.ID_GET,
+            CmdType.TIME_GET, CmdType.RESOLUTION_GET, CmdType.GROUP_STATUS_GET, CmdType.VIDEO_GETINFO, CmdType.VIDEO_STATS_GET,
+            CmdType.VIDEO_GET_CELLINFO, CmdType.AUDIO_GETINFO, CmdType.SYSLOG_GET,
+        };
+
+        /// <summary>
+        /// Runs one command on the unit's state; changes need the lock of the client that sends them. A started video
+        /// stream is announced to its client by a video event (<paramref name="evt"/>) after the reply.
+        /// </summary>
+        private ResponseMsg.Builder Execute(Msg msg, int client, out ResponseMsg evt)
+        {
+            evt = null;
+            var r = ResponseMsg.CreateBuilder().SetMsgId(msg.MsgId).SetCmd(msg.Cmd).SetStatus((int)Status.OK);
+            lock (this._lock)
+            {
+                if (!NeedNoLock.Contains(msg.Cmd) && this._lockOwner != client)
+                {
+                    return r.SetStatus((int)Status.IMPERMISSIBLE);
+                }
+
+                switch (msg.Cmd)
+                {
+                    case CmdType.LOCK:
+                        if (this._lockOwner != 0 && this._lockOwner != client)
+                        {
+                            return r.SetStatus((int)Status.IN_USE);
+                        }
+
+                        this._lockOwner = client;
+                        return r.SetValue(this.ApiVersion);
+                    case CmdType.UNLOCK:
+                        if (this._lockOwner != client)
+                        {
+                            return r.SetStatus((int)Status.NOT_IN_USE);
+                        }
+
+                        this._lockOwner = 0;
+                        return r;
+                    case CmdType.FORCE_UNLOCK:
+                        this._lockOwner = 0;
+                        return r;
+                    case CmdType.KEEP_ALIVE:
+                        return r;
+                    case CmdType.CLEAR_CONFIG:
+                    case CmdType.RESTORE_DEFAULTS:
+                        this._layers.Clear();
+                        this._videos.Clear();
+                        this._audio.Clear();
+                        this._group.Clear();
+                        if (msg.Cmd == CmdType.RESTORE_DEFAULTS)
+                        {
+                            this.NtpServers = new string[0];
+                            this.TimeZone = "UTC";
+                        }
+
+                        return r;
+                    case CmdType.REBOOT:
+                        this._videos.Clear();
+                        this._audio.Clear();
+                        this._layers.Clear();
+                        this._group.Clear();
+                        this._lockOwner = 0;
+                        return r;
+                    case CmdType.STATUS_GET:
+                        return r.SetTsstatus(this.BuildStatus(client));
+                    case CmdType.GROUP_STATUS_GET:
+                        return r.SetTsgroupstatus(TSGroupStatus.CreateBuilder().AddRangeHandles(this._group));
+                    case CmdType.ID_GET:
+                        return r.SetValue(this.Name);
+                    case CmdType.RESOLUTION_GET:
+                        return r.SetDims(Size.CreateBuilder().SetWidth(this.ScreenWidth).SetHeight(this.ScreenHeight));
+                    case CmdType.TIME_GET:
+                        return r.SetLongIntValue(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+                    case CmdType.NTP_SERVER_SET:
+                        this.NtpServers = new[] { msg.NTPServerSet.Ntp1, msg.NTPServerSet.Ntp2, msg.NTPServerSet.Ntp3 }.Where(s => !string.IsNullOrEmpty(s)).ToArray();
+                        return r;
+                    case CmdType.TIMEZONE_SET:
+                        this.TimeZone = msg.TimeZoneSet.Tz;
+                        return r;
+                    case CmdType.SNAPSHOT_GET:
+                        return r.SetName(this.WriteFile("snapshot", "screen.png", "screen snapshot"));
+                    case CmdType.SYSLOG_MARK:
+                        this.Log("mark " + msg.Syslogmark.Tag);
+                        return r;
+                    case CmdType.SYSLOG_GET:
+                        return r.SetName(this.WriteFile("syslog", "syslog.txt", string.Join("\n", this._syslog)));
+                    case CmdType.FILE_DOWNLOAD:
+                        if (!File.Exists(this.FtpPath(msg.FileDownload.FilePath)) || !File.Exists(this.FtpPath(msg.FileDownload.ChecksumPath)))
+                        {
+                            return r.SetStatus((int)Status.INV_VAL);
+                        }
+
+                        this._downloaded = msg.FileDownload.FilePath;
+                        return r;
+                    case CmdType.FILE_INSTALL:
+                        if (this._downloaded == null || this._downloaded != msg.FileInstall.FileName)
+                        {
+                            return r.SetStatus((int)Status.NOT_READY);
+                        }
+
+                        this._installed = this._downloaded;
+                        this.Log("installed " + this._installed);
+                        return r;
+                    case CmdType.INSTALL_VALIDATE:
+                        return r.SetStatus((int)(this._installed != null ? Status.OK : Status.NOT_READY));
+                    case CmdType.DESKTOP_CONNECT:
+                        this.DesktopConnected = true;
+                        return r;
+                    case CmdType.DESKTOP_DISCONNECT:
+                        this.DesktopConnected = false;
+                        return r;
+                    case CmdType.FTP_SET_PASSWORD:
+                        this.FtpPassword = Decode(msg.FtpSetPassword.EncryptedPassword);
+                        return r;
+                    case CmdType.AUTHENTICATION_UPDATE:
+                        return r;
+                    case CmdType.LAYER_ADD:
+                        uint layer = this._nextHandle++;
+                        this._layers[layer] = msg.LayerAdd.Size;
+                        return r.SetHandle(layer);
+                    case CmdType.LAYER_DELETE:
+                        return this._layers.Remove(msg.LayerDelete.Handle) ? r : r.SetStatus((int)Status.NOT_IN_USE);
+                    case CmdType.LAYER_RAISE:
+                        return this.Known(this._layers, msg.LayerRaise.Handle, r);
+                    case CmdType.GRAPHIC_SET:
+                        return this.Known(this._layers, msg.GraphicSet.Handle, r);
+                    case CmdType.GRAPHIC_CLEAR:
+                        return this.Known(this._layers, msg.GraphicClear.Handle, r);
+                    case CmdType.GRAPHIC_CLEAR_SET:
+                        return this.Known(this._layers, msg.GraphicClearSet.Handle, r);
+                    case CmdType.VIDEO_ADD:
+                    {
+                        var add = msg.VideoAdd;
+                        uint handle = this._nextHandle++;
+                        this._videos[handle] = new Stream_
+                        {
+                            Url = add.Url, Position = add.Position, Size = add.Size, Layer = add.Handle, Speed = add.Speed,
+                            Anchor = add.Anchor, Rotation = add.Rotation,
+                            Cell = VideoCellChange.CreateBuilder().SetPosition(add.Position).SetSize(add.Size)
+                                .SetCropPosition(Coordinates.CreateBuilder().SetX(0).SetY(0)).SetCropSize(add.Size).Build(),
+                        };
+                        this.Log($"video {handle} added: {add.Url}");
+                        evt = ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.VIDEO_EVENT).SetHandle(handle)
+                            .SetStatus((int)(add.HasSumode && add.Sumode == StartUpMode.SECONDARY_FULL_FRAME ? VideoEvent.VEVENT_SWITCH_SECONDARY : VideoEvent.VEVENT_SWITCH_PRIMARY))
+                            .Build();
+                        return r.SetHandle(handle);
+                    }
+                    case CmdType.VIDEO_DELETE:
+                        this._group.Remove(msg.VideoDelete.Handle);
+                        return this._videos.Remove(msg.VideoDelete.Handle) ? r : r.SetStatus((int)Status.NOT_IN_USE);
+                    case CmdType.VIDEO_STOP:
+                        return this.WithVideo(msg.VideoStop.Handle, r, v => v.Paused = true);
+                    case CmdType.VIDEO_PAUSE:
+                        return this.WithVideo(msg.VideoPause.Handle, r, v => v.Paused = true);
+                    case CmdType.VIDEO_PLAY:
+                        return this.WithVideo(msg.VideoPlay.Handle, r, v => this.Play(v, msg.VideoPlay.Playparams));
+                    case CmdType.VIDEO_QUEUE_FRAMES:
+                        return this.WithVideo(msg.VideoQueueFrames.Handle, r, v => this.Play(v, msg.VideoQueueFrames.Playparams));
+                    case CmdType.VIDEO_STEPFORWARD:
+                        return this.WithVideo(msg.VideoStepForward.Handle, r, v => { v.Paused = true; v.Anchor = msg.VideoStepForward.Anchor; });
+                    case CmdType.VIDEO_STEPBACKWARD:
+                        return this.WithVideo(msg.VideoStepBackward.Handle, r, v => { v.Paused = true; v.Anchor = msg.VideoStepBackward.Anchor; });
+                    case CmdType.VIDEO_ROTATE:
+                        return this.WithVideo(msg.VideoRotate.Handle, r, v => v.Rotation = msg.VideoRotate.Rotation);
+                    case CmdType.VIDEO_MODIFY:
+                        return this.WithVideo(msg.VideoModify.Handle, r, v =>
+                        {
+                            var m = msg.VideoModify;
+                            v.Position = m.Position;
+                            v.Size = m.Size;
+                            var crop = m.HasCropPosition
+                                ? Coordinates.CreateBuilder().SetX((int)(m.CropPosition.X * m.Size.Width)).SetY((int)(m.CropPosition.Y * m.Size.Height))
+                                : Coordinates.CreateBuilder().SetX(0).SetY(0);
+                            var cropSize = m.HasCropSize
+                                ? Size.CreateBuilder().SetWidth((int)(m.CropSize.Width * m.Size.Width)).SetHeight((int)(m.CropSize.Height * m.Size.Height)).Build()
+                                : m.Size;
+                            v.Cell = VideoCellChange.CreateBuilder().SetPosition(m.Position).SetSize(m.Size).SetCropPosition(crop).SetCropSize(cropSize).Build();
+                        });
+                    case CmdType.VIDEO_OVERLAY:
+                        return this.WithVideo(msg.VideoOverlay.Handle, r, v => { });
+                    case CmdType.VIDEO_ELEMENT_CONTROL:
+                        return this.WithVideo(msg.VideoElementControl.Handle, r, v => { });
+                    case CmdType.VIDEO_SET_MAX_TO_PRIMARY:
+                        return this.WithVideo(msg.VideoSetMaxToPrimary.Handle, r, v => { });
+                    case CmdType.VIDEO_SET_MAX_TO_SECONDARY:
+                        return this.WithVideo(msg.VideoSetMaxToSecondary.Handle, r, v => { });
+                    case CmdType.VIDEO_SET_MAX_TO_IFRAME:
+                        return this.WithVideo(msg.VideoSetMaxToIFrame.Handle, r, v => { });
+                    case CmdType.VIDEO_SET_LOW_LATENCY_MODE:
+                        return this.WithVideo(msg.VideoSetLowLatencyMode.StreamHandle, r, v => { });
+                    case CmdType.ENABLE_LIVE_TIMESTAMP:
+                        return this.WithVideo(msg.EnableLiveTimestamp.Handle, r, v => { });
+                    case CmdType.CONFIGURE_ANALYTICS_OVERLAY:
+                        return this.WithVideo(msg.ConfigureAnalyticsOverlay.Handle, r, v => { });
+                    case CmdType.CONFIGURE_LATENCY_MEASUREMENT_MODE:
+                        return this.WithVideo(msg.ConfigureLatencyMeasurementMode.Handle, r, v => { });
+                    case CmdType.PTZ_NOTIFICATION:
+                        return this.WithVideo(msg.PtzNotification.StreamHandle, r, v => { });
+                    case CmdType.SPINNER_CONFIGURE:
+                        return r;
+                    case CmdType.SPINNER_SHOW:
+                        return this.WithVideo(msg.SpinnerShow.StreamHandle, r, v => { });
+                    case CmdType.VIDEO_GETINFO:
+                        return this.WithVideo(msg.GetVideoInfo.Handle, r, v => r.SetLongIntValue(v.Anchor).SetVideoInfo(VideoInfo.CreateBuilder()
+                            .SetUrl(v.Url).SetDims(v.Size).SetFrameRate(v.Paused ? 0f : 30f).SetTransport(Transport.TCP).SetEncoding(VideoEncoding.H264)));
+                    case CmdType.VIDEO_STATS_GET:
+                        return this.WithVideo(msg.GetVideoStats.Handle, r, v => r.SetVideoStats(VideoStats.CreateBuilder()
+                            .SetCurrentMode(StartUpMode.PRIMARY_FULL_FRAME).SetDecodedFramerate(v.Paused ? 0f : 30f).SetRenderedFramerate(v.Paused ? 0f : 30f)));
+                    case CmdType.VIDEO_GET_CELLINFO:
+                        return this.WithVideo(msg.GetVideoCellInfo.Handle, r, v => r.SetVideoCellChange(v.Cell));
+                    case CmdType.VIDEO_SNAPSHOT:
+                        return this.WithVideo(msg.VideoSnapshot.Handle, r, v => r
+                            .SetName(this.WriteFile("snapshot", $"video{msg.VideoSnapshot.Handle}.png", "snapshot of " + v.Url))
+                            .SetLongIntValue(v.Anchor));
+                    case CmdType.GROUP_ADD_VIDEO:
+                        return this.WithVideo(msg.GroupModification.Handle, r, v => this._group.Add(msg.GroupModification.Handle));
+                    case CmdType.GROUP_DELETE_VIDEO:
+                        return this._group.Remove(msg.GroupModification.Handle) ? r : r.SetStatus((int)Status.NOT_IN_USE);
+                    case CmdType.GROUP_ADD_MULTI_VIDEO:
+                        if (msg.GroupModificationMulti.HandleList.Any(h => !this._videos.ContainsKey(h)))
+                        {
+                            return r.SetStatus((int)Status.NOT_IN_USE);
+                        }
+
+                        this._group.UnionWith(msg.GroupModificationMulti.HandleList);
+                        return r;
+                    case CmdType.GROUP_DELETE_MULTI_VIDEO:
+                        this._group.ExceptWith(msg.GroupModificationMulti.HandleList);
+                        return r;
+                    case CmdType.GROUP_ADD_ALL_VIDEO:
+                        this._group.UnionWith(this._videos.Keys);
+                        return r;
+                    case CmdType.GROUP_DELETE_ALL_VIDEO:
+                        this._group.Clear();
+                        return r;
+                    case CmdType.GROUP_PLAY_VIDEO:
+                        return this.InGroup(r, v => this.Play(v, msg.GroupPlay.Playparams));
+                    case CmdType.GROUP_PAUSE_VIDEO:
+                        return this.InGroup(r, v => v.Paused = true);
+                    case CmdType.GROUP_STEPFORWARD_VIDEO:
+                        return this.InGroup(r, v => { v.Paused = true; v.Anchor = msg.GroupStepForward.Anchor; });
+                    case CmdType.GROUP_STEPBACKWARD_VIDEO:
+                        return this.InGroup(r, v => { v.Paused = true; v.Anchor = msg.GroupStepBackward.Anchor; });
+                    case CmdType.AUDIO_ADD:
+                        uint audio = this._nextHandle++;
+                        this._audio[audio] = new Stream_ { Url = msg.AudioAdd.Url, Speed = msg.AudioAdd.Speed, Anchor = msg.AudioAdd.Anchor };
+                        return r.SetHandle(audio);
+                    case CmdType.AUDIO_DELETE:
+                        return this._audio.Remove(msg.AudioDelete.Handle) ? r : r.SetStatus((int)Status.NOT_IN_USE);
+                    case CmdType.AUDIO_PLAY:
+                        return this.Known(this._audio, msg.AudioPlay.Handle, r);
+                    case CmdType.AUDIO_PAUSE:
+                        return this.Known(this._audio, msg.AudioPause.Handle, r);
+                    case CmdType.AUDIO_GETINFO:
+                        return this._audio.TryGetValue(msg.GetAudioInfo.Handle, out var a)
+                            ? r.SetSingleValue(48000f).SetLongIntValue(a.Anchor)
+                            : r.SetStatus((int)Status.NOT_IN_USE);
+                    case CmdType.CONFIGURE_DNN_ANALYTICS_OVERLAY:
+                        return r;
+                    case CmdType.EXPORT_ADD:
+                        uint export = this._nextHandle++;
+                        this._exports.Add(export);
+                        return r.SetHandle(export);
+                    case CmdType.EXPORT_DELETE:
+                        return r.SetStatus((int)(this._exports.Count > 0 ? Status.OK : Status.NOT_IN_USE));
+                    default:
+                        return r.SetStatus((int)Status.CMD_UNKNOWN);
+                }
+            }
+        }
+
+        private TSStatus BuildStatus(int client) => TSStatus.CreateBuilder()
+            .SetLockStatus(this._lockOwner != 0).SetLockOwner(this._lockOwner == 0 ? "" : $"client {this._lockOwner}")
+            .SetConfigurationStatus(this._videos.Count + this._layers.Count == 0 ? "empty" : "configured")
+            .SetLayerCount(this._layers.Count).SetVideoStreamCount(this._videos.Count).SetAudioStreamCount(this._audio.Count)
+            .SetCPULoad(0).SetDesktopConnected(this.DesktopConnected).SetApiVersion(this.ApiVersion).SetSystemVersion(this.SystemVersion)
+            .AddRangeLayerIds(this._layers.Keys).AddRangeVideoIds(this._videos.Keys).AddRangeAudioIds(this._audio.Keys).Build();
+
+        private void Play(Stream_ v, PlayParams p)
+        {
+            v.Paused = false;
+            v.Anchor = p.Anchor;
+            v.Speed = p.Speed;
+        }
+
+        private ResponseMsg.Builder Known<T>(Dictionary<uint, T> map, uint handle, ResponseMsg.Builder r) =>
+            map.ContainsKey(handle) ? r : r.SetStatus((int)Status.NOT_IN_USE);
+
+        private ResponseMsg.Builder WithVideo(uint handle, ResponseMsg.Builder r, Action<Stream_> act)
+        {
+            if (!this._videos.TryGetValue(handle, out var v))
+            {
+                return r.SetStatus((int)Status.NOT_IN_USE);
+            }
+
+            act(v);
+            return r;
+        }
+
+        private ResponseMsg.Builder InGroup(ResponseMsg.Builder r, Action<Stream_> act)
+        {
+            if (this._group.Count == 0)
+            {
+                return r.SetStatus((int)Status.NOT_IN_USE);
+            }
+
+            foreach (uint h in this._group)
+            {
+                act(this._videos[h]);
+            }
+
+            return r;
+        }
+
+        private void Log(string line) => this._syslog.Add($"{DateTime.UtcNow:O} {line}");
+
+        /// <summary>Writes a file into the FTP folder and returns its path there.</summary>
+        private string WriteFile(string folder, string name, string content)
+        {
+            Directory.CreateDirectory(Path.Combine(this.Root, folder));
+            File.WriteAllText(Path.Combine(this.Root, folder, name), content);
+            return folder + "/" + name;
+        }
+
+        private string FtpPath(string path) => Path.Combine(this.Root, (path ?? "").TrimStart('/'));
+
+        /// <summary>Reads a password as the Blowfish stand-in (stubs/BlowfishDLL) encodes it: the text, zero padded.</summary>
+        private static string Decode(ByteString encoded) => Encoding.ASCII.GetString(encoded.ToByteArray()).TrimEnd('\0');
+    }
+}
