@@ -159,17 +159,23 @@ namespace elnoVex.Tests
             Assert.Equal("3.0.0.0", status.SysVersion);
         }
 
-        [Fact]
-        public void Time_servers_and_a_syslog_mark_reach_the_unit()
+        [BlowfishFact]
+        public void The_ftp_password_set_on_the_unit_lets_its_system_log_be_fetched()
         {
             this._decoder.Lock();
-            Assert.Equal(Status.SUCCESS, this._decoder.setNTPServers("ntp1.example", "ntp2.example", ""));
+            Assert.Equal(Status.SUCCESS, this._decoder.FtpSetPassword("Secret12"));
             Assert.Equal(Status.SUCCESS, this._decoder.MarkSyslog("support case 7"));
             string file = "";
             Assert.Equal(Status.SUCCESS, this._decoder.GetSyslog(ref file));
 
-            Assert.Equal(new[] { "ntp1.example", "ntp2.example" }, this._unit.NtpServers);
-            Assert.Contains("support case 7", File.ReadAllText(Path.Combine(this._unit.Root, file)));
+            var request = (FtpWebRequest)WebRequest.Create($"ftp://{this._unit.FtpEndPoint}/{file}");
+            request.Method = WebRequestMethods.Ftp.DownloadFile;
+            request.Credentials = new NetworkCredential("phoenix", "Secret12");
+            using (var response = request.GetResponse())
+            using (var reader = new StreamReader(response.GetResponseStream()))
+            {
+                Assert.Contains("support case 7", reader.ReadToEnd());
+            }
         }
 
         [Fact]
@@ -210,6 +216,19 @@ namespace elnoVex.Tests
             public void OnVxdFileIOError(uint handle, FileIOError error) { }
             public void OnVideoElementData(uint streamHandle, uint elementId, byte[] data) { }
             public void OnAudioEvent(string msg, AudioEvent id, uint handle) { }
+        }
+    }
+
+    /// <summary>A test that needs the native Blowfish stand-in; skipped where no C compiler built it.</summary>
+    public sealed class BlowfishFactAttribute : FactAttribute
+    {
+        public BlowfishFactAttribute()
+        {
+            string dir = Path.GetDirectoryName(typeof(BlowfishFactAttribute).Assembly.Location);
+            if (!File.Exists(Path.Combine(dir, "libBlowfishDLL.so")) && !File.Exists(Path.Combine(dir, "BlowfishDLL.dll")))
+            {
+                this.Skip = "The Blowfish stand-in (stubs/BlowfishDLL) is not built here.";
+            }
         }
     }
 }
