@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using CustomBundleUI.Core;
-using CustomBundleUI.Extensions;
 using Microsoft.Practices.Prism.Commands;
 using CustomBundleUI.Controls;
 

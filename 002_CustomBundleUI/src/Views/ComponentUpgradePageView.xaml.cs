@@ -1,0 +1,24 @@
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using CustomBundleUI.Controls;
+using CustomBundleUI.ViewModels;
+
+namespace CustomBundleUI.Views
+{
+    [Export(typeof(IWizardPage))]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public partial class ComponentUpgradePageView : UserControl, IWizardPage
+    {
+        [ImportingConstructor]
+        public ComponentUpgradePageView(ComponentUpgradePageViewModel viewModel)
+        {
+            InitializeComponent();
+            DataContext = viewModel;
+        }
+
+        public string PageName
+        {
+            get { return GetType().Name; }
+        }
+    }
+}
