@@ -83,6 +83,26 @@ namespace elnoVex.Tests
         }
 
         [Fact]
+        public void The_older_generation_keeps_its_fields_and_passes_on_fields_it_does_not_name()
+        {
+            var add = Cfg_Api.VideoAdd.CreateBuilder().SetUrl("rtsp://camera/old").SetHandle(3)
+                .SetPosition(Cfg_Api.Coordinates.CreateBuilder().SetX(1).SetY(2)).SetSize(Cfg_Api.Size.CreateBuilder().SetWidth(3).SetHeight(4))
+                .SetSumode(Cfg_Api.StartUpMode.SECONDARY_IFRAME).Build();
+            byte[] wire = Cfg_Api.Msg.CreateBuilder().SetMsgId(5).SetCmd(Cfg_Api.CmdType.VIDEO_ADD).SetVideoAdd(add).Build().ToByteArray();
+
+            // The newer generation names more fields than the older one: read by the older, written again, read by the newer.
+            var newer = Msg.CreateBuilder().SetMsgId(6).SetCmd(CmdType.VIDEO_PLAY)
+                .SetPtzNotification(PtzNotification.CreateBuilder().SetStreamHandle(9).SetInMotion(true).SetEventTimeInMSec(77)).Build();
+            byte[] again = Cfg_Api.Msg.ParseFrom(newer.ToByteArray()).ToByteArray();
+
+            Cfg_Api.VideoAdd read = Cfg_Api.Msg.ParseFrom(wire).VideoAdd;
+            Assert.Equal("rtsp://camera/old", read.Url);
+            Assert.Equal(Cfg_Api.StartUpMode.SECONDARY_IFRAME, read.Sumode);
+            Assert.Equal(4, read.Size.Height);
+            Assert.Equal(77, Msg.ParseFrom(again).PtzNotification.EventTimeInMSec);
+        }
+
+        [Fact]
         public void A_command_missing_a_required_field_is_refused()
         {
             var msg = new GetVideoInfoMsg(new MemoryStream(), 1);
