@@ -22,13 +22,13 @@ namespace Dranetia.Serenity.Interfaces
 
         void ClearData();
 
-        object ConnectionStore { get; }
+        ISerenityConnectionStore ConnectionStore { get; }
 
         object Events { get; }
 
-        object GetAllDataSourcesAsync();
+        Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesAsync();
 
-        object GetAllDataSourcesByTagAsync(List<string> tagTexts);
+        Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts);
 
         Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1);
 
@@ -56,7 +56,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object Monitors { get; }
 
-        object RefreshDataSources();
+        Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> RefreshDataSources();
 
         object Tags { get; }
     }

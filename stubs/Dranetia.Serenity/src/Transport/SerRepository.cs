@@ -1,7 +1,57 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): what the client reads across all connected systems.
 namespace Dranetia.Serenity.Transport
 {
-    public class SerRepository
+    using System;
+    using System.Linq;
+    using System.Reactive.Linq;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Utils;
+
+    /// <summary>Answers from the systems in its connection store; what it does not hold is refused (other part).</summary>
+    public partial class SerRepository : ISerRepository
     {
+        /// <summary>One public constructor, so that every container (some register no connection store) can make it.</summary>
+        public SerRepository()
+        {
+            ConnectionStore = new SerenityConnectionStore();
+        }
+
+        public ISerenityConnectionStore ConnectionStore { get; }
+
+        /// <summary>The data sources of every connected system, one page per system.</summary>
+        public ObservableResult<ISerDataSource> GetAllDataSourcesAsync()
+        {
+            var systems = ConnectionStore.GetConnectedSystems();
+            return new ObservableResult<ISerDataSource>(Observable.Create<PageData<ISerDataSource>>(async observer =>
+            {
+                var retrieved = 0;
+                foreach (var system in systems)
+                {
+                    var page = await system.GetAllDataSourcesAsync(null, false, null, null);
+                    retrieved += page.Count;
+                    observer.OnNext(new PageData<ISerDataSource>(page, retrieved, null));
+                }
+
+                observer.OnCompleted();
+            }));
+        }
+
+        public ObservableResult<ISerDataSource> RefreshDataSources() => GetAllDataSourcesAsync();
+
+        public async Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = null, bool forceRefresh = false)
+        {
+            foreach (var system in ConnectionStore.GetConnectedSystems())
+            {
+                var dataSource = await system.GetDataSourceAsync(dataSourceId);
+                if (dataSource != null)
+                {
+                    return dataSource;
+                }
+            }
+
+            return null;
+        }
     }
 }

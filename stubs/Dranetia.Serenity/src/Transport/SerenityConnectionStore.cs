@@ -1,7 +1,35 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the sessions of the systems a client is connected to.
 namespace Dranetia.Serenity.Transport
 {
-    public class SerenityConnectionStore
+    using System.Collections.Concurrent;
+    using System.Collections.Generic;
+    using System.Linq;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Transport;
+
+    public class SerenityConnectionStore : ISerenityConnectionStore
     {
+        private readonly ConcurrentDictionary<string, ISerenityClient> _clients = new ConcurrentDictionary<string, ISerenityClient>();
+
+        public IList<ISerSystem> GetConnectedSystems() => _clients.Values.Select(c => c.CachedSystem).Where(s => s != null).ToList();
+
+        public ISerenityClient GetClient(string systemId) =>
+            systemId != null && _clients.TryGetValue(systemId, out var client) ? client : null;
+
+        public void RemoveConnection(string systemId)
+        {
+            if (systemId != null && _clients.TryRemove(systemId, out var client))
+            {
+                client.Dispose();
+            }
+        }
+
+        public void RemoveAllConnections()
+        {
+            foreach (var systemId in _clients.Keys.ToList())
+            {
+                RemoveConnection(systemId);
+            }
+        }
     }
 }

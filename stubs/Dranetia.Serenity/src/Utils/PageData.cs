@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Utils
     /// <summary>The items of one page, with the count retrieved so far and the total the server holds.</summary>
     public class PageData<T>
     {
-        public PageData(IList<T> data, int itemsRetrieved, int totalItems)
+        public PageData(IList<T> data, int itemsRetrieved, int? totalItems)
         {
             Data = data;
             ItemsRetrieved = itemsRetrieved;
@@ -17,6 +17,6 @@ namespace Dranetia.Serenity.Utils
 
         public int ItemsRetrieved { get; }
 
-        public int TotalItems { get; }
+        public int? TotalItems { get; }
     }
 }

@@ -1,7 +1,16 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the sessions of the systems a client is connected to.
 namespace Dranetia.Serenity.Interfaces.Transport
 {
+    using System.Collections.Generic;
+
     public interface ISerenityConnectionStore
     {
+        IList<ISerSystem> GetConnectedSystems();
+
+        ISerenityClient GetClient(string systemId);
+
+        void RemoveConnection(string systemId);
+
+        void RemoveAllConnections();
     }
 }

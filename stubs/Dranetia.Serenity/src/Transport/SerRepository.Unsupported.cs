@@ -1,0 +1,61 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the members of ISerRepository that the
+// in-memory server does not hold. Properties keep what is set; calls are refused, no answer is made up.
+namespace Dranetia.Serenity.Transport
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using System.Windows;
+    using System.Windows.Media.Imaging;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Interfaces.Transport;
+    using Dranetia.Serenity.Primitives;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Resources.Custom;
+    using Dranetia.Serenity.Resources.Requests;
+    using Dranetia.Serenity.Utils;
+
+    public partial class SerRepository
+    {
+        public Task<bool> AddExport(ISerNewExport serNewExport) => throw Unsupported();
+
+        public object Bookmarks { get; set; }
+
+        public void ClearData() => throw Unsupported();
+
+        public object Events { get; set; }
+
+        public Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts) => throw Unsupported();
+
+        public Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
+
+        public Task<object> GetAllFolderTags() => throw Unsupported();
+
+        public object GetAuthToken(string systemId) => throw Unsupported();
+
+        public Task<object> GetDataSourcesByTagAsync(string[] tags) => throw Unsupported();
+
+        public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();
+
+        public Task<ISerMembers> GetMembersAsync() => throw Unsupported();
+
+        public Task<ISerMonitorWalls> GetMonitorWallsAsync() => throw Unsupported();
+
+        public ISerSystem GetSystem(object wrappedSystem) => throw Unsupported();
+
+        public Task<bool> HasAddExportPermission(string systemId) => Task.FromResult(true);
+
+        public Task<bool> HasCollabTabPermission() => Task.FromResult(true);
+
+        public object LastDataSourceRequestResults { get; set; }
+
+        public object Monitors { get; set; }
+
+        public object Tags { get; set; }
+
+        private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
+            new NotSupportedException(member + " is not held by the stand-in server.");
+    }
+}
