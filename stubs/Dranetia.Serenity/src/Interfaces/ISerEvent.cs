@@ -24,7 +24,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Ack_User { get; }
 
-        Task<object> AcknowledgeAsync();
+        Task<SerEventActionResult> AcknowledgeAsync();
 
         bool Audible_Notify { get; }
 
@@ -48,7 +48,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string GetDataSourceIdFromProperties();
 
-        Task<object> GetDataSourcesFromResources();
+        Task<IList<ISerDataSource>> GetDataSourcesFromResources();
 
         Dictionary<string, object> GetModChangesFromProperties();
 
@@ -62,11 +62,11 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsClientPushEvent();
 
-        IList<KeyValuePair<string, object>> Properties { get; }
+        IDictionary<string, object> Properties { get; }
 
         int Severity { get; }
 
-        Task<object> SilenceAsync(bool arg0);
+        Task<SerEventActionResult> SilenceAsync(int seconds);
 
         string Situation_Type { get; }
 

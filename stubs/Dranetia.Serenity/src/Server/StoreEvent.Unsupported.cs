@@ -21,13 +21,7 @@ namespace Dranetia.Serenity.Server
     {
         public string Ack_Client_Id { get; set; }
 
-        public string Ack_State { get; set; }
-
-        public string Ack_Time { get; set; }
-
         public string Ack_User { get; set; }
-
-        public Task<object> AcknowledgeAsync() => throw Unsupported();
 
         public bool Audible_Notify { get; set; }
 
@@ -49,13 +43,11 @@ namespace Dranetia.Serenity.Server
 
         public Task<object> GetDataSourceFromProperties() => throw Unsupported();
 
-        public Task<object> GetDataSourcesFromResources() => throw Unsupported();
+        public Task<IList<ISerDataSource>> GetDataSourcesFromResources() => throw Unsupported();
 
         public Task<ISerSituation> GetSituationAsync() => throw Unsupported();
 
         public int Severity { get; set; }
-
-        public Task<object> SilenceAsync(bool arg0) => throw Unsupported();
 
         public string Source_Client_ID { get; set; }
 

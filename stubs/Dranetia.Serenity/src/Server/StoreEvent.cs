@@ -7,6 +7,7 @@ namespace Dranetia.Serenity.Server
     using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
 
     public partial class StoreEvent : ISerEvent
     {
@@ -25,18 +26,19 @@ namespace Dranetia.Serenity.Server
             Source_User_Name = userName;
             SystemId = store.Id;
             Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
-            var props = new List<KeyValuePair<string, object>>(properties ?? Enumerable.Empty<KeyValuePair<string, object>>());
+            var props = (properties ?? Enumerable.Empty<KeyValuePair<string, object>>()).ToDictionary(p => p.Key, p => p.Value);
             if (changes != null)
             {
-                props.Add(new KeyValuePair<string, object>(ModChangesKey, new Dictionary<string, object>(changes)));
+                props[ModChangesKey] = new Dictionary<string, object>(changes);
             }
 
             if (situationType != null && situationType.StartsWith("admin/data_source_", StringComparison.Ordinal))
             {
-                props.Add(new KeyValuePair<string, object>(DataSourceIdKey, sourceId));
+                props[DataSourceIdKey] = sourceId;
             }
 
             Properties = props;
+            Ack_State = "no_ack_needed";
         }
 
         public string ID { get; }
@@ -51,21 +53,32 @@ namespace Dranetia.Serenity.Server
 
         public string Time { get; }
 
-        public IList<KeyValuePair<string, object>> Properties { get; }
+        public IDictionary<string, object> Properties { get; }
 
-        public Dictionary<string, object> GetModChangesFromProperties()
-        {
-            return Properties.Where(p => p.Key == ModChangesKey).Select(p => p.Value).OfType<Dictionary<string, object>>().FirstOrDefault();
-        }
+        public string Ack_State { get; private set; }
 
-        public string GetDataSourceIdFromProperties()
-        {
-            return Properties.Where(p => p.Key == DataSourceIdKey).Select(p => p.Value as string).FirstOrDefault();
-        }
+        public string Ack_Time { get; private set; }
+
+        public Dictionary<string, object> GetModChangesFromProperties() =>
+            Properties.TryGetValue(ModChangesKey, out var changes) ? changes as Dictionary<string, object> : null;
+
+        public string GetDataSourceIdFromProperties() =>
+            Properties.TryGetValue(DataSourceIdKey, out var id) ? id as string : null;
+
+        public Task<SerEventActionResult> AcknowledgeAsync() => Task.FromResult(Mark("acked"));
+
+        public Task<SerEventActionResult> SilenceAsync(int seconds) => Task.FromResult(Mark("silenced"));
 
         public Task<ISerDevice> GetSourceDeviceAsync()
         {
             return Task.FromResult<ISerDevice>(_store.Devices().FirstOrDefault(d => d.Id == Source_Device_ID));
+        }
+
+        private SerEventActionResult Mark(string ackState)
+        {
+            Ack_State = ackState;
+            Ack_Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
+            return new SerEventActionResult(true, this);
         }
 
         public bool IsClientPushEvent() => Situation_Type == "system/client_push";
