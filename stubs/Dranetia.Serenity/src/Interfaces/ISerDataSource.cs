@@ -1,15 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a camera or other data source of a system.
 namespace Dranetia.Serenity.Interfaces
 {
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
     using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     using System;
     using System.Collections.Generic;

@@ -1,14 +1,6 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a user of a system.
 namespace Dranetia.Serenity.Interfaces
 {
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;

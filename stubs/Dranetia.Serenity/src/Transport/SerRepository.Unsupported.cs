@@ -5,17 +5,7 @@ namespace Dranetia.Serenity.Transport
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using System.Windows;
-    using System.Windows.Media.Imaging;
-    using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public partial class SerRepository
     {

@@ -1,8 +1,6 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): what the client reads across all connected systems.
 namespace Dranetia.Serenity.Transport
 {
-    using System;
-    using System.Linq;
     using System.Reactive.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;

@@ -1,14 +1,8 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources.Custom
 {
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
     using Dranetia.Serenity.Interfaces.Custom;
     using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Enums;
-    using System.Threading.Tasks;
-    using System.Collections.Generic;
-    using System;
     public class SerLaunchReply : ISerLaunchReply
     {
         public ISerDestination Destination { get; set; }
