@@ -79,8 +79,6 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerAnalyticConfig> GetAnalyticConfigAsync();
         Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync();
 
-        object DeviceInfo { get; }
-
         ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; }
 
         Task EnsurePtzCapabilitiesAreAccurate();

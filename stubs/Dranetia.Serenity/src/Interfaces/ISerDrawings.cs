@@ -1,12 +1,10 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
-    using System;
+    using System.Collections.Generic;
 
-    public interface ISerDrawings
+    public interface ISerDrawings : IEnumerable<ISerDrawing>
     {
         object DrawingItems { get; }
-
-        ISerDrawing FirstOrDefault(Delegate arg0);
     }
 }

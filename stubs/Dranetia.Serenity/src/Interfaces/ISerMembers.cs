@@ -1,10 +1,10 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
-    using System;
+    using System.Collections.Generic;
     using System.Threading.Tasks;
 
-    public interface ISerMembers
+    public interface ISerMembers : IEnumerable<ISerMember>
     {
         Task<object> CreateNewMember(object serNewMember);
 
@@ -13,7 +13,5 @@ namespace Dranetia.Serenity.Interfaces
         bool HasAddMemberPermission { get; }
 
         Task<bool> ValidateMemberAdministratorCredentials(string userName, string password, string host, int port);
-
-        object Select(Delegate arg0);
     }
 }

@@ -4,6 +4,7 @@ namespace Dranetia.Serenity.Interfaces
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
+    using Dranetia.Serenity.Utils;
 
     public interface ISerPrivilege
     {
@@ -11,7 +12,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool ExcludeRestricted { get; }
 
-        Task GetResources(Delegate arg0);
+        Task GetResources(Func<PageData<ISerResource>, bool> pageCallback);
 
         string Id { get; }
 

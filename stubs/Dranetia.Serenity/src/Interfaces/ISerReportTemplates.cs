@@ -1,18 +1,16 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
-    using System;
+    using System.Collections.Generic;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Resources;
 
-    public interface ISerReportTemplates
+    public interface ISerReportTemplates : IEnumerable<ISerReportTemplate>
     {
         Task<object> AddReportTemplateAsync(SerNewReportTemplate newReportTemplate);
 
         object AvailableReportTemplates { get; }
 
         ISerReportTemplates ReportTemplates { get; }
-
-        object Select(Delegate arg0);
     }
 }

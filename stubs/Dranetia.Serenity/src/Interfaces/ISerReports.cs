@@ -1,16 +1,14 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
-    using System;
+    using System.Collections.Generic;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Resources;
 
-    public interface ISerReports
+    public interface ISerReports : IEnumerable<ISerReport>
     {
         Task<object> AddReportAsync(SerNewReport arg0);
 
         ISerReports Reports { get; }
-
-        object Select(Delegate arg0);
     }
 }

@@ -129,8 +129,6 @@ namespace Dranetia.Serenity.Interfaces
 
         bool CanEdit { get; }
 
-        object EventManager { get; }
-
         Task<object> GetAvailableReportTemplatesAsync();
 
         Task<ISerConfig> GetConfigAsync();
@@ -157,7 +155,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime();
 
-        Task GetValidDrawingsAsync(Delegate arg0);
+        Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback);
 
         Task<bool> HasAdminPermission();
 

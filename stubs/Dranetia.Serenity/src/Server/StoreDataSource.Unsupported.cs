@@ -118,8 +118,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync() => throw Unsupported();
 
-        public object DeviceInfo { get; set; }
-
         public ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; set; }
 
         public Task EnsurePtzCapabilitiesAreAccurate() => throw Unsupported();

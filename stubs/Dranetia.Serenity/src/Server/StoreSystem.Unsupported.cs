@@ -196,8 +196,6 @@ namespace Dranetia.Serenity.Server
 
         public bool CanEdit { get; set; }
 
-        public object EventManager { get; set; }
-
         public Task<object> GetAvailableReportTemplatesAsync() => throw Unsupported();
 
         public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
@@ -224,7 +222,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime() => throw Unsupported();
 
-        public Task GetValidDrawingsAsync(Delegate arg0) => throw Unsupported();
+        public Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback) => throw Unsupported();
 
         public Task<bool> HasAdminPermission() => Task.FromResult(true);
 
