@@ -18,7 +18,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Framerate { get; }
 
-        Task<System.Windows.Media.Imaging.BitmapSource> GetSnapShotAsync(System.DateTime thumbnailTime, int bOOKMARK_THUMBNAIL_WIDTH);
+        Task<System.Windows.Media.Imaging.BitmapSource> GetSnapShotAsync(System.DateTime thumbnailTime, int bookmarkThumbnailWidth);
 
         object MediaType { get; }
 

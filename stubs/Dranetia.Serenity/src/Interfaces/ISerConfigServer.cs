@@ -8,7 +8,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<object> GetCertificate(string password);
 
-        object GetDefaultValue(string arg0, bool dEFAULT_REVERSE_DNS_LOOKUP);
+        object GetDefaultValue(string arg0, bool defaultReverseDnsLookup);
 
         bool HasCertLink { get; }
 
