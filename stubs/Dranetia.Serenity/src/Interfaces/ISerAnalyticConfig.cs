@@ -1,11 +1,12 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System.Collections.Generic;
     using System.Threading.Tasks;
 
     public interface ISerAnalyticConfig
     {
-        object AnalyticBehaviors { get; }
+        IList<ISerAnalyticBehavior> AnalyticBehaviors { get; }
 
         Task<object> CreateNewAnalyticBehavior(ISerNewAnalyticBehavior behavior);
 

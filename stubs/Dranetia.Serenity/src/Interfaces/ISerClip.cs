@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System.Collections.Generic;
     using System;
     using System.Threading.Tasks;
 
@@ -8,7 +9,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         string DataEncodingID { get; }
 
-        object DataInterfaces { get; }
+        IList<ISerDataInterface> DataInterfaces { get; }
 
         string DataStorageID { get; }
 

@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System.Collections.Generic;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Utils;
 
@@ -16,7 +17,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object EmbeddedResources { get; }
 
-        object ExportClips { get; }
+        IList<ISerExportClip> ExportClips { get; }
 
         Task<string> GetPassword();
 

@@ -20,7 +20,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<SerenityResponse> DecommissionDevicesAsync(IList<string> idList);
 
-        object Features { get; }
+        IList<ISerFeature> Features { get; }
 
         bool HasDecommissionPermission();
 

@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using Dranetia.Serenity.Resources;
     using System.Threading.Tasks;
 
     public interface ISerMarker
@@ -21,7 +22,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Name { get; }
 
-        object ResourceRef { get; }
+        SerResourceRef ResourceRef { get; }
 
         object X { get; }
 

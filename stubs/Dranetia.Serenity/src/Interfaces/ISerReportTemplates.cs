@@ -9,7 +9,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<object> AddReportTemplateAsync(SerNewReportTemplate newReportTemplate);
 
-        object AvailableReportTemplates { get; }
+        IList<ISerReportTemplate> AvailableReportTemplates { get; }
 
         ISerReportTemplates ReportTemplates { get; }
     }

@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System.Collections.Generic;
     using System;
     using System.Threading.Tasks;
 
@@ -20,6 +21,6 @@ namespace Dranetia.Serenity.Interfaces
 
         string StartDate { get; set; }
 
-        object WeeklyTimeRanges { get; }
+        IList<ISerTimeRange> WeeklyTimeRanges { get; }
     }
 }

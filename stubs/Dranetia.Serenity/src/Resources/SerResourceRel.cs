@@ -5,6 +5,6 @@ namespace Dranetia.Serenity.Resources
     {
         public bool Linked { get; set; }
 
-        public object ResourceRef { get; set; }
+        public SerResourceRef ResourceRef { get; set; }
     }
 }

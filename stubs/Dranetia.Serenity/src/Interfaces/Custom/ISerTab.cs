@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces.Custom
 {
+    using System.Collections.Generic;
     using System;
     using Dranetia.Serenity.Interfaces;
 
@@ -10,7 +11,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         void ApplyVideoQualitySettingsToTab();
 
-        object Cells { get; }
+        IList<ISerCell> Cells { get; }
 
         object Clone();
 

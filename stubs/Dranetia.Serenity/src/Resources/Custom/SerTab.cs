@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources.Custom
 {
+    using System.Collections.Generic;
     using System;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Interfaces.Custom;
@@ -11,7 +12,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public void ApplyVideoQualitySettingsToTab() => throw new NotSupportedException(nameof(ApplyVideoQualitySettingsToTab) + " is not held by the stand-in.");
 
-        public object Cells { get; set; }
+        public IList<ISerCell> Cells { get; set; }
 
         public object Clone() => MemberwiseClone();
 
