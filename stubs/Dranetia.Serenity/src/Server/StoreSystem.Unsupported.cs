@@ -66,8 +66,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerRole> GetRoleByNameAsync(string roleName) => throw Unsupported();
 
-        public Task<bool> DoesUIOrMonitorDeviceAlreadyExist(string workstationName) => throw Unsupported();
-
         public Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime startTime, DateTime endTime, string dataSourceID) => throw Unsupported();
 
         public Task<ISerConfigVxCluster> GetConfigVxClusterAsync() => throw Unsupported();
@@ -97,8 +95,6 @@ namespace Dranetia.Serenity.Server
         public Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback = null, string situationType = null) => throw Unsupported();
 
         public Task<IList<ISerSituation>> GetSituationsWithDataSourceIdAsync(bool forceReload = false) => throw Unsupported();
-
-        public Task<IList<ISerDevice>> GetUIAndMonitorDevicesAsync(string workstationIp = null, bool ignoreSystemID = false) => throw Unsupported();
 
         public Task<List<ISerUser>> GetUsersByParamsAsync(IDictionary<string, string> queryParams) => throw Unsupported();
 

@@ -83,6 +83,19 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult(new SerenityResponse(true, null, null));
         }
 
+        /// <summary>The operator workstations and monitors registered as devices, those at the given address only when one is given.</summary>
+        public Task<IList<ISerDevice>> GetUIAndMonitorDevicesAsync(string workstationIp = null, bool ignoreSystemID = false)
+        {
+            IList<ISerDevice> devices = Devices(null, null)
+                .Where(d => (d.DeviceType == DeviceType.VxUiClient || d.DeviceType == DeviceType.Monitor) && (workstationIp == null || d.Ip == workstationIp))
+                .ToList();
+            return Task.FromResult(devices);
+        }
+
+        public Task<bool> DoesUIOrMonitorDeviceAlreadyExist(string workstationName) =>
+            Task.FromResult(Devices(null, null).Any(d => (d.DeviceType == DeviceType.VxUiClient || d.DeviceType == DeviceType.Monitor)
+                                                      && string.Equals(d.Name, workstationName, StringComparison.OrdinalIgnoreCase)));
+
         public Task<ISerDataObjects> GetSerDataObjectsAsync() => GetSerDataObjectsAsync(null, false);
 
         public Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create)

@@ -41,6 +41,7 @@ namespace Dranetia.Serenity.Transport
             var client = new SerenityClient(store, user, clientId);
             SerCoreSupportedVersion.SerenityVersion = store.Version;
             Sessions[client.AuthToken] = client;
+            SerenityConnectionStore.Add(store.Id, client);
             return Task.FromResult<ISerenityClient>(client);
         }
 

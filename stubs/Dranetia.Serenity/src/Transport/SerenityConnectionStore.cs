@@ -7,9 +7,18 @@ namespace Dranetia.Serenity.Transport
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Interfaces.Transport;
 
+    /// <summary>
+    /// The sessions this process holds, one per system: every login through <see cref="SerClientFactory"/> puts its
+    /// session here (a new login to the same system replaces the old one), so every store instance sees them.
+    /// </summary>
     public class SerenityConnectionStore : ISerenityConnectionStore
     {
-        private readonly ConcurrentDictionary<string, ISerenityClient> _clients = new ConcurrentDictionary<string, ISerenityClient>();
+        private static readonly ConcurrentDictionary<string, ISerenityClient> _clients = new ConcurrentDictionary<string, ISerenityClient>();
+
+        internal static void Add(string systemId, ISerenityClient client)
+        {
+            _clients[systemId] = client;
+        }
 
         public IList<ISerSystem> GetConnectedSystems() => _clients.Values.Select(c => c.CachedSystem).Where(s => s != null).ToList();
 

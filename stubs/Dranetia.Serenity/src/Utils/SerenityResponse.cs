@@ -1,9 +1,10 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Utils
 {
+    using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Exceptions;
 
-    public class SerenityResponse
+    public class SerenityResponse : ISerNewDeviceResult
     {
         public SerenityResponse()
         {
