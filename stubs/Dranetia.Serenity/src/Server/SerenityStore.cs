@@ -23,6 +23,7 @@ namespace Dranetia.Serenity.Server
         private readonly List<StoreDevice> _devices = new List<StoreDevice>();
         private readonly List<ISerDataSource> _dataSources = new List<ISerDataSource>();
         private readonly List<StoreEvent> _events = new List<StoreEvent>();
+        private readonly List<StoreSituation> _situations = new List<StoreSituation>();
         private readonly List<SerDataObject> _dataObjects = new List<SerDataObject>();
         private readonly List<StoreEventNotifier> _notifiers = new List<StoreEventNotifier>();
 
@@ -70,6 +71,14 @@ namespace Dranetia.Serenity.Server
             return dataSource;
         }
 
+        /// <summary>A kind of event the system knows, e.g. "system/alarm_active".</summary>
+        public ISerSituation AddSituation(string situationType, string name, bool notify, bool ackNeeded)
+        {
+            var situation = new StoreSituation(this, situationType, name) { Notify = notify, AckNeeded = ackNeeded };
+            situation.SaveAsync();
+            return situation;
+        }
+
         internal static string HostOf(string address)
         {
             var host = (address ?? string.Empty).Trim();
@@ -98,6 +107,10 @@ namespace Dranetia.Serenity.Server
         internal List<ISerDataSource> DataSourceList => _dataSources;
 
         internal List<SerDataObject> DataObjectList => _dataObjects;
+
+        internal List<StoreSituation> SituationList => _situations;
+
+        internal List<StoreSituation> Situations() => Snapshot(_situations);
 
         internal List<StoreUser> Users() => Snapshot(_users);
 

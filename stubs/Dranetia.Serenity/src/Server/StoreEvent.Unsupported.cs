@@ -35,8 +35,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataSource>> GetDataSourcesFromResources() => throw Unsupported();
 
-        public Task<ISerSituation> GetSituationAsync() => throw Unsupported();
-
         public int Severity { get; set; }
 
         public string Source_Client_ID { get; set; }

@@ -81,6 +81,9 @@ namespace Dranetia.Serenity.Server
             return new SerEventActionResult(true, this);
         }
 
+        public Task<ISerSituation> GetSituationAsync() =>
+            Task.FromResult<ISerSituation>(_store.Situations().FirstOrDefault(s => s.SituationType == Situation_Type));
+
         public bool IsClientPushEvent() => Situation_Type == "system/client_push";
 
         public bool IsClientPushAckEvent() => Situation_Type == "system/client_push_ack";

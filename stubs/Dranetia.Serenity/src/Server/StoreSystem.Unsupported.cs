@@ -90,10 +90,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams) => throw Unsupported();
 
-        public Task<IList<ISerSituation>> GetSituationsAsync(IDictionary<string, string> queryParams = null, bool forceReload = false) => throw Unsupported();
-
-        public Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback = null, string situationType = null) => throw Unsupported();
-
         public Task<IList<ISerSituation>> GetSituationsWithDataSourceIdAsync(bool forceReload = false) => throw Unsupported();
 
         public Task<List<ISerUser>> GetUsersByParamsAsync(IDictionary<string, string> queryParams) => throw Unsupported();
@@ -134,8 +130,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerNotifications> GetAllNotifications(bool includeContent = true) => throw Unsupported();
 
-        public Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback = null, string situationType = null, bool embedNotification = false, string sourceDeviceId = null) => throw Unsupported();
-
         public Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(PageCallback<ISerUser> pageCallback) => throw Unsupported();
 
         public Task<IList<ISerTag>> GetAllFolderTags() => throw Unsupported();
@@ -165,8 +159,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerMonitorWall> GetMonitorWallByIdAsync(string monitorWallId) => throw Unsupported();
 
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
-
-        public Task<IEnumerable<ISerDataSource>> GetDataSourcesByDataSourceNumbersAsync(IEnumerable<int> dataSourceNumbers, Func<PageData<ISerDataSource>, bool> pageCallback = null) => throw Unsupported();
 
         public Task<ISerDrawings> GetDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null, IDictionary<string, string> queryParams = null) => throw Unsupported();
 

@@ -59,6 +59,24 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult(Paged(all, pageCallback, pageSize));
         }
 
+        public Task<IEnumerable<ISerDataSource>> GetDataSourcesByDataSourceNumbersAsync(IEnumerable<int> dataSourceNumbers,
+            Func<PageData<ISerDataSource>, bool> pageCallback = null)
+        {
+            var numbers = new HashSet<int>(dataSourceNumbers);
+            var found = _store.DataSources().Where(d => d.Number.HasValue && numbers.Contains(d.Number.Value)).ToList();
+            return Task.FromResult<IEnumerable<ISerDataSource>>(Paged(found, pageCallback, 100));
+        }
+
+        public Task<IList<ISerSituation>> GetSituationsAsync(IDictionary<string, string> queryParams = null, bool forceReload = false) =>
+            Task.FromResult(Situations(null));
+
+        public Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback = null, string situationType = null) =>
+            Task.FromResult(Paged(Situations(situationType).ToList(), pageCallback, 100));
+
+        public Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback = null, string situationType = null,
+            bool embedNotification = false, string sourceDeviceId = null) =>
+            GetSituations(pageCallback, situationType);
+
         public Task<ISerDataSource> GetDataSourceAsync(string id) =>
             Task.FromResult<ISerDataSource>(_store.DataSources().FirstOrDefault(d => d.ID == id));
 
@@ -164,6 +182,9 @@ namespace Dranetia.Serenity.Server
 
             return retrieved;
         }
+
+        private IList<ISerSituation> Situations(string situationType) =>
+            _store.Situations().Where(s => situationType == null || s.SituationType == situationType).Cast<ISerSituation>().ToList();
 
         private IEnumerable<ISerDevice> Devices(string deviceId, DeviceType? typeFilter) =>
             _store.Devices().Where(d => (deviceId == null || d.Id == deviceId) && (typeFilter == null || d.DeviceType == typeFilter));

@@ -1,0 +1,54 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the members of ISerSituation that the
+// in-memory server does not hold. Properties keep what is set; calls are refused, no answer is made up.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Custom;
+    using Dranetia.Serenity.Resources.Custom;
+
+    public partial class StoreSituation
+    {
+        public int AudibleLoopDelay { get; set; }
+
+        public bool AudibleNotify { get; set; }
+
+        public int AudiblePlayCount { get; set; }
+
+        public int AutoAck { get; set; }
+
+        public Task DeleteAudioAsync() => throw Unsupported();
+
+        public bool ExpandBanner { get; set; }
+
+        public Task<SerByteArray> GetAudioAsync(object arg0 = default, bool ensureNotNew = default) => throw Unsupported();
+
+        public bool IsWritableFieldReadOnly(string arg0) => throw Unsupported();
+
+        public ISerLog Log { get; set; }
+
+        public ISerNotifications Notifications { get; set; }
+
+        public object OppositeSituationType { get; set; }
+
+        public object PopupBanner { get; set; }
+
+        public ServiceType ServiceType { get; set; }
+
+        public Task SetAudioAsync(ISerByteArray customAudioBinary) => throw Unsupported();
+
+        public object Severity { get; set; }
+
+        public object SnoozeIntervals { get; set; }
+
+        public string SourceDeviceId { get; set; }
+
+        public object SourceDeviceTypes { get; set; }
+
+        public object WindowsEventLogging { get; set; }
+
+        private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
+            new NotSupportedException(member + " is not held by the stand-in server.");
+    }
+}
