@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Tests
     // the clients' login and source-list jobs rest on.
     public class SystemTests
     {
-        private static string NewHost() => "10.0.0." + Guid.NewGuid().ToString("N").Substring(0, 6);
+        private static string NewHost() => "site-" + Guid.NewGuid().ToString("N");
 
         [Fact]
         public async Task Login_is_refused_unless_the_system_holds_the_user_with_that_password()

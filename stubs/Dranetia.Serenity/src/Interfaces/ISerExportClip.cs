@@ -14,5 +14,9 @@ namespace Dranetia.Serenity.Interfaces
         object EndTime { get; }
 
         object StartTime { get; }
+
+        string DataSourceName { get; }
+
+        int? DataSourceNumber { get; }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
 
@@ -13,5 +14,17 @@ namespace Dranetia.Serenity.Interfaces
         Task<object> LinkDeviceToFeature(List<string> arg0);
 
         object Used { get; }
+
+        string Id { get; }
+
+        string Name { get; }
+
+        string ActivationId { get; }
+
+        DateTime? Expiration { get; }
+
+        bool Pending { get; }
+
+        bool IsSupFeature();
     }
 }

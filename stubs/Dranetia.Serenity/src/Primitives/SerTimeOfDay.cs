@@ -13,5 +13,7 @@ namespace Dranetia.Serenity.Primitives
         }
 
         public System.TimeSpan TimeOfDay { get; set; }
+
+        public System.TimeSpan GetTimespan() => TimeOfDay;
     }
 }

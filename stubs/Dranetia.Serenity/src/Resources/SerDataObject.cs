@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a data object, a piece of client state kept on the server.
 namespace Dranetia.Serenity.Resources
 {
+    using Dranetia.Serenity.Resources.Custom;
     using System.Collections.Generic;
     using Dranetia.Serenity.Interfaces;
     using Newtonsoft.Json;
@@ -28,5 +29,8 @@ namespace Dranetia.Serenity.Resources
             get { return _owner; }
             set { _owner = value; }
         }
+
+        /// <summary>The client settings this data object carries as JSON.</summary>
+        public ISerClientDataObject GetClientDataObject() => Data.DeserializeSerDataObject<SerClientDataObject>();
     }
 }

@@ -9,6 +9,22 @@ namespace Dranetia.Serenity.Resources.Custom
     using System;
     public class SerClientDataObject : ISerClientDataObject
     {
+        public SerClientDataObject()
+        {
+        }
+
+        /// <summary>The settings a client keeps in a data object, for the client with that id.</summary>
+        public SerClientDataObject(ISerDataObject dataObject, Guid clientId)
+        {
+            DataObject = dataObject;
+            ClientId = clientId;
+        }
+
+        [Newtonsoft.Json.JsonIgnore]
+        public ISerDataObject DataObject { get; set; }
+
+        public Guid ClientId { get; set; }
+
         public ISerAddNewTabListFilter AddNewTabListFilter { get; set; }
 
         public ISerSavedFilter CurrentFilter { get; set; }
@@ -17,13 +33,24 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public bool IsFolderViewSelected { get; set; }
 
-        public ISerCell NewCell() => throw new NotSupportedException(nameof(NewCell) + " is not held by the stand-in.");
+        public ISerCell NewCell() => new SerCell();
 
-        public ISerTab NewTab(LayoutType layoutType) => throw new NotSupportedException(nameof(NewTab) + " is not held by the stand-in.");
+        public ISerTab NewTab(LayoutType layoutType) =>
+            new SerTab { Id = Guid.NewGuid(), CurrentLayoutId = layoutType, Cells = new List<ISerCell>(), ModifiedDate = DateTime.UtcNow };
 
-        public ISerWindow NewWindow() => throw new NotSupportedException(nameof(NewWindow) + " is not held by the stand-in.");
+        public ISerWindow NewWindow() => new SerWindow();
 
-        public Task<bool> SaveAsync() => throw new NotSupportedException(nameof(SaveAsync) + " is not held by the stand-in.");
+        /// <summary>Writes these settings as the JSON of their data object and saves that to the system.</summary>
+        public Task<bool> SaveAsync()
+        {
+            if (DataObject == null)
+            {
+                return Task.FromResult(false);
+            }
+
+            DataObject.Data = SerDataObjectHelper.SerializeSerDataObject(this);
+            return DataObject.SaveAsync();
+        }
 
         public IList<ISerSavedFilter> SavedFilters { get; set; }
 

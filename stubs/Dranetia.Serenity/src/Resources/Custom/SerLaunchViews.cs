@@ -8,5 +8,9 @@ namespace Dranetia.Serenity.Resources.Custom
         public object ViewsToDestinations { get; set; }
 
         public static SerLaunchViews ParseData(string data) => data.DeserializeSerDataObject<SerLaunchViews>();
+
+        public bool ForceAcceptance { get; set; }
+
+        public string OriginatorsName { get; set; }
     }
 }

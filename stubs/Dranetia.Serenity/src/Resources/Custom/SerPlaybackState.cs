@@ -21,5 +21,8 @@ namespace Dranetia.Serenity.Resources.Custom
         public System.DateTime Timestamp { get; set; }
 
         public object VcrMode { get; set; }
+
+        /// <summary>A state with nothing set: live, no range.</summary>
+        public static ISerPlaybackState GetDefault() => new SerPlaybackState();
     }
 }

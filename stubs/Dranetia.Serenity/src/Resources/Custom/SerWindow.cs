@@ -1,0 +1,33 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a window of a saved workspace.
+namespace Dranetia.Serenity.Resources.Custom
+{
+    using Dranetia.Serenity.Interfaces.Custom;
+    using System.Collections.Generic;
+    using System;
+    public class SerWindow : ISerWindow
+    {
+        public object DockPosition { get; set; }
+
+        public double Height { get; set; }
+
+        public Guid Id { get; set; }
+
+        public bool IsFullScreenTabMode { get; set; }
+
+        public double Left { get; set; }
+
+        public int SelectedTabIndex { get; set; }
+
+        public IList<ISerTab> Tabs { get; set; }
+
+        public double Top { get; set; }
+
+        public double Width { get; set; }
+
+        public object WindowState { get; set; }
+
+        public object WindowType { get; set; }
+
+        public int ZIndex { get; set; }
+    }
+}
