@@ -3,7 +3,7 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerTag
     {
-        object Folder { get; }
+        bool Folder { get; }
 
         string ID { get; }
 

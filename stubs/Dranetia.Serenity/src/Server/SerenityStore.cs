@@ -24,6 +24,7 @@ namespace Dranetia.Serenity.Server
         private readonly List<ISerDataSource> _dataSources = new List<ISerDataSource>();
         private readonly List<StoreEvent> _events = new List<StoreEvent>();
         private readonly List<StoreSituation> _situations = new List<StoreSituation>();
+        private readonly List<StoreTag> _tags = new List<StoreTag>();
         private readonly List<SerDataObject> _dataObjects = new List<SerDataObject>();
         private readonly List<StoreEventNotifier> _notifiers = new List<StoreEventNotifier>();
 
@@ -109,6 +110,28 @@ namespace Dranetia.Serenity.Server
         internal List<SerDataObject> DataObjectList => _dataObjects;
 
         internal List<StoreSituation> SituationList => _situations;
+
+        internal List<StoreTag> TagList => _tags;
+
+        internal List<StoreTag> Tags() => Snapshot(_tags);
+
+        /// <summary>Adds a tag (owned by the user when private) linked to the given resources, and tells subscribers.</summary>
+        internal StoreTag AddTag(string name, string owner, bool folder, string parentId, IEnumerable<string> resourceIds)
+        {
+            var tag = new StoreTag(this, name, owner, folder, parentId);
+            foreach (var id in resourceIds ?? Enumerable.Empty<string>())
+            {
+                tag.ResourceIds.Add(id);
+            }
+
+            lock (_lock)
+            {
+                _tags.Add(tag);
+            }
+
+            Publish("system/tag_added", tag.ID, null, owner);
+            return tag;
+        }
 
         internal List<StoreSituation> Situations() => Snapshot(_situations);
 

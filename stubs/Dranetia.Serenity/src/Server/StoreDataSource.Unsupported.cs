@@ -102,8 +102,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerPtzController> GetPtzControllerFromServer() => throw Unsupported();
 
-        public Task<IList<ISerTag>> GetTags() => throw Unsupported();
-
         public void RefreshAlarmStatus() => throw Unsupported();
 
         public Task RefreshDataInterfaces() => throw Unsupported();

@@ -3,6 +3,7 @@ namespace Dranetia.Serenity.Server
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Threading.Tasks;
     using System.Windows.Media.Imaging;
     using Dranetia.Serenity.Interfaces;
@@ -46,6 +47,9 @@ namespace Dranetia.Serenity.Server
             get => (BitmapImage)_lastSnapShot;
             set => _lastSnapShot = value;
         }
+
+        public Task<IList<ISerTag>> GetTags() =>
+            Task.FromResult<IList<ISerTag>>(Store.Tags().Where(t => t.ResourceIds.Contains(ID)).Cast<ISerTag>().ToList());
 
         public Task<ISerDevice> GetDevice() => Task.FromResult<ISerDevice>(_device);
 

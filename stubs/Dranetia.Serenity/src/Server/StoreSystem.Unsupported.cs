@@ -72,8 +72,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerBookmarksAutoUnlock> GetBookmarksAutoUnlockAsync() => throw Unsupported();
 
-        public Task<List<ISerTag>> GetDataSourceTags(ISerDataSource datasource) => throw Unsupported();
-
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(string dataStorageId = null, bool includeEdge = false, bool restrictAggregatedDevices = false) => throw Unsupported();
 
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags) => throw Unsupported();
@@ -132,10 +130,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(PageCallback<ISerUser> pageCallback) => throw Unsupported();
 
-        public Task<IList<ISerTag>> GetAllFolderTags() => throw Unsupported();
-
-        public Task<IList<ISerTag>> GetAllNonFolderTags() => throw Unsupported();
-
         public Task<ISerTimeTables> GetTimeTablesLinksAsync() => throw Unsupported();
 
         public Task<ISerTimeTables> GetTimeTablesAsync() => throw Unsupported();
@@ -171,8 +165,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerDrivers> GetSerDrivers() => throw Unsupported();
 
         public Task<DateTimeOffset?> GetServerTimeAsync() => throw Unsupported();
-
-        public Task<IList<ISerTag>> GetResourceTags(string resourceId) => throw Unsupported();
 
         public Task<ISerRelayOutput> GetSerRelayOutputAsync(string id, bool forceRefresh = false) => throw Unsupported();
 

@@ -77,6 +77,15 @@ namespace Dranetia.Serenity.Server
             bool embedNotification = false, string sourceDeviceId = null) =>
             GetSituations(pageCallback, situationType);
 
+        public Task<IList<ISerTag>> GetAllFolderTags() => Task.FromResult(Tags(t => t.Folder));
+
+        public Task<IList<ISerTag>> GetAllNonFolderTags() => Task.FromResult(Tags(t => !t.Folder));
+
+        public Task<IList<ISerTag>> GetResourceTags(string resourceId) => Task.FromResult(Tags(t => t.ResourceIds.Contains(resourceId)));
+
+        public Task<List<ISerTag>> GetDataSourceTags(ISerDataSource datasource) =>
+            Task.FromResult(Tags(t => t.ResourceIds.Contains(datasource.ID)).ToList());
+
         public Task<ISerDataSource> GetDataSourceAsync(string id) =>
             Task.FromResult<ISerDataSource>(_store.DataSources().FirstOrDefault(d => d.ID == id));
 
@@ -182,6 +191,9 @@ namespace Dranetia.Serenity.Server
 
             return retrieved;
         }
+
+        private IList<ISerTag> Tags(Func<StoreTag, bool> filter) =>
+            _store.Tags().Where(t => t.VisibleTo(_user.Name) && filter(t)).Cast<ISerTag>().ToList();
 
         private IList<ISerSituation> Situations(string situationType) =>
             _store.Situations().Where(s => situationType == null || s.SituationType == situationType).Cast<ISerSituation>().ToList();

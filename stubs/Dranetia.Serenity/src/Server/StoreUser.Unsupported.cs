@@ -50,8 +50,6 @@ namespace Dranetia.Serenity.Server
 
         public Dictionary<string, SerLimit> Limits { get; set; }
 
-        public Task AddNewTag(string name, bool isPublic, IList<ISerDataSource> relatedDataSources) => throw Unsupported();
-
         public Task<IList<ISerRole>> GetRolesAsync() => throw Unsupported();
 
         public Task<ISerDataObjects> GetSerDataObjectsAsync() => throw Unsupported();
@@ -69,8 +67,6 @@ namespace Dranetia.Serenity.Server
         public bool HasEditPermission() => true;
 
         public bool HasDeletePermission() => true;
-
-        public Task AddNewFolderTag(string name, string parentId = null) => throw Unsupported();
 
         public bool IsFieldSupported(string propertyName) => throw Unsupported();
 

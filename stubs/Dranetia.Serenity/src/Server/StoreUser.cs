@@ -2,6 +2,8 @@
 namespace Dranetia.Serenity.Server
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Net;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Exceptions;
@@ -50,6 +52,18 @@ namespace Dranetia.Serenity.Server
         internal override bool SaveToStore() => Store.Save(this, Store.UserList, "user", Id, null);
 
         internal override bool DeleteFromStore() => Store.Delete(this, Store.UserList, "user", Id);
+
+        public Task AddNewTag(string name, bool isPublic, IList<ISerDataSource> relatedDataSources)
+        {
+            Store.AddTag(name, isPublic ? null : Name, false, null, relatedDataSources?.Select(d => d.ID));
+            return Task.CompletedTask;
+        }
+
+        public Task AddNewFolderTag(string name, string parentId = null)
+        {
+            Store.AddTag(name, Name, true, parentId, null);
+            return Task.CompletedTask;
+        }
 
         public bool IsSameAs(string userRepresentation) => string.Equals(userRepresentation, Name, StringComparison.OrdinalIgnoreCase);
     }
