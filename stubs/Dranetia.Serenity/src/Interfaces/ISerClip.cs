@@ -1,24 +1,15 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
-    using System;
     using System.Collections.Generic;
+    using System;
     using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public interface ISerClip
     {
         string DataEncodingID { get; }
 
-        object DataInterfaces { get; }
+        IList<ISerDataInterface> DataInterfaces { get; }
 
         string DataStorageID { get; }
 
@@ -28,7 +19,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Framerate { get; }
 
-        Task<System.Windows.Media.Imaging.BitmapSource> GetSnapShotAsync(System.DateTime thumbnailTime, int bOOKMARK_THUMBNAIL_WIDTH);
+        Task<System.Windows.Media.Imaging.BitmapSource> GetSnapShotAsync(System.DateTime thumbnailTime, int bookmarkThumbnailWidth);
 
         object MediaType { get; }
 
