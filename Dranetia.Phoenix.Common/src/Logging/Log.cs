@@ -33,7 +33,7 @@ namespace Dranetia.Phoenix.Common.Logging
                 if (_logFilePath == null)
                 {
                     string name = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Name;
-                    _logFilePath = Path.Combine(Disk.CommonDirectories.CommonAppDataFolder, "Logs", name + ".log");
+                    _logFilePath = Path.Combine(Constants.CommonDirectories.CommonAppDataFolder, "Logs", name + ".log");
                 }
                 return _logFilePath;
             }

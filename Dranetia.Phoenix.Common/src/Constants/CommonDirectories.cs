@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 
-namespace Dranetia.Phoenix.Common.Disk
+namespace Dranetia.Phoenix.Common.Constants
 {
     /// <summary>
     /// The folders the client keeps its files in: configuration, logs and caches under CommonAppData.
