@@ -5,7 +5,7 @@ namespace Dranetia.Phoenix.Common.Threading
     /// <summary>
     /// The program's UI dispatcher: the one it is given, else that of the running WPF application.
     /// </summary>
-    public class ApplicationDispatcher : DispatcherWrapper
+    public class ApplicationDispatcher : DispatcherBase
     {
         private readonly Dispatcher _given;
 

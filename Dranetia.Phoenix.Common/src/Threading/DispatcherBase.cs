@@ -5,20 +5,17 @@ using System.Windows.Threading;
 namespace Dranetia.Phoenix.Common.Threading
 {
     /// <summary>
-    /// <see cref="IDispatcher"/> over one WPF <see cref="Dispatcher"/>; the static members run on the
-    /// application's dispatcher and time each call when <see cref="TimingEnabled"/> is set.
+    /// <see cref="IDispatcher"/> over one WPF <see cref="Dispatcher"/> (the base of <see cref="ApplicationDispatcher"/>).
+    /// With no dispatcher the work runs on the calling thread.
     /// </summary>
-    public class DispatcherWrapper : IDispatcher
+    public abstract class DispatcherBase : IDispatcher
     {
         private readonly Dispatcher _dispatcher;
 
-        public DispatcherWrapper(Dispatcher dispatcher)
+        protected DispatcherBase(Dispatcher dispatcher)
         {
             _dispatcher = dispatcher;
         }
-
-        /// <summary>When set, calls through the static members that take longer than 100 ms are logged.</summary>
-        public static bool TimingEnabled { get; set; }
 
         public virtual Dispatcher UnderlyingDispatcher => _dispatcher;
 
@@ -96,32 +93,5 @@ namespace Dranetia.Phoenix.Common.Threading
                 UnderlyingDispatcher.BeginInvoke(action);
             }
         }
-
-        /// <summary>Runs the action on the application's UI thread and waits for it.</summary>
-        public static void Invoke(Action action, string caller = null) => Timed(caller, () => Application.Invoke(action));
-
-        /// <summary>Queues the action on the application's UI thread.</summary>
-        public static Task InvokeAsync(Action action, string caller = null) => Timed(caller, () => Application.InvokeAsync(action));
-
-        public static Task<T> InvokeAsync<T>(Func<T> func, string caller = null) => Timed(caller, () => Application.InvokeAsync(func));
-
-        private static IDispatcher Application => new ApplicationDispatcher();
-
-        private static T Timed<T>(string caller, Func<T> call)
-        {
-            if (!TimingEnabled)
-            {
-                return call();
-            }
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            T result = call();
-            if (watch.ElapsedMilliseconds > 100)
-            {
-                Logging.Log.Debug($"Dispatcher call {caller} took {watch.ElapsedMilliseconds} ms");
-            }
-            return result;
-        }
-
-        private static void Timed(string caller, Action call) => Timed(caller, () => { call(); return 0; });
     }
 }
