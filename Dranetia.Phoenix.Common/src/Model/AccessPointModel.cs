@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using Dranetia.Phoenix.Common.ViewModel;
+
+namespace Dranetia.Phoenix.Common.Model
+{
+    /// <summary>An access point (door or gate).</summary>
+    public class AccessPointModel : SeObservableObject
+    {
+        private string _iD;
+        private string _name;
+        private AccessStatus _state;
+        private AccessPointType _type;
+
+        public virtual string ID
+        {
+            get => _iD;
+            set => Set(ref _iD, value);
+        }
+
+        public virtual string Name
+        {
+            get => _name;
+            set => Set(ref _name, value);
+        }
+
+        public virtual AccessStatus State
+        {
+            get => _state;
+            set => Set(ref _state, value);
+        }
+
+        public virtual AccessPointType Type
+        {
+            get => _type;
+            set => Set(ref _type, value);
+        }
+    }
+}

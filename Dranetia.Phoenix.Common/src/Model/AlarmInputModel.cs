@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using Dranetia.Phoenix.Common.ViewModel;
+
+namespace Dranetia.Phoenix.Common.Model
+{
+    /// <summary>An alarm input of a device.</summary>
+    public class AlarmInputModel : SeObservableObject
+    {
+        private string _id;
+        private string _name;
+        private string _description;
+        private AlarmInputType _alarmType;
+        private AlarmState _state;
+
+        public virtual string Id
+        {
+            get => _id;
+            set => Set(ref _id, value);
+        }
+
+        public virtual string Name
+        {
+            get => _name;
+            set => Set(ref _name, value);
+        }
+
+        public virtual string Description
+        {
+            get => _description;
+            set => Set(ref _description, value);
+        }
+
+        public virtual AlarmInputType AlarmType
+        {
+            get => _alarmType;
+            set => Set(ref _alarmType, value);
+        }
+
+        public virtual AlarmState State
+        {
+            get => _state;
+            set => Set(ref _state, value);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using Dranetia.Phoenix.Common.ViewModel;
+
+namespace Dranetia.Phoenix.Common.Model
+{
+    /// <summary>A monitor of a system.</summary>
+    public class MonitorModel : SeObservableObject
+    {
+        private string _id;
+        private string _name;
+        private int? _number;
+        private string _systemId;
+
+        public MonitorModel()
+        {
+        }
+
+        /// <summary>A copy of another monitor's values.</summary>
+        public MonitorModel(MonitorModel other)
+        {
+            if (other != null)
+            {
+                _id = other.Id;
+                _name = other.Name;
+                _number = other.Number;
+                _systemId = other.SystemId;
+            }
+        }
+
+        public virtual string Id
+        {
+            get => _id;
+            set => Set(ref _id, value);
+        }
+
+        public virtual string Name
+        {
+            get => _name;
+            set => Set(ref _name, value);
+        }
+
+        public virtual int? Number
+        {
+            get => _number;
+            set => Set(ref _number, value);
+        }
+
+        public virtual string SystemId
+        {
+            get => _systemId;
+            set => Set(ref _systemId, value);
+        }
+    }
+}

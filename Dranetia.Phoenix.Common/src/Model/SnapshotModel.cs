@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using Dranetia.Phoenix.Common.ViewModel;
+
+namespace Dranetia.Phoenix.Common.Model
+{
+    /// <summary>A snapshot of a data source.</summary>
+    public class SnapshotModel : SeObservableObject
+    {
+        private string _id;
+        private DateTime _time;
+
+        public virtual string Id
+        {
+            get => _id;
+            set => Set(ref _id, value);
+        }
+
+        public virtual DateTime Time
+        {
+            get => _time;
+            set => Set(ref _time, value);
+        }
+    }
+}
