@@ -1,0 +1,188 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the in-memory store of one system.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Concurrent;
+    using System.Collections.Generic;
+    using System.Linq;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+
+    /// <summary>
+    /// What one video system holds: its users, devices, data sources, events and data objects. It starts empty;
+    /// the run or the test adds what it needs. Saving or deleting a resource through a client changes the store
+    /// and sends the matching "admin/..._added|_modified|_removed" event to every subscribed notifier.
+    /// </summary>
+    public class SerenityStore
+    {
+        private static readonly ConcurrentDictionary<string, SerenityStore> Hosts =
+            new ConcurrentDictionary<string, SerenityStore>(StringComparer.OrdinalIgnoreCase);
+
+        private readonly object _lock = new object();
+        private readonly List<StoreUser> _users = new List<StoreUser>();
+        private readonly List<StoreDevice> _devices = new List<StoreDevice>();
+        private readonly List<ISerDataSource> _dataSources = new List<ISerDataSource>();
+        private readonly List<StoreEvent> _events = new List<StoreEvent>();
+        private readonly List<SerDataObject> _dataObjects = new List<SerDataObject>();
+        private readonly List<StoreEventNotifier> _notifiers = new List<StoreEventNotifier>();
+
+        private SerenityStore(string address)
+        {
+            Address = address;
+            Name = address;
+        }
+
+        /// <summary>The system at this address (scheme, port and path are ignored).</summary>
+        public static SerenityStore ForHost(string address)
+        {
+            return Hosts.GetOrAdd(HostOf(address), a => new SerenityStore(a));
+        }
+
+        public string Address { get; }
+
+        public string Id { get; } = Guid.NewGuid().ToString();
+
+        public string Name { get; set; }
+
+        /// <summary>The API versions the system serves; the newest is its version.</summary>
+        public IList<Version> SupportedVersions { get; } = new List<Version>();
+
+        public Version Version => SupportedVersions.OrderByDescending(v => v).FirstOrDefault();
+
+        public ISerUser AddUser(string name, string password)
+        {
+            var user = new StoreUser(this, name, password);
+            user.SaveAsync();
+            return user;
+        }
+
+        public ISerDevice AddDevice(string name, string ip, DeviceType type)
+        {
+            var device = new StoreDevice(this) { Name = name, Ip = ip, DeviceType = type };
+            device.SaveAsync();
+            return device;
+        }
+
+        public ISerDataSource AddDataSource(string name, int? number, ISerDevice device = null)
+        {
+            var dataSource = new StoreDataSource(this, device as StoreDevice) { Name = name, Number = number };
+            dataSource.SaveAsync();
+            return dataSource;
+        }
+
+        internal static string HostOf(string address)
+        {
+            var host = (address ?? string.Empty).Trim();
+            if (Uri.TryCreate(host, UriKind.Absolute, out var uri) && !string.IsNullOrEmpty(uri.Host))
+            {
+                return uri.Host;
+            }
+
+            var colon = host.IndexOf(':');
+            return (colon >= 0 ? host.Substring(0, colon) : host).TrimEnd('/');
+        }
+
+        internal StoreUser CheckCredentials(string userName, string password)
+        {
+            lock (_lock)
+            {
+                return _users.FirstOrDefault(u => string.Equals(u.Name, userName, StringComparison.OrdinalIgnoreCase)
+                                                  && u.Password == password);
+            }
+        }
+
+        internal List<StoreUser> UserList => _users;
+
+        internal List<StoreDevice> DeviceList => _devices;
+
+        internal List<ISerDataSource> DataSourceList => _dataSources;
+
+        internal List<SerDataObject> DataObjectList => _dataObjects;
+
+        internal List<StoreUser> Users() => Snapshot(_users);
+
+        internal List<StoreDevice> Devices() => Snapshot(_devices);
+
+        internal List<ISerDataSource> DataSources() => Snapshot(_dataSources);
+
+        internal List<StoreEvent> Events() => Snapshot(_events);
+
+        internal List<SerDataObject> DataObjects() => Snapshot(_dataObjects);
+
+        internal void Subscribe(StoreEventNotifier notifier)
+        {
+            lock (_lock)
+            {
+                if (!_notifiers.Contains(notifier))
+                {
+                    _notifiers.Add(notifier);
+                }
+            }
+        }
+
+        /// <summary>Records an event and hands it to every subscribed notifier.</summary>
+        internal StoreEvent Publish(string situationType, string sourceId, IDictionary<string, object> changes,
+            string userName = null, IEnumerable<KeyValuePair<string, object>> properties = null)
+        {
+            var evt = new StoreEvent(this, situationType, sourceId, userName, changes, properties);
+            List<StoreEventNotifier> notifiers;
+            lock (_lock)
+            {
+                _events.Add(evt);
+                notifiers = _notifiers.ToList();
+            }
+
+            foreach (var notifier in notifiers)
+            {
+                notifier.Deliver(evt);
+            }
+
+            return evt;
+        }
+
+        /// <summary>Stores a resource that is new, or reports the fields that changed on one it holds.</summary>
+        internal bool Save<T>(T item, List<T> list, string kind, string id, IDictionary<string, object> changes)
+        {
+            bool added;
+            lock (_lock)
+            {
+                added = !list.Contains(item);
+                if (added)
+                {
+                    list.Add(item);
+                }
+            }
+
+            if (kind != null && (added || changes == null || changes.Count > 0))
+            {
+                Publish("admin/" + kind + (added ? "_added" : "_modified"), id, added ? null : changes);
+            }
+
+            return true;
+        }
+
+        internal bool Delete<T>(T item, List<T> list, string kind, string id)
+        {
+            bool removed;
+            lock (_lock)
+            {
+                removed = list.Remove(item);
+            }
+
+            if (removed && kind != null)
+            {
+                Publish("admin/" + kind + "_removed", id, null);
+            }
+
+            return removed;
+        }
+
+        private List<T> Snapshot<T>(List<T> list)
+        {
+            lock (_lock)
+            {
+                return list.ToList();
+            }
+        }
+    }
+}
