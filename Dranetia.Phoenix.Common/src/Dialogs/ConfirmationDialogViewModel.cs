@@ -106,6 +106,8 @@ namespace Dranetia.Phoenix.Common.Dialogs
         /// <summary>
         /// The dialog that shows this view model; the buttons close it.
         /// </summary>
+        protected ICloseable Window => _window;
+
         public void AttachWindow(ICloseable window)
         {
             _window = window;

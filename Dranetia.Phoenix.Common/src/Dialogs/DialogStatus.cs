@@ -8,6 +8,12 @@ namespace Dranetia.Phoenix.Common.Dialogs
         None,
         Success,
         Warning,
-        Error
+        Error,
+        // The names the configuration app gives its auto-dismissing notices.
+        SUCCESS,
+        OPENED,
+        Accepted,
+        Canceled,
+        OkButton
     }
 }
