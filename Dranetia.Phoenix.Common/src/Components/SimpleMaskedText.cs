@@ -1,0 +1,15 @@
+namespace Dranetia.Phoenix.Common.Components
+{
+    /// <summary>
+    /// A secret that is already known (a saved password), handed on where a password box is expected.
+    /// </summary>
+    public class SimpleMaskedText : IHaveMaskedText
+    {
+        public SimpleMaskedText(string maskedText)
+        {
+            MaskedText = maskedText;
+        }
+
+        public string MaskedText { get; }
+    }
+}
