@@ -16,6 +16,12 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerFeature
     {
+        string ActivationId { get; }
+
+        string Name { get; }
+
+        DateTime? Expiration { get; }
+
         int Count { get; }
 
         object GetFeatureDescription();

@@ -28,11 +28,11 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<SerenityResponse> DecommissionDevicesAsync(IList<string> idList);
 
-        object Features { get; }
+        List<ISerFeature> Features { get; }
 
         bool HasDecommissionPermission();
 
-        object LicenseSup { get; }
+        ISerLicenseSup LicenseSup { get; }
 
         Task<bool> SetCompanyName(string companyName);
 

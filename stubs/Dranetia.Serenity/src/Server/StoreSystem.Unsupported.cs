@@ -89,8 +89,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags) => throw Unsupported();
 
-        public Task<ISerLicense> GetLicenseAsync() => throw Unsupported();
-
         public Task<ISerMembers> GetMembersLinksAsync() => throw Unsupported();
 
         public Task<List<ISerMember>> GetMembersAsync() => throw Unsupported();

@@ -61,8 +61,6 @@ namespace Dranetia.Serenity.Server
 
         public Task AddNewTag(string name, bool isPublic, IList<ISerDataSource> relatedDataSources) => throw Unsupported();
 
-        public Task<IList<ISerRole>> GetRolesAsync() => throw Unsupported();
-
         public Task<ISerDataObjects> GetSerDataObjectsAsync() => throw Unsupported();
 
         public Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create) => throw Unsupported();

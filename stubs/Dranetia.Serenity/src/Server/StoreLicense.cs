@@ -1,0 +1,79 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the licence one system holds.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Runtime.CompilerServices;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Utils;
+
+    /// <summary>
+    /// A system's licence: its type, its features and its Software Upgrade Plan, as the run or the test sets them.
+    /// A new system is unlicensed, with no features and no plan. Licence changes (activation, upload,
+    /// commissioning) are refused.
+    /// </summary>
+    public class StoreLicense : ISerLicense
+    {
+        private static readonly ConditionalWeakTable<SerenityStore, StoreLicense> Licenses =
+            new ConditionalWeakTable<SerenityStore, StoreLicense>();
+
+        /// <summary>The licence of this system.</summary>
+        public static StoreLicense Of(SerenityStore store) => Licenses.GetValue(store, s => new StoreLicense());
+
+        public SystemType System_Type { get; set; } = SystemType.Unlicensed;
+
+        public List<ISerFeature> Features { get; } = new List<ISerFeature>();
+
+        public ISerLicenseSup LicenseSup { get; set; }
+
+        public string Company_Name { get; set; }
+
+        public string CanSetCompanyName { get; set; }
+
+        public bool HasDecommissionPermission() => false;
+
+        public Task<bool> SetCompanyName(string companyName)
+        {
+            Company_Name = companyName;
+            return Task.FromResult(true);
+        }
+
+        public Task<SerenityResponse> ActivateLicenseAsync(object count, object activationId) => throw Unsupported();
+
+        public Task<SerenityResponse> AutoActivateLicenseAsync(object count, object activationId, object licenseServer) => throw Unsupported();
+
+        public Task<SerenityResponse> CommissionDevicesAsync(IList<string> idList) => throw Unsupported();
+
+        public Task<SerenityResponse> DecommissionDevicesAsync(IList<string> idList) => throw Unsupported();
+
+        public Task<SerenityResponse> UploadLicenseFile(string fileName) => throw Unsupported();
+
+        internal static NotSupportedException Unsupported([CallerMemberName] string member = null) =>
+            new NotSupportedException(member + " is not held by the stand-in server.");
+    }
+
+    /// <summary>A licensed feature: its activation, its name, how many it grants and until when.</summary>
+    public class StoreFeature : ISerFeature
+    {
+        public string ActivationId { get; set; }
+
+        public string Name { get; set; }
+
+        public DateTime? Expiration { get; set; }
+
+        public int Count { get; set; }
+
+        public object Used { get; set; }
+
+        public object GetFeatureDescription() => Name;
+
+        public Task<object> LinkDeviceToFeature(List<string> arg0) => throw StoreLicense.Unsupported();
+    }
+
+    public class StoreLicenseSup : ISerLicenseSup
+    {
+        public DateTime? Expiration { get; set; }
+    }
+}

@@ -1,0 +1,39 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a role given to a user.
+namespace Dranetia.Serenity.Server
+{
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+
+    /// <summary>A named role; the stand-in holds no privileges behind it.</summary>
+    public class StoreRole : ISerRole
+    {
+        public StoreRole(string name)
+        {
+            Name = name;
+            Id = name;
+        }
+
+        public string Id { get; }
+
+        public string Name { get; }
+
+        public bool HasDeletePermission => false;
+
+        public bool HasEditPermission => false;
+
+        public bool Internal => false;
+
+        public bool IsRoleRemovable => false;
+
+        public object Privileges => null;
+
+        public IList<ISerUser> Users { get; } = new List<ISerUser>();
+
+        public Task<object> GetPrivilegeLinksAsync() => throw StoreLicense.Unsupported();
+
+        public Task<object> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
+
+        public Task<object> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
+    }
+}
