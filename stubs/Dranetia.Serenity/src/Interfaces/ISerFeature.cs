@@ -7,6 +7,12 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerFeature
     {
+        string ActivationId { get; }
+
+        string Name { get; }
+
+        DateTime? Expiration { get; }
+
         int Count { get; }
 
         object GetFeatureDescription();
@@ -16,12 +22,6 @@ namespace Dranetia.Serenity.Interfaces
         object Used { get; }
 
         string Id { get; }
-
-        string Name { get; }
-
-        string ActivationId { get; }
-
-        DateTime? Expiration { get; }
 
         bool Pending { get; }
 

@@ -50,7 +50,7 @@ namespace Dranetia.Serenity.Server
 
         public Dictionary<string, SerLimit> Limits { get; set; }
 
-        public Task<IList<ISerRole>> GetRolesAsync() => throw Unsupported();
+
 
         public Task<ISerDataObjects> GetSerDataObjectsAsync() => throw Unsupported();
 
