@@ -1,5 +1,5 @@
 using Framework.Models.Interfaces;
-using Tpl.Common.Container;
+using Common.Container;
 using VxMap.API;
 using VxMap.API.Layers;
 

@@ -2,7 +2,7 @@ using Framework.Logging;
 using Framework.Models;
 using System.Collections.Generic;
 using System.IO;
-using Tpl.Common.IO;
+using Common.IO;
 
 namespace Framework.Services
 {
@@ -63,7 +63,7 @@ namespace Framework.Services
                     var directory = fileIO.GetDirectoryName(file);
                     // Example: bin\Roads.dll in C:\layers\roads becomes
                     // C:\layers\roads\bin\Roads.dll. GetFullPath also collapses ".." segments.
-                    var fullPath = fileIO.GetFullPath(directory + "\\" + manifest.AssemblyPath);
+                    var fullPath = fileIO.GetFullPath(Path.Combine(directory, manifest.AssemblyPath));
                     logger.Log($"For {file} assembly {manifest.AssemblyPath} translates to {fullPath}.");
                     manifest.AssemblyPath = fullPath;
                     results.Add(manifest);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Framework.Logging;
 using Framework.Models;
-using Tpl.Common.IO;
+using Common.IO;
 using VxMap.API;
 using VxMap.API.Layers;
 

@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Threading.Tasks;
-using Tpl.Common.IO;
+using Common.IO;
 using VxMap.API;
 using VxMap.API.Layers;
 using VxMap.API.Util;

@@ -2,7 +2,7 @@ using Framework.Logging;
 using Framework.Models;
 using Framework.Models.Interfaces;
 using System;
-using Tpl.Common.Container;
+using Common.Container;
 using VxMap.API;
 using VxMap.API.Layers;
 using VxMap.API.Models;

@@ -1,7 +1,7 @@
 using Framework.Logging;
 using Framework.Models;
 using System;
-using Tpl.Common.IO;
+using Common.IO;
 
 namespace Framework.Services
 {
