@@ -1,18 +1,9 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a video system the client is logged in to.
 namespace Dranetia.Serenity.Interfaces
 {
-
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Dranetia.Serenity.Interfaces.Custom;
     using Dranetia.Serenity.Resources;
     using Dranetia.Serenity.Utils;
 
@@ -138,8 +129,6 @@ namespace Dranetia.Serenity.Interfaces
 
         bool CanEdit { get; }
 
-        object EventManager { get; }
-
         Task<object> GetAvailableReportTemplatesAsync();
 
         Task<ISerConfig> GetConfigAsync();
@@ -166,7 +155,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime();
 
-        Task GetValidDrawingsAsync(Delegate arg0);
+        Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback);
 
         Task<bool> HasAdminPermission();
 

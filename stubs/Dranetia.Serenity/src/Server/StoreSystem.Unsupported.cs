@@ -5,16 +5,7 @@ namespace Dranetia.Serenity.Server
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using System.Windows;
-    using System.Windows.Media.Imaging;
-    using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
     using Dranetia.Serenity.Utils;
 
     public partial class StoreSystem
@@ -75,8 +66,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerRole> GetRoleByNameAsync(string roleName) => throw Unsupported();
 
-        public Task<bool> DoesUIOrMonitorDeviceAlreadyExist(string workstationName) => throw Unsupported();
-
         public Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime startTime, DateTime endTime, string dataSourceID) => throw Unsupported();
 
         public Task<ISerConfigVxCluster> GetConfigVxClusterAsync() => throw Unsupported();
@@ -101,13 +90,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams) => throw Unsupported();
 
-        public Task<IList<ISerSituation>> GetSituationsAsync(IDictionary<string, string> queryParams = null, bool forceReload = false) => throw Unsupported();
-
-        public Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback = null, string situationType = null) => throw Unsupported();
-
         public Task<IList<ISerSituation>> GetSituationsWithDataSourceIdAsync(bool forceReload = false) => throw Unsupported();
-
-        public Task<IList<ISerDevice>> GetUIAndMonitorDevicesAsync(string workstationIp = null, bool ignoreSystemID = false) => throw Unsupported();
 
         public Task<List<ISerUser>> GetUsersByParamsAsync(IDictionary<string, string> queryParams) => throw Unsupported();
 
@@ -147,8 +130,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerNotifications> GetAllNotifications(bool includeContent = true) => throw Unsupported();
 
-        public Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback = null, string situationType = null, bool embedNotification = false, string sourceDeviceId = null) => throw Unsupported();
-
         public Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(PageCallback<ISerUser> pageCallback) => throw Unsupported();
 
         public Task<IList<ISerTag>> GetAllFolderTags() => throw Unsupported();
@@ -179,8 +160,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
 
-        public Task<IEnumerable<ISerDataSource>> GetDataSourcesByDataSourceNumbersAsync(IEnumerable<int> dataSourceNumbers, Func<PageData<ISerDataSource>, bool> pageCallback = null) => throw Unsupported();
-
         public Task<ISerDrawings> GetDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null, IDictionary<string, string> queryParams = null) => throw Unsupported();
 
         public Task<ISerRelayOutputs> GetSerRelayOutputs() => throw Unsupported();
@@ -204,8 +183,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerAccessPoint> GetAccessPointAsync(string id = default, bool forceRefresh = default) => throw Unsupported();
 
         public bool CanEdit { get; set; }
-
-        public object EventManager { get; set; }
 
         public Task<object> GetAvailableReportTemplatesAsync() => throw Unsupported();
 
@@ -233,7 +210,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime() => throw Unsupported();
 
-        public Task GetValidDrawingsAsync(Delegate arg0) => throw Unsupported();
+        public Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback) => throw Unsupported();
 
         public Task<bool> HasAdminPermission() => Task.FromResult(true);
 
