@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using Dranetia.Phoenix.Common.ViewModel;
+
+namespace Dranetia.Phoenix.Common.Model
+{
+    /// <summary>A monitor wall of a system.</summary>
+    public class MonitorWallModel : SeObservableObject
+    {
+        private string _id;
+        private string _name;
+        private string _multiSystemUniqueId;
+        private string _systemName;
+
+        public MonitorWallModel Clone() => (MonitorWallModel)MemberwiseClone();
+
+        public virtual string Id
+        {
+            get => _id;
+            set => Set(ref _id, value);
+        }
+
+        public virtual string Name
+        {
+            get => _name;
+            set => Set(ref _name, value);
+        }
+
+        public virtual string MultiSystemUniqueId
+        {
+            get => _multiSystemUniqueId;
+            set => Set(ref _multiSystemUniqueId, value);
+        }
+
+        public virtual string SystemName
+        {
+            get => _systemName;
+            set => Set(ref _systemName, value);
+        }
+    }
+}
