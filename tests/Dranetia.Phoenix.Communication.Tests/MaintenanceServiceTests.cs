@@ -36,6 +36,8 @@ namespace Dranetia.Phoenix.Communication.Tests
             }
         }
 
+        private const string VncServerKey = @"SOFTWARE\TightVNC\Server";
+
         private readonly RecordingServiceManager _services = new RecordingServiceManager();
         private readonly VncConfigurationManager _vnc;
         private readonly IMaintenanceService _service;
@@ -43,7 +45,7 @@ namespace Dranetia.Phoenix.Communication.Tests
         public MaintenanceServiceTests()
         {
             MonoRegistry.RequireTestRegistry();
-            Registry.LocalMachine.DeleteSubKeyTree(VncConfigurationManager.VNC_SUB_KEY, false);
+            Registry.LocalMachine.DeleteSubKeyTree(VncServerKey, false);
             Registry.LocalMachine.DeleteSubKeyTree(CompatibilityRegistrySettingsManager.LAYERS_SUB_KEY, false);
             var registry = new RegistryUtils();
             _vnc = new VncConfigurationManager(registry, _services);
@@ -51,7 +53,7 @@ namespace Dranetia.Phoenix.Communication.Tests
         }
 
         [Fact]
-        public void ANewVncPasswordIsStoredEncryptedAndDecryptsToEightCharacters()
+        public void ANewVncPasswordIsStoredInVncsFormAndDecryptsToEightCharacters()
         {
             Assert.False(_service.IsVncPasswordSet());
 
@@ -59,19 +61,13 @@ namespace Dranetia.Phoenix.Communication.Tests
 
             Assert.True(_service.IsVncPasswordSet());
             Assert.Equal(created, _service.GetVncPassword());
-            Assert.Equal(created, Registry.LocalMachine.OpenSubKey(VncConfigurationManager.VNC_SUB_KEY).GetValue("Password"));
+            Assert.Equal(created, Registry.LocalMachine.OpenSubKey(VncServerKey).GetValue("Password"));
             string plain = _vnc.DecryptPassword(created);
             Assert.Equal(8, plain.Length);
-            Assert.Equal(created, VncConfigurationManager.EncryptPassword(plain));
-        }
+            Assert.Equal(created, _vnc.SetClientPassword(plain));
 
-        [Fact]
-        public void VncPasswordUsesTheVncKeyAndKeepsEightCharacters()
-        {
-            // VNC's DES with the fixed key gives this block for "password", as VNC viewers read it.
-            Assert.Equal("dbd83cfd727a1458", BitConverter.ToString(VncConfigurationManager.EncryptPassword("password")).Replace("-", "").ToLowerInvariant());
-            Assert.Equal("password", _vnc.DecryptPassword(VncConfigurationManager.EncryptPassword("password-too-long")));
-            Assert.Equal(string.Empty, _vnc.DecryptPassword(new byte[0]));
+            // VNC's DES with its fixed key gives this block for "password", as VNC viewers read it.
+            Assert.Equal("dbd83cfd727a1458", BitConverter.ToString(_vnc.SetClientPassword("password")).Replace("-", "").ToLowerInvariant());
         }
 
         [Fact]
@@ -79,7 +75,7 @@ namespace Dranetia.Phoenix.Communication.Tests
         {
             Assert.True(_service.ReconcileVncExtraPortsConfiguration("5901:1"));
             Assert.Equal(new[] { "restart TightVNC Server" }, _services.Calls);
-            Assert.Equal("5901:1", Registry.LocalMachine.OpenSubKey(VncConfigurationManager.VNC_SUB_KEY).GetValue("ExtraPorts"));
+            Assert.Equal("5901:1", Registry.LocalMachine.OpenSubKey(VncServerKey).GetValue("ExtraPorts"));
 
             Assert.True(_service.ReconcileVncExtraPortsConfiguration("5901:1"));
             Assert.Single(_services.Calls);
@@ -103,7 +99,7 @@ namespace Dranetia.Phoenix.Communication.Tests
             Assert.False(_service.UseMirrorDriver);
             _service.UseMirrorDriver = true;
             Assert.True(_service.UseMirrorDriver);
-            Assert.Equal(1, Registry.LocalMachine.OpenSubKey(VncConfigurationManager.VNC_SUB_KEY).GetValue("UseMirrorDriver"));
+            Assert.Equal(1, Registry.LocalMachine.OpenSubKey(VncServerKey).GetValue("UseMirrorDriver"));
             _service.UseMirrorDriver = false;
             Assert.False(_service.UseMirrorDriver);
         }

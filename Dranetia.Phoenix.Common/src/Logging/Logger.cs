@@ -1,13 +1,9 @@
 using System;
-using Dranetia.Phoenix.Interfaces.Log;
 
 namespace Dranetia.Phoenix.Common.Logging
 {
-    /// <summary>
-    /// The <see cref="ILogger"/> that writes to the product's <see cref="Log"/>, for classes that take their logger
-    /// as a dependency.
-    /// </summary>
-    public class Logger : ILogger
+    /// <summary>An instance over <see cref="Log"/>, for classes that take their logger in the constructor.</summary>
+    public class Logger
     {
         public void Debug(string message) => Log.Debug(message);
 
@@ -15,10 +11,10 @@ namespace Dranetia.Phoenix.Common.Logging
 
         public void Warn(string message) => Log.Warn(message);
 
+        public void Warn(string message, Exception ex) => Log.Warn(message, ex);
+
         public void Error(string message) => Log.Error(message);
 
-        public void Exception(Exception exception) => Log.Error(exception);
-
-        public void Exception(string message, Exception exception = null) => Log.Error(message, exception);
+        public void Error(string message, Exception ex) => Log.Error(message, ex);
     }
 }

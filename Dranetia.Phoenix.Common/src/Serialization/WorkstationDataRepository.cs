@@ -1,30 +1,55 @@
 using System;
 using System.IO;
-using System.Xml.Serialization;
-using Dranetia.Phoenix.Common.Disk;
+using System.Runtime.Serialization;
+using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Logging;
+using Dranetia.Phoenix.DataTypes.Enum;
 
 namespace Dranetia.Phoenix.Common.Serialization
 {
-    /// <summary>Keeps <see cref="WorkstationData"/> as XML in CommonAppData\WorkstationData.xml.</summary>
+    /// <summary>What the workstation remembers between runs, whoever logs in.</summary>
+    [DataContract(Namespace = "")]
+    public class WorkstationData
+    {
+        /// <summary>When the last user logged off (UTC).</summary>
+        [DataMember]
+        public DateTime? LastLogoff { get; set; }
+
+        /// <summary>Whether the warning about the machine's performance settings is no longer shown.</summary>
+        [DataMember]
+        public bool SuppressPerformanceWarning { get; set; }
+
+        /// <summary>The workstation's mode; the communication service reads it to start a shared display.</summary>
+        [DataMember]
+        public WorkstationModeOption WorkstationMode { get; set; }
+    }
+
+    public interface IWorkstationDataRepository
+    {
+        /// <summary>The data last loaded or saved; null before the first <see cref="Load"/>.</summary>
+        WorkstationData WorkstationData { get; }
+
+        /// <summary>Reads WorkstationData.xml; a missing or unreadable file gives new, empty data.</summary>
+        WorkstationData Load();
+
+        void Save();
+    }
+
+    /// <summary>Keeps <see cref="WorkstationData"/> in CommonAppData\WorkstationData.xml.</summary>
     public class WorkstationDataRepository : IWorkstationDataRepository
     {
-        public const string FILE_NAME = "WorkstationData.xml";
-
-        private static readonly XmlSerializer Serializer = new XmlSerializer(typeof(WorkstationData));
+        private readonly string _path;
         private readonly object _sync = new object();
 
         public WorkstationDataRepository()
-            : this(Path.Combine(CommonDirectories.CommonAppDataFolder, FILE_NAME))
+            : this(Path.Combine(CommonDirectories.CommonAppDataFolder, "WorkstationData.xml"))
         {
         }
 
-        public WorkstationDataRepository(string filePath)
+        public WorkstationDataRepository(string path)
         {
-            FilePath = filePath;
+            _path = path;
         }
-
-        public string FilePath { get; }
 
         public WorkstationData WorkstationData { get; private set; }
 
@@ -32,23 +57,21 @@ namespace Dranetia.Phoenix.Common.Serialization
         {
             lock (_sync)
             {
-                WorkstationData data = null;
                 try
                 {
-                    if (File.Exists(FilePath))
+                    if (File.Exists(_path))
                     {
-                        using (var stream = new FileStream(FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                        using (FileStream stream = File.OpenRead(_path))
                         {
-                            data = (WorkstationData)Serializer.Deserialize(stream);
+                            WorkstationData = (WorkstationData)new DataContractSerializer(typeof(WorkstationData)).ReadObject(stream);
                         }
                     }
                 }
-                catch (Exception e)
+                catch (Exception ex) when (ex is IOException || ex is SerializationException || ex is UnauthorizedAccessException)
                 {
-                    Log.Warn($"Could not read {FilePath}; starting with fresh workstation data.", e);
+                    Log.Warn("Workstation data could not be read; starting anew", ex);
                 }
-                WorkstationData = data ?? new WorkstationData();
-                return WorkstationData;
+                return WorkstationData ?? (WorkstationData = new WorkstationData());
             }
         }
 
@@ -56,11 +79,11 @@ namespace Dranetia.Phoenix.Common.Serialization
         {
             lock (_sync)
             {
-                var data = WorkstationData ?? Load();
-                Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-                using (var stream = new FileStream(FilePath, FileMode.Create, FileAccess.Write, FileShare.Read))
+                WorkstationData data = WorkstationData ?? Load();
+                Directory.CreateDirectory(Path.GetDirectoryName(_path));
+                using (FileStream stream = File.Create(_path))
                 {
-                    Serializer.Serialize(stream, data);
+                    new DataContractSerializer(typeof(WorkstationData)).WriteObject(stream, data);
                 }
             }
         }

@@ -2,19 +2,13 @@ using System;
 
 namespace Dranetia.Phoenix.Common.Services
 {
-    /// <summary>Looks after installed Windows services by name.</summary>
+    /// <summary>Checks and restarts the Windows services the programs rely on (the server, NTP, TightVNC).</summary>
     public interface IServiceManager
     {
-        /// <summary>
-        /// True when the service runs; one that is starting is given up to <paramref name="timeToStart"/>
-        /// (nothing when it is zero or less).
-        /// </summary>
+        /// <summary>Whether the service runs, waiting up to the given time for it to reach Running.</summary>
         bool CheckIsRunning(string serviceName, TimeSpan timeToStart);
 
-        /// <summary>
-        /// Stops the service if it runs, waits <paramref name="delayBetweenStopAndStart"/> (when above zero) and starts
-        /// it, giving each step up to <paramref name="timeout"/>. True when it runs again.
-        /// </summary>
+        /// <summary>Stops the service, waits the delay, starts it again; false when that fails or times out.</summary>
         bool Restart(string serviceName, TimeSpan timeout, TimeSpan delayBetweenStopAndStart);
     }
 }

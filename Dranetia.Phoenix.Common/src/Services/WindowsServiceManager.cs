@@ -1,14 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.ServiceProcess;
 using System.Threading;
 using Dranetia.Phoenix.Common.Logging;
 
 namespace Dranetia.Phoenix.Common.Services
 {
-    /// <summary>
-    /// <see cref="IServiceManager"/> over the Windows service control manager. A service that is missing or can't be
-    /// reached counts as not running, and a restart of it fails.
-    /// </summary>
+    /// <summary><see cref="IServiceManager"/> over the Windows service control manager.</summary>
     public class WindowsServiceManager : IServiceManager
     {
         public bool CheckIsRunning(string serviceName, TimeSpan timeToStart)
@@ -17,16 +15,16 @@ namespace Dranetia.Phoenix.Common.Services
             {
                 using (var controller = new ServiceController(serviceName))
                 {
-                    if (controller.Status == ServiceControllerStatus.StartPending && timeToStart > TimeSpan.Zero)
+                    if (controller.Status != ServiceControllerStatus.Running && timeToStart > TimeSpan.Zero)
                     {
                         controller.WaitForStatus(ServiceControllerStatus.Running, timeToStart);
                     }
                     return controller.Status == ServiceControllerStatus.Running;
                 }
             }
-            catch (Exception e)
+            catch (Exception ex) when (ex is InvalidOperationException || ex is System.ServiceProcess.TimeoutException || ex is System.ComponentModel.Win32Exception)
             {
-                Log.Debug($"Could not query the service {serviceName}.", e);
+                Log.Debug($"Unable to check if service '{serviceName}' is running: {ex.Message}");
                 return false;
             }
         }
@@ -37,29 +35,26 @@ namespace Dranetia.Phoenix.Common.Services
             {
                 using (var controller = new ServiceController(serviceName))
                 {
-                    if (controller.Status != ServiceControllerStatus.Stopped)
+                    Stopwatch watch = Stopwatch.StartNew();
+                    if (controller.CanStop)
                     {
-                        if (controller.Status != ServiceControllerStatus.StopPending)
-                        {
-                            controller.Stop();
-                        }
+                        controller.Stop();
                         controller.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
                     }
-
                     if (delayBetweenStopAndStart > TimeSpan.Zero)
                     {
                         Thread.Sleep(delayBetweenStopAndStart);
                     }
-
+                    TimeSpan left = timeout - watch.Elapsed;
                     controller.Start();
-                    controller.WaitForStatus(ServiceControllerStatus.Running, timeout);
-                    Log.Info($"Service {serviceName} restarted.");
+                    controller.WaitForStatus(ServiceControllerStatus.Running, left > TimeSpan.Zero ? left : TimeSpan.Zero);
+                    Log.Info($"{serviceName} restarted in {watch.Elapsed}.");
                     return true;
                 }
             }
-            catch (Exception e)
+            catch (Exception ex) when (ex is InvalidOperationException || ex is System.ServiceProcess.TimeoutException || ex is System.ComponentModel.Win32Exception)
             {
-                Log.Warn($"Could not restart the service {serviceName}.", e);
+                Log.Warn($"Restarting service '{serviceName}' failed", ex);
                 return false;
             }
         }

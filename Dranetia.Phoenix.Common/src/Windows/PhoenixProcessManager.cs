@@ -1,6 +1,6 @@
 using System.Diagnostics;
 using System.IO;
-using Dranetia.Phoenix.Common.Disk;
+using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Serialization;
 using Dranetia.Phoenix.DataTypes.Enum;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Services;
 using Dranetia.Phoenix.Common.Windows.Registry;
 using Microsoft.Win32;
@@ -10,26 +9,26 @@ using Microsoft.Win32;
 namespace Dranetia.Phoenix.Common.Windows
 {
     /// <summary>
-    /// Reads and writes TightVNC's server settings in HKLM\SOFTWARE\TightVNC\Server. The password is kept the way
-    /// VNC servers keep it: up to 8 characters, zero-padded and DES-encrypted with VNC's fixed key.
+    /// <see cref="IVncConfigurationManager"/> over TightVNC's settings in HKLM\SOFTWARE\TightVNC\Server and its Windows
+    /// service. The password is stored as TightVNC stores it: 8 bytes, DES-encrypted with the fixed VNC key.
     /// </summary>
     public class VncConfigurationManager : IVncConfigurationManager
     {
-        public const string VNC_SERVICE_NAME = "TightVNC Server";
-        public const RegistryHive VNC_HIVE = RegistryHive.LocalMachine;
-        public const string VNC_SUB_KEY = @"SOFTWARE\TightVNC\Server";
-        public const string PASSWORD_VALUE = "Password";
-        public const string EXTRA_PORTS_VALUE = "ExtraPorts";
-        public const string USE_MIRROR_DRIVER_VALUE = "UseMirrorDriver";
+        private const string ServiceName = "TightVNC Server";
+        private const RegistryHive Hive = RegistryHive.LocalMachine;
+        private const string ServerKey = @"SOFTWARE\TightVNC\Server";
+        private const string PasswordValue = "Password";
+        private const string ExtraPortsValue = "ExtraPorts";
+        private const string UseMirrorDriverValue = "UseMirrorDriver";
+        private const int PasswordLength = 8;
 
-        // VNC's fixed DES key {23,82,107,6,35,78,88,7}, each byte bit-reversed as standard DES expects it.
-        private static readonly byte[] VncKey = { 0xE8, 0x4A, 0xD6, 0x60, 0xC4, 0x72, 0x1A, 0xE0 };
-        private static readonly TimeSpan RestartTimeout = TimeSpan.FromMinutes(1);
+        // The fixed key of the VNC password format, bit-reversed per byte as the format's DES expects.
+        private static readonly byte[] VncKey = new byte[] { 23, 82, 107, 6, 35, 78, 88, 7 }.Select(ReverseBits).ToArray();
 
-        private readonly RegistryUtils _registryUtils;
+        private readonly IRegistryUtils _registryUtils;
         private readonly IServiceManager _serviceManager;
 
-        public VncConfigurationManager(RegistryUtils registryUtils, IServiceManager serviceManager)
+        public VncConfigurationManager(IRegistryUtils registryUtils, IServiceManager serviceManager)
         {
             _registryUtils = registryUtils;
             _serviceManager = serviceManager;
@@ -37,7 +36,7 @@ namespace Dranetia.Phoenix.Common.Windows
 
         public bool CheckIsVncServiceRunning()
         {
-            return _serviceManager.CheckIsRunning(VNC_SERVICE_NAME, TimeSpan.Zero);
+            return _serviceManager.CheckIsRunning(ServiceName, TimeSpan.MinValue);
         }
 
         public bool IsViewerPasswordSet()
@@ -49,58 +48,58 @@ namespace Dranetia.Phoenix.Common.Windows
         public byte[] SetClientPassword(string password)
         {
             var encrypted = EncryptPassword(password);
-            _registryUtils.SetValue(VNC_HIVE, VNC_SUB_KEY, PASSWORD_VALUE, encrypted);
+            _registryUtils.SetValue(Hive, ServerKey, PasswordValue, encrypted);
             return encrypted;
         }
 
         public byte[] GetClientPassword()
         {
-            return _registryUtils.GetValue<byte[]>(VNC_HIVE, VNC_SUB_KEY, PASSWORD_VALUE) ?? new byte[0];
+            return _registryUtils.GetValue<byte[]>(Hive, ServerKey, PasswordValue);
         }
 
         public string DecryptPassword(byte[] encryptedPassword)
         {
-            if (encryptedPassword == null || encryptedPassword.Length == 0)
+            if (encryptedPassword == null || encryptedPassword.Length < PasswordLength)
             {
                 return string.Empty;
             }
-            using (var decryptor = CreateDes().CreateDecryptor())
+            using (var des = CreateDes())
+            using (var decryptor = des.CreateDecryptor())
             {
-                var plain = decryptor.TransformFinalBlock(encryptedPassword, 0, 8);
-                return Encoding.ASCII.GetString(plain.TakeWhile(b => b != 0).ToArray());
+                var plain = decryptor.TransformFinalBlock(encryptedPassword, 0, PasswordLength);
+                return Encoding.ASCII.GetString(plain).TrimEnd('\0');
             }
         }
 
-        public static byte[] EncryptPassword(string password)
+        public bool ReconcileExtraPortsConfiguration(string expectedExtraPortsConfiguration)
         {
-            var plain = new byte[8];
-            var bytes = Encoding.ASCII.GetBytes(password ?? string.Empty);
-            Array.Copy(bytes, plain, Math.Min(bytes.Length, plain.Length));
-            using (var encryptor = CreateDes().CreateEncryptor())
-            {
-                return encryptor.TransformFinalBlock(plain, 0, plain.Length);
-            }
-        }
-
-        public bool ReconcileExtraPortsConfiguration(string expectedExtraPortConfiguration)
-        {
-            var expected = expectedExtraPortConfiguration ?? string.Empty;
-            var current = _registryUtils.GetValue(VNC_HIVE, VNC_SUB_KEY, EXTRA_PORTS_VALUE);
-            if (string.Equals(current, expected, StringComparison.Ordinal))
+            var expected = expectedExtraPortsConfiguration ?? string.Empty;
+            var current = _registryUtils.GetValue(Hive, ServerKey, ExtraPortsValue) ?? string.Empty;
+            if (current == expected)
             {
                 return true;
             }
-
-            Log.Info($"VNC extra ports change from '{current}' to '{expected}'.");
-            _registryUtils.SetValue(VNC_HIVE, VNC_SUB_KEY, EXTRA_PORTS_VALUE, expected);
-            // The server reads its ports only when it starts.
-            return _serviceManager.Restart(VNC_SERVICE_NAME, RestartTimeout, TimeSpan.Zero);
+            _registryUtils.SetValue(Hive, ServerKey, ExtraPortsValue, expected);
+            // The server reads its ports when it starts.
+            return _serviceManager.Restart(ServiceName, TimeSpan.FromMinutes(1), TimeSpan.MinValue);
         }
 
         public bool UseMirrorDriver
         {
-            get { return _registryUtils.GetValue<int>(VNC_HIVE, VNC_SUB_KEY, USE_MIRROR_DRIVER_VALUE) != 0; }
-            set { _registryUtils.SetValue(VNC_HIVE, VNC_SUB_KEY, USE_MIRROR_DRIVER_VALUE, value ? 1 : 0); }
+            get { return _registryUtils.GetValue<int>(Hive, ServerKey, UseMirrorDriverValue) != 0; }
+            set { _registryUtils.SetValue(Hive, ServerKey, UseMirrorDriverValue, value ? 1 : 0); }
+        }
+
+        private static byte[] EncryptPassword(string password)
+        {
+            var plain = new byte[PasswordLength];
+            var bytes = Encoding.ASCII.GetBytes(password ?? string.Empty);
+            Array.Copy(bytes, plain, Math.Min(bytes.Length, PasswordLength));
+            using (var des = CreateDes())
+            using (var encryptor = des.CreateEncryptor())
+            {
+                return encryptor.TransformFinalBlock(plain, 0, PasswordLength);
+            }
         }
 
         private static DES CreateDes()
@@ -109,7 +108,18 @@ namespace Dranetia.Phoenix.Common.Windows
             des.Mode = CipherMode.ECB;
             des.Padding = PaddingMode.None;
             des.Key = VncKey;
+            des.IV = new byte[PasswordLength];
             return des;
+        }
+
+        private static byte ReverseBits(byte value)
+        {
+            byte result = 0;
+            for (var bit = 0; bit < 8; bit++)
+            {
+                result = (byte)((result << 1) | ((value >> bit) & 1));
+            }
+            return result;
         }
     }
 }

@@ -29,12 +29,16 @@ namespace Dranetia.Phoenix.Common.Windows.Registry
         {
             try
             {
-                return _registryUtils.GetValues(LAYERS_HIVE, LAYERS_SUB_KEY)
-                    .ToDictionary(pair => pair.Key, pair => Convert.ToString(pair.Value), StringComparer.OrdinalIgnoreCase);
+                using (var root = RegistryKey.OpenBaseKey(LAYERS_HIVE, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Default))
+                using (var key = root.OpenSubKey(LAYERS_SUB_KEY))
+                {
+                    return (key?.GetValueNames() ?? new string[0])
+                        .ToDictionary(name => name, name => Convert.ToString(key.GetValue(name)), StringComparer.OrdinalIgnoreCase);
+                }
             }
             catch (Exception e)
             {
-                _logger.Exception("Could not read the compatibility settings.", e);
+                _logger.Error("Could not read the compatibility settings.", e);
                 return new Dictionary<string, string>();
             }
         }
@@ -49,7 +53,7 @@ namespace Dranetia.Phoenix.Common.Windows.Registry
             }
             catch (Exception e)
             {
-                _logger.Exception($"Could not set the compatibility setting of {path}.", e);
+                _logger.Error($"Could not set the compatibility setting of {path}.", e);
                 return false;
             }
         }
@@ -58,13 +62,13 @@ namespace Dranetia.Phoenix.Common.Windows.Registry
         {
             try
             {
-                _registryUtils.DeleteValue(LAYERS_HIVE, LAYERS_SUB_KEY, path);
-                _logger.Info($"Compatibility setting of {path} deleted.");
-                return true;
+                bool deleted = _registryUtils.DeleteValue(LAYERS_HIVE, LAYERS_SUB_KEY, path);
+                _logger.Info(deleted ? $"Compatibility setting of {path} deleted." : $"No compatibility setting of {path} to delete.");
+                return deleted;
             }
             catch (Exception e)
             {
-                _logger.Exception($"Could not delete the compatibility setting of {path}.", e);
+                _logger.Error($"Could not delete the compatibility setting of {path}.", e);
                 return false;
             }
         }

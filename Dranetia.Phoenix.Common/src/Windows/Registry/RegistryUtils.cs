@@ -1,90 +1,91 @@
 using System;
-using System.Collections.Generic;
-using Dranetia.Phoenix.Common.Interfaces;
+using System.Globalization;
 using Microsoft.Win32;
 
 namespace Dranetia.Phoenix.Common.Windows.Registry
 {
     /// <summary>
-    /// Registry access by hive, sub key and value name. Integers are written as DWORD, byte arrays as binary and
-    /// everything else as text.
+    /// <see cref="IRegistryUtils"/> over the registry of this machine, in its native (64-bit on a 64-bit system) view.
     /// </summary>
     public class RegistryUtils : IRegistryUtils
     {
-        public T GetValue<T>(RegistryHive hive, string subKey, string valueName)
-        {
-            using (var key = OpenSubKey(hive, subKey, false))
-            {
-                var value = key?.GetValue(valueName);
-                if (value == null)
-                {
-                    return default(T);
-                }
-                if (value is T typed)
-                {
-                    return typed;
-                }
-                return (T)Convert.ChangeType(value, typeof(T));
-            }
-        }
-
         public string GetValue(RegistryHive hive, string subKey, string valueName)
         {
-            return GetValue<object>(hive, subKey, valueName)?.ToString() ?? string.Empty;
+            var value = ReadValue(hive, subKey, valueName);
+            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        public T GetValue<T>(RegistryHive hive, string subKey, string valueName)
+        {
+            var value = ReadValue(hive, subKey, valueName);
+            if (value == null)
+            {
+                return default(T);
+            }
+            if (value is T)
+            {
+                return (T)value;
+            }
+            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            return (T)Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
         public void SetValue<T>(RegistryHive hive, string subKey, string valueName, T value)
         {
-            using (var baseKey = RegistryKey.OpenBaseKey(hive, RegistryView.Default))
-            using (var key = baseKey.CreateSubKey(subKey))
+            using (var root = OpenRoot(hive))
+            using (var key = root.CreateSubKey(subKey))
             {
-                if (value is int || value is byte[])
-                {
-                    key.SetValue(valueName, value);
-                }
-                else if (value is bool flag)
-                {
-                    key.SetValue(valueName, flag ? 1 : 0, RegistryValueKind.DWord);
-                }
-                else
-                {
-                    key.SetValue(valueName, Convert.ToString(value), RegistryValueKind.String);
-                }
+                key.SetValue(valueName, value, KindOf(value));
             }
         }
 
-        /// <summary>Every value of the key by name; empty when the key is missing.</summary>
-        public IDictionary<string, object> GetValues(RegistryHive hive, string subKey)
+        public bool DeleteValue(RegistryHive hive, string subKey, string valueName)
         {
-            var values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-            using (var key = OpenSubKey(hive, subKey, false))
+            using (var root = OpenRoot(hive))
+            using (var key = root.OpenSubKey(subKey, true))
             {
-                if (key != null)
+                if (key?.GetValue(valueName) == null)
                 {
-                    foreach (var name in key.GetValueNames())
-                    {
-                        values[name] = key.GetValue(name);
-                    }
+                    return false;
                 }
-            }
-            return values;
-        }
-
-        /// <summary>Removes the value; a missing key or value is not an error.</summary>
-        public void DeleteValue(RegistryHive hive, string subKey, string valueName)
-        {
-            using (var key = OpenSubKey(hive, subKey, true))
-            {
-                key?.DeleteValue(valueName, false);
+                key.DeleteValue(valueName);
+                return true;
             }
         }
 
-        private static RegistryKey OpenSubKey(RegistryHive hive, string subKey, bool writable)
+        private static object ReadValue(RegistryHive hive, string subKey, string valueName)
         {
-            using (var baseKey = RegistryKey.OpenBaseKey(hive, RegistryView.Default))
+            using (var root = OpenRoot(hive))
+            using (var key = root.OpenSubKey(subKey))
             {
-                return baseKey.OpenSubKey(subKey, writable);
+                return key?.GetValue(valueName);
             }
+        }
+
+        private static RegistryKey OpenRoot(RegistryHive hive)
+        {
+            return RegistryKey.OpenBaseKey(hive, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Default);
+        }
+
+        private static RegistryValueKind KindOf(object value)
+        {
+            if (value is int || value is uint || value is bool || value is short || value is byte)
+            {
+                return RegistryValueKind.DWord;
+            }
+            if (value is long || value is ulong)
+            {
+                return RegistryValueKind.QWord;
+            }
+            if (value is byte[])
+            {
+                return RegistryValueKind.Binary;
+            }
+            if (value is string[])
+            {
+                return RegistryValueKind.MultiString;
+            }
+            return RegistryValueKind.String;
         }
     }
 }

@@ -1,20 +1,10 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Threading.Tasks;
     using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
     using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
-    public class SerNewAnalyticBehavior
+    public class SerNewAnalyticBehavior : ISerNewAnalyticBehavior
     {
         public SerObjectInZone ObjectInZone { get; set; }
 
@@ -23,5 +13,9 @@ namespace Dranetia.Serenity.Resources
         public SerObjectWrongWayZone ObjectWrongWayZone { get; set; }
 
         public object Severity { get; set; }
+
+        public AnalyticBehaviorType BehaviorType { get; set; }
+
+        public string Name { get; set; }
     }
 }

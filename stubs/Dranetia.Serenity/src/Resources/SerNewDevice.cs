@@ -3,18 +3,9 @@ namespace Dranetia.Serenity.Resources
 {
     using System;
     using System.Collections.Generic;
-    using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
     using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
-    public class SerNewDevice
+    public class SerNewDevice : ISerNewDevice
     {
         public string Host { get; set; }
 
@@ -23,5 +14,27 @@ namespace Dranetia.Serenity.Resources
         public string Password { get; set; }
 
         public string UserName { get; set; }
+
+        public bool AutoCommission { get; set; }
+
+        public DeviceType DeviceType { get; set; }
+
+        public object DriverData { get; set; }
+
+        public object DriverType { get; set; }
+
+        public HashSet<Uri> Endpoints { get; set; }
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public int Port { get; set; }
+
+        public object Serial { get; set; }
+
+        public object Vendor { get; set; }
+
+        public string Model { get; set; }
     }
 }

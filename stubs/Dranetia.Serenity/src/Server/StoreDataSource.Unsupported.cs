@@ -7,15 +7,8 @@ namespace Dranetia.Serenity.Server
     using System.Threading.Tasks;
     using System.Windows;
     using System.Windows.Media.Imaging;
-    using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
     using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public partial class StoreDataSource
     {
@@ -50,8 +43,6 @@ namespace Dranetia.Serenity.Server
         public bool IsOnline { get; set; }
 
         public bool IsPTZ { get; set; }
-
-        public BitmapImage LastSnapShot { get; set; }
 
         public bool Live { get; set; }
 
@@ -111,8 +102,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerPtzController> GetPtzControllerFromServer() => throw Unsupported();
 
-        public Task<IList<ISerTag>> GetTags() => throw Unsupported();
-
         public void RefreshAlarmStatus() => throw Unsupported();
 
         public Task RefreshDataInterfaces() => throw Unsupported();
@@ -126,8 +115,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerAnalyticConfig> GetAnalyticConfigAsync() => throw Unsupported();
 
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync() => throw Unsupported();
-
-        public object DeviceInfo { get; set; }
 
         public ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; set; }
 
