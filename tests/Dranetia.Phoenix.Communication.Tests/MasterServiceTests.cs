@@ -1,34 +1,41 @@
-using System.Reflection;
-using System.ServiceModel;
+using System;
+using System.Diagnostics;
+using System.IO;
 using Xunit;
 
 namespace Dranetia.Phoenix.Communication.Tests
 {
+    /// <summary>
+    /// The service as its program runs it (Program.Main, the console host, MasterService), in a process of its own:
+    /// Mono's named-pipe listener keeps threads that must not outlive the test's application domain.
+    /// </summary>
     public class MasterServiceTests
     {
-        private static CommunicationState? HostState(MasterService service, string field)
-        {
-            var host = (ServiceHost)typeof(MasterService).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
-            return host?.State;
-        }
-
         [Fact]
-        public void StartOpensBothPipeServicesAndARestartOrStopClosesThem()
+        public void TheProgramStartsTheServiceAndStopsItOnEnter()
         {
-            var service = new MasterService();
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dranetia.Phoenix.Communication.exe");
+            var startInfo = new ProcessStartInfo("mono", $"\"{exe}\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
 
-            service.Start();
-            Assert.Equal(CommunicationState.Opened, HostState(service, "_serviceHost"));
-            Assert.Equal(CommunicationState.Opened, HostState(service, "_sharedDisplayServiceHost"));
+            using (var process = Process.Start(startInfo))
+            {
+                string line;
+                while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("Started.", StringComparison.Ordinal))
+                {
+                }
+                Assert.NotNull(line);
 
-            // Asked to start while running, the service stops and starts again on the same pipes.
-            service.Start();
-            Assert.Equal(CommunicationState.Opened, HostState(service, "_serviceHost"));
-            Assert.Equal(CommunicationState.Opened, HostState(service, "_sharedDisplayServiceHost"));
-
-            service.Stop();
-            Assert.Null(HostState(service, "_serviceHost"));
-            Assert.Null(HostState(service, "_sharedDisplayServiceHost"));
+                process.StandardInput.WriteLine();
+                string rest = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(30000));
+                Assert.Contains("Stopped.", rest);
+                Assert.DoesNotContain("failed", rest);
+            }
         }
     }
 }

@@ -19,6 +19,7 @@ namespace Dranetia.Phoenix.Communication.Tests
     public class SharedDisplayServiceTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "opscom-" + Guid.NewGuid().ToString("N"));
+        private readonly NewBackgroundThreadScheduler _scheduler = new NewBackgroundThreadScheduler("test");
         private readonly WorkstationDataRepository _workstationData;
         private readonly ProcessMonitor _monitor;
         private readonly PhoenixProcessManager _processManager;
@@ -32,7 +33,7 @@ namespace Dranetia.Phoenix.Communication.Tests
             Process.Start("chmod", $"+x \"{client}\"").WaitForExit();
 
             _workstationData = new WorkstationDataRepository(Path.Combine(_folder, "WorkstationData.xml"));
-            _monitor = new ProcessMonitor(new ActionScheduler(new NewBackgroundThreadScheduler("test"), TimeSpan.FromMilliseconds(100)));
+            _monitor = new ProcessMonitor(new ActionScheduler(_scheduler, TimeSpan.FromMilliseconds(100)));
             _processManager = new PhoenixProcessManager(_monitor, _workstationData) { ExecutablePath = client };
             _service = new SharedDisplayService(_processManager);
         }
@@ -77,7 +78,29 @@ namespace Dranetia.Phoenix.Communication.Tests
             Assert.True(_service.StopSharedDisplayMode());
             Assert.False(_service.IsSharedDisplayModeRunning());
             Assert.Null(_monitor.ProcessId);
-            Assert.Throws<ArgumentException>(() => Process.GetProcessById(restarted.Value).Id);
+            Assert.True(Ended(restarted.Value));
+        }
+
+        /// <summary>True once the process is gone or only a zombie waiting to be reaped (Linux's /proc).</summary>
+        private static bool Ended(int pid)
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                try
+                {
+                    string stat = File.ReadAllText($"/proc/{pid}/stat");
+                    if (stat.Substring(stat.LastIndexOf(')') + 2, 1) == "Z")
+                    {
+                        return true;
+                    }
+                }
+                catch (IOException)
+                {
+                    return true;
+                }
+                Thread.Sleep(100);
+            }
+            return false;
         }
 
         [Fact]
@@ -93,6 +116,7 @@ namespace Dranetia.Phoenix.Communication.Tests
         public void Dispose()
         {
             _monitor.Dispose();
+            _scheduler.Dispose();
             Directory.Delete(_folder, true);
         }
     }

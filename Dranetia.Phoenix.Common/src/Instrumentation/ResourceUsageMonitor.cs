@@ -1,74 +1,51 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Threading;
 
 namespace Dranetia.Phoenix.Common.Instrumentation
 {
     /// <summary>
-    /// Writes the memory and handle use of the named processes to the log at a fixed interval (every running
-    /// instance of each name), so a leak in one of them can be traced afterwards. Dispose ends the watch.
+    /// Writes to the log, once every <see cref="Interval"/>, how much memory and processor time the watched
+    /// processes use, so that a leak or a runaway process shows in the service's log.
     /// </summary>
     public class ResourceUsageMonitor : IDisposable
     {
-        public static readonly TimeSpan DefaultInterval = TimeSpan.FromMinutes(5);
-
-        private readonly ActionScheduler _actionScheduler;
-        private IDisposable _watch;
+        private Timer _timer;
         private string[] _processNames = new string[0];
 
-        public ResourceUsageMonitor()
-            : this(new ActionScheduler(new NewBackgroundThreadScheduler("ResourceUsageMonitor"), DefaultInterval))
-        {
-        }
+        public TimeSpan Interval { get; set; } = TimeSpan.FromMinutes(5);
 
-        public ResourceUsageMonitor(ActionScheduler actionScheduler)
-        {
-            _actionScheduler = actionScheduler;
-        }
-
-        /// <summary>Starts watching these process names (replacing any earlier list) and logs them once now.</summary>
+        /// <summary>Starts watching the processes with these names (without ".exe"); replaces any earlier list.</summary>
         public void MonitorProcess(params string[] processNames)
         {
-            Interlocked.Exchange(ref _processNames, processNames ?? new string[0]);
-            if (_watch == null)
-            {
-                _watch = _actionScheduler.SchedulePeriodic(LogUsage);
-            }
-            LogUsage();
+            _processNames = processNames ?? new string[0];
+            _timer?.Dispose();
+            _timer = new Timer(_ => LogUsage(), null, TimeSpan.Zero, Interval);
         }
 
+        /// <summary>One line for each running process of the watched names.</summary>
         public void LogUsage()
         {
-            foreach (var name in _processNames)
+            foreach (string name in _processNames)
             {
-                Process[] processes;
-                try
+                Process[] processes = Process.GetProcessesByName(name);
+                foreach (Process process in processes)
                 {
-                    processes = Process.GetProcessesByName(name);
-                }
-                catch (Exception e)
-                {
-                    Log.Debug($"Cannot list the processes named {name}.", e);
-                    continue;
-                }
-
-                foreach (var process in processes)
-                {
-                    using (process)
+                    try
                     {
-                        try
-                        {
-                            process.Refresh();
-                            Log.Info($"Resource usage of {name} ({process.Id}): working set {process.WorkingSet64 / 1024} KB, " +
-                                     $"private {process.PrivateMemorySize64 / 1024} KB, handles {process.HandleCount}, threads {process.Threads.Count}.");
-                        }
-                        catch (Exception e)
-                        {
-                            // The process may have ended since it was listed.
-                            Log.Debug($"Cannot read the resource usage of {name}.", e);
-                        }
+                        Log.Info($"Resource usage of {name} ({process.Id}): working set {process.WorkingSet64 / (1024 * 1024)} MB, " +
+                                 $"private {process.PrivateMemorySize64 / (1024 * 1024)} MB, processor time {process.TotalProcessorTime}, " +
+                                 $"handles {process.HandleCount}, threads {process.Threads.Count}");
+                    }
+                    catch (Exception ex) when (ex is InvalidOperationException || ex is System.ComponentModel.Win32Exception || ex is NotSupportedException)
+                    {
+                        Log.Debug($"Resource usage of {name} could not be read: {ex.Message}");
+                    }
+                    finally
+                    {
+                        process.Dispose();
                     }
                 }
             }
@@ -76,7 +53,8 @@ namespace Dranetia.Phoenix.Common.Instrumentation
 
         public void Dispose()
         {
-            Interlocked.Exchange(ref _watch, null)?.Dispose();
+            _timer?.Dispose();
+            _timer = null;
         }
     }
 }

@@ -4,13 +4,12 @@ using Dranetia.Phoenix.Common.Logging;
 
 namespace Dranetia.Phoenix.Common.Threading
 {
-    /// <summary>
-    /// Runs an action again and again on a scheduler, one interval apart, until the returned handle is disposed.
-    /// An action that throws is logged and runs again at the next interval.
-    /// </summary>
-    public class ActionScheduler
+    /// <summary>Runs an action again and again on a scheduler, once every interval, until stopped.</summary>
+    public class ActionScheduler : IDisposable
     {
         private readonly IScheduler _scheduler;
+        private readonly object _sync = new object();
+        private IDisposable _running;
 
         public ActionScheduler(IScheduler scheduler, TimeSpan interval)
         {
@@ -20,19 +19,49 @@ namespace Dranetia.Phoenix.Common.Threading
 
         public TimeSpan Interval { get; }
 
-        public IDisposable SchedulePeriodic(Action action)
+        public bool IsRunning
         {
-            return _scheduler.SchedulePeriodic(Interval, () =>
+            get
             {
-                try
+                lock (_sync)
                 {
-                    action();
+                    return _running != null;
                 }
-                catch (Exception e)
-                {
-                    Log.Error("A periodic action failed.", e);
-                }
-            });
+            }
+        }
+
+        /// <summary>Runs the action now and then once every interval; a failing run is logged and the next one still comes.</summary>
+        public void Start(Action action)
+        {
+            lock (_sync)
+            {
+                _running?.Dispose();
+                _running = _scheduler.SchedulePeriodic(Interval, () => Run(action));
+                _scheduler.Schedule(() => Run(action));
+            }
+        }
+
+        public void Stop()
+        {
+            lock (_sync)
+            {
+                _running?.Dispose();
+                _running = null;
+            }
+        }
+
+        public void Dispose() => Stop();
+
+        private static void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Scheduled action failed", ex);
+            }
         }
     }
 }

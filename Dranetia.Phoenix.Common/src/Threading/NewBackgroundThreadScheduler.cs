@@ -4,31 +4,24 @@ using System.Threading;
 
 namespace Dranetia.Phoenix.Common.Threading
 {
-    /// <summary>
-    /// An Rx scheduler that runs its work on new background threads carrying the given name, so they never keep the
-    /// process alive and show up by name in a debugger or a dump. Periodic work runs on one such thread.
-    /// </summary>
-    public class NewBackgroundThreadScheduler : IScheduler, IServiceProvider
+    /// <summary>A scheduler that runs all its work in order on one named background thread of its own.</summary>
+    public class NewBackgroundThreadScheduler : IScheduler, IDisposable
     {
-        private readonly NewThreadScheduler _scheduler;
+        private readonly EventLoopScheduler _loop;
 
-        public NewBackgroundThreadScheduler(string threadName)
+        public NewBackgroundThreadScheduler(string name)
         {
-            _scheduler = new NewThreadScheduler(start => new Thread(start) { Name = threadName, IsBackground = true });
+            _loop = new EventLoopScheduler(start => new Thread(start) { IsBackground = true, Name = name });
         }
 
-        public DateTimeOffset Now => _scheduler.Now;
+        public DateTimeOffset Now => _loop.Now;
 
-        public IDisposable Schedule<TState>(TState state, Func<IScheduler, TState, IDisposable> action)
-            => _scheduler.Schedule(state, action);
+        public IDisposable Schedule<TState>(TState state, Func<IScheduler, TState, IDisposable> action) => _loop.Schedule(state, action);
 
-        public IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action)
-            => _scheduler.Schedule(state, dueTime, action);
+        public IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action) => _loop.Schedule(state, dueTime, action);
 
-        public IDisposable Schedule<TState>(TState state, DateTimeOffset dueTime, Func<IScheduler, TState, IDisposable> action)
-            => _scheduler.Schedule(state, dueTime, action);
+        public IDisposable Schedule<TState>(TState state, DateTimeOffset dueTime, Func<IScheduler, TState, IDisposable> action) => _loop.Schedule(state, dueTime, action);
 
-        /// <summary>Hands on the inner scheduler's periodic and long-running services.</summary>
-        public object GetService(Type serviceType) => ((IServiceProvider)_scheduler).GetService(serviceType);
+        public void Dispose() => _loop.Dispose();
     }
 }

@@ -17,7 +17,7 @@ namespace Dranetia.Phoenix.Common.Windows
         private readonly object _sync = new object();
         private ProcessStartInfo _startInfo;
         private Process _process;
-        private IDisposable _watch;
+        private bool _watching;
 
         public ProcessMonitor(ActionScheduler actionScheduler)
         {
@@ -26,7 +26,7 @@ namespace Dranetia.Phoenix.Common.Windows
 
         public bool IsMonitoring
         {
-            get { lock (_sync) { return _watch != null; } }
+            get { lock (_sync) { return _watching; } }
         }
 
         /// <summary>The monitored program's process id, or null when it isn't running.</summary>
@@ -46,7 +46,8 @@ namespace Dranetia.Phoenix.Common.Windows
                 {
                     return false;
                 }
-                _watch = _actionScheduler.SchedulePeriodic(CheckProcess);
+                _watching = true;
+                _actionScheduler.Start(CheckProcess);
                 return true;
             }
         }
@@ -55,8 +56,8 @@ namespace Dranetia.Phoenix.Common.Windows
         {
             lock (_sync)
             {
-                _watch?.Dispose();
-                _watch = null;
+                _actionScheduler.Stop();
+                _watching = false;
                 if (_process == null)
                 {
                     return;
@@ -90,7 +91,7 @@ namespace Dranetia.Phoenix.Common.Windows
         {
             lock (_sync)
             {
-                if (_watch == null || (_process != null && !_process.HasExited))
+                if (!_watching || (_process != null && !_process.HasExited))
                 {
                     return;
                 }
