@@ -22,7 +22,15 @@ namespace Dranetia.Phoenix.DataTypes.Enum
         ISDN = Mbps5,
         BandwidthOfT1Line = Mbps1,
         BandwidthOfTenBaseTLan = Mbps10,
-        BandwidthOfOneHundredBaseTLan = Mbps100
+        BandwidthOfOneHundredBaseTLan = Mbps100,
+        _512K = Kbps512,
+        _1M = Mbps1,
+        _5M = Mbps5,
+        _10M = Mbps10,
+        _50M = Mbps50,
+        _100M = Mbps100,
+        _1G = Gbps1,
+        _10G = Gbps10
     }
 
     public static class ServerConnectionBandwidthExtensions

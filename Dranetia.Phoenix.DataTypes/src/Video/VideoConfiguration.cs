@@ -43,6 +43,9 @@ namespace Dranetia.Phoenix.DataTypes.Video
             ShowLatencyMeasurementTool = showLatencyMeasurementTool;
         }
 
+        /// <summary>A full-quality configuration with no particular pipeline (for JPEG pull).</summary>
+        public static VideoConfiguration Default => new VideoConfiguration(PipelineType.Undefined, VideoQuality.Full);
+
         public PipelineType PipelineType { get; }
 
         public VideoQuality Quality { get; }
