@@ -4,15 +4,7 @@ namespace Dranetia.Serenity.Interfaces
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
     using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public interface ISerEvent
     {
@@ -24,7 +16,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Ack_User { get; }
 
-        Task<object> AcknowledgeAsync();
+        Task<SerEventActionResult> AcknowledgeAsync();
 
         bool Audible_Notify { get; }
 
@@ -48,7 +40,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string GetDataSourceIdFromProperties();
 
-        Task<object> GetDataSourcesFromResources();
+        Task<IList<ISerDataSource>> GetDataSourcesFromResources();
 
         Dictionary<string, object> GetModChangesFromProperties();
 
@@ -62,11 +54,11 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsClientPushEvent();
 
-        IList<KeyValuePair<string, object>> Properties { get; }
+        IDictionary<string, object> Properties { get; }
 
         int Severity { get; }
 
-        Task<object> SilenceAsync(bool arg0);
+        Task<SerEventActionResult> SilenceAsync(int seconds);
 
         string Situation_Type { get; }
 

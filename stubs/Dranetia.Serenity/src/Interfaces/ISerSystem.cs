@@ -1,18 +1,9 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a video system the client is logged in to.
 namespace Dranetia.Serenity.Interfaces
 {
-
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Dranetia.Serenity.Interfaces.Custom;
     using Dranetia.Serenity.Resources;
     using Dranetia.Serenity.Utils;
 
@@ -55,7 +46,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<bool> AddExport(ISerNewExport serNewExport);
         Task<ISerRole> GetRoleByNameAsync(string roleName);
         Task<bool> DoesUIOrMonitorDeviceAlreadyExist(string workstationName);
-        Task<IList<ISerDataSource>> GetAllDataSourcesAsync(Func<PageData<ISerDataSource>, bool> pageCallback = null);
+        Task<IList<ISerDataSource>> GetAllDataSourcesAsync(Func<PageData<ISerDataSource>, bool> pageCallback);
         Task<IList<ISerDataSource>> GetAllDataSourcesAsync(string dataSourceId = null, bool embedStorageDetails = false, IList<string> tags = null, Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string type = null);
         Task<IList<ISerDevice>> GetAllDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool embedDataSources = false, Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100);
         Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime startTime, DateTime endTime, string dataSourceID);
@@ -75,7 +66,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<IList<ISerEvent>> GetRetroactiveWebSocketEvents(int maxEvents, DateTime? searchStartTime = null);
         Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams);
         Task<ISerDataObjects> GetSerDataObjectsAsync();
-        Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create);
+        Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create = false);
         Task<ISerEventNotifier> GetSerEventNotifierAsync(bool userNotifications);
         Task<ISerEventNotifier> GetSerEventNotifierAsync(bool userNotifications, bool allEvents);
         Task<IList<ISerSituation>> GetSituationsAsync(IDictionary<string, string> queryParams = null, bool forceReload = false);
@@ -138,8 +129,6 @@ namespace Dranetia.Serenity.Interfaces
 
         bool CanEdit { get; }
 
-        object EventManager { get; }
-
         Task<object> GetAvailableReportTemplatesAsync();
 
         Task<ISerConfig> GetConfigAsync();
@@ -166,7 +155,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime();
 
-        Task GetValidDrawingsAsync(Delegate arg0);
+        Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback);
 
         Task<bool> HasAdminPermission();
 

@@ -1,6 +1,8 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a data object, a piece of client state kept on the server.
 namespace Dranetia.Serenity.Resources
 {
+    using Dranetia.Serenity.Resources.Custom;
+    using System.Collections.Generic;
     using Dranetia.Serenity.Interfaces;
     using Newtonsoft.Json;
 
@@ -17,11 +19,18 @@ namespace Dranetia.Serenity.Resources
         [JsonProperty(PropertyName = "data")]
         public string Data { get; set; }
 
+        internal override bool SaveToStore() => Store.Save(this, Store.DataObjectList, null, Id, new Dictionary<string, object>());
+
+        internal override bool DeleteFromStore() => Store.Delete(this, Store.DataObjectList, null, Id);
+
         [JsonProperty(PropertyName = "owner")]
         public virtual string Owner
         {
             get { return _owner; }
             set { _owner = value; }
         }
+
+        /// <summary>The client settings this data object carries as JSON.</summary>
+        public ISerClientDataObject GetClientDataObject() => Data.DeserializeSerDataObject<SerClientDataObject>();
     }
 }

@@ -39,7 +39,9 @@ namespace Dranetia.Serenity.Transport
                        ?? throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.AuthBadCredentials);
 
             var client = new SerenityClient(store, user, clientId);
+            SerCoreSupportedVersion.SerenityVersion = store.Version;
             Sessions[client.AuthToken] = client;
+            SerenityConnectionStore.Add(store.Id, client);
             return Task.FromResult<ISerenityClient>(client);
         }
 
