@@ -8,5 +8,5 @@ export MONO_REGISTRY_PATH="$(mktemp -d)"
 export MONO_IOMAP=all
 packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')"
 mkdir -p TestResults
-xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/*/bin/Debug/*.Tests.dll \
+timeout 1800 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/*/bin/Debug/*.Tests.dll \
   -noshadow -xml TestResults/results.xml
