@@ -1,5 +1,3 @@
-using Dranetia.Phoenix.Common.ViewModel;
-
 namespace Dranetia.Phoenix.Common.Collections
 {
     /// <summary>Whether a view listens to an observable list; owners reload the list when one binds.</summary>

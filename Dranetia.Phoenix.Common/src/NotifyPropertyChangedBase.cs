@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
+using Dranetia.Phoenix.Common.ViewModel;
 
-namespace Dranetia.Phoenix.Common.ViewModel
+namespace Dranetia.Phoenix.Common
 {
     /// <summary>
     /// A model that raises <see cref="PropertyChanged"/> when a setter changes its field.
