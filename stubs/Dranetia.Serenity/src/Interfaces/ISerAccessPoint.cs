@@ -1,0 +1,33 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+
+    public interface ISerAccessPoint
+    {
+        object AccessType { get; set; }
+
+        bool CanEdit { get; }
+
+        ISerDevice EmbeddedDevice { get; }
+
+        Task<ISerDevice> GetDevice();
+
+        object GetResourceRels();
+
+        string ID { get; }
+
+        Task Lock(int arg0);
+
+        string Name { get; set; }
+
+        Task<bool> SaveAsync();
+
+        object State { get; }
+
+        IReadOnlyList<object> Status { get; }
+
+        Task Unlock(int arg0);
+    }
+}

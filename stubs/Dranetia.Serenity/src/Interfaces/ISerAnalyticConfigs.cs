@@ -1,0 +1,15 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Collections.Generic;
+    using Dranetia.Serenity.Enums;
+
+    public interface ISerAnalyticConfigs
+    {
+        object AnalyticCapabilities { get; }
+
+        IList<ISerAnalyticConfig> AnalyticConfigs { get; }
+
+        IList<AnalyticBehaviorType> AvailableAnalyticBehaviorTypes { get; }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Collections.Generic;
+    using System;
+    using System.Threading.Tasks;
+
+    public interface ISerClip
+    {
+        string DataEncodingID { get; }
+
+        IList<ISerDataInterface> DataInterfaces { get; }
+
+        string DataStorageID { get; }
+
+        string EndTime { get; }
+
+        string Event { get; }
+
+        string Framerate { get; }
+
+        Task<System.Windows.Media.Imaging.BitmapSource> GetSnapShotAsync(System.DateTime thumbnailTime, int bookmarkThumbnailWidth);
+
+        object MediaType { get; }
+
+        StringComparison SourceDataStorageID { get; }
+
+        string StartTime { get; }
+    }
+}

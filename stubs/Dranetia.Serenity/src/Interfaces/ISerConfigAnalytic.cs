@@ -1,0 +1,12 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+
+    public interface ISerConfigAnalytic
+    {
+        Task<bool> SaveAsync();
+
+        object XResolution { get; set; }
+    }
+}

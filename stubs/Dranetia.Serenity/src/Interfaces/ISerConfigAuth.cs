@@ -1,0 +1,23 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Resources;
+
+    public interface ISerConfigAuth
+    {
+        bool HasEditPasswordLink { get; }
+
+        bool HasEditUserLink { get; }
+
+        int PasswordExpirationDays { get; }
+
+        bool PasswordExpirationEnabled { get; }
+
+        Task<object> SetPassword(string password);
+
+        Task<object> SetUser(SerNewUser arg0);
+
+        Task<bool> SaveAsync();
+    }
+}

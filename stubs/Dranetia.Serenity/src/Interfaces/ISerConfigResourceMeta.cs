@@ -1,0 +1,14 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+
+    public interface ISerConfigResourceMeta
+    {
+        bool CanEdit { get; }
+
+        bool PriorFieldValuesVisible { get; set; }
+
+        Task<bool> SaveAsync();
+    }
+}

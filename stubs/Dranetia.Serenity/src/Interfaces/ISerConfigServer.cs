@@ -1,0 +1,39 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Resources;
+
+    public interface ISerConfigServer
+    {
+        Task<object> GetCertificate(string password);
+
+        object GetDefaultValue(string arg0, bool defaultReverseDnsLookup);
+
+        bool HasCertLink { get; }
+
+        bool HasResetCertLink { get; }
+
+        bool HasSetCertLink { get; }
+
+        int HttpPort { get; }
+
+        int HttpsPort { get; }
+
+        Task<bool> InstallCertificate(SerNewCert arg0, System.Net.Http.MultipartFormDataContent arg1);
+
+        object IsFieldSupported(string arg0);
+
+        object IsWritableFieldReadOnly(string arg0);
+
+        Task<bool> ResetCertificate();
+
+        object ReverseDnsLookup { get; }
+
+        int RtspPort { get; }
+
+        Task<object> RestartServer();
+
+        Task<bool> SaveAsync();
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Resources;
+
+    public interface ISerDataInterface
+    {
+        object Bitrate { get; }
+
+        Task<ISerDataSession> CreateMjpegDataSession(SerNewMjpegDataSession newDataSession);
+
+        object EndPoint { get; }
+
+        bool IsD1Resolution();
+
+        bool IsMulticast { get; }
+
+        bool IsSIFResolution();
+
+        bool IsTranscoded { get; }
+
+        object Ordinal { get; }
+
+        object Protocol { get; }
+
+        object RenderType { get; }
+
+        double XResolution { get; }
+
+        double YResolution { get; }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+
+    public interface ISerDataObject
+    {
+        bool CanEdit { get; }
+
+        string Data { get; set; }
+
+        Task<bool> DeleteAsync();
+
+        string Owner { get; }
+
+        Task<bool> SaveAsync();
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+
+    public interface ISerDbBackups
+    {
+        string Password { get; set; }
+
+        Task<bool> SaveAsync();
+
+        Task<bool> ValidateStoragePath();
+
+        object Backups { get; }
+
+        Task<bool> TriggerDbBackup();
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    public interface ISerDriver
+    {
+        string Name { get; }
+
+        string Type { get; }
+
+        string Vendor { get; }
+
+        string Version { get; }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+
+    public interface ISerFeature
+    {
+        string ActivationId { get; }
+
+        string Name { get; }
+
+        DateTime? Expiration { get; }
+
+        int Count { get; }
+
+        object GetFeatureDescription();
+
+        Task<object> LinkDeviceToFeature(List<string> arg0);
+
+        object Used { get; }
+
+        string Id { get; }
+
+        bool Pending { get; }
+
+        bool IsSupFeature();
+    }
+}

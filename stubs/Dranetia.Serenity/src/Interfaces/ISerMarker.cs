@@ -1,0 +1,35 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using Dranetia.Serenity.Resources;
+    using System.Threading.Tasks;
+
+    public interface ISerMarker
+    {
+        int Direction { get; }
+
+        ISerResourceBase EmbeddedResource { get; }
+
+        Task<object> GetLinkedAccessPoint();
+
+        Task<object> GetLinkedAlarmInput();
+
+        Task<object> GetLinkedDataSource();
+
+        Task<object> GetLinkedDrawing();
+
+        string Id { get; }
+
+        string Name { get; }
+
+        SerResourceRef ResourceRef { get; }
+
+        object X { get; }
+
+        object Y { get; }
+
+        Task<bool> DeleteAsync();
+
+        Task<bool> SaveAsync();
+    }
+}

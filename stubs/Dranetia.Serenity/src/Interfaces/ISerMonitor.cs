@@ -1,0 +1,29 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+
+    public interface ISerMonitor
+    {
+        object Cells { get; }
+
+        Task<bool> DeleteAsync();
+
+        Task<ISerDevice> GetDeviceAsync();
+
+        string Id { get; }
+
+        System.DateTime? LastModified { get; }
+
+        CellLayout Layout { get; set; }
+
+        Task<bool> LoadDataSourceAsync(int cellIndex, string dataSourceId, int? speed, System.DateTime? startTime);
+
+        string Name { get; set; }
+
+        int? Number { get; set; }
+
+        Task<bool> SaveAsync();
+    }
+}

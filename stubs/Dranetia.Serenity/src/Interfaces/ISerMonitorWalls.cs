@@ -1,0 +1,16 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+
+    public interface ISerMonitorWalls
+    {
+        Task<object> CreateNewMonitorWall(object sermMonitorWall);
+
+        object GetSerNewMonitorWall();
+
+        bool HasAddMonitorWallPermission { get; }
+
+        ISerMonitorWalls MonitorWalls { get; }
+    }
+}

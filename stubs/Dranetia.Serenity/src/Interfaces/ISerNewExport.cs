@@ -1,0 +1,12 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    public interface ISerNewExport
+    {
+        object Export_Clips { get; }
+
+        string Name { get; set; }
+
+        object Protect { get; set; }
+    }
+}

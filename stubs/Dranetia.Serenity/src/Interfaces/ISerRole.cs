@@ -1,0 +1,31 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+
+    public interface ISerRole
+    {
+        Task<object> GetPrivilegeLinksAsync();
+
+        Task<object> GetSerPrivilegesAsync();
+
+        Task<object> GetSerPrivilegesWithResourceCountAsync();
+
+        bool HasDeletePermission { get; }
+
+        bool HasEditPermission { get; }
+
+        string Id { get; }
+
+        bool Internal { get; }
+
+        bool IsRoleRemovable { get; }
+
+        string Name { get; }
+
+        object Privileges { get; }
+
+        IList<ISerUser> Users { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    public interface ISerRuleTrigger
+    {
+        object ResourceRefs { get; }
+
+        string SituationType { get; }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+
+    public interface ISerSchedule
+    {
+        Action Action { get; }
+
+        object AllDataSources { get; }
+
+        Task<bool> DeleteAsync();
+
+        object GetLinkedDataSources();
+
+        string Id { get; }
+
+        Task<bool> LinkDataSource(List<string> dataSourceList);
+
+        string Name { get; }
+
+        IEnumerable<ISerScheduleTrigger> ScheduleTriggers { get; }
+
+        IEnumerable<ISerDataSource> Sources { get; }
+
+        Task<bool> UnLinkDataSource(List<string> dataSourceList);
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Threading.Tasks;
+
+    public interface ISerSchedules
+    {
+        Task<bool> CreateNewSchedule(object name = default, object alwaysOn = default, bool arg2 = default);
+
+        Task<ISerSchedules> GetSchedules(object name);
+
+        bool HasAddSchedulePermission { get; }
+
+        bool HasCreateSchedulePermission { get; }
+    }
+}

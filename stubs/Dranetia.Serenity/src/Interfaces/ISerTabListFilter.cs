@@ -1,0 +1,14 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    public interface ISerTabListFilter
+    {
+        int CategoryType { get; set; }
+
+        string FilterText { get; set; }
+
+        int TabMode { get; set; }
+
+        object Clone();
+    }
+}

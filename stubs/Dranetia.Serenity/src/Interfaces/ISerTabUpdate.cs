@@ -1,0 +1,14 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    using Dranetia.Serenity.Interfaces.Custom;
+
+    public interface ISerTabUpdate
+    {
+        ISerCellGridDefinition CellGridDefinition { get; }
+
+        string OriginatorTabInstanceId { get; }
+
+        ISerTab Tab { get; }
+    }
+}

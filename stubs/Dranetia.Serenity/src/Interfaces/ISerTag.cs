@@ -1,0 +1,16 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
+namespace Dranetia.Serenity.Interfaces
+{
+    public interface ISerTag
+    {
+        bool Folder { get; }
+
+        string ID { get; }
+
+        string Name { get; }
+
+        string Owner { get; }
+
+        string OwnerUPN { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+namespace Dranetia.Serenity.Messages
+{
+    public class SerenityHttpRequestExceptionMessage
+    {
+        public object Exception { get; set; }
+
+        public string Uri { get; set; }
+    }
+}

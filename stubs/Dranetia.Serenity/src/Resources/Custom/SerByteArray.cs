@@ -1,0 +1,10 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+namespace Dranetia.Serenity.Resources.Custom
+{
+    public class SerByteArray
+    {
+        public byte[] Bytes { get; set; }
+
+        public string ContentType { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
+namespace Dranetia.Serenity.Resources
+{
+    public class SerPhoneNumber
+    {
+        public int Number { get; set; }
+
+        public object PhoneType { get; set; }
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): an event a system recorded.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+
+    public partial class StoreEvent : ISerEvent
+    {
+        internal const string ModChangesKey = "mod_changes";
+        internal const string DataSourceIdKey = "data_source_id";
+
+        private readonly SerenityStore _store;
+
+        internal StoreEvent(SerenityStore store, string situationType, string sourceId, string userName,
+            IDictionary<string, object> changes, IEnumerable<KeyValuePair<string, object>> properties)
+        {
+            _store = store;
+            ID = Guid.NewGuid().ToString();
+            Situation_Type = situationType;
+            Source_Device_ID = sourceId;
+            Source_User_Name = userName;
+            SystemId = store.Id;
+            Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
+            var props = (properties ?? Enumerable.Empty<KeyValuePair<string, object>>()).ToDictionary(p => p.Key, p => p.Value);
+            if (changes != null)
+            {
+                props[ModChangesKey] = new Dictionary<string, object>(changes);
+            }
+
+            if (situationType != null && situationType.StartsWith("admin/data_source_", StringComparison.Ordinal))
+            {
+                props[DataSourceIdKey] = sourceId;
+            }
+
+            Properties = props;
+            Ack_State = "no_ack_needed";
+        }
+
+        public string ID { get; }
+
+        public string Situation_Type { get; }
+
+        public string Source_Device_ID { get; }
+
+        public string Source_User_Name { get; }
+
+        public string SystemId { get; }
+
+        public string Time { get; }
+
+        public IDictionary<string, object> Properties { get; }
+
+        public string Ack_State { get; private set; }
+
+        public string Ack_Time { get; private set; }
+
+        public Dictionary<string, object> GetModChangesFromProperties() =>
+            Properties.TryGetValue(ModChangesKey, out var changes) ? changes as Dictionary<string, object> : null;
+
+        public string GetDataSourceIdFromProperties() =>
+            Properties.TryGetValue(DataSourceIdKey, out var id) ? id as string : null;
+
+        public Task<SerEventActionResult> AcknowledgeAsync() => Task.FromResult(Mark("acked"));
+
+        public Task<SerEventActionResult> SilenceAsync(int seconds) => Task.FromResult(Mark("silenced"));
+
+        public Task<ISerDevice> GetSourceDeviceAsync()
+        {
+            return Task.FromResult<ISerDevice>(_store.Devices().FirstOrDefault(d => d.Id == Source_Device_ID));
+        }
+
+        private SerEventActionResult Mark(string ackState)
+        {
+            Ack_State = ackState;
+            Ack_Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
+            return new SerEventActionResult(true, this);
+        }
+
+        public Task<ISerSituation> GetSituationAsync() =>
+            Task.FromResult<ISerSituation>(_store.Situations().FirstOrDefault(s => s.SituationType == Situation_Type));
+
+        public bool IsClientPushEvent() => Situation_Type == "system/client_push";
+
+        public bool IsClientPushAckEvent() => Situation_Type == "system/client_push_ack";
+    }
+}
