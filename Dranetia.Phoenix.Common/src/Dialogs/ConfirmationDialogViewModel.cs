@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using GalaSoft.MvvmLight.CommandWpf;
 using Dranetia.Phoenix.Common.Interfaces;
 
@@ -65,6 +66,11 @@ namespace Dranetia.Phoenix.Common.Dialogs
         /// </summary>
         public RelayCommand<DialogButtonModel> ButtonCommand { get; }
 
+        /// <summary>
+        /// The button that Escape presses, if the dialog has one.
+        /// </summary>
+        public DialogButtonModel CancelButtonModel => Buttons.FirstOrDefault(b => b.CancelButton);
+
         public string DoNotShowKey { get; }
 
         public bool IsDoNotShowVisible => !string.IsNullOrEmpty(DoNotShowKey);
@@ -101,6 +107,7 @@ namespace Dranetia.Phoenix.Common.Dialogs
                     Buttons.Add(button);
                 }
             }
+            RaisePropertyChanged(nameof(CancelButtonModel));
         }
 
         /// <summary>
