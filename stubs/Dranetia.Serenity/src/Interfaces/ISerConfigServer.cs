@@ -1,25 +1,14 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
-
-    using System;
-    using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
     using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public interface ISerConfigServer
     {
         Task<object> GetCertificate(string password);
 
-        object GetDefaultValue(string arg0, bool dEFAULT_REVERSE_DNS_LOOKUP);
+        object GetDefaultValue(string arg0, bool defaultReverseDnsLookup);
 
         bool HasCertLink { get; }
 

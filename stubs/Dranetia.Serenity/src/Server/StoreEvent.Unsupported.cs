@@ -5,29 +5,13 @@ namespace Dranetia.Serenity.Server
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using System.Windows;
-    using System.Windows.Media.Imaging;
-    using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public partial class StoreEvent
     {
         public string Ack_Client_Id { get; set; }
 
-        public string Ack_State { get; set; }
-
-        public string Ack_Time { get; set; }
-
         public string Ack_User { get; set; }
-
-        public Task<object> AcknowledgeAsync() => throw Unsupported();
 
         public bool Audible_Notify { get; set; }
 
@@ -49,13 +33,9 @@ namespace Dranetia.Serenity.Server
 
         public Task<object> GetDataSourceFromProperties() => throw Unsupported();
 
-        public Task<object> GetDataSourcesFromResources() => throw Unsupported();
-
-        public Task<ISerSituation> GetSituationAsync() => throw Unsupported();
+        public Task<IList<ISerDataSource>> GetDataSourcesFromResources() => throw Unsupported();
 
         public int Severity { get; set; }
-
-        public Task<object> SilenceAsync(bool arg0) => throw Unsupported();
 
         public string Source_Client_ID { get; set; }
 

@@ -57,6 +57,8 @@ namespace Dranetia.Serenity.Server
     /// <summary>A licensed feature: its activation, its name, how many it grants and until when.</summary>
     public class StoreFeature : ISerFeature
     {
+        public string Id { get; set; } = Guid.NewGuid().ToString();
+
         public string ActivationId { get; set; }
 
         public string Name { get; set; }
@@ -66,6 +68,11 @@ namespace Dranetia.Serenity.Server
         public int Count { get; set; }
 
         public object Used { get; set; }
+
+        public bool Pending { get; set; }
+
+        /// <summary>A Software Upgrade Plan feature is one whose name holds "SUP".</summary>
+        public bool IsSupFeature() => Name != null && Name.Contains("SUP");
 
         public object GetFeatureDescription() => Name;
 

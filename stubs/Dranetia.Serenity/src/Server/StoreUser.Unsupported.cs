@@ -5,17 +5,8 @@ namespace Dranetia.Serenity.Server
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using System.Windows;
-    using System.Windows.Media.Imaging;
-    using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
-    using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
     using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public partial class StoreUser
     {
@@ -59,8 +50,6 @@ namespace Dranetia.Serenity.Server
 
         public Dictionary<string, SerLimit> Limits { get; set; }
 
-        public Task AddNewTag(string name, bool isPublic, IList<ISerDataSource> relatedDataSources) => throw Unsupported();
-
         public Task<ISerDataObjects> GetSerDataObjectsAsync() => throw Unsupported();
 
         public Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create) => throw Unsupported();
@@ -76,8 +65,6 @@ namespace Dranetia.Serenity.Server
         public bool HasEditPermission() => true;
 
         public bool HasDeletePermission() => true;
-
-        public Task AddNewFolderTag(string name, string parentId = null) => throw Unsupported();
 
         public bool IsFieldSupported(string propertyName) => throw Unsupported();
 

@@ -1,18 +1,10 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources.Custom
 {
-    using System;
     using System.Collections.Generic;
-    using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
+    using System;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Interfaces.Custom;
-    using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public class SerTab : ISerTab
     {
@@ -20,7 +12,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public void ApplyVideoQualitySettingsToTab() => throw new NotSupportedException(nameof(ApplyVideoQualitySettingsToTab) + " is not held by the stand-in.");
 
-        public object Cells { get; set; }
+        public IList<ISerCell> Cells { get; set; }
 
         public object Clone() => MemberwiseClone();
 
