@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Transport;
-using Dranetia.Serenity.Resources.Transport;
 using Dranetia.Serenity.Transport;
 using Shared;
 
