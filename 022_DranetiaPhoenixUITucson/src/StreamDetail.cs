@@ -23,7 +23,7 @@ namespace Dranetia.Phoenix.UI.Tucson
         /// </summary>
         protected StreamDetail(float defaultFrameRate, long lastFrameTime) : this(defaultFrameRate)
         {
-            LastFrameTime = Instant.FromMillisecondsSinceUnixEpoch(lastFrameTime);
+            LastFrameTime = Instant.FromUnixTimeMilliseconds(lastFrameTime);
         }
 
         /// <summary>

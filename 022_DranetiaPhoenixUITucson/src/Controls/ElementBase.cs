@@ -30,5 +30,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         }
 
         public Guid Id { get; } = Guid.NewGuid();
+
+        /// <summary>The panel the element's content is drawn on; a proxy draws on its overlay window's panel.</summary>
+        protected virtual Panel Panel => this;
     }
 }

@@ -10,7 +10,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
     using System.Windows.Input;
     using System.Windows.Media;
 
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     using Dranetia.Phoenix.Common.Components;
     using Dranetia.Phoenix.Common.Extensions;

@@ -12,7 +12,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using NodaTime;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.Configuration;
+using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DataTypes;
@@ -98,7 +98,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         /// <summary>
         /// Shows the current time until the first timestamp update arrives.
         /// </summary>
-        private Instant _timestamp = SystemClock.Instance.Now;
+        private Instant _timestamp = SystemClock.Instance.GetCurrentInstant();
 
         private Visibility _overlayVisibility = Visibility.Hidden;
 
@@ -250,7 +250,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         /// which may have been swapped. With a 90 or 270 rotation, any non-square size therefore
         /// counts as changed every time.
         /// </summary>
-        public void OnChange(Cfg_Api.VideoCellChange change)
+        public void OnChange(elnoVex.utils.VideoCellChange change)
         {
             bool sizeChanged = VideoHeight != change.Size.Height || VideoWidth != change.Size.Width;
             bool rotated = _pointTranslator.Rotation == VideoRotation.Rotation_270

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using NodaTime;
-using Dranetia.Phoenix.DataTypes.Utilities;
 using Dranetia.Phoenix.Interfaces.Overlays;
 
 namespace Dranetia.Phoenix.UI.Tucson.Controls

@@ -20,7 +20,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         /// <summary>
         /// Milliseconds are counted from the Unix epoch, so 1000 is one second after it.
         /// </summary>
-        public WindowTime( Int64 timeInMillisecondsSinceEpoch, Int64 windowHandle ) : this(Instant.FromMillisecondsSinceUnixEpoch( timeInMillisecondsSinceEpoch ), windowHandle )
+        public WindowTime( Int64 timeInMillisecondsSinceEpoch, Int64 windowHandle ) : this(Instant.FromUnixTimeMilliseconds( timeInMillisecondsSinceEpoch ), windowHandle )
         {
         }
     }

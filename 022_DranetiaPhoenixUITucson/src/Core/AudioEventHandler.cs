@@ -13,7 +13,6 @@ using Dranetia.Phoenix.Interfaces.Log;
 using Dranetia.Phoenix.UI.Tucson.Core.Models;
 using Dranetia.Phoenix.UI.Tucson.Exceptions;
 using Duration = NodaTime.Duration;
-using LogType = Dranetia.Phoenix.Interfaces.Log.LogType;
 
 namespace Dranetia.Phoenix.UI.Tucson.Core
 {
@@ -95,7 +94,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 			else
 			{
 				Logger.Warn($@"Received {error} for unknown audio stream {audioStream} with handle {handle} saying ""{message}"".");
-				_unknownAudioErrors.Add(new UnknownStreamError(error, handle, _clock.Now, message));
+				_unknownAudioErrors.Add(new UnknownStreamError(error, handle, _clock.GetCurrentInstant(), message));
 				Logger.Debug($@"Added unknown audio error {error} to out of band queue for {handle}. {_unknownAudioErrors.Count} cached.");
 			}
 		}
@@ -128,7 +127,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 				// than MAX_UNKNOWN_ERROR_AGE, so an error from a stream still being added is not
 				// lost. With a 30 second age, an error is checked about 15 times before it is
 				// dropped.
-				while (_clock.Now - error.TimeOccurred < MAX_UNKNOWN_ERROR_AGE)
+				while (_clock.GetCurrentInstant() - error.TimeOccurred < MAX_UNKNOWN_ERROR_AGE)
 				{
 					var audioStreamModel = Decoder.GetAudioModelByHandle(error.Handle);
 					if (audioStreamModel != null)

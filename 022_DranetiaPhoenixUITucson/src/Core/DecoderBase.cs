@@ -30,6 +30,7 @@ using Dranetia.Phoenix.UI.Tucson.Transport;
 using NodaTime;
 using Dranetia.Phoenix.DataTypes.Video;
 using Instant = NodaTime.Instant;
+using Size = System.Windows.Size;
 using Duration = NodaTime.Duration;
 using Dranetia.Phoenix.DataTypes.Extensions;
 using Dranetia.Phoenix.UI.Tucson.Core.Configuration;
@@ -72,7 +73,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         /// The same queue instance backs _pendingTasks. It is kept separately only to read
         /// SwapCounter for logging.
         /// </summary>
-        private readonly SwappableQueue<DecoderTask> _swappableQueue;
+        private readonly Phoenix.Common.Collections.SwappableQueue<DecoderTask> _swappableQueue;
         /// <summary>
         /// The exclusive half of a scheduler pair. Enqueue steps from concurrent callers run one at
         /// a time, so they join the queue in the order the scheduler runs them.
@@ -89,7 +90,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         protected readonly ConcurrentDictionary<int, VideoInfo> _videoMap;
 
         // All actions targeted at the VideoDecoders must be processed as tasks using the _taskLoop
-        protected readonly BlockingSwappableCollection<DecoderTask> _pendingTasks;
+        protected readonly Phoenix.Common.Collections.BlockingSwappableCollection<DecoderTask> _pendingTasks;
         protected readonly CancellationTokenSource _taskLoopCancellationSource;
         protected TaskCompletionSource<bool> _onInitialConnection;
 
@@ -128,8 +129,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             TombstoneInterface = _tombstoneInterface;
 
             _videoMap = new ConcurrentDictionary<int, VideoInfo>();
-            _swappableQueue = new SwappableQueue<DecoderTask>();
-            _pendingTasks = new BlockingSwappableCollection<DecoderTask>(_swappableQueue);
+            _swappableQueue = new Phoenix.Common.Collections.SwappableQueue<DecoderTask>();
+            _pendingTasks = new Phoenix.Common.Collections.BlockingSwappableCollection<DecoderTask>(_swappableQueue);
             _addTaskScheduler = new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler;
             _videoElementDataManager = new VideoElementDataManager();
             _taskLoopCancellationSource = new CancellationTokenSource();
@@ -297,7 +298,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             var settings = GetStreamSettings(info);
             Logger.Debug($"{info.VideoId} {info.RecoveryPlayParameter} {settings}.");
 
-            info.VideoAddTime = _clock.Now;
+            info.VideoAddTime = _clock.GetCurrentInstant();
             // The handle and AddedToDecoder are recorded even when the add fails, so a later
             // restore treats this entry as already sent to the decoder.
             var responseVideoAdd = TombstoneInterface.videoAdd(settings);
@@ -628,7 +629,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             // During recovery, details are fetched only when a potential failure was detected
             // while the stream was still playing. Querying a stream that is being rebuilt gives
             // nothing useful.
-            if (info.RecoveryData.StreamRecoveryState != StreamRecoveryState.Normal)
+            if (info.RecoveryData.StreamRecoveryState != StreamRecoveryState.None)
             {
                 // Only call update during a potential failure while playing.
                 if (info.RecoveryData.StreamRecoveryState != StreamRecoveryState.PotentialFailureDetected || !info.IsPlaying)
@@ -931,7 +932,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         {
             // The request time is captured when the restore is queued, not when it runs. Restored
             // streams are then positioned relative to the moment of reconnection.
-            var initiateTime = _clock.Now;
+            var initiateTime = _clock.GetCurrentInstant();
             return AddTask(() =>
             {
                 // A newer reconnect cancels this token. A superseded restore still counts as
@@ -1605,7 +1606,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         {
             // An anchor of 0 makes the step helper send 0, which steps a single frame rather than
             // stepping to a time.
-            return VideoStepForwardInternal(videoId, new Instant(0));
+            return VideoStepForwardInternal(videoId, Instant.FromUnixTimeTicks(0));
         }
 
         private Task VideoStepForwardInternal(int videoId, Instant anchor)
@@ -1616,7 +1617,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 
                 // Only positive anchors are converted. Zero or earlier-than-epoch anchors are sent
                 // as 0.
-                if (anchor.Ticks > 0)
+                if (anchor.ToUnixTimeTicks() > 0)
                 {
                     timeParam = anchor.ToMillisSinceEpoch();
                 }
@@ -1743,7 +1744,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                 }
                 var path = response.Path.ValueOrDefault;
                 // A missing time becomes the Unix epoch.
-                var time = Instant.FromMillisecondsSinceUnixEpoch(response.Time.ValueOrDefault);
+                var time = Instant.FromUnixTimeMilliseconds(response.Time.ValueOrDefault);
                 var ipAddress = IPAddress.Parse(IP);
                 result = new SnapshotInfo(path, time, ipAddress, UsesFtps);
 
@@ -2222,7 +2223,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             var t = tm.ValueOrDefault;
             if (t != 0)
             {
-                return Instant.FromMillisecondsSinceUnixEpoch(t / 1000) + offset;
+                return Instant.FromUnixTimeMilliseconds(t / 1000) + offset;
             }
 
             // Indicates there was no data
@@ -2339,7 +2340,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             // epoch.
             long milliseconds = -1;
             await AddTask(() => TombstoneInterface.getSystemTime(ref milliseconds));
-            return Instant.FromMillisecondsSinceUnixEpoch(milliseconds);
+            return Instant.FromUnixTimeMilliseconds(milliseconds);
         }
 
         /// <summary>
@@ -2350,14 +2351,14 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         /// </summary>
         protected virtual Duration GetSystemTimeOffset()
         {
-            Instant clientSendTime = _clock.Now;
+            Instant clientSendTime = _clock.GetCurrentInstant();
 
             long decoderTimeMillis = 0;
             TombstoneInterface.getSystemTime(ref decoderTimeMillis);
 
-            Instant responseClientTime = Instant.FromMillisecondsSinceUnixEpoch(decoderTimeMillis);
+            Instant responseClientTime = Instant.FromUnixTimeMilliseconds(decoderTimeMillis);
 
-            Instant clientReceiveTime = _clock.Now;
+            Instant clientReceiveTime = _clock.GetCurrentInstant();
 
             Duration transactionTime = (clientReceiveTime - clientSendTime) / 2;
             Instant trxDecoderTime = responseClientTime + transactionTime;

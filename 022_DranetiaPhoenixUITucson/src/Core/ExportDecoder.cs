@@ -6,6 +6,7 @@ using Dranetia.Phoenix.UI.Tucson.Exceptions;
 using elnoVex;
 using elnoVex.Errors;
 using elnoVex.utils;
+using StreamError = elnoVex.Errors.StreamError;
 using Dranetia.Phoenix.UI.Tucson.Extensions;
 
 namespace Dranetia.Phoenix.UI.Tucson.Core

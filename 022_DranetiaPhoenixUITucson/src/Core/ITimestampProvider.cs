@@ -11,5 +11,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
     {
         void Push(StreamTime timestamp);
         IDisposable Subscribe(long streamId, Action<StreamTime> updateAction);
+
+        /// <summary>Like Subscribe, with at most one update per sample interval (the latest).</summary>
+        IDisposable Subscribe(long streamId, TimeSpan sampleInterval, Action<StreamTime> updateAction);
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using elnoVex.JvsUtils;
 using elnoVex.utils;
 using Dranetia.Phoenix.UI.Tucson.Core.Configuration;
 

@@ -1,13 +1,10 @@
 using elnoVex;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.Geometry;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.UI.Tucson.Core;
-using Dranetia.Phoenix.UI.Tucson.Core.Controls;
 using Dranetia.Phoenix.UI.Tucson.Core.Messages;
 using Dranetia.Phoenix.UI.Tucson.Exceptions;
-using Dranetia.Phoenix.UI.Tucson.Windows.Core;
 using tucsonErrors = elnoVex.Errors;
 
 // ReSharper disable once CheckNamespace

@@ -25,5 +25,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             // Returns a disposable that does nothing on Dispose, so callers can dispose it freely.
             return System.Reactive.Disposables.Disposable.Empty;
         }
+
+        public IDisposable Subscribe(long streamId, TimeSpan sampleInterval, Action<StreamTime> updateAction)
+        {
+            return System.Reactive.Disposables.Disposable.Empty;
+        }
     }
 }

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Functional.Option;
 using NodaTime;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.Geometry;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.DataTypes.Extensions;
 using Dranetia.Phoenix.DataTypes.Streaming;
@@ -16,7 +15,6 @@ using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Core.Messages;
 using Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema;
 using Dranetia.Phoenix.UI.Tucson.Transport;
-using Dranetia.Phoenix.UI.Tucson.Transport.BVM;
 
 // ReSharper disable once CheckNamespace
 namespace Dranetia.Phoenix.UI.Tucson.Core
@@ -152,7 +150,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         {
             // Step backward goes through Queue, which replaces this speed of 1.0 with the last
             // requested speed.
-            var playParameter = new PlayParameter(1.0, anchor, _clock.Now, 
+            var playParameter = new PlayParameter(1.0, anchor, _clock.GetCurrentInstant(), 
                 DecoderOperation.StepBackward, 1.0);
             return Queue(playParameter);
         }

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
 using NodaTime;
+using Duration = NodaTime.Duration;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Tucson.Controls;
@@ -83,11 +84,11 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             {
                 // The local time is sampled for each decoder, so a slow earlier decoder does not
                 // skew the round trip measured for a later one.
-                var initialLocalSystemTime = _clock.Now;
+                var initialLocalSystemTime = _clock.GetCurrentInstant();
 
                 var serverSideTime = await decoder.GetSystemTime();
 
-                var delta = _clock.Now - initialLocalSystemTime;
+                var delta = _clock.GetCurrentInstant() - initialLocalSystemTime;
                 // Half of the round trip is taken as the time the reply spent in transit, which
                 // assumes the request and reply paths take equal time.
                 var oneWayDelay = delta / 2;
@@ -96,11 +97,11 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                 var oneWayServerTime = serverSideTime + oneWayDelay;
                 // A positive result means the decoder clock is behind the local clock. Its sign is
                 // kept in the result, while the threshold check compares magnitudes only.
-                var measuredDelta = _clock.Now - oneWayServerTime;
+                var measuredDelta = _clock.GetCurrentInstant() - oneWayServerTime;
 
                 // Taking Math.Abs of maxDivergence as well lets a negative tolerance act the same
                 // as a positive one.
-                if (Math.Abs(measuredDelta.Ticks) > Math.Abs(maxDivergence.Ticks))
+                if (Math.Abs(measuredDelta.BclCompatibleTicks) > Math.Abs(maxDivergence.BclCompatibleTicks))
                 {
                     // Results are keyed by monitor id, so two decoders on the same monitor id
                     // would make Add throw.

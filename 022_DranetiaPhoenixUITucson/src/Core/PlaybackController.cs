@@ -20,7 +20,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         {
             // Records the current clock time with the requested position, so later playback time
             // is derived from elapsed time since the request.
-            var param = new PlayParameter(speed, time, _clock.Now);
+            var param = new PlayParameter(speed, time, _clock.GetCurrentInstant());
             return Play(param, waitForOut);
         }
 

@@ -14,7 +14,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         {
             // The value is read as milliseconds since the Unix epoch, so 1000 becomes one second
             // after midnight UTC, 1 January 1970.
-            LastFrameTime = Instant.FromMillisecondsSinceUnixEpoch(lastFrameTime);
+            LastFrameTime = Instant.FromUnixTimeMilliseconds(lastFrameTime);
         }
 
         public float FrameRate { get; internal set; }

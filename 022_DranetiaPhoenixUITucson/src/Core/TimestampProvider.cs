@@ -55,6 +55,20 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                 .Subscribe(reportAction);
         }
 
+        public IDisposable Subscribe(long streamId, TimeSpan sampleInterval, Action<StreamTime> reportAction)
+        {
+            if (reportAction == null)
+            {
+                throw new ArgumentNullException(nameof(reportAction));
+            }
+
+            return _timestampSubject
+                .Where(report => report.ID == streamId)
+                .Sample(sampleInterval, _scheduler)
+                .ObserveOn(_scheduler)
+                .Subscribe(reportAction);
+        }
+
         public void Dispose()
         {
             // Disposing the scheduler stops delivery to every subscriber; the subject itself is

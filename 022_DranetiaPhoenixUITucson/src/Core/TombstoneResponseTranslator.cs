@@ -1,4 +1,5 @@
 using elnoVex;
+using utils = elnoVex.utils;
 using Dranetia.Phoenix.Common.Logging;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using Functional.Option;
 using GalaSoft.MvvmLight;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.Environment;
+using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DataTypes.Overlays;

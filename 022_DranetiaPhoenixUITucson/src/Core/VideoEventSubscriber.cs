@@ -426,7 +426,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                 }
 
                 //Once the error is too old, assume it is not associated with any stream.
-                while (_clock.Now - error.TimeOccurred < MAX_UNKNOWN_VIDEO_ERROR_AGE)
+                while (_clock.GetCurrentInstant() - error.TimeOccurred < MAX_UNKNOWN_VIDEO_ERROR_AGE)
                 {
                     VideoInfo info = Decoder.GetVideoInfoByHandle(error.Handle);
                     if (info != null)
@@ -582,7 +582,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 
             Logger.Warn($"Received event for unknown video {data} for {handle} saying \"{message}\".");
 
-            _unknownVideoErrors.Add(new UnknownStreamError(data, handle, _clock.Now, message));
+            _unknownVideoErrors.Add(new UnknownStreamError(data, handle, _clock.GetCurrentInstant(), message));
             Logger.Debug($"Added unknown error {data} to out of band queue for {handle}." +
                 $" {_unknownVideoErrors.Count} cached.");
         }
@@ -694,7 +694,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                 {
                     Logger.Info($"Stream {handle} is behind and needs to re-buffer");
                     // timeInMs is read as milliseconds since the Unix epoch.
-                    info.MessageReceiver.OnRebufferingStarted(Instant.FromMillisecondsSinceUnixEpoch(timeInMs));
+                    info.MessageReceiver.OnRebufferingStarted(Instant.FromUnixTimeMilliseconds(timeInMs));
                 }
                 Logger.Info($"Stream {handle} is buffering @ timestamp {timeInMs}ms: {percentFull}%");
                 info.MessageReceiver.OnBufferingPercentChange(percentFull);

@@ -34,7 +34,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Extensions
     {
       var replayOffset = GetReplayOffset(speed);
       var difference = time - comparisonTime;
-      return Math.Abs(difference.Ticks) <= replayOffset.Ticks;
+      return Math.Abs(difference.BclCompatibleTicks) <= replayOffset.BclCompatibleTicks;
     }
 
     static Duration GetReplayOffset(double speed)

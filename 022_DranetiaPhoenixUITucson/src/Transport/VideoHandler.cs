@@ -175,7 +175,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Transport
 			// Only adds after the first one refresh RequestTime; the first add keeps the time from
 			// the parameter the handler was built with.
 			if (_initialVideoAdd.Task.IsCompleted) {
-				LastRequestedPlayParameter.RequestTime = _clock.Now;
+				LastRequestedPlayParameter.RequestTime = _clock.GetCurrentInstant();
 			}
             await decoder.VideoAdd(message.Video.Id,
                                    primaryUri,                
@@ -377,7 +377,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Transport
 			// anchor with speed 0, and RequestTime is refreshed first so the transition carries
 			// the current time.
 			if (_isPausedLive) {
-				LastRequestedPlayParameter.RequestTime = _clock.Now;
+				LastRequestedPlayParameter.RequestTime = _clock.GetCurrentInstant();
 				return DoForAllDecoders(videoPiece => TransitionBetweenLiveAndPlayback(LastRequestedPlayParameter, videoPiece));
 			}
 
@@ -386,7 +386,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Transport
 
 		public override async Task Reset()
 		{
-			LastRequestedPlayParameter.RequestTime = _clock.Now;
+			LastRequestedPlayParameter.RequestTime = _clock.GetCurrentInstant();
 			ThrowIfDisposed();
 			var primaryUri = await PrimaryUri;
 			var primaryUriString = primaryUri?.ToString();
@@ -510,7 +510,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Transport
 
 		public override Task StepBackward(Instant anchor)
 		{
-			var param = new PlayParameter(0, anchor, _clock.Now, DecoderOperation.StepBackward);
+			var param = new PlayParameter(0, anchor, _clock.GetCurrentInstant(), DecoderOperation.StepBackward);
 			return Queue(param);
 		}
 

@@ -34,6 +34,9 @@ namespace Dranetia.Phoenix.Common.Components
 
         private Thickness _normalPadding;
 
+        /// <summary>Whether the window orders its owned overlay windows itself (the video layer reads it).</summary>
+        public bool IsManualZIndexEnabled { get; set; }
+
         public ThemedWindow()
         {
             StateChanged += (s, e) => ApplyMaximizedWindowMargin();

@@ -50,6 +50,8 @@ namespace Dranetia.Phoenix.Common.Logging
 
         public static void Debug(string message) => Write(LogLevel.Debug, message, null);
         public static void Debug(string message, Exception ex) => Write(LogLevel.Debug, message, ex);
+        public static void Debug(string message, string callerPath, string callerMember, int callerLine) =>
+            Write(LogLevel.Debug, $"{message} ({callerMember} in {System.IO.Path.GetFileName(callerPath)}:{callerLine})", null);
         public static void Info(string message) => Write(LogLevel.Info, message, null);
         public static void Info(string message, Exception ex) => Write(LogLevel.Info, message, ex);
         public static void Warn(string message) => Write(LogLevel.Warn, message, null);

@@ -11,7 +11,7 @@ namespace Dranetia.Phoenix.Common.Threading
     /// </summary>
     public static class DispatchHelper
     {
-        public static void DispatchIfNeeded(DispatcherObject target, Action action)
+        public static void DispatchIfNeeded(this DispatcherObject target, Action action)
         {
             Dispatcher dispatcher = target?.Dispatcher;
             if (dispatcher == null || dispatcher.CheckAccess())
@@ -25,6 +25,18 @@ namespace Dranetia.Phoenix.Common.Threading
         }
 
         public static void DispatchIfNeeded(Action action) => DispatchIfNeeded(Application.Current, action);
+
+        public static void DispatchIfNeeded(Dispatcher dispatcher, Action action)
+        {
+            if (dispatcher == null || dispatcher.CheckAccess()) action();
+            else dispatcher.Invoke(action);
+        }
+
+        public static T DispatchIfNeeded<T>(this DispatcherObject target, Func<T> func)
+        {
+            Dispatcher dispatcher = target?.Dispatcher;
+            return dispatcher == null || dispatcher.CheckAccess() ? func() : dispatcher.Invoke(func);
+        }
 
         public static Task DispatchIfNeededAsync(DispatcherObject target, Action action)
         {

@@ -21,6 +21,18 @@ namespace Dranetia.Phoenix.Common.Threading
 
         public bool CheckAccess() => UnderlyingDispatcher == null || UnderlyingDispatcher.CheckAccess();
 
+        public void Dispatch(Action action, DispatcherPriority priority)
+        {
+            if (CheckAccess())
+            {
+                action();
+            }
+            else
+            {
+                UnderlyingDispatcher.BeginInvoke(action, priority);
+            }
+        }
+
         public void Dispatch(Action action)
         {
             if (CheckAccess())

@@ -16,6 +16,8 @@ namespace Dranetia.Phoenix.Common.Threading
         /// <summary>Runs the action now when on the UI thread, else queues it there.</summary>
         void Dispatch(Action action);
 
+        void Dispatch(Action action, DispatcherPriority priority);
+
         /// <summary>Runs the action on the UI thread and completes when it has run.</summary>
         Task DispatchAsync(Action action);
 

@@ -19,7 +19,11 @@ namespace Dranetia.Phoenix.Common.Threading
 
         IScheduler GetEventLoopScheduler();
 
+        IScheduler GetEventLoopScheduler(string name);
+
         IScheduler GetPersistentScheduler();
+
+        IScheduler GetPersistentScheduler(SchedulerName name);
 
         IActionDelayer GetActionDelayer(TimeSpan delay, bool throttleMode = false, bool dispatchOnUiThread = true);
     }

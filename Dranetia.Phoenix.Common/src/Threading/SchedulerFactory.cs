@@ -29,7 +29,16 @@ namespace Dranetia.Phoenix.Common.Threading
         public IScheduler GetEventLoopScheduler() => new EventLoopScheduler(start => new Thread(start) { IsBackground = true });
 
         /// <summary>The one event loop that lives as long as the program.</summary>
+        public IScheduler GetEventLoopScheduler(string name) => new EventLoopScheduler(start => new Thread(start) { IsBackground = true, Name = name });
+
         public IScheduler GetPersistentScheduler() => PersistentScheduler.Value;
+
+        /// <summary>One long-lived scheduler per name, shared by everyone who asks for it.</summary>
+        public IScheduler GetPersistentScheduler(SchedulerName name) =>
+            NamedSchedulers.GetOrAdd(name, n => new EventLoopScheduler(start => new Thread(start) { IsBackground = true, Name = n.ToString() }));
+
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<SchedulerName, EventLoopScheduler> NamedSchedulers =
+            new System.Collections.Concurrent.ConcurrentDictionary<SchedulerName, EventLoopScheduler>();
 
         public IActionDelayer GetActionDelayer(TimeSpan delay, bool throttleMode = false, bool dispatchOnUiThread = true)
             => new ActionDelayer(delay, throttleMode, dispatchOnUiThread);

@@ -92,7 +92,7 @@ namespace Dranetia.Phoenix.Common.Windows
         public static extern bool DestroyWindow(IntPtr hWnd);
 
         [DllImport("gdi32.dll")]
-        public static extern IntPtr CreateSolidBrush(int crColor);
+        public static extern IntPtr CreateSolidBrush(uint crColor);
 
         [DllImport("dwmapi.dll", EntryPoint = "DwmIsCompositionEnabled")]
         private static extern int DwmIsCompositionEnabled(out bool enabled);

@@ -43,6 +43,9 @@ namespace Dranetia.Phoenix.DataTypes.Video
             ShowLatencyMeasurementTool = showLatencyMeasurementTool;
         }
 
+        /// <summary>A configuration with no pipeline and full quality, for streams that carry none of their own.</summary>
+        public static VideoConfiguration Default => new VideoConfiguration(PipelineType.None, VideoQuality.Full);
+
         public PipelineType PipelineType { get; }
 
         public VideoQuality Quality { get; }
@@ -84,7 +87,8 @@ namespace Dranetia.Phoenix.DataTypes.Video
 
         public uint RtpLiveLatencyMs { get; set; }
 
-        public string ThermalEtdConfig { get; set; }
+        /// <summary>Thermal target detection: on or off and its two thresholds, as the decoder takes them.</summary>
+        public (bool Enabled, double First, double Second) ThermalEtdConfig { get; set; }
 
         public bool ShowAdvancedAnalyticsBoundingBoxes { get; set; }
 

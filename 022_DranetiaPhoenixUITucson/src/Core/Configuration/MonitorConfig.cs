@@ -5,8 +5,7 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Dranetia.Phoenix.Common.Encryption;
-using Dranetia.Phoenix.Common.Extensions.StringExtensions;
-using Dranetia.Phoenix.Common.Integration;
+using static Dranetia.Phoenix.Common.Extensions.StringExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Common.Validation;
@@ -102,7 +101,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Configuration
 
                 // DecoderId's address-format rule depends on the mode, so it is checked again
                 // here.
-                ValidateProperty(DecoderId, nameof(DecoderId));
+                ValidateProperty(nameof(DecoderId), DecoderId);
 
                 RaisePropertyChanged(() => ConnectionOption);
                 RaisePropertyChanged(() => CanModifyDecoderId);
@@ -121,7 +120,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Configuration
             set
             {
                 // The new value is validated before it is stored.
-                ValidateProperty(value, nameof(MonitorNumber));
+                ValidateProperty(nameof(MonitorNumber), value);
 
                 // The old number is kept so it can be restored when AcceptAllIncomingVideo is
                 // toggled.
@@ -181,7 +180,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Configuration
                 //this is not my favorite, but I need to revalidate this getter whenever we toggle this property.  
                 //  We need to be able to validate the MonitoryNumber whenever, either this or the MonitorNumber changes, 
                 //  because it would use the RequiredIf inside of it
-                ValidateProperty(_monitorNumber, nameof(MonitorNumber));
+                ValidateProperty(nameof(MonitorNumber), _monitorNumber);
             }
         }
 
@@ -210,7 +209,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Configuration
                 // Only a real change revalidates the address and marks the connection Pending.
                 if (Set(ref _decoderId, value, nameof(DecoderId)))
                 {
-                    ValidateProperty(_decoderId, nameof(DecoderId));
+                    ValidateProperty(nameof(DecoderId), _decoderId);
                     ConnectionState = ConnectionState.Pending;
                 }
             }

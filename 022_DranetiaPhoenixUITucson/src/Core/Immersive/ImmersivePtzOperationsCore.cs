@@ -427,7 +427,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Immersive
             // LogSuccessOrFailure, which reads response.Success.
             if (this.TucsonController == null)
             {
-                return null;
+                return TucsonResponse.NO_RESPONSE;
             }
             
             var timer = System.Diagnostics.Stopwatch.StartNew();

@@ -23,7 +23,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Messages
             Request = request;
             // A timestamp of zero or less is treated as unset, so RequestTimestamp keeps
             // default(Instant), which is the Unix epoch.
-            if (requestTimestampInMillisecs > 0L) { RequestTimestamp = NodaTime.Instant.FromMillisecondsSinceUnixEpoch(requestTimestampInMillisecs); }
+            if (requestTimestampInMillisecs > 0L) { RequestTimestamp = NodaTime.Instant.FromUnixTimeMilliseconds(requestTimestampInMillisecs); }
             Response = response;
         }
 

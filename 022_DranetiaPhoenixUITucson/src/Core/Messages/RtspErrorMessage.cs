@@ -28,7 +28,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Messages
                 error.StatusCode,
                 error.DebugInfo,
                 error.Request,
-                error.RequestTimestampInMillisecs,
+                error.RequestTimestampInMillisecs.ValueOrDefault,
                 error.Response)
         {
         }

@@ -1,6 +1,5 @@
 using elnoVex;
 using Dranetia.Phoenix.Common.Constants;
-using Dranetia.Phoenix.Common.Enums;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Messages;
 using Dranetia.Phoenix.UI.Tucson.Exceptions;

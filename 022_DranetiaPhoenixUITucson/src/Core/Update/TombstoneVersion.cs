@@ -96,7 +96,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Update
 				return HasPreReleaseTag ? -1 : 1;
 			}
 
-			return NewSchemeVersion.Value.CompareTo(other.NewSchemeVersion.Value);
+			return SemVersion.CompareSortOrder(NewSchemeVersion.Value, other.NewSchemeVersion.Value);
 		}
 
 		// Versions have been 2.0.X.XXX.
@@ -122,7 +122,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Update
 		// and Z is a hash to identify the last commit.
 		private static Option<SemVersion> GetNewSchemeVersion(string rawVersion)
 		{
-			if (!SemVersion.TryParse(rawVersion, out var version, strict: true))
+			if (!SemVersion.TryParse(rawVersion, SemVersionStyles.Strict, out var version))
 			{
 				return Option<SemVersion>.None;
 			}
@@ -152,7 +152,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Update
 				return Option<SemVersion>.None;
 			}
 
-			return new SemVersion(version.Major, version.Minor, version.Patch, hashCode, numberOfCommitsSinceLastTag.ToString("D20"));
+			return SemVersion.ParsedFrom(version.Major, version.Minor, version.Patch, hashCode, numberOfCommitsSinceLastTag.ToString("D20"));
 		}
 
 		private static void ThrowInvalidVersion()

@@ -129,7 +129,7 @@ namespace elnoVex.utils
         ERROR_UNKNOWN_CMD = 4,
         ERROR_MINOR_UNSUPPORTED = 5,
         // The names the engine (023 Tombstone.cs) and 022 use for the same codes:
-        NONE = ERROR_NONE, ERROR_VERSION_TOO_HIGH = ERROR_MAJOR_MISMATCH, ERROR_VERSION_NOT_SUPPORTED = ERROR_MINOR_UNSUPPORTED,
+        NONE = ERROR_NONE, ERROR_VERSION_TOO_HIGH = ERROR_MAJOR_MISMATCH, ERROR_VERSION_NOT_SUPPORTED = ERROR_MINOR_UNSUPPORTED, TFW_DOWNLOAD_ERROR = ERROR_INSTALL,
     }
 
     /// <summary>
@@ -145,7 +145,7 @@ namespace elnoVex.utils
         EVENT_SYSTEM_STATUS = 5,
         EVENT_LOW_CPU = 6,
         // The names the engine (023 Tombstone.cs) and 022 use for the same codes:
-        GETSTATUS_RESPONSE = EVENT_SYSTEM_STATUS,
+        GETSTATUS_RESPONSE = EVENT_SYSTEM_STATUS, TFW_DOWNLOAD_COMPLETE = EVENT_INSTALL_COMPLETE,
     }
 
     /// <summary>
@@ -177,6 +177,10 @@ namespace elnoVex.utils
         TcnResponseError = RESPONSE_ERROR, ERROR_NO_SOCKET = NOSOCKET, ERROR_SOCKET_FAIL = NOSOCKET, TcnNoSocket = NOSOCKET,
         ERROR_NOT_CONNECTED = DISCONNECTED, TcnDisconnected = DISCONNECTED, ERROR_SEND = SENDERROR, TcnSendError = SENDERROR,
         CommandUnknown = CMD_UNKNOWN, ERROR_INCOMPATIBLE_VERSION = API_VERSION_ERR,
+        eStatus_BadParams = INV_VAL, eStatus_InvalidHandle = NOT_IN_USE, eStatus_ApiVersionLost = DISCONNECTED, eStatus_ApiConnectFailed = NOSOCKET,
+        eStatus_CommandApiVersionInvalid = API_VERSION_ERR, SYSTEM_NOT_INITIALIZED = NOT_READY, BadClient = DISCONNECTED,
+        // A code of the newer protocol revision: the session had no video to play.
+        TUCSON_STATUS_PLAY_NOVIDEO = 52,
     }
 
     #region VIDEO COMMANDS & EVENTS
@@ -206,6 +210,10 @@ namespace elnoVex.utils
         None = VEVENT_NONE, VideoOut = VEVENT_VIDEOOUT, END_OF_STREAM = VEVENT_APP_ENDOFSTREAM, NetworkDown = VEVENT_NETWORKDN,
         CELL_CHANGE = VEVENT_VCELLCHANGED, TIMESTAMP_CHANGE = VEVENT_TIMESTAMP, BUFFERING_UPDATE = VEVENT_BUFFERING,
         LINE_COUNTERS_UPDATE = VEVENT_LINE_COUNTERS_CHANGED,
+        PrimaryVideoResumed = VEVENT_SWITCH_PRIMARY, PrimaryVideoSustained = VEVENT_SWITCH_SECONDARY, FullframeVideoResumed = VEVENT_SWITCH_FULL_FRAME,
+        GarbledStream = VEVENT_SWITCH_IFRAME, NetworkTerminated = VEVENT_SWITCH_DISABLE, IFrameRestored = VEVENT_SWITCH_ENABLE, OUT_OF_DATA = VEVENT_APP_ENDOFSTREAM,
+        // 022's events that this descriptor leaves unnamed take the free codes 9-11.
+        EosError = 9, OpteraReady = 10, OpteraReadyDelayed = 11,
     }
 
     public enum AudioEvent : int
@@ -216,6 +224,8 @@ namespace elnoVex.utils
         AEVENT_NETWORKDN = 9,
         AEVENT_UNKNOWN_CMD = 11,
         AEVENT_STREAMEVENT = 12,
+        // 022's names: a failed first fill is a network failure; unmuting takes the free code 1.
+        FIRST_AUDIO_FILL_FAILED = AEVENT_NETWORKDN, AUDIO_UNMUTED = 1,
     }
 
     /// <summary>
@@ -234,6 +244,9 @@ namespace elnoVex.utils
         // The engine's names; file I/O errors (VXDERR_FILEIO) are a code of the newer protocol revision.
         VXDERR_INTERNAL = VXDERROR_FAILURE, VXDERR_RTSPCALL = VXDERROR_RTSPERROR, VXDERR_HTTP = VXDERROR_HTTPERROR,
         VXDERR_STREAM = VXDERROR_STREAMERROR, VXDERR_FILEIO = 12, None = VXDERROR_NONE,
+        // 022's names; the network, session-time and timeout errors take the free codes 1, 4 and 7.
+        VXD_CRASH = VXDERROR_PLAYER_DEATH, MonitorSyncLost = VXDERROR_SIGNALERR, FIRST_FILL_FAILED = VXDERROR_STREAMBUFFER, DISK_ERROR = VXDERR_FILEIO,
+        NetworkDown = 1, NETWORK_ERROR = NetworkDown, MaximumSessionTime = 4, TIMEOUT_ERROR = 7,
     }
 
     #endregion
@@ -254,6 +267,7 @@ namespace elnoVex.utils
         RTSP_CONNECT_FAILURE_ERROR_CODE = 1,
         RTSP_NO_UDP_PKTS_RECEIVED_ERROR_CODE = 2,
         RTSP_RECEIVE_FAILURE_ERROR_CODE = 3,
+        E_RTSP = RTSP_CONNECT_FAILURE_ERROR_CODE, E_RTSP_UDP_TIME_OUT = RTSP_NO_UDP_PKTS_RECEIVED_ERROR_CODE, E_RTSP_RECEIVE_ERROR = RTSP_RECEIVE_FAILURE_ERROR_CODE,
     }
 
     public enum STREAM_ERROR_CODE : int
@@ -264,6 +278,8 @@ namespace elnoVex.utils
         STREAM_INCAPABLE_HW = 3,
         STREAM_BAD_DATA = 4,
         STREAM_BAD_VERSION = 5,
+        // Streaming-service (ONVIF) errors of the newer protocol revision, as 022 names them.
+        EONIF_INVALID_PAYLOAD = 6, EONIF_LOSS_OF_CONNECTIVITY = 7, EONIF_STREAM_OUT_OF_RANGE = 8, EONIF_STREAM_UNAVAILABLE = 9, EONIF_VIDEO_INIT_MSG_FAILURE = 10,
     }
 
     /// <summary>
@@ -277,7 +293,7 @@ namespace elnoVex.utils
         SECONDARY_FULL_FRAME = 2,
         SECONDARY_IFRAME = 3,
         // None: no start-up mode is sent. Primary, IFrame and Secondary are 022's names.
-        None = -1, Primary = PRIMARY_FULL_FRAME, IFrame = PRIMARY_IFRAME, Secondary = SECONDARY_FULL_FRAME,
+        None = -1, Primary = PRIMARY_FULL_FRAME, IFrame = PRIMARY_IFRAME, Secondary = SECONDARY_FULL_FRAME, SecondaryWithFallback = SECONDARY_IFRAME,
     }
 
     /// <summary>
@@ -288,6 +304,8 @@ namespace elnoVex.utils
         TCP = 0,
         UDP_UNICAST = 1,
         UDP_MULTICAST = 2,
+        // 022's names; Auto (the decoder chooses) is a code of the newer protocol revision.
+        Unicast = UDP_UNICAST, Multicast = UDP_MULTICAST, Auto = 3,
     }
 
     /// <summary>
@@ -299,6 +317,8 @@ namespace elnoVex.utils
         MPEG4 = 1,
         JPEG = 2,
         H265 = 3,
+        // 022's names; Unknown stands for an encoding the decoder did not report.
+        MJpeg = JPEG, Unknown = -1,
     }
 
     #endregion

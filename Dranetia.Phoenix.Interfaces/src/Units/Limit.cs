@@ -1,0 +1,27 @@
+using System;
+using System.Globalization;
+using Dranetia.Phoenix.Interfaces.Units;
+
+namespace Dranetia.Phoenix.Common.Units
+{
+    // Stands beside ILimit, which it implements (the common library doesn't build on the interfaces).
+
+    /// <summary>
+    /// A range from a minimum to a maximum, read as any numeric type.
+    /// </summary>
+    public class Limit : ILimit
+    {
+        private readonly double _min;
+        private readonly double _max;
+
+        public Limit(double min, double max)
+        {
+            _min = min;
+            _max = max;
+        }
+
+        public T Min<T>() => (T)Convert.ChangeType(_min, typeof(T), CultureInfo.InvariantCulture);
+
+        public T Max<T>() => (T)Convert.ChangeType(_max, typeof(T), CultureInfo.InvariantCulture);
+    }
+}
