@@ -1,18 +1,9 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
-    using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Exceptions;
-    using Dranetia.Serenity.Interfaces.Custom;
     using Dranetia.Serenity.Interfaces.Transport;
-    using Dranetia.Serenity.Primitives;
-    using Dranetia.Serenity.Resources;
-    using Dranetia.Serenity.Resources.Custom;
-    using Dranetia.Serenity.Resources.Requests;
-    using Dranetia.Serenity.Utils;
 
     public interface ISerRepository
     {
@@ -22,13 +13,13 @@ namespace Dranetia.Serenity.Interfaces
 
         void ClearData();
 
-        object ConnectionStore { get; }
+        ISerenityConnectionStore ConnectionStore { get; }
 
         object Events { get; }
 
-        object GetAllDataSourcesAsync();
+        Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesAsync();
 
-        object GetAllDataSourcesByTagAsync(List<string> tagTexts);
+        Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts);
 
         Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1);
 
@@ -56,7 +47,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object Monitors { get; }
 
-        object RefreshDataSources();
+        Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> RefreshDataSources();
 
         object Tags { get; }
     }
