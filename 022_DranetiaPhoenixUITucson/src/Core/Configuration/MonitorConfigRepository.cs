@@ -216,9 +216,9 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Configuration
 
             if (row != 0)
             {
-                // Any row other than 0 is offset by 3, so rows 0 and 1 get 5901..5903 and
-                // 5904..5906; every later row reuses the row-1 ports.
-                minPort += col + 3;
+                // Each row is offset by 3, so rows 0, 1 and 2 get 5901..5903, 5904..5906 and
+                // 5907..5909.
+                minPort += col + 3 * row;
             } 
             else
             {
