@@ -35,6 +35,11 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
 		public event EventHandler<CreatedEventArgs<IElement>> Created;
 
 
+		/// <summary>A monitor whose element no memory manager tracks (the export player).</summary>
+		public ElementCreationMonitor() : this(null)
+		{
+		}
+
 		/// <summary>
 		/// Creates an instance of this class
 		/// </summary>
