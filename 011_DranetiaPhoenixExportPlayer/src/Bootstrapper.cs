@@ -1,7 +1,9 @@
 using System;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
-using Microsoft.Practices.ServiceLocation;
+using Unity;
+using Unity.Extension;
+using CommonServiceLocator;
+using Dranetia.Phoenix.Common.Infrastructure;
 using Dranetia.Phoenix.ExportPlayer.Services.WindowManager;
 
 namespace Dranetia.Phoenix.ExportPlayer

@@ -4,7 +4,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Properties
     /// The video layer's settings (application scope; the defaults stand here and in the exe's config file).
     /// </summary>
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
+    public sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
     {
         private static Settings defaultInstance = (Settings)global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings());
 

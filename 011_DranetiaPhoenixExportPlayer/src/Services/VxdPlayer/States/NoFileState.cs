@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.DataTypes.Enum;
 using Dranetia.Phoenix.DataTypes.Streaming;
