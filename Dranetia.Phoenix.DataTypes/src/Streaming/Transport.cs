@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace Dranetia.Phoenix.DataTypes.Streaming
 {
     /// <summary>
@@ -5,10 +7,15 @@ namespace Dranetia.Phoenix.DataTypes.Streaming
     /// </summary>
     public enum Transport
     {
-        None,
+        [Description("Unknown")]
         Unknown,
-        Auto,
+        [Description("None")]
+        None,
+        [Description("Unicast")]
         Unicast,
-        Multicast
+        [Description("Multicast")]
+        Multicast,
+        [Description("Auto")]
+        Auto
     }
 }

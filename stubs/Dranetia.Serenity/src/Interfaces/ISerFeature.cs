@@ -7,6 +7,12 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerFeature
     {
+        string ActivationId { get; }
+
+        string Name { get; }
+
+        DateTime? Expiration { get; }
+
         int Count { get; }
 
         object GetFeatureDescription();
