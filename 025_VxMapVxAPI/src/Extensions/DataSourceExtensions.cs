@@ -8,8 +8,9 @@ namespace VxMap.VxAPI.Extensions
 
     using Dranetia.Phoenix.Common.Logging;
     using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Interfaces;
     using Dranetia.Phoenix.Interfaces.Devices;
+    using Dranetia.Serenity.Interfaces;
+    using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
 
     using DataTypes.Constants;
 
@@ -108,7 +109,7 @@ namespace VxMap.VxAPI.Extensions
                     // The cache is tried first; the server is queried only when the cache yields
                     // null.
                     ptzController = ptzController ?? await dataSource.GetPtzControllerFromServer();
-                    isLocked = ptzController != null ? ptzController.Locked : false;
+                    isLocked = ptzController != null ? ptzController.Locked == true : false;
                 }
                 catch (System.Exception ex)
                 {

@@ -1,4 +1,4 @@
-using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace VxMap.VxAPI.Models
 {

@@ -2,10 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Dranetia.Phoenix.Common.Model;
+using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using VxMap.API.Models.DataSource;
 using VxMap.VxAPI.Extensions;
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
 
 namespace VxMap.VxAPI.Models
 {
@@ -39,7 +40,8 @@ namespace VxMap.VxAPI.Models
         /// Falls back to the enum default when no access point is set, so callers must check
         /// IsAccessPoint before trusting the state.
         /// </summary>
-        public DeviceState AccessPointState => _accessPoint?.State ?? default(DeviceState);
+        public DeviceState AccessPointState => _accessPoint == null ? default(DeviceState)
+            : _accessPoint.State == Dranetia.Serenity.Enums.DeviceState.OFFLINE ? DeviceState.Offline : DeviceState.Online;
         public List<AccessStatus> AccessPointStatus => _accessPoint?.Status ?? new List<AccessStatus>();
         public string AccessPointId => _accessPoint?.ID ?? "";
         public AlarmState AlarmInputState => _alarmInput?.State ?? default(AlarmState);

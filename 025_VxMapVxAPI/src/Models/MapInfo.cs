@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using VxMap.API.Interfaces;
-using VxMap.Common.ViewModel;
-using VxMap.VxAPI.ViewModels;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace VxMap.VxAPI.Models
 {

@@ -5,7 +5,6 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Serenity.EventArgs;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Transport;
 using Dranetia.Serenity.Resources;

@@ -18,7 +18,6 @@ using Newtonsoft.Json;
 using Dranetia.Serenity.Resources.Requests;
 using VxMap.VxAPI.Properties;
 using Newtonsoft.Json.Linq;
-using Dranetia.Serenity.Query;
 using Dranetia.Serenity.Enums;
 using Prism.Logging;
 using System.Net;
@@ -322,7 +321,7 @@ namespace VxMap.VxAPI.Services
                     ID = ds.ID,
                     Name = ds.Name,
                     Number = ds.Number ?? -1,
-                    DataSourceType = ds.GetDeviceType()
+                    DataSourceType = ds.GetDeviceType() == Dranetia.Serenity.Interfaces.DataSourceType.FIXED ? VxMap.API.Models.DataSource.DataSourceType.Fixed : VxMap.API.Models.DataSource.DataSourceType.PTZ
                 });
         }
 

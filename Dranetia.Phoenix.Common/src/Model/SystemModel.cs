@@ -59,6 +59,8 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _password, value);
         }
 
+        public string AuthToken { get; set; }
+
         public string Vendor
         {
             get => _vendor;

@@ -1,12 +1,13 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using Dranetia.Serenity.Enums;
     using System.Collections.Generic;
     using System.Threading.Tasks;
 
     public interface ISerAccessPoint
     {
-        object AccessType { get; set; }
+        AccessPointType AccessType { get; set; }
 
         bool CanEdit { get; }
 
@@ -24,9 +25,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> SaveAsync();
 
-        object State { get; }
+        DeviceState State { get; }
 
-        IReadOnlyList<object> Status { get; }
+        List<AccessStatus> Status { get; }
 
         Task Unlock(int arg0);
     }

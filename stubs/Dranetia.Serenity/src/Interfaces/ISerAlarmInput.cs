@@ -1,11 +1,12 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using Dranetia.Serenity.Enums;
     using System.Threading.Tasks;
 
     public interface ISerAlarmInput
     {
-        object AlarmType { get; set; }
+        AlarmInputType AlarmType { get; set; }
 
         string Description { get; set; }
 
@@ -19,6 +20,6 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> SaveAsync();
 
-        object State { get; }
+        AlarmState State { get; }
     }
 }

@@ -3,6 +3,6 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerAlarmInputs
     {
-        object Alarms { get; }
+        System.Collections.Generic.IList<ISerAlarmInput> Alarms { get; }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using Dranetia.Serenity.Enums;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Resources;
 
@@ -24,7 +25,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object Protocol { get; }
 
-        object RenderType { get; }
+        RenderType RenderType { get; }
 
         double XResolution { get; }
 

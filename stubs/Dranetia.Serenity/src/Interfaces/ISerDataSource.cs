@@ -79,6 +79,8 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerAnalyticConfig> GetAnalyticConfigAsync();
         Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync();
 
+        SerDeviceInfo DeviceInfo { get; }
+
         ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; }
 
         Task EnsurePtzCapabilitiesAreAccurate();

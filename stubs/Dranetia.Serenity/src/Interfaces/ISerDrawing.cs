@@ -12,13 +12,13 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> DeleteAsync();
 
-        Task<IList<ISerMarker>> GetMarkers(object arg0 = default, bool arg1 = default);
+        Task<IList<ISerMarker>> GetMarkers(System.Func<Dranetia.Serenity.Utils.PageData<ISerMarker>, bool> pageCallback = null, bool arg1 = default);
 
         string ID { get; }
 
         DrawingImageType ImageType { get; }
 
-        System.DateTime LastModified { get; }
+        System.DateTime? LastModified { get; }
 
         string Name { get; set; }
 

@@ -5,6 +5,6 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDrawings : IEnumerable<ISerDrawing>
     {
-        object DrawingItems { get; }
+        IList<ISerDrawing> DrawingItems { get; }
     }
 }

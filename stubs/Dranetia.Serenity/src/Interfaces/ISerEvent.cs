@@ -24,17 +24,17 @@ namespace Dranetia.Serenity.Interfaces
 
         string Generator_Device_ID { get; }
 
-        Task<object> GetAccessPointFromProperties();
+        Task<ISerAccessPoint> GetAccessPointFromProperties();
 
-        object GetAccessPointIdFromProperties();
+        string GetAccessPointIdFromProperties();
 
         object GetAlarmIndexFromProperties();
 
-        Task<object> GetAlarmInputFromProperties();
+        Task<ISerAlarmInput> GetAlarmInputFromProperties();
 
-        object GetAlarmInputIdFromProperties();
+        string GetAlarmInputIdFromProperties();
 
-        Task<object> GetAllAssociatedDataSources();
+        Task<IList<ISerDataSource>> GetAllAssociatedDataSources();
 
         Task<object> GetDataSourceFromProperties();
 

@@ -24,9 +24,9 @@ namespace Dranetia.Serenity.Interfaces
 
         SerResourceRef ResourceRef { get; }
 
-        object X { get; }
+        double X { get; }
 
-        object Y { get; }
+        double Y { get; }
 
         Task<bool> DeleteAsync();
 

@@ -15,7 +15,7 @@ namespace Dranetia.Serenity.Interfaces
 
         ISerenityConnectionStore ConnectionStore { get; }
 
-        object Events { get; }
+        ISerEvents Events { get; }
 
         Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesAsync();
 
@@ -29,7 +29,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = default, bool forceRefresh = default);
 
-        Task<object> GetDataSourcesByTagAsync(string[] tags);
+        Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags);
 
         Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default);
 
@@ -49,6 +49,6 @@ namespace Dranetia.Serenity.Interfaces
 
         Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> RefreshDataSources();
 
-        object Tags { get; }
+        ISerTags Tags { get; }
     }
 }

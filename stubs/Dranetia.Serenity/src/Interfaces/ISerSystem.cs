@@ -55,7 +55,9 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerDataSource> GetDataSourceAsync(string id);
         Task<List<ISerTag>> GetDataSourceTags(ISerDataSource datasource);
         Task<IList<ISerDataStorage>> GetDataStoragesAsync(string dataStorageId = null, bool includeEdge = false, bool restrictAggregatedDevices = false);
-        Task<List<ISerDevice>> GetDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool queryBySystemID = false);
+        Task<List<ISerDevice>> GetDevicesAsync(string deviceID = null, DeviceType? type = null, bool queryBySystemID = false);
+
+        ISerEventManager EventManager { get; }
         Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags);
         Task<ISerLicense> GetLicenseAsync();
         Task<ISerMembers> GetMembersLinksAsync();
@@ -97,7 +99,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<IList<ISerDevice>> GetAllDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool embedDataSources = false, Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null);
         Task<IList<ISerDrawing>> GetAllDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null);
         Task<ISerNotifications> GetAllNotifications(bool includeContent = true);
-        Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback = null, string situationType = null, bool embedNotification = false, string sourceDeviceId = null);
+        Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback, string situationType, bool embedNotification, string sourceDeviceId = null);
         Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(PageCallback<ISerUser> pageCallback);
         Task<IList<ISerTag>> GetAllFolderTags();
         Task<IList<ISerTag>> GetAllNonFolderTags();

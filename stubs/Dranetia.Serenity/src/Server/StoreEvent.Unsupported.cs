@@ -19,17 +19,17 @@ namespace Dranetia.Serenity.Server
 
         public string Generator_Device_ID { get; set; }
 
-        public Task<object> GetAccessPointFromProperties() => throw Unsupported();
+        public Task<ISerAccessPoint> GetAccessPointFromProperties() => throw Unsupported();
 
-        public object GetAccessPointIdFromProperties() => throw Unsupported();
+        public string GetAccessPointIdFromProperties() => throw Unsupported();
 
         public object GetAlarmIndexFromProperties() => throw Unsupported();
 
-        public Task<object> GetAlarmInputFromProperties() => throw Unsupported();
+        public Task<ISerAlarmInput> GetAlarmInputFromProperties() => throw Unsupported();
 
-        public object GetAlarmInputIdFromProperties() => throw Unsupported();
+        public string GetAlarmInputIdFromProperties() => throw Unsupported();
 
-        public Task<object> GetAllAssociatedDataSources() => throw Unsupported();
+        public Task<IList<ISerDataSource>> GetAllAssociatedDataSources() => throw Unsupported();
 
         public Task<object> GetDataSourceFromProperties() => throw Unsupported();
 

@@ -15,7 +15,7 @@ namespace Dranetia.Serenity.Transport
     /// </summary>
     public class SerClientFactory : ISerClientFactory
     {
-        private static readonly ConcurrentDictionary<string, SerenityClient> Sessions = new ConcurrentDictionary<string, SerenityClient>();
+        internal static readonly ConcurrentDictionary<string, SerenityClient> Sessions = new ConcurrentDictionary<string, SerenityClient>();
 
         private readonly object _httpClientFactory;
         private readonly ISerenitySerializer _serializer;

@@ -15,7 +15,7 @@ namespace Dranetia.Serenity.Transport
 
         public void ClearData() => throw Unsupported();
 
-        public object Events { get; set; }
+        public ISerEvents Events { get; set; }
 
         public Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts) => throw Unsupported();
 
@@ -25,7 +25,7 @@ namespace Dranetia.Serenity.Transport
 
         public object GetAuthToken(string systemId) => throw Unsupported();
 
-        public Task<object> GetDataSourcesByTagAsync(string[] tags) => throw Unsupported();
+        public Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags) => throw Unsupported();
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();
 
@@ -43,7 +43,7 @@ namespace Dranetia.Serenity.Transport
 
         public object Monitors { get; set; }
 
-        public object Tags { get; set; }
+        public ISerTags Tags { get; set; }
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

@@ -15,7 +15,7 @@ namespace Dranetia.Serenity.Transport
         {
             Store = store;
             ClientId = clientId;
-            _system = new StoreSystem(store, user);
+            _system = new StoreSystem(store, user) { SerAuthToken = AuthToken };
         }
 
         public string AuthToken { get; } = Guid.NewGuid().ToString("N");

@@ -33,6 +33,17 @@ namespace Dranetia.Serenity.Transport
             }
         }
 
+        private static readonly ConcurrentQueue<object> _savedConnections = new ConcurrentQueue<object>();
+
+        /// <summary>The connection entries that clients saved, oldest first.</summary>
+        public static IReadOnlyCollection<object> SavedConnections => _savedConnections.ToList();
+
+        public System.Threading.Tasks.Task AddConnection(object connection)
+        {
+            _savedConnections.Enqueue(connection);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         public void RemoveAllConnections()
         {
             foreach (var systemId in _clients.Keys.ToList())

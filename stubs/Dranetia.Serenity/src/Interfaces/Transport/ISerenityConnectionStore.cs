@@ -12,5 +12,8 @@ namespace Dranetia.Serenity.Interfaces.Transport
         void RemoveConnection(string systemId);
 
         void RemoveAllConnections();
+
+        /// <summary>Keeps a connection entry (the client's own model of it) to connect with later.</summary>
+        System.Threading.Tasks.Task AddConnection(object connection);
     }
 }

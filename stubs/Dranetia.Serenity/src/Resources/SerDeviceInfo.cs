@@ -1,0 +1,10 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): what a data source tells of the device behind it.
+namespace Dranetia.Serenity.Resources
+{
+    using Dranetia.Phoenix.Interfaces.Devices;
+
+    public class SerDeviceInfo
+    {
+        public StreamingDeviceType DeviceType { get; set; }
+    }
+}

@@ -1,0 +1,97 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the plain HTTP part of the server that
+// clients call without the SDK (GET /system/versions), listening on the address the caller gives (127.0.0.1 in tests).
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Linq;
+    using System.Net;
+    using System.Text;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Transport;
+
+    /// <summary>
+    /// Answers for the in-memory system at the address each request names. A request must carry a session's
+    /// auth_token cookie or the X-Serenity-User / X-Serenity-Password headers (Base64) of a user the system holds.
+    /// </summary>
+    public sealed class SerenityHttpServer : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+
+        public SerenityHttpServer(string address, int port)
+        {
+            BaseUri = new Uri($"http://{address}:{port}/");
+            _listener.Prefixes.Add(BaseUri.AbsoluteUri);
+            _listener.Start();
+            Task.Run(Serve);
+        }
+
+        public Uri BaseUri { get; }
+
+        private async Task Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await _listener.GetContextAsync();
+                }
+                catch (Exception) when (!_listener.IsListening)
+                {
+                    return;
+                }
+
+                using (var response = context.Response)
+                {
+                    var store = SerenityStore.ForHost(context.Request.Url.Host);
+                    if (!IsAuthorized(context.Request, store))
+                    {
+                        response.StatusCode = (int)HttpStatusCode.Unauthorized;
+                    }
+                    else if (context.Request.HttpMethod == "GET" && context.Request.Url.AbsolutePath.TrimEnd('/') == "/system/versions")
+                    {
+                        var versions = string.Join(",", store.SupportedVersions.Select(v => $"\"{v.ToString(2)}\""));
+                        var body = Encoding.UTF8.GetBytes($"{{\"versions\":[{versions}]}}");
+                        response.ContentType = "application/json";
+                        response.OutputStream.Write(body, 0, body.Length);
+                    }
+                    else
+                    {
+                        response.StatusCode = (int)HttpStatusCode.NotFound;
+                    }
+                }
+            }
+        }
+
+        private static bool IsAuthorized(HttpListenerRequest request, SerenityStore store)
+        {
+            var token = request.Cookies["auth_token"]?.Value;
+            if (token != null)
+            {
+                return SerClientFactory.Sessions.TryGetValue(token, out var client) && client.Store == store && !client.IsDisposed;
+            }
+
+            var user = Decode(request.Headers["X-Serenity-User"]);
+            var password = Decode(request.Headers["X-Serenity-Password"]);
+            return user != null && password != null && store.CheckCredentials(user, password) != null;
+        }
+
+        private static string Decode(string value)
+        {
+            try
+            {
+                return value == null ? null : Encoding.UTF8.GetString(Convert.FromBase64String(value));
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
+        public void Dispose()
+        {
+            _listener.Stop();
+            _listener.Close();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the device facts a data source keeps.
+namespace Dranetia.Serenity.Server
+{
+    using Dranetia.Serenity.Resources;
+
+    public partial class StoreDataSource
+    {
+        public SerDeviceInfo DeviceInfo { get; set; } = new SerDeviceInfo();
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Common.IO;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
+using Prism.Logging;
+using VxMap.VxAPI.Models;
+using VxMap.VxAPI.Services;
+using Xunit;
+
+namespace VxMap.VxAPI.Tests
+{
+    public class VxRepositoryTests
+    {
+        private static VxRepository NewRepository(Uri hostBase, string user, string password)
+        {
+            var auth = new AuthModel { HostBase = hostBase, UserName = user };
+            foreach (var c in password) auth.Password.AppendChar(c);
+            return new VxRepository(auth, new SerClientFactory(null, new SerenitySerializer()), new SerRepository(), new NullLogger(), new FileIO());
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public async Task MapsAreSupportedOnlyByAServerThatAnswers48Or50ToThisUser()
+        {
+            var store = SerenityStore.ForHost("127.0.0.1");
+            store.AddUser("maps", "pw");
+            using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))
+            {
+                store.SupportedVersions.Clear();
+                store.SupportedVersions.Add(new Version(4, 7));
+                Assert.False(await NewRepository(server.BaseUri, "maps", "pw").IsVxMapsSupported());
+
+                store.SupportedVersions.Add(new Version(4, 8));
+                Assert.True(await NewRepository(server.BaseUri, "maps", "pw").IsVxMapsSupported());
+
+                // A refused request counts as unsupported.
+                Assert.False(await NewRepository(server.BaseUri, "maps", "wrong").IsVxMapsSupported());
+            }
+        }
+
+        private class NullLogger : Common.Logging.ILogger
+        {
+            public void Log(string msg, string path = "", string memberName = "", int lineNumber = 0) { }
+            public void Log(Exception e, string path = "", string memberName = "", int lineNumber = 0) { }
+            public void Log(string msg, Exception e, string path = "", string memberName = "", int lineNumber = 0) { }
+            public void LogThenThrow(Exception e, string path = "", string memberName = "", int lineNumber = 0) => throw e;
+            public void Log(string message, Category category, Priority priority) { }
+        }
+    }
+}
