@@ -1,4 +1,4 @@
-using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using Esri.ArcGISRuntime.Data;
 using EsriImpl.Models;
 using System.Windows;

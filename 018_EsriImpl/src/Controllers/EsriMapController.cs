@@ -1,5 +1,5 @@
 using Common.Logging;
-using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using Esri.ArcGISRuntime.Data;
 using Esri.ArcGISRuntime.Geometry;
 using Esri.ArcGISRuntime.Mapping;
@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Linq;
 using VxMap.API.Util;
 using System;
-using VxMaps.Common;
 using System.Windows;
 using DataTypes.Exceptions;
 using EsriImpl.Controllers;

@@ -1,3 +1,4 @@
+using Common.Extensions;
 using Esri.ArcGISRuntime.Data;
 using EsriImpl.Mappers;
 

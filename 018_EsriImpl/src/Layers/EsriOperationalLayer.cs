@@ -22,6 +22,7 @@ using Field = Esri.ArcGISRuntime.Data.Field;
 using Geometry = VxMap.API.Models.Geometry.Geometry;
 using LabelDefinition = VxMap.API.Models.Labels.LabelDefinition;
 using Polygon = VxMap.API.Models.Geometry.Polygon;
+using GeometryType = Esri.ArcGISRuntime.Geometry.GeometryType;
 
 namespace EsriImpl.Layers
 {

@@ -7,6 +7,9 @@ using System.Linq;
 using VxMap.API.Models;
 using VxMap.API.Models.Geometry;
 using VxMap.API.Util;
+using Feature = Esri.ArcGISRuntime.Data.Feature;
+using Field = Esri.ArcGISRuntime.Data.Field;
+using FieldType = Esri.ArcGISRuntime.Data.FieldType;
 
 namespace EsriImpl.Mappers
 {

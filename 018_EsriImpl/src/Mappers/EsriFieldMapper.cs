@@ -14,7 +14,7 @@ namespace EsriImpl.Mappers
         {
             foreach (var field in fields)
             {
-                yield return new Esri.ArcGISRuntime.Data.Field(field.Type, field.Name, field.Name, field.Length, null,
+                yield return new Esri.ArcGISRuntime.Data.Field((Esri.ArcGISRuntime.Data.FieldType)field.Type, field.Name, field.Name, field.Length, null,
                     isEditable: true, isNullable: true);
             }
         }

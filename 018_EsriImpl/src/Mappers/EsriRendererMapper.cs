@@ -40,7 +40,7 @@ namespace EsriImpl.Mappers
             if (renderer.RotationField.Any())
             {
                 esriRenderer.RotationExpression = $"[{renderer.RotationField.Single().Name}]";
-                esriRenderer.RotationType = renderer.RotationType;
+                esriRenderer.RotationType = (Esri.ArcGISRuntime.Symbology.RotationType)renderer.RotationType;
             }
 
             return esriRenderer;

@@ -31,7 +31,7 @@ namespace EsriImpl.Mappers
                 // Converts into the abstract LineSymbol type through an explicit constructor,
                 // since that type cannot be built by member mapping. It uses _mapper for the
                 // colour, which is assigned by the time any map runs.
-                cfg.CreateMap<LineSymbol, Esri.ArcGISRuntime.Symbology.LineSymbol>().ConvertUsing(p => new SimpleLineSymbol(p.Style, _mapper.Map<System.Drawing.Color>(p.Color), p.Width));
+                cfg.CreateMap<LineSymbol, Esri.ArcGISRuntime.Symbology.LineSymbol>().ConvertUsing(p => new SimpleLineSymbol((SimpleLineSymbolStyle)p.Style, _mapper.Map<System.Drawing.Color>(p.Color), p.Width));
                 // The picture symbols need their image passed to the constructor. Any remaining
                 // members are then mapped by name.
                 cfg.CreateMap<UriPictureSymbol, PictureMarkerSymbol>().ConstructUsing(p => new PictureMarkerSymbol(p.ImagePath));

@@ -1,5 +1,6 @@
 using Common.Extensions;
 using DataTypes;
+using Constants = DataTypes.Constants;
 using Esri.ArcGISRuntime.Data;
 using EsriImpl.Models;
 

@@ -3,6 +3,7 @@ using System.Drawing;
 using Size = System.Windows.Size;
 using Esri.ArcGISRuntime.Symbology;
 using Esri.ArcGISRuntime.UI;
+using EsriImpl.Util;
 
 namespace EsriImpl.Models
 {

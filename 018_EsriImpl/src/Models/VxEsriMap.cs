@@ -14,6 +14,7 @@ using VxMap.API.Models;
 using VxMap.API.Util;
 using DrawingColor = System.Drawing.Color;
 using VxGeometry = VxMap.API.Models.Geometry.Geometry;
+using Feature = Esri.ArcGISRuntime.Data.Feature;
 
 namespace EsriImpl.Models
 {

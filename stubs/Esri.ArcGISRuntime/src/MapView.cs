@@ -67,6 +67,14 @@ namespace Esri.ArcGISRuntime.UI.Controls
 
         public event EventHandler<GeoViewInputEventArgs> GeoViewTapped;
 
+        /// <summary>Raised when a change of the view (pan, zoom) has finished.</summary>
+        public event EventHandler NavigationCompleted;
+
+        /// <summary>Elements laid over the map (their anchor is <see cref="ViewOverlayAnchorProperty"/>).</summary>
+        public ItemsControl Overlays { get; } = new ItemsControl();
+
+        protected void OnNavigationCompleted() => NavigationCompleted?.Invoke(this, EventArgs.Empty);
+
         public event EventHandler<GeoViewInputEventArgs> GeoViewDoubleTapped;
 
         public GraphicsOverlayCollection GraphicsOverlays { get; } = new GraphicsOverlayCollection();
@@ -246,6 +254,7 @@ namespace Esri.ArcGISRuntime.UI.Controls
             _center = center;
             MapScale = scale;
             ViewpointChanged?.Invoke(this, EventArgs.Empty);
+            OnNavigationCompleted();
             return Task.FromResult(true);
         }
 

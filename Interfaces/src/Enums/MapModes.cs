@@ -1,0 +1,15 @@
+namespace Interfaces.Enums
+{
+    /// <summary>
+    /// How a map is drawn: raster images (Image, Standard, Rectified) or GIS maps (Arc, TPlus, Viewer).
+    /// </summary>
+    public enum MapModes
+    {
+        Image,
+        Standard,
+        Rectified,
+        Arc,
+        TPlus,
+        Viewer
+    }
+}

@@ -1,0 +1,9 @@
+namespace Interfaces.Models
+{
+    /// <summary>
+    /// A layer model whose features are cameras.
+    /// </summary>
+    public interface ICameraLayerModel : ILayerModel
+    {
+    }
+}
