@@ -1,8 +1,7 @@
 using System.Threading.Tasks;
 using System.Windows;
-using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Serenity.Interfaces;
-using VxMap.Business.Extensions;
 using VxMap.VxAPI.Extensions;
 using DataTypes.Constants;
 

@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
-using VxMap.Business.Interfaces.Models;
-using VxMap.Framework.Models.Interfaces;
+using Interfaces.Models;
+using Framework.Models.Interfaces;
 
 namespace VxMap.Business
 {

@@ -7,7 +7,7 @@ using Esri.ArcGISRuntime.Data;
 using Esri.ArcGISRuntime.Geometry;
 using Esri.ArcGISRuntime.Mapping;
 using Dranetia.Serenity.Interfaces;
-using VxMap.Business.Interfaces.Enums;
+using Interfaces.Enums;
 using VxMap.Business.Services;
 using VxMap.VxAPI.Services;
 using EsriImpl.Extensions;

@@ -9,6 +9,9 @@ namespace VxMap.Business.Models
         DataSource,
         Drawing,
         AccessPoint,
-        AlarmInput
+        AlarmInput,
+
+        /// <summary>A link to another drawing (the map view's name for Drawing).</summary>
+        AttributeText = Drawing
     }
 }

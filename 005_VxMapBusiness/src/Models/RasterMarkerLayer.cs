@@ -4,7 +4,7 @@ namespace VxMap.Business.Models
     /// Layer of camera markers over a floor-plan image; it holds no map layer of its own, so
     /// visibility is applied to each marker directly.
     /// </summary>
-    public class RasterMarkerLayer : Common.ViewModel.NotifyPropertyChangedBase, Interfaces.Models.ILayerModel, System.IDisposable
+    public class RasterMarkerLayer : Dranetia.Phoenix.Common.ViewModel.NotifyPropertyChangedBase, Interfaces.Models.ILayerModel, System.IDisposable
     {
         private const string LAYER_NAME = "Markers";
 

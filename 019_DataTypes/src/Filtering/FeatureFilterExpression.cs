@@ -6,7 +6,12 @@ namespace DataTypes.Filtering
     {
         TextOnly,
         IdsOnly,
-        TextAndIds
+        TextAndIds,
+
+        // The names the map UI gives the same filters.
+        FilterText = TextOnly,
+        DataSourceIds = IdsOnly,
+        FilterTextAndDataSourceIds = TextAndIds
     }
 
     public abstract class FeatureFilterExpression

@@ -1,7 +1,7 @@
 namespace Interfaces.Enums
 {
     /// <summary>
-    /// How a map is drawn: raster images (Image, Standard, Rectified) or GIS maps (Arc, TPlus, Viewer).
+    /// How a map is drawn: raster images (Image, Standard, Rectified) or GIS maps (Arc, TPlus, Viewer); None for geodatabase drawings.
     /// </summary>
     public enum MapModes
     {
@@ -10,6 +10,7 @@ namespace Interfaces.Enums
         Rectified,
         Arc,
         TPlus,
-        Viewer
+        Viewer,
+        None
     }
 }

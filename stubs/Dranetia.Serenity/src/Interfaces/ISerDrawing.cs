@@ -24,6 +24,9 @@ namespace Dranetia.Serenity.Interfaces
 
         string Provider { get; set; }
 
+        /// <summary>Where the server serves the drawing's image or geodatabase.</summary>
+        string ImageUri { get; }
+
         Task Refresh();
 
         Task<bool> SaveAsync();

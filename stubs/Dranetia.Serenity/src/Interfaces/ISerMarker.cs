@@ -6,17 +6,17 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerMarker
     {
-        int Direction { get; }
+        int? Direction { get; }
 
         ISerResourceBase EmbeddedResource { get; }
 
-        Task<object> GetLinkedAccessPoint();
+        Task<ISerAccessPoint> GetLinkedAccessPoint();
 
-        Task<object> GetLinkedAlarmInput();
+        Task<ISerAlarmInput> GetLinkedAlarmInput();
 
-        Task<object> GetLinkedDataSource();
+        Task<ISerDataSource> GetLinkedDataSource();
 
-        Task<object> GetLinkedDrawing();
+        Task<ISerDrawing> GetLinkedDrawing();
 
         string Id { get; }
 
