@@ -40,6 +40,11 @@ namespace Dranetia.Phoenix.PluginHostInterfaces
     public interface IOCCHostGeneral
     {
         void StoreCredentials(string credentials);
+
+        /// <summary>Shows the content in the host's cells.</summary>
+        void LaunchContent(LaunchContent content);
+
+        void LaunchContentList(List<LaunchContent> contents);
     }
 
     public interface IOCCHostOverlay

@@ -15,10 +15,10 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using DataTypes.Exceptions;
 using EsriImpl.Controls;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using VxMap.Business;
 using VxMap.Business.Services;
-using VxMap.UI.Common.DragDrop;
+using EsriImpl.Common.DragDrop;
 using VxMap.UI.ViewModels;
 using Point = System.Windows.Point;
 

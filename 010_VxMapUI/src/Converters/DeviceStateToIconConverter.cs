@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
 using VxMap.VxAPI.Models;
+using DeviceState = Dranetia.Serenity.Enums.DeviceState;
 
 namespace VxMap.UI.Converters
 {

@@ -8,6 +8,7 @@ using System.Windows;
 using Common.Logging;
 using Common.Schedulers;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 
 using DataTypes.Constants;
 using Dranetia.Phoenix.PluginHostInterfaces;

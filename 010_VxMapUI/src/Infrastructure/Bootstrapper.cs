@@ -1,8 +1,9 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using Dranetia.Phoenix.Common.Networking;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Transport;
-using Dranetia.Serenity.Resources.Transport;
 using Dranetia.Serenity.Transport;
 using Prism.Unity;
 using System;
@@ -72,8 +73,8 @@ namespace VxMap.UI.Infrastructure
                     Application.Current.Shutdown();
                 }
 
-                App.Current.MainWindow = (Window) (Shell as ShellView);
-                App.Current.MainWindow.Show();
+                Application.Current.MainWindow = (Window) (Shell as ShellView);
+                Application.Current.MainWindow.Show();
             }
         }
 

@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.Framework.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -7,7 +6,6 @@ using VxMap.VxAPI.Models;
 using VxMap.Business;
 using Dranetia.Serenity.Interfaces;
 using EsriImpl.Controls;
-using DataTypes.Events;
 using DataTypes.Constants;
 using System.Reactive.Subjects;
 using VxMap.UI.Infrastructure.Results;

@@ -7,6 +7,10 @@ namespace VxMap.UI.Models
 	{
 		AskEveryTime,
 		LastSelectedMap,
-		AlwaysLoadSameMap
+		AlwaysLoadSameMap,
+
+		// The names the main view model gives the first two options.
+		AlwaysAskWhichMap = AskEveryTime,
+		AlwaysLoadDefault = LastSelectedMap
 	}
 }

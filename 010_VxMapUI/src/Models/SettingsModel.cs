@@ -1,6 +1,7 @@
 using System.Drawing;
 using Esri.ArcGISRuntime.UI;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using EsriImpl.Models;
 using VxMap.UI.Infrastructure;
 using VxMap.VxAPI.Models;

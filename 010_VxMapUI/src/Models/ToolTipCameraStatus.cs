@@ -8,6 +8,10 @@ namespace VxMap.UI.Models
         StatusOff,
         StatusOn,
         LoadingSpinner,
-        Unknown
+        Unknown,
+
+        // The names the details panel gives the on/off states.
+        True = StatusOn,
+        False = StatusOff
     }
 }

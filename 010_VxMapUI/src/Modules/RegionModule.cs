@@ -1,6 +1,8 @@
 using Common.Logging;
 using VxMap.UI.Views;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using Prism.Modularity;
 using Prism.Regions;
 using VxMap.UI.Infrastructure;

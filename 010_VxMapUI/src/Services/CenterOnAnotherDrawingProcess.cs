@@ -52,7 +52,7 @@ namespace VxMap.UI.Services
 
             switch (_settings.AlarmMapLoadOptions)
             {
-                case LoadMapOptions.LoadFromList:
+                case AlarmMapLoadOptions.AskWhichMapToLoad:
                     {
                         // The scale is set on each candidate before the popup opens, so whichever
                         // map the user picks opens at the alarm scale.

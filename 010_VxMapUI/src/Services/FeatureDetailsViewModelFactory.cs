@@ -10,6 +10,7 @@ using VxMap.Business;
 using VxMap.UI.Models;
 using VxMap.UI.ViewModels;
 using VxMap.VxAPI.Models;
+using DeviceState = Dranetia.Serenity.Enums.DeviceState;
 using VxMap.VxAPI.Services;
 using Esri.ArcGISRuntime.Data;
 using VxMap.UI.Resources;

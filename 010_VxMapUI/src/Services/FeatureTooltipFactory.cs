@@ -4,7 +4,6 @@ using System.Windows;
 using Common.Schedulers;
 using EsriImpl.Extensions;
 using Esri.ArcGISRuntime.Data;
-using VxMap.UI.Models.DataItems;
 using VxMap.UI.Views;
 
 namespace VxMap.UI.Services

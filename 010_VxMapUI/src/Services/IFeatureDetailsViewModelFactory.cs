@@ -4,18 +4,12 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Esri.ArcGISRuntime.Data;
 using Esri.ArcGISRuntime.Geometry;
-using VxMap.FirstResponder.xLib.Common;
-using VxMap.UI.Controls.DetailsView;
 using VxMap.UI.Infrastructure;
 using VxMap.UI.ViewModels;
-using VxMap.API.Interfaces;
 using VxMap.Business;
 using EsriModel = VxMap.Business.Models;
 using VxModel = VxMap.VxAPI.Models;
-using VxMap.VxAPI.Models.Tplm;
-using VxMap.Business.DTO;
 using VxMap.API;
-using VxMap.API.Observers;
 using Dranetia.Phoenix.Interfaces;
 using VxMap.UI.Controls;
 

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Common.Logging;
 using DataTypes.Constants;
-using VxMap.UI.Extensions;
 using VxMap.UI.Infrastructure;
 using VxMap.VxAPI.Services;
 

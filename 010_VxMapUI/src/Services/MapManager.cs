@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Common.Logging;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using EsriImpl.Controls;
 using VxMap.Business;
 using VxMap.Business.Models;

@@ -4,6 +4,7 @@ using System.Windows;
 using AutoMapper;
 using Common.Logging;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using Common.Schedulers;
 using DataTypes.Constants;
 using Esri.ArcGISRuntime.UI.Controls;

@@ -1,4 +1,7 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
+using Unity.Injection;
+using Unity.Lifetime;
 using Prism.Regions;
 using System.Collections.Generic;
 using VxMap.UI.Models;

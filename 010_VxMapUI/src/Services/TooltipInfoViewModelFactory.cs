@@ -1,4 +1,5 @@
 using System;
+using Common.Extensions;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using Esri.ArcGISRuntime.Data;

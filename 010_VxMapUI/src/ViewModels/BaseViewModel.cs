@@ -2,7 +2,10 @@ using System.Windows;
 using Common.Logging;
 using Common.Schedulers;
 using Common.ViewModel;
-using Microsoft.Practices.Unity;
+using Dranetia.Phoenix.Common.ViewModel;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using VxMap.UI.Infrastructure;
 
 namespace VxMap.UI.ViewModels

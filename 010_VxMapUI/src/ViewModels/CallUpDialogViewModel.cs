@@ -2,8 +2,10 @@ using System;
 using System.Threading.Tasks;
 
 using Common.Command;
+using Dranetia.Phoenix.Common.Commands;
 using Common.Container;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using Common.Validation;
 
 using VxMap.UI.Resources;

@@ -1,5 +1,6 @@
 using System.Windows.Media.Imaging;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace VxMap.UI.ViewModels
 {

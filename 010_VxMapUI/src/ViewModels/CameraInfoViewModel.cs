@@ -1,12 +1,13 @@
 using System;
+using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using Common.Collections;
 using Common.Logging;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Serenity.Interfaces;
 using Prism.Commands;
 using VxMap.UI.Infrastructure;
@@ -14,8 +15,6 @@ using VxMap.UI.Models;
 using VxMap.UI.Services;
 using System.Threading.Tasks;
 using VxMap.VxAPI.Models;
-using ObjectExtensions = Common.Extensions.ObjectExtensions;
-using Common.AsyncLazy;
 using VxMap.UI.Resources;
 
 namespace VxMap.UI.ViewModels

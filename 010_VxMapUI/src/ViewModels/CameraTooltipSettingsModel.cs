@@ -1,4 +1,5 @@
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace VxMap.UI.ViewModels
 {

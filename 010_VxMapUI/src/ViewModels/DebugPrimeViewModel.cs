@@ -3,6 +3,7 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Common.Command;
+using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Extensions;
 using VxMap.VxAPI.Models;
 using VxMap.VxAPI.Services;

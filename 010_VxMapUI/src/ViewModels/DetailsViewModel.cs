@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using Prism.Commands;
 using VxMap.VxAPI.Models;
 using VxMap.UI.Services;

@@ -1,6 +1,7 @@
 using System;
 
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 
 using Esri.ArcGISRuntime.Geometry;
 using Esri.ArcGISRuntime.Mapping;

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System;
 using System.Linq;
 using Common.Command;
+using Dranetia.Phoenix.Common.Commands;
 using DataTypes.EventArgs;
 using Dranetia.Serenity.Interfaces;
 using VxMap.VxAPI.Services;

@@ -2,7 +2,9 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Common.Command;
+using Dranetia.Phoenix.Common.Commands;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 using Interfaces.Models;
 
 namespace VxMap.UI.ViewModels

@@ -4,17 +4,14 @@ using System.Security;
 using System.Windows;
 using System.Windows.Input;
 
-using Common.Extensions.Windows.Controls;
-using Common.Validation.Extensions;
 using Common.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 
 using Dranetia.Phoenix.Common.Extensions;
 
 using Prism.Commands;
 
-using VxMap.UI.Controls.ConnectionControl;
 using VxMap.UI.Resources;
-using VxMap.UI.UserControls.Login;
 using VxMap.VxAPI.Models;
 using VxMap.VxAPI.Services;
 

@@ -1,4 +1,5 @@
 using Common.Command;
+using Dranetia.Phoenix.Common.Commands;
 
 namespace VxMap.UI.ViewModels
 {

@@ -5,6 +5,7 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
 using Common.Command;
+using Dranetia.Phoenix.Common.Commands;
 using Common.Logging;
 using Common.Schedulers;
 using Common.Threading;
@@ -28,7 +29,6 @@ using System.ComponentModel;
 using System.Linq;
 using Dranetia.Phoenix.Common.Extensions;
 using VxMap.UI.Models;
-using VxMap.Business.Extensions;
 
 namespace VxMap.UI.ViewModels
 {

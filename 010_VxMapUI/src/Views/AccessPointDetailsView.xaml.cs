@@ -1,6 +1,5 @@
 using VxMap.UI.Events;
 using VxMap.UI.ViewModels;
-using VxMap.UI.ViewModels.Plugin;
 using System.Windows;
 using UILib = VxMap.UI.Utilities;
 

@@ -10,6 +10,7 @@ using VxMap.UI.Events;
 using VxMap.UI.Controls;
 using System.Collections.Generic;
 using Common.Extensions;
+using Dranetia.Phoenix.Common.Extensions;
 using Common.Threading;
 using Prism.Regions;
 
@@ -83,7 +84,7 @@ namespace VxMap.UI.Views
             ViewModel.FilterViewModel = filterViewmodel;
             // Keys are handled on MainView because the map itself may not have focus. This assumes
             // a MainView ancestor exists.
-            var mainView = this.TryFindParent<MainView>();
+            var mainView = this.FindParent<MainView>();
             mainView.KeyDown -= MapView_KeyDown;
             mainView.KeyDown += MapView_KeyDown;
         }

@@ -2,7 +2,8 @@ namespace VxMap.VxOpsPlugin.Infrastructure
 {
     using System.Windows;
     using DataTypes.Constants;
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Lifetime;
     using Prism.Modularity;
     using UI.Infrastructure;
     using UI.Modules;

@@ -1,6 +1,8 @@
 using System;
 using Common.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using Prism.Modularity;
 using Prism.Regions;
 using VxMap.UI.Utilities;

@@ -109,7 +109,7 @@ namespace VxMap.VxAPI.Extensions
                     // The cache is tried first; the server is queried only when the cache yields
                     // null.
                     ptzController = ptzController ?? await dataSource.GetPtzControllerFromServer();
-                    isLocked = ptzController != null ? ptzController.Locked == true : false;
+                    isLocked = ptzController != null ? ptzController.Locked : false;
                 }
                 catch (System.Exception ex)
                 {

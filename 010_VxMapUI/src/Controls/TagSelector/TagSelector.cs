@@ -6,6 +6,7 @@ namespace VxMap.UI.Controls.TagSelector
     using Dranetia.Phoenix.Common.Extensions;
     using Dranetia.Phoenix.Common.Instrumentation.Dispatcher;
     using Dranetia.Phoenix.Common.Threading;
+    using DispatcherWrapper = Dranetia.Phoenix.Common.Instrumentation.Dispatcher.DispatcherWrapper;
     using System;
     using System.Collections;
     using System.Collections.Generic;

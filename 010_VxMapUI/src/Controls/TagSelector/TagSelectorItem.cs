@@ -1,5 +1,5 @@
+using Common.Command;
 using Dranetia.Phoenix.Common.ViewModel;
-using VxMap.UI.Common.Command;
 
 namespace VxMap.UI.Controls.TagSelector
 {

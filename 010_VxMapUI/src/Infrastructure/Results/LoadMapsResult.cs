@@ -9,6 +9,11 @@ namespace VxMap.UI.Infrastructure.Results
         NotSupported,
         NoMaps,
         Error,
-        Success
+        Success,
+
+        // The names the main view model gives the results that show the no-maps dialog.
+        Failed = Error,
+        Locked = NotSupported,
+        NoPermission = NoMaps
     }
 }

@@ -3,6 +3,6 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerMultiview
     {
-        ISerUserInfo UserInfo { get; }
+        System.Collections.Generic.IList<ISerUserInfo> UserInfo { get; }
     }
 }

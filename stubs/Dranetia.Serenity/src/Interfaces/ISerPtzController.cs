@@ -32,7 +32,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object Limits { get; }
 
-        bool? Locked { get; }
+        bool Locked { get; }
 
         object PresetIndexRange { get; }
 
