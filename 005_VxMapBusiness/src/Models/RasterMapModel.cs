@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Common.IO;
 using Common.Logging;
@@ -25,7 +24,7 @@ namespace VxMap.Business.Models
     {
         private readonly ISerDrawing _drawing;
         private readonly VxRepository _repository;
-        private ImageSource _image;
+        private object _image;
 
         public RasterMapModel(ILogger logger, IFileIO fileIo, ISerDrawing drawing, VxRepository repository, IFeatureTooltipFactory tooltipFactory, IEsriSettings settings)
             : base(logger)
@@ -42,9 +41,9 @@ namespace VxMap.Business.Models
         public ObservableCollection<DevicePlacement> Markers { get; }
 
         /// <summary>
-        /// The drawing's image once Load has read it.
+        /// The drawing's image (an ImageSource) once Load has read it.
         /// </summary>
-        public ImageSource Image
+        public object Image
         {
             get => _image;
             private set => Set(ref _image, value);
