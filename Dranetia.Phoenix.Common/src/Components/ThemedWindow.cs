@@ -43,6 +43,22 @@ namespace Dranetia.Phoenix.Common.Components
             CommandBindings.Add(new CommandBinding(SystemCommands.RestoreWindowCommand, ExecuteRestoreWindowCommand, (s, e) => e.CanExecute = IsWindowRestorable));
         }
 
+        /// <summary>
+        /// Set when the user closes the window (its close button), as opposed to the application closing it.
+        /// </summary>
+        public bool IsUserControlledClose { get; set; }
+
+        /// <summary>
+        /// Set when the application closes the window itself (log-off, shutdown).
+        /// </summary>
+        public bool IsSystemControlledClose { get; set; }
+
+        /// <summary>
+        /// True when the window manager keeps this window's Z order itself, so the overlays over it are lowered
+        /// rather than hidden when another window of the application comes to the front.
+        /// </summary>
+        public bool IsManualZIndexEnabled { get; set; }
+
         public bool IsWindowClosable
         {
             get { return (bool)GetValue(IsWindowClosableProperty); }
