@@ -9,6 +9,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using WindowMessage = Dranetia.Phoenix.Common.Windows.WindowMessage;
+using IWindowDimensionChangeProvider = Dranetia.Phoenix.Common.Windows.IWindowDimensionChangeProvider;
 
 namespace Dranetia.Phoenix.UI.Tucson.Controls
 {

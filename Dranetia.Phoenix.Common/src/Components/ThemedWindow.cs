@@ -34,6 +34,9 @@ namespace Dranetia.Phoenix.Common.Components
 
         private Thickness _normalPadding;
 
+        /// <summary>Whether the window orders its owned overlay windows itself (the video layer reads it).</summary>
+        public bool IsManualZIndexEnabled { get; set; }
+
         public ThemedWindow()
         {
             StateChanged += (s, e) => ApplyMaximizedWindowMargin();
@@ -52,12 +55,6 @@ namespace Dranetia.Phoenix.Common.Components
         /// Set when the application closes the window itself (log-off, shutdown).
         /// </summary>
         public bool IsSystemControlledClose { get; set; }
-
-        /// <summary>
-        /// True when the window manager keeps this window's Z order itself, so the overlays over it are lowered
-        /// rather than hidden when another window of the application comes to the front.
-        /// </summary>
-        public bool IsManualZIndexEnabled { get; set; }
 
         public bool IsWindowClosable
         {
