@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
+using Dranetia.Phoenix.Common.Model;
 
 namespace Dranetia.Phoenix.Common.Dialogs
 {
     /// <summary>
-    /// A confirmation that lists items as bullets below its message (failed devices, errors), with an optional footer.
+    /// A confirmation that lists items as bullets below its message (failed devices, errors), or result paragraphs,
+    /// with an optional footer.
     /// Without buttons it gets a default "OK".
     /// </summary>
     public class BulletedListConfirmationDialogViewModel : ConfirmationDialogViewModel
@@ -18,7 +20,19 @@ namespace Dranetia.Phoenix.Common.Dialogs
             BulletedItems = (bulletedItems ?? Enumerable.Empty<string>()).ToList();
         }
 
+        /// <summary>
+        /// A dialog whose body is made of result paragraphs (a header, bullets or text, a footer and nested results).
+        /// </summary>
+        public BulletedListConfirmationDialogViewModel(string title, string message, IList<ResultFormatSetting> results, params DialogButtonModel[] buttons)
+            : base(title, message, buttons)
+        {
+            BulletedItems = new List<string>();
+            Results = results ?? new List<ResultFormatSetting>();
+        }
+
         public IList<string> BulletedItems { get; }
+
+        public IList<ResultFormatSetting> Results { get; } = new List<ResultFormatSetting>();
 
         public string FooterText
         {
