@@ -46,6 +46,16 @@ namespace Dranetia.Phoenix.Common.Components
             CommandBindings.Add(new CommandBinding(SystemCommands.RestoreWindowCommand, ExecuteRestoreWindowCommand, (s, e) => e.CanExecute = IsWindowRestorable));
         }
 
+        /// <summary>
+        /// Set when the user closes the window (its close button), as opposed to the application closing it.
+        /// </summary>
+        public bool IsUserControlledClose { get; set; }
+
+        /// <summary>
+        /// Set when the application closes the window itself (log-off, shutdown).
+        /// </summary>
+        public bool IsSystemControlledClose { get; set; }
+
         public bool IsWindowClosable
         {
             get { return (bool)GetValue(IsWindowClosableProperty); }
