@@ -25,6 +25,7 @@ namespace Dranetia.Phoenix.Common.Tests
             Assert.Equal(System.Linq.Enumerable.Range(1, 20), order);
             Assert.Single(new System.Collections.Generic.HashSet<int>(threads));
             Assert.DoesNotContain(Thread.CurrentThread.ManagedThreadId, threads);
+            ((IDisposable)scheduler).Dispose();
         }
     }
 }
