@@ -6,7 +6,7 @@ namespace Dranetia.Phoenix.Common.Extensions
     public static class ConverterExtensions
     {
         /// <summary>The value at the index when it is a T, else the default.</summary>
-        public static T ExtractValue<T>(object[] values, int index, T defaultValue)
+        public static T ExtractValue<T>(this object[] values, int index, T defaultValue)
         {
             return values != null && index >= 0 && index < values.Length && values[index] is T value ? value : defaultValue;
         }
@@ -22,5 +22,9 @@ namespace Dranetia.Phoenix.Common.Extensions
         }
 
         public static T GetFirstOrDefault<T>(this object[] values) => values == null ? default(T) : values.OfType<T>().FirstOrDefault();
+
+        /// <summary>The first T1 and the first T2 of a parameter array.</summary>
+        public static System.Tuple<T1, T2> ToTuple<T1, T2>(this object[] values) =>
+            System.Tuple.Create(values.GetFirstOrDefault<T1>(), values.GetFirstOrDefault<T2>());
     }
 }
