@@ -1,4 +1,4 @@
-using Dranetia.Serenity.Enums;
+using Dranetia.Phoenix.Common.Model;
 using Dranetia.Serenity.Interfaces;
 using static DataTypes.Constants.AlarmInputIconNames;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Dranetia.Serenity.Enums;
+using Dranetia.Phoenix.Common.Model;
 using Dranetia.Serenity.Interfaces;
 using VxMap.API.Models.DataSource;
 using VxMap.VxAPI.Extensions;
@@ -41,7 +41,7 @@ namespace VxMap.VxAPI.Models
         /// IsAccessPoint before trusting the state.
         /// </summary>
         public DeviceState AccessPointState => _accessPoint == null ? default(DeviceState)
-            : _accessPoint.State == Dranetia.Serenity.Enums.DeviceState.OFFLINE ? DeviceState.Offline : DeviceState.Online;
+            : _accessPoint.State == Dranetia.Phoenix.Common.Model.DeviceState.Offline ? DeviceState.Offline : DeviceState.Online;
         public List<AccessStatus> AccessPointStatus => _accessPoint?.Status ?? new List<AccessStatus>();
         public string AccessPointId => _accessPoint?.ID ?? "";
         public AlarmState AlarmInputState => _alarmInput?.State ?? default(AlarmState);

@@ -1,6 +1,8 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using Dranetia.Phoenix.Common.Model;
+    using DeviceState = Dranetia.Phoenix.Common.Model.DeviceState;
     using Dranetia.Serenity.Enums;
     using System.Collections.Generic;
     using System.Threading.Tasks;

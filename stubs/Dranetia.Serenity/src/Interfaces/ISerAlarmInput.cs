@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using Dranetia.Phoenix.Common.Model;
     using Dranetia.Serenity.Enums;
     using System.Threading.Tasks;
 

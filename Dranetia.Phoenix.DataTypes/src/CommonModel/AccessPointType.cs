@@ -1,3 +1,4 @@
+// Kept in the data types assembly so that the server SDK's interfaces and the common library name one type.
 namespace Dranetia.Phoenix.Common.Model
 {
     /// <summary>The kind of an access point.</summary>
