@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using Common.IO;
+using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Server;
 using Dranetia.Serenity.Transport;
 using Prism.Logging;
@@ -46,6 +48,27 @@ namespace VxMap.VxAPI.Tests
 
                 // A refused request counts as unsupported.
                 Assert.False(await NewRepository(server.BaseUri, "maps", "wrong").IsVxMapsSupported());
+            }
+        }
+
+        [Fact]
+        public async Task ListsTheValidDrawingsByNameAndDownloadsAMapImage()
+        {
+            var store = SerenityStore.ForHost("127.0.0.1");
+            store.AddUser("maps", "pw");
+            using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))
+            {
+                var lobby = store.AddDrawing("Lobby", "serenity", DrawingImageType.Png, new byte[] { 1, 2, 3 });
+                store.AddDrawing("World", "esri", DrawingImageType.Drawing);
+                store.AddDrawing("Plan", "serenity", DrawingImageType.DWG);
+                var repository = NewRepository(server.BaseUri, "maps", "pw");
+
+                var maps = await repository.GetMaps();
+
+                Assert.Equal(new[] { "Lobby", "World" }, maps.Select(m => m.Name));
+                Assert.Same(InitialMapViewpointModel.NullImplementation, maps[0].InitialMapViewpointModel);
+                Assert.NotEqual(0, maps[1].InitialMapViewpointModel.Scale);
+                Assert.Equal(new byte[] { 1, 2, 3 }, await repository.GetMapData(lobby.ImageUri));
             }
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): the plain HTTP part of the server that
-// clients call without the SDK (GET /system/versions), listening on the address the caller gives (127.0.0.1 in tests).
+// clients call without the SDK (GET /system/versions, GET /drawings/{id}/image), listening on the address the caller
+// gives (127.0.0.1 in tests).
 namespace Dranetia.Serenity.Server
 {
     using System;
@@ -22,6 +23,7 @@ namespace Dranetia.Serenity.Server
             BaseUri = new Uri($"http://{address}:{port}/");
             _listener.Prefixes.Add(BaseUri.AbsoluteUri);
             _listener.Start();
+            SerenityStore.ForHost(address).HttpBase = BaseUri;
             Task.Run(Serve);
         }
 
@@ -55,12 +57,26 @@ namespace Dranetia.Serenity.Server
                         response.ContentType = "application/json";
                         response.OutputStream.Write(body, 0, body.Length);
                     }
+                    else if (context.Request.HttpMethod == "GET" && FindDrawingImage(store, context.Request.Url.AbsolutePath) is byte[] image)
+                    {
+                        response.ContentType = "application/octet-stream";
+                        response.OutputStream.Write(image, 0, image.Length);
+                    }
                     else
                     {
                         response.StatusCode = (int)HttpStatusCode.NotFound;
                     }
                 }
             }
+        }
+
+        /// <summary>The image of the drawing that a path /drawings/{id}/image names, or null.</summary>
+        private static byte[] FindDrawingImage(SerenityStore store, string path)
+        {
+            var parts = path.Trim('/').Split('/');
+            return parts.Length == 3 && parts[0] == "drawings" && parts[2] == "image"
+                ? store.Drawings().FirstOrDefault(d => d.ID == parts[1])?.Image
+                : null;
         }
 
         private static bool IsAuthorized(HttpListenerRequest request, SerenityStore store)

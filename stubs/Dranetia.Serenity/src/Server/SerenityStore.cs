@@ -13,7 +13,7 @@ namespace Dranetia.Serenity.Server
     /// the run or the test adds what it needs. Saving or deleting a resource through a client changes the store
     /// and sends the matching "admin/..._added|_modified|_removed" event to every subscribed notifier.
     /// </summary>
-    public class SerenityStore
+    public partial class SerenityStore
     {
         private static readonly ConcurrentDictionary<string, SerenityStore> Hosts =
             new ConcurrentDictionary<string, SerenityStore>(StringComparer.OrdinalIgnoreCase);

@@ -160,7 +160,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
 
-        public Task<ISerDrawings> GetDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null, IDictionary<string, string> queryParams = null) => throw Unsupported();
 
         public Task<ISerRelayOutputs> GetSerRelayOutputs() => throw Unsupported();
 

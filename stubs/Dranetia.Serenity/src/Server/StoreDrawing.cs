@@ -1,0 +1,141 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a drawing with its markers.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Utils;
+
+    /// <summary>A drawing of the in-memory system: name, provider, image type, its image bytes and its markers.</summary>
+    public class StoreDrawing : ISerDrawing
+    {
+        private readonly SerenityStore _store;
+        private readonly List<StoreMarker> _markers = new List<StoreMarker>();
+
+        internal StoreDrawing(SerenityStore store, string name, string provider, DrawingImageType imageType, byte[] image)
+        {
+            _store = store;
+            Name = name;
+            Provider = provider;
+            ImageType = imageType;
+            Image = image;
+            LastModified = DateTime.UtcNow;
+        }
+
+        public string ID { get; } = Guid.NewGuid().ToString();
+
+        public string Name { get; set; }
+
+        public string Provider { get; set; }
+
+        public DrawingImageType ImageType { get; private set; }
+
+        public DateTime? LastModified { get; private set; }
+
+        internal byte[] Image { get; private set; }
+
+        /// <summary>Served by the system's HTTP side; null while none runs.</summary>
+        public string ImageUri => _store.HttpBase == null ? null : new Uri(_store.HttpBase, $"drawings/{ID}/image").AbsoluteUri;
+
+        public object AddMarker(SerNewMarker newMarker)
+        {
+            var marker = new StoreMarker(_store, this, newMarker);
+            lock (_markers)
+            {
+                _markers.Add(marker);
+            }
+
+            LastModified = DateTime.UtcNow;
+            return marker;
+        }
+
+        /// <summary>The markers as one page; a callback that answers false stops after it.</summary>
+        public Task<IList<ISerMarker>> GetMarkers(Func<PageData<ISerMarker>, bool> pageCallback = null, bool arg1 = false)
+        {
+            List<ISerMarker> markers;
+            lock (_markers)
+            {
+                markers = _markers.Cast<ISerMarker>().ToList();
+            }
+
+            pageCallback?.Invoke(new PageData<ISerMarker>(markers, markers.Count, null));
+            return Task.FromResult<IList<ISerMarker>>(markers);
+        }
+
+        public Task<object> SetImage(string filePath = null, DrawingImageType imageType = default)
+        {
+            Image = System.IO.File.ReadAllBytes(filePath);
+            ImageType = imageType;
+            LastModified = DateTime.UtcNow;
+            return Task.FromResult<object>(this);
+        }
+
+        public Task Refresh() => Task.CompletedTask;
+
+        public Task<bool> SaveAsync() => Task.FromResult(true);
+
+        public Task<bool> DeleteAsync() => Task.FromResult(_store.RemoveDrawing(this));
+
+        internal void Remove(StoreMarker marker)
+        {
+            lock (_markers)
+            {
+                _markers.Remove(marker);
+            }
+        }
+    }
+
+    /// <summary>A marker on a drawing: a position, a direction and the resource it stands for.</summary>
+    public class StoreMarker : ISerMarker
+    {
+        private readonly SerenityStore _store;
+        private readonly StoreDrawing _drawing;
+
+        internal StoreMarker(SerenityStore store, StoreDrawing drawing, SerNewMarker newMarker)
+        {
+            _store = store;
+            _drawing = drawing;
+            X = newMarker.X;
+            Y = newMarker.Y;
+            Direction = (int)newMarker.Angle;
+            Name = newMarker.Name;
+            ResourceRef = newMarker.ResourceRef;
+        }
+
+        public string Id { get; } = Guid.NewGuid().ToString();
+
+        public string Name { get; }
+
+        public double X { get; }
+
+        public double Y { get; }
+
+        public int? Direction { get; }
+
+        public SerResourceRef ResourceRef { get; }
+
+        public ISerResourceBase EmbeddedResource => null;
+
+        public Task<ISerDataSource> GetLinkedDataSource() => Task.FromResult(_store.FindDataSource(ResourceRef?.Id));
+
+        public Task<ISerDrawing> GetLinkedDrawing() =>
+            Task.FromResult<ISerDrawing>(_store.Drawings().FirstOrDefault(d => d.ID == ResourceRef?.Id));
+
+        /// <summary>The in-memory system holds no access control or alarm inputs.</summary>
+        public Task<ISerAccessPoint> GetLinkedAccessPoint() => throw new NotSupportedException("The in-memory system holds no access points.");
+
+        public Task<ISerAlarmInput> GetLinkedAlarmInput() => throw new NotSupportedException("The in-memory system holds no alarm inputs.");
+
+        public Task<bool> SaveAsync() => Task.FromResult(true);
+
+        public Task<bool> DeleteAsync()
+        {
+            _drawing.Remove(this);
+            return Task.FromResult(true);
+        }
+    }
+}
