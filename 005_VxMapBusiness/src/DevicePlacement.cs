@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using System.Windows;
-using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.Common;
 using Dranetia.Serenity.Interfaces;
 using VxMap.VxAPI.Extensions;
 using DataTypes.Constants;

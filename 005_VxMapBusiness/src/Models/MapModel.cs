@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Common.Logging;
 using DataTypes.Filtering;
-using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.Common;
 using Interfaces.Enums;
 using Interfaces.Models;
 

@@ -2,7 +2,7 @@ using System.Windows;
 using Common.Logging;
 using Common.Schedulers;
 using Common.ViewModel;
-using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.Common;
 using Unity;
 using Unity.Injection;
 using Unity.Lifetime;

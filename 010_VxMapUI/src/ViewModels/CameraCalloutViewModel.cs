@@ -1,6 +1,6 @@
 using System.Windows.Media.Imaging;
 using Common.ViewModel;
-using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.Common;
 
 namespace VxMap.UI.ViewModels
 {

@@ -1,5 +1,5 @@
 using Common.ViewModel;
-using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.Common;
 
 namespace VxMap.UI.ViewModels
 {

@@ -4,7 +4,7 @@ using System.Windows.Input;
 using Common.Command;
 using Dranetia.Phoenix.Common.Commands;
 using Common.ViewModel;
-using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.Common;
 using Interfaces.Models;
 
 namespace VxMap.UI.ViewModels

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 
 using Common.ViewModel;
-using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.Common;
 
 using Dranetia.Phoenix.Common.Extensions;
 

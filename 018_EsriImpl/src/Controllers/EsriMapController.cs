@@ -1,5 +1,5 @@
 using Common.Logging;
-using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.Common;
 using Esri.ArcGISRuntime.Data;
 using Esri.ArcGISRuntime.Geometry;
 using Esri.ArcGISRuntime.Mapping;

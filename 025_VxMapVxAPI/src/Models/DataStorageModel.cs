@@ -1,4 +1,4 @@
-using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.Common;
 
 namespace VxMap.VxAPI.Models
 {

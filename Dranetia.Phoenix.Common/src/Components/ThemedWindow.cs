@@ -34,6 +34,9 @@ namespace Dranetia.Phoenix.Common.Components
 
         private Thickness _normalPadding;
 
+        /// <summary>Whether the window orders its owned overlay windows itself (the video layer reads it).</summary>
+        public bool IsManualZIndexEnabled { get; set; }
+
         public ThemedWindow()
         {
             StateChanged += (s, e) => ApplyMaximizedWindowMargin();
@@ -42,6 +45,16 @@ namespace Dranetia.Phoenix.Common.Components
             CommandBindings.Add(new CommandBinding(SystemCommands.MaximizeWindowCommand, ExecuteMaximizeWindowCommand, (s, e) => e.CanExecute = IsWindowMaximizable));
             CommandBindings.Add(new CommandBinding(SystemCommands.RestoreWindowCommand, ExecuteRestoreWindowCommand, (s, e) => e.CanExecute = IsWindowRestorable));
         }
+
+        /// <summary>
+        /// Set when the user closes the window (its close button), as opposed to the application closing it.
+        /// </summary>
+        public bool IsUserControlledClose { get; set; }
+
+        /// <summary>
+        /// Set when the application closes the window itself (log-off, shutdown).
+        /// </summary>
+        public bool IsSystemControlledClose { get; set; }
 
         public bool IsWindowClosable
         {

@@ -20,11 +20,11 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<SerenityResponse> DecommissionDevicesAsync(IList<string> idList);
 
-        IList<ISerFeature> Features { get; }
+        List<ISerFeature> Features { get; }
 
         bool HasDecommissionPermission();
 
-        object LicenseSup { get; }
+        ISerLicenseSup LicenseSup { get; }
 
         Task<bool> SetCompanyName(string companyName);
 

@@ -50,10 +50,6 @@ namespace Dranetia.Serenity.Server
 
         public Dictionary<string, SerLimit> Limits { get; set; }
 
-        public Task AddNewTag(string name, bool isPublic, IList<ISerDataSource> relatedDataSources) => throw Unsupported();
-
-        public Task<IList<ISerRole>> GetRolesAsync() => throw Unsupported();
-
         public Task<ISerDataObjects> GetSerDataObjectsAsync() => throw Unsupported();
 
         public Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create) => throw Unsupported();
@@ -69,8 +65,6 @@ namespace Dranetia.Serenity.Server
         public bool HasEditPermission() => true;
 
         public bool HasDeletePermission() => true;
-
-        public Task AddNewFolderTag(string name, string parentId = null) => throw Unsupported();
 
         public bool IsFieldSupported(string propertyName) => throw Unsupported();
 
