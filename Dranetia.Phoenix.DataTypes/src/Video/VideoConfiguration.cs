@@ -87,7 +87,7 @@ namespace Dranetia.Phoenix.DataTypes.Video
 
         public uint RtpLiveLatencyMs { get; set; }
 
-        public string ThermalEtdConfig { get; set; }
+        public (bool Enabled, double First, double Second) ThermalEtdConfig { get; set; }
 
         public bool ShowAdvancedAnalyticsBoundingBoxes { get; set; }
 
