@@ -9,7 +9,6 @@ using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.UI.Alerts.Models;
-using Dranetia.Phoenix.UI.Resources;
 
 namespace Dranetia.Phoenix.UI.Alerts
 {

@@ -19,7 +19,6 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.Shared.Alerts;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Communication.RestApi;
 using Dranetia.Serenity;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Phoenix.UI.Alerts.Models;
@@ -39,7 +38,6 @@ using Dranetia.Phoenix.UI.Alerts.Helpers;
 using Dranetia.Phoenix.UI.Properties;
 using Dranetia.Phoenix.Common.Threading;
 using NodaTime;
-using Dranetia.Phoenix.UI.Util.DialogManager;
 using Dranetia.Phoenix.UI.Dialogs;
 using Timer = System.Timers.Timer;
 

@@ -9,7 +9,7 @@ using System.Windows.Input;
 using System.Windows.Data;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Option;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Commands;
@@ -18,10 +18,10 @@ using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util;
-using Dranetia.Phoenix.UI.Util.Events;
 using Dranetia.Serenity;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources.Custom.Messages;
+using Functional.Option;
 using static Dranetia.Phoenix.Common.Logging.Log;
 
 namespace Dranetia.Phoenix.UI.Alerts

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dranetia.Phoenix.Interfaces.Services.UCA.Alerts;
-using Dranetia.Phoenix.Interfaces.Services.Notification;
-using Dranetia.Phoenix.Services.Notification;
 using System.Threading.Tasks;
 
 namespace Dranetia.Phoenix.UI.Alerts

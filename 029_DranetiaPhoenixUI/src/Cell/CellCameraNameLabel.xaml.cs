@@ -1,8 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using Dranetia.Phoenix.Common.Behaviors;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Prime.SourceList;

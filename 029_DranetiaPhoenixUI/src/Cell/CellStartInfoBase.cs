@@ -1,7 +1,6 @@
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.DataTypes.Extensions;
 using Dranetia.Phoenix.DataTypes.Streaming;
-using Dranetia.Phoenix.Interfaces.Cell;
 using Dranetia.Phoenix.Interfaces.Plugins;
 using Dranetia.Phoenix.Interfaces.Streaming;
 using Dranetia.Serenity.Interfaces.Custom;

@@ -8,6 +8,7 @@ using Dranetia.Phoenix.UI.Cell.Helpers;
 using Dranetia.Phoenix.UI.Login;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.Components;
+using Dranetia.Phoenix.UI.Core;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

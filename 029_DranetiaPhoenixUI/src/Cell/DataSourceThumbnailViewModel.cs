@@ -4,6 +4,7 @@ using System.Windows.Media.Imaging;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

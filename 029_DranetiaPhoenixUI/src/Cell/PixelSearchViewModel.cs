@@ -16,7 +16,6 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DataTypes.Video;
-using Dranetia.Phoenix.Services.PixelSearch;
 using Dranetia.Phoenix.UI.Cell.Models;
 using Dranetia.Phoenix.UI.Cell.PixelSearch;
 using Dranetia.Phoenix.UI.Playback.Managers;

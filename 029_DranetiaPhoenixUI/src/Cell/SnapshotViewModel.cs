@@ -11,7 +11,6 @@ using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.Prime.User;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;
-using Dranetia.Phoenix.Common.Threading.TaskExtras;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Phoenix.Common.Windows;

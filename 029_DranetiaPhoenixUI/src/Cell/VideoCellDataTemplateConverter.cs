@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Dranetia.Phoenix.UI.Cell.Cameras;
-using Dranetia.Phoenix.UI.Cell.Maps;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

@@ -1,4 +1,3 @@
-using CEC = Dranetia.Phoenix.UI.Cell.Events.CellEventCode;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,54 +14,34 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Commands;
-using Dranetia.Phoenix.Common.Engines;
 using Dranetia.Phoenix.Common.Events;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Models;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DataTypes;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.DataTypes.Video;
-using Dranetia.Phoenix.Interfaces.Aspects.Invasive;
 using Dranetia.Phoenix.Interfaces.Dimensions;
 using Dranetia.Phoenix.Interfaces.Ptz;
-using Dranetia.Phoenix.Interfaces.Registration;
-using Dranetia.Phoenix.Interfaces.Services;
-using Dranetia.Phoenix.Services.CellPtz;
-using Dranetia.Phoenix.Services.Configuration;
-using Dranetia.Phoenix.Shared.Navigation;
 using Dranetia.Phoenix.UI;
 using Dranetia.Phoenix.UI.Cell.Alarms;
-using Dranetia.Phoenix.UI.Cell.EdgeRecorderLocate;
-using Dranetia.Phoenix.UI.Cell.Events;
 using Dranetia.Phoenix.UI.Cell.Helpers;
-using Dranetia.Phoenix.UI.Cell.Messages;
-using Dranetia.Phoenix.UI.Cell.ObseleteStreaming.CheckForMotion;
-using Dranetia.Phoenix.UI.Cell.OnCamStorage;
 using Dranetia.Phoenix.UI.Cell.Plugin;
 using Dranetia.Phoenix.UI.Cell.Ptz;
 using Dranetia.Phoenix.UI.Cell.Ptz.LinkedPtz;
 using Dranetia.Phoenix.UI.Cell.Ptz.Mouse;
-using Dranetia.Phoenix.UI.Controls.Thumbnail;
 using Dranetia.Phoenix.UI.Dialogs;
 using Dranetia.Phoenix.UI.Playback.Bookmarks;
 using Dranetia.Phoenix.UI.Playback.Clips;
 using Dranetia.Phoenix.UI.Playback.Managers;
-using Dranetia.Phoenix.UI.Prime.DataSource;
-using Dranetia.Phoenix.UI.Prime.OnScreenDisplay.MotionRecordedSpotter;
 using Dranetia.Phoenix.UI.Prime.SourceList;
 using Dranetia.Phoenix.UI.Tucson.Controls;
 using Dranetia.Phoenix.UI.Tucson.Core;
-using Dranetia.Phoenix.UI.Tucson.Core.Cache;
 using Dranetia.Phoenix.UI.Tucson.Core.Messages;
 using Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema;
 using Dranetia.Phoenix.UI.Util;
-using Dranetia.Phoenix.UI.Util.OnCamStorage;
 using Dranetia.Phoenix.UI.Util.Shutdown;
-using Dranetia.Phoenix.UI.Util.Toasts.Notification;
-using Dranetia.Phoenix.UI.Tucson.Core.StreamMessages.Stream;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 
@@ -74,23 +53,13 @@ using SequoiaEvents = SequoiaSource.Protocols.CommandHandlers.Events;
 
 using Action = System.Action;
 using Math = System.Math;
-using Clip=Dranetia.Phoenix.Services.Clips.Clip;
-using Check=Dranetia.Phoenix.UI.Cell.ObseleteStreaming.CheckForMotion.Check;
 using CellViewModelBase=Dranetia.Phoenix.UI.Cell.CellViewModelBase;
-using VideoReceiver=Dranetia.Phoenix.UI.Cell.ObseleteStreaming.VideoReceiver;
-using VideoReceiverState=Dranetia.Phoenix.UI.Cell.ObseleteStreaming.VideoReceiverState;
-using Dranetia.Phoenix.UI.Util.Toasts.Model;
-using Dranetia.Phoenix.UI.Tucson.Core.StreamMessages.Ui;
-using UiMessageDisplayMode=Dranetia.Phoenix.UI.Tucson.Core.StreamMessages.Ui.UiMessage.DisplayMode;
-using GatewayClip=Dranetia.Phoenix.Services.Clips.Gateway.Clip;
-using GomezClip=Dranetia.Phoenix.Services.Clips.Gomez.Clip;
 
 
 namespace Dranetia.Phoenix.UI.Cell
 {
     using Dranetia.Phoenix.Common.Threading;
     using Dranetia.Phoenix.UI.Cell.Ptz;
-    using Dranetia.Serenity.Interfaces.Device;
 
     public partial class VideoCellViewModelBase : CellViewModelBase, ICanPtz, ICanMousePtz, IHaveTucsonController, IHaveSize,
         ICanDoPlayback, INotifyPropertyChanged, ICanCleanup, ICleanup, IEditBookmarkView, IReceiveStreamMessages,

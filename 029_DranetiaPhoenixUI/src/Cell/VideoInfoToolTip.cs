@@ -9,6 +9,7 @@ using NodaTime;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Serenity.Interfaces;
+using Duration = NodaTime.Duration;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

@@ -14,6 +14,7 @@ using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Extensions;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

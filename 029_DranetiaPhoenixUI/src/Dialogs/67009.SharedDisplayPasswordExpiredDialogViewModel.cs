@@ -9,7 +9,6 @@ using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Shared.Dialogs;
-using Dranetia.Phoenix.Shared.Messages;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Util.WindowManager;
 using Dranetia.Serenity.Interfaces;

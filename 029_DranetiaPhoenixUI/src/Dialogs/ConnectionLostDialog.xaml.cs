@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.UI.ViewModel;
 using System.ComponentModel;

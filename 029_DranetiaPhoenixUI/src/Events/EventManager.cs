@@ -27,7 +27,6 @@ using Dranetia.Phoenix.UI.Alerts.Models;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Messages;
-using Dranetia.Phoenix.UI.Model;
 using Dranetia.Phoenix.UI.Monitors;
 using Dranetia.Phoenix.UI.Playback.Clips;
 using Dranetia.Phoenix.UI.Playback.Managers;

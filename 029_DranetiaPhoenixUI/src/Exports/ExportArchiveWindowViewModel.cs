@@ -15,7 +15,6 @@ using Dranetia.Phoenix.UI.Exports;
 using Dranetia.Phoenix.UI.Properties;
 using Dranetia.Phoenix.UI.Tags;
 using Dranetia.Phoenix.UI.ViewModel;
-using Dranetia.Phoenix.UI.Exports.Messages;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Transport;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.UI.Core.Constants;
-using Dranetia.Phoenix.UI.Exports.Messages;
 using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.UI.Exports

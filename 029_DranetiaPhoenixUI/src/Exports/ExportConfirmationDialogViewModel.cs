@@ -4,7 +4,6 @@ using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Interfaces;
-using Dranetia.Phoenix.Interfaces.Factory;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.ViewModel;
 using System.Threading.Tasks;

@@ -1,9 +1,8 @@
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.Interfaces.PhoenixClipInfo;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Playback.Managers;

@@ -10,19 +10,12 @@ using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Core.Commands;
-using Dranetia.Phoenix.UI.GlobalWindowLocation;
-using Dranetia.Phoenix.UI.Messaging;
-using Dranetia.Phoenix.UI.Messaging.MessageData;
 using Dranetia.Phoenix.UI.Tab;
-using Dranetia.Phoenix.UI.Utils;
-using Dranetia.Phoenix.UI.ViewModels.Tab;
-using Dranetia.Phoenix.UI.Tab.Map3D.GoogleMap.Events;
 using System.Threading.Tasks;
 using System.Windows;
 using Dranetia.Phoenix.UI.Tucson.Controls;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Win32Api;
 using Dranetia.Phoenix.Common.PerMonitorDpi;
 
 namespace Dranetia.Phoenix.UI.Exports

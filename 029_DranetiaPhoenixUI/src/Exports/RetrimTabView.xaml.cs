@@ -11,12 +11,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Instrumentation.Dispatcher;
 using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
-using Dranetia.Phoenix.UI.Core.Models;
 using Dranetia.Phoenix.UI.Tab.SyncPlayback;
-using Dranetia.Phoenix.UI.Tab.Video;
 
 namespace Dranetia.Phoenix.UI.Exports
 {

@@ -1,14 +1,11 @@
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Serenity;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Cell;
-using Dranetia.Phoenix.UI.Licensing;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.Tab.Investigation;
-using Dranetia.Phoenix.UI.Video;
 using Dranetia.Serenity.Interfaces.Custom;
 using System;
 using System.Linq;

@@ -3,8 +3,6 @@ using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.UI.Core.Commands;
 using Dranetia.Phoenix.UI.Services;
-using Dranetia.Phoenix.UI.Services.Export;
-using Dranetia.Phoenix.UI.Utils;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,7 +10,6 @@ using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Threading;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.UI.Controls.Windows;
 using Dranetia.Phoenix.Common.PerMonitorDpi;
 
 namespace Dranetia.Phoenix.UI.Exports

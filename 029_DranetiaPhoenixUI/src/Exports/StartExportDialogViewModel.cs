@@ -12,7 +12,6 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.ViewModel;
-using Dranetia.Phoenix.UI.VideoWall;
 using Dranetia.Serenity.Interfaces;
 using System.Collections.ObjectModel;
 using Dranetia.Phoenix.UI.Util;

@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using System.Windows.Threading;
 using System.Collections.Generic;
-using Dranetia.Phoenix.UI.Exports.Messages;
 namespace Dranetia.Phoenix.UI.Exports
 {
     /// <summary>

@@ -9,7 +9,6 @@ using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Instrumentation;
 using Dranetia.Phoenix.Common.PerMonitorDpi;
-using Dranetia.Phoenix.Components;
 using Dranetia.Phoenix.UI.Core.Commands;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.Tab;

@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Messaging;
 
 using Dranetia.Phoenix.UI.Core.Commands;
 using Dranetia.Phoenix.UI.Messages;
-using Dranetia.Phoenix.UI.PluginUi;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity;
 

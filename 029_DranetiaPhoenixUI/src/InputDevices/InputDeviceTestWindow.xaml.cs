@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.PhoenixInputDevices.Interfaces;
 using Dranetia.Phoenix.UI.ViewModel;

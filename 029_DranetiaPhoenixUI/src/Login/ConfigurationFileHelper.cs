@@ -7,15 +7,12 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 using Dranetia.Phoenix.Common.Constants;
-using Dranetia.Phoenix.Common.Encryption.SymmetricEncryption;
+using static Dranetia.Phoenix.Common.Encryption.SymmetricEncryption;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Shared.Model;
-using Dranetia.Phoenix.UI.Common.Model;
-using Dranetia.Phoenix.UI.ViewModel.ViewModel;
-using Dranetia.Phoenix.UI.Common.Resources;
 using Dranetia.Phoenix.Common.Encryption;
 using Dranetia.Phoenix.UI.Tucson;
+using static Dranetia.Phoenix.Common.Encryption.SymmetricEncryption;
 
 namespace Dranetia.Phoenix.UI.Login
 {

@@ -16,7 +16,6 @@ using Dranetia.Phoenix.Common.Serialization;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Common.Windows;
-using Dranetia.Phoenix.Shared.Messages;
 using Dranetia.Phoenix.UI.Login.WindowsPerformanceSettings;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Core.Configuration;

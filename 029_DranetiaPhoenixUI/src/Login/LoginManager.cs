@@ -15,19 +15,13 @@ using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Login.TimeSyncWarning;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Core.Messages;
-using Dranetia.Phoenix.UI.Tucson.Core.Systems.Tags;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.DataTypes;
 using Dranetia.Phoenix.DataTypes.Enum;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Serenity;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Serenity.Factory;
 using Dranetia.Serenity.Utils;
-using Dranetia.Serenity.Interfaces.Agents;
-using Dranetia.Serenity.Interfaces.Agents.Client;
-using Dranetia.Serenity.Interfaces.Agents.Server;
-using Dranetia.Phoenix.Services.Contracts;
 
 namespace Dranetia.Phoenix.UI.Login
 {

@@ -5,26 +5,18 @@ using NodaTime;
 using NodaTime.TimeZones;
 using GalaSoft.MvvmLight.Messaging;
 using Option;
-using Dranetia.Phoenix.Interfaces.Services;
-using Dranetia.Phoenix.Shared.Model;
-using Dranetia.Phoenix.UI.Common.BasicPlugins.ViewModels;
-using Dranetia.Phoenix.UI.Common.Model;
-using Dranetia.Phoenix.UI.Common.Resources;
 using Dranetia.Phoenix.UI.ViewModel;
-using Dranetia.Phoenix.UI.ViewModel.ViewModel;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Utils;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson;
-using Dranetia.Phoenix.UI.Common.ViewModel;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Serialization;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Phoenix.Shared.Util;
-using Dranetia.Phoenix.Common.Net;
-using Dranetia.Phoenix.UI.Common;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Model;
+using Functional.Option;
 
 namespace Dranetia.Phoenix.UI.Login
 {

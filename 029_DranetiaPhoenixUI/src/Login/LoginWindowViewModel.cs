@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.UI.Tucson.Core.Systems.Tags;
 using Dranetia.Phoenix.UI.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Login

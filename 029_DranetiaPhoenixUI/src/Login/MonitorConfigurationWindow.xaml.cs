@@ -8,7 +8,6 @@ using System.Windows.Threading;
 
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Language;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 

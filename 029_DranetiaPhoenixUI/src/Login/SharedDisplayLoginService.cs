@@ -6,7 +6,7 @@ using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Util.WindowManager;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.UI.Alerts;

@@ -12,7 +12,7 @@ using Dranetia.Phoenix.UI.Properties;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Utils;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Services;

@@ -1,7 +1,5 @@
 using NSubstitute;
 using Dranetia.Phoenix.Common.Paging;
-using Dranetia.Phoenix.Common.Virtualization;
-using Dranetia.Phoenix.Interfaces.Events;
 using Dranetia.Phoenix.UI.Util.LocalDataObjects;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;

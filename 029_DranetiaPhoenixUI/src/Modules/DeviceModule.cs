@@ -1,8 +1,8 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
+using Unity.Injection;
 using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Infrastructure;
-using Dranetia.Phoenix.Communication.BiometrixServiceBroker;
-using Dranetia.Phoenix.Interfaces.Config;
 using Dranetia.Phoenix.PhoenixInputDevices;
 using Dranetia.Phoenix.PhoenixInputDevices.Devices;
 using Dranetia.Phoenix.PhoenixInputDevices.InputDevices;

@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Dranetia.Phoenix.Common.Infrastructure;
 using Dranetia.Phoenix.UI.Monitors;
 using Dranetia.Phoenix.UI.Util.WindowManager;

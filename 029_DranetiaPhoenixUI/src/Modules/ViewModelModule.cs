@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Dranetia.Phoenix.Common.Infrastructure;
 using Dranetia.Phoenix.Common.Networking;
 using Dranetia.Phoenix.Common.Playback;
@@ -16,7 +17,6 @@ using Dranetia.Phoenix.UI.Prime.Help;
 using Dranetia.Phoenix.UI.Prime.PluginsList;
 using Dranetia.Phoenix.UI.Prime.ScreenArranger;
 using Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher;
-using Dranetia.Phoenix.UI.Prime.Salvo.SavedViewWindow;
 using Dranetia.Phoenix.UI.Prime.SourceList;
 using Dranetia.Phoenix.UI.Prime.User;
 using Dranetia.Phoenix.UI.Tab;

@@ -17,7 +17,6 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Services;
 using Dranetia.Phoenix.UI.Messages;
-using Dranetia.Phoenix.UI.Monitors.Messages;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
 using Dranetia.Phoenix.UI.Tucson.Core;

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Cell.Helpers;
 using Dranetia.Phoenix.UI.Core;

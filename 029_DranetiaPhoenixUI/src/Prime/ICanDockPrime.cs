@@ -4,32 +4,22 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NodaTime;
 using Dranetia.Phoenix.Common.Commands;
-using Dranetia.Phoenix.Common.Configuration;
-using Dranetia.Phoenix.Common.Configuration.Settings;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Converters;
 using Dranetia.Phoenix.Common.Events;
-using Dranetia.Phoenix.Common.ExceptionDialog;
-using Dranetia.Phoenix.Common.Security;
-using Dranetia.Phoenix.Common.Security.Exceptions;
 using Dranetia.Phoenix.Shared;
-using Dranetia.Phoenix.Shared.Monitors;
-using Dranetia.Phoenix.UI.Configuration;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Playback;
 using Dranetia.Phoenix.UI.Playback.Clips;
 using Dranetia.Phoenix.UI.Tab;
-using Dranetia.Phoenix.UI.Tab.DockableWindows;
 using Dranetia.Phoenix.UI.Tab.SyncPlayback;
-using Dranetia.Phoenix.UI.Tucson.Cell;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Interfaces;
 using Color = System.Windows.Media.Color;
 using MessageBox = System.Windows.MessageBox;
-using Dranetia.Phoenix.UI.Security;
 
 namespace Dranetia.Phoenix.UI.Prime
 {

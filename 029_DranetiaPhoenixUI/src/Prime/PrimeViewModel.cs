@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Extensions.TypeExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.UI.Alerts;
 using Dranetia.Phoenix.UI.Login;

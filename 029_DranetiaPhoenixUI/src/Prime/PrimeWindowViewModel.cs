@@ -7,8 +7,6 @@ using WinForms = System.Windows.Forms;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Core.Commands;
-using Dranetia.Phoenix.UI.Core.Interfaces;
-using Dranetia.Phoenix.UI.Globalization;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Tab;

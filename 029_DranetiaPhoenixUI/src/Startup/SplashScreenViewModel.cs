@@ -1,5 +1,6 @@
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Startup
 {

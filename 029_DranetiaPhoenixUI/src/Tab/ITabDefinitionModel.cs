@@ -1,6 +1,5 @@
 using Dranetia.Phoenix.UI.Exports;
 using Dranetia.Phoenix.Common.Events;
-using Dranetia.Phoenix.UI.Tab.DockableWindows;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -4,12 +4,10 @@ namespace Dranetia.Phoenix.UI.Tab
     using System.Threading.Tasks;
     using System.Windows;
     using System.Collections.Generic;
-    using Core.Commands;
     using Messages;
     using ViewModel;
     using Workspace;
-    using Dranetia.Phoenix.UI.Core.Logging;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     public class MultipleTabDragDropManager : TabDragDropManager
     {

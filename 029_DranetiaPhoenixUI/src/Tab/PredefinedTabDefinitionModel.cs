@@ -1,14 +1,11 @@
 namespace Dranetia.Phoenix.UI.Tab
 {
 	using Dranetia.Phoenix.UI.Core.Commands;
-	using Dranetia.Phoenix.UI.Prime.MainWindow;
-    using Dranetia.Phoenix.UI.Prime.MainWindow.ViewModel;
     using Dranetia.Phoenix.UI.Tab.ViewModel;
 	using Dranetia.Phoenix.Shared.Util;
 	using Dranetia.Phoenix.UI.Login;
 	using Dranetia.Phoenix.UI.Util;
 	using Dranetia.Phoenix.UI.Util.Keyboard;
-	using Dranetia.Phoenix.UI.Util.Script;
 	using Dranetia.Serenity.Interfaces;
 	using Serenity.Interfaces.Custom;
 

@@ -8,7 +8,6 @@ namespace Dranetia.Phoenix.UI.Tab
     using System.Windows.Data;
     using System.Windows.Controls;
     using System.Windows.Threading;
-    using Dranetia.Phoenix.UI.HybridLogicalClock;
 
     public partial class SharedDisplayTabContainerView : TabContainerViewBase
     {

@@ -1,6 +1,5 @@
 using Dranetia.Phoenix.UI.Cell;
 using System;
-using Dranetia.Phoenix.UI.Prime.Shortcut;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using System.Linq;
 using System.Timers;
@@ -8,7 +7,6 @@ using Dranetia.Phoenix.UI.Prime.SourceList;
 using Dranetia.Phoenix.Interfaces.User;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Shared.Util;
-using Dranetia.Phoenix.Serenity.Extensions.Custom;
 using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.UI.Tab

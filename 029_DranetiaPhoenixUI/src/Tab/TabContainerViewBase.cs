@@ -1,7 +1,5 @@
 using System.Windows;
-using Dranetia.Phoenix.UI.HybridLogicalClock;
 using Dranetia.Phoenix.UI.View;
-using Dranetia.Phoenix.UI.Workspace;
 
 namespace Dranetia.Phoenix.UI.Tab
 {    

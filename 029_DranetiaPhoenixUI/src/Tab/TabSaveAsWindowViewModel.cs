@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Dranetia.Phoenix.Common.Attributes;
 using System.Windows;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Shared.Util;
@@ -19,8 +18,6 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Interfaces;
-using Dranetia.Phoenix.Common.Utilities;
-using Dranetia.Phoenix.Common.Wrappers;
 using Dranetia.Serenity.Interfaces.Custom;
 using GalaSoft.MvvmLight.Command;
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Instrumentation.Dispatcher;
 using Dranetia.Phoenix.DataTypes.CollabTab;
-using Dranetia.Phoenix.UI.VideoTile;
 
 namespace Dranetia.Phoenix.UI.Tab
 {

@@ -17,7 +17,7 @@ namespace Dranetia.Phoenix.UI.Tab
     using Dranetia.Phoenix.UI.View;
     using Dranetia.Phoenix.UI.Tab.Navigation;
     using Dranetia.Phoenix.UI.ViewModel;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using System.Windows.Media;
     using Dranetia.Phoenix.Common.Instrumentation.Dispatcher;
 

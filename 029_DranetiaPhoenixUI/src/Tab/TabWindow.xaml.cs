@@ -11,7 +11,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using GalaSoft.MvvmLight.Messaging;
 using GongSolutions.Wpf.DragDrop;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Behaviors;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Constants;
@@ -35,6 +35,7 @@ using Dranetia.Phoenix.UI.Tucson.Extensions;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.ViewModel;
+using Dranetia.Phoenix.UI.Messages;
 
 namespace Dranetia.Phoenix.UI.Tab
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Interfaces.User;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.Keyboard;
@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
-using Dranetia.Phoenix.Common.Extensions.User;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.ViewModel;

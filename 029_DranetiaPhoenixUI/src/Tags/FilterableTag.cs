@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.Shared.Interfaces;
 
 namespace Dranetia.Phoenix.UI.Tags
 {

@@ -11,6 +11,7 @@ using System.Security;
 using Dranetia.Phoenix.Common.NamedPipes;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.Common.Windows.Registry;
 
 namespace Dranetia.Phoenix.UI.Util
 {

@@ -9,7 +9,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
@@ -38,11 +38,9 @@ using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Phoenix.UI.Util.WindowManager;
 using Dranetia.Phoenix.UI.Exports;
-using Dranetia.Phoenix.UI.Workspace;
 using Dranetia.Serenity;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Phoenix.Shared.Dialogs;
-using Dranetia.Phoenix.UI.Tab.Image;
 
 namespace Dranetia.Phoenix.UI.Util
 {

@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.UI.Util.Joystick;
 
 namespace Dranetia.Phoenix.UI.Util
 {

@@ -1,6 +1,6 @@
-using Dranetia.Phoenix.Services.Video;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util.WindowManager;
+using Dranetia.Phoenix.UI.Tucson.Core;
 
 namespace Dranetia.Phoenix.UI.Util
 {

@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using NodaTime;
 using NodaTime.Text;
 using Dranetia.Phoenix.UI.Cell;
-using Dranetia.Phoenix.UI.Core.Exceptions;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;

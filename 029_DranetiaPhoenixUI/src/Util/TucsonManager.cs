@@ -23,7 +23,6 @@ using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Core.Configuration;
 using Dranetia.Phoenix.UI.Tucson.Exceptions;
 using MVVM = Dranetia.Phoenix.Common.Dialogs;
-using Dranetia.Phoenix.Services.Video;
 using Dranetia.Phoenix.Communication.Client;
 
 namespace Dranetia.Phoenix.UI.Util

@@ -23,7 +23,6 @@ namespace Dranetia.Phoenix.UI.Util
     using System.Threading.Tasks;
     using Dranetia.Phoenix.UI.Util.Messages;
     using Dranetia.Phoenix.Common.Commands;
-    using Dranetia.Phoenix.UI.Ext.License;
     using Dranetia.Serenity.Resources;
     using System.Windows;
     using System.Windows.Media.Animation;

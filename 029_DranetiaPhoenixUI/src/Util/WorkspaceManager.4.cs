@@ -16,36 +16,25 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DataTypes.Enum;
 using Dranetia.Phoenix.DataTypes.Exceptions;
 using Dranetia.Phoenix.DataTypes.Extensions;
-using Dranetia.Phoenix.Interfaces.Cell;
 using Dranetia.Phoenix.Interfaces.Plugins;
-using Dranetia.Phoenix.Interfaces.Security;
 using Dranetia.Phoenix.Interfaces.Streaming;
 using Dranetia.Phoenix.Interfaces.User;
 using Dranetia.Phoenix.PluginHost;
-using Dranetia.Phoenix.Shared.Repository;
-using Dranetia.Phoenix.Shared.Response;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Cell;
-using Dranetia.Phoenix.UI.Configuration;
-using Dranetia.Phoenix.UI.Enums;
-using Dranetia.Phoenix.UI.Launchpad;
 using Dranetia.Phoenix.UI.Login;
-using Dranetia.Phoenix.UI.PlayerControlBar;
 using Dranetia.Phoenix.UI.Playback.Bookmarks;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Tab.Messages;
-using Dranetia.Phoenix.UI.Tab.PopIn;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
-using Dranetia.Phoenix.UI.Util.Exceptions;
 using Dranetia.Phoenix.UI.ViewModel;
-using Dranetia.Phoenix.UI.ViewPort;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Resources.Custom;
 using Dranetia.Serenity.Resources.Requests;
 using Dranetia.Serenity.Utils;
-using Dranetia.Phoenix.Services.Tasks;
+using Functional.Option;
 
 namespace Dranetia.Phoenix.UI.Util
 {

@@ -5,13 +5,11 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
-using Dranetia.Phoenix.Common.DisposableHandling;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Phoenix.Common.Structs;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Windows;
@@ -21,24 +19,16 @@ using Dranetia.Phoenix.UI.FullScreen;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Prime;
 using Dranetia.Phoenix.UI.Prime.SourceList.FolderView;
-using Dranetia.Phoenix.UI.Prime.Tools;
-using Dranetia.Phoenix.UI.Prime.VideoTools;
-using Dranetia.Phoenix.UI.SearchTabReportOptions;
-using Dranetia.Phoenix.UI.Search.TimeLapse;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Tab.MonitorWallTab;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
 using Dranetia.Phoenix.UI.Util.Messages;
 using Dranetia.Phoenix.UI.View;
-using Dranetia.Phoenix.UI.View.Cells;
-using Dranetia.Serenity.Custom.Mementos;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources.Custom;
 using Dranetia.Serenity.Utils;
-using Dranetia.Serenity.Custom;
-using Dranetia.Phoenix.UI.Server.Tab.History.Timeline;
 
 namespace Dranetia.Phoenix.UI.Util
 {

@@ -2,11 +2,10 @@ namespace Dranetia.Phoenix.UI.Util
 {
     using DataTypes.Enum;
     using GalaSoft.MvvmLight.Messaging;
-    using Interfaces.Cell;
     using Interfaces.Plugins;
     using Interfaces.Streaming;
     using Login;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Newtonsoft.Json;
     using Phoenix.Common.Constants;
     using Phoenix.Common.Extensions;

@@ -5,7 +5,6 @@ using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
-using Dranetia.Serenity.Resources.Credential;
 using Dranetia.Serenity.Resources.Custom;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Messages;

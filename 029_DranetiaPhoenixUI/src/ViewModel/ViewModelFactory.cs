@@ -1,6 +1,6 @@
 using System;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Interfaces.Monitor;

@@ -1,7 +1,7 @@
 using System;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
-using Dranetia.Phoenix.UI.Core.EventHook;
+using CommonServiceLocator;
+using Unity;
+using Unity.Resolution;
 using Dranetia.Phoenix.UI.Prime;
 
 namespace Dranetia.Phoenix.UI.ViewModel

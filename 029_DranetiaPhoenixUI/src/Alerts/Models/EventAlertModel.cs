@@ -13,7 +13,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Collections.Generic;
-using Dranetia.Phoenix.Services.Interfaces.DataModel;
 using Dranetia.Phoenix.Common.Extensions.NumericExtensions;
 using System.Windows.Controls.Primitives;
 

@@ -4,7 +4,6 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
-using Dranetia.Phoenix.UI.Core.Exceptions;
 using Dranetia.Phoenix.Interfaces.Streaming;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;

@@ -8,23 +8,19 @@ using System.Windows;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Extensions.StreamErrorExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Paging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
-using Dranetia.Phoenix.DataTypes.Devices;
-using Dranetia.Phoenix.DataTypes.Indigo;
 using Dranetia.Phoenix.DataTypes.Overlays;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.DataTypes.Video;
-using Dranetia.Phoenix.DataTypes.Video.DisplayPlugin;
 using Dranetia.Phoenix.Interfaces.Devices;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Dranetia.Phoenix.Shared.Util;
@@ -42,6 +38,7 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
+using StreamError = Dranetia.Phoenix.DataTypes.Streaming.StreamError;
 
 namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
 {

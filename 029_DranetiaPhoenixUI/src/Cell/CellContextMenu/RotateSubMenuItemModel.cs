@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using Humanizer;
-using Dranetia.Phoenix.Common.UI;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.UI.Cell.CellContextMenu.Interfaces;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using Dranetia.Phoenix.Common.UI;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.UI.Cell.CellContextMenu.Interfaces;
 using Dranetia.Phoenix.UI.Cell.Helpers;

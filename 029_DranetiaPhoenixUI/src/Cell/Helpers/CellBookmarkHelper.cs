@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.UI.Cell.ViewModel;
 using Dranetia.Phoenix.UI.Playback.Bookmarks;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Serenity.Interfaces;

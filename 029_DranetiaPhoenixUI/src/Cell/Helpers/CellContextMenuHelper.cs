@@ -3,7 +3,6 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Util;
-using Dranetia.Phoenix.DataTypes.Devices;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.UI.Playback.Managers;

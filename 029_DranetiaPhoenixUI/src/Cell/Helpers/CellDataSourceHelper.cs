@@ -8,7 +8,6 @@ using Dranetia.Phoenix.DataTypes.Enum;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.Interfaces.Devices;
 using Dranetia.Phoenix.Interfaces.Streaming;
-using Dranetia.Phoenix.UI.Core.Exceptions;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.ViewModel;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.Communication.Exceptions;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.Interfaces.Devices;
@@ -29,6 +28,7 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using NodaTime;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Cell.Helpers
 {

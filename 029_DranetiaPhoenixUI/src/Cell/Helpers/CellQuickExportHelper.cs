@@ -1,12 +1,11 @@
 using System;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Shared.Util;
-using Dranetia.Phoenix.UI.Cell.ViewModel;
 using Dranetia.Phoenix.UI.Exports;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;

@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Interfaces.Log;
 using Dranetia.Phoenix.UI.Alerts.Messages;
-using Dranetia.Phoenix.UI.Cell.ViewModel;
 using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.UI.Cell.Helpers

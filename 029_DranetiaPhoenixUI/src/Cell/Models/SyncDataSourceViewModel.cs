@@ -1,7 +1,6 @@
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.UI.Cell.ViewModels;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Serenity.Interfaces;
 using System.Collections.Generic;

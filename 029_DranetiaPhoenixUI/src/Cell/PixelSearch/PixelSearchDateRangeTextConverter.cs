@@ -4,9 +4,7 @@ using System.Windows;
 using System.Windows.Data;
 using Dranetia.Phoenix.UI.Properties;
 using Dranetia.Phoenix.Common.Converters;
-using Dranetia.Phoenix.Common.Time;
 using Dranetia.Phoenix.UI.Tucson.Properties;
-using Dranetia.Phoenix.UI.Tucson.Core.OverlayComponent;
 using Newtonsoft.Json.Bson;
 
 namespace Dranetia.Phoenix.UI.Cell.PixelSearch

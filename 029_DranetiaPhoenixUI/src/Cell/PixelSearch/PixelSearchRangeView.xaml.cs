@@ -1,11 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Util;
-using Dranetia.Phoenix.UI.Util.Joystick;
 using Dranetia.Phoenix.UI.ViewModel;
+using Dranetia.Phoenix.UI.Cell.Helpers;
 
 namespace Dranetia.Phoenix.UI.Cell.PixelSearch
 {

@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using Functional.Option;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.Attributes;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
@@ -19,18 +18,15 @@ using Dranetia.Phoenix.DataTypes.Extensions;
 using Dranetia.Phoenix.DataTypes.Plugins;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.PluginHost.Host;
-using Dranetia.Phoenix.PluginHost.IPC.Protos;
-using Dranetia.Phoenix.PluginHost.IPC.Services;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Cell.Models;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Tab.Messages;
-using Dranetia.Phoenix.Interfaces.Cell;
 using Dranetia.Phoenix.Interfaces.Plugins;
 using Dranetia.Phoenix.Interfaces.Streaming;
-using Dranetia.Phoenix.PluginHost.Host.DataTypes;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Interfaces.Custom;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Cell.Plugin {
   /// <summary>

@@ -1,9 +1,7 @@
 using System.Windows;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using Dranetia.Phoenix.UI.Util;
-using Dranetia.Phoenix.UI.Tab.EventList;
-using Dranetia.Phoenix.UI.Cell.Events;
 using System.Windows.Controls;
 using Dranetia.Phoenix.UI.Tucson;
 using Dranetia.Phoenix.Common.Dialogs;

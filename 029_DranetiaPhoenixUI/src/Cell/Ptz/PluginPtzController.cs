@@ -4,7 +4,6 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.PhoenixInputDevices.Util.Joystick;
 using Dranetia.Phoenix.PluginHost.Host;
-using Dranetia.Phoenix.PluginHost.IPC.Services;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz
 {

@@ -22,6 +22,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz
     using Dranetia.Phoenix.UI.Cell.Ptz.Extensions;
     using Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema;
     using Dranetia.Serenity.Messages;
+    using Dranetia.Phoenix.Common.ViewModel;
 
     /// <summary>
     /// Base for a cell's PTZ controller. It wires the per-axis components, routes their failures to

@@ -1,11 +1,10 @@
 using System.Windows.Threading;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using NodaTime;
 using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
-using Dranetia.Phoenix.Services.Video;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Cell.Helpers;
 using Dranetia.Phoenix.UI.Cell.Plugin;
@@ -22,6 +21,7 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.Connection;
 using Dranetia.Phoenix.UI.Util.Shutdown;
 using GalaSoft.MvvmLight.Messaging;
+using Dranetia.Phoenix.UI.Playback;
 
 namespace Dranetia.Phoenix.UI.Cell.Util
 {

@@ -12,7 +12,6 @@ using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Interfaces.Transport;
-using ExtensionMethods = Dranetia.Serenity.ExtensionMethods;
 
 namespace Dranetia.Phoenix.UI.Login.Components
 {

@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 
 using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Phoenix.Common.Windows.Registry;
 
 namespace Dranetia.Phoenix.UI.Login.WindowsPerformanceSettings
 {

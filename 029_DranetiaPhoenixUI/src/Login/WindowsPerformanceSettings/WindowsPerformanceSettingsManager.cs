@@ -4,6 +4,7 @@ using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.Communication.Client;
 using Dranetia.Phoenix.UI.Login.WindowsPerformanceSettings.Options;
+using Dranetia.Phoenix.Common.Windows.Registry;
 
 namespace Dranetia.Phoenix.UI.Login.WindowsPerformanceSettings
 {

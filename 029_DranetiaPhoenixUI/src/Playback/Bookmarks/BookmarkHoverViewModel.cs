@@ -1,8 +1,5 @@
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Models;
-using Dranetia.Phoenix.Common.Models.Bookmark;
-using Dranetia.Phoenix.Common.Models.Communications.Interfaces;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.ViewModel;
 using System.Threading.Tasks;

@@ -1,8 +1,6 @@
 using System;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Models;
-using Dranetia.Phoenix.Common.Models.Bookmark;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.ViewModel;

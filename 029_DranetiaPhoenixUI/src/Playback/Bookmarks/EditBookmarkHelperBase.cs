@@ -9,7 +9,6 @@ using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity;
-using Dranetia.Phoenix.UI.Telemetry;
 using Dranetia.Phoenix.Common.Resources;
 using System.Windows.Controls.Primitives;
 using System.Threading.Tasks;

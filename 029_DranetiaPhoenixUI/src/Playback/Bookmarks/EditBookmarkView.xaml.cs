@@ -5,7 +5,7 @@ using System.Windows.Threading;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.UI.Tucson.Components;
+using Dranetia.Phoenix.UI.Cell.Helpers;
 
 namespace Dranetia.Phoenix.UI.Playback.Bookmarks
 {

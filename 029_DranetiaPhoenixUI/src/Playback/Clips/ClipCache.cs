@@ -7,7 +7,6 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.UI.Cell.Models;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Serenity.OptionData;
 
 namespace Dranetia.Phoenix.UI.Playback.Clips
 {

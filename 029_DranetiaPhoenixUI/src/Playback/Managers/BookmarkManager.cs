@@ -19,14 +19,12 @@ using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Playback.Bookmarks;
-using Dranetia.Phoenix.UI.Timeline;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Transport;
 using Dranetia.Serenity.Transport;
 using Dranetia.Serenity.Utils;
-using Dranetia.Serenity.Utils.Extensions;
 
 
 namespace Dranetia.Phoenix.UI.Playback.Managers

@@ -2,6 +2,7 @@ using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.UI.Cell;
 using System.Windows.Input;
+using Dranetia.Phoenix.UI.Core;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

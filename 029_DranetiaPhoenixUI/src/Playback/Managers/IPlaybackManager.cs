@@ -1,7 +1,6 @@
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.Common.Playback.Managers;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Serenity.Interfaces.Custom;

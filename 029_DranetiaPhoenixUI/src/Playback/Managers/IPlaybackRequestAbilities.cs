@@ -1,6 +1,5 @@
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.Common.Playback.Managers;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.UI.Cell;
 using System;

@@ -1,14 +1,9 @@
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Security;
-using Dranetia.Phoenix.Common.Security.Exceptions;
-using Dranetia.Phoenix.Common.Windows.Extensions;
 using Dranetia.Phoenix.DataTypes.Streaming;
-using Dranetia.Phoenix.Interfaces.Network;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Exports;
 using Dranetia.Phoenix.UI.Tab.SyncPlayback;
 using Dranetia.Phoenix.UI.Tab.SyncPlayback.Notification;
-using Dranetia.Phoenix.UI.Tucson.EventMonitor;
 using Dranetia.Serenity.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -18,7 +13,6 @@ using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Events;
 using Dranetia.Serenity.Interfaces.Custom;
 using PlayParameter = Dranetia.Phoenix.DataTypes.Streaming.PlayParameter;
-using Dranetia.Phoenix.UI.Security;
 using Dranetia.Phoenix.Common;
 
 

@@ -7,7 +7,6 @@ using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.Common.Playback.Managers;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Serenity.Interfaces;

@@ -3,15 +3,10 @@ using System.Threading.Tasks;
 using Functional.Option;
 using NodaTime;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.Playback.State;
-using Dranetia.Phoenix.UI.PluginHost.Constants;
 using Dranetia.Phoenix.UI.Tucson;
 using Dranetia.Phoenix.UI.Tucson.Core;
-using Dranetia.Phoenix.UI.Tab.OpsCenter.Tabs.Investigation;
 using Dranetia.Phoenix.Interfaces;
-using Dranetia.Phoenix.UI.Tucson.StateMachine.Primitives;
 using System;
-using Dranetia.Phoenix.UI.Tucson.StateMachine.Primitives.Handlers;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

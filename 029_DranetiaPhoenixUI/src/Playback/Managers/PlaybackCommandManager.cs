@@ -13,8 +13,9 @@ using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Tab.CollabTab;
 using Dranetia.Phoenix.UI.Util.Keyboard;
 using System.Threading.Tasks;
-using Dranetia.Phoenix.UI.Controls.Collaboration;
 using Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests;
+using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.UI.Core;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

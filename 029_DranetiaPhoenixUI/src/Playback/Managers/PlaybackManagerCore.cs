@@ -25,7 +25,6 @@ using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Cell.Playback;
 using Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests;
 using Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests.Decorators;
-using Dranetia.Phoenix.UI.Playback.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

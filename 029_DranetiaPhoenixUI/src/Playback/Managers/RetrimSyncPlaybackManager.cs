@@ -3,16 +3,9 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Constants;
-using Dranetia.Phoenix.Common.Overlays;
 using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.Interfaces.Shared.Controls;
-using Dranetia.Phoenix.Services;
-using Dranetia.Phoenix.Shared.Reactive.Services.Video;
 using Dranetia.Phoenix.UI.Exports;
-using Dranetia.Phoenix.Common.NodaTime;
-using Dranetia.Phoenix.Common.Playback.Managers;
-using Dranetia.Phoenix.Common.Playback.State;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.Common.Playback.Managers;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.Common.Threading;

@@ -1,17 +1,12 @@
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.Config;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Events;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.Common.Playback.DataSource;
-using Dranetia.Phoenix.Common.Playback.Managers;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Serialization.Serenity;
 using Dranetia.Phoenix.DataTypes;
 using Dranetia.Phoenix.DataTypes.Extensions;
 using Dranetia.Phoenix.UI.Cell;
-using Dranetia.Phoenix.UI.Extensions;
 using Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests;
 using Dranetia.Phoenix.UI.Properties;
 using Dranetia.Phoenix.UI.Tab.SyncPlayback;
@@ -28,9 +23,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DataTypes.Streaming;
-using Dranetia.Phoenix.DataTypes.Options;
-using Dranetia.Phoenix.DataTypes.Requests;
-using Dranetia.Phoenix.DataTypes.VideoControllerDomain;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

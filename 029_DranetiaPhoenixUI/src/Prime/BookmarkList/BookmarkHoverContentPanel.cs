@@ -1,12 +1,13 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.UI.Playback.Bookmarks;
 using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.UI.Core.Components.Panels;
 
 namespace Dranetia.Phoenix.UI.Prime.BookmarkList
 {

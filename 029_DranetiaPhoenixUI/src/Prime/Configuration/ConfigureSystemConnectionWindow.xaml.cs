@@ -4,10 +4,8 @@ using System.Windows.Markup;
 using System.ComponentModel;
 
 using Dranetia.Phoenix.Common.Dialogs;
-using Dranetia.Phoenix.Common.UI;
 
 using ValidationHelper = System.ComponentModel.DataAnnotations.Validator;
-using Dranetia.Phoenix.UI.Tucson.Styles.Controls;
 
 namespace Dranetia.Phoenix.UI.Prime.Configuration
 {

@@ -9,7 +9,8 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
     using System.Runtime.Serialization;
     using System.Threading.Tasks;
     using GalaSoft.MvvmLight.Command;
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Resolution;
     using Dranetia.Phoenix.Common.Components;
     using Dranetia.Phoenix.Common.Dialogs;
     using Dranetia.Phoenix.Common.Extensions;

@@ -6,7 +6,7 @@ using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Resources;
 
 namespace Dranetia.Phoenix.UI.Prime.Configuration

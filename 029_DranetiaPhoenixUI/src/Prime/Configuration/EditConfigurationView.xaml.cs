@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.UI.Interfaces.Prime.Collections;
 
 namespace Dranetia.Phoenix.UI.Prime.Configuration
 {

@@ -14,7 +14,6 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
     using Common.Logging;
     using Common.Resources;
     using Tucson.Core.Messages;
-    using Common.Utils;
     using System.Linq;
     using Serenity.Exceptions;
     using Serenity.Interfaces.Transport;
@@ -25,7 +24,8 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
     using UI.Util;
     using ViewModel;
     using System.Diagnostics;
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Resolution;
     using Common.Interfaces;
     using Common.Util;
 

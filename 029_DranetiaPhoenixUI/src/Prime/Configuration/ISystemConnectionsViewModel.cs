@@ -1,9 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Command;
-using Dranetia.Phoenix.Common.IO;
 using Dranetia.Phoenix.UI.Login;
-using Dranetia.Phoenix.UI.Login.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using System.Collections;
 

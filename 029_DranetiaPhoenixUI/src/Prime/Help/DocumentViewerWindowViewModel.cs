@@ -6,13 +6,8 @@ using System.Windows.Xps.Packaging;
 using System.IO;
 using System.Windows;
 
-using Dranetia.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Services.Inventory;
-using Dranetia.Phoenix.Services.Inventory.Search;
-using Dranetia.Phoenix.Services.Userstorage.Profiler;
-using Dranetia.Phoenix.UI.Analytics;
 using Dranetia.Phoenix.UI.Core.Commands;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Playback;

@@ -2,7 +2,6 @@
 
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.UI.Messages;
-using Dranetia.Phoenix.UI.Prime.LogViewer;
 using Dranetia.Phoenix.UI.Prime.PopupMenu;
 using Dranetia.Phoenix.UI.View;
 using System.Windows;

@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.UI.Prime.PopupMenu;

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using Dranetia.Phoenix.Common.UI.Events;
-using Dranetia.Phoenix.UI.Exports.Components;
 using Dranetia.Phoenix.UI.Properties;
 using Dranetia.Phoenix.UI.Tab.Navigation;
 

@@ -5,11 +5,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using static Dranetia.Phoenix.UI.Prime.ScreenArranger.Resources.Strings;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Converters;
 using System.Globalization;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
 {

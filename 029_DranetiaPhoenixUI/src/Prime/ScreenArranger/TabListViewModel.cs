@@ -19,13 +19,11 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Communication;
 using Dranetia.Phoenix.DataTypes;
-using Dranetia.Phoenix.UI.Commands;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Playback;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Tab.Messages;
-using Dranetia.Phoenix.UI.Tab.TabDefinition.Component;
 using Dranetia.Phoenix.UI.Tab.TabMode;
 using Dranetia.Phoenix.UI.Tab.TrafficXpertTab;
 using Dranetia.Phoenix.UI.Util;
@@ -33,8 +31,6 @@ using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.Util.Messages;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Interfaces.Custom;
-using Dranetia.Serenity.Interfaces.Security;
-using Dranetia.Serenity.Interfaces.VideoInput;
 using ISecurityManager = Dranetia.Phoenix.Shared.Util.ISecurityManager;
 
 namespace Dranetia.Phoenix.UI.Prime.ScreenArranger

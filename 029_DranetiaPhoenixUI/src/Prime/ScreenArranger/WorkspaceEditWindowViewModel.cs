@@ -11,7 +11,6 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.MVVM;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Tab;
@@ -19,8 +18,6 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.Keyboard;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Interfaces.Custom;
-using static Dranetia.Phoenix.UI.Prime.ScreenArranger.Resources.Strings;
-using static Dranetia.Phoenix.UI.Prime.ScreenArranger.Constants.Constants;
 using Dranetia.Phoenix.Shared.Util;
 
 namespace Dranetia.Phoenix.UI.Prime.ScreenArranger

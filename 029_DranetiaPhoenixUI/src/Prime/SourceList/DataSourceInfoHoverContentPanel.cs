@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Cell;
@@ -7,6 +7,7 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Interfaces;
 using System;
 using System.Windows;
+using Dranetia.Phoenix.UI.Core.Components.Panels;
 
 namespace Dranetia.Phoenix.UI.Prime.SourceList
 {
@@ -44,7 +45,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
 
         static DataSourceInfoHoverContentPanel()
         {
-            _factory = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Microsoft.Practices.Unity.IUnityContainer>().Resolve<IHoverContentPanelViewModelFactory>();
+            _factory = CommonServiceLocator.ServiceLocator.Current.GetInstance<Unity.IUnityContainer>().Resolve<IHoverContentPanelViewModelFactory>();
             DefaultStyleKeyProperty.OverrideMetadata(typeof(DataSourceInfoHoverContentPanel), new FrameworkPropertyMetadata(typeof(DataSourceInfoHoverContentPanel)));
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GalaSoft.MvvmLight.Messaging;
-using Dranetia.Phoenix.UI.Tucson.SourceList;
 
 namespace Dranetia.Phoenix.UI.Prime.SourceList
 {

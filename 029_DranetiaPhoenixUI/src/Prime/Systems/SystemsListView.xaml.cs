@@ -5,7 +5,7 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.UI.View;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
+using Unity;
 
 #endregion
 

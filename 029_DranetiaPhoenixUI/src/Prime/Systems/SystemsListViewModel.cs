@@ -13,7 +13,8 @@ namespace Dranetia.Phoenix.UI.Prime.Systems
     using GalaSoft.MvvmLight.Command;
     using GalaSoft.MvvmLight.Messaging;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Resolution;
 
     using Dranetia.Phoenix.Common;
     using Dranetia.Phoenix.Common.Extensions;
@@ -28,13 +29,11 @@ namespace Dranetia.Phoenix.UI.Prime.Systems
     using Dranetia.Phoenix.UI.Login.PostLoginChecks;
     using Dranetia.Phoenix.UI.Messages;
     using Dranetia.Phoenix.UI.Prime.Configuration;
-    using Dranetia.Phoenix.UI.Prime.Main;
     using Dranetia.Phoenix.UI.Tucson.Core.Configuration;
     using Dranetia.Phoenix.UI.Util;
     using Dranetia.Phoenix.UI.Util.WindowManager;
     using Dranetia.Phoenix.UI.ViewModel;
     using Dranetia.Serenity;
-    using Dranetia.Serenity.API;
 
     using SystemConfigurationModel = Dranetia.Phoenix.UI.Login.SystemConfigurationModel;
 

@@ -19,6 +19,7 @@ using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Interfaces;
 using SystemModel = Dranetia.Phoenix.Common.Model.SystemModel;
 using Dranetia.Phoenix.Common.Converters;
+using Dranetia.Phoenix.Common.Windows.Registry;
 
 namespace Dranetia.Phoenix.UI.Prime.User
 {

@@ -5,7 +5,6 @@ using Dranetia.Phoenix.Interfaces.User;
 using Dranetia.Serenity.Interfaces;
 using System.Collections.Generic;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Extensions.User;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Media.Animation;
 using Dranetia.Phoenix.Interfaces.Tooltip;

@@ -1,7 +1,6 @@
 #region
 
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Extensions.User;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Interfaces.Tooltip;
 using Dranetia.Phoenix.Interfaces.User;

@@ -4,7 +4,6 @@ using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.Services.Time;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;

@@ -8,7 +8,6 @@ using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Windows;
-using Dranetia.Phoenix.Interfaces.Services;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Prime.Configuration;
@@ -18,7 +17,7 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Transport;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Interfaces.User;
 
 namespace Dranetia.Phoenix.UI.Prime.User

@@ -12,19 +12,15 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Services;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.Interfaces.System;
-using Dranetia.Phoenix.Interfaces.System.Setup;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Messages;
-using Dranetia.Phoenix.UI.Services.SystemServices;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.WindowManager;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Interfaces;
 using System.Timers;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Interfaces.Time.Configuration;
 
 namespace Dranetia.Phoenix.UI.Services.LicenseChecker
 {

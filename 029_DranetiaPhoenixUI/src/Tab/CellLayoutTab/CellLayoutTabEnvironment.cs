@@ -13,7 +13,6 @@ using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Monitors;
 using Dranetia.Phoenix.PluginHost.Host;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.UI.Tab.TabManagement.Layout;
 using Dranetia.Phoenix.UI.Prime.Salvo.SavedViews;
 using Dranetia.Phoenix.UI.Tab.SyncPlayback;
 

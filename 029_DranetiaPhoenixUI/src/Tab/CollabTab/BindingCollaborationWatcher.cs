@@ -1,6 +1,7 @@
 using Dranetia.Phoenix.Common;
 using System;
 using System.Runtime.CompilerServices;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Tab.CollabTab
 {

@@ -10,8 +10,6 @@ using Dranetia.Phoenix.Interfaces.User;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.ClientPush;
 using Dranetia.Phoenix.UI.Login;
-using Dranetia.Phoenix.UI.Serenity.Events.Custom.Resources;
-using Dranetia.Phoenix.UI.Serenity.Interfaces;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.Keyboard;
 using Dranetia.Serenity.Interfaces;
@@ -24,7 +22,6 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using IServiceLocator = Dranetia.Phoenix.Services.IServiceLocator;
 
 namespace Dranetia.Phoenix.UI.Tab.CollabTab
 {

@@ -22,7 +22,6 @@ using Dranetia.Phoenix.UI.Playback;
 using Dranetia.Phoenix.UI.Playback.Clips;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.Properties;
-using Dranetia.Phoenix.UI.T618.Decoder;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Serenity.Interfaces;

@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;
-using Dranetia.Phoenix.UI.Vms;
 
 namespace Dranetia.Phoenix.UI.Tab.Investigation
 {

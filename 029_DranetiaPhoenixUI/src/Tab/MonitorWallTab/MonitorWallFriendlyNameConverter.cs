@@ -5,7 +5,7 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.UI.Login;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dranetia.Serenity.Interfaces.Custom;
 
 namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Commands;
-using Dranetia.Phoenix.Common.Components.MonitorWallDesignerControl;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Common.Interfaces;
@@ -14,8 +13,6 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Interfaces.Monitor;
-using Dranetia.Phoenix.Serenity.Repository.RS2;
-using Dranetia.Phoenix.Shared.MonitorWalls;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Messages;
@@ -29,6 +26,7 @@ using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Utils;
+using MonitorModel = Dranetia.Phoenix.Common.Model.MonitorModel;
 
 namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Dranetia.Phoenix.Common.Components.MonitorWallDesignerControl;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.ViewModel;
 

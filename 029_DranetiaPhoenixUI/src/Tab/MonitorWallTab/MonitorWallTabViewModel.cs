@@ -10,22 +10,20 @@ using GalaSoft.MvvmLight.Messaging;
 using GongSolutions.Wpf.DragDrop;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Commands;
-using Dranetia.Phoenix.Common.Components.MonitorWallDesignerControl;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Phoenix.Interfaces.Cell;
 using Dranetia.Phoenix.Interfaces.Monitor;
 using Dranetia.Phoenix.Interfaces.Streaming;
-using Dranetia.Phoenix.PluginHost.Extensions;
 using Dranetia.Phoenix.UI.Monitors;
 using Dranetia.Phoenix.UI.Tab.Capabilities;
 using Dranetia.Phoenix.UI.Tab.MonitorWallTab.Capabilities;
 using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
 using Dranetia.Phoenix.UI.Util;
+using MonitorModel = Dranetia.Phoenix.Common.Model.MonitorModel;
 
 namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab
 {

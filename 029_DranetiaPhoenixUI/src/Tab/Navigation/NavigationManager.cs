@@ -11,31 +11,20 @@ using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.PluginHost;
-using Dranetia.Phoenix.Shared.RequestAndResult;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Cell;
-using Dranetia.Phoenix.UI.Exceptions.Messages;
 using Dranetia.Phoenix.UI.FullScreen;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Prime.SourceList;
-using Dranetia.Phoenix.UI.Shared.Messages;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Tab.Messages;
-using Dranetia.Phoenix.UI.File;
-using Dranetia.Phoenix.UI.Profile;
 using Dranetia.Phoenix.UI.ViewModel;
-using Dranetia.Phoenix.UI.Visualization;
-using Dranetia.Common;
 using Dranetia.Serenity.Resources.Custom.Messages;
-using Dranetia.Serenity.Resources.Custom.RequestsAndResults;
-using Dranetia.Serenity.Resources.Custom.RequestsAndResults.Giraffe;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
-using Dranetia.Serenity.Custom;
-using Dranetia.Serenity.Core;
 
 namespace Dranetia.Phoenix.UI.Tab.Navigation
 {

@@ -14,8 +14,6 @@ using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.UI.Cell;
-using Dranetia.Phoenix.UI.Popups;
-using Dranetia.Phoenix.Application.Interfaces;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

@@ -1,7 +1,4 @@
 using Dranetia.Phoenix.Common.Collections;
-using Dranetia.Phoenix.Common.Configuration;
-using Dranetia.Phoenix.Common.Dragon;
-using Dranetia.Phoenix.Common.Dragon.DragonEvent;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;

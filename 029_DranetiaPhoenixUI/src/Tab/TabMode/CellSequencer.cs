@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.UI.Prime.Video;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

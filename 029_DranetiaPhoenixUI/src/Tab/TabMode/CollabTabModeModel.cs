@@ -2,12 +2,7 @@ using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.ViewModel;
-using Dranetia.Phoenix.UI.Batch;
 using Dranetia.Phoenix.UI.Cell;
-using Dranetia.Phoenix.UI.Grid;
-using Dranetia.Phoenix.UI.Prime.Video;
-using Dranetia.Phoenix.UI.Prime.Video.Grid;
-using Dranetia.Phoenix.UI.Tab.TabMode.TabModeHeaders;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.UI.Core.Tucson;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

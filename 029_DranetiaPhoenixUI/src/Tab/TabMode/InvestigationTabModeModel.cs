@@ -1,20 +1,9 @@
 using Dranetia.Phoenix.Common;
 using System.Runtime.Serialization;
-using Dranetia.Phoenix.Communication.Playback;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.Common.Tasks;
-using Dranetia.Phoenix.UI.Grid;
-using Dranetia.Phoenix.Common.Navigation;
-using Dranetia.Phoenix.UI.Prime.Video;
 using Newtonsoft.Json;
-using Dranetia.Phoenix.UI.Prime.PrimeApp;
 using System.Xml.Serialization;
-using Dranetia.Phoenix.UI.Prime.Video.Grid;
-using Dranetia.Phoenix.UI.TabMode.Expanded;
-using Dranetia.Phoenix.Common.Dragon;
 using Dranetia.Phoenix.Common.ViewModel;
-using Dranetia.Phoenix.Common.ErrorHandling;
-using Dranetia.Phoenix.UI.Batch;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

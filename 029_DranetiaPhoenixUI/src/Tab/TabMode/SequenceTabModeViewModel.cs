@@ -14,7 +14,6 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DataTypes.Video;
-using Dranetia.Phoenix.Interfaces.Cell;
 using Dranetia.Phoenix.Interfaces.Streaming;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Cell;
@@ -24,6 +23,7 @@ using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
+using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

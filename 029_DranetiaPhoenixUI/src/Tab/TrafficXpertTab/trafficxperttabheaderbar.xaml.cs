@@ -2,11 +2,6 @@ using Dranetia.Phoenix.Common.Components.Buttons;
 using Dranetia.Phoenix.Common.Converters;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Security;
-using Dranetia.Phoenix.Shared.Configuration;
-using Dranetia.Phoenix.Shared.Licensing;
-using Dranetia.Phoenix.UI.Extensions;
-using Dranetia.Phoenix.UI.Media.Stream;
 using Dranetia.Phoenix.UI.Tab.Toolbar;
 using System;
 using System.Linq;
@@ -14,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.Common.Messages;
-using Dranetia.Phoenix.UI.WorkspaceWindow.Stage.Mode;
 
 namespace Dranetia.Phoenix.UI.Tab.TrafficXpertTab
 {

@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Messaging;
-using Dranetia.Phoenix.UI.Layouts;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Prime;
 using Dranetia.Phoenix.UI.Tab;

@@ -4,9 +4,9 @@ using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Resources.Requests;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Newtonsoft.Json;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Dranetia.Phoenix.UI.Util.LocalDataObjects
 {

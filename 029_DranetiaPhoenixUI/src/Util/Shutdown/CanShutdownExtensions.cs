@@ -1,4 +1,3 @@
-using Dranetia.Serenity.Util.Shutdown;
 
 namespace Dranetia.Phoenix.UI.Util.Shutdown
 {

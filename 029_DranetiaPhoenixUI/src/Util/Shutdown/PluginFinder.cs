@@ -13,9 +13,6 @@ using Dranetia.Phoenix.Interfaces;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
-using Dranetia.Serenity.Plugin.Common;
-using Dranetia.Serenity.Plugin.ViewModels;
-using Dranetia.Serenity.Plugins;
 
 namespace Dranetia.Phoenix.UI.Util.Shutdown
 {

@@ -21,11 +21,10 @@ namespace Dranetia.Phoenix.UI.Util.Shutdown
 
     using GalaSoft.MvvmLight.Messaging;
 
-    using Interfaces.Cell;
     using Interfaces.Plugins;
     using Interfaces.Streaming;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Dranetia.Phoenix.DataTypes.Extensions;
     using Dranetia.Phoenix.UI.Cell;
@@ -58,14 +57,14 @@ namespace Dranetia.Phoenix.UI.Util.Shutdown
         private IWorkspaceManager _workspaceManager;
 
         private readonly ConcurrentDictionary<ShutdownTask, bool> _queuedTasks;
-        private readonly SwappableQueue<ShutdownTask> _swappableQueue;
+        private readonly Dranetia.Phoenix.Common.Collections.SwappableQueue<ShutdownTask> _swappableQueue;
         private readonly TaskScheduler _addTaskScheduler;
 
         #endregion Private Members
 
         #region Protected Members
 
-        protected readonly BlockingSwappableCollection<ShutdownTask> _pendingTasks;
+        protected readonly Dranetia.Phoenix.Common.Collections.BlockingSwappableCollection<ShutdownTask> _pendingTasks;
         private CancellationTokenSource _taskLoopCancellationSource;
         #endregion
 
@@ -83,8 +82,8 @@ namespace Dranetia.Phoenix.UI.Util.Shutdown
             _workstationDataRepository = workstationDataRepository;
             _pluginFinder = pluginFinder;
             _queuedTasks = new ConcurrentDictionary<ShutdownTask, bool>();
-            _swappableQueue = new SwappableQueue<ShutdownTask>();
-            _pendingTasks = new BlockingSwappableCollection<ShutdownTask>(_swappableQueue);
+            _swappableQueue = new Dranetia.Phoenix.Common.Collections.SwappableQueue<ShutdownTask>();
+            _pendingTasks = new Dranetia.Phoenix.Common.Collections.BlockingSwappableCollection<ShutdownTask>(_swappableQueue);
             _addTaskScheduler = new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler;
             _taskLoopCancellationSource = new CancellationTokenSource();
 

@@ -25,7 +25,6 @@ using Dranetia.Phoenix.UI.Prime;
 using Dranetia.Phoenix.UI.Prime.Configuration;
 using Dranetia.Phoenix.UI.Prime.Help;
 using Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher;
-using Dranetia.Phoenix.UI.Prime.Salvo.SavedViewWindow;
 using Dranetia.Phoenix.UI.Prime.SourceList;
 using Dranetia.Phoenix.UI.Prime.User;
 using Dranetia.Phoenix.UI.Properties;

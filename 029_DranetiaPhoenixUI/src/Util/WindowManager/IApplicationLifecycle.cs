@@ -6,7 +6,6 @@ using System.Windows;
 
 namespace Dranetia.Phoenix.UI.Util.WindowManager
 {
-    using PluginHost.Custom;
 
     /// <summary>
     /// Application start-up, exit and export cancellation.

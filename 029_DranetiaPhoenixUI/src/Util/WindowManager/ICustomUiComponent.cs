@@ -4,7 +4,6 @@ using Dranetia.Phoenix.UI.Alerts;
 using Dranetia.Phoenix.UI.Cell.Ptz;
 using Dranetia.Phoenix.UI.Dialogs;
 using Dranetia.Phoenix.UI.Login;
-using Dranetia.Phoenix.UI.Plugin;
 using Dranetia.Phoenix.UI.Prime;
 using Dranetia.Phoenix.UI.Prime.Configuration;
 using Dranetia.Phoenix.UI.Prime.SourceList;
@@ -24,7 +23,6 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
 {
     using Exports;
     using Tab.MonitorWallTab;
-    using Dranetia.Phoenix.UI.DevicePlanner.Menu;
     using Dranetia.Serenity.Messages;
 
     /// <summary>

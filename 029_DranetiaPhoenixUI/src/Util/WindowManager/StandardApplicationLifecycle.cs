@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Communication.Client;
 using Dranetia.Phoenix.UI.Exports;
 using Dranetia.Phoenix.UI.Login;

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Extensions.VisualExtensions;
+using static Dranetia.Phoenix.Common.Extensions.VisualExtensions;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Prime;
 using Dranetia.Phoenix.UI.Tab;

@@ -4,7 +4,6 @@ using System.Runtime.Caching;
 using System.Windows;
 using System.Windows.Interop;
 using Dranetia.Phoenix.Common.Windows;
-using Dranetia.Phoenix.PluginHost.Services.WindowManager;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.UI.Util.WindowManager;
 using System.Windows.Threading;

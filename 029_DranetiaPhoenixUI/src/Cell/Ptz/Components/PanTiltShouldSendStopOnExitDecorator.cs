@@ -7,8 +7,7 @@ using System.Windows;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.Interfaces.Ptz;
-using Dranetia.Phoenix.UI.Behaviors;
-using Dranetia.Phoenix.UI.KillFrame;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 {

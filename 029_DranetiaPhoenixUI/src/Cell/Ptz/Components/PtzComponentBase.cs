@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Functional.Option;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 {

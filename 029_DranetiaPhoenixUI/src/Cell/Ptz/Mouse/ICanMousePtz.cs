@@ -4,11 +4,9 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.Interfaces.Dimensions;
-using Dranetia.Phoenix.UI.Cell.Mouse;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Cell.Ptz.Mouse.Capabilities;
 using Dranetia.Phoenix.UI.Tucson.Core;
-using Dranetia.Phoenix.UI.Tucson.Views;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Mouse
 {

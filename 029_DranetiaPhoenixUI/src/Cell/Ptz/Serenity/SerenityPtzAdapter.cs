@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
-using Dranetia.Phoenix.DataTypes.Ptz.Patterns;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Dranetia.Phoenix.Interfaces.Units;

@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows;
 using System.ComponentModel;
 using System.Windows.Input;
-using Dranetia.Phoenix.UI.Converters;
 using Dranetia.Phoenix.UI.Tab.Investigation;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Logging;

@@ -1,7 +1,6 @@
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.UI.Core.Cell.ViewModels;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.Tab.Investigation;
 using System;

@@ -2,8 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.Common.Playback.Managers;
-using Dranetia.Phoenix.Common.Playback.Scrubber.ViewModel;
 using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl

@@ -1,10 +1,10 @@
 using System;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Interfaces;
-using Dranetia.Phoenix.Common.Playback.Scrubber.ViewModel;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.UI.Cell.Playback;
 using Dranetia.Phoenix.UI.Playback.Managers;
+using Dranetia.Phoenix.Common.Playback;
 
 namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
 {

@@ -1,4 +1,5 @@
 using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Phoenix.Common.Windows.Registry;
 
 namespace Dranetia.Phoenix.UI.Login.WindowsPerformanceSettings.Options
 {

@@ -7,7 +7,6 @@ using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.DataTypes.Streaming;
-using Dranetia.Phoenix.Serialization.Serenity;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Tucson;
 

@@ -6,7 +6,6 @@ using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.UI.Cell;
 using System;
 using Dranetia.Phoenix.DataTypes.Extensions;
-using Dranetia.Phoenix.DataTypes.Options;
 using Dranetia.Phoenix.UI.Tucson;
 using Dranetia.Phoenix.DataTypes.Streaming;
 

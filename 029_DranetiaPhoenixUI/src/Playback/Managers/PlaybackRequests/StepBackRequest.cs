@@ -5,6 +5,7 @@ using NodaTime;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Interfaces.Streaming;
 using Dranetia.Phoenix.UI.Tucson.Core;
+using Dranetia.Phoenix.UI.Util;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests
 {

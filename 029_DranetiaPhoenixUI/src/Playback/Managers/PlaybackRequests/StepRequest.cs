@@ -9,6 +9,7 @@ using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.Interfaces.Streaming;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Tucson.Core;
+using Dranetia.Phoenix.UI.Util;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests
 {

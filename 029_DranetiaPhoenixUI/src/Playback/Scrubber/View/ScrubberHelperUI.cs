@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.Common.Playback.Scrubber.View;
 using Dranetia.Phoenix.UI.Playback.Scrubber.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Playback.Scrubber.View

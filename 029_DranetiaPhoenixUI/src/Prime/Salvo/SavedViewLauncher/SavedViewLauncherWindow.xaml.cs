@@ -2,24 +2,14 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Dranetia.Phoenix.Common.Cube.Model.v4;
-using Dranetia.Phoenix.Common.Cube.Salvo;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Option;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Phoenix.Common.Input;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Common.Model.Salvo;
-using Dranetia.Phoenix.Common.Model.Salvo.Destinations;
-using Dranetia.Phoenix.Common.Notifications.v1;
-using Dranetia.Phoenix.UI.Prime.Salvo.ViewSelector;
-using Dranetia.Phoenix.UI.Prime.Scheduling;
-using Dranetia.Phoenix.UI.Tucson.Messaging;
 using Dranetia.Phoenix.UI.View;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
 {

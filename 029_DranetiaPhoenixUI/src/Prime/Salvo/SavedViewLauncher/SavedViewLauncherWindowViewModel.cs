@@ -14,7 +14,6 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Prime.Salvo.Models;
-using Dranetia.Phoenix.UI.Prime.Salvo.Models.CommandMessages;
 using Dranetia.Phoenix.UI.Prime.Salvo.SavedViews;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.ViewModel;

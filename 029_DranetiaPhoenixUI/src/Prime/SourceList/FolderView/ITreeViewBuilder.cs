@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Dranetia.Phoenix.Common.Configuration.Settings;
-using Dranetia.Phoenix.Common.Enums;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Enums;
 

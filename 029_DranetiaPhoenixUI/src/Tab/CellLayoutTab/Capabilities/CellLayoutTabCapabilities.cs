@@ -6,13 +6,11 @@ using System;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.Tab.SyncPlayback;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.DataTypes.PTZ;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.Interfaces.Streaming;
 using Dranetia.Phoenix.UI.Alerts;
 using Dranetia.Phoenix.UI.Tab.Capabilities;
 using Dranetia.Phoenix.UI.Tab.CellLayoutTab;
-using Dranetia.Phoenix.UI.Tab.Naming;
 using Dranetia.Phoenix.UI.Playback.Bookmarks;
 using Dranetia.Serenity.Interfaces.Custom;
 

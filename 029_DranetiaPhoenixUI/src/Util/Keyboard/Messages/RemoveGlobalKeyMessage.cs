@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.UI.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Util.Keyboard.Messages

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Serenity.Exceptions;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Mouse.Capabilities
 {

@@ -8,7 +8,6 @@ using Dranetia.Phoenix.UI.Util;
 using Keyboard = Dranetia.Phoenix.UI.Util.Keyboard;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Interfaces.Ptz;
-using Dranetia.Phoenix.UI.Util.UserPlaybackData;
 using System.Windows.Media.Animation;
 using System.Reactive.Concurrency;
 using System.Threading.Tasks;

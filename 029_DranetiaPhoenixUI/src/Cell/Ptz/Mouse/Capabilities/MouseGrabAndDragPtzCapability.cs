@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Util;
-using Dranetia.Phoenix.UI.Util.UserPlaybackData;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Mouse.Capabilities
 {

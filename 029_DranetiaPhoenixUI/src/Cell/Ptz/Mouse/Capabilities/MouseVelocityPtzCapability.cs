@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Util;
-using Dranetia.Phoenix.UI.Util.UserPlaybackData;
 using Dranetia.Phoenix.Common.Logging;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Mouse.Capabilities

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Dranetia.Phoenix.UI.Util.UserPlaybackData;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Mouse.Capabilities
 {
