@@ -4,6 +4,7 @@ using Dranetia.Phoenix.UI.Tucson;
 using Dranetia.Phoenix.UI.Util;
 using Option;
 using Functional.Option;
+using Dranetia.Phoenix.UI.Alerts;
 
 namespace Dranetia.Phoenix.UI.Alerts
 {

@@ -3,6 +3,7 @@ using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Interfaces.Custom;
+using Dranetia.Phoenix.UI.Cell;
 
 namespace Dranetia.Phoenix.UI.Cell.Helpers
 {

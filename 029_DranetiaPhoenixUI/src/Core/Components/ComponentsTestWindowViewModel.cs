@@ -53,6 +53,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
+using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Core.Components
 {

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Disposables;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.UI.Tab;
 
 namespace Dranetia.Phoenix.UI.Tab.CollabTab
 {

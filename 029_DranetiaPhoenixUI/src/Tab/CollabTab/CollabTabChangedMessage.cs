@@ -1,5 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using System;
+using Dranetia.Phoenix.UI.Tab;
 
 namespace Dranetia.Phoenix.UI.Tab.CollabTab
 {

@@ -23,6 +23,7 @@ using Dranetia.Phoenix.UI.Tab.MonitorWallTab.Capabilities;
 using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
 using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.UI.Tab;
 using MonitorModel = Dranetia.Phoenix.Common.Model.MonitorModel;
 
 namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab

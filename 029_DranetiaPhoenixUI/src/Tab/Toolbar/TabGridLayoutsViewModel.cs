@@ -7,6 +7,7 @@ using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.Shutdown;
+using Dranetia.Phoenix.UI.Tab;
 
 namespace Dranetia.Phoenix.UI.Tab.Toolbar
 {

@@ -1,5 +1,6 @@
 using Dranetia.Phoenix.UI.Tab.TabMode;
 using Dranetia.Phoenix.UI.ViewModel;
+using Dranetia.Phoenix.UI.Tab;
 
 namespace Dranetia.Phoenix.UI.Tab.TrafficXpertTab
 {

@@ -2,6 +2,7 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Serenity.Interfaces;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.LinkedPtz
 {
