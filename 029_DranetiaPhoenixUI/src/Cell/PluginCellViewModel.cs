@@ -24,6 +24,7 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.PluginHost.Host;
 using Dranetia.Phoenix.UI.PluginHost;
 using Dranetia.Serenity.Interfaces.Custom;
+using Dranetia.Phoenix.UI.Cell;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

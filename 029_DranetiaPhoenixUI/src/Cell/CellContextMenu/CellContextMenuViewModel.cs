@@ -38,6 +38,7 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
+using Dranetia.Phoenix.UI.Cell;
 using StreamError = Dranetia.Phoenix.DataTypes.Streaming.StreamError;
 
 namespace Dranetia.Phoenix.UI.Cell.CellContextMenu

@@ -27,6 +27,7 @@ using Dranetia.Phoenix.Interfaces.Streaming;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.UI.Cell;
 
 namespace Dranetia.Phoenix.UI.Cell.Plugin {
   /// <summary>

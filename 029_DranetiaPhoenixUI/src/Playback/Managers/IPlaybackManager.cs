@@ -7,6 +7,7 @@ using Dranetia.Serenity.Interfaces.Custom;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 using PlayParameter = Dranetia.Phoenix.DataTypes.Streaming.PlayParameter;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers

@@ -10,6 +10,7 @@ using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 using Timer = System.Timers.Timer;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers

@@ -16,6 +16,7 @@ using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Tab.CollabTab;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources.Custom;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

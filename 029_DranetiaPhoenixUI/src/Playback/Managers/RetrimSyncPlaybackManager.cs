@@ -6,6 +6,7 @@ using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.UI.Exports;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

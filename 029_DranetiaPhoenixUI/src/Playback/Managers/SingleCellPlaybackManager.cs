@@ -1,6 +1,7 @@
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

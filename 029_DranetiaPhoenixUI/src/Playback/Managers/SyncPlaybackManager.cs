@@ -23,6 +23,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DataTypes.Streaming;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

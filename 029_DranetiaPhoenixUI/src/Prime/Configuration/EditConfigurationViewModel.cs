@@ -28,6 +28,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
     using Unity.Resolution;
     using Common.Interfaces;
     using Common.Util;
+    using Dranetia.Phoenix.Common.Interfaces;
 
     [DebuggerDisplay("ws id : {WorkstationId}")]
     public class EditConfigurationViewModel : SeViewModelBase, IEditConfigurationViewModel

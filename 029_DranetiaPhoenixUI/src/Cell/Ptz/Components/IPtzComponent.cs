@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 {

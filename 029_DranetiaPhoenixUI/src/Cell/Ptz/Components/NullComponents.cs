@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Interfaces.Ptz;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 {

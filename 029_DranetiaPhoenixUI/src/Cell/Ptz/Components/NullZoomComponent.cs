@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using Dranetia.Phoenix.Interfaces.Ptz;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 {

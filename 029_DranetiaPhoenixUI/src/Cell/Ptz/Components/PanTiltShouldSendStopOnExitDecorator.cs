@@ -8,6 +8,7 @@ using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 {

@@ -5,6 +5,7 @@ using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Functional.Option;
 using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 {

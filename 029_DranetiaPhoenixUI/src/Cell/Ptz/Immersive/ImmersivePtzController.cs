@@ -15,6 +15,7 @@ using Dranetia.Phoenix.UI.Tucson.Core.Immersive;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources.Custom;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Immersive
 {

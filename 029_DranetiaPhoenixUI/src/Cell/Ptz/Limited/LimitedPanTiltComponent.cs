@@ -6,6 +6,7 @@ using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.UI.Cell.Notification;
 using Dranetia.Phoenix.UI.Cell.Ptz.Components;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Limited
 {

@@ -10,6 +10,7 @@ using System;
 using System.Threading.Tasks;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Serenity

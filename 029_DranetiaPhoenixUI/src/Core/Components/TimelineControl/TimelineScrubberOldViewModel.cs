@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 
 namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
 {
