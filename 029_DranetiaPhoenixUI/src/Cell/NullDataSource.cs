@@ -226,5 +226,34 @@ namespace Dranetia.Phoenix.UI.Cell
             // Returns null rather than an empty list, unlike the other list queries here.
             return Task.FromResult<List<ISerAnalyticSession>>(null);
         }
+
+        public ISerAnalyticConfigs EmbeddedAnalyticConfigs => null;
+
+        public int PruningThreshold { get; set; }
+
+        public Task EnsurePtzCapabilitiesAreAccurate()
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task<ISerConfigPtz> GetConfigPtzAsync()
+        {
+            return Task.FromResult<ISerConfigPtz>(null);
+        }
+
+        public Task<ISerConfigSmartCompression> GetConfigSmartCompressionAsync()
+        {
+            return Task.FromResult<ISerConfigSmartCompression>(null);
+        }
+
+        public Task<List<ISerConfigVideoEncoding>> GetConfigVideoEncodingsAsync()
+        {
+            return Task.FromResult(new List<ISerConfigVideoEncoding>());
+        }
+
+        public Task<Dranetia.Serenity.Resources.SerResourceRels> GetVideoRels()
+        {
+            return Task.FromResult<Dranetia.Serenity.Resources.SerResourceRels>(null);
+        }
     }
 }

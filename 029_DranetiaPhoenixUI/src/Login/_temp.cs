@@ -791,6 +791,83 @@ namespace Dranetia.Phoenix.UI.Login
             throw new NotImplementedException();
         }
 
+        public bool HasManageFilesPermission
+        {
+            get;
+            private set;
+        }
+
+        public Task<bool> HasAdminPermission()
+        {
+            return Task.FromResult(false);
+        }
+
+        public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime()
+        {
+            // No server, so no known difference.
+            return Task.FromResult<TimeSpan?>(null);
+        }
+
+        public Task<object> GetAvailableReportTemplatesAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<object> GetDataSourcesByParams(Dictionary<string, string> parameters)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerDiscovery> GetDiscovery()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<object> GetEmptyDrawingsCollection()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerConfigEvent> GetEventConfig()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerExports> GetExportsAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerFiles> GetFilesAsync(string name)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerReportTemplates> GetReportTemplatesAsync(object arg0 = default)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerReports> GetReportsAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerFiles> GetSerFilesAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback)
+        {
+            throw new NotImplementedException();
+        }
+
         #endregion ISerSystem interface implementation
 
     }
