@@ -9,11 +9,11 @@ namespace Dranetia.Serenity.Interfaces
 
         string DataSourceId { get; }
 
-        StorageSource DataStorageSource { get; }
+        StorageSource? DataStorageSource { get; }
 
-        object EndTime { get; }
+        System.DateTime EndTime { get; }
 
-        object StartTime { get; }
+        System.DateTime StartTime { get; }
 
         string DataSourceName { get; }
 
