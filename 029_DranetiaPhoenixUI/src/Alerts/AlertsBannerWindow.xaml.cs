@@ -3,7 +3,6 @@ using System.Windows.Data;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.PerMonitorDpi;
 using Dranetia.Phoenix.Common.Windows;
-using Dranetia.Phoenix.UI.Alerts;
 
 namespace Dranetia.Phoenix.UI.Alerts
 {

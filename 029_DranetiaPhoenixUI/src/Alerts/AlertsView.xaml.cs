@@ -4,7 +4,6 @@ using Dranetia.Phoenix.UI.Tucson;
 using Dranetia.Phoenix.UI.Util;
 using Option;
 using Functional.Option;
-using Dranetia.Phoenix.UI.Alerts;
 
 namespace Dranetia.Phoenix.UI.Alerts
 {

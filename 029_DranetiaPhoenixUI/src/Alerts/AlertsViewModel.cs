@@ -22,7 +22,6 @@ using Dranetia.Serenity;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources.Custom.Messages;
 using Functional.Option;
-using Dranetia.Phoenix.UI.Alerts;
 using static Dranetia.Phoenix.Common.Logging.Log;
 
 namespace Dranetia.Phoenix.UI.Alerts

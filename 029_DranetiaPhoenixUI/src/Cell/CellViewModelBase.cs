@@ -57,7 +57,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.PluginHost;
-using Dranetia.Phoenix.UI.Cell;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

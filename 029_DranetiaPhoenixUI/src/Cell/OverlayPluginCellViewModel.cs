@@ -8,7 +8,6 @@ using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.UI.Cell;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

@@ -24,7 +24,6 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.PluginHost.Host;
 using Dranetia.Phoenix.UI.PluginHost;
 using Dranetia.Serenity.Interfaces.Custom;
-using Dranetia.Phoenix.UI.Cell;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

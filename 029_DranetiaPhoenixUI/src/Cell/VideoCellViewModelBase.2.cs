@@ -47,7 +47,6 @@ using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
-using Dranetia.Phoenix.UI.Cell;
 using Exception = System.Exception;
 
 namespace Dranetia.Phoenix.UI.Cell

@@ -51,7 +51,6 @@ using Newtonsoft.Json;
 using System.Reactive.Linq;
 using System.Windows.Input;
 using Dranetia.Phoenix.UI.Tucson.Controls;
-using Dranetia.Phoenix.UI.Cell;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

@@ -37,7 +37,6 @@ using Dranetia.Phoenix.UI.Util.Shutdown;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Messages;
-using Dranetia.Phoenix.UI.Cell;
 
 namespace Dranetia.Phoenix.UI.Cell
 {

@@ -60,7 +60,6 @@ namespace Dranetia.Phoenix.UI.Cell
 {
     using Dranetia.Phoenix.Common.Threading;
     using Dranetia.Phoenix.UI.Cell.Ptz;
-    using Dranetia.Phoenix.UI.Cell;
 
     public partial class VideoCellViewModelBase : CellViewModelBase, ICanPtz, ICanMousePtz, IHaveTucsonController, IHaveSize,
         ICanDoPlayback, INotifyPropertyChanged, ICanCleanup, ICleanup, IEditBookmarkView, IReceiveStreamMessages,

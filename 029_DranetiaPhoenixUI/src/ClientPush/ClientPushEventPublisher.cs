@@ -9,7 +9,6 @@ using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources.Custom;
 using System;
 using System.Threading.Tasks;
-using Dranetia.Phoenix.UI.ClientPush;
 
 namespace Dranetia.Phoenix.UI.ClientPush
 {

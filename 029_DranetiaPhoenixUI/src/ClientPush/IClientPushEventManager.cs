@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
-using Dranetia.Phoenix.UI.ClientPush;
 
 namespace Dranetia.Phoenix.UI.ClientPush
 {

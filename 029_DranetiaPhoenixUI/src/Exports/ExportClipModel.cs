@@ -7,7 +7,6 @@ using System.Windows.Media;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.UI.Core.Constants;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Phoenix.UI.Exports;
 
 namespace Dranetia.Phoenix.UI.Exports
 {

@@ -23,7 +23,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Dranetia.Phoenix.UI.Exports;
 
 namespace Dranetia.Phoenix.UI.Exports
 {

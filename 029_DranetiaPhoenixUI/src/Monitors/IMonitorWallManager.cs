@@ -16,7 +16,6 @@ using Dranetia.Phoenix.Interfaces.Monitor;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Messages;
-using Dranetia.Phoenix.UI.Monitors;
 using Dranetia.Phoenix.UI.Prime.SourceList;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.Messages;

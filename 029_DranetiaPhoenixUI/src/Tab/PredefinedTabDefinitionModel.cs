@@ -8,7 +8,6 @@ namespace Dranetia.Phoenix.UI.Tab
 	using Dranetia.Phoenix.UI.Util.Keyboard;
 	using Dranetia.Serenity.Interfaces;
 	using Serenity.Interfaces.Custom;
-	using Dranetia.Phoenix.UI.Tab;
 
     /// <summary>
     /// Adds nothing to TabDefinitionModel; it exists as a separate type so predefined tabs can be

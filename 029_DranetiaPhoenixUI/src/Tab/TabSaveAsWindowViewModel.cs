@@ -20,7 +20,6 @@ using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 using GalaSoft.MvvmLight.Command;
-using Dranetia.Phoenix.UI.Tab;
 
 namespace Dranetia.Phoenix.UI.Tab
 {

@@ -34,7 +34,6 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.Util.Shutdown;
 using Dranetia.Phoenix.UI.ViewModel;
-using Dranetia.Phoenix.UI.Tab;
 
 namespace Dranetia.Phoenix.UI.Tab
 {

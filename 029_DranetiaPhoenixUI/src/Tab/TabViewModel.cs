@@ -61,7 +61,6 @@ using Dranetia.Phoenix.UI.Cell.Playback;
 using Dranetia.Phoenix.UI.Tab.Capabilities;
 using Dranetia.Phoenix.UI.Tab.CellLayoutTab.Capabilities;
 using System.Reactive.Subjects;
-using Dranetia.Phoenix.UI.Tab;
 
 namespace Dranetia.Phoenix.UI.Tab
 {

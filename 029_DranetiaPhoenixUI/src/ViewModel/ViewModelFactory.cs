@@ -32,7 +32,6 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources.Custom;
 using GalaSoft.MvvmLight.Messaging;
-using Dranetia.Phoenix.UI.ViewModel;
 
 namespace Dranetia.Phoenix.UI.ViewModel
 {

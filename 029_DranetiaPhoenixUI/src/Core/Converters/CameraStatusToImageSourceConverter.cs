@@ -7,7 +7,6 @@ using System.Windows.Media;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Interfaces.Devices;
-using Dranetia.Phoenix.UI.Core.Converters;
 
 namespace Dranetia.Phoenix.UI.Core.Converters
 {

@@ -14,7 +14,6 @@ using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.UI.Cell;
-using Dranetia.Phoenix.UI.Tab.TabMode;
 using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.Common.ViewModel;
-using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 
 namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
 {

@@ -5,7 +5,6 @@ using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.UI.Cell.Playback;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 
 namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
 {
