@@ -29,6 +29,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
     using Common.Interfaces;
     using Common.Util;
     using Dranetia.Phoenix.Common.Interfaces;
+    using Dranetia.Phoenix.UI.Util;
 
     [DebuggerDisplay("ws id : {WorkstationId}")]
     public class EditConfigurationViewModel : SeViewModelBase, IEditConfigurationViewModel
