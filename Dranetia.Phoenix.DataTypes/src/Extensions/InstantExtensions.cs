@@ -2,12 +2,11 @@ using NodaTime;
 
 namespace Dranetia.Phoenix.DataTypes.Extensions
 {
+    /// <summary>
+    /// Instants as the decoders and plug-ins exchange them: milliseconds since the Unix epoch.
+    /// </summary>
     public static class InstantExtensions
     {
-        /// <summary>Milliseconds since the Unix epoch, as the decoder takes stream times.</summary>
-        public static long ToMillisSinceEpoch(this Instant instant)
-        {
-            return instant.ToUnixTimeMilliseconds();
-        }
+        public static long ToMillisSinceEpoch(this Instant instant) => instant.ToUnixTimeMilliseconds();
     }
 }
