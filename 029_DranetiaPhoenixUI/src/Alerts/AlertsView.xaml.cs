@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.UI.Tucson;
 using Dranetia.Phoenix.UI.Util;
-using Option;
 using Functional.Option;
 
 namespace Dranetia.Phoenix.UI.Alerts

@@ -10,7 +10,6 @@ using System.Windows.Data;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
 using CommonServiceLocator;
-using Option;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;

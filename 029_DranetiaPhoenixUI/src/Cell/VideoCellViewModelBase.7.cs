@@ -47,9 +47,6 @@ using Dranetia.Serenity.Interfaces.Custom;
 
 using NodaTime;
 
-using SequoiaSource;
-using SequoiaSource.Protocols.CommandHandlers.Playback.ReverseGop;
-using SequoiaEvents = SequoiaSource.Protocols.CommandHandlers.Events;
 
 using Action = System.Action;
 using Math = System.Math;

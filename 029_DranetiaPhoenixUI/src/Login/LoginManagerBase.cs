@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using NodaTime;
 using NodaTime.TimeZones;
 using GalaSoft.MvvmLight.Messaging;
-using Option;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Utils;

@@ -6,7 +6,6 @@ namespace Dranetia.Phoenix.UI.Tab
     using System.Collections.Generic;
     using Messages;
     using ViewModel;
-    using Workspace;
     using Unity;
 
     public class MultipleTabDragDropManager : TabDragDropManager

@@ -33,7 +33,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Threading;
-using PhoenixInputDevices;
 using WinFormsScreen = System.Windows.Forms.Screen;
 
 namespace Dranetia.Phoenix.UI.Util

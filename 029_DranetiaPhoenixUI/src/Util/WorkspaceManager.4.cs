@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json;
-using Option;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Logging;

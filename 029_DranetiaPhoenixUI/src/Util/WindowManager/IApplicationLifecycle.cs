@@ -1,5 +1,4 @@
 using Dranetia.Serenity.Interfaces;
-using PluginHost;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
