@@ -1,7 +1,5 @@
 using NSubstitute;
 using Dranetia.Phoenix.Common.Paging;
-using Dranetia.Phoenix.Common.Virtualization;
-using Dranetia.Phoenix.Interfaces.Events;
 using Dranetia.Phoenix.UI.Util.LocalDataObjects;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
@@ -789,6 +787,83 @@ namespace Dranetia.Phoenix.UI.Login
         }
 
         public Task<ISerAccessPoint> GetAccessPointAsync(string id, bool forceRefresh)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool HasManageFilesPermission
+        {
+            get;
+            private set;
+        }
+
+        public Task<bool> HasAdminPermission()
+        {
+            return Task.FromResult(false);
+        }
+
+        public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime()
+        {
+            // No server, so no known difference.
+            return Task.FromResult<TimeSpan?>(null);
+        }
+
+        public Task<object> GetAvailableReportTemplatesAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<object> GetDataSourcesByParams(Dictionary<string, string> parameters)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerDiscovery> GetDiscovery()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<object> GetEmptyDrawingsCollection()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerConfigEvent> GetEventConfig()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerExports> GetExportsAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerFiles> GetFilesAsync(string name)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerReportTemplates> GetReportTemplatesAsync(object arg0 = default)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerReports> GetReportsAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<ISerFiles> GetSerFilesAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback)
         {
             throw new NotImplementedException();
         }

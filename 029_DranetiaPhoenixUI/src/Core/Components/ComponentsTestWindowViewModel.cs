@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 using NSubstitute;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;
@@ -11,12 +12,10 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.PhoenixInputDevices;
 using Dranetia.Phoenix.Shared.Alerts;
 using Dranetia.Phoenix.Shared.Dialogs;
-using Dranetia.Phoenix.Shared.Login;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Alerts;
 using Dranetia.Phoenix.UI.Cell.Ptz;
 using Dranetia.Phoenix.UI.Cell.Ptz.LinkedPtz;
-using Dranetia.Phoenix.UI.Core.Components.ComboBoxes;
 using Dranetia.Phoenix.UI.Dialogs;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Components;
@@ -54,6 +53,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
+using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Core.Components
 {

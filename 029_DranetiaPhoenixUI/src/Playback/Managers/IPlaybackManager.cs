@@ -1,13 +1,13 @@
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.Common.Playback.Managers;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Serenity.Interfaces.Custom;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 using PlayParameter = Dranetia.Phoenix.DataTypes.Streaming.PlayParameter;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers

@@ -7,10 +7,10 @@ using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.Common.Playback.Managers;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 using Timer = System.Timers.Timer;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers

@@ -6,21 +6,17 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
 using Humanizer;
-using Dranetia.Phoenix.Common.BasePlugins2;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Messaging;
 using Dranetia.Phoenix.Common.Playback;
-using Dranetia.Phoenix.Common.Playback.Managers;
-using Dranetia.Phoenix.Common.Reactive;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.UI.Cell;
-using Dranetia.Phoenix.UI.Messages.FeatureFlag;
 using Dranetia.Phoenix.UI.Tab.CollabTab;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources.Custom;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

@@ -7,8 +7,8 @@ using System.Windows;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.Interfaces.Ptz;
-using Dranetia.Phoenix.UI.Behaviors;
-using Dranetia.Phoenix.UI.KillFrame;
+using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 {
