@@ -1,8 +1,6 @@
 namespace Dranetia.Phoenix.Common.Interfaces
 {
-    /// <summary>
-    /// The application's version, as shown to the user and as registered with the server.
-    /// </summary>
+    /// <summary>The version of the running program, as it is shown and as it is reported to the server.</summary>
     public interface IVersionInformationProvider
     {
         string GetFormattedVersionForDisplay();
