@@ -50,8 +50,6 @@ namespace Dranetia.Serenity.Server
 
         public Dictionary<string, SerLimit> Limits { get; set; }
 
-
-
         public Task<ISerDataObjects> GetSerDataObjectsAsync() => throw Unsupported();
 
         public Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create) => throw Unsupported();
