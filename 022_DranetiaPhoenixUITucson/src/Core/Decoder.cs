@@ -167,7 +167,9 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                 _spinner.FrameData, SPINNER_FRAME_RATE));
         }
 
-        public Task SetNtpServers(string ntp1, string ntp2, string ntp3) => Run(() => TombstoneInterface.setNTPServers(ntp1, ntp2, ntp3));
+        /// <summary>Sets up to three time servers; a missing second or third one (null) is left unset.</summary>
+        public Task SetNtpServers(string ntp1, string ntp2, string ntp3) =>
+            Run(() => TombstoneInterface.setNTPServers(ntp1, ntp2 ?? string.Empty, ntp3 ?? string.Empty));
 
         /// <summary>Sets the decoder to this station's time zone.</summary>
         public Task SetTimeZone() => Run(() => TombstoneInterface.setTimeZone(TimeZoneInfo.Local.Id));

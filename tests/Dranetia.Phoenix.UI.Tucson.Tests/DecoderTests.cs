@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using System.Windows;
+using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.UI.Tucson.Core;
+using Dranetia.Phoenix.UI.Tucson.Core.Configuration;
+using Dranetia.Phoenix.UI.Tucson.Core.Update;
+using ElnoVexDecoder;
+using elnoVex.Common;
+using NodaTime;
+using Xunit;
+using Monitor = Dranetia.Phoenix.UI.Tucson.Core.Configuration.Monitor;
+
+namespace Dranetia.Phoenix.UI.Tucson.Tests
+{
+    /// <summary>
+    /// The enhanced decoder's set-up, as DecoderFactory runs it, against the decoder stand-in on 127.0.0.1.
+    /// </summary>
+    public sealed class DecoderTests : IDisposable
+    {
+        private readonly DecoderUnit _unit;
+        private readonly elnoVex.Tucson _api;
+        private readonly Decoder _decoder;
+
+        private class Spinner : IDecoderSpinner
+        {
+            public byte[][] FrameData { get; } = { new byte[16] };
+            public int ScaledSpinnerWidth => 2;
+            public int ScaledSpinnerHeight => 2;
+        }
+
+        public DecoderTests()
+        {
+            _unit = new DecoderUnit(new IPEndPoint(IPAddress.Loopback, 0), new IPEndPoint(IPAddress.Loopback, 0),
+                Path.Combine(Path.GetTempPath(), "Tucson.Tests." + Guid.NewGuid().ToString("N")));
+            _unit.Start();
+            var logger = new LoggerUtil(new LoggingConfig());
+            _api = new elnoVex.Tucson(null, logger);
+            var tombstone = _api.AddTombstone(_unit.CommandEndPoint, logger);
+            var monitor = new Monitor(3, 3, new Point(0, 0), 1920, 1080);
+            var config = new MonitorConfig(monitor) { ConnectionOption = ConnectionOption.Decoder, DecoderId = "127.0.0.1" };
+            _decoder = new Decoder(config, monitor, tombstone, SystemClock.Instance, "127.0.0.1", new DecoderLogger("127.0.0.1"), new Spinner());
+            new VideoEventSubscriberFactory(new TimestampProvider(), new SchedulerFactory()).Create(_decoder);
+            _decoder.StartTaskLoop();
+        }
+
+        public void Dispose()
+        {
+            _decoder.Dispose();
+            _api.Destruct();
+            _unit.Dispose();
+            Directory.Delete(_unit.Root, true);
+        }
+
+        [Fact]
+        public async Task An_enhanced_decoder_is_connected_locked_and_set_up_for_this_station()
+        {
+            await _decoder.Connect().TimeoutAfter(TimeSpan.FromSeconds(20));
+            await _decoder.Lock();
+            var status = await _decoder.GetStatus();
+            _decoder.FirmwareVersion = new TombstoneVersion(status.SysVersion);
+            Assert.Equal(0, _decoder.FirmwareVersion.CompareTo(new TombstoneVersion("3.0.0.0")));
+
+            // As DecoderFactory passes a changed time server: the second and third are null.
+            await _decoder.SetNtpServers("ntp.example", null, null);
+            var resolution = await _decoder.GetResolution();
+
+            Assert.Equal("ntp.example", _unit.NtpServers[0]);
+            Assert.Equal(new Size(1920, 1080), resolution);
+            Assert.Equal(3, _decoder.Monitor.Id);
+        }
+
+        [BlowfishFact]
+        public async Task The_decoder_gets_a_new_ftp_password_and_connects_its_desktop_to_this_station()
+        {
+            await _decoder.Connect().TimeoutAfter(TimeSpan.FromSeconds(20));
+            await _decoder.Lock();
+
+            Assert.True(await _decoder.TryUpdateFtpPassword());
+            Assert.Equal(_unit.FtpPassword, _decoder.GetFtpPassword());
+            Assert.Equal(8, _unit.FtpPassword.Length);
+
+            await _decoder.DesktopConnect("vnc-password");
+            Assert.True(_unit.DesktopConnected);
+            await _decoder.DesktopDisconnect();
+            Assert.False(_unit.DesktopConnected);
+        }
+
+        [Fact]
+        public async Task A_command_the_decoder_refuses_throws()
+        {
+            // Without Connect the decoder refuses every command.
+            await Assert.ThrowsAnyAsync<Exception>(() => _decoder.Reboot());
+        }
+    }
+
+    /// <summary>A test that needs the native Blowfish stand-in; skipped where no C compiler built it.</summary>
+    public sealed class BlowfishFactAttribute : FactAttribute
+    {
+        public BlowfishFactAttribute()
+        {
+            string dir = Path.GetDirectoryName(typeof(BlowfishFactAttribute).Assembly.Location);
+            if (!File.Exists(Path.Combine(dir, "libBlowfishDLL.so")) && !File.Exists(Path.Combine(dir, "BlowfishDLL.dll")))
+            {
+                Skip = "The Blowfish stand-in (stubs/BlowfishDLL) is not built here.";
+            }
+        }
+    }
+}
