@@ -3,7 +3,6 @@ using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Infrastructure;
 using Dranetia.Phoenix.Common.Instrumentation.Dispatcher;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Modules;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Services.ModalDialog;
 using Dranetia.Phoenix.Common.Threading;

@@ -1,6 +1,5 @@
 using Dranetia.Phoenix.Common.Converters;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Common.Models.DrareDor;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Serenity.Content;
 using System.Windows.Data;
 using System.Linq;
 

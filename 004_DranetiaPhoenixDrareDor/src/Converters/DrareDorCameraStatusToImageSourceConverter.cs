@@ -8,7 +8,6 @@ using System.Windows.Media;
 
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Util;
-using Dranetia.Phoenix.DrareDor.Common;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Serenity.Interfaces;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Data;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses;
-using Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses.PresetsAndPatterns;
 
 namespace Dranetia.Phoenix.DrareDor.Converters
 {

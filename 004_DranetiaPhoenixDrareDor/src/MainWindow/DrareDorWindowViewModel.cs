@@ -26,15 +26,12 @@ using Dranetia.Phoenix.DrareDor.Messages;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs;
-using Dranetia.Phoenix.DrareDor.Tabs.Base;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.Reports;
 using Dranetia.Phoenix.DrareDor.Tabs.Rules;
 using Dranetia.Phoenix.DrareDor.Tabs.User;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
-using Dranetia.Phoenix.DrareDor.Utils.GRPC;
-using Dranetia.Phoenix.DrareDor.Utils.GRPC.SiteManagerAPI;
 
 namespace Dranetia.Phoenix.DrareDor.MainWindow
 {

@@ -1,7 +1,6 @@
 using System;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Serenity.Enums;
-using Dranetia.Serenity.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

@@ -1,5 +1,3 @@
-using Dranetia.Phoenix.DrareDor.API.Services;
-using Dranetia.Phoenix.DrareDor.API.Services.RESTClient;
 using Dranetia.Phoenix.DrareDor.Services;
 
 namespace Dranetia.Phoenix.DrareDor.Models

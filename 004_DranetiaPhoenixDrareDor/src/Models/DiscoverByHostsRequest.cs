@@ -1,8 +1,6 @@
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Phoenix.DrareDor.AddSite;
 using Dranetia.Phoenix.DrareDor.Models.Interface;
-using Dranetia.Phoenix.DrareDor.Script.Dependencies;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,9 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Phoenix.DrareDor.AddSite;
 using Dranetia.Phoenix.DrareDor.Models.Interface;
-using Dranetia.Phoenix.DrareDor.Script.Dependencies;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

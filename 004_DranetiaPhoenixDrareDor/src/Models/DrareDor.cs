@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dranetia.Phoenix.DrareDor.Tabs.Definitions;
 using Dranetia.Phoenix.DrareDor.Tabs.Reports;
 using Dranetia.Serenity.Interfaces;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Dranetia.Phoenix.Common.Disk;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Extensions.EnumerableExtensions;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Maps.Models;
 using Dranetia.Serenity.Enums;

@@ -11,7 +11,6 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Text.RegularExpressions;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.DrareDor.Utilities;
 
 
 namespace Dranetia.Phoenix.DrareDor.Models

@@ -1,4 +1,3 @@
-using Microsoft.Xaml.Behaviors.Core;
 using Dranetia.Phoenix.Common.Audio;
 using Dranetia.Phoenix.Common.Disk;
 using Dranetia.Phoenix.Common.Infrastructure;

@@ -18,7 +18,6 @@ using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Tabs.Events;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Serenity.Interfaces.Transport;
-using Dranetia.Serenity.Resources.Transport;
 using Dranetia.Serenity.Transport;
 using Unity;
 using Unity.Lifetime;

@@ -1,5 +1,4 @@
 using Grpc.Core;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -1,6 +1,4 @@
 using Grpc.Core;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
-using Dranetia.Phoenix.DrareDor.Tabs.Members;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

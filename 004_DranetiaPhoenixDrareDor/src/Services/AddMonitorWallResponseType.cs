@@ -1,5 +1,4 @@
 using Grpc.Core;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
 using Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls;
 
 namespace Dranetia.Phoenix.DrareDor.Services

@@ -1,7 +1,5 @@
 using Grpc.Core;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Tabs.Roles;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

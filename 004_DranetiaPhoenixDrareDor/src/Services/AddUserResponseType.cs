@@ -1,13 +1,10 @@
 using Grpc.Core;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
 
 using Dranetia.Phoenix.DrareDor;
 using Dranetia.Phoenix.DrareDor.Comparers;
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;
 using Dranetia.Phoenix.DrareDor.Converters;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Tabs.Mobilizers;
-using Dranetia.Phoenix.DrareDor.Tabs.Users;
 
 
 namespace Dranetia.Phoenix.DrareDor.Services

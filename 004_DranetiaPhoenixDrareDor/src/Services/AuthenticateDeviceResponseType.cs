@@ -1,5 +1,4 @@
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
 using Proto = Dranetia.Phoenix.DrareDor.GrpcClient.Service;
 
 namespace Dranetia.Phoenix.DrareDor.Services

@@ -1,7 +1,4 @@
 using Grpc.Core;
-using Dranetia.Phoenix.DrareDor.GrpcClient.License;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
-using static Dranetia.Phoenix.DrareDor.GrpcClient.Service.GetAutoLicenseRequest.Types;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

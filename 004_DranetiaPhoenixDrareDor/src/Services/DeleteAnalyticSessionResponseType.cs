@@ -1,5 +1,3 @@
-using Dranetia.Phoenix.DrareDor.GrpcClient.Service;
-using Dranetia.Phoenix.DrareDor.Tabs.AnalyticsSessions;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -25,18 +25,15 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DataTypes.Extensions;
 using Dranetia.Phoenix.Interfaces.Ptz;
-using Dranetia.Phoenix.Interfaces.Swm;
 using Dranetia.Phoenix.DrareDor.Extensions;
 using Dranetia.Phoenix.DrareDor.Messages;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Resources;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
-using Dranetia.Phoenix.DrareDor.Storage.Edge;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups;
-using Dranetia.Phoenix.DrareDor.Tabs.PhoenixApplication;
 using Dranetia.Phoenix.DrareDor.Tabs.Reports;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Google.Protobuf;
@@ -59,14 +56,8 @@ using pbr = Draredor.Row;
 using pbss = Draredor.SetSetting;
 using pbtc = Draredor.TestCredentials;
 using pbth = Draredor.TaskHeader;
-using Dranetia.Phoenix.Common.Dialogs.Service;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Phoenix.DataTypes.Inference;
-using Dranetia.Phoenix.DrareDor.Filters;
-using Dranetia.Phoenix.DrareDor.Resources.Filters;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics;
-using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.BidirectionalTalkSettings;
-using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Onvif;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.Components.TagSelector;
-using Dranetia.Phoenix.Common.Enum;
 using Dranetia.Phoenix.Common.Exceptions;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
@@ -10,25 +9,14 @@ using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Interfaces;
-using Dranetia.Phoenix.DrareDor.AggregatedDevice;
-using Dranetia.Phoenix.DrareDor.Common.EvidenceLockerModels;
-using Dranetia.Phoenix.DrareDor.DevicePlugins.Hanwha;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Models.Enumerations;
-using Dranetia.Phoenix.DrareDor.Models.Groups;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups;
-using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DriverSettings;
-using Dranetia.Phoenix.DrareDor.Tabs.DrareDorEvidenceLocker;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.Shared.Extensions;
-using Dranetia.Phoenix.Shared.Models.Evidence;
-using Dranetia.Phoenix.Shared.Proto;
-using Dranetia.Serenity.DriverStack.Interfaces;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Serenity.Interfaces.Exceptions;
 using Dranetia.Serenity.Interfaces.Transport;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Utils;
@@ -40,7 +28,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Dranetia.Serenity;
-using static Dranetia.Phoenix.Common.ExceptionHandling;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

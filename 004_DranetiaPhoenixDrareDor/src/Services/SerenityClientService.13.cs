@@ -12,7 +12,6 @@ using Dranetia.Serenity.Utils;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Shared.Extensions;
 using Dranetia.Serenity.Resources;
-using Dranetia.Phoenix.DrareDor.Constants;
 using System.Collections.Generic;
 
 namespace Dranetia.Phoenix.DrareDor.Services

@@ -11,21 +11,16 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.DrareDor.Extensions;
-using Dranetia.Phoenix.DrareDor.Events;
-using Dranetia.Phoenix.DrareDor.Hooks;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.PhoenixServices;
 using Dranetia.Phoenix.DrareDor.Tabs;
-using Dranetia.Phoenix.DrareDor.Utility;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Serenity.Resources.Rules;
-using Dranetia.Serenity.Resources.Rules.Conditions;
 using Dranetia.Serenity.Utils;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Enums;
 
 namespace Dranetia.Phoenix.DrareDor.Services {
     public abstract partial class SerenityClientService : ISerenityClientService, IClientService {
+#if OTHER_VERSION // another version of AddSchedule in SerenityClientService.7.cs; left out
         /// <summary>
         /// Adds a new schedule with the given parameters to the Vx System.
         /// The Ids of all IDs in the triggers of this schedule need not exist yet.
@@ -71,7 +66,9 @@ namespace Dranetia.Phoenix.DrareDor.Services {
 
             return AddScheduleResponseType.FAILED;
         }
+#endif
 
+#if OTHER_VERSION // another version of AddScheduleTrigger in SerenityClientService.4.cs; left out
         /// <summary>
         /// Adds a new schedule trigger with the given parameters to the indicated schedule on the Vx System.
         /// </summary>
@@ -106,6 +103,7 @@ namespace Dranetia.Phoenix.DrareDor.Services {
 
             return result;
         }
+#endif
 
         /// <summary>
         /// Deletes a feature from the Vx System by its given activation ID.

@@ -8,7 +8,6 @@ using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Tabs.Config;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.User;
-using Dranetia.Phoenix.DrareDor.Tabs.VXSites.Util;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;

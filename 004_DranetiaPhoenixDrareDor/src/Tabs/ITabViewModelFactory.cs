@@ -1,11 +1,9 @@
 using Dranetia.Phoenix.Common.Resource;
 using Dranetia.Phoenix.Maps.Models;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.Maps.Entities;
 using Dranetia.Phoenix.DrareDor.MainWindow;
 using Dranetia.Phoenix.DrareDor.Messages;
 using Dranetia.Phoenix.DrareDor.Services;
-using Dranetia.Phoenix.DrareDor.Services.LicenseServer;
 using Dranetia.Phoenix.DrareDor.Tabs.Config;
 using Dranetia.Phoenix.DrareDor.Tabs.Empty;
 using Dranetia.Phoenix.DrareDor.Tabs.Events;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
 
 using Dranetia.Phoenix.Common.Components.CustomTabControl;
-using Dranetia.Phoenix.Common.Logging.Extensions;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;

@@ -23,24 +23,18 @@ using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.Ther
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.AnalyticEngine;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.CommandTypeSettings;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.RetentionLimits;
-using Dranetia.Phoenix.DrareDor.Tabs.Health;
-using Dranetia.Phoenix.DrareDor.Tabs.LegacyIssues;
 using Dranetia.Phoenix.DrareDor.Tabs.Licensing;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels;
 using Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls;
-using Dranetia.Phoenix.DrareDor.Tabs.Monitors;
 using Dranetia.Phoenix.DrareDor.Tabs.Reports;
 using Dranetia.Phoenix.DrareDor.Tabs.Rules;
-using Dranetia.Phoenix.DrareDor.Tabs.Support;
 using Dranetia.Phoenix.DrareDor.Tabs.Test;
 using Dranetia.Phoenix.DrareDor.Tabs.User;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
-using Dranetia.Phoenix.DrareDor.Tabs.TrafficXpert.Tiles;
 using Dranetia.Phoenix.DrareDor.Tabs.VxElevate;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.Shared.Util;
 using Unity;
-using Dranetia.Phoenix.Common.Util.FileIo;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs
 {

@@ -4,7 +4,6 @@ using System.Windows.Documents;
 using System.Windows.Xps.Packaging;
 
 using Dranetia.Phoenix.Common.ViewModel;
-using Dranetia.Phoenix.Common.Utils;
 
 namespace Dranetia.Phoenix.DrareDor.Views
 {

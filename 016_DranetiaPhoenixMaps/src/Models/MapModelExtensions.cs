@@ -115,13 +115,13 @@ namespace Dranetia.Phoenix.Maps.Models
                         // An offline access point shows Offline regardless of its door status;
                         // otherwise only the first status is used, and an empty status list maps
                         // through the default AccessStatus value.
-                        if (accessPoint.State == DeviceState.Offline)
+                        if (accessPoint.State is DeviceState.Offline)
                         {
                             mapMarkerModel.TargetState = IconTargetState.Offline;
                         }
                         else
                         {
-                            mapMarkerModel.TargetState = accessPoint.Status.FirstOrDefault().ToIconTargetState();
+                            mapMarkerModel.TargetState = (accessPoint.Status.FirstOrDefault() as AccessStatus? ?? default).ToIconTargetState();
                         }
                     }
 
@@ -148,7 +148,7 @@ namespace Dranetia.Phoenix.Maps.Models
                         // other value, or a null state, counts as offline.
                         if (device?.State?.Equals("online") == true)
                         {
-                            mapMarkerModel.TargetState = alarm.State == AlarmState.On
+                            mapMarkerModel.TargetState = alarm.State is AlarmState.On
                                 ? IconTargetState.Alert
                                 : IconTargetState.Online;
                         }
@@ -157,7 +157,7 @@ namespace Dranetia.Phoenix.Maps.Models
                             mapMarkerModel.TargetState = IconTargetState.Offline;
                         }
 
-                        if (alarm.AlarmType == AlarmInputType.FireAlarm)
+                        if (alarm.AlarmType is AlarmInputType.FireAlarm)
                         {
                             mapMarkerModel.TargetType = IconTargetType.FireAlarm;
                         }

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using Dranetia.Phoenix.Common;
+using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Serenity.Interfaces;
 

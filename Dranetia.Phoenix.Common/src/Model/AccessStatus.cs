@@ -10,6 +10,8 @@ namespace Dranetia.Phoenix.Common.Model
         Unlocked,
         Forced,
         Propped,
-        Fault
+        Fault,
+        Opened = Open,
+        Faulted = Fault
     }
 }

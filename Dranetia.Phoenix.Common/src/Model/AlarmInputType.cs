@@ -7,6 +7,7 @@ namespace Dranetia.Phoenix.Common.Model
         Supervised,
         Unsupervised,
         ALARM,
-        FIRE
+        FIRE,
+        FireAlarm = FIRE
     }
 }

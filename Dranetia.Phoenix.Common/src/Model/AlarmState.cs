@@ -6,6 +6,7 @@ namespace Dranetia.Phoenix.Common.Model
         Unknown,
         Normal,
         Active,
-        Alarm
+        Alarm,
+        On = Active
     }
 }

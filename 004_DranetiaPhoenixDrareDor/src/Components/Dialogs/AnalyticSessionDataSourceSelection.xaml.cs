@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.DrareDor.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -3,7 +3,6 @@ using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
-using Dranetia.Phoenix.DrareDor.Tabs.VXSites.Sites;
 
 
 namespace Dranetia.Phoenix.DrareDor.Components.Dialogs

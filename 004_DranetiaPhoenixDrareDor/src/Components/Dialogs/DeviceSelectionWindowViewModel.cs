@@ -9,7 +9,6 @@ using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
-using Dranetia.Phoenix.DrareDor.Tools.Commands;
 
 namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
 {

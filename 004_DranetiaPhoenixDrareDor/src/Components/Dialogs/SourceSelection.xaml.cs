@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.DrareDor.Repository;
 using System.Windows.Controls;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Collections;

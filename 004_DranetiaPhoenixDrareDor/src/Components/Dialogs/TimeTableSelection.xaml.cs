@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.DrareDor.Repository;
 using System.Windows.Controls;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Collections;
@@ -11,8 +10,6 @@ using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
-using Dranetia.Phoenix.DrareDor.Repository.Timetable;
-using Dranetia.Phoenix.DrareDor.Constants;
 using Dranetia.Phoenix.DrareDor.Utils;
 
 

@@ -8,16 +8,13 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Repository;
 using Dranetia.Phoenix.DrareDor.Collections;
 using Dranetia.Phoenix.DrareDor.Comparers;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.DrareDor.Filters;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.DrareDor.Repository.Timetable;
 using Dranetia.Phoenix.DrareDor.Utils;
 
 

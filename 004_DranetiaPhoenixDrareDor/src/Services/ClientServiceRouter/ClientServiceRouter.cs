@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Models.DTO;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
 using Dranetia.Phoenix.DrareDor.Tabs.Reports;

@@ -8,7 +8,6 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Services.Grpc;
 using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Services.Settings

@@ -3,7 +3,6 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Phoenix.DrareDor.Services.Grpc;
 using System.Collections.Generic;
 using Dranetia.Phoenix.DrareDor.Models;
 using System.Linq;

@@ -1,14 +1,10 @@
 using Functional.Option;
 using Google.Protobuf.Collections;
 using Grpc.Core;
-using Dranetia.Phoenix.Common.HostManager;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Exceptions;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Services.Configuration;
-using Dranetia.Phoenix.DrareDor.Services.Settings.Validation;
-using Dranetia.Phoenix.Shared.Serialization.Json;
 using Dranetia.Serenity.Interfaces;
 using System;
 using System.Collections.Generic;

@@ -8,8 +8,6 @@ using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 
-using static Dranetia.Phoenix.DrareDor.Draredor.ConfigSchema.Types.AccessType;
-using static Dranetia.Phoenix.DrareDor.Draredor.ConfigSchema.Types.Type;
 
 namespace Dranetia.Phoenix.DrareDor.Services.Settings
 {

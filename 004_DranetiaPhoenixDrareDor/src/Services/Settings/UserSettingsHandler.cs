@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Draredor;
-using Dranetia.Phoenix.DrareDor.Interfaces;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;

@@ -16,7 +16,6 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Paging;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Phoenix.Common.Serenity.Service;
 using Dranetia.Phoenix.Common.Services;
 using Dranetia.Phoenix.Common.Services.ModalDialog;
 using Dranetia.Phoenix.Common.Util;

@@ -3,7 +3,6 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Tabs.User;
-using Dranetia.Phoenix.DrareDor.Utility;
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;

@@ -9,8 +9,6 @@ using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.Shared;
-using Dranetia.Phoenix.Shared.Commands;
-using Dranetia.Phoenix.Shared.ViewModels;
 using Unity;
 using Dranetia.Phoenix.Shared.Dialogs;
 using System.Windows;

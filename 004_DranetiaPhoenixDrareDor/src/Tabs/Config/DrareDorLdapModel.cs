@@ -1,10 +1,8 @@
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using Dranetia.Phoenix.Common.JsonContractResolvers;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Serenity.JsonConverters;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 {

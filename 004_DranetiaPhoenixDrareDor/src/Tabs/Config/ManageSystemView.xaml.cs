@@ -2,7 +2,6 @@ using System.Reactive;
 using Rx = System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Dranetia.Phoenix.Common.Collections.Generic;
 using Dranetia.Phoenix.Common.Components;
 using VxToolbox.ComponentViewModel;
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config {

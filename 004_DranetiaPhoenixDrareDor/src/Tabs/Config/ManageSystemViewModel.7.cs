@@ -1,5 +1,4 @@
 using System;
-using Dranetia.Phoenix.Common.Interfaces.Config;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Interfaces;
@@ -11,37 +10,17 @@ using System.Threading.Tasks;
 using Google.Protobuf.Collections;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Common.ServiceModel;
-using Dranetia.Phoenix.DataTypes.Sites;
 using Dranetia.Phoenix.Common.Windows;
-using Dranetia.Phoenix.DataTypes.ViewModelBase;
-using Dranetia.Phoenix.DataTypes.Sites.Config;
-using Dranetia.Phoenix.DrareDor.Utilites;
 using System.ComponentModel.DataAnnotations;
 using Unity;
-using Dranetia.Phoenix.DrareDor.Extensions.DrareDor.Components.Dialogs;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Models.Core;
-using Dranetia.Phoenix.DrareDor.ResourceDictionaries.UserControls;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Serenity.Models;
 using Dranetia.Serenity.Utils;
 using SerenityBackup = Dranetia.Serenity.Interfaces.Backup;
 using Dranetia.Phoenix.Common.Util;
-using Dranetia.Phoenix.DrareDor.Util.Validation;
 using Dranetia.Phoenix.Common.Exceptions;
-using Dranetia.Phoenix.DrareDor.Config;
-using Dranetia.Phoenix.DrareDor.Utilities;
 using Dranetia.Phoenix.DrareDor.ViewModel;
-using Dranetia.Phoenix.DrareDor.Grpc.Help;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Client;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Core.Interfaces;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Proto;
-using Dranetia.Phoenix.DrareDor.Infrastructure.Ssl;
-using Dranetia.Phoenix.DrareDor.Ldap;
-using Dranetia.Phoenix.DrareDor.Util.Standalone;
 
-using Dranetia.Serenity.Tools;
 using ValidationResult = System.ComponentModel.DataAnnotations.ValidationResult;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
@@ -50,6 +29,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
     {
         #region Commands
 
+#if OTHER_VERSION // another version of InstallNewCertificate in ManageSystemViewModel.3.cs; left out
         /// <summary>
         /// Installs a certificate file on the connected system, trying it first with no password
         /// and asking for one only when that attempt returns false. Every exit, including the early
@@ -158,6 +138,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 }
             }
         }
+#endif
 
         #endregion // Commands
 
@@ -250,6 +231,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             }
         }
 
+#if OTHER_VERSION // another version of SaveClusterConfiguration in ManageSystemViewModel.3.cs; left out
         /// <summary>
         /// Returns null when nothing reported a result, for example when the configuration is
         /// invalid. Otherwise each non-null response is ANDed into the result, so any single
@@ -369,6 +351,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 
             return isSuccess;
         }
+#endif
 
         #endregion // Aggregation
     }

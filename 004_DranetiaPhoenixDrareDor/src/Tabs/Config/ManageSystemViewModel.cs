@@ -23,19 +23,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config {
 
 	using Dranetia.Phoenix.DrareDor.Components;
 	using Dranetia.Phoenix.DrareDor.Comparers;
-	using Dranetia.Phoenix.DrareDor.MessageBox;
 	using Dranetia.Phoenix.DrareDor.Models;
 	using Dranetia.Phoenix.DrareDor.Services;
-	using Dranetia.Phoenix.DrareDor.Services.Messaging;
 	using Dranetia.Phoenix.DrareDor.Services.WindowManager;
-	using Dranetia.Phoenix.DrareDor.Tabs.Maintenance;
 	using Dranetia.Phoenix.DrareDor.Tabs.Licensing;
 	using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
-	using Dranetia.Phoenix.DrareDor.UI.Windows;
-	using Dranetia.Phoenix.DrareDor.Util.MessageBoxSupport;
 	using Dranetia.Phoenix.DrareDor.Utils;
 	using Dranetia.Phoenix.Shared.Util;
-	using Dranetia.Phoenix.Shared.Util.Extensions;
 
 	// System Management page
 	public partial class ManageSystemViewModel : TabViewModelBase {

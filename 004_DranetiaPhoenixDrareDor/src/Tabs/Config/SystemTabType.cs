@@ -10,7 +10,6 @@ using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
-using Dranetia.Phoenix.DrareDor.ViewModels;
 using Dranetia.Phoenix.Shared.Messages;
 using Unity;
 using ErrorType = Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter.ErrorType;

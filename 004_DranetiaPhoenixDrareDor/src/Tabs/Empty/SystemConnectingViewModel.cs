@@ -2,9 +2,7 @@ using System.ComponentModel.Design;
 using System.Diagnostics.CodeAnalysis;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.Common.Tracing.Util;
 using Dranetia.Phoenix.Common.Util;
-using Microsoft.Xaml.Behaviors.Core;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
@@ -14,8 +12,6 @@ using System.Security.Policy;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Services.ModalDialog;
 using Dranetia.Phoenix.Common.ViewModel;
-using Dranetia.Phoenix.DrareDor.Controls;
-using Dranetia.Phoenix.DrareDor.Controls.SiteListing;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Empty
 {

@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.DrareDor.Tabs.Administration;
 using System.Windows.Controls;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Events

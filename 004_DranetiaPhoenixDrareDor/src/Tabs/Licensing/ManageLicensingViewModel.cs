@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Commands;
-using Dranetia.Phoenix.Common.Data;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Dialogs.ExpirationWarning;
 using Dranetia.Phoenix.Common.Extensions;

@@ -15,7 +15,6 @@ using System.Linq;
 using System.Net;
 using System.Security;
 using System.Windows.Input;
-using Unity.Attributes;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {

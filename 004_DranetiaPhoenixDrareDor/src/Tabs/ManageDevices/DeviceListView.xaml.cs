@@ -3,7 +3,6 @@ using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Behaviors;
 using Dranetia.Phoenix.Common.Components.Buttons;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Helpers;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DrareDor.Comparers;

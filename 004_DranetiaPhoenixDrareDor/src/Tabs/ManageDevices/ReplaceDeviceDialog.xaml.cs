@@ -1,8 +1,6 @@
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.DrareDor.Interfaces;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
-using Unity.Attributes;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {

@@ -15,7 +15,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Data;
-using Unity.Attributes;
 using Unity.Resolution;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices

@@ -13,8 +13,6 @@ using System.Windows.Data;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Common.Mvvm;
-using Dranetia.Phoenix.Common.Controls;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls
 {

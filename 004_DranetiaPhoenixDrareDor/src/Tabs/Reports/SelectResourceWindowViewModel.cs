@@ -29,10 +29,8 @@ using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using System.Threading;
 using System.Windows;
 using Dranetia.Phoenix.Common.Interfaces;
-using Dranetia.Phoenix.DrareDor.Tabs.RecordingProfile_21_2.Models.Event;
 using Dranetia.Serenity.Enums;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
-using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.Setup.NetworkingDiagnostics.AnalyticsUtil.ReloadedModels;
 using Dranetia.Phoenix.Common.Analytics;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Reports

@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.DrareDor.ViewModels.User;
 using Dranetia.Phoenix.Shared.Messages;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.User

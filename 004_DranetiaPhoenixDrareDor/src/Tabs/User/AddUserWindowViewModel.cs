@@ -25,7 +25,6 @@ using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.Shared.Messages;
-using Dranetia.Serenity.Config.Data;
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;

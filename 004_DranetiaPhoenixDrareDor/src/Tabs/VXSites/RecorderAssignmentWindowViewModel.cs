@@ -6,7 +6,6 @@ using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Collections;
-using Dranetia.Phoenix.DrareDor.Dialogs.Models;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;

@@ -8,12 +8,10 @@ using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Diagnostics;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DataTypes;
-using Dranetia.Phoenix.DrareDor.ApplicationFramework;
 using Dranetia.Phoenix.DrareDor.Properties;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using GalaSoft.MvvmLight.Messaging;
-using Dranetia.Phoenix.DrareDor.Resources.SAL;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
 {

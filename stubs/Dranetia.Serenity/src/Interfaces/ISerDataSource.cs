@@ -11,6 +11,8 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDataSource
     {
+        ISerDeviceInfo DeviceInfo { get; }
+
         bool Enabled { get; set; }
         ISerDataSource AudioDataSource { get; }
         bool CanDelete { get; }

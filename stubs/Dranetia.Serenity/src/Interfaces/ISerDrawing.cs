@@ -8,7 +8,9 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDrawing
     {
-        object AddMarker(SerNewMarker newMarker);
+        Task<ISerMarker> AddMarker(SerNewMarker newMarker);
+
+        Dranetia.Serenity.Interfaces.Custom.ISerMapSettings MapSettings { get; set; }
 
         Task<bool> DeleteAsync();
 

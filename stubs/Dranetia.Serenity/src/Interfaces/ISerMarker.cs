@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerMarker
     {
-        int Direction { get; }
+        float? Direction { get; set; }
 
         ISerResourceBase EmbeddedResource { get; }
 
@@ -24,9 +24,9 @@ namespace Dranetia.Serenity.Interfaces
 
         SerResourceRef ResourceRef { get; }
 
-        object X { get; }
+        float X { get; set; }
 
-        object Y { get; }
+        float Y { get; set; }
 
         Task<bool> DeleteAsync();
 

@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Messaging;
-using Dranetia.Phoenix.Common.Comparers;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;

@@ -18,7 +18,6 @@ using Dranetia.Phoenix.Interfaces.Tooltip;
 using Dranetia.Phoenix.DrareDor;
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;
 using Dranetia.Phoenix.DrareDor.Extensions;
-using Dranetia.Phoenix.DrareDor.Interfaces;
 using Dranetia.Phoenix.DrareDor.Messages;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Models.Interface;

@@ -8,7 +8,6 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.DataTypes.Enum;
 using Dranetia.Phoenix.Interfaces;
 using Dranetia.Phoenix.DrareDor.Collections;
-using Dranetia.Phoenix.DrareDor.Helpers;
 using Dranetia.Phoenix.DrareDor.Models;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models

@@ -5,14 +5,10 @@ using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Maps;
 using Dranetia.Phoenix.Maps.Models;
-using Dranetia.Phoenix.Maps.ViewModels;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Serenity.Enums;
-using Dranetia.Serenity.EventArgs;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Serenity.Model;
-using Dranetia.Serenity.Model.CodeProject;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -23,21 +19,10 @@ using System.Linq;
 
 using System.Windows.Input;
 using System.Linq.Expressions;
-using Dranetia.Serenity.Interfaces.PackageAccess;
-using Dranetia.Serenity.Model.Map;
-using Dranetia.Phoenix.Maps.Constants;
 using Dranetia.Phoenix.Maps.Icons;
-using Dranetia.Phoenix.Maps.ViewModels.Drawings;
 using Dranetia.Serenity.Resources.Custom;
 using Unity;
 using GalaSoft.MvvmLight.Ioc;
-using Dranetia.Phoenix.Maps.Interfaces;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Services;
-using Dranetia.Phoenix.Maps.Rendering.Provider;
-using Dranetia.Phoenix.DrareDor.GrpcClient.Services.Shared;
-using Dranetia.Phoenix.Interfaces.PackageAccess;
-using Dranetia.Phoenix.Environment.WPF.ViewModel;
-using Dranetia.Phoenix.DrareDor.Interfaces.ManageDevices;
 using Dranetia.Phoenix.Common.Commands;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels

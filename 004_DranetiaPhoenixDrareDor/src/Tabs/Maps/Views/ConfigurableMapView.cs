@@ -8,7 +8,6 @@ using Dranetia.Phoenix.DrareDor.Tabs.Maps.Extensions;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.Collections;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.Types;
-using Microsoft.Practices.ServiceLocation;
 using System;
 using System.Collections.Generic;
 using System.Linq;

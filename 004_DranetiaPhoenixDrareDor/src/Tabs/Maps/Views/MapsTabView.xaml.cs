@@ -6,8 +6,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Maps.Models;
 using Dranetia.Phoenix.DrareDor.Models;
 using GalaSoft.MvvmLight;
-using Dranetia.Phoenix.Common.Event;
-using Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels.Sort;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
 {

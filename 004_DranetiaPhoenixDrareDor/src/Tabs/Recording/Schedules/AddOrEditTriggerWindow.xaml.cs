@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.Common.Tracing.Util;
 using Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules;
 using System;
 using System.ComponentModel;

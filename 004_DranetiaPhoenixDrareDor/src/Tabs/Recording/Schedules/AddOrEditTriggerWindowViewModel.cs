@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Data;
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.Dialogs;
-using Dranetia.Phoenix.Common.Enumerations;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Common.Interfaces;

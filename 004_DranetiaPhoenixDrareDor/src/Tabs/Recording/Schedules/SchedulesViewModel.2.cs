@@ -1,12 +1,10 @@
 using GalaSoft.MvvmLight.Command;
-using GalaSoft.MvvmLight.DataGridContextMenuHelper;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Phoenix.Common.Trace;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.DrareDor.Models;

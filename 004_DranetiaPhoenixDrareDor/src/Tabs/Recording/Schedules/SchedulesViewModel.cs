@@ -1,4 +1,3 @@
-using GalaSoft.MvvmLight.DataGridContextMenuHelper;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;

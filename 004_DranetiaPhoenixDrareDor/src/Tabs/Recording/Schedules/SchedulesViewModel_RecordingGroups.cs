@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Command;
-using GalaSoft.MvvmLight.DataGridContextMenuHelper;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Models;
@@ -14,17 +13,11 @@ using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Resources;
 using System.ComponentModel;
-using Dranetia.Phoenix.Common.Trace;
-using Dranetia.Phoenix.DrareDor.Models.RecordingRules;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
-using Dranetia.Phoenix.Maps.Map.Mapsui.Extensions;
-using Dranetia.Phoenix.Maps.Map.Mapsui;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Maps.Features.Layers;
-using Dranetia.Phoenix.Maps.Map.Mapsui.Factories;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
 {

@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Audio;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Util;
-using Dranetia.Phoenix.DrareDor.Dialogs;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
 {

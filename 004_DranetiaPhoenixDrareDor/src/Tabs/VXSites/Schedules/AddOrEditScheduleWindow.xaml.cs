@@ -2,7 +2,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
 {
     using Dranetia.Phoenix.Common.Dialogs;
     using Dranetia.Phoenix.Common.ViewModel;
-    using Dranetia.Phoenix.DrareDor.Interfaces;
     using System;
     using System.Windows.Controls;
 

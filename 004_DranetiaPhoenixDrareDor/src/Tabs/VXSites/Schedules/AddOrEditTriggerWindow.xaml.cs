@@ -2,11 +2,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
 {
     using System.Windows;
     using Dranetia.Phoenix.Common.Dialogs;
-    using Dranetia.Phoenix.DrareDor.Interfaces;
     using Dranetia.Phoenix.Common.ViewModel;
-    using Dranetia.Phoenix.Common.Utilities;
     using GalaSoft.MvvmLight.Command;
-    using Dranetia.Phoenix.DrareDor.Controls.Dialogs;
     using ViewModel;
     using System.Windows.Markup;
     using System.Windows.Media.TextFormatting;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Serenity.Types;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
 {

@@ -3,6 +3,8 @@ namespace Dranetia.Serenity.Interfaces.Custom
 {
     public interface ISerMapSettings
     {
-        object CameraNumberColor { get; }
+        int CameraNumberColor { get; set; }
+
+        bool IsDirty { get; set; }
     }
 }

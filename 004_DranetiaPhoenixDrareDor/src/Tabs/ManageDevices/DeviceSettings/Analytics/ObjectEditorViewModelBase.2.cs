@@ -21,7 +21,6 @@ using Dranetia.Phoenix.Common.Extensions.NumericExtensions;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Common.Model.Video;
 using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Threading;

@@ -12,8 +12,6 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter;
-using Dranetia.Phoenix.DrareDor.Services.Interfaces;
-using Dranetia.Phoenix.Serenity.Shared.Resources;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Exceptions;

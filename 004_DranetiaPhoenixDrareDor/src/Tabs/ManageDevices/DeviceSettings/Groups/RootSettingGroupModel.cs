@@ -4,23 +4,13 @@ using System.Collections.Generic;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
-using Dranetia.Phoenix.Common.UI;
 using Dranetia.Phoenix.Common.ViewModel;
-using Dranetia.Phoenix.DrareDor.CustomControls.SearchableCombobox;
-using Dranetia.Phoenix.DrareDor.CustomControls.SearchableCombobox.Models;
-using Dranetia.Phoenix.DrareDor.CustomControls.Utility;
-using Dranetia.Phoenix.DrareDor.DataModels;
 using Dranetia.Phoenix.DrareDor.Extensions;
-using Dranetia.Phoenix.DrareDor.GrpcCommon;
 using Dranetia.Phoenix.DrareDor.Messages;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Models.Devices;
 using Dranetia.Phoenix.DrareDor.Resources;
-using Dranetia.Phoenix.DrareDor.Resources.DranetiaTool;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
-using Dranetia.Phoenix.DrareDor.UserPreferences;
-using Dranetia.Phoenix.DrareDor.Util;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 {

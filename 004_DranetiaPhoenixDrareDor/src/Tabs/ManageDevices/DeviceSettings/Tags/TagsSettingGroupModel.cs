@@ -10,7 +10,6 @@ using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
-using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.AddressBook;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Tags
 {

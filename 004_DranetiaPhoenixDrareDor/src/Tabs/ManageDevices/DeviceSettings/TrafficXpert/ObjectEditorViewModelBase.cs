@@ -12,7 +12,6 @@ using System.Windows.Media.Imaging;
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Components;
-using Dranetia.Phoenix.Common.Components.Designer;
 using Dranetia.Phoenix.Common.Components.ObjectDetectionDesignerControl;
 using Dranetia.Phoenix.Common.Components.ObjectDetectionDesignerControl.Events;
 using Dranetia.Phoenix.Common.Collections;
@@ -36,7 +35,6 @@ using Timer = System.Timers.Timer;
 using ElapsedEventArgs = System.Timers.ElapsedEventArgs;
 using ElapsedEventHandler = System.Timers.ElapsedEventHandler;
 using System.Windows.Controls;
-using Dranetia.Phoenix.Common.Extensions.CanvasExtensions;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Windows;
 

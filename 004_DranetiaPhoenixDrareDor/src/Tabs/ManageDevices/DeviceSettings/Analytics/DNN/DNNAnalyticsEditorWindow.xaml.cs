@@ -4,7 +4,6 @@ using Dranetia.Phoenix.Common.Components.ObjectDetectionDesignerControl.ShapeMod
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
-using Dranetia.Phoenix.Common.Localization;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using System;
 using System.ComponentModel;

@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Components.ObjectDetectionDesignerControl.ShapeModels;
-using Dranetia.Phoenix.Common.Components.SeverityBar;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
@@ -22,14 +21,10 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Windows;
-using Dranetia.Phoenix.DataTypes.DataItems.Analytic;
-using Dranetia.Phoenix.DataTypes.Device;
 using Dranetia.Phoenix.DrareDor.Extensions;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
-using Dranetia.Phoenix.DrareDor.Settings;
-using Dranetia.Phoenix.DrareDor.Tabs.CoreServices;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN
 {

@@ -2,7 +2,6 @@ using Google.Protobuf.Collections;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Common.Components.ObjectDetectionDesignerControl.ShapeModels;
-using Dranetia.Phoenix.Common.Components.SeverityBar;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Extensions.NumericExtensions;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Dranetia.Phoenix.Common.Environment;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.ArcPy.Types
 {
