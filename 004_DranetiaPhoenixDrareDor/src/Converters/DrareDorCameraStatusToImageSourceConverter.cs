@@ -10,6 +10,7 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Serenity.Interfaces;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
 namespace Dranetia.Phoenix.DrareDor.Converters
 {

@@ -3,6 +3,7 @@ using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;
 using Dranetia.Phoenix.DrareDor.Models.Interface;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

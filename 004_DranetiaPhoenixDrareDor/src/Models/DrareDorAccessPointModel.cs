@@ -14,6 +14,7 @@ using DeviceState = Dranetia.Phoenix.Common.Model.DeviceState;
 using PhoenixAccessPointStatus = Dranetia.Phoenix.Common.Model.AccessStatus;
 using PhoenixAccessPointType = Dranetia.Phoenix.Common.Model.AccessPointType;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

@@ -8,6 +8,7 @@ using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;
 using Dranetia.Serenity.Resources;
+using Dranetia.Phoenix.Common.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

@@ -1,6 +1,7 @@
 using System;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.DrareDor.Resources;
+using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

@@ -1,5 +1,6 @@
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Model;
+using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

@@ -5,6 +5,7 @@ using Dranetia.Phoenix.DrareDor.Models.Interface;
 using Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses;
 using System;
 using System.Linq;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

@@ -2,6 +2,7 @@ using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Models.Interface;
 using Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

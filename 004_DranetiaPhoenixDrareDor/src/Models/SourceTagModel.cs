@@ -13,6 +13,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Serenity.Enums;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

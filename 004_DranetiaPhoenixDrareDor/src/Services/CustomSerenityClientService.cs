@@ -406,6 +406,18 @@ namespace Dranetia.Phoenix.DrareDor.Services
             return _grpcClientService.AddDevices(hostList, deviceFoundCallback);
         }
 
+        public override DrareDorDeviceCredentialsModel GetDeviceCredentials(string deviceId)
+        {
+            // Device credentials are kept by the local service.
+            return _grpcClientService.GetDeviceCredentials(deviceId);
+        }
+
+        public override Task<IList<DriverSettingsModel>> GetDeviceDrivers()
+        {
+            // The driver list is the local service's.
+            return _grpcClientService.GetDeviceDrivers();
+        }
+
         public override bool ApplyDeviceCredentialsToSite(string deviceId)
         {
             // This always goes to the local service, whatever the authentication state.

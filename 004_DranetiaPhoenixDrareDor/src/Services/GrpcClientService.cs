@@ -41,23 +41,14 @@ using Google.Protobuf.WellKnownTypes;
 using Dranetia.Phoenix.Common.Components.TagSelector;
 using pbcs = Draredor.ConfigSchema;
 using pbcst = Draredor.ConfigSchema.Types;
-using pbcs_avtrp = Draredor.ConfigSchema.Types.ListAvailableValuesRequestParams;
 using pbcs_dpvoc = Draredor.ConfigSchema.DefaultValueOneofCase;
 using pbcs_fpvoc = Draredor.ConfigSchema.ForParentValueOneofCase;
 using pbcs_tc = Draredor.ConfigSchema.Types.Type;
-using pbcsol = Draredor.ConfigSchema.Types.ListAvailableValuesRequestParams.Types.ListAvailableValuesRelation;
-using pbcu = Draredor.ConfigUpdate;
-using pbcv = Draredor.ConfigValue;
-using pbcvst = Draredor.ConfigValue.Types;
-using pbcus = Draredor.ConfigUpdate.Types.ConfigUpdateStatus;
 using pbd = Draredor.Driver;
-using pbh = Draredor.Host;
-using pbr = Draredor.Row;
-using pbss = Draredor.SetSetting;
-using pbtc = Draredor.TestCredentials;
-using pbth = Draredor.TaskHeader;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
+using Dranetia.Phoenix.DrareDor.Tabs;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -19,6 +19,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
+using ClusterAvailabilityMode = Dranetia.Serenity.Enums.ClusterAvailabilityMode;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -13,6 +13,7 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Shared.Extensions;
 using Dranetia.Serenity.Resources;
 using System.Collections.Generic;
+using ClusterAvailabilityMode = Dranetia.Serenity.Enums.ClusterAvailabilityMode;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -8,7 +8,7 @@ using System.Windows.Threading;
 using Dranetia.Phoenix.Common.Components.TagSelector;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
-using Dranetia.Phoenix.Common.Extensions.StringExtensions;
+using static Dranetia.Phoenix.Common.Extensions.StringExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;

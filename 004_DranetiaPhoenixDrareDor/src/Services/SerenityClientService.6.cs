@@ -5,7 +5,7 @@ using System.ServiceModel;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
-using Dranetia.Phoenix.Common.Extensions.StringExtensions;
+using static Dranetia.Phoenix.Common.Extensions.StringExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;

@@ -19,7 +19,6 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
 
     using static Draredor.ConfigSchema.Types;
 
-    using Error = Draredor.Error;
     using SerenityResourceType = Dranetia.Serenity.Enums.ResourceType;
 
     /// <summary>

@@ -5,7 +5,7 @@ using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Utils;
 using Draredor;
-using Draredor.ConfigSchema.Types;
+using static Draredor.ConfigSchema.Types;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

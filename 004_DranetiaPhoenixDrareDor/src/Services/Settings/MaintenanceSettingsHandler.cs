@@ -1,9 +1,9 @@
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Services.GrpcClientService;
+using static Dranetia.Phoenix.DrareDor.Services.GrpcClientService;
 using Draredor;
-using Draredor.ConfigSchema.Types;
+using static Draredor.ConfigSchema.Types;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -6,10 +6,10 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Services.GrpcClientService;
+using static Dranetia.Phoenix.DrareDor.Services.GrpcClientService;
 using Dranetia.Serenity.Interfaces;
 using Draredor;
-using Draredor.ConfigSchema.Types;
+using static Draredor.ConfigSchema.Types;
 
 namespace Dranetia.Phoenix.DrareDor.Services.Settings
 {

@@ -4,6 +4,7 @@ using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 {

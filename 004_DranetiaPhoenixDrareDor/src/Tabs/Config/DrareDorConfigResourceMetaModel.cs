@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 {

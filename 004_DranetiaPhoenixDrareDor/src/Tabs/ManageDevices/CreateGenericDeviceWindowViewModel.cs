@@ -15,6 +15,7 @@ using System.Linq;
 using System.Net;
 using System.Security;
 using System.Windows.Input;
+using Dranetia.Phoenix.Common.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {

@@ -18,6 +18,7 @@ using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Serenity.Interfaces;
 using GalaSoft.MvvmLight.Messaging;
 using System.Threading;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {

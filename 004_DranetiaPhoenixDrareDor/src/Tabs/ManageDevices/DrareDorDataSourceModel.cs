@@ -20,6 +20,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Dranetia.Phoenix.Common.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
 {

@@ -4,5 +4,11 @@ namespace Dranetia.Serenity.Interfaces
     public interface ISerFile
     {
         string Id { get; }
+
+        string Filename { get; }
+
+        System.Threading.Tasks.Task<bool> DeleteAsync();
+
+        System.Threading.Tasks.Task DownloadAsync(System.IO.Stream destination);
     }
 }

@@ -8,5 +8,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerFile> AddFile(string name, System.IO.FileStream stream);
 
         int Count { get; }
+
+        ISerFile this[int index] { get; }
     }
 }

@@ -147,6 +147,8 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerFiles> GetFilesAsync(string name);
 
+        Task<ISerFile> GetFileAsync(string id);
+
         Task<ISerReports> GetReportsAsync();
 
         Task<ISerReportTemplates> GetReportTemplatesAsync(object arg0 = default);

@@ -58,6 +58,8 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerSchedule>> GetSchedulesAsync() => throw Unsupported();
 
+        public Task<ISerFile> GetFileAsync(string id) => throw Unsupported();
+
         public Task<ISerSchedule> GetScheduleByNameAsync(string scheduleName, string scheduleId) => throw Unsupported();
 
         public Task<ISerSchedules> GetSchedulesLinksAsync() => throw Unsupported();

@@ -17,6 +17,7 @@ using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.Capabilities
 {

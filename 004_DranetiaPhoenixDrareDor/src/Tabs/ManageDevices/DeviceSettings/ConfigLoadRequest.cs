@@ -28,6 +28,7 @@ using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using Draredor;
+using AnalyticObjectType = Draredor.AnalyticObjectType;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
 {

@@ -49,6 +49,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Unity.Resolution;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
 {

@@ -5,6 +5,7 @@ using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.Collections;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.Csv.Types;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.Types;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
 {

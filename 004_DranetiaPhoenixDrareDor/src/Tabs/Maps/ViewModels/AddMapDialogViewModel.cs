@@ -8,6 +8,7 @@ using Dranetia.Phoenix.Maps.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.Types;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
 {

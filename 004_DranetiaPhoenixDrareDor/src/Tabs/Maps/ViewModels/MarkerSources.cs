@@ -11,6 +11,8 @@ using System.Windows.Data;
 using System.Collections.Generic;
 using Dranetia.Phoenix.Common.Model;
 using System.Threading;
+using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Phoenix.Common.ViewModel;
 
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels

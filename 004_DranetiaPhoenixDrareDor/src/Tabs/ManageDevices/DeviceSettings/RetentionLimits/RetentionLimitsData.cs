@@ -3,6 +3,7 @@ using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.RetentionLimits
 {

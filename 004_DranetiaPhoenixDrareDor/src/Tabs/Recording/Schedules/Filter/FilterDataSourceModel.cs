@@ -5,6 +5,7 @@ using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.Filter;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules.Filter
 {
