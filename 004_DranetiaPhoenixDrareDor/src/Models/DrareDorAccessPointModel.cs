@@ -15,6 +15,7 @@ using PhoenixAccessPointStatus = Dranetia.Phoenix.Common.Model.AccessStatus;
 using PhoenixAccessPointType = Dranetia.Phoenix.Common.Model.AccessPointType;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Phoenix.DrareDor.Models;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

@@ -13,6 +13,7 @@ using Dranetia.Serenity.Interfaces;
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;
 using DataStorageType = Dranetia.Phoenix.Common.Model.DataStorageType;
 using SerDataStorageType = Dranetia.Serenity.Interfaces.DataStorageType;
+using Dranetia.Phoenix.DrareDor.Models;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

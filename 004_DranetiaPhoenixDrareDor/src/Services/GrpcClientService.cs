@@ -55,7 +55,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
     /// <summary>
     /// Class for the Grpc calls to the toolbox server.
     /// </summary>
-    public class GrpcClientService : IGrpcClientService, IClientService
+    public partial class GrpcClientService : IGrpcClientService, IClientService
     {
         #region Constants
 

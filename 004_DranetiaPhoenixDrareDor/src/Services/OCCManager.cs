@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.NamedPipes;
 using Dranetia.Phoenix.Common.Threading;
@@ -32,8 +33,10 @@ namespace Dranetia.Phoenix.DrareDor.Services
             OccCommandLineOptions commandLineOptions = new OccCommandLineOptions();
             // When parsing succeeds a request is always created, even if no device option was
             // given, so its fields may all be null.
-            if (CommandLine.Parser.Default.ParseArguments(Environment.GetCommandLineArgs(), commandLineOptions))
+            // The first argument is the program's own path, which has no option.
+            if (CommandLine.Parser.Default.ParseArguments<OccCommandLineOptions>(Environment.GetCommandLineArgs().Skip(1)) is CommandLine.Parsed<OccCommandLineOptions> parsed)
             {
+                commandLineOptions = parsed.Value;
                 OpenDeviceRequest = new OpenDeviceRequest
                 {
                     DataSourceID = commandLineOptions.DataSourceID,

@@ -1,5 +1,4 @@
 using CommandLine;
-using CommandLine.Text;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {
@@ -19,12 +18,5 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
         [Option("SerialNumber", Required = false)]
         public string SerialNumber { get; set; }
-
-        /// <summary>
-        /// Builds the help text shown for help requests and parsing errors.
-        /// </summary>
-        [HelpOption]
-        public string GetUsage() =>
-        HelpText.AutoBuild(this, current => HelpText.DefaultParsingErrorsHandler(this, current), false);
     }
 }

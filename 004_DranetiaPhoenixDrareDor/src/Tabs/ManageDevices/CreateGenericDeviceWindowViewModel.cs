@@ -16,6 +16,7 @@ using System.Net;
 using System.Security;
 using System.Windows.Input;
 using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {

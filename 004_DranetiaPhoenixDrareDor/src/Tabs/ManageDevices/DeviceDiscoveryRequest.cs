@@ -12,6 +12,7 @@ using Dranetia.Phoenix.DrareDor.Models.Interface;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {

@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {
     using System;
