@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Messaging;
 using System.Collections.Generic;
 using System.Windows;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
-using Dranetia.Phoenix.Shared.Messages;
 
 namespace Dranetia.Phoenix.DrareDor.Messages
 {

@@ -1,6 +1,5 @@
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Messaging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.DataTypes;
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;

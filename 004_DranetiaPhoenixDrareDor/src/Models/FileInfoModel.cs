@@ -4,7 +4,7 @@ using System.IO;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.ViewModel;
-using ExportStatus = Dranetia.Phoenix.DrareDor.Tabs.Reports.ExportStatus;
+using ExportStatus = Dranetia.Phoenix.DrareDor.Models.ExportStatus;
 using Dranetia.Phoenix.DrareDor.Tabs.Reports;
 using Dranetia.Serenity.Interfaces;
 

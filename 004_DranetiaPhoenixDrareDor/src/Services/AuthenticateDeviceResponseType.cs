@@ -1,5 +1,4 @@
 using Dranetia.Phoenix.Common.Model;
-using Proto = Dranetia.Phoenix.DrareDor.GrpcClient.Service;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

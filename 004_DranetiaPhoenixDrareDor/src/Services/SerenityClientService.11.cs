@@ -19,7 +19,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
-using DevicePropertyGroup = Dranetia.Phoenix.Common.Model.DevicePropertyGroup;
 using DevicePropertyInfo = Dranetia.Serenity.Interfaces.DevicePropertyInfo;
 using Log = Dranetia.Phoenix.Common.Logging.Log;
 using System.Windows.Threading;

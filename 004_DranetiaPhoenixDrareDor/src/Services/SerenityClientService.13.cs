@@ -10,7 +10,6 @@ using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Utils;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Shared.Extensions;
 using Dranetia.Serenity.Resources;
 using System.Collections.Generic;
 using ClusterAvailabilityMode = Dranetia.Serenity.Enums.ClusterAvailabilityMode;

@@ -2,7 +2,6 @@
 
 using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Common.Components.TagSelector;
-using Dranetia.Phoenix.Common.Enums;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
@@ -16,7 +15,6 @@ using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.Settings;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
-using Dranetia.Phoenix.Shared.Analytics;
 using Dranetia.Serenity;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
@@ -28,7 +26,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Command = Dranetia.Phoenix.DrareDor.Services.Settings.Command;
 
 #endregion Using Directives
 

@@ -13,7 +13,6 @@ using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Transport;
 using DranetiaSerenityEndpointType = Dranetia.Serenity.Interfaces.Enums.SerEndpointType;
-using VxEndpointType = Dranetia.Phoenix.DrareDor.Models.EndpointType;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

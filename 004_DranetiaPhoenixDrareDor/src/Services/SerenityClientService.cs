@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.CommandWpf;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Messaging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DrareDor.Messages;

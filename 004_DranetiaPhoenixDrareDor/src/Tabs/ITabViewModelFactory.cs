@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.Common.Resource;
 using Dranetia.Phoenix.Maps.Models;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.MainWindow;

@@ -2,7 +2,6 @@ using System.Runtime.Remoting.Contexts;
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Common.Resource;
 using Dranetia.Phoenix.DataTypes;
 using Dranetia.Phoenix.Interfaces;
 using Dranetia.Phoenix.Common.Interfaces;

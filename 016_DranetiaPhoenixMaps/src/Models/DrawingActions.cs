@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Disk;
@@ -38,6 +39,16 @@ namespace Dranetia.Phoenix.Maps.Models
         }
 
         public Task<bool> Delete() => _drawing.DeleteAsync();
+
+        public async Task<IList<MapMarkerModel>> GetMarkers()
+        {
+            var models = new List<MapMarkerModel>();
+            foreach (var serMarker in await _drawing.GetMarkers() ?? new List<ISerMarker>())
+            {
+                models.Add(await serMarker.ToMapMarkerModel());
+            }
+            return models;
+        }
 
         public async Task<bool> AddMarker(MapMarkerModel marker)
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces.Custom;
@@ -14,6 +15,8 @@ namespace Dranetia.Phoenix.Maps.Models
         Task<bool> SetImage(string filePath, DrawingImageType imageType);
 
         Task<bool> Delete();
+
+        Task<IList<MapMarkerModel>> GetMarkers();
 
         Task<bool> AddMarker(MapMarkerModel marker);
 

@@ -10,7 +10,6 @@ using Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.Shared;
 using Unity;
-using Dranetia.Phoenix.Shared.Dialogs;
 using System.Windows;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config

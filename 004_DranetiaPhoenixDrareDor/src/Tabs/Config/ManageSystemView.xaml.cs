@@ -3,7 +3,6 @@ using Rx = System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Dranetia.Phoenix.Common.Components;
-using VxToolbox.ComponentViewModel;
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config {
     /// <summary>
     /// Interaction logic for ManageSystemView.xaml

@@ -28,10 +28,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using VideoPlayers;
-using VideoPlayers.Entities;
-using VideoPlayers.MonitorRouting.VideoRouting.Factories;
-using VxProcessLauncher;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 {

@@ -1,11 +1,9 @@
 using Microsoft.Win32;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.Configuration;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
-using Dranetia.Phoenix.Common.Security;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
@@ -25,7 +23,6 @@ using System.Windows;
 using Dranetia.Phoenix.Shared;
 using Dranetia.Serenity.Resources;
 using Unity;
-using AccessLevel = Dranetia.Phoenix.Common.Configuration.AccessLevel;
 using Path = System.IO.Path;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config

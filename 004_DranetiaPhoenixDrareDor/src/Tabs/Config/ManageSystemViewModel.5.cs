@@ -10,7 +10,6 @@ using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
-using Dranetia.Phoenix.Common.Messaging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Util;

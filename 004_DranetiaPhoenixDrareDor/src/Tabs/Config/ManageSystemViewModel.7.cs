@@ -16,9 +16,7 @@ using Unity;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Utils;
-using SerenityBackup = Dranetia.Serenity.Interfaces.Backup;
 using Dranetia.Phoenix.Common.Util;
-using Dranetia.Phoenix.Common.Exceptions;
 using Dranetia.Phoenix.DrareDor.ViewModel;
 
 using ValidationResult = System.ComponentModel.DataAnnotations.ValidationResult;

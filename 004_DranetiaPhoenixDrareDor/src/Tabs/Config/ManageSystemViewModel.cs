@@ -17,7 +17,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config {
 	using Dranetia.Phoenix.Common.Components;
 	using Dranetia.Phoenix.Common.Extensions;
 	using Dranetia.Phoenix.Common.Model;
-	using Dranetia.Phoenix.Common.Security;
 	using Dranetia.Phoenix.Common.Threading;
 	using Dranetia.Phoenix.Common.Util;
 

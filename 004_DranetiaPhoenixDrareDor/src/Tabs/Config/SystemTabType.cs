@@ -10,9 +10,7 @@ using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
-using Dranetia.Phoenix.Shared.Messages;
 using Unity;
-using ErrorType = Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter.ErrorType;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 {

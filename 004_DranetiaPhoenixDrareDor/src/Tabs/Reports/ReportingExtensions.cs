@@ -4,7 +4,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.Common.Constants;
-using Dranetia.Phoenix.Common.Exceptions;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Serenity.Interfaces;

@@ -24,7 +24,6 @@ using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
-using Dranetia.Phoenix.Shared.Messages;
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;

@@ -24,6 +24,8 @@ using Dranetia.Serenity.Resources.Custom;
 using Unity;
 using GalaSoft.MvvmLight.Ioc;
 using Dranetia.Phoenix.Common.Commands;
+using Dranetia.Phoenix.Maps.ViewModels;
+using Dranetia.Phoenix.Maps.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
 {

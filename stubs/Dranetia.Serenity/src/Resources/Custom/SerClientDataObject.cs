@@ -35,6 +35,8 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public ISerCell NewCell() => new SerCell();
 
+        public ISerMapSettings NewMapSettings() => new SerMapSettings();
+
         public ISerTab NewTab(LayoutType layoutType) =>
             new SerTab { Id = Guid.NewGuid(), CurrentLayoutId = layoutType, Cells = new List<ISerCell>(), ModifiedDate = DateTime.UtcNow };
 

@@ -1,5 +1,4 @@
 using Dranetia.Phoenix.Common.ViewModel;
-using DrareDor.Common.Enum;
 
 namespace Dranetia.Phoenix.Common.Model
 {

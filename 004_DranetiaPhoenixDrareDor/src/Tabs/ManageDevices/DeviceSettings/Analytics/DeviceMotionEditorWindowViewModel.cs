@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Common.Commands;
-using Dranetia.Phoenix.Common.Configuration;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;

@@ -17,6 +17,7 @@ using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics;
+using Dranetia.Phoenix.Common.Analytics;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.TrafficXpert
 {
@@ -64,7 +65,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.TrafficXpe
         protected override string JumpFailedTitle => PhoenixStrings.EditObjectCounterJumpFailedTitle;
         protected override string JumpFailedMessage => PhoenixStrings.EditObjectCounterJumpFailedMessage;
 
-        internal override string VideoNotAvailableMessage => PhoenixStrings.EditObjectCounterVideoNotAvailable;
+        protected override string VideoNotAvailableMessage => PhoenixStrings.EditObjectCounterVideoNotAvailable;
 
         protected override string DeleteObjectSingleMessage => PhoenixStrings.ObjectCounterDeleteCounterMessage;
 

@@ -37,6 +37,7 @@ using ElapsedEventHandler = System.Timers.ElapsedEventHandler;
 using System.Windows.Controls;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Windows;
+using Dranetia.Phoenix.Common.Analytics;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.TrafficXpert
 {

@@ -10,7 +10,6 @@ using Dranetia.Phoenix.DrareDor.Models;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Dranetia.Phoenix.Shared.Analytics;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN
 {

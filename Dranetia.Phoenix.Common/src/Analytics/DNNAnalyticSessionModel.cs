@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace Dranetia.Phoenix.Common.Analytics
+{
+    /// <summary>The analytic rules of a camera's own (deep neural network) analytics.</summary>
+    public class DNNAnalyticSessionModel : AnalyticSessionModel
+    {
+        public DNNAnalyticSessionModel(IEnumerable<AnalyticBehaviorModel> analyticBehaviors, IEnumerable<AnalyticPresetModel> ptzPresets)
+            : base(analyticBehaviors, ptzPresets)
+        {
+        }
+
+        public override IAnalyticSession Clone() => CopyTo(new DNNAnalyticSessionModel(AnalyticBehaviors, PtzPresets));
+    }
+}

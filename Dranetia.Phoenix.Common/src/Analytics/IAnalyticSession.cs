@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using Dranetia.Phoenix.Common.Components.ObjectDetectionDesignerControl.ShapeModels;
+
+namespace Dranetia.Phoenix.Common.Analytics
+{
+    /// <summary>
+    /// The analytic rules of one data source: the behaviours drawn on its picture, the resolution they were drawn at,
+    /// and the presets they may be tied to.
+    /// </summary>
+    public interface IAnalyticSession
+    {
+        string Id { get; set; }
+
+        string DeviceId { get; set; }
+
+        string DeviceName { get; set; }
+
+        string DataSourceId { get; set; }
+
+        int DesignerXResolution { get; set; }
+
+        int DesignerYResolution { get; set; }
+
+        IList<AnalyticBehaviorModel> AnalyticBehaviors { get; }
+
+        IList<AnalyticPresetModel> PtzPresets { get; }
+
+        IList<ObjectShapeType> SupportedObjectShapeTypes { get; }
+
+        IAnalyticSession Clone();
+    }
+}
