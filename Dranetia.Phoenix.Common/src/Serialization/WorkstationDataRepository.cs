@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Logging;
+using Dranetia.Phoenix.DataTypes.Enum;
 
 namespace Dranetia.Phoenix.Common.Serialization
 {
@@ -17,6 +18,10 @@ namespace Dranetia.Phoenix.Common.Serialization
         /// <summary>Whether the warning about the machine's performance settings is no longer shown.</summary>
         [DataMember]
         public bool SuppressPerformanceWarning { get; set; }
+
+        /// <summary>The workstation's mode; the communication service reads it to start a shared display.</summary>
+        [DataMember]
+        public WorkstationModeOption WorkstationMode { get; set; }
     }
 
     public interface IWorkstationDataRepository
