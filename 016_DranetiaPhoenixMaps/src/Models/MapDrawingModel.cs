@@ -1,5 +1,4 @@
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Maps.Icons;

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Maps.Icons;
 

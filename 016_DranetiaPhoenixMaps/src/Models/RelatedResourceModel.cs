@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using Dranetia.Phoenix.Common;
-using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Serenity.Interfaces;
 
