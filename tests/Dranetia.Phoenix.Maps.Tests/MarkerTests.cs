@@ -81,8 +81,8 @@ namespace Dranetia.Phoenix.Maps.Tests
         {
             Assert.Equal(MapResourceType.AccessPoint, MapModelExtensions.GetMapResourceType("accesspoint"));
             Assert.Equal(MapResourceType.Unknown, MapModelExtensions.GetMapResourceType(" "));
-            Assert.Equal(Common.Model.AccessStatus.Propped, "system/access_door_propped".ToNewAccessStatus());
-            Assert.Equal(Common.Model.AccessStatus.Unknown, "system/access_door_unknown".ToNewAccessStatus());
+            Assert.Equal(Dranetia.Serenity.Enums.AccessStatus.Propped, "system/access_door_propped".ToNewAccessStatus());
+            Assert.Equal(Dranetia.Serenity.Enums.AccessStatus.Unknown, "system/access_door_unknown".ToNewAccessStatus());
         }
     }
 }

@@ -73,9 +73,9 @@ namespace Dranetia.Phoenix.Maps.Models
             {
                 return false;
             }
-            serMarker.X = (float)marker.Location.X;
-            serMarker.Y = (float)marker.Location.Y;
-            serMarker.Direction = (float)marker.Angle;
+            serMarker.X = marker.Location.X;
+            serMarker.Y = marker.Location.Y;
+            serMarker.Direction = (int)Math.Round(marker.Angle);
             return await serMarker.SaveAsync();
         }
 

@@ -8,6 +8,11 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Maps.Icons;
 using Dranetia.Serenity.Interfaces;
+using AccessPointType = Dranetia.Serenity.Enums.AccessPointType;
+using AccessStatus = Dranetia.Serenity.Enums.AccessStatus;
+using AlarmInputType = Dranetia.Serenity.Enums.AlarmInputType;
+using AlarmState = Dranetia.Serenity.Enums.AlarmState;
+using DeviceState = Dranetia.Serenity.Enums.DeviceState;
 
 namespace Dranetia.Phoenix.Maps.Models
 {
@@ -115,13 +120,13 @@ namespace Dranetia.Phoenix.Maps.Models
                         // An offline access point shows Offline regardless of its door status;
                         // otherwise only the first status is used, and an empty status list maps
                         // through the default AccessStatus value.
-                        if (accessPoint.State is DeviceState.Offline)
+                        if (accessPoint.State == DeviceState.Offline)
                         {
                             mapMarkerModel.TargetState = IconTargetState.Offline;
                         }
                         else
                         {
-                            mapMarkerModel.TargetState = (accessPoint.Status.FirstOrDefault() as AccessStatus? ?? default).ToIconTargetState();
+                            mapMarkerModel.TargetState = accessPoint.Status.FirstOrDefault().ToIconTargetState();
                         }
                     }
 
@@ -148,7 +153,7 @@ namespace Dranetia.Phoenix.Maps.Models
                         // other value, or a null state, counts as offline.
                         if (device?.State?.Equals("online") == true)
                         {
-                            mapMarkerModel.TargetState = alarm.State is AlarmState.On
+                            mapMarkerModel.TargetState = alarm.State == AlarmState.On
                                 ? IconTargetState.Alert
                                 : IconTargetState.Online;
                         }
@@ -157,7 +162,7 @@ namespace Dranetia.Phoenix.Maps.Models
                             mapMarkerModel.TargetState = IconTargetState.Offline;
                         }
 
-                        if (alarm.AlarmType is AlarmInputType.FireAlarm)
+                        if (alarm.AlarmType == AlarmInputType.FireAlarm)
                         {
                             mapMarkerModel.TargetType = IconTargetType.FireAlarm;
                         }

@@ -8,8 +8,9 @@ namespace VxMap.VxAPI.Extensions
 
     using Dranetia.Phoenix.Common.Logging;
     using Dranetia.Serenity.Enums;
-    using Dranetia.Serenity.Interfaces;
     using Dranetia.Phoenix.Interfaces.Devices;
+    using Dranetia.Serenity.Interfaces;
+    using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
 
     using DataTypes.Constants;
 

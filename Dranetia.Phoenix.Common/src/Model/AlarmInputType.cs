@@ -7,7 +7,6 @@ namespace Dranetia.Phoenix.Common.Model
         Supervised,
         Unsupervised,
         ALARM,
-        FIRE,
-        FireAlarm = FIRE
+        FIRE
     }
 }

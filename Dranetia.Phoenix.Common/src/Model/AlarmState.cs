@@ -6,7 +6,6 @@ namespace Dranetia.Phoenix.Common.Model
         Unknown,
         Normal,
         Active,
-        Alarm,
-        On = Active
+        Alarm
     }
 }

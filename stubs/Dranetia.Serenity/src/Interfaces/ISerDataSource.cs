@@ -11,7 +11,6 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDataSource
     {
-        ISerDeviceInfo DeviceInfo { get; }
 
         bool Enabled { get; set; }
         ISerDataSource AudioDataSource { get; }
@@ -80,6 +79,8 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerConfigMotion> GetConfigMotionAsync();
         Task<ISerAnalyticConfig> GetAnalyticConfigAsync();
         Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync();
+
+        SerDeviceInfo DeviceInfo { get; }
 
         ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; }
 

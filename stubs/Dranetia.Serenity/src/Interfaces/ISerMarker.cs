@@ -6,17 +6,17 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerMarker
     {
-        float? Direction { get; set; }
+        int? Direction { get; set; }
 
         ISerResourceBase EmbeddedResource { get; }
 
-        Task<object> GetLinkedAccessPoint();
+        Task<ISerAccessPoint> GetLinkedAccessPoint();
 
-        Task<object> GetLinkedAlarmInput();
+        Task<ISerAlarmInput> GetLinkedAlarmInput();
 
-        Task<object> GetLinkedDataSource();
+        Task<ISerDataSource> GetLinkedDataSource();
 
-        Task<object> GetLinkedDrawing();
+        Task<ISerDrawing> GetLinkedDrawing();
 
         string Id { get; }
 
@@ -24,9 +24,9 @@ namespace Dranetia.Serenity.Interfaces
 
         SerResourceRef ResourceRef { get; }
 
-        float X { get; set; }
+        double X { get; set; }
 
-        float Y { get; set; }
+        double Y { get; set; }
 
         Task<bool> DeleteAsync();
 

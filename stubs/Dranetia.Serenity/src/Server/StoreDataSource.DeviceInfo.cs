@@ -1,20 +1,10 @@
-// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the device facts a data source reports.
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the device facts a data source keeps.
 namespace Dranetia.Serenity.Server
 {
-    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
 
     public partial class StoreDataSource
     {
-        public ISerDeviceInfo DeviceInfo => new StoreDeviceInfo(_device?.DeviceType == Dranetia.Serenity.Interfaces.DeviceType.Panoramic);
-
-        private sealed class StoreDeviceInfo : ISerDeviceInfo
-        {
-            public StoreDeviceInfo(bool isImmersive)
-            {
-                IsImmersive = isImmersive;
-            }
-
-            public bool IsImmersive { get; }
-        }
+        public SerDeviceInfo DeviceInfo { get; set; } = new SerDeviceInfo();
     }
 }
