@@ -15,6 +15,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Serenity.Enums;
+using AlarmState = Dranetia.Phoenix.Common.Model.AlarmState;
+using AlarmInputType = Dranetia.Phoenix.Common.Model.AlarmInputType;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {
