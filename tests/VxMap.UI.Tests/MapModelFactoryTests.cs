@@ -46,7 +46,8 @@ namespace VxMap.UI.Tests
             public DrawingImageType ImageType { get; }
             public DateTime? LastModified => null;
             public string ImageUri => null;
-            public object AddMarker(SerNewMarker newMarker) => null;
+            public Task<ISerMarker> AddMarker(SerNewMarker newMarker) => Task.FromResult<ISerMarker>(null);
+            public Dranetia.Serenity.Interfaces.Custom.ISerMapSettings MapSettings { get; set; }
             public Task<bool> DeleteAsync() => Task.FromResult(false);
             public Task<IList<ISerMarker>> GetMarkers(Func<PageData<ISerMarker>, bool> pageCallback = null, bool arg1 = false) => Task.FromResult<IList<ISerMarker>>(new List<ISerMarker>());
             public Task Refresh() => Task.CompletedTask;

@@ -8,9 +8,9 @@ using System.Windows.Media;
 
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Util;
-using Dranetia.Phoenix.DrareDor.Common;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Serenity.Interfaces;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
 namespace Dranetia.Phoenix.DrareDor.Converters
 {

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using Dranetia.Phoenix.Common.Disk;
 using Dranetia.Phoenix.Common.Extensions;
-using Dranetia.Phoenix.Common.Extensions.EnumerableExtensions;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Maps.Models;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;
 using Dranetia.Serenity.Resources;
+using Dranetia.Phoenix.Common.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

@@ -2,24 +2,21 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Maps.Models;
-using Dranetia.Phoenix.DrareDor.Components.Data;
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;
-using Dranetia.Phoenix.DrareDor.Interfaces;
-using Dranetia.Phoenix.DrareDor.MapItems;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Models.Interface;
-using Dranetia.Phoenix.DrareDor.Models.LabelFilter;
 using Dranetia.Phoenix.DrareDor.Resources;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps;
-using Dranetia.Phoenix.DrareDor.Tabs.Users;
-using Dranetia.Phoenix.DrareDor.Utility;
-using Dranetia.Phoenix.Shared.Utility;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Serenity.Enums;
+using AlarmState = Dranetia.Phoenix.Common.Model.AlarmState;
+using AlarmInputType = Dranetia.Phoenix.Common.Model.AlarmInputType;
 
 namespace Dranetia.Phoenix.DrareDor.Models
 {

@@ -10,14 +10,10 @@ using Dranetia.Serenity.Utils;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Resources;
-using Dranetia.Phoenix.Common.Assertions;
 using Dranetia.Phoenix.Common.Encryption;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
-using Dranetia.Phoenix.Interfaces.Transport;
-using Dranetia.Phoenix.DrareDor.Constants;
-using Dranetia.Phoenix.DrareDor.Localization;
 using Dranetia.Phoenix.DrareDor.Messages;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Tabs;
@@ -408,6 +404,18 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 return base.AddDevices(hostList, deviceFoundCallback);
             }
             return _grpcClientService.AddDevices(hostList, deviceFoundCallback);
+        }
+
+        public override DrareDorDeviceCredentialsModel GetDeviceCredentials(string deviceId)
+        {
+            // Device credentials are kept by the local service.
+            return _grpcClientService.GetDeviceCredentials(deviceId);
+        }
+
+        public override Task<IList<DriverSettingsModel>> GetDeviceDrivers()
+        {
+            // The driver list is the local service's.
+            return _grpcClientService.GetDeviceDrivers();
         }
 
         public override bool ApplyDeviceCredentialsToSite(string deviceId)

@@ -25,18 +25,15 @@ using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DataTypes.Extensions;
 using Dranetia.Phoenix.Interfaces.Ptz;
-using Dranetia.Phoenix.Interfaces.Swm;
 using Dranetia.Phoenix.DrareDor.Extensions;
 using Dranetia.Phoenix.DrareDor.Messages;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Resources;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
-using Dranetia.Phoenix.DrareDor.Storage.Edge;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups;
-using Dranetia.Phoenix.DrareDor.Tabs.PhoenixApplication;
 using Dranetia.Phoenix.DrareDor.Tabs.Reports;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Google.Protobuf;
@@ -44,36 +41,21 @@ using Google.Protobuf.WellKnownTypes;
 using Dranetia.Phoenix.Common.Components.TagSelector;
 using pbcs = Draredor.ConfigSchema;
 using pbcst = Draredor.ConfigSchema.Types;
-using pbcs_avtrp = Draredor.ConfigSchema.Types.ListAvailableValuesRequestParams;
 using pbcs_dpvoc = Draredor.ConfigSchema.DefaultValueOneofCase;
 using pbcs_fpvoc = Draredor.ConfigSchema.ForParentValueOneofCase;
 using pbcs_tc = Draredor.ConfigSchema.Types.Type;
-using pbcsol = Draredor.ConfigSchema.Types.ListAvailableValuesRequestParams.Types.ListAvailableValuesRelation;
-using pbcu = Draredor.ConfigUpdate;
-using pbcv = Draredor.ConfigValue;
-using pbcvst = Draredor.ConfigValue.Types;
-using pbcus = Draredor.ConfigUpdate.Types.ConfigUpdateStatus;
 using pbd = Draredor.Driver;
-using pbh = Draredor.Host;
-using pbr = Draredor.Row;
-using pbss = Draredor.SetSetting;
-using pbtc = Draredor.TestCredentials;
-using pbth = Draredor.TaskHeader;
-using Dranetia.Phoenix.Common.Dialogs.Service;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Phoenix.DataTypes.Inference;
-using Dranetia.Phoenix.DrareDor.Filters;
-using Dranetia.Phoenix.DrareDor.Resources.Filters;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics;
-using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.BidirectionalTalkSettings;
-using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Onvif;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
+using Dranetia.Phoenix.DrareDor.Tabs;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {
     /// <summary>
     /// Class for the Grpc calls to the toolbox server.
     /// </summary>
-    public class GrpcClientService : IGrpcClientService, IClientService
+    public partial class GrpcClientService : IGrpcClientService, IClientService
     {
         #region Constants
 

@@ -1,20 +1,11 @@
 using Dranetia.Phoenix.Common.Components.TagSelector;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Common.Model.Ptz;
 using Dranetia.Phoenix.Interfaces.Ptz;
-using Dranetia.Phoenix.DrareDor.Interfaces.PtzPopup;
 using Dranetia.Phoenix.DrareDor.Messages;
-using Dranetia.Phoenix.DrareDor.Messages.DeviceBehaviorMessages;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Models.Notifications;
-using Dranetia.Phoenix.DrareDor.MultiSource.DeviceBehavior;
 using Dranetia.Phoenix.DrareDor.Tabs;
-using Dranetia.Phoenix.DrareDor.Tabs.EventsActions;
-using Dranetia.Phoenix.DrareDor.Tabs.EventsActions.Actions;
-using Dranetia.Phoenix.DrareDor.Tabs.EventsActions.Events;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
-using Dranetia.Phoenix.DrareDor.Tabs.ManageUsers;
 using Dranetia.Phoenix.DrareDor.Tabs.Reports;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Serenity;
@@ -24,6 +15,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -10,10 +10,9 @@ using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Utils;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Shared.Extensions;
 using Dranetia.Serenity.Resources;
-using Dranetia.Phoenix.DrareDor.Constants;
 using System.Collections.Generic;
+using ClusterAvailabilityMode = Dranetia.Serenity.Enums.ClusterAvailabilityMode;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

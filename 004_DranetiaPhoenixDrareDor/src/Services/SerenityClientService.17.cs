@@ -1,54 +1,20 @@
 #region Using Directives
 
-using Dranetia.Phoenix.Client.Evaluators;
-using Dranetia.Phoenix.Client.Evaluators.Helpers;
 using Dranetia.Phoenix.Common.Analytics;
-using Dranetia.Phoenix.Common.CollectionExtensions;
 using Dranetia.Phoenix.Common.Components.TagSelector;
-using Dranetia.Phoenix.Common.Enums;
-using Dranetia.Phoenix.Common.EventAppManagement;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
-using Dranetia.Phoenix.Common.Licenses;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.Common.Model.DeviceEvents;
-using Dranetia.Phoenix.Common.Model.Intelligence;
-using Dranetia.Phoenix.Common.Model.Intelligence.Intelligence_Events;
-using Dranetia.Phoenix.Common.Network;
-using Dranetia.Phoenix.Common.Observers;
 using Dranetia.Phoenix.Common.Services;
-using Dranetia.Phoenix.Common.ShutApp;
 using Dranetia.Phoenix.DataTypes.Exceptions;
 using Dranetia.Phoenix.DataTypes.Ptz;
-using Dranetia.Phoenix.DataTypes.Responses;
-using Dranetia.Phoenix.Interfaces.Devicepal;
-using Dranetia.Phoenix.Interfaces.Discover;
-using Dranetia.Phoenix.Interfaces.Missions;
 using Dranetia.Phoenix.Interfaces.Ptz;
-using Dranetia.Phoenix.Interfaces.Resources;
-using Dranetia.Phoenix.Interfaces.Search;
-using Dranetia.Phoenix.Interfaces.Settings;
-using Dranetia.Phoenix.Interfaces.Trace;
-using Dranetia.Phoenix.DrareDor.AdminMessages.BusinessLogic.FromServer.Events;
-using Dranetia.Phoenix.DrareDor.Communications;
-using Dranetia.Phoenix.DrareDor.Configuration.Settings;
-using Dranetia.Phoenix.DrareDor.Enums;
-using Dranetia.Phoenix.DrareDor.Interfaces;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Security.Local.UserPermissions;
 using Dranetia.Phoenix.DrareDor.Services;
-using Dranetia.Phoenix.DrareDor.Services.BackupRestore;
-using Dranetia.Phoenix.DrareDor.Services.Search;
 using Dranetia.Phoenix.DrareDor.Services.Settings;
-using Dranetia.Phoenix.DrareDor.Services.Updates;
-using Dranetia.Phoenix.DrareDor.Tabs.Advanced;
-using Dranetia.Phoenix.DrareDor.Tabs.Clients;
-using Dranetia.Phoenix.DrareDor.Tabs.EventApps;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
-using Dranetia.Phoenix.DrareDor.Utilities;
-using Dranetia.Phoenix.Shared.Analytics;
 using Dranetia.Serenity;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
@@ -60,7 +26,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Command = Dranetia.Phoenix.DrareDor.Services.Settings.Command;
 
 #endregion Using Directives
 

@@ -4,30 +4,15 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Analytics;
-using Dranetia.Phoenix.Common.CameraPreview;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
-using Dranetia.Phoenix.DrareDor.Common;
 using Dranetia.Phoenix.DrareDor.Models;
-using Dranetia.Phoenix.DrareDor.Models.Result;
-using Dranetia.Phoenix.DrareDor.Models.Search;
-using Dranetia.Phoenix.DrareDor.Services.Interfaces;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
-using Dranetia.Phoenix.DrareDor.Tabs.SerSystem;
-using Dranetia.Phoenix.Shared.Constants;
-using Dranetia.Phoenix.Shared.MonitorWalls;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Serenity.Interfaces.Common;
-using Dranetia.Serenity.Interfaces.Constants;
-using Dranetia.Serenity.Interfaces.Exceptions;
-using Dranetia.Serenity.Interfaces.MonitorWalls;
-using Dranetia.Serenity.Interfaces.Namespaces;
 using Dranetia.Serenity.Interfaces.Transport;
-using Dranetia.Serenity.Interfaces.Transport.Streaming;
 using DranetiaSerenityEndpointType = Dranetia.Serenity.Interfaces.Enums.SerEndpointType;
-using VxEndpointType = Dranetia.Phoenix.DrareDor.Models.EndpointType;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {

@@ -1,17 +1,15 @@
-using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Logging;
 
 namespace Dranetia.Phoenix.Common.Util
 {
-    /// <summary>Opens the program's help.</summary>
-    public interface IHelpHelper
-    {
-        void ShowHelp();
-    }
-
-    /// <summary>Opens the help document of <see cref="IHelpFileLocations.HelpPath"/> in the program the system uses for it.</summary>
+    /// <summary>
+    /// Opens the help document that <see cref="IHelpFileLocations.HelpPath"/> names (its {0} is the language), in the
+    /// user interface language when the program ships it, else in English.
+    /// </summary>
     public class HelpHelper : IHelpHelper
     {
         private readonly IHelpFileLocations _locations;
@@ -23,20 +21,27 @@ namespace Dranetia.Phoenix.Common.Util
 
         public void ShowHelp()
         {
-            string path = _locations.HelpPath;
-            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+            string path = FindHelpFile(CultureInfo.CurrentUICulture);
+            if (path == null)
             {
-                Log.Warn($"Help file not found: {path}");
+                Log.Warn("No help document found for " + _locations.HelpPath);
                 return;
             }
-            try
+            Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+        }
+
+        /// <summary>The help document for the culture, its language, or English, whichever exists first.</summary>
+        public string FindHelpFile(CultureInfo culture)
+        {
+            foreach (var language in new[] { culture.Name, culture.TwoLetterISOLanguageName, "en" })
             {
-                Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+                string path = Path.Combine(CommonDirectories.AppDirectory, string.Format(_locations.HelpPath, language));
+                if (File.Exists(path))
+                {
+                    return path;
+                }
             }
-            catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is InvalidOperationException)
-            {
-                Log.Warn($"Help file could not be opened: {path}", ex);
-            }
+            return null;
         }
     }
 }

@@ -19,6 +19,8 @@ namespace Dranetia.Phoenix.Common.Model
         UNLOCKED = Unlocked,
         FORCED = Forced,
         PROPPED = Propped,
-        FAULT = Fault
+        FAULT = Fault,
+        Opened = Open,
+        Faulted = Fault
     }
 }

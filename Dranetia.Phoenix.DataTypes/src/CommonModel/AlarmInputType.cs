@@ -11,6 +11,7 @@ namespace Dranetia.Phoenix.Common.Model
         FIRE,
         Intrusion,
         Unknown = NotSet,
-        Fire = FIRE
+        Fire = FIRE,
+        FireAlarm = FIRE
     }
 }

@@ -10,6 +10,7 @@ namespace Dranetia.Phoenix.Common.Model
         Alarm,
         UNKNOWN = Unknown,
         ACTIVE = Active,
-        INACTIVE = Normal
+        INACTIVE = Normal,
+        On = Active
     }
 }

@@ -15,7 +15,8 @@ using System.Linq;
 using System.Net;
 using System.Security;
 using System.Windows.Input;
-using Unity.Attributes;
+using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {

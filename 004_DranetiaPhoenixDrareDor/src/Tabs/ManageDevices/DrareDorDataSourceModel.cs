@@ -11,9 +11,7 @@ using Dranetia.Phoenix.DrareDor.Components.Dialogs;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
-using Dranetia.Serenity.Custom;
 using Dranetia.Serenity.Interfaces;
-using Dranetia.Serenity.Interfaces.Api;
 using Dranetia.Serenity.Interfaces.Custom;
 using Draredor;
 using System;
@@ -22,6 +20,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Dranetia.Phoenix.Common.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {

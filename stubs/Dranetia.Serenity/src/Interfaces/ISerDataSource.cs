@@ -11,6 +11,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDataSource
     {
+
         bool Enabled { get; set; }
         ISerDataSource AudioDataSource { get; }
         bool CanDelete { get; }

@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerMarker
     {
-        int? Direction { get; }
+        int? Direction { get; set; }
 
         ISerResourceBase EmbeddedResource { get; }
 
@@ -24,9 +24,9 @@ namespace Dranetia.Serenity.Interfaces
 
         SerResourceRef ResourceRef { get; }
 
-        double X { get; }
+        double X { get; set; }
 
-        double Y { get; }
+        double Y { get; set; }
 
         Task<bool> DeleteAsync();
 

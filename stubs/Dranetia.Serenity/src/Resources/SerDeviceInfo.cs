@@ -6,5 +6,8 @@ namespace Dranetia.Serenity.Resources
     public class SerDeviceInfo
     {
         public StreamingDeviceType DeviceType { get; set; }
+
+        /// <summary>Whether the device is an immersive (panoramic) camera.</summary>
+        public bool IsImmersive { get; set; }
     }
 }

@@ -41,7 +41,9 @@ namespace Dranetia.Serenity.Server
         /// <summary>Served by the system's HTTP side; null while none runs.</summary>
         public string ImageUri => _store.HttpBase == null ? null : new Uri(_store.HttpBase, $"drawings/{ID}/image").AbsoluteUri;
 
-        public object AddMarker(SerNewMarker newMarker)
+        public Dranetia.Serenity.Interfaces.Custom.ISerMapSettings MapSettings { get; set; }
+
+        public Task<ISerMarker> AddMarker(SerNewMarker newMarker)
         {
             var marker = new StoreMarker(_store, this, newMarker);
             lock (_markers)
@@ -50,7 +52,7 @@ namespace Dranetia.Serenity.Server
             }
 
             LastModified = DateTime.UtcNow;
-            return marker;
+            return Task.FromResult<ISerMarker>(marker);
         }
 
         /// <summary>The markers as one page; a callback that answers false stops after it.</summary>
@@ -110,11 +112,11 @@ namespace Dranetia.Serenity.Server
 
         public string Name { get; }
 
-        public double X { get; }
+        public double X { get; set; }
 
-        public double Y { get; }
+        public double Y { get; set; }
 
-        public int? Direction { get; }
+        public int? Direction { get; set; }
 
         public SerResourceRef ResourceRef { get; }
 
