@@ -27,7 +27,6 @@ using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Utils;
 using File = System.IO.File;
-using Resources = Dranetia.Phoenix.DrareDor.Properties.Resources;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {
