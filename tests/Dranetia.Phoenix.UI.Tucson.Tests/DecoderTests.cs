@@ -24,6 +24,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
         private readonly DecoderUnit _unit;
         private readonly elnoVex.Tucson _api;
         private readonly Decoder _decoder;
+        private readonly elnoVex.TombstoneInterface _tombstone;
 
         private class Spinner : IDecoderSpinner
         {
@@ -39,7 +40,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
             _unit.Start();
             var logger = new LoggerUtil(new LoggingConfig());
             _api = new elnoVex.Tucson(null, logger);
-            var tombstone = _api.AddTombstone(_unit.CommandEndPoint, logger);
+            var tombstone = _tombstone = _api.AddTombstone(_unit.CommandEndPoint, logger);
             var monitor = new Monitor(3, 3, new Point(0, 0), 1920, 1080);
             var config = new MonitorConfig(monitor) { ConnectionOption = ConnectionOption.Decoder, DecoderId = "127.0.0.1" };
             _decoder = new Decoder(config, monitor, tombstone, SystemClock.Instance, "127.0.0.1", new DecoderLogger("127.0.0.1"), new Spinner());
@@ -71,6 +72,27 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
             Assert.Equal("ntp.example", _unit.NtpServers[0]);
             Assert.Equal(new Size(1920, 1080), resolution);
             Assert.Equal(3, _decoder.Monitor.Id);
+        }
+
+        [Fact]
+        public async Task Overlay_layers_are_made_on_demand_and_restored_after_the_decoder_lost_them()
+        {
+            await _decoder.Connect().TimeoutAfter(TimeSpan.FromSeconds(20));
+            await _decoder.Lock();
+            await _decoder.GraphicSet(0, 0, 2, 2, new byte[16], layerId: 5);
+            var layers = (await _decoder.GetStatus()).LayerHandleList;
+            Assert.Single(layers);
+
+            // The decoder loses its layers and gains one this station did not make.
+            await _decoder.RemoveAllVideoAndGraphics();
+            uint stranger = 0;
+            _tombstone.layerAdd(0, 0, 10, 10, ref stranger);
+
+            await _decoder.RestoreVideoAndGraphics(System.Threading.CancellationToken.None);
+            var restored = (await _decoder.GetStatus()).LayerHandleList;
+            Assert.Single(restored);
+            Assert.DoesNotContain(stranger, restored);
+            await _decoder.GraphicClear(0, 0, 2, 2, layerId: 5);
         }
 
         [BlowfishFact]

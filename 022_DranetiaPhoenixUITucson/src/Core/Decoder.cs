@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
 using elnoVex;
@@ -98,6 +100,27 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             });
         }
 
+        /// <summary>After a reconnect: layers on the decoder that this station did not make are removed.</summary>
+        protected override void DeleteUnknownLayers(TombstoneStatus tombstoneStatus)
+        {
+            var known = new HashSet<uint>(_layerHandles.Values);
+            foreach (var handle in (tombstoneStatus.LayerHandleList ?? new List<uint>()).Where(h => !known.Contains(h)))
+            {
+                Logger.Debug($"Deleting unknown layer {handle}: {TombstoneInterface.layerDelete(handle)}.");
+            }
+        }
+
+        /// <summary>After a reconnect: the layers that the decoder lost (a reboot, say) are added again.</summary>
+        protected override void RestoreLayers(TombstoneStatus tombstoneStatus)
+        {
+            var present = new HashSet<uint>(tombstoneStatus.LayerHandleList ?? new List<uint>());
+            foreach (var layerId in _layerHandles.Where(pair => !present.Contains(pair.Value)).Select(pair => pair.Key).ToList())
+            {
+                _layerHandles.TryRemove(layerId, out _);
+                GetLayerHandle(layerId);
+            }
+        }
+
         private Task RaiseLayer(int layerId)
         {
             return AddTask(() => TombstoneInterface.raiseLayer(GetLayerHandle(layerId)), layerId.ToString());
@@ -140,16 +163,18 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         public Task<bool> TryUpdateFtpPassword()
         {
             var previous = MonitorConfig.EncryptedFtpPassword;
+            var updated = false;
             return AddTask(() =>
             {
                 var status = TombstoneInterface.FtpSetPassword(MonitorConfig.GenerateAndSetNewFtpPassword());
-                if (status != Status.eStatus_Success)
+                updated = status == Status.eStatus_Success;
+                if (!updated)
                 {
                     Logger.Warn($"Could not set the FTP password: {status}.");
                     MonitorConfig.EncryptedFtpPassword = previous;
                 }
                 return status;
-            }).ContinueWith(t => !t.IsFaulted && ((Task<Status>)t).Result == Status.eStatus_Success);
+            }).ContinueWith(t => !t.IsFaulted && updated);
         }
 
         /// <summary>Connects the decoder's desktop to this station's VNC server for the decoder's screen.</summary>
