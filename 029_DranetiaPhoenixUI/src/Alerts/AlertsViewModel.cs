@@ -9,8 +9,7 @@ using System.Windows.Input;
 using System.Windows.Data;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
-using Option;
+using CommonServiceLocator;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;
@@ -18,10 +17,10 @@ using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util;
-using Dranetia.Phoenix.UI.Util.Events;
 using Dranetia.Serenity;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources.Custom.Messages;
+using Functional.Option;
 using static Dranetia.Phoenix.Common.Logging.Log;
 
 namespace Dranetia.Phoenix.UI.Alerts

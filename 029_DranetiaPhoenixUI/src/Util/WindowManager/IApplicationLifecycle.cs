@@ -1,12 +1,10 @@
 using Dranetia.Serenity.Interfaces;
-using PluginHost;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
 
 namespace Dranetia.Phoenix.UI.Util.WindowManager
 {
-    using PluginHost.Custom;
 
     /// <summary>
     /// Application start-up, exit and export cancellation.

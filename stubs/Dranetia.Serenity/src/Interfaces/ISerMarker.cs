@@ -6,17 +6,17 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerMarker
     {
-        int Direction { get; }
+        int? Direction { get; }
 
         ISerResourceBase EmbeddedResource { get; }
 
-        Task<object> GetLinkedAccessPoint();
+        Task<ISerAccessPoint> GetLinkedAccessPoint();
 
-        Task<object> GetLinkedAlarmInput();
+        Task<ISerAlarmInput> GetLinkedAlarmInput();
 
-        Task<object> GetLinkedDataSource();
+        Task<ISerDataSource> GetLinkedDataSource();
 
-        Task<object> GetLinkedDrawing();
+        Task<ISerDrawing> GetLinkedDrawing();
 
         string Id { get; }
 
@@ -24,9 +24,9 @@ namespace Dranetia.Serenity.Interfaces
 
         SerResourceRef ResourceRef { get; }
 
-        object X { get; }
+        double X { get; }
 
-        object Y { get; }
+        double Y { get; }
 
         Task<bool> DeleteAsync();
 

@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Functional.Option;
+using Dranetia.Phoenix.Common.ViewModel;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 {

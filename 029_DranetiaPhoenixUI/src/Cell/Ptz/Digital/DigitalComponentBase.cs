@@ -6,6 +6,7 @@ using System.Windows;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
+using Dranetia.Phoenix.UI.Cell.Ptz;
 
 namespace Dranetia.Phoenix.UI.Cell.Ptz.Digital
 {
@@ -13,7 +14,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Digital
     /// Shared plumbing for digital pan/zoom: crop-bound updates, failure logging, and an action
     /// repeated every tick until stopped.
     /// </summary>
-    public abstract class DigitalComponentBase : Common.NotifyPropertyChangedBase
+    public abstract class DigitalComponentBase : Common.ViewModel.NotifyPropertyChangedBase
     {
         #region Fields
 
