@@ -12,7 +12,6 @@ using Dranetia.Phoenix.Interfaces.Log;
 using Dranetia.Phoenix.DataTypes.Plugins;
 using PluginInterfaces = Dranetia.Phoenix.Interfaces.Plugins;
 using Dranetia.Phoenix.Interfaces.Streaming;
-using Dranetia.Phoenix.Interfaces.Cell;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.PluginHost.IPC.Services;
 using Dranetia.Phoenix.PluginHost.IPC.Services.ContainerStateService;
@@ -140,7 +139,7 @@ namespace Dranetia.Phoenix.PluginHost.Host.ClientCommunication
 				// anchor at this moment. For example, a start of 10:00 and a speed of 1 puts the
 				// position at 10:00 now and at 10:00:05 five seconds later.
 				var anchor = Instant.FromDateTimeUtc( lds.StartTimeUtc.Value );
-				var now = SystemClock.Instance.Now;
+				var now = SystemClock.Instance.GetCurrentInstant();
 
 				return new PlayParameter( speed, anchor, now );
 			}
@@ -179,7 +178,7 @@ namespace Dranetia.Phoenix.PluginHost.Host.ClientCommunication
 		{
 			// The anchor is converted to a UTC DateTime before the delegate runs, so a bad anchor
 			// fails before any cell call is made.
-			var startTime = new Instant( request.SeekState.Anchor ).ToDateTimeUtc();
+			var startTime = Instant.FromUnixTimeTicks( request.SeekState.Anchor ).ToDateTimeUtc();
 			_logger.Debug( $@"Plugin wants to seek at {startTime}" );
 
 			return SimpleResponse( () => GetAssistant( context ).Seek( startTime ) );
@@ -237,16 +236,16 @@ namespace Dranetia.Phoenix.PluginHost.Host.ClientCommunication
 
 				switch ( request.AnchorType )
 				{
-					case SetOverlayAnchorRequest.Types.AnchorType.TOP:
+					case SetOverlayAnchorRequest.Types.AnchorType.Top:
 						dock = Dock.Top;
 						break;
-					case SetOverlayAnchorRequest.Types.AnchorType.RIGHT:
+					case SetOverlayAnchorRequest.Types.AnchorType.Right:
 						dock = Dock.Right;
 						break;
-					case SetOverlayAnchorRequest.Types.AnchorType.BOTTOM:
+					case SetOverlayAnchorRequest.Types.AnchorType.Bottom:
 						dock = Dock.Bottom;
 						break;
-					case SetOverlayAnchorRequest.Types.AnchorType.LEFT:
+					case SetOverlayAnchorRequest.Types.AnchorType.Left:
 						dock = Dock.Left;
 						break;
 					default:
