@@ -22,20 +22,46 @@ namespace Dranetia.Phoenix.Communication.Tests
                 RedirectStandardOutput = true
             };
 
+            var lines = new System.Collections.Concurrent.BlockingCollection<string>();
             using (var process = Process.Start(startInfo))
             {
-                string line;
-                while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("Started.", StringComparison.Ordinal))
+                process.OutputDataReceived += (sender, e) => { if (e.Data != null) lines.Add(e.Data); };
+                process.BeginOutputReadLine();
+                try
                 {
-                }
-                Assert.NotNull(line);
+                    Assert.True(WaitForLine(lines, "Started.", out _), "the service did not start");
 
-                process.StandardInput.WriteLine();
-                string rest = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(30000));
-                Assert.Contains("Stopped.", rest);
-                Assert.DoesNotContain("failed", rest);
+                    process.StandardInput.WriteLine();
+                    Assert.True(WaitForLine(lines, "Stopped.", out string before), "the service did not stop");
+                    Assert.DoesNotContain("failed", before);
+                    Assert.True(process.WaitForExit(30000));
+                }
+                finally
+                {
+                    if (!process.HasExited)
+                    {
+                        process.Kill();
+                    }
+                }
             }
+        }
+
+        /// <summary>Waits up to a minute for a line starting with the text; gives the lines read before it.</summary>
+        private static bool WaitForLine(System.Collections.Concurrent.BlockingCollection<string> lines, string start, out string before)
+        {
+            var read = new System.Text.StringBuilder();
+            var deadline = DateTime.UtcNow.AddMinutes(1);
+            while (lines.TryTake(out string line, Math.Max(0, (int)(deadline - DateTime.UtcNow).TotalMilliseconds)))
+            {
+                if (line.StartsWith(start, StringComparison.Ordinal))
+                {
+                    before = read.ToString();
+                    return true;
+                }
+                read.AppendLine(line);
+            }
+            before = read.ToString();
+            return false;
         }
     }
 }
