@@ -1,5 +1,6 @@
+using Dranetia.Phoenix.EventViewer.Controls;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.Unity;
+using Unity;
 using Dranetia.Phoenix.Common.Components.Buttons;
 using Dranetia.Phoenix.EventViewer.Utilities;
 using Dranetia.Phoenix.EventViewer.ViewModel;
@@ -22,7 +23,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Shapes;
 using System.Xml;
 using Dranetia.Phoenix.EventViewer.Utilities.SituationTypeSourceProviders;
-using Dranetia.Phoenix.PluginContracts.Payloads.EventPayloads;
 using PluginLogger;
 using WPG_ExtensionMethods;
 

@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.EventViewer.Controls;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.EventViewer.Components;
 using Dranetia.Phoenix.EventViewer.Utilities;

@@ -1,9 +1,6 @@
-using EventViewer.PluginAPI;
 using Dranetia.Phoenix.EventViewer.PluginAPI;
 using Dranetia.Phoenix.EventViewer.Utilities;
 using Dranetia.Phoenix.Interfaces;
-using Dranetia.Phoenix.PeripheralSecurity;
-using Dranetia.Phoenix.PeripheralSecurity.Servers;
 using Dranetia.Phoenix.Shared.PublicWrappers;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;

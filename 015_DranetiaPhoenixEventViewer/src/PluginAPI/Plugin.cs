@@ -1,7 +1,7 @@
 using System.Windows;
 using System;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using Dranetia.Phoenix.EventViewer.Managers;
 using Dranetia.Phoenix.EventViewer.ViewModel;
 using Dranetia.Phoenix.PluginHostInterfaces;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using PluginLogger;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Dranetia.Phoenix.EventViewer.Managers;
 using Dranetia.Phoenix.EventViewer.ViewModel;
 using Dranetia.Phoenix.PluginHostInterfaces;

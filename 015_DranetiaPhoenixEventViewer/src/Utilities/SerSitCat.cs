@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 
-using Dranetia.Phoenix.Modules.EventViewer.JsonResults;
 using Dranetia.Phoenix.Common.Components.ComboBoxes;
 
 using System.Xml.Serialization;

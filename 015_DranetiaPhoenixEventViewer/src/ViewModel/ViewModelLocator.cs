@@ -1,5 +1,8 @@
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
+using Dranetia.Phoenix.Common.Infrastructure;
 using Dranetia.Phoenix.EventViewer.Components;
 using Dranetia.Phoenix.EventViewer.Managers;
 using Dranetia.Phoenix.EventViewer.PluginAPI;

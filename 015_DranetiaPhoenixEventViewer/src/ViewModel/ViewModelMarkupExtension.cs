@@ -1,6 +1,6 @@
 using System;
 using Dranetia.Phoenix.Common.ViewModel;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Dranetia.Phoenix.EventViewer.ViewModel
 {

@@ -19,6 +19,9 @@ namespace Dranetia.Phoenix.Common.Components.ComboBoxes
             IsEditable = true;
         }
 
+        /// <summary>Raised with the same arguments as ItemSelectedCommand (views that handle it in code-behind).</summary>
+        public event System.EventHandler<ItemSelectedEventArgs> ItemSelected;
+
         public ICommand ItemSelectedCommand
         {
             get => (ICommand)GetValue(ItemSelectedCommandProperty);
@@ -46,6 +49,7 @@ namespace Dranetia.Phoenix.Common.Components.ComboBoxes
             }
 
             var args = new ItemSelectedEventArgs(SelectedItem, _lastInput);
+            ItemSelected?.Invoke(this, args);
             if (ItemSelectedCommand?.CanExecute(args) == true)
             {
                 ItemSelectedCommand.Execute(args);
