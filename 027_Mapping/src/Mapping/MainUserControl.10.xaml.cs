@@ -1,7 +1,5 @@
 using GalaSoft.MvvmLight.Messaging;
-using Mapping.Models;
 using Mapping.Serenity;
-using Dranetia.Phoenix.Common.WCFHosting;
 using Dranetia.Phoenix.PluginHostInterfaces;
 using System;
 using System.Collections.Concurrent;
@@ -15,11 +13,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Xml.Serialization;
-using InputKeys_Module;
-using Mapping.ViewModel;
 using Xceed.Wpf.Toolkit;
-using IShape = Mapping.Serenity.IShape;
-using Webex = Mapping.ViewModel.Webex;
 
 namespace Mapping
 {

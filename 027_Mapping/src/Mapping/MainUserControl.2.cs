@@ -1,16 +1,8 @@
-using DataLibrary;
-using DataLibrary.Events;
-using DWGPlugin.Serenity;
 using DWGWrapper;
 using GalaSoft.MvvmLight.Command;
 using GongSolutions.Wpf.DragDrop;
-using Mapping.Controls;
-using Mapping.Extensions;
-using Mapping.Models;
 using Mapping.Serenity;
 using Mapping.Util;
-using Phoenix.Client.MessageEndpoint;
-using PluginHostInterfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -32,7 +24,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Markup;
 using System.Windows.Threading;
 using System.Xml;
-using Mapping.Annotations;
 
 namespace Mapping
 {

@@ -1,4 +1,3 @@
-using Mapping.Resources;
 using Mapping.Serenity;
 using Mapping.Util;
 using Microsoft.Win32;

@@ -1,14 +1,4 @@
-using Mapping.Markers;
-using Mapping.Markers.MarkerService;
-using Mapping.Markers.Models;
-using Mapping.UI.Map.Models;
 using Mapping.Util;
-using Mapping.ViewModel;
-using MapServiceClient;
-using MELVARIAWindowsApp;
-using MELVARIAWindowsApp.Locators;
-using MELVARIAWindowsApp.ViewModel;
-using PluginUI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -24,15 +14,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Xml;
 using ZoomAndPan;
-using static Mapping.Markers.DrawingMarkers;
-using static Mapping.Markers.Models.MarkerModels;
-using static Mapping.Util.CommonUtil;
-using static Mapping.UI.Map.Models.DwgMapHelper;
-using static Mapping.Markers.MarkerLocalClient;
-using static Mapping.Markers.DrawingMarkers.DrawingMarkerService;
-using static MapServiceClient.DataAccessLayer.DataSets.MapConfigurationDataSet;
-using static MapServiceClient.DataAccessLayer.DataSets.TilesetInfo;
-using static MapServiceClient.DataAccessLayer.DataSets.MapConfigurationDataSets;
 
 namespace Mapping
 {

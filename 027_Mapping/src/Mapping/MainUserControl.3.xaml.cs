@@ -1,4 +1,3 @@
-using PluginHostInterfaces;
 using System;
 using System.Collections.Generic;
 using System.IO;

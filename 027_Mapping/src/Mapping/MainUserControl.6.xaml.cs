@@ -11,18 +11,12 @@ using DWGWrapper;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using Xceed.Wpf.Toolkit;
-using Pan.ImageTools;
 using System.ComponentModel;
-using Mapping.Controls;
-using DWGWrapper.DWG;
 using Mapping.Serenity;
 using System.Text.RegularExpressions;
 using System.Windows.Media.Effects;
 using Dranetia.Phoenix.PluginHostInterfaces;
 using System.Net;
-using Dranetia.Phoenix.Oms;
-using Dranetia.Phoenix.Oms.VmsService.Client;
-using Dranetia.Sdk;
 using System.Threading.Tasks;
 using System.Media;
 

@@ -1,11 +1,5 @@
 using GalaSoft.MvvmLight.Command;
-using Mapping.CustomButton;
-using Mapping.CustomButton.Resources;
-using Mapping.Helpers;
-using Mapping.MapNavigation;
 using Mapping.Serenity;
-using Mapping.SerenityAppHost;
-using Mapping.SerenityDataExchange;
 using Mapping.Util;
 using System;
 using System.Collections.Generic;
@@ -21,6 +15,7 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Point = System.Windows.Point;
 using LaunchDataSource = Dranetia.Phoenix.PluginHostInterfaces.LaunchDataSource;
+using Dranetia.Phoenix.UI.Util.DragDrop;
 
 namespace Mapping
 {

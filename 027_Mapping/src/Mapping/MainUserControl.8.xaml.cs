@@ -1,11 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
-using Mapping.Models;
-using Mapping.Models.ArgusPacketAPIListener;
 using Mapping.Serenity;
 using Mapping.Util;
-using Mapping.Models.Dragging;
-using Mapping.ViewModel;
-using ModelClassLibrary.MapObjects;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -17,31 +12,21 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
-using Mapping.Models.Serenity;
-using Mapping.Database;
 using System.Windows.Interactivity;
-using Mapping.Behaviors;
-using Mapping.Models;
 using System.Net.Http;
-using DWGWrapper.Struct;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using PluginHostInterfaces;
 using System.Collections.Concurrent;
-using Mapping.Lib;
-using Mapping.Custom;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Timers;
 using System.Windows.Threading;
-using Dranetia.Phoenix.Common.Log;
 using Dranetia.Phoenix.Common.Diagnostics;
 using MessageBox = System.Windows.MessageBox;
 using Application = System.Windows.Application;
 using DragDropEffects = System.Windows.DragDropEffects;
 using DataObject = System.Windows.DataObject;
 using ZoomAndPan;
-using Mapping.Models.Dragging;
 
 namespace Mapping
 {

@@ -12,7 +12,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using DWGWrapper;
-using Mapping.Helpers;
 using Mapping.Serenity;
 using Mapping.Util;
 using Dranetia.Phoenix.PluginHostInterfaces;

@@ -1,4 +1,4 @@
-namespace Mapping
+﻿namespace Mapping
 {
     using System;
     using System.Linq;
@@ -19,8 +19,8 @@ namespace Mapping
     using System.Windows.Media.Animation;
     using System.Net.Http;
 
+    using Dranetia.Phoenix.UI.Util.DragDrop;
     using Serenity;
-    using Serenity.Serenity.Common;
     using DragDropSortList;
     using Util;
     using Dranetia.Phoenix.UI.Core.Components.TagSelector;
@@ -87,7 +87,7 @@ namespace Mapping
         private bool btnEditClicked = false;
         private CameraData draggedCameraData = null;
         private bool isDownloadDrawing = false;
-        Helpers.DragDropWindow _newDropWindow;
+        DragDropWindow _newDropWindow;
 
 
         /* Zoom to fit resulted in map rectangle of 1536x864 based on 

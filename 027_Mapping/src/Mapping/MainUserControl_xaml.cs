@@ -1,5 +1,4 @@
 using DWGWrapper;
-using Mapping.Models;
 using Mapping.Serenity;
 using Mapping.Util;
 using Dranetia.Phoenix.PluginHostInterfaces;

@@ -15,32 +15,20 @@ using System.Net;
 using System.Web.Script.Serialization;
 using System.Timers;
 using ZoomAndPan;
-using Dranetia.Integration.PluginHost;
 using Mapping.Serenity;
-using Mapping.Serenity.Agency;
-using Mapping.Enums;
 using Mapping.Util;
 using Xceed.Wpf.Toolkit;
 using System.Windows.Threading;
 using System.Diagnostics;
 using System.Net.Http.Headers;
-using Mapping.BehaviourOrientedUserControls;
 using System.Windows.Ink;
-using System.Threading.Tasks.Dataflow;
-using CameraStatusResponse = Dranetia.Phoenix.Common.CameraStatusResponse;
-using Mapping.Util.SystemHealthMonitoring;
-using Dranetia.Integration.PluginHost.Editor;
 using System.Windows.Media.Effects;
-using Linkage;
 using System.Linq;
 using System.Windows.Media.Media3D;
-using PluginBase;
 using System.Windows.Documents;
 using System.Windows.Media.TextFormatting;
 using System.Data;
 
-using Mapping.ExtentionMethods;
-using DotNetKit.Windows.Controls;
 using Dranetia.Phoenix.Common;
 
 namespace Mapping

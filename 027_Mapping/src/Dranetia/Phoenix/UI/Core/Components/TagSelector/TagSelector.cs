@@ -1,6 +1,4 @@
 using GalaSoft.MvvmLight.Command;
-using Dranetia.Phoenix.UI.Core.Native;
-using Dranetia.Phoenix.UI.Native;
 using Dranetia.Phoenix.UI.ViewModel;
 using System;
 using System.Collections;
