@@ -25,6 +25,7 @@ namespace Mapping
             Yes = 0,
             No = 1,
             DismissAll = 2,
+            NA = 3,
         }
 
         #region Delete Floors

@@ -129,7 +129,7 @@ namespace Mapping
             }
         }
 
-        private async Task<P_Camera_Tag> GetTagsAsync(int? startIndex, int? count)
+        private async Task<P_Camera_Tag> GetTagsAsync(int? startIndex = null, int? count = null)
         {
             var uri = string.Empty;
             if (!startIndex.HasValue && !count.HasValue)

@@ -136,7 +136,7 @@ namespace Mapping
                 UserCache = null;
             }
 
-            UserPreferencesCache = await GetMappingUserPreferencesAsync();
+            UserPreferencesCache = await loadUserPrefsFromDataObject();
             // Edits go to a clone so the stored preferences stay unchanged until they are saved.
             EditUserPreferencesCache = (SerMappingUserPreferences)UserPreferencesCache.Clone();
 
@@ -483,7 +483,7 @@ namespace Mapping
                     await WaitOnLoadCamerasTask();
 
                     UpdateIndicatorText("Updating Tags...");
-                    await UpdateTagsAsync(tags);
+                    await ReadTagsFromHead(tags);
                 });
             }
 

@@ -725,7 +725,7 @@ namespace Mapping
             {
                 try
                 {
-                    result = await InitializeMap();
+                    result = await LoadDrawing();
                 }
                 catch (Exception ex)
                 {
@@ -734,7 +734,7 @@ namespace Mapping
                         SetBusyIndicaterRunningStatus(false);
                     }));
                     Util.Logger.Log("DrawingSource:", ex);
-                    result = LoadDrawingResult.ErrorOccured;
+                    result = LoadDrawingResult.Error;
                 }
             });
 
@@ -761,7 +761,7 @@ namespace Mapping
 
                 if (UserPreferencesCache == null)
                 {
-                    UserPreferencesCache = await GetMappingUserPreferencesAsync();
+                    UserPreferencesCache = await loadUserPrefsFromDataObject();
                 }
 
                 // The UI edits a clone, so the cached preferences only change when

@@ -240,13 +240,13 @@ namespace Mapping
 			// If status is already being set then don't set again as it takes time from the call
 			if (MapViewModel.Instance.Statuses.Count <= 0)
 			{
-				MapViewModel.Instance.Statuses.Add(new DataSourceInfoStatusModel("Online", (toolTipCamera.IsOnline == true) ? ToolTipCameraStatus.On : ToolTipCameraStatus.Off));
-				MapViewModel.Instance.Statuses.Add(new DataSourceInfoStatusModel("On Screen", (toolTipCamera.IsOnScreen == true) ? ToolTipCameraStatus.On : ToolTipCameraStatus.Off));
-				MapViewModel.Instance.Statuses.Add(new DataSourceInfoStatusModel("Recording", (toolTipCamera.IsRecording == true) ? ToolTipCameraStatus.On : ToolTipCameraStatus.Off));
+				MapViewModel.Instance.Statuses.Add(new DataSourceInfoStatusModel("Online", (toolTipCamera.IsOnline == true) ? ToolTipCameraStatus.StatusOn : ToolTipCameraStatus.StatusOff));
+				MapViewModel.Instance.Statuses.Add(new DataSourceInfoStatusModel("On Screen", (toolTipCamera.IsOnScreen == true) ? ToolTipCameraStatus.StatusOn : ToolTipCameraStatus.StatusOff));
+				MapViewModel.Instance.Statuses.Add(new DataSourceInfoStatusModel("Recording", (toolTipCamera.IsRecording == true) ? ToolTipCameraStatus.StatusOn : ToolTipCameraStatus.StatusOff));
 				// The PTZ Locked row exists only for PTZ cameras.
 				if (toolTipCamera.CamType == CameraType.PTZ)
 				{
-					MapViewModel.Instance.Statuses.Add(new DataSourceInfoStatusModel("PTZ Locked", (toolTipCamera.IsPTZLocked == true) ? ToolTipCameraStatus.On : ToolTipCameraStatus.Off));
+					MapViewModel.Instance.Statuses.Add(new DataSourceInfoStatusModel("PTZ Locked", (toolTipCamera.IsPTZLocked == true) ? ToolTipCameraStatus.StatusOn : ToolTipCameraStatus.StatusOff));
 				}
 			}
 			if (toolTipCamera.IsAggregated)

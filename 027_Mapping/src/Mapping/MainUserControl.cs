@@ -523,11 +523,11 @@ namespace Mapping
         {
         }
 
-        private void UpdateIndicatorText(string status = null)
+        private Task UpdateIndicatorText(string status = null)
         {
             // InvokeAsync is used so this can be called from any thread without blocking. A null
             // status is shown as empty text.
-            Application.Current.Dispatcher.InvokeAsync(() => busyIndicator.BusyContent = status ?? "");
+            return Application.Current.Dispatcher.InvokeAsync(() => busyIndicator.BusyContent = status ?? "").Task;
         }
 
         public static void WriteDataToFile(string data, string filePath)
@@ -617,7 +617,7 @@ namespace Mapping
         /// Requests an event notifier for the given system and returns its websocket address.
         /// </summary>
         /// <returns></returns>
-        internal async Task<string> GetSerEventNotifierAsync(SystemAPI system, bool userNotifications)
+        internal async Task<string> GetSerEventNotifierAsync(SystemAPI system, bool userNotifications = false)
         {
             // The event link is appended to BaseUri, so the result is never empty even when the
             // link is empty. The empty check here therefore always passes.

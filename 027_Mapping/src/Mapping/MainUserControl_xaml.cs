@@ -1,6 +1,8 @@
 using DWGWrapper;
 using Mapping.Serenity;
 using Mapping.Util;
+using Mapping.DragDropSortList;
+using LaunchDataSource = Mapping.DragDropSortList.LaunchDataSource;
 using Dranetia.Phoenix.PluginHostInterfaces;
 using System;
 using System.Collections.Generic;
@@ -170,7 +172,7 @@ namespace Mapping
         /// dialog is cancelled, filePath stays empty and the handler only reloads the bytes of the
         /// map already shown.
         /// </summary>
-        private async void btnUpdateMap_Click(object sender, RoutedEventArgs e)
+        private async void btnUpdateMap_Click(object sender, RoutedEventArgs e = null)
         {
             byte[] fileBytes = null;
             string filePath = string.Empty;
@@ -216,7 +218,7 @@ namespace Mapping
 
                     await UpdateIndicatorText("Loading Cameras...");
                     // id is needed on first time upload
-                    await GetCamerasAsync(CurrentActiveDrawing.id);
+                    await LoadCameras(CancellationToken.None);
                     await UpdateIndicatorText("Cameras Loaded");
 
                     await UpdateIndicatorText("Loading Markers...");

@@ -397,6 +397,18 @@ namespace Mapping
                 }
             }
         }
+        /// <summary>The id of the drawing shown, set when the floor changes.</summary>
+        public string CurrentDrawingId { get; set; }
+
+        /// <summary>The markers of the drawing shown.</summary>
+        public System.Collections.Generic.List<MarkerAPI> Markers { get; set; }
+
+        /// <summary>The camera of this name among all cameras, or null.</summary>
+        public CameraData GetCurrentlySelectedCamera(string cameraName)
+        {
+            return System.Linq.Enumerable.FirstOrDefault(AllCameras ?? new ObservableCollection<CameraData>(), c => c.CameraName == cameraName);
+        }
+
         public ObservableCollection<CameraData> AllCameras
         {
             get

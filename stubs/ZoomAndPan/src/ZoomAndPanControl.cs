@@ -14,7 +14,7 @@ namespace ZoomAndPan
         private readonly TranslateTransform translate = new TranslateTransform();
 
         public static readonly DependencyProperty ContentScaleProperty = DependencyProperty.Register(nameof(ContentScale), typeof(double), typeof(ZoomAndPanControl),
-            new FrameworkPropertyMetadata(1.0, (d, e) => ((ZoomAndPanControl)d).UpdateTransform(), (d, v) => ((ZoomAndPanControl)d).Clamp((double)v)));
+            new FrameworkPropertyMetadata(1.0, (d, e) => ((ZoomAndPanControl)d).OnContentScaleChanged(), (d, v) => ((ZoomAndPanControl)d).Clamp((double)v)));
         public static readonly DependencyProperty MinContentScaleProperty = DependencyProperty.Register(nameof(MinContentScale), typeof(double), typeof(ZoomAndPanControl), new FrameworkPropertyMetadata(0.01));
         public static readonly DependencyProperty MaxContentScaleProperty = DependencyProperty.Register(nameof(MaxContentScale), typeof(double), typeof(ZoomAndPanControl), new FrameworkPropertyMetadata(10.0));
         public static readonly DependencyProperty ContentOffsetXProperty = DependencyProperty.Register(nameof(ContentOffsetX), typeof(double), typeof(ZoomAndPanControl),
@@ -41,6 +41,15 @@ namespace ZoomAndPan
         public double ContentViewportHeight { get => (double)GetValue(ContentViewportHeightProperty); set => SetValue(ContentViewportHeightProperty, value); }
         public double ContentZoomFocusX { get => (double)GetValue(ContentZoomFocusXProperty); set => SetValue(ContentZoomFocusXProperty, value); }
         public double ContentZoomFocusY { get => (double)GetValue(ContentZoomFocusYProperty); set => SetValue(ContentZoomFocusYProperty, value); }
+
+        /// <summary>Raised when ContentScale changes.</summary>
+        public event EventHandler ContentScaleChanged;
+
+        private void OnContentScaleChanged()
+        {
+            UpdateTransform();
+            ContentScaleChanged?.Invoke(this, EventArgs.Empty);
+        }
 
         private double Clamp(double value) => Math.Max(MinContentScale, Math.Min(MaxContentScale, value));
 

@@ -1,126 +1,303 @@
 // The video server's REST resources as 027's SerenityClient (de)serializes them (JavaScriptSerializer: the JSON
-// field names are the property names).
+// field names are the property names); members are the ones the plug-in reads and writes.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Mapping.Serenity
 {
-	public class DrawingAPI : APIModelBase
+	public class CollectionHeader
 	{
+		public int total_items { get; set; }
+		public APICollectionLink _links { get; set; }
 	}
 
-	public class MarkerAPI : APIModelBase
+	public class SystemAPILinks : APILinkBase
 	{
+		public string drawings { get; set; }
+		public string data_sources { get; set; }
+		public string tags { get; set; }
+		public string user { get; set; }
+		public string event_wss { get; set; }
 	}
 
 	public class SystemAPI : APIModelBase
 	{
+		public string name { get; set; }
+		public SystemAPILinks _links { get; set; }
 	}
 
-	public class SerMappingUserPreferences : APIModelBase
+	public class UserAPILinks : APILinkBase
 	{
-	}
-
-	public class DataInterfaceAPI : APIModelBase
-	{
+		public string data_objects { get; set; }
 	}
 
 	public class UserAPI : APIModelBase
 	{
+		public string name { get; set; }
+		public string domain { get; set; }
+		public UserAPILinks _links { get; set; }
 	}
 
-	public class P_Camera_Tag : APIModelBase
+	public class DrawingAPILinks : APILinkBase
 	{
+		public string delete { get; set; }
+		public string image { get; set; }
+		public string heob { get; set; }
+		public string markers { get; set; }
+		public string setimage { get; set; }
+		public string setheob { get; set; }
+		public string setlock { get; set; }
+		public string @lock { get; set; }
 	}
 
-	public class Member : APIModelBase
+	public class DrawingAPI : APIModelBase
 	{
+		public string name { get; set; }
+		public bool gaming_enabled { get; set; }
+		public string sourceFilePath { get; set; }
+		public string _last_modified { get; set; }
+		public DrawingAPILinks _links { get; set; }
 	}
 
-	public class DeviceAPI : APIModelBase
+	public class DrawingCollectionLinks : APILinkBase
 	{
+		public string add_drawing { get; set; }
 	}
 
-	public class DataStorageInfo : APIModelBase
+	public class DrawingCollectionEmbedded
 	{
-	}
-
-	public class DataStorage : APIModelBase
-	{
-	}
-
-	public class DataSourceUserInfo : APIModelBase
-	{
-	}
-
-	public class DataSourceAPI : APIModelBase
-	{
-	}
-
-	public class DataObjectAPI : APIModelBase
-	{
-	}
-
-	public class SerPatchDataObjectRequest : APIModelBase
-	{
-	}
-
-	public class SerNewDataObjectRequest : APIModelBase
-	{
-	}
-
-	public class P_TagDetails : APIModelBase
-	{
-	}
-
-	public class P_Tag : APIModelBase
-	{
-	}
-
-	public class ResourceRef : APIModelBase
-	{
-	}
-
-	public class ResourceLockAPI : APIModelBase
-	{
-	}
-
-	public class UserInfo : APIModelBase
-	{
-	}
-
-	public class UpdateMarker : APIModelBase
-	{
-	}
-
-	public class NewMarkerApi : APIModelBase
-	{
-	}
-
-	public class NewDrawingApi : APIModelBase
-	{
-	}
-
-	public class PTZControllerAPI : APIModelBase
-	{
+		public List<DrawingAPI> drawings { get; set; }
+		public List<MarkerAPI> markers { get; set; }
 	}
 
 	public class DrawingCollectionAPI : APICollectionModelBase
 	{
+		public List<DrawingAPI> drawings { get; set; }
+		public List<string> index { get; set; }
+		public DrawingCollectionLinks _links { get; set; }
+		public DrawingCollectionEmbedded _embedded { get; set; }
+
+		/// <summary>The markers embedded with the drawings, as the list the markers call returns.</summary>
+		public List<MarkerAPI> ConvertMarkerResultTo_Legacy_MarkerAPI()
+		{
+			return _embedded?.markers?.ToList() ?? new List<MarkerAPI>();
+		}
 	}
 
-	public class DataObjectsAPI : APICollectionModelBase
+	public class ResourceRef
 	{
+		public string id { get; set; }
+		public string type { get; set; }
 	}
 
-	public class DataSourceCollectionAPI : APICollectionModelBase
+	public class MarkerAPILinks : APILinkBase
 	{
+		public string delete { get; set; }
+	}
+
+	public class MarkerAPI : APIModelBase
+	{
+		public string name { get; set; }
+		public double x { get; set; }
+		public double y { get; set; }
+		public double direction { get; set; }
+		public ResourceRef resource_ref { get; set; }
+		public MarkerAPILinks _links { get; set; }
+	}
+
+	public class MarkerCollectionLinks : APILinkBase
+	{
+		public string add_marker { get; set; }
 	}
 
 	public class MarkerCollectionAPI : APICollectionModelBase
 	{
+		public CollectionHeader collection_header { get; set; }
+		public List<MarkerAPI> markers { get; set; }
+		public MarkerCollectionLinks _links { get; set; }
+	}
+
+	public class NewMarkerApi
+	{
+		public string name { get; set; }
+		public double x { get; set; }
+		public double y { get; set; }
+		public double direction { get; set; }
+		public ResourceRef resource_ref { get; set; }
+	}
+
+	public class UpdateMarker
+	{
+		public double x { get; set; }
+		public double y { get; set; }
+		public double direction { get; set; }
+	}
+
+	public class NewDrawingApi
+	{
+		public string name { get; set; }
+
+		public NewDrawingApi(string name)
+		{
+			this.name = name;
+		}
 	}
 
 	public class DataSourceAPILink : APILinkBase
 	{
+		public string member { get; set; }
+		public string data_storages { get; set; }
+		public string multiview { get; set; }
+		public string ptz_controller { get; set; }
+		public string snapshot { get; set; }
+	}
+
+	public class DeviceAPI : APIModelBase
+	{
+		public string model { get; set; }
+	}
+
+	public class DataSourceEmbedded
+	{
+		public DeviceAPI device { get; set; }
+	}
+
+	public class DataSourceAPI : APIModelBase
+	{
+		public string name { get; set; }
+		public int number { get; set; }
+		public string ip { get; set; }
+		public string state { get; set; }
+		public bool recording { get; set; }
+		public string type { get; set; }
+		public List<DataInterfaceAPI> data_interfaces { get; set; }
+		public DataSourceAPILink _links { get; set; }
+		public DataSourceEmbedded _embedded { get; set; }
+	}
+
+	public class DataSourceCollectionAPI : APICollectionModelBase
+	{
+		public CollectionHeader collection_header { get; set; }
+		public List<DataSourceAPI> data_sources { get; set; }
+	}
+
+	public class DataInterfaceAPI : APIModelBase
+	{
+		public string protocol { get; set; }
+	}
+
+	public class DataStorage : APIModelBase
+	{
+		public string name { get; set; }
+	}
+
+	public class DataStorageInfo : APICollectionModelBase
+	{
+		public List<DataStorage> data_storages { get; set; }
+	}
+
+	public class UserInfo
+	{
+		public string name { get; set; }
+	}
+
+	public class DataSourceUserInfo : APICollectionModelBase
+	{
+		public List<UserInfo> user_info { get; set; }
+	}
+
+	public class Member : APIModelBase
+	{
+		public string name { get; set; }
+	}
+
+	public class PTZControllerAPI : APIModelBase
+	{
+		public bool? locked { get; set; }
+	}
+
+	public class P_TagDetails
+	{
+		public string name { get; set; }
+	}
+
+	public class P_ResourceRefs
+	{
+		public List<ResourceRef> value { get; set; }
+	}
+
+	public class P_TagEmbedded
+	{
+		public P_ResourceRefs resourcerefs { get; set; }
+	}
+
+	public class P_Tag : APIModelBase
+	{
+		public string name { get; set; }
+		public P_TagEmbedded _embedded { get; set; }
+	}
+
+	public class P_Camera_Tag : APICollectionModelBase
+	{
+		public CollectionHeader collection_header { get; set; }
+		public List<P_Tag> tags { get; set; }
+	}
+
+	public class DataObjectAPILinks : APILinkBase
+	{
+		public string delete { get; set; }
+	}
+
+	public class DataObjectAPI : APIModelBase
+	{
+		public string data { get; set; }
+		public DataObjectAPILinks _links { get; set; }
+	}
+
+	public class DataObjectsAPI : APICollectionModelBase
+	{
+		public List<DataObjectAPI> data_objects { get; set; }
+		public Dictionary<string, string> _links { get; set; }
+	}
+
+	public class SerNewDataObjectRequest
+	{
+		public string data { get; set; }
+	}
+
+	public class SerPatchDataObjectRequest
+	{
+		public string data { get; set; }
+	}
+
+	public class ResourceLockLinks : APILinkBase
+	{
+		public string delete { get; set; }
+	}
+
+	public class ResourceLockAPI : APIModelBase
+	{
+		public string owner { get; set; }
+		public bool locked { get; set; }
+		public ResourceLockLinks _links { get; set; }
+	}
+
+	/// <summary>The plug-in's user preferences, kept as the data of a VMS data object.</summary>
+	public class SerMappingUserPreferences : ICloneable
+	{
+		public bool RecenterCameraOnMapOnAlarm { get; set; }
+		public bool RecenterCameraOnMapOnAlarmIsEnabled { get; set; } = true;
+		public bool AllowSwitchingMapsOnRecenter { get; set; }
+		public bool AllowSwitchingMapsOnRecenterIsEnabled { get; set; } = true;
+		public bool PromptBeforeSwitchingMapsOnRecenter { get; set; }
+		public bool PromptBeforeSwitchingMapsOnRecenterIsEnabled { get; set; } = true;
+		public bool LoadLastUsedMapOnLaunch { get; set; } = true;
+		public bool LoadSpecificMapOnLaunch { get; set; }
+		public bool PromptForMapToLoadOnLaunch { get; set; }
+		public string LastUsedMapId { get; set; }
+		public string SpecificMapId { get; set; }
+
+		public object Clone() => MemberwiseClone();
 	}
 }

@@ -89,7 +89,7 @@ namespace Mapping.Serenity
 		/// <param name="link">The URI or URL to the Resource</param>
 		/// <param name="acceptHeader">The desired accept type for the GET e.g. 'application/vnd.dranetia.resource'</param>
 		/// <returns>Awaitable Task with a returned generic type if successful, or null</returns>
-		public async Task<T> GetSerenityResource<T>(string link, string acceptHeader)
+		public async Task<T> GetSerenityResource<T>(string link, string acceptHeader = null)
 		{
 			#region if newClient
 

@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Server
     /// Answers for the in-memory system at the address each request names. A request must carry a session's
     /// auth_token cookie or the X-Serenity-User / X-Serenity-Password headers (Base64) of a user the system holds.
     /// </summary>
-    public sealed class SerenityHttpServer : IDisposable
+    public sealed partial class SerenityHttpServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
 
@@ -46,7 +46,11 @@ namespace Dranetia.Serenity.Server
                 using (var response = context.Response)
                 {
                     var store = SerenityStore.ForHost(context.Request.Url.Host);
-                    if (!IsAuthorized(context.Request, store))
+                    if (IsExpiredSession(context.Request))
+                    {
+                        response.StatusCode = (int)HttpStatusCode.Forbidden;
+                    }
+                    else if (!IsAuthorized(context.Request, store))
                     {
                         response.StatusCode = (int)HttpStatusCode.Unauthorized;
                     }
@@ -62,7 +66,7 @@ namespace Dranetia.Serenity.Server
                         response.ContentType = "application/octet-stream";
                         response.OutputStream.Write(image, 0, image.Length);
                     }
-                    else
+                    else if (!ServeResource(context, store))
                     {
                         response.StatusCode = (int)HttpStatusCode.NotFound;
                     }

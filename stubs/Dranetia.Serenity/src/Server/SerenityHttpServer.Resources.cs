@@ -1,0 +1,106 @@
+// Stand-in for the video server's REST resources that 027's own client (Mapping.Serenity.SerenityClient) reads:
+// GET /system, GET /drawings (the store's drawings in the order last patched, with their links) and PATCH /drawings
+// (a new "index" order). A session cookie that names no live session is answered 403, as the server answers an
+// expired token.
+namespace Dranetia.Serenity.Server
+{
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Net;
+    using System.Runtime.CompilerServices;
+    using System.Text;
+    using Dranetia.Serenity.Transport;
+    using Newtonsoft.Json;
+    using Newtonsoft.Json.Linq;
+
+    public sealed partial class SerenityHttpServer
+    {
+        private static readonly ConditionalWeakTable<SerenityStore, List<string>> DrawingOrder = new ConditionalWeakTable<SerenityStore, List<string>>();
+
+        private static bool IsExpiredSession(HttpListenerRequest request)
+        {
+            var token = request.Cookies["auth_token"]?.Value;
+            return token != null && (!SerClientFactory.Sessions.TryGetValue(token, out var client) || client.IsDisposed);
+        }
+
+        /// <summary>Answers the REST resources this server holds; false when the path names none.</summary>
+        private static bool ServeResource(HttpListenerContext context, SerenityStore store)
+        {
+            var path = context.Request.Url.AbsolutePath.TrimEnd('/');
+            var method = context.Request.HttpMethod;
+            if (method == "GET" && path == "/system")
+            {
+                Write(context.Response, new JObject
+                {
+                    ["id"] = store.Id,
+                    ["name"] = store.Name,
+                    ["_links"] = new JObject { ["self"] = "/system", ["drawings"] = "/drawings" },
+                });
+                return true;
+            }
+
+            if (path != "/drawings")
+            {
+                return false;
+            }
+
+            var order = DrawingOrder.GetOrCreateValue(store);
+            if (method == "PATCH")
+            {
+                string body;
+                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                {
+                    body = reader.ReadToEnd();
+                }
+                var index = JObject.Parse(body)["index"]?.ToObject<List<string>>();
+                if (index == null)
+                {
+                    context.Response.StatusCode = (int)HttpStatusCode.BadRequest;
+                    return true;
+                }
+                lock (order)
+                {
+                    order.Clear();
+                    order.AddRange(index);
+                }
+                context.Response.StatusCode = (int)HttpStatusCode.NoContent;
+                return true;
+            }
+
+            if (method != "GET")
+            {
+                return false;
+            }
+
+            List<StoreDrawing> drawings;
+            lock (order)
+            {
+                drawings = store.Drawings().OrderBy(d => order.Contains(d.ID) ? order.IndexOf(d.ID) : int.MaxValue).ToList();
+            }
+            Write(context.Response, new JObject
+            {
+                ["drawings"] = new JArray(drawings.Select(d => new JObject
+                {
+                    ["id"] = d.ID,
+                    ["name"] = d.Name,
+                    ["_links"] = new JObject
+                    {
+                        ["self"] = $"/drawings/{d.ID}",
+                        ["image"] = $"/drawings/{d.ID}/image",
+                    },
+                })),
+                ["index"] = new JArray(drawings.Select(d => d.ID)),
+                ["_links"] = new JObject { ["self"] = "/drawings" },
+            });
+            return true;
+        }
+
+        private static void Write(HttpListenerResponse response, JObject json)
+        {
+            var body = Encoding.UTF8.GetBytes(json.ToString(Formatting.None));
+            response.ContentType = "application/json";
+            response.OutputStream.Write(body, 0, body.Length);
+        }
+    }
+}
