@@ -1,6 +1,7 @@
 // Stand-in for the video server's REST resources that 027's own client (Mapping.Serenity.SerenityClient) reads:
-// GET /system, GET /drawings (the store's drawings in the order last patched, with their links) and PATCH /drawings
-// (a new "index" order). A session cookie that names no live session is answered 403, as the server answers an
+// GET /system, GET /drawings (the store's drawings in the order last patched, with their links), PATCH /drawings
+// (a new "index" order), GET /drawings/{id}/markers, GET /data_sources and GET /tags (with the resources each tag
+// holds), paged by start and count. A session cookie that names no live session is answered 403, as the server answers an
 // expired token.
 namespace Dranetia.Serenity.Server
 {
@@ -35,8 +36,13 @@ namespace Dranetia.Serenity.Server
                 {
                     ["id"] = store.Id,
                     ["name"] = store.Name,
-                    ["_links"] = new JObject { ["self"] = "/system", ["drawings"] = "/drawings" },
+                    ["_links"] = new JObject { ["self"] = "/system", ["drawings"] = "/drawings", ["data_sources"] = "/data_sources", ["tags"] = "/tags" },
                 });
+                return true;
+            }
+
+            if (method == "GET" && ServeCollection(context, store, path))
+            {
                 return true;
             }
 
@@ -88,10 +94,80 @@ namespace Dranetia.Serenity.Server
                     {
                         ["self"] = $"/drawings/{d.ID}",
                         ["image"] = $"/drawings/{d.ID}/image",
+                        ["markers"] = $"/drawings/{d.ID}/markers",
                     },
                 })),
                 ["index"] = new JArray(drawings.Select(d => d.ID)),
                 ["_links"] = new JObject { ["self"] = "/drawings" },
+            });
+            return true;
+        }
+
+        /// <summary>The markers of a drawing, the data sources and the tags, paged by the start and count query values.</summary>
+        private static bool ServeCollection(HttpListenerContext context, SerenityStore store, string path)
+        {
+            string name;
+            List<JObject> items;
+            var parts = path.Trim('/').Split('/');
+            if (parts.Length == 3 && parts[0] == "drawings" && parts[2] == "markers")
+            {
+                var drawing = store.Drawings().FirstOrDefault(d => d.ID == parts[1]);
+                if (drawing == null)
+                {
+                    return false;
+                }
+                name = "markers";
+                items = drawing.GetMarkers().Result.Select(m => new JObject
+                {
+                    ["id"] = m.Id,
+                    ["name"] = m.Name,
+                    ["x"] = m.X,
+                    ["y"] = m.Y,
+                    ["direction"] = m.Direction ?? 0,
+                    ["resource_ref"] = m.ResourceRef == null ? null : new JObject { ["id"] = m.ResourceRef.Id, ["type"] = m.ResourceRef.Type },
+                }).ToList();
+            }
+            else if (path == "/data_sources")
+            {
+                name = "data_sources";
+                items = store.DataSources().Select(d => new JObject
+                {
+                    ["id"] = d.ID,
+                    ["name"] = d.Name,
+                    ["number"] = d.Number ?? 0,
+                    ["type"] = "video",
+                    ["state"] = "online",
+                    ["ip"] = (d.EmbeddedDevice as StoreDevice)?.Ip,
+                    ["_links"] = new JObject { ["self"] = $"/data_sources/{d.ID}" },
+                }).ToList();
+            }
+            else if (path == "/tags")
+            {
+                name = "tags";
+                items = store.Tags().Select(t => new JObject
+                {
+                    ["id"] = t.ID,
+                    ["name"] = t.Name,
+                    ["_embedded"] = new JObject
+                    {
+                        ["/dranetia/rel/resourcerefs"] = new JObject
+                        {
+                            ["value"] = new JArray(t.ResourceIds.Select(id => new JObject { ["id"] = id, ["type"] = "DataSource" })),
+                        },
+                    },
+                }).ToList();
+            }
+            else
+            {
+                return false;
+            }
+
+            int.TryParse(context.Request.QueryString["start"], out var start);
+            var count = int.TryParse(context.Request.QueryString["count"], out var c) ? c : items.Count;
+            Write(context.Response, new JObject
+            {
+                ["collection_header"] = new JObject { ["total_items"] = items.Count },
+                [name] = new JArray(items.Skip(start).Take(count)),
             });
             return true;
         }
