@@ -2,6 +2,8 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Serenity.Interfaces;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Models
 {
     /// <summary>

@@ -22,6 +22,8 @@ using System.Threading.Tasks;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 using ClusterAvailabilityMode = Dranetia.Serenity.Enums.ClusterAvailabilityMode;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Services
 {
     /// <summary>

@@ -23,6 +23,8 @@ using DevicePropertyInfo = Dranetia.Serenity.Interfaces.DevicePropertyInfo;
 using Log = Dranetia.Phoenix.Common.Logging.Log;
 using System.Windows.Threading;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Services
 {
     public abstract partial class SerenityClientService : ISerenityClientService, IClientService

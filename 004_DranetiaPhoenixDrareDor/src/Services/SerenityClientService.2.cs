@@ -20,6 +20,8 @@ using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Utils;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Services
 {
     /// <summary>

@@ -11,12 +11,18 @@ namespace Common.Command
     public class AsyncOneAtATimeCommand : AsyncDelegateCommand
     {
         public AsyncOneAtATimeCommand(Func<Task> execute)
-            : this(new Gate(), execute)
+            : this(new Gate(), execute, null)
         {
         }
 
-        private AsyncOneAtATimeCommand(Gate gate, Func<Task> execute)
-            : base(() => gate.Run(execute), () => !gate.IsRunning)
+        /// <summary>Runs only while <paramref name="canExecute"/> allows it and no run is going.</summary>
+        public AsyncOneAtATimeCommand(Func<Task> execute, Func<bool> canExecute)
+            : this(new Gate(), execute, canExecute)
+        {
+        }
+
+        private AsyncOneAtATimeCommand(Gate gate, Func<Task> execute, Func<bool> canExecute)
+            : base(() => gate.Run(execute), () => !gate.IsRunning && (canExecute == null || canExecute()))
         {
         }
 

@@ -1,5 +1,4 @@
 using Dranetia.Phoenix.Common.Analytics;
-using Dranetia.Phoenix.Common.Resource;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;

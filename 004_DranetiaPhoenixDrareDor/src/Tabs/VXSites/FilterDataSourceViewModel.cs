@@ -14,6 +14,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using Dranetia.Serenity.Interfaces;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
 {
     /// <summary>

@@ -18,7 +18,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> LinkResource(object resourceIds, string restrictions);
 
-        string PermissionId { get; }
+        PermissionId PermissionId { get; }
 
         int Priority { get; }
 

@@ -3,7 +3,7 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerNewPrivilege
     {
-        public string PermissionId { get; set; }
+        public Interfaces.PermissionId PermissionId { get; set; }
 
         public int Priority { get; set; }
     }

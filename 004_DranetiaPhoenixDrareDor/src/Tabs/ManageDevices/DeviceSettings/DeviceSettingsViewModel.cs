@@ -4,7 +4,6 @@ using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Dialogs;
-using Dranetia.Phoenix.Common.Enums;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;

@@ -7,6 +7,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Dranetia.Serenity.Interfaces;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules.Filter
 {
     /// <summary>

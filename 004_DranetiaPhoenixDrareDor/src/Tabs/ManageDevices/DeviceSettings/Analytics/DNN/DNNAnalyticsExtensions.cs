@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using DetectionLine = Draredor.Line;
-using Line = Dranetia.Phoenix.Common.Components.ObjectDetectionDesignerControl.ShapeModels.Line;
 using Size = Draredor.Resolution;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN
