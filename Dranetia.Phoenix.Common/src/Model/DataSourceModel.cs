@@ -140,5 +140,16 @@ namespace Dranetia.Phoenix.Common.Model
             get => _retentionLimit;
             set => Set(ref _retentionLimit, value);
         }
+
+        protected override void RaisePropertyChanged(string propertyName = null)
+        {
+            base.RaisePropertyChanged(propertyName);
+            OnPropertyChanged(propertyName);
+        }
+
+        /// <summary>Called after each property change of this model; derived models react to it here.</summary>
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+        }
     }
 }

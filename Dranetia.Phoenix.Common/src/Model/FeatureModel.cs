@@ -10,6 +10,13 @@ namespace Dranetia.Phoenix.Common.Model
         private string _description;
         private bool _enabled;
         private DateTime? _expiration;
+        private Dranetia.Serenity.Interfaces.FeatureName _name;
+
+        public virtual Dranetia.Serenity.Interfaces.FeatureName Name
+        {
+            get => _name;
+            set => Set(ref _name, value);
+        }
 
         public virtual string Description
         {

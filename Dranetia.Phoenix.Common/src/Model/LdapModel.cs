@@ -126,5 +126,27 @@ namespace Dranetia.Phoenix.Common.Model
             get => _activeDirectoryDomain;
             set => Set(ref _activeDirectoryDomain, value);
         }
+    
+        /// <summary>Resets every setting to empty and off.</summary>
+        public virtual void Clear()
+        {
+            Enabled = false;
+            ServerName = null;
+            ServerPort = null;
+            ServerTlsEnabled = false;
+            IsServerTlsEnabled = false;
+            BaseDn = null;
+            SearchDn = null;
+            SearchDnPassword = null;
+            bindPassword = null;
+            SearchAttributes = null;
+            ObjectClasses = null;
+            VxRootDn = null;
+            VxSystemDn = null;
+            LdapUsersAndRoles = false;
+            TwoStageBinding = false;
+            IsSingleSignOnEnabled = false;
+            ActiveDirectoryDomain = null;
+        }
     }
 }

@@ -63,5 +63,18 @@ namespace Dranetia.Phoenix.Common.Model
             get => _timeout;
             set => Set(ref _timeout, value);
         }
+    
+        /// <summary>Resets every setting to empty and off.</summary>
+        public virtual void Clear()
+        {
+            Host = null;
+            Port = 0;
+            Username = null;
+            Password = null;
+            FromAddress = null;
+            IsSmtpsEnabled = false;
+            ValidateCert = false;
+            Timeout = 0;
+        }
     }
 }

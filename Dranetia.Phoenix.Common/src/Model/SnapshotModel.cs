@@ -21,5 +21,12 @@ namespace Dranetia.Phoenix.Common.Model
             get => _time;
             set => Set(ref _time, value);
         }
+    
+        /// <summary>Forgets which snapshot this is and when it was taken.</summary>
+        public virtual void ClearSnapshotDetails()
+        {
+            Id = null;
+            Time = default(DateTime);
+        }
     }
 }
