@@ -12,6 +12,8 @@ using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Serenity.Interfaces;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Converters
 {
     /// <summary>

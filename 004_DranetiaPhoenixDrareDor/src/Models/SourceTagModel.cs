@@ -18,6 +18,8 @@ using Dranetia.Serenity.Enums;
 using AlarmState = Dranetia.Phoenix.Common.Model.AlarmState;
 using AlarmInputType = Dranetia.Phoenix.Common.Model.AlarmInputType;
 
+using DeviceState = Dranetia.Phoenix.Common.Model.DeviceState;
+
 namespace Dranetia.Phoenix.DrareDor.Models
 {
     /// <summary>

@@ -50,6 +50,8 @@ using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 using Dranetia.Phoenix.DrareDor.Tabs;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Services
 {
     /// <summary>

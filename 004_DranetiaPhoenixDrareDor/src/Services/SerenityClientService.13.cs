@@ -14,6 +14,8 @@ using Dranetia.Serenity.Resources;
 using System.Collections.Generic;
 using ClusterAvailabilityMode = Dranetia.Serenity.Enums.ClusterAvailabilityMode;
 
+using DeviceType = Dranetia.Serenity.Interfaces.DeviceType;
+
 namespace Dranetia.Phoenix.DrareDor.Services
 {
     public abstract partial class SerenityClientService : ISerenityClientService, IClientService

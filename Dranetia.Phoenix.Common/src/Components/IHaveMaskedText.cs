@@ -7,5 +7,12 @@ namespace Dranetia.Phoenix.Common.Components
     public interface IHaveMaskedText
     {
         string MaskedText { get; }
+
+        /// <summary>The box that must repeat this secret (a confirmation box), if any.</summary>
+        IHaveMaskedText ConfirmPasswordProvider { get; }
+
+        void Clear();
+
+        void SetFocus();
     }
 }

@@ -36,6 +36,25 @@ namespace Dranetia.Phoenix.Common.Components
         /// </summary>
         public string MaskedText => _text.ToString();
 
+        public static readonly DependencyProperty ConfirmPasswordProviderProperty = DependencyProperty.Register(
+            nameof(ConfirmPasswordProvider), typeof(IHaveMaskedText), typeof(SePasswordBox), new PropertyMetadata(null));
+
+        /// <summary>The box that must repeat this password, if any.</summary>
+        public IHaveMaskedText ConfirmPasswordProvider
+        {
+            get { return (IHaveMaskedText)GetValue(ConfirmPasswordProviderProperty); }
+            set { SetValue(ConfirmPasswordProviderProperty, value); }
+        }
+
+        /// <summary>Forgets the secret and empties the box.</summary>
+        public new void Clear()
+        {
+            _text.Clear();
+            ShowText();
+        }
+
+        public void SetFocus() => Focus();
+
         protected override void OnTextChanged(TextChangedEventArgs e)
         {
             if (!_updating)

@@ -10,6 +10,14 @@ namespace Dranetia.Phoenix.Common.Components
             MaskedText = maskedText;
         }
 
-        public string MaskedText { get; }
+        public string MaskedText { get; private set; }
+
+        public IHaveMaskedText ConfirmPasswordProvider => null;
+
+        public void Clear() => MaskedText = string.Empty;
+
+        public void SetFocus()
+        {
+        }
     }
 }

@@ -6,5 +6,7 @@ namespace Dranetia.Phoenix.Common.Interfaces
     public interface ICloseable
     {
         void Close();
+
+        bool? DialogResult { get; set; }
     }
 }

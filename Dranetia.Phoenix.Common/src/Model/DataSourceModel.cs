@@ -151,5 +151,10 @@ namespace Dranetia.Phoenix.Common.Model
         protected virtual void OnPropertyChanged(string propertyName)
         {
         }
+
+        private DataSourceType _type;
+
+        /// <summary>The kind of stream the source carries.</summary>
+        public virtual DataSourceType Type { get => _type; set => Set(ref _type, value); }
     }
 }

@@ -35,5 +35,25 @@ namespace Dranetia.Phoenix.Common.Model
             get => _expiration;
             set => Set(ref _expiration, value);
         }
+
+        private int _count;
+        private int? _used;
+        private bool _pending;
+        private string _systemName;
+        private bool _isSupFeature;
+
+        /// <summary>How many the licence grants.</summary>
+        public virtual int Count { get => _count; set => Set(ref _count, value); }
+
+        /// <summary>How many are in use; null when the server does not count use.</summary>
+        public virtual int? Used { get => _used; set => Set(ref _used, value); }
+
+        /// <summary>True while the licence is being activated.</summary>
+        public virtual bool Pending { get => _pending; set => Set(ref _pending, value); }
+
+        public virtual string SystemName { get => _systemName; set => Set(ref _systemName, value); }
+
+        /// <summary>True for a support (SUP) licence rather than a feature licence.</summary>
+        public virtual bool IsSupFeature { get => _isSupFeature; set => Set(ref _isSupFeature, value); }
     }
 }

@@ -7,6 +7,7 @@ using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Utils;
+using Draredor;
 using static Draredor.ConfigSchema.Types;
 using System;
 using System.Collections.Generic;

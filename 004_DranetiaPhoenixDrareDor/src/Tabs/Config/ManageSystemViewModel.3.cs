@@ -30,6 +30,8 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 
+using VxConfigStatus = Dranetia.Serenity.Interfaces.VxConfigStatus;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 {
     public partial class ManageSystemViewModel : TabViewModelBase

@@ -15,6 +15,8 @@ using Dranetia.Serenity.Interfaces;
 using DeviceState = Dranetia.Phoenix.Common.Model.DeviceState;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {
   public class DrareDorDeviceModel : DeviceModel, ICanConfig, ISourceTag, ICloneable<DrareDorDeviceModel>, IAnalyticsLicenseSupport

@@ -33,6 +33,8 @@ using Dranetia.Serenity.Enums;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
 using Dranetia.Phoenix.Common.Analytics;
 
+using DeviceState = Dranetia.Phoenix.Common.Model.DeviceState;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
 {
     /// <summary>

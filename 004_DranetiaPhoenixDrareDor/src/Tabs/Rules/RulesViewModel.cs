@@ -30,6 +30,8 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Serenity.Interfaces;
 
+using TaskUtils = Dranetia.Phoenix.DrareDor.Utils.TaskUtils;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.Rules
 {
     /// <summary>

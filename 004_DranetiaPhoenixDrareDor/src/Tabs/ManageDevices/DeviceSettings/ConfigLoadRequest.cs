@@ -30,6 +30,14 @@ using Dranetia.Serenity.Interfaces;
 using Draredor;
 using AnalyticObjectType = Draredor.AnalyticObjectType;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
+using DataStorageType = Dranetia.Serenity.Interfaces.DataStorageType;
+
+using DeviceState = Dranetia.Phoenix.Common.Model.DeviceState;
+
+using LicenseStateType = Dranetia.Phoenix.DrareDor.Models.LicenseStateType;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
 {
     /// <summary>

@@ -50,6 +50,8 @@ using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Unity.Resolution;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
 {
     /// <summary>

@@ -34,6 +34,8 @@ using Dranetia.Serenity.Resources;
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.Core;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
 {
     /// <summary>

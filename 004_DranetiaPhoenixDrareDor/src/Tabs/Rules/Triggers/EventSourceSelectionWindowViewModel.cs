@@ -31,6 +31,10 @@ using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Serenity.Interfaces;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
+using DataStorageType = Dranetia.Serenity.Interfaces.DataStorageType;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Triggers
 {
 	/// <summary>

@@ -6,6 +6,8 @@ using Dranetia.Serenity.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 
+using DeviceType = Dranetia.Serenity.Interfaces.DeviceType;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 {
     /// <summary>

@@ -20,6 +20,8 @@ using Dranetia.Serenity;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;
 
+using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.RetentionLimits
 {
     public class RetentionLimitsEditorWindowViewModel : DialogViewModelBase

@@ -8,6 +8,7 @@ using Dranetia.Phoenix.Common.Extensions.NumericExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DataTypes.Exceptions;
+using Dranetia.Phoenix.DrareDor.Exceptions;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Utils;
 using System;
