@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using Dranetia.Phoenix.Common.Model;
+using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Converters
 {

@@ -42,5 +42,10 @@ namespace Dranetia.Phoenix.Common.Model
             get => _state;
             set => Set(ref _state, value);
         }
+
+        private DeviceModel _device;
+
+        /// <summary>The device this I/O point belongs to.</summary>
+        public virtual DeviceModel Device { get => _device; set => Set(ref _device, value); }
     }
 }

@@ -6,6 +6,7 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Interfaces;
+using Draredor;
 using Dranetia.Serenity.Resources;
 
 namespace Dranetia.Phoenix.DrareDor.Services.Settings
