@@ -9,7 +9,7 @@ using Dranetia.Phoenix.Common.Resources;
 namespace Dranetia.Phoenix.Common.Extensions
 {
     /// <summary>The display texts of enum values, from PhoenixStrings under the key "EnumType_Value".</summary>
-    public static class EnumExtensions
+    public static partial class EnumExtensions
     {
         public static string GetResourceManagerKey(this Enum value) => value.GetType().Name + "_" + value;
 

@@ -37,5 +37,15 @@ namespace Dranetia.Phoenix.Common.Model
             get => _systemName;
             set => Set(ref _systemName, value);
         }
+
+        private System.Collections.ObjectModel.ObservableCollection<MonitorPositionModel> _positions =
+            new System.Collections.ObjectModel.ObservableCollection<MonitorPositionModel>();
+
+        /// <summary>Where each monitor sits on the wall.</summary>
+        public virtual System.Collections.ObjectModel.ObservableCollection<MonitorPositionModel> Positions
+        {
+            get => _positions;
+            set => Set(ref _positions, value);
+        }
     }
 }
