@@ -12,6 +12,10 @@ namespace Dranetia.Phoenix.Common.Model
         Intrusion,
         Unknown = NotSet,
         Fire = FIRE,
-        FireAlarm = FIRE
+        FireAlarm = FIRE,
+        External,
+        AuxiliaryIO,
+        Alarm = ALARM,
+        Unkwown = NotSet
     }
 }
