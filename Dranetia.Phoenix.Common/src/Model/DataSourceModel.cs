@@ -140,5 +140,21 @@ namespace Dranetia.Phoenix.Common.Model
             get => _retentionLimit;
             set => Set(ref _retentionLimit, value);
         }
+
+        protected override void RaisePropertyChanged(string propertyName = null)
+        {
+            base.RaisePropertyChanged(propertyName);
+            OnPropertyChanged(propertyName);
+        }
+
+        /// <summary>Called after each property change of this model; derived models react to it here.</summary>
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+        }
+
+        private DataSourceType _type;
+
+        /// <summary>The kind of stream the source carries.</summary>
+        public virtual DataSourceType Type { get => _type; set => Set(ref _type, value); }
     }
 }

@@ -6,9 +6,9 @@ using Unity;
 namespace Dranetia.Phoenix.Common.ViewModel
 {
     /// <summary>
-    /// XAML markup extension that resolves a view model from the application's Unity container: the one named by
-    /// ViewModelFullName, else by convention "X.FooView" → "X.FooViewModel", "X.Foo" → "X.FooViewModel".
-    /// Each application names its container and how a name becomes a type.
+    /// XAML markup extension that supplies a view model to the element it is used on, resolved from the
+    /// application's container. It returns null whenever the target is not a FrameworkElement or the type
+    /// is not found.
     /// </summary>
     public abstract class ViewModelMarkupExtension : MarkupExtension
     {
@@ -16,21 +16,23 @@ namespace Dranetia.Phoenix.Common.ViewModel
 
         public abstract IUnityContainer Container { get; }
 
-        protected abstract Type GetTypeByName(string viewModelName);
+        protected virtual Type GetTypeByName(string viewModelName) => Type.GetType(viewModelName);
 
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
-            var target = (serviceProvider as IProvideValueTarget)?.TargetObject as FrameworkElement;
-            if (target == null)
+            var targetElement = (serviceProvider?.GetService(typeof(IProvideValueTarget)) as IProvideValueTarget)?.TargetObject as FrameworkElement;
+            if (targetElement == null)
             {
                 return null;
             }
 
+            // With no explicit name, "Foo.CameraView" maps to "Foo.CameraViewModel" and "Foo.Camera" to
+            // "Foo.CameraViewModel".
             var name = ViewModelFullName;
             if (string.IsNullOrEmpty(name))
             {
-                var targetName = target.GetType().FullName;
-                name = targetName.EndsWith("View") ? targetName + "Model" : targetName + "ViewModel";
+                var targetTypeFullName = targetElement.GetType().FullName;
+                name = targetTypeFullName.EndsWith("View") ? targetTypeFullName + "Model" : targetTypeFullName + "ViewModel";
             }
 
             var type = GetTypeByName(name);

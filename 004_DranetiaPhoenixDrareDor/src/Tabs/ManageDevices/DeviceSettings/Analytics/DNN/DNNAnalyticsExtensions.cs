@@ -8,6 +8,7 @@ using Dranetia.Phoenix.Common.Extensions.NumericExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DataTypes.Exceptions;
+using Dranetia.Phoenix.DrareDor.Exceptions;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Utils;
 using System;
@@ -15,7 +16,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using DetectionLine = Draredor.Line;
-using Line = Dranetia.Phoenix.Common.Components.ObjectDetectionDesignerControl.ShapeModels.Line;
 using Size = Draredor.Resolution;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN
