@@ -39,7 +39,7 @@ namespace Dranetia.Phoenix.UI.InputDevices
     using WpfUsbHidLibrary;
     using WpfUsbHidLibrary.Devices.GSeriesKeyboard;
 
-    public class InputDeviceManager : Dranetia.Phoenix.Common.ViewModel.NotifyPropertyChangedBase, IInputDeviceManager, IInputDeviceManagerHost
+    public class InputDeviceManager : Dranetia.Phoenix.Common.NotifyPropertyChangedBase, IInputDeviceManager, IInputDeviceManagerHost
     {
         /// <summary>
         /// Joystick axes range from -1000 to 1000 and zoom from 0 to 1000. LIMIT is a static field

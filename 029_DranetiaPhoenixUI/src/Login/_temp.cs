@@ -48,7 +48,7 @@ namespace Dranetia.Phoenix.UI.Login
             // A substitute stands in for the event manager so that callers reading EventManager
             // get a non-null object whose calls do nothing. Without it, code that subscribes to
             // events would hit a null reference when working offline.
-            this.EventManager = Substitute.For<IEventManager>();
+            this.EventManager = Substitute.For<ISerEventManager>();
         }
 
         public ISerBookmarkManager BookmarkManager
@@ -78,7 +78,7 @@ namespace Dranetia.Phoenix.UI.Login
             }
         }
 
-        public IEventManager EventManager
+        public ISerEventManager EventManager
         {
             get;
             private set;

@@ -14,7 +14,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Digital
     /// Shared plumbing for digital pan/zoom: crop-bound updates, failure logging, and an action
     /// repeated every tick until stopped.
     /// </summary>
-    public abstract class DigitalComponentBase : Common.ViewModel.NotifyPropertyChangedBase
+    public abstract class DigitalComponentBase : Common.NotifyPropertyChangedBase
     {
         #region Fields
 

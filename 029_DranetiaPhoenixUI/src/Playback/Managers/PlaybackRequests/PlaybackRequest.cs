@@ -85,7 +85,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests
                      // Permission only gates live and other non-recorded modes; recorded playback
                      // always proceeds unless commands are suspended.
                      if (PlaybackAbilities.SuspendCommands ||
-                         (!member.PlaybackPermission && PlaybackAbilities.CurrentVcrMode != Constants.VcrMode.Recorded))
+                         (!member.PlaybackPermission && PlaybackAbilities.CurrentVcrMode != Phoenix.Common.Constants.VcrMode.Recorded))
                      {
                          return Task.FromResult(Unit.Default);
                      }

@@ -20,7 +20,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests
         /// </summary>
         const long STEP_BACK_INCREMENT_IN_MILLISECONDS = 500;
 
-        protected override Constants.VcrMode Mode => Constants.VcrMode.StepByFrameBackward;
+        protected override Phoenix.Common.Constants.VcrMode Mode => Phoenix.Common.Constants.VcrMode.StepByFrameBackward;
         protected override DecoderOperation DecoderOperation => DecoderOperation.DecodeReverse;
         protected override Func<IPlaybackController, Instant, Task> StepAction => StepBack;
 

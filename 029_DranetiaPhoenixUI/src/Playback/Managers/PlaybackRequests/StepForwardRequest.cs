@@ -18,7 +18,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests
     /// </summary>
     public class StepForwardRequest : StepRequest
     {
-        protected override Constants.VcrMode Mode => Constants.VcrMode.StepByFrameForward;
+        protected override Phoenix.Common.Constants.VcrMode Mode => Phoenix.Common.Constants.VcrMode.StepByFrameForward;
         protected override DecoderOperation DecoderOperation => DecoderOperation.Decode;
         /// <summary>
         /// No-op because the base RunInternal, which uses StepAction, is overridden.

@@ -22,7 +22,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests
         /// <summary>
         /// Decides the VCR mode set while stepping.
         /// </summary>
-        protected abstract Constants.VcrMode Mode { get; }
+        protected abstract Phoenix.Common.Constants.VcrMode Mode { get; }
         protected abstract DecoderOperation DecoderOperation { get; }
         protected abstract Func<IPlaybackController, Instant, Task> StepAction { get; }
         protected abstract Task<long> GetStepIncrement(CancellationToken token);
@@ -35,9 +35,9 @@ namespace Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests
         {
             // Pauses first only when not already paused or stepping, so repeated steps skip the
             // extra pause.
-            if (PlaybackAbilities.CurrentVcrMode != Constants.VcrMode.Paused
-                && PlaybackAbilities.CurrentVcrMode != Constants.VcrMode.StepByFrameBackward
-                && PlaybackAbilities.CurrentVcrMode != Constants.VcrMode.StepByFrameForward)
+            if (PlaybackAbilities.CurrentVcrMode != Phoenix.Common.Constants.VcrMode.Paused
+                && PlaybackAbilities.CurrentVcrMode != Phoenix.Common.Constants.VcrMode.StepByFrameBackward
+                && PlaybackAbilities.CurrentVcrMode != Phoenix.Common.Constants.VcrMode.StepByFrameForward)
             {
                 // Pause runs with syncAfterPause false, so no resync is done here.
                 await new PauseRequest(PlaybackAbilities).Run(token);

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Controls;
+
+namespace Dranetia.Phoenix.UI.Alerts
+{
+    /// <summary>
+    /// The view of one alert in the alert list.
+    /// </summary>
+    public class AlertItemView : UserControl
+    {
+    }
+}

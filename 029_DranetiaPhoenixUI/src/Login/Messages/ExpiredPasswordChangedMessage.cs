@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+namespace Dranetia.Phoenix.UI.Login.Messages
+{
+    /// <summary>
+    /// Sent when an expired password was changed.
+    /// </summary>
+    public class ExpiredPasswordChangedMessage
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using GalaSoft.MvvmLight;
+
+namespace Dranetia.Phoenix.UI.Prime.Configuration
+{
+    /// <summary>
+    /// The view model of the window that exports the system (site) list.
+    /// </summary>
+    public class ExportSystemListWindowViewModel : ViewModelBase
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using GalaSoft.MvvmLight;
+
+namespace Dranetia.Phoenix.UI.Tab.SyncPlayback
+{
+    /// <summary>
+    /// The synchronized playback bar of a tab.
+    /// </summary>
+    public class SyncPlaybackBarViewModel : SyncPlaybackBarViewModelBase
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using GalaSoft.MvvmLight;
+
+namespace Dranetia.Phoenix.UI.Tags
+{
+    /// <summary>
+    /// The view model of the dialog that renames a folder tag.
+    /// </summary>
+    public class EditFolderTagDialogViewModel : ViewModelBase
+    {
+    }
+}
