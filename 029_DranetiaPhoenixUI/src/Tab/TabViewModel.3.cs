@@ -1,3 +1,4 @@
+using Common.Command;
 using System;
 using System.Diagnostics;
 using System.Linq;

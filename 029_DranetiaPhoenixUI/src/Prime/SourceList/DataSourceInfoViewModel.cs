@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.Common.Components.TagSelector;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Dranetia.Phoenix.UI.Login.Messages
+namespace Dranetia.Phoenix.UI.Login
 {
     /// <summary>
     /// Sent when an expired password was changed.
