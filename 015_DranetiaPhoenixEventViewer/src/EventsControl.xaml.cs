@@ -1,3 +1,6 @@
+using Dranetia.Phoenix.Common.Windows;
+using WPG_ExtensionMethods;
+using Dranetia.Phoenix.Common.DragAndDrop;
 using Dranetia.Phoenix.EventViewer.Controls;
 using GalaSoft.MvvmLight.Messaging;
 using Unity;
@@ -5,7 +8,6 @@ using Dranetia.Phoenix.Common.Components.Buttons;
 using Dranetia.Phoenix.EventViewer.Utilities;
 using Dranetia.Phoenix.EventViewer.ViewModel;
 using Dranetia.Phoenix.PluginHostInterfaces;
-using Dranetia.Phoenix.PluginHostInterfaces.Commands;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,9 +24,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Shapes;
 using System.Xml;
-using Dranetia.Phoenix.EventViewer.Utilities.SituationTypeSourceProviders;
 using PluginLogger;
-using WPG_ExtensionMethods;
 
 namespace Dranetia.Phoenix.EventViewer
 {

@@ -1,9 +1,7 @@
 using Dranetia.Phoenix.Common.Components.ComboBoxes;
-using Dranetia.Phoenix.PluginHostInterfaces.Commands;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Dranetia.Phoenix.EventViewer.Utilities.SituationTypeSourceProviders;
 
 namespace Dranetia.Phoenix.EventViewer
 {

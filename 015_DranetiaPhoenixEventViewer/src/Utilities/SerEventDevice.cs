@@ -382,7 +382,7 @@ namespace Dranetia.Phoenix.EventViewer.Utilities
 
                 ID = eventObj.ID;
 
-                Properties = eventObj.Properties;
+                Properties = eventObj.Properties == null ? null : new Dictionary<string, object>(eventObj.Properties);
 
                 Severity = eventObj.Severity;
                 // Inverts the scale: event severity 1 shows as 10 and 10 shows as 1.

@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.Common.DragAndDrop;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;

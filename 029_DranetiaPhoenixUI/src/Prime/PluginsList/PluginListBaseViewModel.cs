@@ -1,5 +1,6 @@
 #region
 
+using Dranetia.Phoenix.Common.DragAndDrop;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

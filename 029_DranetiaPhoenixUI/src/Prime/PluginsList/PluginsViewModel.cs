@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.Common.DragAndDrop;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;

@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.Common.DragAndDrop;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,10 +1,16 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a system's event service.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
     using System.Threading.Tasks;
+    using Dranetia.Serenity.Utils;
 
     public interface ISerEventManager
     {
         Task<ISerEventNotifier> GetSerEventNotifierAsync(bool includeClientEvents);
+
+        /// <summary>The events that a query (start, count, sort, search_start_time, search_end_time) selects, page by page.</summary>
+        Task<IList<ISerEvent>> GetEventsAsync(Dictionary<string, string> queryParams, Func<PageData<ISerEvent>, bool> pageCallback = null, int pageSize = 100);
     }
 }

@@ -2,8 +2,13 @@
 // the same notifiers as the system itself.
 namespace Dranetia.Serenity.Server
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Utils;
 
     public partial class StoreSystem
     {
@@ -19,6 +24,24 @@ namespace Dranetia.Serenity.Server
             }
 
             public Task<ISerEventNotifier> GetSerEventNotifierAsync(bool includeClientEvents) => _system.GetSerEventNotifierAsync(includeClientEvents);
+
+            public Task<IList<ISerEvent>> GetEventsAsync(Dictionary<string, string> queryParams, Func<PageData<ISerEvent>, bool> pageCallback = null, int pageSize = 100)
+            {
+                string Param(string key) => queryParams != null && queryParams.TryGetValue(key, out var value) ? value : null;
+
+                IEnumerable<StoreEvent> events = _system._store.Events();
+                var from = Param("search_start_time");
+                var to = Param("search_end_time");
+                events = events.Where(e => (from == null || string.CompareOrdinal(e.Time, from) >= 0) && (to == null || string.CompareOrdinal(e.Time, to) <= 0));
+
+                var sort = (Param(SerConstants.SORT) ?? "time-desc").Split('-');
+                Func<StoreEvent, object> key = sort[0] == "severity" ? e => e.Severity : sort[0] == "ack_state" ? e => e.Ack_State : (Func<StoreEvent, object>)(e => e.Time);
+                events = sort.Length > 1 && sort[1] == "asc" ? events.OrderBy(key) : events.OrderByDescending(key);
+
+                events = events.Skip(int.TryParse(Param("start"), out var start) ? start : 0);
+                if (int.TryParse(Param("count"), out var count)) events = events.Take(count);
+                return Task.FromResult(Paged(events.Cast<ISerEvent>().ToList(), pageCallback, pageSize));
+            }
         }
     }
 }

@@ -5,7 +5,7 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.PerMonitorDpi;
 using Dranetia.Phoenix.Common.Windows;
 
-namespace Dranetia.Phoenix.UI.Util.DragDrop
+namespace Dranetia.Phoenix.Common.DragAndDrop
 {
    /// <summary>
    /// Borderless, topmost, click-through preview window that is kept centred on the cursor while
