@@ -15,7 +15,7 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Point = System.Windows.Point;
 using LaunchDataSource = Dranetia.Phoenix.PluginHostInterfaces.LaunchDataSource;
-using Dranetia.Phoenix.UI.Util.DragDrop;
+using Dranetia.Phoenix.Common.DragAndDrop;
 
 namespace Mapping
 {

@@ -19,7 +19,7 @@
     using System.Windows.Media.Animation;
     using System.Net.Http;
 
-    using Dranetia.Phoenix.UI.Util.DragDrop;
+    using Dranetia.Phoenix.Common.DragAndDrop;
     using Serenity;
     using DragDropSortList;
     using Util;
