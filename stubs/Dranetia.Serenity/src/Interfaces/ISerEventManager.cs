@@ -10,7 +10,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<ISerEventNotifier> GetSerEventNotifierAsync(bool includeClientEvents);
 
-        /// <summary>The events that a query (start, count, sort, search_start_time, search_end_time) selects, page by page.</summary>
+        /// <summary>The events that a query (start, count, sort, search_start_time, search_end_time, situation_type, q) selects, page by page.</summary>
         Task<IList<ISerEvent>> GetEventsAsync(Dictionary<string, string> queryParams, Func<PageData<ISerEvent>, bool> pageCallback = null, int pageSize = 100);
     }
 }

@@ -5,6 +5,7 @@ namespace Dranetia.Serenity.Server
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Text.RegularExpressions;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Resources;
@@ -33,6 +34,9 @@ namespace Dranetia.Serenity.Server
                 var from = Param("search_start_time");
                 var to = Param("search_end_time");
                 events = events.Where(e => (from == null || string.CompareOrdinal(e.Time, from) >= 0) && (to == null || string.CompareOrdinal(e.Time, to) <= 0));
+                var situationType = Param("situation_type");
+                var clauses = Regex.Matches(Param("q") ?? string.Empty, @"\(([\w,]+) (eq|lte|gte|likei|exists)((?: ?'[^']*',?)*)\)").Cast<Match>().ToList();
+                events = events.Where(e => (situationType == null || e.Situation_Type == situationType) && clauses.All(c => Matches(e, c)));
 
                 var sort = (Param(SerConstants.SORT) ?? "time-desc").Split('-');
                 Func<StoreEvent, object> key = sort[0] == "severity" ? e => e.Severity : sort[0] == "ack_state" ? e => e.Ack_State : (Func<StoreEvent, object>)(e => e.Time);
@@ -41,6 +45,25 @@ namespace Dranetia.Serenity.Server
                 events = events.Skip(int.TryParse(Param("start"), out var start) ? start : 0);
                 if (int.TryParse(Param("count"), out var count)) events = events.Take(count);
                 return Task.FromResult(Paged(events.Cast<ISerEvent>().ToList(), pageCallback, pageSize));
+            }
+
+            /// <summary>One clause of the query text, e.g. "(ack_state eq 'acked','silenced')" or "(severity lte '8')".</summary>
+            private static bool Matches(StoreEvent e, Match clause)
+            {
+                var values = Regex.Matches(clause.Groups[3].Value, "'([^']*)'").Cast<Match>().Select(v => v.Groups[1].Value).ToList();
+                return clause.Groups[1].Value.Split(',').Any(field =>
+                {
+                    var value = field == "ack_state" ? e.Ack_State : field == "severity" ? e.Severity.ToString() : field == "situation_type" ? e.Situation_Type
+                        : field == "source_user_name" ? e.Source_User_Name : field == "ack_user" ? e.Ack_User : null;
+                    switch (clause.Groups[2].Value)
+                    {
+                        case "exists": return !string.IsNullOrEmpty(value);
+                        case "eq": return values.Contains(value);
+                        case "likei": return value != null && values.Any(v => value.IndexOf(v, StringComparison.OrdinalIgnoreCase) >= 0);
+                        case "lte": return int.TryParse(value, out var lte) && lte <= int.Parse(values[0]);
+                        default: return int.TryParse(value, out var gte) && gte >= int.Parse(values[0]);
+                    }
+                });
             }
         }
     }
