@@ -233,7 +233,7 @@ namespace Dranetia.Phoenix.UI.Core.Components.Panels
             IsHoverContentVisible = false;
         }
 
-        private void HoverContentPanel_Loaded(object sender, RoutedEventArgs e)
+        protected virtual void HoverContentPanel_Loaded(object sender, RoutedEventArgs e)
         {
             // The old timers are cleared before new ones are built. Each load therefore reads the
             // current delay values, and no timer from an earlier load keeps ticking.
@@ -648,7 +648,7 @@ namespace Dranetia.Phoenix.UI.Core.Components.Panels
             }
         }
 
-        private void HoverContentPanel_MouseEnter(object sender, MouseEventArgs e)
+        protected virtual void HoverContentPanel_MouseEnter(object sender, MouseEventArgs e)
         {
             if (ClickMode)
             {

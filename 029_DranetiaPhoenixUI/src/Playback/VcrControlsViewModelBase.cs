@@ -1,0 +1,37 @@
+using Dranetia.Phoenix.Common.Commands;
+using Dranetia.Phoenix.UI.Core;
+using Dranetia.Phoenix.UI.Playback.Managers;
+using Dranetia.Phoenix.UI.Tab.CollabTab;
+using GalaSoft.MvvmLight;
+
+namespace Dranetia.Phoenix.UI.Playback
+{
+    /// <summary>
+    /// The base of the VCR controls view models (a cell's and the synchronized bar's): the jump-to popup and the
+    /// commands that jump to a time and toggle play/pause on the playback manager.
+    /// </summary>
+    public abstract class VcrControlsViewModelBase : ViewModelBase
+    {
+        private readonly IAsyncCommand<DateTimeEventArgs> _jumpToTimeCommand;
+        private readonly IAsyncCommand<bool> _playPauseCommand;
+
+        protected VcrControlsViewModelBase(JumpToPopupViewModel jumpToPopupModel)
+        {
+            JumpToPopupViewModel = jumpToPopupModel;
+            _jumpToTimeCommand = new AsyncDelegateCommand<DateTimeEventArgs>(
+                args => PlaybackManager.JumpToTime(args.DateTime.ToUniversalTime()), args => PlaybackManager != null && args != null);
+            _playPauseCommand = new AsyncDelegateCommand<bool>(
+                play => play ? PlaybackManager.Play(true) : PlaybackManager.Pause(true), _ => PlaybackManager != null);
+        }
+
+        public JumpToPopupViewModel JumpToPopupViewModel { get; }
+
+        public IPlaybackManager PlaybackManager { get; protected set; }
+
+        public BindingCollaborationWatcher CollaborationWatcher { get; protected set; }
+
+        public virtual IAsyncCommand<DateTimeEventArgs> JumpToTimeCommand => _jumpToTimeCommand;
+
+        public virtual IAsyncCommand<bool> PlayPauseCommand => _playPauseCommand;
+    }
+}
