@@ -43,7 +43,7 @@ namespace Dranetia.Phoenix.UI.ClientPush
         public async Task<bool> PublishWithAckWait(object payloadData,
             DataType payloadType,
             Guid requestId,
-            SavedViewLauncher.IHandlesLaunchReplyStatus statusAcceptor,
+            Prime.Salvo.SavedViewLauncher.IHandlesLaunchReplyStatus statusAcceptor,
             string systemId = null)
         {
             //start receiving launch replies in the background to make sure there's an ack to get

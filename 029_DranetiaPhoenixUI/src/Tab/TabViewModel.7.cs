@@ -1,3 +1,4 @@
+using System.Threading;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -916,6 +917,8 @@ namespace Dranetia.Phoenix.UI.Tab
 
 
         #endregion
+
+        protected override Task LoadTabAsyncInternal(CancellationToken cancellationToken) => LoadTabDefinitionContentAsync();
 
         public virtual async Task LoadTabDefinitionContentAsync()
         {

@@ -63,6 +63,6 @@ namespace Dranetia.Phoenix.Common.Collections
             base.ClearItems();
         }
 
-        private void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e) => ItemPropertyChanged?.Invoke(sender, e);
+        protected virtual void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e) => ItemPropertyChanged?.Invoke(sender, e);
     }
 }
