@@ -430,7 +430,7 @@ namespace Dranetia.Phoenix.UI.Util
         /// Creates and returns a centered rectangle that is 90% the size of the Working Area of the primary screen
         /// </summary>
         /// <returns></returns>
-        Rectangle GetPercentageOfScreenRectFromPoint(System.Drawing.Point pt, double percent);
+        Rectangle GetPercentageOfScreenRectFromPoint(System.Windows.Point position, double percent);
 
         /// <summary>
         /// True while the key that asks for a normal (not maximized) window is held down.
