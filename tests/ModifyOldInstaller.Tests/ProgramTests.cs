@@ -25,6 +25,15 @@ namespace ModifyOldInstaller.Tests
             {
                 Environment.SetEnvironmentVariable("PATH", StubFolder + Path.PathSeparator + path);
             }
+            var output = CaptureMain(args);
+            var scripts = File.ReadAllText(log);
+            File.Delete(log);
+            return (output, scripts);
+        }
+
+        /// <summary>Runs Main and gives what it wrote to the console.</summary>
+        private static string CaptureMain(string[] args)
+        {
             var console = Console.Out;
             var output = new StringWriter();
             Console.SetOut(output);
@@ -36,9 +45,7 @@ namespace ModifyOldInstaller.Tests
             {
                 Console.SetOut(console);
             }
-            var scripts = File.ReadAllText(log);
-            File.Delete(log);
-            return (output.ToString(), scripts);
+            return output.ToString();
         }
 
         [Fact]
@@ -73,19 +80,8 @@ namespace ModifyOldInstaller.Tests
         public void Windows10IsSkipped()
         {
             MonoRegistry.SetWindowsVersion("WinNT", "6.3", 10, 0);
-            var console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                typeof(ModifyOldInstaller.Program).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "1" } });
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
 
-            Assert.Contains("don't need to modify", output.ToString());
+            Assert.Contains("don't need to modify", CaptureMain(new[] { "1" }));
         }
     }
 }
