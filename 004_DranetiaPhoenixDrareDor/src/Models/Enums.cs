@@ -120,7 +120,8 @@ namespace Dranetia.Phoenix.DrareDor.Models
     {
         NEW_TEMPLATE = 0,
         COPIED_TEMPLATE = 1,
-        SAVED_TEMPLATE = 2
+        SAVED_TEMPLATE = 2,
+        NOT_SELECTED = 3
     }
 
     public enum ReportFormatTypes

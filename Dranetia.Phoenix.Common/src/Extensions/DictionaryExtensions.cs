@@ -33,5 +33,9 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>Removes the key and gives its value, or default when it was not there.</summary>
         public static TValue FindAndRemove<TKey, TValue>(this ConcurrentDictionary<TKey, TValue> dictionary, TKey key)
             => dictionary.TryRemove(key, out TValue value) ? value : default(TValue);
+
+        /// <summary>Sets the key's value, adding the key when it is not there.</summary>
+        public static void AddOrUpdate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+            => dictionary[key] = value;
     }
 }

@@ -28,7 +28,7 @@ namespace Dranetia.Phoenix.Common.ViewModel
         public event EventHandler<DataErrorsChangedEventArgs> ErrorsChanged;
 
         /// <summary>True once <see cref="Cleanup"/> has run.</summary>
-        public bool IsCleanedUp { get; private set; }
+        public bool IsCleanedUp { get; protected set; }
 
         public bool HasErrors => Errors.HasErrors;
 

@@ -269,7 +269,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Licensing
         private async Task ExecuteAddLicenseCommand()
         {
             var result = _windowMgr.ShowAddLicenseActivationWindow();
-            if (result == DialogResult.OK)
+            if (result == AutoLicenseResultType.SUCCESS)
             {
                 await ExecuteLoadLicensingDetails();
             }
@@ -478,7 +478,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Licensing
                 }
                 else if (!skipFeatureWarnings)
                 {
-                    var disableWarningKey = GetDisableWarningKey(item.Name);
+                    var disableWarningKey = GetDisableWarningKey(item.Name.ToString());
                     // A missing expiry never counts as expired.
                     var isExpired = item.Expiration != null && item.Expiration < ServerTime;
                     if (_disabledExpirationWarnings.Contains(disableWarningKey))
@@ -562,7 +562,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Licensing
                 else
                 {
                     var isExpired = feature.Expiration != null && feature.Expiration < ServerTime;
-                    if (!(_disabledExpirationWarnings.Contains(GetDisableWarningKey(feature.Name)) && isExpired))
+                    if (!(_disabledExpirationWarnings.Contains(GetDisableWarningKey(feature.Name.ToString())) && isExpired))
                     {
                         ShowTabHeaderIcon = true;
                     }
@@ -592,7 +592,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Licensing
 
         private LicenseExpirationModel FeatureToLicenseExpiration(FeatureModel feature, bool isDismissible)
         {
-            return new LicenseExpirationModel(feature.Name,
+            return new LicenseExpirationModel(feature.Name.ToString(),
                 (feature.Pending) ? PhoenixStrings.PendingLabel : feature.Description,
                 feature.SystemName,
                 feature.Expiration,

@@ -38,7 +38,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             // is RESOURCE, otherwise ALL_DATA, which includes the case of no filters at all.
             reportSchemaModel.ReportSourceSelection =
                 (reportSchemaModel.ReportFilters?.FirstOrDefault()?.DataFilterSources?.Any() ?? false) ?
-                    ResourceSelection.RESOURCE : ResourceSelection.ALL_DATA;
+                    ResourceSelection.SELECTED : ResourceSelection.ALL;
             if (serReportTemplate.Interval.HasValue)
             {
                 reportSchemaModel.SelectedIntervalRange = serReportTemplate.Interval.Value.ToIntervalRange();
@@ -485,9 +485,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
         {
             switch (filterType)
             {
-                case ReportFilterGrpc.Types.DataFilterType.Datasource:
+                case ReportFilterGrpc.Types.DataFilterType.DataSource:
                     return DataTypeFilter.DATASOURCE;
-                case ReportFilterGrpc.Types.DataFilterType.Datastorage:
+                case ReportFilterGrpc.Types.DataFilterType.DataStorage:
                     return DataTypeFilter.DATASTORAGE;
                 case ReportFilterGrpc.Types.DataFilterType.Device:
                     return DataTypeFilter.DEVICE;
@@ -501,8 +501,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                     return DataTypeFilter.SERVICE;
                 case ReportFilterGrpc.Types.DataFilterType.CountingLines:
                     return DataTypeFilter.COUNTING_LINES;
-                case ReportFilterGrpc.Types.DataFilterType.License:
-                    return DataTypeFilter.LICENSE;
                 default:
                     // Unknown or unmapped gRPC filter kinds become NONE rather than throwing,
                     // unlike the other mappings in this class.

@@ -88,20 +88,20 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             _networkInfo = new NetworkPathViewModel(globalWindowManager, serClient, schedulerFactory);
             _clientServiceRouter = clientServiceRouter;
 
-            LoadCommand = new AsyncDelegateCommand(executeAsync: ExecuteLoadCommand);
+            LoadCommand = new AsyncDelegateCommand(ExecuteLoadCommand);
             AddNewReportTemplateCommand = new RelayCommand(ExecuteAddNewReportTemplateCommand, CanExecuteAddNewReportTemplateCommand);
             CopyReportTemplateCommand = new RelayCommand(ExecuteCopyReportTemplateCommand, CanExecuteCopyReportTemplateCommand);
-            RevertReportTemplateCommand = new AsyncDelegateCommand(executeAsync: ExecuteRevertReportTemplateCommand, canExecute: CanExecuteRevertReportTemplateCommand);
-            DeleteReportTemplateCommand = new AsyncDelegateCommand(executeAsync: ExecuteDeleteReportTemplateCommand, canExecute: CanExecuteDeleteReportTemplateCommand);
-            SaveReportTemplateCommand = new AsyncDelegateCommand<ReportTemplateModel>(executeAsync: ExecuteSaveReportTemplateCommand, canExecute: CanExecuteSaveReportTemplateCommand);
-            SaveAsNewTemplateCommand = new AsyncDelegateCommand(executeAsync: ExecuteSaveAsNewTemplateCommand, canExecute: CanExecuteSaveAsNewTemplateCommand);
+            RevertReportTemplateCommand = new AsyncDelegateCommand(ExecuteRevertReportTemplateCommand, canExecute: CanExecuteRevertReportTemplateCommand);
+            DeleteReportTemplateCommand = new AsyncDelegateCommand(ExecuteDeleteReportTemplateCommand, canExecute: CanExecuteDeleteReportTemplateCommand);
+            SaveReportTemplateCommand = new AsyncDelegateCommand<ReportTemplateModel>(ExecuteSaveReportTemplateCommand, canExecute: CanExecuteSaveReportTemplateCommand);
+            SaveAsNewTemplateCommand = new AsyncDelegateCommand(ExecuteSaveAsNewTemplateCommand, canExecute: CanExecuteSaveAsNewTemplateCommand);
             ShowSourceSelectionWindowCommand = new RelayCommand<ReportTemplateModel> (ExecuteShowCameraSelectionWindowCommand, CanExecuteShowCameraSelectionWindowCommand);
             ColumnSelectionChangedCommand = new RelayCommand<ReportFieldModel>(ExecuteColumnSelectionChangedCommand);
             SelectAllColumnCommand = new RelayCommand<bool>(ExecuteSelectAllColumnCommand);
             ReportGridTreeSizeChangedCommand = new RelayCommand(ExecuteReportGridTreeSizeChangedCommand);
             GenerateReportCommand = new RelayCommand(ExecuteGenerateReportCommand, CanExecuteGenerateReportCommand);
-            DownloadReportCommand = new AsyncDelegateCommand(executeAsync: ExecuteDownloadReportCommand, canExecute: CanExecuteDownloadReportCommand);
-            RemoveFileInfoCommand = new AsyncDelegateCommand(executeAsync: ExecuteRemoveFileInfoCommand, canExecute: CanExecuteRemoveFileInfoCommand);
+            DownloadReportCommand = new AsyncDelegateCommand(ExecuteDownloadReportCommand, canExecute: CanExecuteDownloadReportCommand);
+            RemoveFileInfoCommand = new AsyncDelegateCommand(ExecuteRemoveFileInfoCommand, canExecute: CanExecuteRemoveFileInfoCommand);
             DateTimePickerLoaded = new RelayCommand(ExecuteDateTimePickerLoaded);
             ReportTemplateListPreviewKeyDownCommand = new RelayCommand<KeyEventArgs>(ExecuteReportTemplateListPreviewKeyDownCommand);
             ReportFileListPreviewKeyDownCommand = new RelayCommand<KeyEventArgs>(ExecuteReportFileListPreviewKeyDownCommand);
@@ -115,7 +115,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                 _reportsManager.ReportFileInfoList.CollectionChanged += ReportFileInfoListCollectionChanged;
             }
 
-            _refreshDelayer = schedulerFactory.GetActionDelayer(TimeSpan.FromMilliseconds(1), fireOnlyLast: true, callNowIfIdle: true);
+            _refreshDelayer = schedulerFactory.GetActionDelayer(TimeSpan.FromMilliseconds(1));
 
             _siteManagerPropertyObserver = new PropertyObserver<ISiteListManager>(siteListManager)
                 .RegisterHandler(n => n.SelectedSite, x => SelectedSiteChanged().RunAsync());
@@ -562,7 +562,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             {
                 if (_fileNameValidator.IsValid(value))
                 {
-                    Set(ref _reportFileName, value, fireIfEqual: true);
+                    _reportFileName = value; RaisePropertyChanged();
                 }
             }
         }
@@ -805,7 +805,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                 {
                     // The cast applies to a nullable value, so it throws if the chain turns out
                     // null even though Any() returned true.
-                    WeeklyRecurType = _selectedReportTemplate?.ScheduleInfo?.RecurInfoModel?.Recursive?.Any() == true ? (WeeklyRecurType)(_selectedReportTemplate?.ScheduleInfo?.RecurInfoModel?.Recursive?.FirstOrDefault()) : WeeklyRecurType.SUNDAY;
+                    WeeklyRecurType = _selectedReportTemplate?.ScheduleInfo?.RecurInfoModel?.Recursive?.Any() == true ? (WeeklyRecurType)(_selectedReportTemplate?.ScheduleInfo?.RecurInfoModel?.Recursive?.FirstOrDefault()) : WeeklyRecurType.EVERY_SUNDAY;
                 }
             }
         }

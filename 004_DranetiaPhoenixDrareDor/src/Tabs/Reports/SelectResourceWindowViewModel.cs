@@ -145,7 +145,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             _appEnvironment = appEnvironment;
             _schedulerFactory = schedulerFactory;
             _filterDeviceViewModel = new FilterDeviceViewModel(windowMgr, siteManager, serClient, appEnvironment, false);
-            _filterDataSourceViewModel = new FilterDataSourceViewModel(serClient, windowMgr);
+            _filterDataSourceViewModel = new FilterDataSourceViewModel(serClient, windowMgr, siteManager);
             _filterSituationsViewModel = new FilterSituationsViewModel(_serClient);
             _sourceSelectionViewModel = new SourceSelectionViewModel(serClient, schedulerFactory);
             LoadedCommand = new AsyncDelegateCommand(ExecuteLoadCommand);
@@ -189,7 +189,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                     var restrictionType = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(Convert.ToString(RoleEditFilterType).ToLower());
                     // DEFAULT, CHILD_ANY and MATCH_PARENT have no list of their own, so the picked
                     // sources are written only for ANY, SELECTED and EXCEPT_SELECTED.
-                    if (CurrentResourceState != ResourceState.DEFAULT && CurrentResourceState != ResourceState.CHILD_ANY && CurrentResourceState != ResourceState.MATCH_PARENT)
+                    if (CurrentResourceState != ResourceState.NONE && CurrentResourceState != ResourceState.CHILD_ANY && CurrentResourceState != ResourceState.MATCH_PARENT)
                     {
                         SaveRestrictions(restrictionType);
                         SavedPermission.Privilege.Resources = SaveResources(restrictionType);
@@ -675,7 +675,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             get
             {
                 if (!IsResourceEdit) return true;
-                if (CurrentResourceState == ResourceState.DEFAULT || CurrentResourceState == ResourceState.CHILD_ANY || CurrentResourceState == ResourceState.MATCH_PARENT) return false;
+                if (CurrentResourceState == ResourceState.NONE || CurrentResourceState == ResourceState.CHILD_ANY || CurrentResourceState == ResourceState.MATCH_PARENT) return false;
                 return true;
             }
         }

@@ -695,7 +695,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                         // A category allows all only when each of its permissions covers all
                         // resources or matches its parent; any narrower resource state clears the
                         // flag.
-                        if (permission.ResourceState != ResourceState.ALL && permission.ResourceState != ResourceState.MATCH_PARENT)
+                        if (permission.ResourceState != ResourceState.ANY && permission.ResourceState != ResourceState.MATCH_PARENT)
                         {
                             permissionSchema.AllowAllPermissions = false;
                         }

@@ -7,7 +7,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<bool> DeleteAsync();
 
-        object Format { get; }
+        Primitives.SerReportFormat Format { get; }
 
         string Id { get; }
 
@@ -15,9 +15,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<object> Refresh();
 
-        object Status { get; }
+        Primitives.SerReportStatus Status { get; }
 
-        object StatusReason { get; }
+        Primitives.SerReportStatusReason StatusReason { get; }
 
         System.DateTime Time { get; }
 

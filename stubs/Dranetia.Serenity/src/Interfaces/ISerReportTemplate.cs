@@ -2,35 +2,16 @@
 namespace Dranetia.Serenity.Interfaces
 {
     using System.Threading.Tasks;
+    using Dranetia.Serenity.Primitives;
 
-    public interface ISerReportTemplate
+    public interface ISerReportTemplate : ISerReportTemplateBase
     {
         Task<bool> DeleteAsync();
 
-        double Duration { get; }
-
-        object EndTime { get; }
-
-        object Fields { get; }
-
-        object Filters { get; }
-
-        object Format { get; }
-
         string Id { get; }
 
-        object Interval { get; }
-
-        string Name { get; }
-
-        object Recur { get; }
-
-        object RecurTime { get; }
-
-        object ReportType { get; }
+        SerReportType? ReportType { get; }
 
         Task<bool> SaveAsync();
-
-        object StorageLocation { get; }
     }
 }

@@ -9,7 +9,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         int Duration { get; set; }
 
-        System.DateTime EndTime { get; set; }
+        System.DateTime? EndTime { get; set; }
 
         List<SerReportField> Fields { get; set; }
 

@@ -3,5 +3,10 @@ namespace Dranetia.Serenity.Primitives
 {
     public class SerNetworkStorageInfo
     {
+        public string Path { get; set; }
+
+        public string Username { get; set; }
+
+        public string Password { get; set; }
     }
 }

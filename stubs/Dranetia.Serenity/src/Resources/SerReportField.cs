@@ -9,6 +9,8 @@ namespace Dranetia.Serenity.Resources
 
         public SerReportFieldType ReportFieldType { get; set; }
 
-        public object SubFields { get; set; }
+        public System.Collections.Generic.List<SerReportField> SubFields { get; set; }
+
+        public string Name { get; set; }
     }
 }

@@ -3,8 +3,8 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerReportFilter
     {
-        public object FilterIds { get; set; }
+        public System.Collections.Generic.List<string> FilterIds { get; set; }
 
-        public object ResourceType { get; set; }
+        public string ResourceType { get; set; }
     }
 }
