@@ -2,6 +2,7 @@ using Dranetia.Phoenix.Common.Converters;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;
+using Dranetia.Phoenix.DrareDor.Converters;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using System;
 using System.Collections.Generic;
@@ -189,6 +190,32 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             return fieldValue.HasValue()
                 && !(fieldValue.IndexOf(filterText.Trim(), StringComparison.CurrentCultureIgnoreCase) < 0);
+        }
+
+        private NotificationType? _notification;
+
+        /// <summary>The notification style the editor shows; until set it follows the flags (see GetNotificationType).</summary>
+        public NotificationType Notification
+        {
+            get => _notification ?? GetNotificationType();
+            set => Set(ref _notification, value, nameof(Notification));
+        }
+
+        /// <summary>Kind of the server service that raises the situation (analytics rules, inputs, …).</summary>
+        public ServiceType ServiceType { get; set; }
+
+        /// <summary>The notification style that Notify, PopupBanner and AckNeeded describe.</summary>
+        public NotificationType GetNotificationType()
+        {
+            if (!Notify)
+            {
+                return NotificationType.NONE;
+            }
+            if (PopupBanner)
+            {
+                return AckNeeded ? NotificationType.BANNER_REQUIRING_ACKNOWLEDGEMENT : NotificationType.BANNER;
+            }
+            return AckNeeded ? NotificationType.ACKNOWLEDGEMENT : NotificationType.NONE;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Dranetia.Phoenix.DrareDor.Utils
         /// The result is read again after the loop, so a match on the last poll still counts. With
         /// 1000 and 300, it waits at most four times (1200 ms).
         /// </summary>
-        public static async Task<bool> WaitOnCondition(int maxWaitMs, int deltaWaitMs, Func<bool> condition, bool expected)
+        public static async Task<bool> WaitOnCondition(int maxWaitMs, int deltaWaitMs, Func<bool> condition, bool expected = false)
         {
             int totalWaitTime = 0;
             while (condition.Invoke() != expected && totalWaitTime < maxWaitMs)

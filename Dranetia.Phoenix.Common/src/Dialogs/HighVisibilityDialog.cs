@@ -11,5 +11,15 @@ namespace Dranetia.Phoenix.Common.Dialogs
         {
             WindowStyle = WindowStyle.ToolWindow;
         }
+
+        public static readonly DependencyProperty HeaderTextProperty =
+            DependencyProperty.Register(nameof(HeaderText), typeof(string), typeof(HighVisibilityDialog), new PropertyMetadata(null));
+
+        /// <summary>The heading shown at the top of the dialog.</summary>
+        public string HeaderText
+        {
+            get => (string)GetValue(HeaderTextProperty);
+            set => SetValue(HeaderTextProperty, value);
+        }
     }
 }

@@ -51,5 +51,8 @@ namespace Dranetia.Phoenix.Common.Model
             get => _systemId;
             set => Set(ref _systemId, value);
         }
+
+        /// <summary>The monitor as the user knows it: its number and name, e.g. "3 - Lobby", or the name alone.</summary>
+        public virtual string DisplayCaption => Number.HasValue ? $"{Number} - {Name}" : Name;
     }
 }

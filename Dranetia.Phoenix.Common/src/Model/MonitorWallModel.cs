@@ -47,5 +47,20 @@ namespace Dranetia.Phoenix.Common.Model
             get => _positions;
             set => Set(ref _positions, value);
         }
+
+        /// <summary>The captions of monitors placed on the wall more than once, each named once.</summary>
+        public List<string> GetDuplicateMonitorNames()
+        {
+            var names = new List<string>();
+            var seen = new HashSet<string>();
+            foreach (var position in Positions ?? new System.Collections.ObjectModel.ObservableCollection<MonitorPositionModel>())
+            {
+                if (position?.Monitor != null && !seen.Add(position.Monitor.Id) && !names.Contains(position.Monitor.DisplayCaption))
+                {
+                    names.Add(position.Monitor.DisplayCaption);
+                }
+            }
+            return names;
+        }
     }
 }

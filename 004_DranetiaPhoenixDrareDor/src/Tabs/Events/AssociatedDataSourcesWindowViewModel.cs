@@ -286,7 +286,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
                             availableReportSources.Add(item);
                             AvailableSourceList.Add(item);
                         }
-                    }, true, false, DataSourceType.Video);
+                    }, true, false, Dranetia.Serenity.Interfaces.DataSourceType.Video);
 
                 #region In case if paging is not enabled
 

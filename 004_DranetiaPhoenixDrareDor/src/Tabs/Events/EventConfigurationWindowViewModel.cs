@@ -304,7 +304,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
                 savingConfigModel.LocalEventLimit = LocalEventLimit;
 
                 var result = await savingConfigModel.SaveAsync();
-                if (result.IsSuccess)
+                if (result)
                 {
                     IsSaveSuccessful = true;
                     window.Close();

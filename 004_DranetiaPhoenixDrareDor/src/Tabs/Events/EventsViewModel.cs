@@ -1177,7 +1177,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
 					var viewModel = new NotificationSettingsViewModel(_serenityClient, _windowMgr, SelectedSituations, _mediaPlayer, ViewModelLocator.Resolve<IModalDialogService>(), AllUsers, AllRoles);
 					_modalDialogService.ShowModalDialog<NotificationConfigWindow>(viewModel, null);
 
-					if (viewModel.Response == Save.OK)
+					if (viewModel.Response == SaveResponseType.SAVED)
 					{
 						UpdateNotificationDetails();
 						// Situations are fetched again from the server so the grid and summary

@@ -219,11 +219,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
         {
             SnoozeOptions.Clear();
 
-            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(1, TimeUnits.MINUTES)));
-            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(5, TimeUnits.MINUTES)));
-            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(15, TimeUnits.MINUTES)));
-            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(30, TimeUnits.MINUTES)));
-            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(60, TimeUnits.MINUTES)));
+            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(1, 0)));
+            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(5, 0)));
+            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(15, 0)));
+            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(30, 0)));
+            SnoozeOptions.Add(new Collections.SelectionItem<TimeOption>(new TimeOption(60, 0)));
         }
 
         /// <summary>
@@ -836,12 +836,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
                 return;
             }
 
-            if (situation.Notifications.Any() != true && AllRoles.Count > 0)
-            {
-                await _serClient.AddNotificationToSituation(situation);
-            }
-
-            await _serClient.UpdateRolesToSituation(situation, AllRoles);
+            situation.Roles = AllRoles.Where(role => role.IsSelected).Select(role => role.Element.Id).ToList();
+            await _serClient.SaveNotificationPreferences(situation);
         }
 
         /// <summary>

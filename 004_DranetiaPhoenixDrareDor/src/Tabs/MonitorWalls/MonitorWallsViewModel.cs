@@ -24,6 +24,7 @@ using Dranetia.Phoenix.DrareDor.Comparers;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using TaskUtils = Dranetia.Phoenix.DrareDor.Utils.TaskUtils;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls
 {
@@ -459,7 +460,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls
                 var result = await _serenityClient.DeleteMonitorWall(monitorWall.Name, monitorWall.Id);
                 // Only this response removes the wall locally. Any other value keeps the wall and
                 // shows the error dialog.
-                if (result == SerResponseType.UNKNOWN)
+                if (result == DeleteMonitorWallResponseType.DELETED)
                 {
                     _monitorWallList.Remove(monitorWall);
                     NotifyPropertyChanged("MonitorWallsCollection");

@@ -662,7 +662,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules
                 newRule.OriginalEnabled = newRule.Enabled;
                 var status = await _serenityClient.AddRule(newRule);
 
-                if (status == CommonStatus.Successful)
+                if (status == AddRuleResponseType.ADDED)
                 {
                     // Edit mode is entered only when the server accepts the add. On any other
                     // status no message is shown, and the rule is not put in the list.
@@ -701,7 +701,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules
                 IsUpdateRuleInProgress = true;
 
                 var status = await _serenityClient.DeleteRule(rule.Name, rule.Id);
-                if (status == CommonStatus.Successful)
+                if (status == DeleteRuleResponseType.DELETED)
                 {
                     // The rule is removed locally only after the server reports success, so the
                     // list stays in step with the site.
@@ -760,7 +760,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules
 
                 var status = await _serenityClient.AddRule(duplicate);
 
-                if (status == CommonStatus.Successful)
+                if (status == AddRuleResponseType.ADDED)
                 {
                     EnterEditMode(duplicate);
                 }

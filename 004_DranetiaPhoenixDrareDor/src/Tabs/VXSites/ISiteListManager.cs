@@ -43,7 +43,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         /// <summary>
         /// Supports LAN functionality merged with selected site targetting
         /// </summary>
-        LOCAL_NETWORK_AND_VX_SITE
+        LOCAL_NETWORK_AND_VX_SITE,
+
+        /// <summary>
+        /// No site is selected yet, so no workflow applies
+        /// </summary>
+        UNKNOWN
     }
 
     public interface ISiteListManager : INotifyPropertyChanged

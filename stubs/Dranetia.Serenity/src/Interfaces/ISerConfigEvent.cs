@@ -5,16 +5,16 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerConfigEvent
     {
-        int AggregatedEventLimit { get; set; }
+        int? AggregatedEventLimit { get; set; }
 
         bool CanEdit { get; }
 
-        int LocalEventLimit { get; set; }
+        int? LocalEventLimit { get; set; }
 
-        int MaxEvents { get; set; }
+        int? MaxEvents { get; set; }
 
         Task<bool> SaveAsync();
 
-        bool WindowsEventLogging { get; set; }
+        bool? WindowsEventLogging { get; set; }
     }
 }

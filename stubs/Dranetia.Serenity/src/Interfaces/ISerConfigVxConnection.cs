@@ -15,8 +15,8 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerOrganization> GetConnectedOrganization();
 
-        object Status { get; }
+        Dranetia.Serenity.Enums.ConnectionStatus? Status { get; }
 
-        object StatusReason { get; }
+        Dranetia.Serenity.Enums.ConnectionStatusReason? StatusReason { get; }
     }
 }

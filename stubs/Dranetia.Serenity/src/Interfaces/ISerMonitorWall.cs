@@ -7,6 +7,8 @@ namespace Dranetia.Serenity.Interfaces
     {
         bool CanDelete { get; }
 
+        bool CanEdit { get; }
+
         Task<bool> DeleteAsync();
     }
 }

@@ -20,7 +20,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object EventInactive { get; }
 
-        object Framerate { get; }
+        RecordFramerate Framerate { get; }
 
         string Id { get; }
 

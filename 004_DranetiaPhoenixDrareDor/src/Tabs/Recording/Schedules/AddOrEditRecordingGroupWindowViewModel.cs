@@ -463,7 +463,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
 					foreach (var dataSource in page)
 						availableReportSources.Add(new SelectionItem<ISourceTag>(dataSource) { IsSelected = DataSourceSelectionViewModel.SelectedSources?.Any(source => source.SourceID.Equals(dataSource.DataSourceID)) == true});
 				},
-				true, true, DataSourceType.Device);
+				true, true, Dranetia.Serenity.Interfaces.DataSourceType.Device);
 
 				if (!_serClient.IsPagingEnabled)
 				{

@@ -19,6 +19,8 @@ using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.Events;
+using ServiceType = Dranetia.Serenity.Interfaces.ServiceType;
+using RecordFramerate = Dranetia.Serenity.Interfaces.RecordFramerate;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
 {

@@ -264,8 +264,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
 
             try
             {
-                DeleteScheduleReturnType status = await _serenityClient.DeleteSchedule(scheduleModel.Name, scheduleModel.Id);
-                if (status == DeleteScheduleReturnType.SUCCESS)
+                DeleteScheduleResponseType status = await _serenityClient.DeleteSchedule(scheduleModel.Name, scheduleModel.Id);
+                if (status == DeleteScheduleResponseType.DELETED)
                 {
                     // The list is reloaded only on SUCCESS; on failure the list stays as it is and
                     // an error dialog is shown.

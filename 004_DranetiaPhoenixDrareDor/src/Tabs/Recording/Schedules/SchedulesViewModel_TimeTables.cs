@@ -400,7 +400,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
                 {
                     var addTimeTableStatus = await _serenityClient.AddTimeTable(newTimeTableModel);
 
-                    if (addTimeTableStatus != AddTimeTableResponseType.SUCCESS && addTimeTableStatus != AddTimeTableResponseType.DUPLICATE)
+                    if (addTimeTableStatus != AddTimeTableResponseType.ADDED && addTimeTableStatus != AddTimeTableResponseType.DUPLICATE)
                     {
                         result = false;
                     }

@@ -193,7 +193,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                                 // source, so reloading keeps the checkmarks the operator set.
                                 availableDataSources.Add(new SelectionItem<ISourceTag>(dataSource) { IsSelected = DataSourceSelectionViewModel.SelectedSources?.Any(source => source.SourceID.Equals(dataSource.DataSourceID)) == true });
                             }
-                        },true, true ,DataSourceType.VIDEO);
+                        },true, true ,Dranetia.Serenity.Interfaces.DataSourceType.VIDEO);
                     // If source paging is enabled, we have already loaded source and returned them using callback
                     if (!_serClient.IsPagingEnabled)
                     {

@@ -5,6 +5,6 @@ namespace Dranetia.Serenity.Interfaces.Custom
     {
         byte[] Bytes { get; }
 
-        object ContentType { get; }
+        string ContentType { get; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.ArcPy.Types
@@ -12,5 +13,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.ArcPy.Types
         public List<string> StdErr { get; } = new List<string>();
 
         public int ExitCode { get; set; }
+
+        /// <summary>What the script produced, e.g. the path of the geodatabase it made.</summary>
+        public string Value { get; set; }
+
+        /// <summary>The script exited with 0 and wrote no "error" line.</summary>
+        public bool IsSuccessful => ExitCode == 0 && !StdErr.Any(line => line != null && line.StartsWith("error", System.StringComparison.OrdinalIgnoreCase));
     }
 }
