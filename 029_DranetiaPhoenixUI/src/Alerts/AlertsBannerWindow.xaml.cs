@@ -9,7 +9,7 @@ namespace Dranetia.Phoenix.UI.Alerts
     /// <summary>
     /// Interaction logic for AlertsBannerWindow.xaml
     /// </summary>
-    public partial class AlertsBannerWindow
+    public partial class AlertsBannerWindow : System.Windows.Window
     {
         #region private member variables
         /// <summary>

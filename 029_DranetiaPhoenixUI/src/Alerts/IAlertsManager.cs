@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.UI.Alerts.Models;
 
 namespace Dranetia.Phoenix.UI.Alerts
 {
@@ -17,7 +18,7 @@ namespace Dranetia.Phoenix.UI.Alerts
         /// <summary>
         /// The current alerts.
         /// </summary>
-        IEnumerable<IAlert> Alerts { get; }
+        AlertList Alerts { get; }
 
         /// <summary>
         /// The view that displays the alerts.
@@ -34,7 +35,7 @@ namespace Dranetia.Phoenix.UI.Alerts
         /// <summary>
         /// Acknowledges all alerts.
         /// </summary>
-        Task<bool> AcknowledgeAll();
+        Task AcknowledgeAll();
         
         /// <summary>
         /// Dismisses an alert.
@@ -51,28 +52,27 @@ namespace Dranetia.Phoenix.UI.Alerts
         /// Changes an alert's snooze to the specified time.
         /// </summary>
         /// <param name="alert">Alert to snooze</param>
-        /// <param name="snoozeMinutes">Amount of time to snooze in minutes</param>
-        bool Snooze(IAlert alert, int snoozeMinutes);
+        /// <param name="durationInSeconds">Amount of time to snooze in seconds</param>
+        void Snooze(IAlert alert, int durationInSeconds);
 
         /// <summary>
         /// Suppress an alert.
         /// </summary>
         /// <param name="alert">Alert to suppress</param>
-        /// <param name="notifyError">If this is true this method will account for that and will enqueue it for future processing.</param>
         /// <returns>Returns true if the alert was successfully suppressed, otherwise false</returns>
-        Task<bool> Suppress(IAlert alert, bool notifyError = true);
+        Task<bool> Suppress(IAlert alert);
 
         /// <summary>
         /// Un-suppress an alert.
         /// </summary>
         /// <param name="alert">Alert to un-suppress</param>
-        void Unsuppress(IAlert alert);
+        Task<bool> Unsuppress(IAlert alert);
 
         /// <summary>
         /// Launches the video associated with an alert.
         /// </summary>
         /// <param name="alert">Alert whose video to launch</param>
-        void LaunchAssociatedVideo(IAlert alert);
+        Task<LaunchAssociatedVideoResult> LaunchAssociatedVideo(IAlert alert);
 
         /// <summary>
         /// Launches the event log.
@@ -83,6 +83,12 @@ namespace Dranetia.Phoenix.UI.Alerts
         /// Indicates whether the event viewer plugin is available.
         /// </summary>
         bool IsEventViewerPluginAvailable();
+
+        DataSourceAlertStatusModel GetAlertStatusByDataSourceID(string dataSourceID);
+
+        IList<DataSourceAlertStatusModel> GetAllAlertStatuses();
+
+        void OnSnoozeWakeup(IAlert alert);
     }
     
 }

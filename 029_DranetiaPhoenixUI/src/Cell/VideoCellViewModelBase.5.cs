@@ -292,6 +292,36 @@ namespace Dranetia.Phoenix.UI.Cell
         }
 
         /// <summary>
+        /// The stream plays on with a fault (e.g. corrupt frames): the cell shows the warning until
+        /// it is cleared.
+        /// </summary>
+        public void OnWarning(Dranetia.Phoenix.DataTypes.Streaming.StreamError warning)
+        {
+            _currentWarning = warning;
+            StreamErrorMessage = new AdHocStreamErrorMessage(warning, TucsonController?.IsLive() ?? false);
+        }
+
+        public void OnWarningCleared()
+        {
+            if (_currentWarning.HasValue && StreamErrorMessage.StreamError == _currentWarning.Value)
+            {
+                StreamErrorMessage = NoErrorStreamMessage.Instance;
+            }
+
+            _currentWarning = null;
+        }
+
+        private Dranetia.Phoenix.DataTypes.Streaming.StreamError? _currentWarning;
+
+        /// <summary>
+        /// This cell shows no line counters, so their changes are only logged.
+        /// </summary>
+        public void OnLineCountersChanged(IList<string> changedCounterIds)
+        {
+            Log.DebugFormat("Line counters changed: {0}", string.Join(", ", changedCounterIds));
+        }
+
+        /// <summary>
         /// Method for the cell view to communicate to its corresponding
         /// view model when messages arrived with error.
         /// </summary>

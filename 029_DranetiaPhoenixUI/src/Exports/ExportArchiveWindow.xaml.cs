@@ -11,7 +11,7 @@ namespace Dranetia.Phoenix.UI.Exports
   /// <summary>
   /// Interaction logic for ExportArchiveWindow.xaml
   /// </summary>
-  public partial class ExportArchiveWindow
+  public partial class ExportArchiveWindow : System.Windows.Window
   {
     public ExportArchiveWindow()
     {

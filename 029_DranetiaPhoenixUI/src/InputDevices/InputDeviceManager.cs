@@ -452,6 +452,45 @@ namespace Dranetia.Phoenix.UI.InputDevices
             _dispatcher.Dispatch(() => cell?.JumpToJoystickHandler.ToggleJumpToTimePopup());
         }
 
+        /// <summary>
+        /// A maximized cell is restored; otherwise devices ask to go back to navigation.
+        /// </summary>
+        public void ExitFullscreenOrToggleNavigationInputMode()
+        {
+            if (_selectedCell != null && _selectedCell.IsMaximizedCellActivated)
+            {
+                ToggleFullscreen();
+                return;
+            }
+
+            WantNavigationMode();
+        }
+
+        /// <summary>
+        /// Switches PTZ on the selected video cell on or off; with Alt held, digital PTZ.
+        /// </summary>
+        public void TogglePtzInputMode(bool isAltHeldDown)
+        {
+            LogMessage("Toggle PTZ Input Mode");
+            var cell = _selectedCell as VideoCellViewModelBase;
+            if (cell == null)
+            {
+                return;
+            }
+
+            _dispatcher.Dispatch(() =>
+            {
+                if (isAltHeldDown)
+                {
+                    cell.ExecuteActivateDigitalPtzCommand();
+                }
+                else
+                {
+                    cell.ExecuteActivatePtzCommand();
+                }
+            });
+        }
+
         public void ToggleFullscreen()
         {
             LogMessage("Toggle Fullscreen");
@@ -677,6 +716,12 @@ namespace Dranetia.Phoenix.UI.InputDevices
                 await playbackManager.DecrementSpeed(shiftKeyHeldDown: KeysDown.IsShiftKeyHeldDown());
             });
         }
+
+        // The IPlaybackModeInput form that devices call: the speed steps read Shift themselves and
+        // always step on until StopSpeedAutoIncrement.
+        public Task SpeedForward(bool isShiftKeyDown, bool autoIncrement) => SpeedForward();
+
+        public Task SpeedReverse(bool isShiftKeyDown, bool autoIncrement) => SpeedReverse();
 
         public void StopSpeedAutoIncrement()
         {

@@ -868,6 +868,11 @@ namespace Dranetia.Phoenix.UI.Login
             throw new NotImplementedException();
         }
 
+        public Task<ISerFile> GetFileAsync(string id)
+        {
+            throw new NotImplementedException();
+        }
+
         #endregion ISerSystem interface implementation
 
     }

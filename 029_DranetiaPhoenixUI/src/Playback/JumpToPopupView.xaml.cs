@@ -8,6 +8,7 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Cell.Helpers;
 using Dranetia.Phoenix.UI.Core;
 using Dranetia.Phoenix.UI.ViewModel;
+using Dranetia.Phoenix.Common.Playback;
 
 namespace Dranetia.Phoenix.UI.Playback
 {

@@ -3,6 +3,7 @@ using Dranetia.Phoenix.UI.Core;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.Tab.CollabTab;
 using GalaSoft.MvvmLight;
+using Dranetia.Phoenix.Common.Playback;
 
 namespace Dranetia.Phoenix.UI.Playback
 {

@@ -247,6 +247,22 @@ namespace Dranetia.Phoenix.UI.Prime
 
         public PrimeDockPosition PrimeDockPosition { get; set; } 
 
+        // The floating window holds the prime view in full: it shows no dock indicator, and placing
+        // the prime into it only hosts the view.
+        public void DisplayDockIndicator(PrimeDockPosition side)
+        {
+        }
+
+        public void HideDockIndicator()
+        {
+        }
+
+        public void PlacePrime(PrimeView primeView, PrimeDockPosition side, bool doWindowRepositionLogic = true)
+        {
+            root.Child = primeView;
+            PrimeDockPosition = side;
+        }
+
         protected override IntPtr OnWindowMessage(IntPtr hwnd, WindowMessage msg, IntPtr wParam, IntPtr lParam, ref bool handled) 
         { 
             switch (msg) 

@@ -50,13 +50,14 @@ namespace Dranetia.Phoenix.Common.Commands
             }
         }
 
-        Task IAsyncCommand.ExecuteAsync(object parameter) => ExecuteAsync(Cast(parameter));
+        /// <summary>The untyped entry (ICommand, IAsyncCommand); a decorator may override it.</summary>
+        public virtual Task ExecuteAsync(object parameter) => ExecuteAsync(Cast(parameter));
 
         async void ICommand.Execute(object parameter)
         {
             try
             {
-                await ExecuteAsync(Cast(parameter));
+                await ExecuteAsync(parameter);
             }
             catch (Exception ex)
             {

@@ -3,6 +3,7 @@ using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.UI.Cell;
 using System.Windows.Input;
 using Dranetia.Phoenix.UI.Core;
+using Dranetia.Phoenix.Common.Playback;
 
 namespace Dranetia.Phoenix.UI.Playback.Managers
 {

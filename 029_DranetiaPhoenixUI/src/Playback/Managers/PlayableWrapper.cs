@@ -79,6 +79,11 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
             return _playbackController.EnterGap();
         }
 
+        public Task SetLowLatencyMode(bool isLowLatency)
+        {
+            return _playbackController.SetLowLatencyMode(isLowLatency);
+        }
+
         public Task ExitGap()
         {
             return _playbackController.ExitGap();

@@ -2,6 +2,7 @@ using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.UI.Prime.User;
+using UserModel = Dranetia.Phoenix.UI.Prime.User.UserModel;
 using Dranetia.Serenity.Interfaces;
 using System.Collections.Generic;
 

@@ -26,6 +26,7 @@ using Dranetia.Phoenix.UI.Alerts;
 using Dranetia.Phoenix.UI.Cell.Ptz.LinkedPtz;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Prime.User;
+using UserModel = Dranetia.Phoenix.UI.Prime.User.UserModel;
 using Dranetia.Phoenix.UI.Tags;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.Workspace;

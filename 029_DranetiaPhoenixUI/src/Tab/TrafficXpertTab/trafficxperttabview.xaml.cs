@@ -9,7 +9,7 @@ namespace Dranetia.Phoenix.UI.Tab.TrafficXpertTab
     /// <summary>
     /// Specialized TabViewBase class for TrafficXpert tabs.
     /// </summary>
-    public partial class TrafficXpertTabView
+    public partial class TrafficXpertTabView : TabViewBase
     {
         /// <inheritdoc cref="TabViewBase.TabCells" />
         protected override ItemsControl TabCells { get { return tabCells; } }

@@ -237,6 +237,20 @@ namespace Dranetia.Phoenix.UI.Util.Shutdown
                                                     });
         }
 
+        public Task RequestClose(TabContainerViewModel shutdownObject)
+        {
+            Log.Debug("Request Close TabContainer.");
+
+            // Once the container's tasks are done its window is asked to close.
+            return RequestClose(shutdownObject, success =>
+                    {
+                        if (success)
+                        {
+                            shutdownObject.CloseTabWindow();
+                        }
+                    });
+        }
+
         public Task RequestClose(TabWindowViewModel shutdownObject)
         {
             Log.Debug("Request Close TabWindow.");

@@ -80,7 +80,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerAnalyticConfig> GetAnalyticConfigAsync();
         Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync();
 
-        SerDeviceInfo DeviceInfo { get; }
+        Dranetia.Phoenix.Interfaces.Devices.IStreamingDeviceInfo DeviceInfo { get; }
 
         ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; }
 

@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Interfaces
         bool HasEventsPermission { get; }
         bool HasPlaybackPermission { get; }
         bool HasManageUserPermission { get; }
-        bool HasManageLicensePermission { get; }
+        Task<bool> HasManageLicensePermission();
         bool HasManageDevicePermission { get; }
         bool HasManageRulesPermission { get; }
         bool HasManageMonitorWallsPermission { get; }
@@ -40,7 +40,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<bool> AddClientEvent(ISerNewEvent newEvent);
         Task<bool> AddClientEvent2(ISerNewEvent newEvent);
         Task<SerenityResponse> AddDevice(ISerNewDevice newDevice);
-        Task<IList<ISerSchedule>> GetSchedulesAsync();
+        Task<ISerSchedules> GetSchedulesAsync();
         Task<ISerSchedule> GetScheduleByNameAsync(string scheduleName, string scheduleId);
         Task<ISerSchedules> GetSchedulesLinksAsync();
         Task<bool> AddExport(ISerNewExport serNewExport);

@@ -55,5 +55,7 @@ namespace Dranetia.Serenity.Interfaces
         T GetDefaultValue<T>(string propertyName, T fallbackValue);
 
         bool IsWritableFieldReadOnly(string arg0);
+
+        Task<ISerUserAccount> GetUserAccountAsync();
     }
 }

@@ -3,11 +3,13 @@ namespace Dranetia.Serenity.Resources
 {
     using Dranetia.Phoenix.Interfaces.Devices;
 
-    public class SerDeviceInfo
+    public class SerDeviceInfo : IStreamingDeviceInfo
     {
         public StreamingDeviceType DeviceType { get; set; }
 
         /// <summary>Whether the device is an immersive (panoramic) camera.</summary>
         public bool IsImmersive { get; set; }
+
+        public PipelineType PipelineType { get; set; }
     }
 }

@@ -5,6 +5,6 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreDataSource
     {
-        public SerDeviceInfo DeviceInfo { get; set; } = new SerDeviceInfo();
+        public Dranetia.Phoenix.Interfaces.Devices.IStreamingDeviceInfo DeviceInfo { get; set; } = new SerDeviceInfo();
     }
 }

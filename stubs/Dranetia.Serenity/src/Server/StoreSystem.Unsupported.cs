@@ -20,7 +20,7 @@ namespace Dranetia.Serenity.Server
 
         public bool HasManageUserPermission { get; set; } = true;
 
-        public bool HasManageLicensePermission { get; set; } = true;
+        public Task<bool> HasManageLicensePermission() => Task.FromResult(true);
 
         public bool HasManageDevicePermission { get; set; } = true;
 
@@ -56,7 +56,7 @@ namespace Dranetia.Serenity.Server
 
         public bool HasDeviceLink { get; set; }
 
-        public Task<IList<ISerSchedule>> GetSchedulesAsync() => throw Unsupported();
+        public Task<ISerSchedules> GetSchedulesAsync() => throw Unsupported();
 
         public Task<ISerFile> GetFileAsync(string id) => throw Unsupported();
 

@@ -44,6 +44,8 @@ namespace Dranetia.Serenity.Server
 
         public ISerUserAccount UserAccount { get; set; }
 
+        public Task<ISerUserAccount> GetUserAccountAsync() => Task.FromResult(UserAccount);
+
         public string Type { get; set; }
 
         public Dictionary<string, string> Links { get; set; }

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using Dranetia.Phoenix.UI.Tab.Investigation;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Logging;
+using Dranetia.Phoenix.Common.Playback;
 
 namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
 {
