@@ -59,5 +59,9 @@ namespace Dranetia.Phoenix.PluginHost.Host
         void SetDataSource(string dataSourceId);
 
         void ExitJoystickMode();
+
+        void SetLoginCredentials(string credentials);
+
+        void ShutPluginDown();
     }
 }

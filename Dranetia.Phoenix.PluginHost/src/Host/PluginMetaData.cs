@@ -1,9 +1,11 @@
+using System;
 using Dranetia.Phoenix.Interfaces.Plugins;
+using Dranetia.Phoenix.Interfaces.Streaming;
 
 namespace Dranetia.Phoenix.PluginHost.Host
 {
     /// <summary>A plug-in that the client found installed and can start in a cell.</summary>
-    public class PluginMetaData
+    public class PluginMetaData : ICloneable, IPluginStartInfo
     {
         public string ID { get; set; }
 
@@ -24,5 +26,14 @@ namespace Dranetia.Phoenix.PluginHost.Host
         {
             return $"{Name} {Version}";
         }
+
+        /// <summary>The plug-in's assembly, which the plug-in host process loads.</summary>
+        public string AssemblyPath { get; set; }
+
+        public string Args { get; set; }
+
+        public IDataSourceStartInfo DataSourceStartInfo { get; set; }
+
+        public object Clone() => MemberwiseClone();
     }
 }

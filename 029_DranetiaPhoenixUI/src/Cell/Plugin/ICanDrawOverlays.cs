@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.PluginHost.IPC.Services;
 
 namespace Dranetia.Phoenix.UI.Cell.Plugin
 {
@@ -8,5 +10,12 @@ namespace Dranetia.Phoenix.UI.Cell.Plugin
     /// </summary>
     public interface ICanDrawOverlays
     {
+        Task DrawOverlay(DrawOverlayRequest request);
+
+        Task UpdateOverlay(DrawOverlayRequest request);
+
+        Task RemoveOverlay(string overlayId);
+
+        Task RemoveAllOverlays();
     }
 }

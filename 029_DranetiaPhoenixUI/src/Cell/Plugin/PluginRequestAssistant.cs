@@ -28,6 +28,7 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.UI.Cell;
+using DrawOverlayRequest = Dranetia.Phoenix.PluginHost.IPC.Services.DrawOverlayRequest;
 
 namespace Dranetia.Phoenix.UI.Cell.Plugin {
   /// <summary>

@@ -125,7 +125,7 @@ namespace Dranetia.Phoenix.UI.Prime.User
             return systems.OrderBy(s => s.Name).ToList();
         }
 
-        public ObservableCollection<PluginHost.Host.PluginMetaData> ListOfPlugins { get; }
+        public ObservableCollection<Dranetia.Phoenix.PluginHost.Host.PluginMetaData> ListOfPlugins { get; }
 
         public string Version { get; }
 

@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows;
+using Grpc.Core;
+using Dranetia.Phoenix.PluginHost.IPC.Services;
+using Dranetia.Phoenix.PluginHostInterfaces;
+
+namespace Dranetia.Phoenix.PluginHost.Process
+{
+    /// <summary>
+    /// The plug-in host process. "--describe ASSEMBLY" prints the plug-in's PLUGIN line and ends;
+    /// "--plugin ASSEMBLY --client ADDRESS:PORT --instance ID" loads the plug-in, creates Plugin(IHost) with
+    /// <see cref="PluginProcessHost"/>, serves <see cref="PluginServiceImpl"/> on 127.0.0.1 (its port is the first
+    /// output line) and runs until the client stops it.
+    /// </summary>
+    public static class Program
+    {
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            var describe = Argument(args, "--describe");
+            // Described, the plug-in's calls on the host go nowhere.
+            var host = describe == null
+                ? new PluginProcessHost(new Channel(Argument(args, "--client"), ChannelCredentials.Insecure), Argument(args, "--instance"))
+                : new PluginProcessHost(null, null);
+            var plugin = CreatePlugin(describe ?? Argument(args, "--plugin"), host);
+            if (describe != null)
+            {
+                Console.WriteLine(PluginHostProtocol.Plugin + string.Join("\t", plugin.PluginID, plugin.GetPluginKey(), plugin.Name,
+                    plugin.Version, plugin.IsOverlay, plugin.Description));
+                return 0;
+            }
+
+            var application = new Application { ShutdownMode = ShutdownMode.OnExplicitShutdown };
+            var server = new Server
+            {
+                Services = { IPC.Services.PluginService.PluginService.BindService(new PluginServiceImpl(plugin, host, application.Dispatcher)) },
+                Ports = { new ServerPort("127.0.0.1", 0, ServerCredentials.Insecure) }
+            };
+            server.Start();
+            Console.WriteLine(PluginHostProtocol.Port + server.Ports.First().BoundPort);
+            application.Run();
+            server.ShutdownAsync().Wait();
+            return 0;
+        }
+
+        private static PluginBase CreatePlugin(string assemblyPath, PluginProcessHost host)
+        {
+            var type = Assembly.LoadFrom(assemblyPath).GetTypes()
+                .First(t => typeof(PluginBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(new[] { typeof(IHost) }) != null);
+            return (PluginBase)Activator.CreateInstance(type, host);
+        }
+
+        private static string Argument(string[] args, string name)
+        {
+            var index = Array.IndexOf(args, name);
+            return index >= 0 && index + 1 < args.Length ? args[index + 1] : null;
+        }
+    }
+}
