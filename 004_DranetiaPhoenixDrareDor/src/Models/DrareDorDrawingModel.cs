@@ -133,7 +133,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
 
         public async System.Threading.Tasks.Task<bool> Save()
         {
-            return (await _serDrawing.SaveAsync()).IsSuccess;
+            return (await _serDrawing.SaveAsync());
         }
 
         /// <summary>

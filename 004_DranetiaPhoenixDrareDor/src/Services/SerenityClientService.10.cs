@@ -227,7 +227,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 
                 // Only the save result's IsSuccess is reported; a thrown error is logged and also
                 // reported as false.
-                return (await system.SaveAsync()).IsSuccess;
+                return (await system.SaveAsync());
             }
             catch (Exception ex)
             {
@@ -251,7 +251,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                         // The password is taken from the masked-text source and set after
                         // UpdateFromModel, so it wins over any password the model itself carries.
                         serDbBackups.Password = password.MaskedText;
-                        return (await serDbBackups.SaveAsync()).IsSuccess;
+                        return (await serDbBackups.SaveAsync());
                     }
                 }
             }
@@ -274,7 +274,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     // This replaces the whole external time server list with the single configured
                     // name; any other servers on the server side are dropped.
                     serConfig.ExternalTimeServers = new List<string> {configTime.NTPServerName};
-                    return (await serConfig.SaveAsync()).IsSuccess;
+                    return (await serConfig.SaveAsync());
                 }
             }
             catch (Exception ex)
@@ -302,7 +302,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                         serConfig.RetentionPolicy = configBookmark.RetentionPolicy;
                         serConfig.RetentionLimitDays = configBookmark.RetentionDays;
 
-                        return (await serConfig.SaveAsync()).IsSuccess;
+                        return (await serConfig.SaveAsync());
                     }
                 }
             }
@@ -389,7 +389,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     serConfig.NormalRangeLowerBound = thermalEtdModel.NormalRangeLowerBound;
                     serConfig.NormalRangeUpperBound = thermalEtdModel.NormalRangeUpperBound;
                     serConfig.Timeout = thermalEtdModel.Timeout;
-                    return (await serConfig.SaveAsync()).IsSuccess;
+                    return (await serConfig.SaveAsync());
                 }
             }
             catch (Exception ex)

@@ -99,7 +99,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             }
 
             var result = await device.SaveAsync();
-            if (result.IsSuccess)
+            if (result)
             {
                 response.Result = true;
 
@@ -148,7 +148,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 videoDataSources[0].Name = device.Name;
                 var dSresult = await videoDataSources[0].SaveAsync();
 
-                if (!dSresult.IsSuccess)
+                if (!dSresult)
                 {
                     throw new Exception("Failed to save name for video data source");
                 }
@@ -165,7 +165,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 audioDataSources[0].Name = device.Name;
                 var dSresult = await audioDataSources[0].SaveAsync();
 
-                if (!dSresult.IsSuccess)
+                if (!dSresult)
                 {
                     throw new Exception("Failed to save name for audio data source");
                 }
@@ -182,7 +182,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 metadataDataSources[0].Name = device.Name;
                 var dSresult = await metadataDataSources[0].SaveAsync();
 
-                if (!dSresult.IsSuccess)
+                if (!dSresult)
                 {
                     throw new Exception("Failed to save name for metadata data source");
                 }
@@ -344,7 +344,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                         var result = await device.SaveAsync();
 
-                        response.Response = result.IsSuccess ? AuthenticateDeviceResponseType.SUCCESS : AuthenticateDeviceResponseType.FAILED;
+                        response.Response = result ? AuthenticateDeviceResponseType.SUCCESS : AuthenticateDeviceResponseType.FAILED;
                     }
                 }
                 catch (Exception e)

@@ -544,7 +544,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                     // A null response from SaveAsync throws here and is reported through the catch
                     // as a failure.
-                    return response.IsSuccess;
+                    return response;
                 }
                 else
                 {

@@ -169,7 +169,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     // be read or any step throws.
                     var serRslt = await serConfigVxTwilioConn.SaveAsync();
 
-                    blRslt = serRslt.IsSuccess;
+                    blRslt = serRslt;
                 }
             }
             catch (Exception e)

@@ -300,7 +300,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     // asking again for 0 saves again instead of returning early.
                     serConfigMotion.Sensitivity = configMotion.ContrastSensitivity == 0 ? (int?)null : configMotion.ContrastSensitivity;
                     var response = await serConfigMotion.SaveAsync();
-                    return response.IsSuccess;
+                    return response;
                 }
             }
             catch (Exception exception)

@@ -299,7 +299,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             // The result shows only whether the save succeeded; exceptions from SaveAsync go to
             // the caller.
             var response = await serSituation.SaveAsync();
-            return response.IsSuccess;
+            return response;
         }
         public async Task<ReportTemplateValidationStatus> UpdateReportTemplate(ReportTemplateModel reportTemplate, string networkPassword = null)
         {
@@ -313,7 +313,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     // is allowed by the signature.
                     serReportTemplate.UpdateFromReportTemplateModel(reportTemplate, networkPassword);
                     var response = await serReportTemplate.SaveAsync();
-                    if (response.IsSuccess)
+                    if (response)
                     {
                         return ReportTemplateValidationStatus.VALID;
                     }
@@ -482,7 +482,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
             try
             {
-                return (await report.DeleteAsync()).IsSuccess;
+                return (await report.DeleteAsync());
             }
             catch (Exception e)
             {

@@ -91,7 +91,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 // setting keeps the value read from the server before saving.
                 serConfig.XResolution = analyticModel.XResolution;
                 var analyticResponse = await serConfig.SaveAsync();
-                result = analyticResponse.IsSuccess;
+                result = analyticResponse;
             }
             catch (Exception ex)
             {
@@ -257,7 +257,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     serSmtpConfig.Port = smtpModel.Port;
 
                     var response = await serSmtpConfig.SaveAsync();
-                    result = response.IsSuccess;
+                    result = response;
                 }
             }
             catch (Exception ex)

@@ -274,7 +274,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     // The ranges are cleared and added again so the saved table holds exactly the
                     // merged ranges of the model.
                     var editResponse = await serTimeTable.SaveAsync();
-                    return editResponse.IsSuccess;
+                    return editResponse;
                 }
                 else
                 {
@@ -604,7 +604,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                     var editRuleResult = await serRule.SaveAsync();
 
-                    if (editRuleResult.IsSuccess)
+                    if (editRuleResult)
                     {
                         foreach (var situationType in currentSituations)
                         {

@@ -87,7 +87,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     }
 
                     var status = await serUser.SaveAsync();
-                    if (status.IsSuccess)
+                    if (status)
                     {
                         response.Code = SerenityCode.Success;
                     }
@@ -220,7 +220,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     }
 
                     var status = await serTimeTable.SaveAsync();
-                    return status.IsSuccess;
+                    return status;
                 }
                 else
                 {

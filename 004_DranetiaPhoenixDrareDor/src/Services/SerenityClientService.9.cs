@@ -315,7 +315,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                         iSerConfigServer.RtspPort = serverInfo.RtspPort;
                         iSerConfigServer.ReverseDnsLookup = serverInfo.ReverseDnsLookup;
                         var result = await iSerConfigServer.SaveAsync();
-                        return result.IsSuccess;
+                        return result;
                     }
                     Log.Debug("Failed to get Config.Server details");
                 }
@@ -410,7 +410,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     if (iSerDevice != null)
                     {
                         iSerDevice.Name = name;
-                        result = (await iSerDevice.SaveAsync()).IsSuccess;
+                        result = (await iSerDevice.SaveAsync());
                         if (!result)
                         {
                             Log.Error("Reason: Failed to rename device name of system.");
@@ -460,7 +460,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 {
                     iSerDataStorage.Name = newName;
                     var serenityResponse = await iSerDataStorage.SaveAsync();
-                    if (!serenityResponse.IsSuccess)
+                    if (!serenityResponse)
                     {
                         Log.Error("Reason:Failed to rename DataStorage");
                     }

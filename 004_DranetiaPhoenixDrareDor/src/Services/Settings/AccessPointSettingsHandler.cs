@@ -240,7 +240,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     // Saves run concurrently. With no configurations the dictionary is empty and
                     // All returns true, so an empty request counts as success.
                     var responses = await Task.WhenAll(accessPoints.Values.Select(a => a.SaveAsync()));
-                    configReult.IsSuccess = responses.All(r => r.IsSuccess);
+                    configReult.IsSuccess = responses.All(r => r);
                 }
                 catch (Exception ex)
                 {

@@ -248,7 +248,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     var responses = await Task.WhenAll(alarms.Values.Select(a => a.SaveAsync()));
                     // True only when no response failed. It is also true when there were no
                     // configurations.
-                    success = responses.Any(r => r.IsSuccess == false) == false;
+                    success = responses.Any(r => r == false) == false;
                 }
                 catch (Exception ex)
                 {

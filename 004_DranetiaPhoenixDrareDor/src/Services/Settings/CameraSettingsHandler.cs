@@ -378,12 +378,12 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                 // starts. A PTZ failure does not stop the smart compression saves; it only makes
                 // the overall result false.
                 var ptzTasks = await Task.WhenAll(ptzSettings.Select(p => p.Value.SaveAsync()));
-                result.IsSuccess = ptzTasks.All(r => r.IsSuccess);
+                result.IsSuccess = ptzTasks.All(r => r);
                 var smartCompressionTasks = await Task.WhenAll(smartCompressionSettings.Select(s => s.Value.SaveAsync()));
                 // Success requires every save in both groups to report success. With no
                 // configurations at all, both sets are empty, All returns true, and the result is
                 // success.
-                result.IsSuccess = result.IsSuccess && smartCompressionTasks.All(r => r.IsSuccess);
+                result.IsSuccess = result.IsSuccess && smartCompressionTasks.All(r => r);
             }
             catch (Exception e)
             {

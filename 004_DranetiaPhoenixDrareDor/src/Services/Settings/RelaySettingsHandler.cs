@@ -264,7 +264,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     var responses = await Task.WhenAll(updateTasks);
                     // One failed save makes the whole batch report failure, even if the other
                     // relays were saved.
-                    success = !responses.Any(r => r.IsSuccess == false);
+                    success = !responses.Any(r => r == false);
 
 
                 }

@@ -309,7 +309,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
             
             // All changes are written in one save, after the loop and the zone check, so a failure
             // anywhere before this point writes nothing.
-            hasSaved = (await timeConfig.SaveAsync()).IsSuccess;
+            hasSaved = (await timeConfig.SaveAsync());
             return new SetConfigResult { IsSuccess = hasSaved };
         }
     }

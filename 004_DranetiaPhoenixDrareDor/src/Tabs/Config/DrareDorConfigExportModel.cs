@@ -130,12 +130,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 				}
 				var result = await _serConfigExport.SaveAsync();
 
-				if (result.IsSuccess)
+				if (result)
 				{
 					SaveState(ForceProtect, Protect, IsConfigurable);
 				}
 
-				return result.IsSuccess;
+				return result;
 			}
 			catch (Exception exception)
 			{

@@ -48,13 +48,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 				// server.
 				_serConfigResourceMeta.PriorFieldValuesVisible = PriorFieldValuesVisible;
 				var result = await _serConfigResourceMeta.SaveAsync();
-				if (result.IsSuccess)
+				if (result)
 				{
 					// The baseline moves only after a successful save, so a failed save stays
 					// modified.
 					SaveState(PriorFieldValuesVisible, IsConfigurable);
 				}
-				return result.IsSuccess;
+				return result;
 			}
 			catch (Exception exception)
 			{
