@@ -2,12 +2,15 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Common.IO;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Server;
 using Dranetia.Serenity.Transport;
+using Dranetia.Phoenix.Interfaces.Devices;
 using Prism.Logging;
+using VxMap.API.Models.DataSource;
 using VxMap.VxAPI.Models;
 using VxMap.VxAPI.Services;
 using Xunit;
@@ -16,6 +19,8 @@ namespace VxMap.VxAPI.Tests
 {
     public class VxRepositoryTests
     {
+        static VxRepositoryTests() => PresentationCoreSignatures.Resolve();
+
         private static VxRepository NewRepository(Uri hostBase, string user, string password)
         {
             var auth = new AuthModel { HostBase = hostBase, UserName = user };
@@ -69,6 +74,30 @@ namespace VxMap.VxAPI.Tests
                 Assert.Same(InitialMapViewpointModel.NullImplementation, maps[0].InitialMapViewpointModel);
                 Assert.NotEqual(0, maps[1].InitialMapViewpointModel.Scale);
                 Assert.Equal(new byte[] { 1, 2, 3 }, await repository.GetMapData(lobby.ImageUri));
+            }
+        }
+
+        [Fact]
+        public async Task ListsTheDataSourcesOfTheConnectedSystemAsFixedOrPtz()
+        {
+            var store = SerenityStore.ForHost("127.0.0.1");
+            store.AddUser("maps", "pw");
+            store.AddDataSource("Lobby", 7);
+            var dome = (StoreDataSource)store.AddDataSource("Dome", null);
+            dome.IsPTZ = true;
+            dome.DeviceInfo.DeviceType = StreamingDeviceType.VideoWithS2AnalyticsReporting;
+            using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))
+            {
+                var repository = NewRepository(server.BaseUri, "maps", "pw");
+                await repository.GetMaps();
+
+                var sources = (await repository.GetAllDataSources().ToList()).ToDictionary(d => d.Name);
+
+                Assert.Equal(7, sources["Lobby"].Number);
+                Assert.Equal(DataSourceType.Fixed, sources["Lobby"].DataSourceType);
+                Assert.Equal(-1, sources["Dome"].Number);
+                Assert.Equal(DataSourceType.PTZ, sources["Dome"].DataSourceType);
+                Assert.Equal(dome.ID, sources["Dome"].ID);
             }
         }
 
