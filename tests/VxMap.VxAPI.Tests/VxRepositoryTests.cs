@@ -19,7 +19,7 @@ namespace VxMap.VxAPI.Tests
 {
     public class VxRepositoryTests
     {
-        static VxRepositoryTests() => PresentationCoreSignatures.Resolve();
+        static VxRepositoryTests() => TestSupport.PresentationCoreSignatures.Resolve();
 
         private static VxRepository NewRepository(Uri hostBase, string user, string password)
         {

@@ -36,7 +36,7 @@ namespace Dranetia.Serenity.Server
                 {
                     ["id"] = store.Id,
                     ["name"] = store.Name,
-                    ["_links"] = new JObject { ["self"] = "/system", ["drawings"] = "/drawings", ["data_sources"] = "/data_sources", ["tags"] = "/tags" },
+                    ["_links"] = new JObject { ["self"] = "/system", ["drawings"] = "/drawings", ["data_sources"] = "/data_sources", ["tags"] = "/tags", ["event_wss"] = "/notifications" },
                 });
                 return true;
             }

@@ -66,7 +66,7 @@ namespace Dranetia.Serenity.Server
                         response.ContentType = "application/octet-stream";
                         response.OutputStream.Write(image, 0, image.Length);
                     }
-                    else if (!ServeResource(context, store))
+                    else if (!ServeResource(context, store) && !ServeNotificationRequest(context, store))
                     {
                         response.StatusCode = (int)HttpStatusCode.NotFound;
                     }
@@ -112,6 +112,7 @@ namespace Dranetia.Serenity.Server
         {
             _listener.Stop();
             _listener.Close();
+            _eventListener?.Stop();
         }
     }
 }

@@ -220,5 +220,13 @@ namespace Dranetia.Serenity.Server
                 return list.ToList();
             }
         }
+
+        internal void Unsubscribe(StoreEventNotifier notifier)
+        {
+            lock (_lock)
+            {
+                _notifiers.Remove(notifier);
+            }
+        }
     }
 }

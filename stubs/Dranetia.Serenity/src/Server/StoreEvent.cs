@@ -38,7 +38,7 @@ namespace Dranetia.Serenity.Server
             }
 
             Properties = props;
-            Ack_State = "no_ack_needed";
+            Ack_State = store.Situations().Any(s => s.SituationType == situationType && s.AckNeeded) ? "ack_needed" : "no_ack_needed";
         }
 
         public string ID { get; }

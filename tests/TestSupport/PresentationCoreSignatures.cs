@@ -2,13 +2,13 @@
 // (LastSnapShot, SnapShot), as its callers in 010, 029 and 004 need, so Mono can't lay out a data source class. When
 // Mono asks for that assembly, an empty in-memory one with the bare type lets the signatures resolve; no test makes a
 // BitmapImage or calls those members.
-namespace VxMap.VxAPI.Tests
+namespace TestSupport
 {
     using System;
     using System.Reflection;
     using System.Reflection.Emit;
 
-    internal static class PresentationCoreSignatures
+    public static class PresentationCoreSignatures
     {
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
         {
@@ -17,7 +17,7 @@ namespace VxMap.VxAPI.Tests
             return assembly;
         });
 
-        internal static void Resolve()
+        public static void Resolve()
         {
             AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => args.Name.StartsWith("PresentationCore,") ? Assembly.Value : null;
         }
