@@ -6,6 +6,7 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Common.IO;
 using Dranetia.Serenity.Enums;
+using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Server;
 using Dranetia.Serenity.Transport;
 using Dranetia.Phoenix.Interfaces.Devices;
@@ -85,7 +86,7 @@ namespace VxMap.VxAPI.Tests
             store.AddDataSource("Lobby", 7);
             var dome = (StoreDataSource)store.AddDataSource("Dome", null);
             dome.IsPTZ = true;
-            dome.DeviceInfo.DeviceType = StreamingDeviceType.VideoWithS2AnalyticsReporting;
+            dome.DeviceInfo = new SerDeviceInfo { DeviceType = StreamingDeviceType.VideoWithS2AnalyticsReporting };
             using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))
             {
                 var repository = NewRepository(server.BaseUri, "maps", "pw");
