@@ -21,5 +21,15 @@ namespace Dranetia.Phoenix.Common.Dialogs
             get => (string)GetValue(HeaderTextProperty);
             set => SetValue(HeaderTextProperty, value);
         }
+
+        public static readonly DependencyProperty IsHeaderVisibleProperty =
+            DependencyProperty.Register(nameof(IsHeaderVisible), typeof(bool), typeof(HighVisibilityDialog), new PropertyMetadata(true));
+
+        /// <summary>Whether the dialog shows its heading.</summary>
+        public bool IsHeaderVisible
+        {
+            get => (bool)GetValue(IsHeaderVisibleProperty);
+            set => SetValue(IsHeaderVisibleProperty, value);
+        }
     }
 }

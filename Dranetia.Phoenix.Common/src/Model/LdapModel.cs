@@ -20,7 +20,7 @@ namespace Dranetia.Phoenix.Common.Model
         private string _objectClasses;
         private string _vxRootDn;
         private string _vxSystemDn;
-        private bool _ldapUsersAndRoles;
+        private bool? _ldapUsersAndRoles;
         private bool _twoStageBinding;
         private bool _isSingleSignOnEnabled;
         private string _activeDirectoryDomain;
@@ -103,7 +103,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _vxSystemDn, value);
         }
 
-        public virtual bool LdapUsersAndRoles
+        public virtual bool? LdapUsersAndRoles
         {
             get => _ldapUsersAndRoles;
             set => Set(ref _ldapUsersAndRoles, value);

@@ -28,6 +28,7 @@ using GalaSoft.MvvmLight.Command;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Utils;
+using Dranetia.Phoenix.Shared.Messages;
 
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.User

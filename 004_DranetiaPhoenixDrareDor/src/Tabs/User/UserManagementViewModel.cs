@@ -558,12 +558,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             try
             {
                 AddUserResponseModel result = _windowMgr.ShowAddNewVxUserWindow(_siteManager.SelectedSite.Name, RolesList, HasAssignRolesPermission);
-                if (result.AddUserResponseType == AddUserResponseType.Ok)
+                if (result.AddUserResponseType == AddUserResponseType.ADDED)
                 {
                     IsUpdateUserInProgress = true;
                     // The dialog returns only the name, so the full user record is fetched from
                     // the server before it is added.
-                    DrareDorUserModel newUserDetails = await _serenityClient.GetUserByNameAsync(result.Name);
+                    DrareDorUserModel newUserDetails = await _serenityClient.GetUserByNameAsync(result.Name, false);
                     _userManager.Add(newUserDetails);
 
                     if (_userManager.MasterList.ContainsKey(newUserDetails.Name))
@@ -698,7 +698,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                     // covers the refresh, not the dialog.
                     IsUpdateUserInProgress = true;
                     if (response == UpdateUserResponseType.CURRENT_USER_ROLE_UPDATED ||
-                        response == UpdateUserResponseType.Ok)
+                        response == UpdateUserResponseType.UPDATED)
                     {
                         // The success responses, including a change to the logged-in user's own
                         // role, reload the tab and the whole user list because permissions may
@@ -712,7 +712,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                     }
                     else if (response != UpdateUserResponseType.FAILED)
                     {
-                        DrareDorUserModel newUserDetails = await _serenityClient.GetUserByNameAsync(user.Name);
+                        DrareDorUserModel newUserDetails = await _serenityClient.GetUserByNameAsync(user.Name, false);
                         if (newUserDetails != null)
                         {
                             _userManager.Add(newUserDetails);

@@ -10,7 +10,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool Enabled { get; set; }
 
-        object LdapUsersAndRoles { get; set; }
+        bool? LdapUsersAndRoles { get; set; }
 
         object ObjectClasses { get; set; }
 

@@ -24,7 +24,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object IsFieldSupported(string arg0);
 
-        object IsWritableFieldReadOnly(string arg0);
+        bool IsWritableFieldReadOnly(string arg0);
 
         Task<bool> ResetCertificate();
 

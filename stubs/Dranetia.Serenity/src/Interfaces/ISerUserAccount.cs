@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool Enabled { get; }
 
-        object IsWritableFieldReadOnly(string arg0);
+        bool IsWritableFieldReadOnly(string arg0);
 
         bool PasswordExpirationDisabled { get; }
     }

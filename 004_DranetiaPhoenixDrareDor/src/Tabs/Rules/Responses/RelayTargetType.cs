@@ -7,6 +7,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
     {
         EventTrigger,
 
-        SelectedRelays
+        SelectedRelays,
+
+        None
     }
 }

@@ -822,7 +822,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                                                                                                  selectedTags,
                                                                                                  selectedDataSourceIds);
 
-                if (SelectRecordingSourcesResult.SelectRecordingSourcesResponseType == SelectRecordingSourcesResponseType.ApplySelection)
+                if (SelectRecordingSourcesResult.SelectRecordingSourcesResponseType == SelectRecordingSourcesResponseType.MODIFIED)
                 {
                     customResponse?.SelectedTags?.Clear();
                     customResponse?.SelectedDataSourceIds?.Clear();
@@ -1093,7 +1093,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                 // if the settings of the current response are invalid, revert the selection
                 if (!SelectedResponseViewModel.AreSettingsValid())
                 {
-                    SelectedResponse = e.RemovedItems.FirstOrDefault<IRuleResponse>();
+                    SelectedResponse = e.RemovedItems.OfType<IRuleResponse>().FirstOrDefault();
                     return;
                 }
 
@@ -1176,7 +1176,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
 
             return ro != null &&
                    deviceFilter != null &&
-                   (deviceFilter.DeviceType == SerSnapshot.UnknownDeviceType ||
+                   (deviceFilter.DeviceType == Dranetia.Phoenix.Common.Model.DeviceType.Unknown ||
                     (ro.HostDeviceType == deviceFilter.DeviceType)) &&
                    (string.IsNullOrWhiteSpace(filterText) ||
                     filterText.Trim().Length == 0 ||
@@ -1224,7 +1224,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                 return;
             }
 
-            var sourceSelectionSuccess = this._windowMgr.ShowEventSourceSelectionWindows(string.Empty, model, isMultiSelect: true, dlgTitle: PhoenixStrings.SelectEventSourcesDialogTitle);
+            var sourceSelectionSuccess = this._windowMgr.ShowEventSourceSelectionWindows(string.Empty, model, true, dialogTitle: PhoenixStrings.SelectEventSourcesDialogTitle);
             if (sourceSelectionSuccess)
             {
                 this.SelectedCustomResponse.StopRecordingTriggerModel = model;
@@ -1247,7 +1247,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                 return;
             }
 
-            if (this._windowMgr.ShowEventSourceSelectionWindows(string.Empty, trigger, false, dlgTitle:PhoenixStrings.SelectEventSourcesDialogTitle))
+            if (this._windowMgr.ShowEventSourceSelectionWindows(string.Empty, trigger, false, dialogTitle:PhoenixStrings.SelectEventSourcesDialogTitle))
             {
                 var selectedResourceRef = trigger.ResourceRefs.FirstOrDefault();
                 if (selectedResourceRef is null)

@@ -368,7 +368,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Triggers
 		/// </summary>
 		private bool CanExecuteSaveCommand(object window)
 		{
-			bool selectionValid = (SourceType == EventSourceType.All ||
+			bool selectionValid = (SourceType == EventSourceType.AnySource ||
 				(SourceType == EventSourceType.SelectedSource && SelectedSource != null) ||
 				(SourceType == EventSourceType.AnyTagged && SelectedTag != null));
 

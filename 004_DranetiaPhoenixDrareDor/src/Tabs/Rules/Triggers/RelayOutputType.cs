@@ -1,0 +1,8 @@
+namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Triggers
+{
+    /// <summary>The kinds a relay output event source is filtered by in the source selection window.</summary>
+    public enum RelayOutputType
+    {
+        AuxiliaryIO
+    }
+}
