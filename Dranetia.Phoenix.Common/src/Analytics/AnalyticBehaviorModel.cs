@@ -47,6 +47,9 @@ namespace Dranetia.Phoenix.Common.Analytics
 
         public string AssociatedPresetName { get; set; }
 
+        /// <summary>The device whose camera runs the rule; null when the rule has none.</summary>
+        public Dranetia.Phoenix.Common.Model.DeviceModel AssociatedDevice { get; set; }
+
         /// <summary>The designer's scale: the points the designer drew are divided by it to give <see cref="AbsolutePoints"/>.</summary>
         public double ScaleFactor { get; }
 

@@ -76,6 +76,7 @@ namespace Dranetia.Phoenix.Common.NamedPipes
                 {
                     _pipe = await ConnectAsync(pipeName, token).ConfigureAwait(false);
                     _writer = new StreamWriter(_pipe, new UTF8Encoding(false)) { AutoFlush = false };
+                    string connectionId = Guid.NewGuid().ToString();
                     using (var reader = new StreamReader(_pipe, Encoding.UTF8))
                     {
                         string line;
@@ -84,6 +85,7 @@ namespace Dranetia.Phoenix.Common.NamedPipes
                             NamedPipesMessage message = NamedPipesMessage.FromLine(line);
                             if (message != null)
                             {
+                                message.ConnectionID = connectionId;
                                 NotifyOfMessage(message);
                             }
                         }

@@ -11,6 +11,10 @@ namespace Dranetia.Phoenix.Common.NamedPipes
     /// </summary>
     public abstract class NamedPipesMessage
     {
+        /// <summary>The pipe connection the message came in on (set by the receiving end, not sent).</summary>
+        [JsonIgnore]
+        public string ConnectionID { get; set; }
+
         internal string ToLine() => new JObject { ["Type"] = GetType().Name, ["Body"] = JObject.FromObject(this) }.ToString(Formatting.None);
 
         /// <summary>The message a line holds, or null when it names no message type of the loaded assemblies.</summary>

@@ -101,7 +101,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.AddDevices
         {
             // The list must be refreshed before status is updated, because status is matched
             // against the refreshed entries by IP address.
-            await _deviceListManager.Refresh(_grpcClient);
+            await _deviceListManager.Refresh(_grpcClient, new System.Threading.CancellationTokenSource(), null);
             await UpdateCameraStatus();
         }
 

@@ -302,7 +302,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             // "don't show again" setting.
             if (isResourceFound && !_appEnvironment.HideParentPermissionAddResourcesConfirmationDialog)
                 RolePermissionConfirmationDialogState.ConfirmationDialogOnResourceAccess = RolePermissionConfirmationDialogState.ConfirmationDialogOnResourceAccess.Equals(RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowChildPermissionAllowFewResourcesConfirmationDialog) ?
-                                                                            RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.EXCEPT_SPECIFIC_RESOURCES_CHANGES_MIDTIER_PARENT_AND_ROLE_EXCEPT_SPECIFIC_RESOURCES_CHANGES : RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ROLE_RESTRICTED_TO_PARENT_EXCEPT_SPECIFIC_RESOURCES_CHANGES;
+                                                                            RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowMidTierPermissionResourcesModifyConfirmationDialog : RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowParentPermissionAddResourcesConfirmationDialog;
         }
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             }
             if (isResourceFound && !_appEnvironment.HideParentPermissionRemoveResoucesConfirmationDialog)
                 RolePermissionConfirmationDialogState.ConfirmationDialogOnResourceAccess = RolePermissionConfirmationDialogState.ConfirmationDialogOnResourceAccess.Equals(RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowChildPermissionAllowMoreResourcesConfirmationDialog) ?
-                                                                                RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.SPECIFIC_RESOURCES_CHANGES_MIDTIER_PARENT_AND_ROLE_SPECIFIC_RESOURCES_CHANGES : RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ROLE_RESTRICTED_TO_PARENT_SPECIFIC_RESOURCES_CHANGES;
+                                                                                RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowMidTierPermissionResourcesModifyConfirmationDialog : RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowParentPermissionRemoveResoucesConfirmationDialog;
         }
         /// <summary>
         /// Builds the resource list from the current picks, keeping one entry per SourceID. For
@@ -1373,7 +1373,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                     // A new device node is created whenever the device id differs from the
                     // previous behavior's. Without the sort, one device could appear as several
                     // nodes.
-                    if (behavior.AssociatedDevice.DeviceID.IsDifferent(currentDeviceParent?.ID))
+                    if (behavior.AssociatedDevice.DeviceID.IsDifferent(currentDeviceParent?.SourceID))
                     {
                         currentDeviceParent = new CountingLineReportSourceParentModel(behavior.AssociatedDevice.DeviceID, behavior.AssociatedDevice.Name, CountingLineReportSourceParentNodeType.Device);
                         availableTreeCollection.Add(currentDeviceParent);
@@ -1390,7 +1390,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                     IReportSourceParentTreeNode nextPreset = null;
                     if (behavior.AssociatedPresetId.HasValue())
                     {
-                        if (behavior.AssociatedPresetId.IsDifferent(currentPresetParent?.ID))
+                        if (behavior.AssociatedPresetId.IsDifferent(currentPresetParent?.SourceID))
                         {
                             currentPresetParent = new CountingLineReportSourceParentModel(behavior.AssociatedPresetId, behavior.AssociatedPresetName, CountingLineReportSourceParentNodeType.Preset);
                             currentDeviceParent.Children.Add(currentPresetParent);
@@ -1691,7 +1691,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                     // used.
                     RolePermissionConfirmationDialogState.ConfirmationDialogOnResourceAccess = RolePermissionConfirmationDialogState.ConfirmationDialogOnResourceAccess ==
                         RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowChildPermissionExceptSelectedConfirmationDialog ?
-                        RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.SELECTED_EXCEPT_SELECTED_TO_MIDTIER_PARENT_EXCEPT_SPECIFIC_RESOURCES_ROLE_SPECIFIC_RESOURCES : RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.SELECTED_TO_SELECTED_ROLE_SPECIFIC_RESOURCES;
+                        RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowMidTierPermissionExceptSelectedConfirmationDialog : RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowParentPermissionExceptSelectedConfirmationDialog;
                     // Either hide setting clears the message completely, including one the parent
                     // check set.
                     if (_appEnvironment.HideMidTierPermissionExceptSelectedConfirmationDialog || _appEnvironment.HideParentPermissionExceptSelectedConfirmationDialog)
@@ -1707,7 +1707,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                 {
                     RolePermissionConfirmationDialogState.ConfirmationDialogOnResourceAccess = RolePermissionConfirmationDialogState.ConfirmationDialogOnResourceAccess ==
                         RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowChildPermissionSelectedConfirmationDialog ?
-                        RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.EXCEPT_SPECIFIC_RESOURCES_TO_MIDTIER_PARENT_SPECIFIC_RESOURCES_ROLE_EXCEPT_SPECIFIC_RESOURCES : RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.EXCEPT_SELECTED_TO_EXCEPT_SELECTED_ROLE_EXCEPT_SPECIFIC_RESOURCES;
+                        RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowMidTierPermissionSelectedConfirmationDialog : RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.ShowParentPermissionSelectedConfirmationDialog;
                     if (_appEnvironment.HideMidTierPermissionSelectedConfirmationDialog || _appEnvironment.HideParentPermissionSelectedConfirmationDialog)
                     {
                         RolePermissionConfirmationDialogState.ConfirmationDialogOnResourceAccess = RolePermissionConfirmationDialogState.ResourceAccessConfirmationDialog.None;

@@ -728,7 +728,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             var response = new AddUserResponse();
             UpdateResponse = new UpdateUserResponse();
             ICloseable windowProvider = parameter.GetFirstOrDefault<ICloseable>();
-            IHaveMaskedText passwordProvider = parameter.GetFirstOrDefault<IHaveMaskedText>(IsEditMode);
+            IHaveMaskedText passwordProvider = parameter.GetFirstOrDefault<IHaveMaskedText>();
 
             IsUpdateInProgress = true;
             try
@@ -861,7 +861,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             UserRolesModel role;
             try
             {
-                // Enable and disable are sent only when the flag changed, when the caller has
+                // The enabled flag is handed to the save only when it changed, when the caller has
                 // permission, and never for "admin", compared without regard to case.
                 if (OriginalUserInfo.Enabled != CurrentUserInfo.Enabled
                     && CurrentUserInfo.Name.ToLower() != "admin"
@@ -869,15 +869,15 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                 {
                     if (CurrentUserInfo.Enabled)
                     {
-                        await _serClient.EnableUser(CurrentUserInfo.Name);
+                        CurrentUserInfo.IsEnabled = true;
                     }
                     else
                     {
-                        await _serClient.DisableUser(CurrentUserInfo.Name);
+                        CurrentUserInfo.IsEnabled = false;
                     }
                 }
 
-                if (await _serClient.UpdateUser(OriginalUserInfo, CurrentUserInfo))
+                if ((await _serClient.EditUser(CurrentUserInfo))?.Code == SerenityCode.Success)
                 {
                     // This sets the view model's UpdateResponse, not the local response this
                     // method returns. The returned code only changes on failure or for an internal
@@ -896,9 +896,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
 
                         // Call remove role API only if then role removed, modified and userrole set differs from original roleset
                         if ((!selectedRoles.Contains(DEFAULT_ROLE) && !selectedRoles.SequenceEqual(originalSelected))
-                            && OriginalUserInfo.SerRoles != null)
+                            && OriginalUserInfo.RolesList != null)
                         {
-                            foreach (var serRole in OriginalUserInfo.SerRoles)
+                            foreach (var serRole in OriginalUserInfo.RolesList)
                             {
                                 role = SelectUserRoles.FirstOrDefault(i => string.Equals(i.SelectedRole?.Name, serRole.Name));
 
@@ -911,7 +911,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                                 }
                                 // After the first failed removal, the remaining removals are
                                 // skipped but the loop continues.
-                                isRoleRemoved = isRoleRemoved ? await _serClient.UnAssignRole(OriginalUserInfo.Name, serRole.SerId) : isRoleRemoved;
+                                isRoleRemoved = isRoleRemoved ? await _serClient.RemoveRole(OriginalUserInfo.Name, serRole.Id) : isRoleRemoved;
                             }
                         }
 
@@ -926,14 +926,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                                 {
                                     // This records whether any row holds a role the user did not
                                     // already have. It stays true once set.
-                                    isRoleUpdated = OriginalUserInfo.SerRoles == null || !OriginalUserInfo.SerRoles.Any(i => userRole.SelectedRole.Name.Equals(i.Name));
+                                    isRoleUpdated = OriginalUserInfo.RolesList == null || !OriginalUserInfo.RolesList.Any(i => userRole.SelectedRole.Name.Equals(i.Name));
                                 }
 
                                 if (userRole.SelectedRole?.Id != null && userRole.SelectedRole.Name != DEFAULT_ROLE
                                     && !string.Equals(userRole.SelectedRole.Name, PhoenixStrings.ChooseRoleLabel))
                                 {
                                     // add role if role does not exist in serenity or orginal role is modified
-                                    if (OriginalUserInfo.SerRoles is null || !OriginalUserInfo.SerRoles.Any(i => i.Name.Equals(userRole.SelectedRole.Name)))
+                                    if (OriginalUserInfo.RolesList is null || !OriginalUserInfo.RolesList.Any(i => i.Name.Equals(userRole.SelectedRole.Name)))
                                     {
                                         userRole.IsAdded = await _serClient.AssignRole(OriginalUserInfo.Name, userRole.SelectedRole.Id);
                                     }
@@ -954,7 +954,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                         {
                             // If the edited user holds internal admin roles, the login information
                             // is reloaded so that the running session reflects the new roles.
-                            if(_loginInitializer.IsInternalAdmin(CurrentUserInfo.SerRoles?.ToList()))
+                            if(_loginInitializer.IsInternalAdmin(CurrentUserInfo.RolesList?.ToList()))
                             {
                                 await _loginInitializer.RefreshUserInformation(CurrentUserInfo.Name);
                                 response.Code = UpdateUserResponseType.CURRENT_USER_ROLE_UPDATED;

@@ -377,5 +377,22 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
         {
             return new UserModelTagSelectorWrapper(this);
         }
+
+        private string _role;
+        private bool _changePassword;
+
+        /// <summary>The user's role names, sorted and comma separated, as the user list shows them.</summary>
+        public string Role
+        {
+            get => _role;
+            set => Set(ref _role, value);
+        }
+
+        /// <summary>The user must choose a new password at the next sign-in (sent with a password change).</summary>
+        public bool ChangePassword
+        {
+            get => _changePassword;
+            set => Set(ref _changePassword, value);
+        }
     }
 }

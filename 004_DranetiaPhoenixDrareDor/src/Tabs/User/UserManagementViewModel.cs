@@ -658,7 +658,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             {
                 IsUpdateUserInProgress = true;
                 var deleteStatus = await _serenityClient.DeleteUser(removingIUser.Name);
-                if (deleteStatus == DeleteUserResponseCode.Valid)
+                if (deleteStatus == DeleteUserResponseType.DELETED)
                 {
                     DrareDorUserModel selectedUser = _userManager.FindUser(removingIUser.Name);
                     if (selectedUser != null)
@@ -756,7 +756,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             {
                 IsUpdateRoleInProgress = true;
                 var deleteStatus = await _serenityClient.DeleteRole(removingIRole);
-                if (deleteStatus == DeleteRoleResponseCode.Valid)
+                if (deleteStatus == DeleteRoleResponseType.DELETED)
                 {
                     var selectedRole = _roleManager.FindRole(removingIRole.Id);
                     if (selectedRole != null)

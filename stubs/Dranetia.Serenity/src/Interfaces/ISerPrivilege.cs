@@ -8,6 +8,8 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerPrivilege
     {
+        Task<bool> DeleteAsync();
+
         IList<ISerResource> ExcludedResources { get; }
 
         bool ExcludeRestricted { get; }

@@ -14,6 +14,8 @@ namespace Dranetia.Serenity.Interfaces
 
         bool Enabled { get; set; }
 
+        ISerDevice EmbeddedDevice { get; }
+
         string Id { get; }
 
         string Name { get; set; }

@@ -13,7 +13,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Name { get; }
 
-        Task<object> Refresh();
+        Task<ISerReport> Refresh();
 
         Primitives.SerReportStatus Status { get; }
 

@@ -24,7 +24,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Name { get; }
 
-        object Privileges { get; }
+        System.Collections.Generic.IList<ISerPrivilege> Privileges { get; }
 
         IList<ISerUser> Users { get; }
     }

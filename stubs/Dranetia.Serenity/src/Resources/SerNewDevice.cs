@@ -36,5 +36,7 @@ namespace Dranetia.Serenity.Resources
         public object Vendor { get; set; }
 
         public string Model { get; set; }
+
+        public string DataStorageId { get; set; }
     }
 }

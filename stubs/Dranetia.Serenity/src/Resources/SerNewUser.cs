@@ -10,7 +10,7 @@ namespace Dranetia.Serenity.Resources
 
         public bool BypassLdap { get; set; }
 
-        public string ChangePassword { get; set; }
+        public bool ChangePassword { get; set; }
 
         public string Email { get; set; }
 

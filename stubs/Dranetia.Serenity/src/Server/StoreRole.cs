@@ -26,7 +26,7 @@ namespace Dranetia.Serenity.Server
 
         public bool IsRoleRemovable => false;
 
-        public object Privileges => null;
+        public System.Collections.Generic.IList<ISerPrivilege> Privileges => null;
 
         public IList<ISerUser> Users { get; } = new List<ISerUser>();
 

@@ -704,8 +704,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                 // Any earlier subscription is disposed first, so reloading never leaves two
                 // streams adding into the same collection.
                 this._loadDataSourceSubscription.Dispose();
-                this._loadDataSourceSubscription = this._securityManager.Repository.DataSources
-                    .GetVideoDataSourcesAsync(loadImageUri: true)
+                this._loadDataSourceSubscription = this._securityManager.Repository
+                    .GetAllDataSourcesAsync()
                     .Observable
                     .Subscribe(
                         p =>
@@ -716,7 +716,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                             this._loadingCancellationToken.Token.ThrowIfCancellationRequested();
                             if (p?.Data?.Any() == true)
                             {
-                                this.DrareDorDataSourceModels.AddRange(p.Data.Select(serDataSource => new DrareDorDataSourceModel(serDataSource)));
+                                this.DrareDorDataSourceModels.AddRange(p.Data.Where(serDataSource => string.Equals(serDataSource.DataSourceType.ToString(), "Video", StringComparison.OrdinalIgnoreCase)).Select(serDataSource => new DrareDorDataSourceModel(serDataSource)));
                             }
                         },
                         ex =>
@@ -733,8 +733,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                         this.FinalizeDataSourceLoading
                     );
 
-                var relayOutputs = await _securityManager.Repository.GetAllRelayOutputsAsync();
-                RelayOutputCollection.AddRange(relayOutputs.OrderBy(r => r.Name).Select(r => new DrareDorRelayOutputModel(r, new DrareDorDeviceModel(this._siteManager.SelectedSite.SystemId, r.EmbeddedDevice))));
+                var relayOutputs = await _serClient.GetRelayOutputsAsync();
+                RelayOutputCollection.AddRange(relayOutputs.OrderBy(r => r.Name));
 
                 this.RelaySettingsViewModel.LoadSourceAction = LoadAvailableRelayOutputs;
                 this.RelaySettingsViewModel.FilterSourceViewAction = FilterRelayOutputs;
@@ -772,11 +772,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                 }
 
 
-                var devices = await _securityManager.Repository.Devices.GetUiAndMonitorDevicesAsync(null, null);
+                var devices = await _serenitySystem.GetUIAndMonitorDevicesAsync();
 
                 foreach (var serDevice in devices.OrderBy(d => d.Name))
                 {
-                    foreach (var serMonitor in await serDevice.GetMonitorsAsync(null))
+                    foreach (var serMonitor in await serDevice.GetMonitorsAsync())
                     {
                         var monitorModel = new DestinationMonitorModel(serDevice)
                         {
