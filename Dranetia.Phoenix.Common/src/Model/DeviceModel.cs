@@ -30,8 +30,8 @@ namespace Dranetia.Phoenix.Common.Model
         private DeviceType _deviceType;
         private DateTime _dateAdded;
         private bool _locallyDiscovered;
-        private bool _authorized;
-        private bool _siteAuthorized;
+        private bool? _authorized;
+        private bool? _siteAuthorized;
         private bool _commissioned;
         private bool _isAdded;
         private bool _isAddedToServer;
@@ -195,13 +195,13 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _locallyDiscovered, value);
         }
 
-        public virtual bool Authorized
+        public virtual bool? Authorized
         {
             get => _authorized;
             set => Set(ref _authorized, value);
         }
 
-        public virtual bool SiteAuthorized
+        public virtual bool? SiteAuthorized
         {
             get => _siteAuthorized;
             set => Set(ref _siteAuthorized, value);

@@ -896,7 +896,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                  // A data source passes when the type filter is ALL or matches the source's type,
                  // and the text filter is blank or matches. Elements that are not data sources
                  // never pass.
-                 isFilteredDataSource = (FilterDataSourceInfo.SelectedDataSourceType == DataSourceType.ALL || deviceModel.Type == FilterDataSourceInfo.SelectedDataSourceType) &&
+                 isFilteredDataSource = (string.Equals(FilterDataSourceInfo.SelectedDataSourceType.ToString(), "All", StringComparison.OrdinalIgnoreCase) || string.Equals(deviceModel.Type.ToString(), FilterDataSourceInfo.SelectedDataSourceType.ToString(), StringComparison.OrdinalIgnoreCase)) &&
                     (string.IsNullOrWhiteSpace(filterText) ||
                     string.IsNullOrEmpty(FilterDataSourceInfo.FilterText.Trim()) ||
                    deviceModel.IsFilterByText(filterText));

@@ -53,7 +53,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string SourceDeviceId { get; set; }
 
-        object SourceDeviceTypes { get; }
+        System.Collections.Generic.IList<DeviceType> SourceDeviceTypes { get; }
 
         object WindowsEventLogging { get; set; }
     }

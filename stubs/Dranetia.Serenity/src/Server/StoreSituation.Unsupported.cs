@@ -44,7 +44,7 @@ namespace Dranetia.Serenity.Server
 
         public string SourceDeviceId { get; set; }
 
-        public object SourceDeviceTypes { get; set; }
+        public System.Collections.Generic.IList<DeviceType> SourceDeviceTypes { get; set; }
 
         public object WindowsEventLogging { get; set; }
 

@@ -276,7 +276,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Triggers
 					case ServiceType.AccessPoint:
 						_availableSources = new ListCollectionView(_deviceListManager.AccessPointMasterList);
 						FilterSourceInfo.SourceType = typeof(AccessPointType);
-						FilterSourceInfo.DefaultSourceTypeValue = AccessPointType.Card;
+						FilterSourceInfo.DefaultSourceTypeValue = AccessPointType.Unknown;
 						FilterSourceViewAction = FilterForAccessPoint;
 						break;
 					case ServiceType.Device:
@@ -624,7 +624,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Triggers
 
 			return (
 				       !FilterSourceInfo.SourceTypeFilterOn ||
-				       storageDevice.StorageType == (DataStorageType)(object)FilterSourceInfo.SelectedSourceType
+				       string.Equals(storageDevice.StorageType.ToString(), FilterSourceInfo.SelectedSourceType?.ToString(), StringComparison.OrdinalIgnoreCase)
 			       ) && FilterByNameAndNumber(FilterSourceInfo.FilterOrHintText, storageDevice.DisplayName);
 		}
 
@@ -645,7 +645,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Triggers
 			bool tagsCondition = FilterSourceInfo.SelectedTags.Count > 0 && _tagFilterIds.Contains(source.ID);
 			bool conditions = (
 				                  !FilterSourceInfo.SourceTypeFilterOn ||
-				                  source.Type == (DataSourceType)(object)FilterSourceInfo.SelectedSourceType) &&
+				                  string.Equals(source.Type.ToString(), FilterSourceInfo.SelectedSourceType?.ToString(), StringComparison.OrdinalIgnoreCase)) &&
 			                  FilterByNameAndNumber(FilterSourceInfo.FilterOrHintText, source.DisplayName, source.Number);
 
 			return conditions && (tagsCondition || FilterSourceInfo.SelectedTags.Count <= 0);
