@@ -48,7 +48,7 @@ namespace Dranetia.Phoenix.Common.Analytics
         public string AssociatedPresetName { get; set; }
 
         /// <summary>The designer's scale: the points the designer drew are divided by it to give <see cref="AbsolutePoints"/>.</summary>
-        public double ScaleFactor { get; }
+        public double ScaleFactor { get; set; }
 
         /// <summary>The rule's points in the picture's own coordinates.</summary>
         public IList<Point> AbsolutePoints { get; set; }
@@ -59,5 +59,9 @@ namespace Dranetia.Phoenix.Common.Analytics
 
         /// <summary>A line needs two points, a zone three.</summary>
         public virtual bool IsValidShape => AbsolutePoints != null && AbsolutePoints.Count >= 3;
+
+        /// <summary>The lowest and highest sensitivity a rule may have.</summary>
+        public const int MIN_SENSITIVITY = 1;
+        public const int MAX_SENSITIVITY = 10;
     }
 }

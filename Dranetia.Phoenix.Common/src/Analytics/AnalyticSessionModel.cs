@@ -35,7 +35,7 @@ namespace Dranetia.Phoenix.Common.Analytics
 
         public IList<AnalyticBehaviorModel> AnalyticBehaviors { get; }
 
-        public IList<AnalyticPresetModel> PtzPresets { get; }
+        public IList<AnalyticPresetModel> PtzPresets { get; set; }
 
         public IList<ObjectShapeType> SupportedObjectShapeTypes { get; set; }
 

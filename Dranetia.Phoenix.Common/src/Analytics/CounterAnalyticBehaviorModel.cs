@@ -31,5 +31,9 @@ namespace Dranetia.Phoenix.Common.Analytics
 
         /// <summary>A counting line is valid with its two end points.</summary>
         public override bool IsValidShape => AbsolutePoints != null && AbsolutePoints.Count == 2;
+
+        public CounterGenerateEventType GenerateEventType { get; set; }
+
+        public Dranetia.Phoenix.Common.Constants.TimeUnit MinimumDurationTimeUnit { get; set; }
     }
 }

@@ -10,6 +10,14 @@ namespace Dranetia.Phoenix.Common.Analytics
         {
         }
 
-        public override IAnalyticSession Clone() => CopyTo(new DNNAnalyticSessionModel(AnalyticBehaviors, PtzPresets));
+        public override IAnalyticSession Clone()
+        {
+            var copy = CopyTo(new DNNAnalyticSessionModel(AnalyticBehaviors, PtzPresets));
+            copy.SupportsCountingEvents = SupportsCountingEvents;
+            return copy;
+        }
+
+        /// <summary>Whether the camera can raise events from its counting lines.</summary>
+        public bool SupportsCountingEvents { get; set; }
     }
 }

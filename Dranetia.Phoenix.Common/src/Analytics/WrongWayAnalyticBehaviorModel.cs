@@ -7,7 +7,7 @@ namespace Dranetia.Phoenix.Common.Analytics
     /// <summary>A wrong-way zone: objects moving inside it against <see cref="WrongWayAngle"/> raise the rule.</summary>
     public class WrongWayAnalyticBehaviorModel : AnalyticBehaviorModel
     {
-        private float _wrongWayAngle;
+        private double _wrongWayAngle;
 
         public WrongWayAnalyticBehaviorModel(IList<Point> points, ObjectDetectionType objectDetectionType, double scaleFactor)
             : base(points, objectDetectionType, scaleFactor, ObjectShapeType.WrongWay)
@@ -15,6 +15,6 @@ namespace Dranetia.Phoenix.Common.Analytics
         }
 
         /// <summary>The allowed direction of travel, in degrees.</summary>
-        public float WrongWayAngle { get => _wrongWayAngle; set => Set(ref _wrongWayAngle, value); }
+        public double WrongWayAngle { get => _wrongWayAngle; set => Set(ref _wrongWayAngle, value); }
     }
 }

@@ -23,6 +23,16 @@ namespace Dranetia.Phoenix.Common.Extensions
 
         public static T GetFirstOrDefault<T>(this object[] values) => values == null ? default(T) : values.OfType<T>().FirstOrDefault();
 
+        /// <summary>The first T of the parameter, or with <paramref name="second"/> the second one (a password and its repetition).</summary>
+        public static T GetFirstOrDefault<T>(this object parameter, bool second)
+        {
+            if (!second)
+            {
+                return parameter.GetFirstOrDefault<T>();
+            }
+            return parameter is object[] values ? values.OfType<T>().Skip(1).FirstOrDefault() : default(T);
+        }
+
         /// <summary>The first T1 and the first T2 of a parameter array.</summary>
         public static System.Tuple<T1, T2> ToTuple<T1, T2>(this object[] values) =>
             System.Tuple.Create(values.GetFirstOrDefault<T1>(), values.GetFirstOrDefault<T2>());

@@ -33,5 +33,9 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>Removes the key and gives its value, or default when it was not there.</summary>
         public static TValue FindAndRemove<TKey, TValue>(this ConcurrentDictionary<TKey, TValue> dictionary, TKey key)
             => dictionary.TryRemove(key, out TValue value) ? value : default(TValue);
+
+        /// <summary>Adds the value under the key, or replaces the value the key has.</summary>
+        public static TValue AddOrUpdate<TKey, TValue>(this ConcurrentDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+            => dictionary.AddOrUpdate(key, value, (existingKey, oldValue) => value);
     }
 }

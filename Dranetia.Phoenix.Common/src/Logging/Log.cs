@@ -152,5 +152,13 @@ namespace Dranetia.Phoenix.Common.Logging
             _writer?.Dispose();
             _writer = null;
         }
+
+        // The forms with the caller's file, member and line, as the callers pass them.
+        public static void Warn(string message, string callerPath, string callerMember, int callerLine) =>
+            Write(LogLevel.Warn, $"{message} ({callerMember} in {Path.GetFileName(callerPath)}:{callerLine})", null);
+        public static void WarnException(Exception ex, string callerPath, string callerMember, int callerLine) =>
+            Write(LogLevel.Warn, $"({callerMember} in {Path.GetFileName(callerPath)}:{callerLine})", ex);
+        public static void DebugException(Exception ex, string callerPath, string callerMember, int callerLine) =>
+            Write(LogLevel.Debug, $"({callerMember} in {Path.GetFileName(callerPath)}:{callerLine})", ex);
     }
 }

@@ -19,7 +19,7 @@ namespace Dranetia.Phoenix.Common.Model
         private int _gapFillerDownloads;
         private int _gapFillerInterval;
         private int _maxOutboundBitrate;
-        private double? _pruningThreshold;
+        private int? _pruningThreshold;
         private double? _retentionLimit;
         private VideoStreamSourceType _videoStreamSource;
         private VideoStreamSourceType _videoStreamSource2;
@@ -98,7 +98,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _maxOutboundBitrate, value);
         }
 
-        public virtual double? PruningThreshold
+        public virtual int? PruningThreshold
         {
             get => _pruningThreshold;
             set => Set(ref _pruningThreshold, value);

@@ -26,6 +26,7 @@ namespace Dranetia.Phoenix.Common.Model
         MOTION = Motion,
         PSIA_MEDIA = PsiaMedia,
         BULK_EXPORT_SYSTEM = BulkExportSystem,
-        ALL = All
+        ALL = All,
+        OM
     }
 }

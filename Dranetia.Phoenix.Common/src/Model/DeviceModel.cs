@@ -14,7 +14,7 @@ namespace Dranetia.Phoenix.Common.Model
         private string _iPAddress;
         private string _hostname;
         private string _hostAddress;
-        private int _port;
+        private int? _port;
         private string _macAddress;
         private string _userName;
         private string _model;
@@ -30,8 +30,8 @@ namespace Dranetia.Phoenix.Common.Model
         private DeviceType _deviceType;
         private DateTime _dateAdded;
         private bool _locallyDiscovered;
-        private bool _authorized;
-        private bool _siteAuthorized;
+        private bool? _authorized;
+        private bool? _siteAuthorized;
         private bool _commissioned;
         private bool _isAdded;
         private bool _isAddedToServer;
@@ -99,7 +99,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _hostAddress, value);
         }
 
-        public virtual int Port
+        public virtual int? Port
         {
             get => _port;
             set => Set(ref _port, value);
@@ -195,13 +195,13 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _locallyDiscovered, value);
         }
 
-        public virtual bool Authorized
+        public virtual bool? Authorized
         {
             get => _authorized;
             set => Set(ref _authorized, value);
         }
 
-        public virtual bool SiteAuthorized
+        public virtual bool? SiteAuthorized
         {
             get => _siteAuthorized;
             set => Set(ref _siteAuthorized, value);
@@ -253,6 +253,19 @@ namespace Dranetia.Phoenix.Common.Model
         {
             get => _license;
             set => Set(ref _license, value);
+        }
+
+        /// <summary>Sets every property back to its default, as a model made from no device.</summary>
+        public virtual void Clear()
+        {
+            DeviceID = SiteDeviceId = SiteId = Name = IPAddress = Hostname = HostAddress = MacAddress = UserName = null;
+            Model = SN = SWVersion = Vendor = DriverData = DriverType = IconName = Channel = Thumb = VXSystem = License = null;
+            Port = null;
+            Authorized = SiteAuthorized = null;
+            DeviceState = DeviceSiteState = default(DeviceState);
+            DeviceType = default(DeviceType);
+            DateAdded = default(DateTime);
+            LocallyDiscovered = Commissioned = IsAdded = IsAddedToServer = IsDranetiaDevice = Recorder = false;
         }
     }
 }

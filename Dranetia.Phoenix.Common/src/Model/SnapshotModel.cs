@@ -27,6 +27,14 @@ namespace Dranetia.Phoenix.Common.Model
         {
             Id = null;
             Time = default(DateTime);
+            Snapshot = null;
+            SnapshotType = SnapshotTypes.Unknown;
         }
+
+        /// <summary>The picture's encoded bytes.</summary>
+        public virtual byte[] Snapshot { get; set; }
+
+        /// <summary>Whether the picture is live or from a recording.</summary>
+        public virtual SnapshotTypes SnapshotType { get; set; }
     }
 }

@@ -28,7 +28,7 @@ namespace Dranetia.Phoenix.Common.ViewModel
         public event EventHandler<DataErrorsChangedEventArgs> ErrorsChanged;
 
         /// <summary>True once <see cref="Cleanup"/> has run.</summary>
-        public bool IsCleanedUp { get; private set; }
+        public bool IsCleanedUp { get; protected set; }
 
         public bool HasErrors => Errors.HasErrors;
 
@@ -59,5 +59,19 @@ namespace Dranetia.Phoenix.Common.ViewModel
 
         /// <summary>Validates every property that carries a validation attribute; true when none fails.</summary>
         public virtual bool ValidateObject() => Errors.ValidateAll();
+
+        /// <summary>Set, logging what the change handlers throw when <paramref name="logError"/> is true.</summary>
+        protected bool Set<T>(ref T field, T newValue, bool logError, [CallerMemberName] string propertyName = null)
+        {
+            try
+            {
+                return Set(ref field, newValue, propertyName);
+            }
+            catch (Exception e) when (logError)
+            {
+                Logging.Log.Error($"Setting {propertyName} failed: {e}");
+                throw;
+            }
+        }
     }
 }

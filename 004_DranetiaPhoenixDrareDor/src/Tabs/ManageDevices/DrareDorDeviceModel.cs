@@ -15,7 +15,7 @@ using Dranetia.Serenity.Interfaces;
 using DeviceState = Dranetia.Phoenix.Common.Model.DeviceState;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
-using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+using DataSourceType = Dranetia.Phoenix.Common.Model.DataSourceType;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 {
@@ -96,7 +96,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
       IsIdInconsistent = device.IdInconsistent == true;
       // IP inconsistency is inferred from a NotAvailable entry in the toolbox statuses; the feed
       // has no direct flag for it.
-      IsIpInconsistent = device.Status.Any(status => status == Draredor.Device.Types.Status.NotAvailable);
+      IsIpInconsistent = device.Status.Any(status => status == Draredor.Device.Types.Status.IpInconsistent);
       // Only the first reason in the feed's list is kept. An empty or missing list gives null.
       InitializationStatusReason = GetDeviceInitializationStatusReason(device.InitializationStatusReason?.FirstOrDefault());
       IconName = string.Empty;
@@ -181,23 +181,17 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
       {
         case Draredor.Device.Types.Status.Initializing:
           return Serenity.Interfaces.DeviceStatus.Initializing;
-        case Draredor.Device.Types.Status.Timeout:
-          return Serenity.Interfaces.DeviceStatus.Timeout;
-        case Draredor.Device.Types.Status.Uninitialized:
-          return Serenity.Interfaces.DeviceStatus.BadDevice;
-        case Draredor.Device.Types.Status.OutOfMemory:
-          return Serenity.Interfaces.DeviceStatus.OutOfMemory;
         // The gRPC Authorized status maps to Unauthenticated. NeedsCredentialsToInitialize and the
         // authorization flags in the other constructor both read it under that name.
-        case Draredor.Device.Types.Status.Authorized:
+        case Draredor.Device.Types.Status.Unauthenticated:
           return Serenity.Interfaces.DeviceStatus.Unauthenticated;
-        case Draredor.Device.Types.Status.NotAvailable:
+        case Draredor.Device.Types.Status.IpInconsistent:
           return Serenity.Interfaces.DeviceStatus.NotAvailable;
-        case Draredor.Device.Types.Status.AccessDenied:
+        case Draredor.Device.Types.Status.AuthExpired:
           return Serenity.Interfaces.DeviceStatus.AccessDenied;
-        case Draredor.Device.Types.Status.DefaultSetup:
+        case Draredor.Device.Types.Status.UserRequired:
           return Serenity.Interfaces.DeviceStatus.DefaultSetup;
-        case Draredor.Device.Types.Status.InitFailed:
+        case Draredor.Device.Types.Status.FailedToInitialize:
           return Serenity.Interfaces.DeviceStatus.InitFailed;
         // Error deliberately has no mapping, so it is always dropped from both lists.
         default:
@@ -926,9 +920,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
         case Draredor.Device.Types.State.Online:
           return DeviceState.Online;
 
-        case Draredor.Device.Types.State.Authorizing:
-          return DeviceState.Authorizing;
-
         default:
           return DeviceState.Offline;
       }
@@ -944,26 +935,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
       {
         switch (deviceInitializationfFailedReason)
         {
-          case Draredor.Device.Types.InitializationStatusReason.Unknown:
+          case Draredor.Device.Types.InitializationStatusReason.UnknownReason:
             return DeviceInitializationStatusReason.Unknown;
 
-          case Draredor.Device.Types.InitializationStatusReason.Credentials:
-            return DeviceInitializationStatusReason.Credentials;
-
-          case Draredor.Device.Types.InitializationStatusReason.DeviceUnsupported:
+          case Draredor.Device.Types.InitializationStatusReason.NotSupported:
             return DeviceInitializationStatusReason.DeviceUnsupported;
 
-          case Draredor.Device.Types.InitializationStatusReason.Connection:
+          case Draredor.Device.Types.InitializationStatusReason.ConnectFailed:
             return DeviceInitializationStatusReason.Connection;
-
-          case Draredor.Device.Types.InitializationStatusReason.MaximumLicenses:
-            return DeviceInitializationStatusReason.MaximumLicenses;
-
-          case Draredor.Device.Types.InitializationStatusReason.LicenseNotSupported:
-            return DeviceInitializationStatusReason.LicenseNotSupported;
-
-          case Draredor.Device.Types.InitializationStatusReason.DriverInitialize:
-            return DeviceInitializationStatusReason.DriverInitialize;
         }
       }
       return null;
@@ -990,21 +969,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
     {
       switch (deviceType)
       {
-        case Draredor.Device.Types.Type.Vms: return DeviceType.Vms;
-        case Draredor.Device.Types.Type.Vx1600: return DeviceType.Vx1600;
         case Draredor.Device.Types.Type.Encoder: return DeviceType.Encoder;
         case Draredor.Device.Types.Type.Decoder: return DeviceType.Decoder;
-        case Draredor.Device.Types.Type.IoBox: return DeviceType.IO;
         case Draredor.Device.Types.Type.Camera: return DeviceType.Camera;
-        case Draredor.Device.Types.Type.Adc: return DeviceType.ADC;
-        case Draredor.Device.Types.Type.FailedAdc: return DeviceType.FailedADC;
-        case Draredor.Device.Types.Type.Viewer: return DeviceType.Viewer;
-        case Draredor.Device.Types.Type.Switcher: return DeviceType.Switcher;
-        case Draredor.Device.Types.Type.Ptz: return DeviceType.Ptz;
-        case Draredor.Device.Types.Type.DataDevice: return DeviceType.Data;
-        case Draredor.Device.Types.Type.ControlSurfaceDevice: return DeviceType.Control;
-        case Draredor.Device.Types.Type.NetworkPlayer: return DeviceType.NetworkPlayer;
-        case Draredor.Device.Types.Type.CloudFound: return DeviceType.CloudFound;
         case Draredor.Device.Types.Type.Unknown:
         default: return DeviceType.Unknown;
       }

@@ -65,18 +65,15 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
         }
 
         /// <summary>
-        /// Recording and user-provided snapshots both count as recorded; any unlisted response type
-        /// maps to Unknown.
+        /// The toolbox server's snapshot is the device's live picture, typed by its image format; an
+        /// unknown format maps to Unknown.
         /// </summary>
         private static SnapshotTypes GetSnapshotType(GetSnapshotResponse.Types.Type snapshotType)
         {
             switch (snapshotType)
             {
-                case GetSnapshotResponse.Types.Type.SnapShot:
+                case GetSnapshotResponse.Types.Type.Bmp: case GetSnapshotResponse.Types.Type.Jpeg: case GetSnapshotResponse.Types.Type.Png:
                     return SnapshotTypes.Live;
-                case GetSnapshotResponse.Types.Type.Recording:
-                case GetSnapshotResponse.Types.Type.UserProvided:
-                    return SnapshotTypes.Recorded;
                 default:
                     return SnapshotTypes.Unknown;
             }

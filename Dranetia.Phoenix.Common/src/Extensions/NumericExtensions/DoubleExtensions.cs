@@ -9,8 +9,10 @@ namespace Dranetia.Phoenix.Common.Extensions.NumericExtensions
 
         public static bool IsWholeNumber(this double value) => Math.Abs(value % 1) < double.Epsilon;
 
-        public static double Round(this double value, MidpointRounding rounding) => Math.Round(value, rounding);
+        public static int Round(this double value, MidpointRounding rounding) => (int)Math.Round(value, rounding);
 
         public static double Round(this double value, int digits = 0) => Math.Round(value, digits);
+
+        public static bool IsNaN(this double value) => double.IsNaN(value);
     }
 }

@@ -1,24 +1,18 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using Dranetia.Serenity.Enums;
+
     public interface ISerAnalyticBehavior
     {
-        string BehaviorType { get; }
-
-        bool Enabled { get; }
-
+        AnalyticBehaviorType BehaviorType { get; }
+        bool Enabled { get; set; }
         string Id { get; }
-
-        string Name { get; }
-
-        ISerObjectInZone ObjectInZone { get; }
-
-        ISerObjectLineCounter ObjectLineCounter { get; }
-
-        object ObjectType { get; }
-
-        ISerObjectWrongWayZone ObjectWrongWayZone { get; }
-
-        object Severity { get; }
+        string Name { get; set; }
+        ISerObjectInZone ObjectInZone { get; set; }
+        ISerObjectLineCounter ObjectLineCounter { get; set; }
+        AnalyticObjectType ObjectType { get; }
+        ISerObjectWrongWayZone ObjectWrongWayZone { get; set; }
+        int? Severity { get; set; }
     }
 }

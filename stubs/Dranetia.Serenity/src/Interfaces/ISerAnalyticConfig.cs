@@ -3,21 +3,16 @@ namespace Dranetia.Serenity.Interfaces
 {
     using System.Collections.Generic;
     using System.Threading.Tasks;
+    using Dranetia.Serenity.Resources;
 
     public interface ISerAnalyticConfig
     {
         IList<ISerAnalyticBehavior> AnalyticBehaviors { get; }
-
         Task<object> CreateNewAnalyticBehavior(ISerNewAnalyticBehavior behavior);
-
         bool HasAddAnalyticBehaviorPermission { get; }
-
-        string Id { get; }
-
-        object MinConfidence { get; }
-
+        string Id { get; set; }
+        float? MinConfidence { get; set; }
         string PtzPresetName { get; }
-
-        object Size { get; }
+        SerResolution Size { get; set; }
     }
 }

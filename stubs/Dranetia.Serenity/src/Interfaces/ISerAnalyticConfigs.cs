@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerAnalyticConfigs
     {
-        object AnalyticCapabilities { get; }
+        IList<Dranetia.Serenity.Primitives.SerAnalyticCapability> AnalyticCapabilities { get; }
 
         IList<ISerAnalyticConfig> AnalyticConfigs { get; }
 

@@ -17,7 +17,7 @@ namespace Dranetia.Serenity.Interfaces
 
         int MaxOutboundBitrate { get; }
 
-        int PruningThreshold { get; }
+        int? PruningThreshold { get; }
 
         double RetentionLimit { get; }
 

@@ -7,17 +7,17 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<bool> DeleteAsync();
 
-        object GetJpegFrame();
+        Task<System.Windows.Media.Imaging.BitmapImage> GetJpegFrame();
 
         Task GoLiveAsync();
 
         bool IsLive { get; }
 
-        object Refresh();
+        Task Refresh();
 
         Task<bool> SaveAsync();
 
-        int Speed { get; set; }
+        double Speed { get; set; }
 
         System.DateTime? Time { get; set; }
     }

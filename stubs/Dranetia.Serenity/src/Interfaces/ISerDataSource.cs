@@ -94,6 +94,6 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<SerResourceRels> GetVideoRels();
 
-        int PruningThreshold { get; set; }
+        int? PruningThreshold { get; set; }
     }
 }

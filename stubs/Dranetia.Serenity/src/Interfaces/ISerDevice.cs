@@ -8,7 +8,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         bool CanEdit { get; }
 
-        object Commissioned { get; }
+        bool Commissioned { get; }
 
         Task<bool> DeleteAsync();
 
@@ -18,21 +18,21 @@ namespace Dranetia.Serenity.Interfaces
 
         DeviceType DeviceType { get; }
 
-        object Discovered { get; }
+        System.DateTime Discovered { get; }
 
-        object DriverData { get; }
+        string DriverData { get; }
 
         string DriverType { get; set; }
 
-        object EmbeddedAccessPoints { get; }
+        System.Collections.Generic.IList<ISerAccessPoint> EmbeddedAccessPoints { get; }
 
-        ISerAlarmInputs EmbeddedAlarmInputs { get; }
+        System.Collections.Generic.IList<ISerAlarmInput> EmbeddedAlarmInputs { get; }
 
-        object EmbeddedDataSources { get; }
+        System.Collections.Generic.IList<ISerDataSource> EmbeddedDataSources { get; }
 
         ISerLicense EmbeddedLicense { get; }
 
-        ISerRelayOutputs EmbeddedRelayOutputs { get; }
+        System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; }
 
         Task<IList<ISerAccessPoint>> GetAccessPointsAsync();
 
@@ -104,7 +104,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string State { get; }
 
-        object Status { get; }
+        System.Collections.Generic.IList<DeviceStatus> Status { get; }
 
         string SystemId { get; }
 
@@ -112,7 +112,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Username { get; set; }
 
-        object Vendor { get; }
+        string Vendor { get; }
 
         string Version { get; set; }
 

@@ -1,22 +1,18 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Resources;
+
     public interface ISerObjectLineCounter
     {
-        object EndPoint { get; }
-
-        object EventsEnabled { get; }
-
-        int EventWindowSecs { get; }
-
-        object LeftCountLabel { get; }
-
-        object LineCounterType { get; }
-
-        object MaxCountThreshold { get; }
-
-        object RightCountLabel { get; }
-
-        object StartPoint { get; }
+        SerPoint EndPoint { get; }
+        bool EventsEnabled { get; }
+        int? EventWindowSecs { get; }
+        string LeftCountLabel { get; }
+        LineCounterType? LineCounterType { get; }
+        int? MaxCountThreshold { get; }
+        string RightCountLabel { get; }
+        SerPoint StartPoint { get; }
     }
 }

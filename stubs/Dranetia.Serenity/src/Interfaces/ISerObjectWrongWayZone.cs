@@ -1,10 +1,13 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System.Collections.Generic;
+    using Dranetia.Serenity.Resources;
+
     public interface ISerObjectWrongWayZone
     {
-        object Vector { get; }
-
-        object Zone { get; }
+        int? MinTriggerAngle { get; }
+        SerVector Vector { get; }
+        IList<SerPoint> Zone { get; }
     }
 }

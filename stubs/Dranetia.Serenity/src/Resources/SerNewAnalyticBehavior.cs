@@ -7,15 +7,13 @@ namespace Dranetia.Serenity.Resources
     public class SerNewAnalyticBehavior : ISerNewAnalyticBehavior
     {
         public SerObjectInZone ObjectInZone { get; set; }
-
         public ISerObjectLineCounter ObjectLineCounter { get; set; }
-
         public SerObjectWrongWayZone ObjectWrongWayZone { get; set; }
-
-        public object Severity { get; set; }
-
+        public int? Severity { get; set; }
         public AnalyticBehaviorType BehaviorType { get; set; }
-
         public string Name { get; set; }
+        public string Id { get; set; }
+        public bool Enabled { get; set; }
+        public AnalyticObjectType ObjectType { get; set; }
     }
 }

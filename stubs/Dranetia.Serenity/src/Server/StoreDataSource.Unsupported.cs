@@ -128,7 +128,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<SerResourceRels> GetVideoRels() => throw Unsupported();
 
-        public int PruningThreshold { get; set; }
+        public int? PruningThreshold { get; set; }
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

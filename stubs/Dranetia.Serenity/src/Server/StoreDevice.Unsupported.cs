@@ -9,25 +9,25 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreDevice
     {
-        public object Commissioned { get; set; }
+        public bool Commissioned { get; set; }
 
         public DeviceInitializationStatusReason? DeviceInitializationStatusReason { get; set; }
 
-        public object Discovered { get; set; }
+        public System.DateTime Discovered { get; set; }
 
-        public object DriverData { get; set; }
+        public string DriverData { get; set; }
 
         public string DriverType { get; set; }
 
-        public object EmbeddedAccessPoints { get; set; }
+        public System.Collections.Generic.IList<ISerAccessPoint> EmbeddedAccessPoints { get; set; } = new List<ISerAccessPoint>();
 
-        public ISerAlarmInputs EmbeddedAlarmInputs { get; set; }
+        public System.Collections.Generic.IList<ISerAlarmInput> EmbeddedAlarmInputs { get; set; } = new List<ISerAlarmInput>();
 
-        public object EmbeddedDataSources { get; set; }
+        public System.Collections.Generic.IList<ISerDataSource> EmbeddedDataSources { get; set; } = new List<ISerDataSource>();
 
         public ISerLicense EmbeddedLicense { get; set; }
 
-        public ISerRelayOutputs EmbeddedRelayOutputs { get; set; }
+        public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();
 
         public Task<IList<ISerAccessPoint>> GetAccessPointsAsync() => throw Unsupported();
 
@@ -89,13 +89,13 @@ namespace Dranetia.Serenity.Server
 
         public string State { get; set; }
 
-        public object Status { get; set; }
+        public System.Collections.Generic.IList<DeviceStatus> Status { get; set; } = new List<DeviceStatus>();
 
         public Task<bool> UpdateSoftware(string fileId) => throw Unsupported();
 
         public string Username { get; set; }
 
-        public object Vendor { get; set; }
+        public string Vendor { get; set; }
 
         public string Version { get; set; }
 

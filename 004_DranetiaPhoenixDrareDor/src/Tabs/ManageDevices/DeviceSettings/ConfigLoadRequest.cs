@@ -30,7 +30,7 @@ using Dranetia.Serenity.Interfaces;
 using Draredor;
 using AnalyticObjectType = Draredor.AnalyticObjectType;
 
-using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+using DataSourceType = Dranetia.Phoenix.Common.Model.DataSourceType;
 
 using DataStorageType = Dranetia.Serenity.Interfaces.DataStorageType;
 

@@ -50,7 +50,7 @@ using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Unity.Resolution;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
-using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+using DataSourceType = Dranetia.Phoenix.Common.Model.DataSourceType;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
 {

@@ -99,5 +99,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 		{
 			return AddSetting<DeviceSettingModel, T>(settingName, false, false, true, SaveMethod.NONE, false, valueItems, getValueFunc, dataType, toolTipText: toolTipText);
 		}
+
+		// The form the detail groups call: isValid is whether a value is required, and the schema reference path names
+		// the property that is saved. These per-item fields are edited one item at a time.
+		protected M AddReadWriteSetting<M, T>(string settingName, bool isValid, SaveMethod saveMethod, IList<T> dataSources, Func<T, object> getValue, SchemaDataType schemaDataType = SchemaDataType.STRING, string schemaReferencePath = null) where M : DeviceSettingModel where T : ICanConfig
+			=> AddReadWriteSetting<M, T>(settingName, isValid, saveMethod, false, dataSources, getValue, schemaDataType, schemaReferencePath);
+
+		protected DeviceSettingModel AddReadWriteSetting<T>(string settingName, bool isValid, SaveMethod saveMethod, IList<T> dataSources, Func<T, object> getValue, SchemaDataType schemaDataType = SchemaDataType.STRING, string schemaReferencePath = null) where T : ICanConfig
+			=> AddReadWriteSetting<DeviceSettingModel, T>(settingName, isValid, saveMethod, dataSources, getValue, schemaDataType, schemaReferencePath);
 	}
 }

@@ -93,7 +93,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
                 DesignerXResolution = (int)designerResolution.X,
                 DesignerYResolution = (int)designerResolution.Y,
                 SupportedObjectShapeTypes = supportedObjectShapeTypes,
-                SupportsCountingEvents = analyticRulesResponse.AnalyticCapabilities?.Contains(Draredor.AnalyticCapability.Counting) == true
+                SupportsCountingEvents = analyticRulesResponse.AnalyticCapabilities?.Contains(Draredor.AnalyticCapability.ObjectLineCounterEvents) == true
             };
         }
 
@@ -219,11 +219,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
             var severity = overrideDefaultSeverity ? ((int)obj.EventSeverity).SerToModelSeverity() : defaultSeverity;
             switch (obj.AnalyticType)
             {
-                case Draredor.AnalyticType.Zone:
+                case Draredor.AnalyticType.ObjectInZone:
                     return obj.ToZoneAnalyticBehaviorModel(severity, overrideDefaultSeverity);
-                case Draredor.AnalyticType.Wrongway:
+                case Draredor.AnalyticType.WrongWayZone:
                     return obj.ToWrongWayAnalyticBehaviorModel(severity, overrideDefaultSeverity);
-                case Draredor.AnalyticType.Counter:
+                case Draredor.AnalyticType.ObjectLineCounter:
                     return obj.ToCounterAnalyticBehaviorModel(severity, overrideDefaultSeverity);
                 default:
                     Log.Warn($"Unknown {obj.AnalyticType} in advanced analytics.");
@@ -634,11 +634,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
             switch (counterType)
             {
                 case CounterAnalyticType.EntryCount:
-                    return Draredor.LineCounterType.EntriesCount;
+                    return Draredor.LineCounterType.Unidirectional;
                 case CounterAnalyticType.ExitCount:
-                    return Draredor.LineCounterType.ExitsCount;
+                    return Draredor.LineCounterType.Omnidirectional;
                 case CounterAnalyticType.EntriesExitsCount:
-                    return Draredor.LineCounterType.EntriesExitsCount;
+                    return Draredor.LineCounterType.Bidirectional;
                 default:
                     throw new InvalidTypeException(Enum.GetName(typeof(CounterAnalyticType), counterType));
             }
@@ -648,11 +648,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
         {
             switch (lineCounterType)
             {
-                case Draredor.LineCounterType.EntriesCount:
+                case Draredor.LineCounterType.Unidirectional:
                     return CounterAnalyticType.EntryCount;
-                case Draredor.LineCounterType.ExitsCount:
+                case Draredor.LineCounterType.Omnidirectional:
                     return CounterAnalyticType.ExitCount;
-                case Draredor.LineCounterType.EntriesExitsCount:
+                case Draredor.LineCounterType.Bidirectional:
                     return CounterAnalyticType.EntriesExitsCount;
                 default:
                     throw new InvalidTypeException(Enum.GetName(typeof(Draredor.LineCounterType), lineCounterType));
@@ -664,11 +664,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
             switch (objectShapeType)
             {
                 case ObjectShapeType.Polygon:
-                    return Draredor.AnalyticType.Zone;
+                    return Draredor.AnalyticType.ObjectInZone;
                 case ObjectShapeType.WrongWay:
-                    return Draredor.AnalyticType.Wrongway;
+                    return Draredor.AnalyticType.WrongWayZone;
                 case ObjectShapeType.Counter:
-                    return Draredor.AnalyticType.Counter;
+                    return Draredor.AnalyticType.ObjectLineCounter;
                 default:
                     throw new InvalidTypeException(Enum.GetName(typeof(ObjectShapeType), objectShapeType));
             }
@@ -678,11 +678,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
         {
             switch (analyticType)
             {
-                case Draredor.AnalyticType.Zone:
+                case Draredor.AnalyticType.ObjectInZone:
                     return ObjectShapeType.Polygon;
-                case Draredor.AnalyticType.Wrongway:
+                case Draredor.AnalyticType.WrongWayZone:
                     return ObjectShapeType.WrongWay;
-                case Draredor.AnalyticType.Counter:
+                case Draredor.AnalyticType.ObjectLineCounter:
                     return ObjectShapeType.Counter;
                 default:
                     throw new InvalidTypeException(Enum.GetName(typeof(Draredor.AnalyticType), analyticType));
@@ -694,7 +694,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
             switch (objectDetectionType)
             {
                 case ObjectDetectionType.Human:
-                    return Draredor.AnalyticObjectType.Human;
+                    return Draredor.AnalyticObjectType.Person;
                 case ObjectDetectionType.Vehicle:
                     return Draredor.AnalyticObjectType.Vehicle;
                 default:
@@ -706,7 +706,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
         {
             switch (analyticObjectType)
             {
-                case Draredor.AnalyticObjectType.Human:
+                case Draredor.AnalyticObjectType.Person:
                     return ObjectDetectionType.Human;
                 case Draredor.AnalyticObjectType.Vehicle:
                     return ObjectDetectionType.Vehicle;
