@@ -34,8 +34,8 @@ namespace Dranetia.Phoenix.Common.Extensions
         public static TValue FindAndRemove<TKey, TValue>(this ConcurrentDictionary<TKey, TValue> dictionary, TKey key)
             => dictionary.TryRemove(key, out TValue value) ? value : default(TValue);
 
-        /// <summary>Adds the value under the key, or replaces the value the key has.</summary>
-        public static TValue AddOrUpdate<TKey, TValue>(this ConcurrentDictionary<TKey, TValue> dictionary, TKey key, TValue value)
-            => dictionary.AddOrUpdate(key, value, (existingKey, oldValue) => value);
+        /// <summary>Sets the key's value, adding the key when it is not there.</summary>
+        public static void AddOrUpdate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+            => dictionary[key] = value;
     }
 }
