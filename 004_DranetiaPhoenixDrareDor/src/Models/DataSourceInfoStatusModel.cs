@@ -6,7 +6,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
     /// </summary>
     public class DataSourceInfoStatusModel
     {
-        public DataSourceInfoStatusModel(bool isToolboxOnline, bool isServerOnline, string siteId)
+        public DataSourceInfoStatusModel(bool isToolboxOnline, bool isServerOnline, string siteId = null)
         {
             IsToolboxOnline = isToolboxOnline;
             IsServerOnline = isServerOnline;
@@ -18,5 +18,10 @@ namespace Dranetia.Phoenix.DrareDor.Models
         public bool IsServerOnline { get; }
 
         public string SiteId { get; }
+
+        /// <summary>Available when the toolbox or the site's server sees it online, else offline.</summary>
+        public Dranetia.Phoenix.Interfaces.Tooltip.ToolTipCameraStatus Status => IsToolboxOnline || IsServerOnline
+            ? Dranetia.Phoenix.Interfaces.Tooltip.ToolTipCameraStatus.AVAILABLE
+            : Dranetia.Phoenix.Interfaces.Tooltip.ToolTipCameraStatus.Offline;
     }
 }

@@ -10,7 +10,7 @@ namespace Dranetia.Phoenix.Common.Analytics
     /// One rule of an analytic session drawn on the picture (a zone, a counting line, a wrong-way zone): its points,
     /// the objects it reacts to, its name, severity and preset.
     /// </summary>
-    public abstract class AnalyticBehaviorModel : SeObservableObject
+    public abstract class AnalyticBehaviorModel : ObjectDetectionItemModel
     {
         /// <summary>The lowest and highest severity a rule may have.</summary>
         public const int MIN = 1;
@@ -58,7 +58,7 @@ namespace Dranetia.Phoenix.Common.Analytics
         public ObjectDetectionType ObjectDetectionType { get; set; }
 
         /// <summary>A line needs two points, a zone three.</summary>
-        public virtual bool IsValidShape => AbsolutePoints != null && AbsolutePoints.Count >= 3;
+        public override bool IsValidShape => AbsolutePoints != null && AbsolutePoints.Count >= 3;
 
         /// <summary>The lowest and highest sensitivity a rule may have.</summary>
         public const int MIN_SENSITIVITY = 1;

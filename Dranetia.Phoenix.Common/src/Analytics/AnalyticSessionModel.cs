@@ -52,7 +52,10 @@ namespace Dranetia.Phoenix.Common.Analytics
             copy.DesignerXResolution = DesignerXResolution;
             copy.DesignerYResolution = DesignerYResolution;
             copy.SupportedObjectShapeTypes = SupportedObjectShapeTypes.ToList();
+            copy.DataSourceDisplayNameWithNumber = DataSourceDisplayNameWithNumber;
             return copy;
         }
+
+        public string DataSourceDisplayNameWithNumber { get; set; }
     }
 }

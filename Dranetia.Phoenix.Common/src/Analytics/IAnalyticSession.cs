@@ -28,5 +28,8 @@ namespace Dranetia.Phoenix.Common.Analytics
         IList<ObjectShapeType> SupportedObjectShapeTypes { get; }
 
         IAnalyticSession Clone();
+
+        /// <summary>The session's camera as the lists name it, with its number.</summary>
+        string DataSourceDisplayNameWithNumber { get; set; }
     }
 }

@@ -153,5 +153,9 @@ namespace Dranetia.Phoenix.Common.Extensions
             int at = upn?.IndexOf('@') ?? -1;
             return at > 0 ? upn.Substring(0, at) : upn;
         }
+
+        /// <summary>The text as a URI, or null when it is not one.</summary>
+        public static System.Uri ToUri(this string value)
+            => System.Uri.TryCreate(value, System.UriKind.RelativeOrAbsolute, out System.Uri uri) ? uri : null;
     }
 }

@@ -20,7 +20,7 @@ namespace Dranetia.Phoenix.Common.Model
         private int _gapFillerInterval;
         private int _maxOutboundBitrate;
         private int? _pruningThreshold;
-        private double? _retentionLimit;
+        private int _retentionLimit;
         private VideoStreamSourceType _videoStreamSource;
         private VideoStreamSourceType _videoStreamSource2;
         private List<VideoStreamSourceType> _videoStreamSourceSupportedTypes;
@@ -104,7 +104,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _pruningThreshold, value);
         }
 
-        public virtual double? RetentionLimit
+        public virtual int RetentionLimit
         {
             get => _retentionLimit;
             set => Set(ref _retentionLimit, value);

@@ -28,7 +28,7 @@ namespace Dranetia.Phoenix.Common.Model
         private DeviceState _deviceState;
         private DeviceState _deviceSiteState;
         private DeviceType _deviceType;
-        private DateTime _dateAdded;
+        private DateTime? _dateAdded;
         private bool _locallyDiscovered;
         private bool? _authorized;
         private bool? _siteAuthorized;
@@ -183,7 +183,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _deviceType, value);
         }
 
-        public virtual DateTime DateAdded
+        public virtual DateTime? DateAdded
         {
             get => _dateAdded;
             set => Set(ref _dateAdded, value);
@@ -264,7 +264,7 @@ namespace Dranetia.Phoenix.Common.Model
             Authorized = SiteAuthorized = null;
             DeviceState = DeviceSiteState = default(DeviceState);
             DeviceType = default(DeviceType);
-            DateAdded = default(DateTime);
+            DateAdded = null;
             LocallyDiscovered = Commissioned = IsAdded = IsAddedToServer = IsDranetiaDevice = Recorder = false;
         }
     }

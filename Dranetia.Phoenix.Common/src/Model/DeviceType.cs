@@ -71,6 +71,12 @@ namespace Dranetia.Phoenix.Common.Model
         eSCR = 1L << 55,
         All = ~0L,
         Any = All,
-        ALL_DEVICE_TYPES = All
+        ALL_DEVICE_TYPES = All,
+        CAMERA = Camera,
+        RECORDER = Recorder,
+        NVR_DECODER = 1L << 56,
+        Bwma = 1L << 57,
+        Elite = 1L << 58,
+        Web_Endpoint = 1L << 59
     }
 }

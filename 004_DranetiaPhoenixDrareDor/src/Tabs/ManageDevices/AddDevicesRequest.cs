@@ -108,7 +108,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
                 _globalWindowManager.ShowProcessWindow(PhoenixStrings.AddDeviceProgressTitle,
                                                       string.Format(PhoenixStrings.AddDeviceProgressMessage, _siteManager.SelectedSite.Name),
                                                       true,
-                                                      closeCommand: async () =>
+                                                      action: async () =>
                                                       {
                                                           await AddDevices(nonAddedDevices, mappedRecorder);
                                                       });

@@ -59,7 +59,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
                 }
 
                 // Only the first response is read, which matches the single-device rule above.
-                List<AddDeviceResponseType> addResponse = await _clientService.AddGenericDevices(devices);
+                IList<AddDeviceResponseType> addResponse = await _clientService.AddGenericDevices(devices);
                 // The first URI's host identifies the device in every result dialog.
                 string uri = devices[0].Uris.ElementAt(0).Host;
 

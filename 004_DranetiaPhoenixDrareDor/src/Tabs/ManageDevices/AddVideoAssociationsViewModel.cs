@@ -273,7 +273,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
                             }
                         }
                     }
-                }, legacyUse: true, false, DataSourceType.Camera);
+                }, embedDataStorageDetails: true, false, DataSourceType.Camera);
 
                 // Without paging, the whole list comes back in the returned result instead.
                 if (!_serClient.IsPagingEnabled)

@@ -43,7 +43,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         /// <summary>
         /// Supports LAN functionality merged with selected site targetting
         /// </summary>
-        LOCAL_NETWORK_AND_VX_SITE
+        LOCAL_NETWORK_AND_VX_SITE,
+
+        /// <summary>
+        /// No workflow
+        /// </summary>
+        None
     }
 
     public interface ISiteListManager : INotifyPropertyChanged

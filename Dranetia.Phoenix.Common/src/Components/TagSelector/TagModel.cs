@@ -28,5 +28,11 @@ namespace Dranetia.Phoenix.Common.Components.TagSelector
         public bool IsOwnedByAnotherUser => !IsPublic && !IsOwner;
 
         public override string ToString() => Name;
+
+        /// <summary>The owner to show beside the tag: none for a public tag.</summary>
+        public string ViewOwnerName => IsPublic ? string.Empty : OwnerUPN ?? string.Empty;
+
+        /// <summary>The tag's name, with its owner when it has one.</summary>
+        public string ToolTip => string.IsNullOrEmpty(ViewOwnerName) ? Name : $"{Name} ({ViewOwnerName})";
     }
 }

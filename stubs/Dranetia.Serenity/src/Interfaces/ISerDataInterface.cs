@@ -21,14 +21,16 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsTranscoded { get; }
 
-        object Ordinal { get; }
+        StreamOrdinal Ordinal { get; }
 
-        object Protocol { get; }
+        StreamProtocol Protocol { get; }
 
         RenderType RenderType { get; }
 
-        double XResolution { get; }
+        double? XResolution { get; }
 
-        double YResolution { get; }
+        double? YResolution { get; }
+
+        System.Collections.Generic.IList<OverlayType> Overlays { get; }
     }
 }

@@ -15,7 +15,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task Refresh();
 
-        Task<bool> SaveAsync();
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
 
         double Speed { get; set; }
 

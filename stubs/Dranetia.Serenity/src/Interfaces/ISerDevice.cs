@@ -82,9 +82,9 @@ namespace Dranetia.Serenity.Interfaces
 
         string Ip { get; set; }
 
-        object LicensableFeatures { get; }
+        System.Collections.Generic.IList<string> LicensableFeatures { get; }
 
-        object LicensedFeatures { get; }
+        System.Collections.Generic.IList<string> LicensedFeatures { get; }
 
         string MacAddress { get; }
 

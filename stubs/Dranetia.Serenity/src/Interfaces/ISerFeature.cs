@@ -17,14 +17,16 @@ namespace Dranetia.Serenity.Interfaces
 
         object GetFeatureDescription();
 
-        Task<object> LinkDeviceToFeature(List<string> arg0);
+        Task<Dranetia.Serenity.Utils.SerenityResponse> LinkDeviceToFeature(List<string> arg0);
 
-        object Used { get; }
+        int? Used { get; }
 
         string Id { get; }
 
         bool Pending { get; }
 
         bool IsSupFeature();
+
+        DateTime? Installation { get; }
     }
 }

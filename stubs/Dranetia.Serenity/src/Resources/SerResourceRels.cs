@@ -3,6 +3,6 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerResourceRels
     {
-        public object Items { get; set; }
+        public System.Collections.Generic.List<SerResourceRel> Items { get; set; } = new System.Collections.Generic.List<SerResourceRel>();
     }
 }

@@ -71,9 +71,9 @@ namespace Dranetia.Serenity.Server
 
         public string Hostname { get; set; }
 
-        public object LicensableFeatures { get; set; }
+        public System.Collections.Generic.IList<string> LicensableFeatures { get; set; } = new List<string>();
 
-        public object LicensedFeatures { get; set; }
+        public System.Collections.Generic.IList<string> LicensedFeatures { get; set; } = new List<string>();
 
         public string MacAddress { get; set; }
 

@@ -67,7 +67,9 @@ namespace Dranetia.Serenity.Server
 
         public int Count { get; set; }
 
-        public object Used { get; set; }
+        public int? Used { get; set; }
+
+        public DateTime? Installation { get; set; }
 
         public bool Pending { get; set; }
 
@@ -76,7 +78,7 @@ namespace Dranetia.Serenity.Server
 
         public object GetFeatureDescription() => Name;
 
-        public Task<object> LinkDeviceToFeature(List<string> arg0) => throw StoreLicense.Unsupported();
+        public Task<Dranetia.Serenity.Utils.SerenityResponse> LinkDeviceToFeature(List<string> arg0) => throw StoreLicense.Unsupported();
     }
 
     public class StoreLicenseSup : ISerLicenseSup

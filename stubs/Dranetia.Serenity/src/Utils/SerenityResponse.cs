@@ -33,5 +33,8 @@ namespace Dranetia.Serenity.Utils
         public bool IsSuccess { get; set; }
 
         public string Message { get; set; }
+
+        /// <summary>Callers that only ask whether it worked read the response as its success.</summary>
+        public static implicit operator bool(SerenityResponse response) => response != null && response.IsSuccess;
     }
 }

@@ -10,6 +10,7 @@ using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
@@ -325,7 +326,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
                     Schema = new DeviceSettingSchemaModel
                     {
                         IsReadWrite = !allOfflineIfHaveDevice,
-                        DataType = allOfflineIfHaveDevice ? SchemaDataType.ENUMERATION : SchemaDataType.STRING,
+                        DataType = allOfflineIfHaveDevice ? SchemaDataType.SELECTION : SchemaDataType.STRING,
                         WarningText = Devices?.Count > 1 ? PhoenixStrings.ToolboxDriverWaring : string.Empty,
                         AvailableValues = new List<object>(),
                     }
@@ -666,7 +667,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
             try
             {
                 // A child group is added only when the stream has analytic sessions.
-                IList<IAnalyticSession> analyticSessions = await _serenityClient.GetAnalyticSessionsAsync(dataSource: dataSource.ID);
+                IList<IAnalyticSession> analyticSessions = await _serenityClient.GetAnalyticSessionsAsync(dataSourceId: dataSource.ID);
                 if (analyticSessions.Count > 0)
                 {
                     DeviceSettingGroupModel model = new ObjectInZoneSettingGroupModel(_loader.Dispatcher, _serenityClient, analyticSessions, parentGroup);
@@ -889,32 +890,32 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
 
                 if (groupName.Equals(PhoenixStrings.PersonInZoneLabel))
                 {
-                    aType = AnalyticType.ZoneRegionType;
+                    aType = AnalyticType.ObjectInZone;
                     objectType = AnalyticObjectType.Person;
                 }
                 else if (groupName.Equals(PhoenixStrings.VehicleInZoneLabel))
                 {
-                    aType = AnalyticType.ZoneRegionType;
+                    aType = AnalyticType.ObjectInZone;
                     objectType = AnalyticObjectType.Vehicle;
                 }
                 else if (groupName.Equals(PhoenixStrings.PersonWrongWayLabel))
                 {
-                    aType = AnalyticType.VirtualLineType;
+                    aType = AnalyticType.WrongWayZone;
                     objectType = AnalyticObjectType.Person;
                 }
                 else if (groupName.Equals(PhoenixStrings.VehicleWrongWayLabel))
                 {
-                    aType = AnalyticType.VirtualLineType;
+                    aType = AnalyticType.WrongWayZone;
                     objectType = AnalyticObjectType.Vehicle;
                 }
                 else if (groupName.Equals(PhoenixStrings.PersonCounterLabel))
                 {
-                    aType = AnalyticType.DirectionalCounterType;
+                    aType = AnalyticType.ObjectLineCounter;
                     objectType = AnalyticObjectType.Person;
                 }
                 else if (groupName.Equals(PhoenixStrings.VehicleCounterLabel))
                 {
-                    aType = AnalyticType.DirectionalCounterType;
+                    aType = AnalyticType.ObjectLineCounter;
                     objectType = AnalyticObjectType.Vehicle;
                 }
                 else

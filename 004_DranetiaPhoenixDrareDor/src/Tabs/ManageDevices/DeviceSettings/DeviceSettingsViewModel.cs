@@ -1040,7 +1040,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
                 var result = await _clientService.RefreshDevices(deviceIds, _refreshCancellationToken);
                 if (result.Any())
                 {
-                    _deviceListManager.Add(result, refreshConfigDetails: true);
+                    _deviceListManager.Add(result, performingMajorChange: false);
 
                     var lastDevices = SelectedItems;
                     SelectedItems = null;
@@ -1499,10 +1499,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
                 var authenticationResult =
                     await _clientService.UpdateDeviceCredentials(deviceCredentials, password, newPassword);
 
-                // NULL and FAILED responses both count as failures. Devices that are absent from
-                // the result do not.
+                // FAILED responses count as failures. Devices that are absent from the result do
+                // not.
                 var failedDeviceIds = authenticationResult.Where(item =>
-                        item.Response == AuthenticateDeviceResponseType.NULL ||
                         item.Response == AuthenticateDeviceResponseType.FAILED).Select(item => item.DeviceId);
 
                 failedDevices = devices.Where(item => failedDeviceIds.Contains(item.DeviceID)).ToList();
@@ -2082,9 +2081,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
             }
 
 
-            // LicenseState.None means no licence step is needed. forceApplyLicense is used by the
+            // LicensedAndAvailable means no licence step is needed. forceApplyLicense is used by the
             // explicit apply buttons.
-            if (group.LicenseState == LicenseState.None && !forceApplyLicense)
+            if (group.LicenseState == Models.LicenseStateType.LicensedAndAvailable && !forceApplyLicense)
             {
                 return true;
             }

@@ -521,7 +521,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.AnalyticEn
                         var addSessionResult = await _serenityClient.AddAnalyticSession(analyticSessionModel);
                         // Each failure is recorded and the loop goes on, so one rejected camera
                         // does not stop the remaining additions.
-                        if (addSessionResult != ErrorCode.None)
+                        if (addSessionResult != AddAnalyticSessionResponseType.ADDED)
                         {
                             AddCameraNameFailedList.Add(source.SourceNameWithProperty ?? source.SourceID);
                         }
@@ -553,7 +553,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.AnalyticEn
                 {
                     // Deletes by the session's own Id together with its DeviceId.
                     var removeSessionResult = await _serenityClient.DeleteAnalyticSession(session.Id, session.DeviceId);
-                    if (removeSessionResult != ErrorCode.None)
+                    if (removeSessionResult != DeleteAnalyticSessionResponseType.DELETED)
                     {
                         RemoveCameraNameFailedList.Add(session.DataSourceDisplayNameWithNumber ?? session.DataSourceId);
                     }

@@ -10,6 +10,7 @@ using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.ViewModel;
+using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;

@@ -6,7 +6,7 @@ using Dranetia.Serenity.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 
-using DeviceType = Dranetia.Serenity.Interfaces.DeviceType;
+using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 {

@@ -366,7 +366,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 
 			try
 			{
-				await _clientService.UpdateDeviceCredentials(deviceCredentialList);
+				await _clientService.UpdateDeviceCredentials(deviceCredentialList, string.Empty);
 			}
 			catch (GrpcException)
 			{

@@ -573,7 +573,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.RetentionL
                     }
                     // Sources are saved one after another in selection order.
                     var result = await dataSource.SaveAsync();
-                    ExplicitDialogResult = result.IsSuccess ? ExplicitDialogResult : false;
+                    ExplicitDialogResult = result ? ExplicitDialogResult : false;
                 }
             }
             catch (Exception e)

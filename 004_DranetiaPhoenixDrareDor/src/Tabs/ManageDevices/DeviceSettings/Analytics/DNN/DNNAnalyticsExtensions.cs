@@ -1145,7 +1145,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
             }
         }
 
-        private static Serenity.Enums.AnalyticBehaviorType ToAnalyticBehaviorType(this ObjectShapeType objectShapeType)
+        public static Serenity.Enums.AnalyticBehaviorType ToAnalyticBehaviorType(this ObjectShapeType objectShapeType)
         {
             switch (objectShapeType)
             {
