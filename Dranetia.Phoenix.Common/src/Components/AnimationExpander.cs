@@ -152,5 +152,15 @@ namespace Dranetia.Phoenix.Common.Components
                 .FromProperty(IsExpandedProperty, typeof(Expander))
                 .RemoveValueChanged(this, IsExpandedPropertyChanged);
         }
+
+        /// <summary>Whether the scroll viewer around the content shows its vertical scroll bar, for the template to leave room for it.</summary>
+        public static readonly DependencyProperty ContentComputedVerticalScrollBarVisibilityProperty = DependencyProperty.Register(
+            nameof(ContentComputedVerticalScrollBarVisibility), typeof(Visibility), typeof(AnimationExpander), new PropertyMetadata(Visibility.Collapsed));
+
+        public Visibility ContentComputedVerticalScrollBarVisibility
+        {
+            get => (Visibility)GetValue(ContentComputedVerticalScrollBarVisibilityProperty);
+            set => SetValue(ContentComputedVerticalScrollBarVisibilityProperty, value);
+        }
     }
 }

@@ -120,5 +120,9 @@ namespace Dranetia.Phoenix.Common.Components
                 _showing = false;
             }
         }
+
+        /// <summary>The range's other names: the same properties as <see cref="MinimumProperty"/> and <see cref="MaximumProperty"/>.</summary>
+        public static readonly DependencyProperty MinValueProperty = MinimumProperty;
+        public static readonly DependencyProperty MaxValueProperty = MaximumProperty;
     }
 }

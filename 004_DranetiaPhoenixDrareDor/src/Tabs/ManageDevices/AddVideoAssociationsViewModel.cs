@@ -273,7 +273,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
                             }
                         }
                     }
-                }, embedDataStorageDetails: true, false, DataSourceType.Camera);
+                }, embedDataStorageDetails: true, false, Serenity.Interfaces.DataSourceType.Camera);
 
                 // Without paging, the whole list comes back in the returned result instead.
                 if (!_serClient.IsPagingEnabled)

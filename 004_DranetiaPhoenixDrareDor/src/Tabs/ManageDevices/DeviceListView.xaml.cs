@@ -3,6 +3,7 @@ using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Behaviors;
 using Dranetia.Phoenix.Common.Components.Buttons;
 using Dranetia.Phoenix.Common.Extensions;
+using GridSettings = Dranetia.Phoenix.Common.GridSettings;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DrareDor.Comparers;
@@ -296,7 +297,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
                 if (FocusManager.GetFocusedElement(_window) is DependencyObject element)
                 {
                     //search up the parent chain until we find the device grid
-                    grid = DependencyObjectExtensions.FindVisualParent<DataGrid>(element);
+                    grid = element.FindVisualParent<DataGrid>();
                 }
 
             }

@@ -97,9 +97,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
       IsLoading = true;
       try
       {
-        // Data sources are loaded only when the device already lists some; a null device makes the
-        // condition false instead of throwing.
-        var deviceSettingGroups = (await _configLoader.LoadConfig(new List<ICanConfig> { device }, CancellationToken.None, authorizePtz: false, loadDriver: false, authenticatedOnlyInVxSystem: IsAuthenticatedOnlyInVxSystem, loadDataSources: device?.DataSources.Count > 0)).LoadedConfig.OfType<DeviceSettingGroupModel>().ToList();
+        // The device's settings are read afresh rather than from the cache.
+        var deviceSettingGroups = (await _configLoader.LoadConfig(new List<ICanConfig> { device }, CancellationToken.None, allowCache: false, isLocalNetwork: false, refreshRecorderAssignment: false, isAuthenicatedOnlyInVxSystem: IsAuthenticatedOnlyInVxSystem)).LoadedConfig.OfType<DeviceSettingGroupModel>().ToList();
         SettingGroups = deviceSettingGroups.Copy<IList<DeviceSettingGroupModel>>();
         Reset();
       }

@@ -54,7 +54,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.ButtonTemp
         {
             // Creates a new view model on every conversion, built for the devices selected at the
             // time of the call.
-            return new ButtonTemplateViewModelBase(deviceSetting, standAloneMode: true, GlobalWindowManager, ClientService, selectedDevices);
+            return new ButtonTemplateViewModelBase(deviceSetting, isVisible: true, GlobalWindowManager, ClientService, selectedDevices);
         }
     }
 }

@@ -14,6 +14,7 @@ using Dranetia.Phoenix.DrareDor.Services.ClientServiceRouter;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
 using Dranetia.Serenity.Enums;
 using Analytics = Dranetia.Phoenix.Common.Analytics;
 
