@@ -13,7 +13,6 @@ namespace Dranetia.Phoenix.Common.Dialogs
     public class ConfirmationDialogViewModel : DialogViewModelBase
     {
         private ICloseable _window;
-        private bool? _dialogResult;
         private bool _doNotShowThisWarning;
 
         public ConfirmationDialogViewModel(string title, string message, params DialogButtonModel[] buttons)
@@ -79,15 +78,6 @@ namespace Dranetia.Phoenix.Common.Dialogs
         {
             get { return _doNotShowThisWarning; }
             set { Set(ref _doNotShowThisWarning, value); }
-        }
-
-        /// <summary>
-        /// The result of the button that closed the dialog; null while no button closed it.
-        /// </summary>
-        public bool? DialogResult
-        {
-            get { return _dialogResult; }
-            protected set { Set(ref _dialogResult, value); }
         }
 
         /// <summary>

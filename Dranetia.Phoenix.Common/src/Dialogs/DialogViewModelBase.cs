@@ -73,5 +73,16 @@ namespace Dranetia.Phoenix.Common.Dialogs
         public virtual void OnContentRendered()
         {
         }
+
+        private bool? _dialogResult;
+
+        /// <summary>
+        /// The result of the button that closed the dialog; null while no button closed it.
+        /// </summary>
+        public bool? DialogResult
+        {
+            get { return _dialogResult; }
+            protected set { Set(ref _dialogResult, value); }
+        }
     }
 }

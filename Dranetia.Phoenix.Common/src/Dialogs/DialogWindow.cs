@@ -36,5 +36,8 @@ namespace Dranetia.Phoenix.Common.Dialogs
                 }
             }
         }
+
+        /// <summary>The dialog's view model, when its data context is one.</summary>
+        public DialogViewModelBase ViewModel => DataContext as DialogViewModelBase;
     }
 }
