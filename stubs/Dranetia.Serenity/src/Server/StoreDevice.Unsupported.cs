@@ -23,8 +23,6 @@ namespace Dranetia.Serenity.Server
 
         public System.Collections.Generic.IList<ISerAlarmInput> EmbeddedAlarmInputs { get; set; } = new List<ISerAlarmInput>();
 
-        public System.Collections.Generic.IList<ISerDataSource> EmbeddedDataSources { get; set; } = new List<ISerDataSource>();
-
         public ISerLicense EmbeddedLicense { get; set; }
 
         public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();

@@ -38,6 +38,9 @@ namespace Dranetia.Serenity.Server
 
         public Task<bool> DeleteDeviceAsync() => DeleteAsync();
 
+        /// <summary>The data sources the store holds for this device.</summary>
+        public IList<ISerDataSource> EmbeddedDataSources => Store.DataSources().Where(d => d.DeviceId == Id).Cast<ISerDataSource>().ToList();
+
         internal override bool SaveToStore()
         {
             var changes = new Dictionary<string, object>();

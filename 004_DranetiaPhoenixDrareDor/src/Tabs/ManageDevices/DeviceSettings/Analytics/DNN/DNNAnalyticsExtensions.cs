@@ -635,8 +635,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
             {
                 case CounterAnalyticType.EntryCount:
                     return Draredor.LineCounterType.Unidirectional;
-                case CounterAnalyticType.ExitCount:
-                    return Draredor.LineCounterType.Omnidirectional;
                 case CounterAnalyticType.EntriesExitsCount:
                     return Draredor.LineCounterType.Bidirectional;
                 default:
@@ -650,8 +648,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
             {
                 case Draredor.LineCounterType.Unidirectional:
                     return CounterAnalyticType.EntryCount;
-                case Draredor.LineCounterType.Omnidirectional:
-                    return CounterAnalyticType.ExitCount;
                 case Draredor.LineCounterType.Bidirectional:
                     return CounterAnalyticType.EntriesExitsCount;
                 default:
