@@ -21,38 +21,33 @@ using Dranetia.Phoenix.Shared.Util;
 namespace Dranetia.Phoenix.PluginHost.Host
 {
     /// <summary>
-    /// The client's plug-in factory. It finds the plug-ins installed under Plugins\&lt;Name&gt;\&lt;Name&gt;.dll beside the
-    /// client, starts each instance in its own plug-in host process (PluginHostProcess.exe beside the client) and serves
+    /// The client's plug-in factory. It starts each instance of a plug-in that the discovery service found in its own
+    /// plug-in host process (PluginHostProcess.exe beside the client) and serves
     /// the plug-ins' requests (ContainerStateServiceImpl) on 127.0.0.1, handing each to the assistant of the cell that
     /// started that instance. The process tells its own service's port on its first output line; its later lines pass a
     /// fatal error, a close request or credentials to keep (PluginHostProtocol); its end raises the plug-in's Error.
     /// </summary>
     public class PluginFactory : IPluginFactory, IPluginPairContainer
     {
-        public const string HostProcessName = "PluginHostProcess.exe";
         private const string MapPluginName = "Legacy Mapping";
         private const string StreetMapPluginName = "Street Map";
         private const string VxMapsPluginName = "VxMaps";
 
         private readonly ILogger _logger;
         private readonly ISecurityManager _securityManager;
-        private readonly string _baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-        private readonly ReplaySubject<PluginMetaData> _availablePlugins = new ReplaySubject<PluginMetaData>();
-        private readonly List<PluginMetaData> _found = new List<PluginMetaData>();
+        private readonly IPluginDiscoveryService _discoveryService;
         private readonly ConcurrentDictionary<string, Tuple<PluginModel, IPluginRequestAssistant>> _pairs =
             new ConcurrentDictionary<string, Tuple<PluginModel, IPluginRequestAssistant>>();
         private readonly object _serverLock = new object();
         private Server _server;
         private int _serverPort;
 
-        public PluginFactory(ILogger logger, ISecurityManager securityManager)
+        public PluginFactory(ILogger logger, ISecurityManager securityManager, IPluginDiscoveryService discoveryService)
         {
             _logger = logger;
             _securityManager = securityManager;
-            Task.Run(() => FindPlugins());
+            _discoveryService = discoveryService;
         }
-
-        public IObservable<PluginMetaData> AvailablePlugins => _availablePlugins;
 
         public bool IsMapLoaded => IsRunning(MapPluginName);
 
@@ -62,18 +57,15 @@ namespace Dranetia.Phoenix.PluginHost.Host
 
         public Option<PluginMetaData> Get(string id, string key)
         {
-            lock (_found)
-            {
-                var plugin = _found.FirstOrDefault(p => p.ID == id && p.Key == key);
-                return plugin == null ? Option<PluginMetaData>.None : plugin;
-            }
+            var plugin = _discoveryService.FoundPlugins.FirstOrDefault(p => p.ID == id && p.Key == key);
+            return plugin == null ? Option<PluginMetaData>.None : plugin;
         }
 
         public async Task<PluginModel> CreateNewInstance(int workspaceLayoutID, int outputWindow, BootMode mode, PluginMetaData pluginMetaData,
             string state, IPluginRequestAssistant requestAssistant, CancellationToken cancelToken)
         {
             var instanceId = Guid.NewGuid().ToString("N");
-            var process = StartHost($"--plugin \"{pluginMetaData.AssemblyPath}\" --client 127.0.0.1:{EnsureServer()} --instance {instanceId}");
+            var process = PluginDiscoveryService.StartHost($"--plugin \"{pluginMetaData.AssemblyPath}\" --client 127.0.0.1:{EnsureServer()} --instance {instanceId}");
             string portLine;
             using (cancelToken.Register(() => Kill(process)))
             {
@@ -174,48 +166,6 @@ namespace Dranetia.Phoenix.PluginHost.Host
             {
                 model.RaiseError($"The plug-in host process ended ({process.ExitCode}).");
             }
-        }
-
-        /// <summary>Asks the plug-in host to describe each installed plug-in (it prints one "PLUGIN" line, tab-separated).</summary>
-        private void FindPlugins()
-        {
-            var pluginsDirectory = Path.Combine(_baseDirectory, "Plugins");
-            if (!Directory.Exists(pluginsDirectory)) return;
-            foreach (var directory in Directory.GetDirectories(pluginsDirectory))
-            {
-                var assembly = Path.Combine(directory, Path.GetFileName(directory) + ".dll");
-                if (!File.Exists(assembly)) continue;
-                try
-                {
-                    var process = StartHost($"--describe \"{assembly}\"");
-                    var line = process.StandardOutput.ReadToEnd().Split('\n').FirstOrDefault(l => l.StartsWith(PluginHostProtocol.Plugin));
-                    process.WaitForExit();
-                    if (line == null) continue;
-                    var fields = line.TrimEnd('\r').Split('\t');
-                    var plugin = new PluginMetaData
-                    {
-                        ID = fields[1], Key = fields[2], Name = fields[3], Version = fields[4],
-                        Type = fields[5] == "True" ? PluginType.Overlay : PluginType.Regular,
-                        Description = fields[6], AssemblyPath = assembly
-                    };
-                    lock (_found) _found.Add(plugin);
-                    _availablePlugins.OnNext(plugin);
-                }
-                catch (Exception e)
-                {
-                    _logger.Exception($"Plug-in {assembly} could not be described.", e);
-                }
-            }
-        }
-
-        private Process StartHost(string arguments)
-        {
-            return Process.Start(new ProcessStartInfo(Path.Combine(_baseDirectory, HostProcessName), arguments)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                CreateNoWindow = true
-            });
         }
 
         private static void Kill(Process process)

@@ -8,9 +8,6 @@ namespace Dranetia.Phoenix.PluginHost.Host
     /// <summary>Knows the installed plug-ins and starts each instance in its own plug-in host process.</summary>
     public interface IPluginFactory : IDisposable
     {
-        /// <summary>The installed plug-ins, as they are found.</summary>
-        IObservable<PluginMetaData> AvailablePlugins { get; }
-
         Option<PluginMetaData> Get(string id, string key);
 
         Task<PluginModel> CreateNewInstance(int workspaceLayoutID, int outputWindow, BootMode mode, PluginMetaData pluginMetaData,

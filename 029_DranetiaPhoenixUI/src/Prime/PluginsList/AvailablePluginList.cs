@@ -5,12 +5,12 @@ using Dranetia.Phoenix.PluginHost.Host;
 
 namespace Dranetia.Phoenix.UI.Prime.PluginsList
 {
-    /// <summary>The installed plug-ins, shown in the plug-in lists; the factory adds each as it finds it.</summary>
+    /// <summary>The installed plug-ins, shown in the plug-in lists; the discovery service adds each as it finds it.</summary>
     public class AvailablePluginList
     {
-        public AvailablePluginList(IPluginFactory pluginFactory)
+        public AvailablePluginList(IPluginDiscoveryService discoveryService)
         {
-            pluginFactory.AvailablePlugins.Subscribe(plugin =>
+            discoveryService.AvailablePlugins.Subscribe(plugin =>
             {
                 var dispatcher = Application.Current?.Dispatcher;
                 if (dispatcher == null || dispatcher.CheckAccess()) AvailablePlugins.Add(plugin);
