@@ -483,7 +483,7 @@ namespace Dranetia.Phoenix.UI.Cell.Plugin {
         var listOfCellStartInfo = new List<IHaveCellStartInfo>();
         // Each item is wrapped according to its runtime type. Any start info that is neither a
         // plugin nor a data source throws NotSupportedException before the window is opened.
-        listOfCellStartInfo.AddRange(cellContentToLaunch.Select(x =>
+        listOfCellStartInfo.AddRange(cellContentToLaunch.Select<ICellStartInfo, IHaveCellStartInfo>(x =>
         {
           if (x is IPluginStartInfo) return new HasPluginCellStartInfo(x as IPluginStartInfo);
           if (x is IDataSourceStartInfo) return new HasDatasourceCellStartInfo(x as IDataSourceStartInfo);
