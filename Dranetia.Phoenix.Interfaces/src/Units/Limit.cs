@@ -23,5 +23,10 @@ namespace Dranetia.Phoenix.Common.Units
         public T Min<T>() => (T)Convert.ChangeType(_min, typeof(T), CultureInfo.InvariantCulture);
 
         public T Max<T>() => (T)Convert.ChangeType(_max, typeof(T), CultureInfo.InvariantCulture);
+
+        /// <summary>The range in whole numbers (the joystick limits a plug-in sets).</summary>
+        public int Min() => Min<int>();
+
+        public int Max() => Max<int>();
     }
 }
