@@ -16,7 +16,7 @@ namespace Dranetia.Phoenix.PluginHost.Process
     /// instance header; a fatal error, a close request and credentials to keep go out as lines on standard output.
     /// </summary>
     public class PluginProcessHost : IHost, IOCCHost1, IOCCHostSerenity, IOCCHostJoystick, IOCCHostRegisterForDragDrop,
-        IOCCHostGeneral, IOCCHostLookupDatasourceIDs
+        IOCCHostGeneral, IOCCHostLookupDatasourceIDs, IOCCHostOverlay
     {
         private readonly CallInvoker _client;
         private readonly Metadata _headers;
