@@ -45,6 +45,10 @@ namespace Dranetia.Phoenix.PluginHost.Process
                 WindowStyle = WS_CHILD | WS_VISIBLE
             })
             { RootVisual = _plugin.CreateControl() };
+            if (_plugin is IOCCPluginGeneral general && general.RequiresCredentials && !string.IsNullOrEmpty(request.Credentials))
+            {
+                general.Login(request.Credentials);
+            }
         });
 
         public override async Task<StateReply> GetState(Request request, ServerCallContext context)
@@ -54,6 +58,7 @@ namespace Dranetia.Phoenix.PluginHost.Process
 
         public override Task<Response> Stop(Request request, ServerCallContext context) => OnPlugin(() =>
         {
+            (_plugin as IOCCPluginGeneral)?.Logout();
             _plugin.Shutdown();
             _window?.Dispose();
             _dispatcher.BeginInvokeShutdown(DispatcherPriority.Background);

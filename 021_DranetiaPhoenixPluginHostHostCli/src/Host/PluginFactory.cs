@@ -36,14 +36,17 @@ namespace Dranetia.Phoenix.PluginHost.Host
         private readonly ILogger _logger;
         private readonly ISecurityManager _securityManager;
         private readonly IPluginDiscoveryService _discoveryService;
+        private readonly IPluginCredentialContainer _credentialContainer;
         private readonly ConcurrentDictionary<string, Tuple<PluginModel, IPluginRequestAssistant>> _pairs =
             new ConcurrentDictionary<string, Tuple<PluginModel, IPluginRequestAssistant>>();
         private readonly object _serverLock = new object();
         private Server _server;
         private int _serverPort;
 
-        public PluginFactory(ILogger logger, ISecurityManager securityManager, IPluginDiscoveryService discoveryService)
+        public PluginFactory(ILogger logger, ISecurityManager securityManager, IPluginDiscoveryService discoveryService,
+            IPluginCredentialContainer credentialContainer)
         {
+            _credentialContainer = credentialContainer;
             _logger = logger;
             _securityManager = securityManager;
             _discoveryService = discoveryService;
@@ -87,7 +90,8 @@ namespace Dranetia.Phoenix.PluginHost.Host
                 BaseUri = system?.SerBaseURI ?? string.Empty,
                 AuthToken = system?.SerAuthToken ?? string.Empty,
                 SystemId = system?.ID ?? string.Empty,
-                SystemName = system?.Name ?? string.Empty
+                SystemName = system?.Name ?? string.Empty,
+                Credentials = _credentialContainer.GetSavedPassword(pluginMetaData.PasswordKey).ValueOr(string.Empty)
             };
             var connection = System.Reactive.Disposables.Disposable.Create(() =>
             {
