@@ -2,16 +2,13 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Text;
-using System.Reactive.Subjects;
 using System.Threading;
 using System.Threading.Tasks;
 using Functional.Option;
 using Grpc.Core;
 using Dranetia.Phoenix.Interfaces.Log;
-using Dranetia.Phoenix.Interfaces.Plugins;
 using Dranetia.Phoenix.PluginHost.Host.ClientCommunication;
 using Dranetia.Phoenix.PluginHost.IPC.Services;
 using Dranetia.Phoenix.PluginHost.IPC.Services.ContainerStateService;
@@ -29,6 +26,7 @@ namespace Dranetia.Phoenix.PluginHost.Host
     /// </summary>
     public class PluginFactory : IPluginFactory, IPluginPairContainer
     {
+        // The map plug-ins by name: 027's floor map and 020's VxMaps; no part here is a street map.
         private const string MapPluginName = "Legacy Mapping";
         private const string StreetMapPluginName = "Street Map";
         private const string VxMapsPluginName = "VxMaps";
@@ -72,7 +70,11 @@ namespace Dranetia.Phoenix.PluginHost.Host
             string portLine;
             using (cancelToken.Register(() => Kill(process)))
             {
-                portLine = await process.StandardOutput.ReadLineAsync();
+                // Whatever the plug-in writes while it is created comes before the port.
+                do
+                {
+                    portLine = await process.StandardOutput.ReadLineAsync();
+                } while (portLine != null && !portLine.StartsWith(PluginHostProtocol.Port));
             }
             cancelToken.ThrowIfCancellationRequested();
             if (portLine == null || !portLine.StartsWith(PluginHostProtocol.Port))
