@@ -543,7 +543,7 @@ namespace Dranetia.Phoenix.UI.Cell.Plugin {
     public void ExitJoystickMode() {
       // PTZ is deactivated only when the cell is not selected, so a selected plugin cell keeps
       // joystick control.
-      if (_cell.Status != CellViewModelStatus.Selected)
+      if (!_cell.IsSelected)
           (_cell as PluginCellViewModel)?.DeactivatePtz();
     }
   }
