@@ -128,9 +128,8 @@ namespace Dranetia.Phoenix.DrareDor.Models
 
         public IconTargetType MapIconTargetType
         {
-            // Every type other than AudioInput, including AudioMic and Unknown, is shown with the
-            // audio output icon.
-            get { return (Type == PhoenixAccessPointType.AudioInput ? IconTargetType.AudioInput : IconTargetType.AudioOutput); }
+            // Every type other than a gate or a door with a reader, Unknown included, is shown with the door icon.
+            get { return (Type == PhoenixAccessPointType.Gate ? IconTargetType.Gate : Type == PhoenixAccessPointType.DoorWithReader ? IconTargetType.DoorWithReader : IconTargetType.Door); }
         }
 
         public override PhoenixAccessPointType Type
@@ -209,56 +208,51 @@ namespace Dranetia.Phoenix.DrareDor.Models
         #region Conversions
 
         /// <summary>
-        /// Enabled maps to Online and Disabled to Offline; DoNotUse and any unlisted value map to
-        /// Unknown.
+        /// Active maps to Online and Inactive to Offline; any other value maps to Unknown.
         /// </summary>
         public DeviceState ToDeviceState(Draredor.AccessPoint.Types.State convertFromState)
         {
             var convertToState = DeviceState.Unknown;
             switch (convertFromState)
             {
-                case Draredor.AccessPoint.Types.State.Enabled: convertToState = DeviceState.Online;	break;
-                case Draredor.AccessPoint.Types.State.Disabled: convertToState = DeviceState.Offline; break;
-                case Draredor.AccessPoint.Types.State.DoNotUse: convertToState = DeviceState.Unknown; break;
+                case Draredor.AccessPoint.Types.State.Active: convertToState = DeviceState.Online;	break;
+                case Draredor.AccessPoint.Types.State.Inactive: convertToState = DeviceState.Offline; break;
                 default: convertToState = DeviceState.Unknown;	break;
             }
             return convertToState;
         }
 
         /// <summary>
-        /// Reverse of ToDeviceState. Unknown and unlisted states map to DoNotUse, so a round trip
+        /// Reverse of ToDeviceState. Unknown and unlisted states map to UnknownState, so a round trip
         /// keeps only Online and Offline exactly.
         /// </summary>
         public Draredor.AccessPoint.Types.State FromDeviceState(DeviceState convertFromState)
         {
-            var convertToState = Draredor.AccessPoint.Types.State.DoNotUse;
+            var convertToState = Draredor.AccessPoint.Types.State.UnknownState;
             switch (convertFromState)
             {
-                case DeviceState.Online: convertToState = Draredor.AccessPoint.Types.State.Enabled; break;
-                case DeviceState.Offline: convertToState = Draredor.AccessPoint.Types.State.Disabled; break;
-                case DeviceState.Unknown: convertToState = Draredor.AccessPoint.Types.State.DoNotUse; break;
-                default: convertToState = Draredor.AccessPoint.Types.State.DoNotUse; break;
+                case DeviceState.Online: convertToState = Draredor.AccessPoint.Types.State.Active; break;
+                case DeviceState.Offline: convertToState = Draredor.AccessPoint.Types.State.Inactive; break;
+                default: convertToState = Draredor.AccessPoint.Types.State.UnknownState; break;
             }
             return convertToState;
         }
 
         /// <summary>
-        /// The service's Available maps to Ready and Starting to Queued; all other names match one
-        /// to one. Unlisted values become Unknown.
+        /// The names match one to one; unlisted values become Unknown.
         /// </summary>
         public PhoenixAccessPointStatus ToAccessStatus(Draredor.AccessPoint.Types.Status convertFromStatus)
         {
             var convertToStatus = PhoenixAccessPointStatus.Unknown;
             switch (convertFromStatus)
             {
-                case Draredor.AccessPoint.Types.Status.Available: convertToStatus = PhoenixAccessPointStatus.Ready; break;
-                case Draredor.AccessPoint.Types.Status.Used: convertToStatus = PhoenixAccessPointStatus.Used; break;
+                case Draredor.AccessPoint.Types.Status.Closed: convertToStatus = PhoenixAccessPointStatus.Closed; break;
+                case Draredor.AccessPoint.Types.Status.Faulted: convertToStatus = PhoenixAccessPointStatus.Faulted; break;
+                case Draredor.AccessPoint.Types.Status.Forced: convertToStatus = PhoenixAccessPointStatus.Forced; break;
                 case Draredor.AccessPoint.Types.Status.Locked: convertToStatus = PhoenixAccessPointStatus.Locked; break;
-                case Draredor.AccessPoint.Types.Status.Error: convertToStatus = PhoenixAccessPointStatus.Error; break;
-                case Draredor.AccessPoint.Types.Status.Starting: convertToStatus = PhoenixAccessPointStatus.Queued; break;
-                case Draredor.AccessPoint.Types.Status.Ended: convertToStatus = PhoenixAccessPointStatus.Ended; break;
-                case Draredor.AccessPoint.Types.Status.Suspended: convertToStatus = PhoenixAccessPointStatus.Suspended; break;
-                case Draredor.AccessPoint.Types.Status.Unknown: convertToStatus = PhoenixAccessPointStatus.Unknown; break;
+                case Draredor.AccessPoint.Types.Status.Opened: convertToStatus = PhoenixAccessPointStatus.Opened; break;
+                case Draredor.AccessPoint.Types.Status.Propped: convertToStatus = PhoenixAccessPointStatus.Propped; break;
+                case Draredor.AccessPoint.Types.Status.Unlocked: convertToStatus = PhoenixAccessPointStatus.Unlocked; break;
                 default: convertToStatus = PhoenixAccessPointStatus.Unknown; break;
             }
 
@@ -270,18 +264,17 @@ namespace Dranetia.Phoenix.DrareDor.Models
         /// </summary>
         public Draredor.AccessPoint.Types.Status FromAccessStatus(PhoenixAccessPointStatus convertFromStatus)
         {
-            var convertToStatus = Draredor.AccessPoint.Types.Status.Unknown;
+            var convertToStatus = Draredor.AccessPoint.Types.Status.UnknownStatus;
             switch (convertFromStatus)
             {
-                case PhoenixAccessPointStatus.Ready: convertToStatus = Draredor.AccessPoint.Types.Status.Available; break;
-                case PhoenixAccessPointStatus.Used: convertToStatus = Draredor.AccessPoint.Types.Status.Used; break;
+                case PhoenixAccessPointStatus.Closed: convertToStatus = Draredor.AccessPoint.Types.Status.Closed; break;
+                case PhoenixAccessPointStatus.Faulted: convertToStatus = Draredor.AccessPoint.Types.Status.Faulted; break;
+                case PhoenixAccessPointStatus.Forced: convertToStatus = Draredor.AccessPoint.Types.Status.Forced; break;
                 case PhoenixAccessPointStatus.Locked: convertToStatus = Draredor.AccessPoint.Types.Status.Locked; break;
-                case PhoenixAccessPointStatus.Error: convertToStatus = Draredor.AccessPoint.Types.Status.Error; break;
-                case PhoenixAccessPointStatus.Queued: convertToStatus = Draredor.AccessPoint.Types.Status.Starting; break;
-                case PhoenixAccessPointStatus.Ended: convertToStatus = Draredor.AccessPoint.Types.Status.Ended; break;
-                case PhoenixAccessPointStatus.Suspended: convertToStatus = Draredor.AccessPoint.Types.Status.Suspended; break;
-                case PhoenixAccessPointStatus.Unknown: convertToStatus = Draredor.AccessPoint.Types.Status.Unknown; break;
-                default: convertToStatus = Draredor.AccessPoint.Types.Status.Unknown; break;
+                case PhoenixAccessPointStatus.Opened: convertToStatus = Draredor.AccessPoint.Types.Status.Opened; break;
+                case PhoenixAccessPointStatus.Propped: convertToStatus = Draredor.AccessPoint.Types.Status.Propped; break;
+                case PhoenixAccessPointStatus.Unlocked: convertToStatus = Draredor.AccessPoint.Types.Status.Unlocked; break;
+                default: convertToStatus = Draredor.AccessPoint.Types.Status.UnknownStatus; break;
             }
 
             return convertToStatus;
@@ -295,10 +288,9 @@ namespace Dranetia.Phoenix.DrareDor.Models
             PhoenixAccessPointType convertToType;
             switch (convertFromType)
             {
-                case Draredor.AccessPoint.Types.Type.AudioInput: convertToType = PhoenixAccessPointType.AudioInput; break;
-                case Draredor.AccessPoint.Types.Type.AudioOutput: convertToType = PhoenixAccessPointType.AudioOutput; break;
-                case Draredor.AccessPoint.Types.Type.AudioMic: convertToType = PhoenixAccessPointType.AudioMic; break;
-                case Draredor.AccessPoint.Types.Type.Unknown: convertToType = PhoenixAccessPointType.Unknown; break;
+                case Draredor.AccessPoint.Types.Type.Door: convertToType = PhoenixAccessPointType.Door; break;
+                case Draredor.AccessPoint.Types.Type.DoorWithReader: convertToType = PhoenixAccessPointType.DoorWithReader; break;
+                case Draredor.AccessPoint.Types.Type.Gate: convertToType = PhoenixAccessPointType.Gate; break;
                 default: convertToType = PhoenixAccessPointType.Unknown; break;
             }
 
@@ -306,17 +298,16 @@ namespace Dranetia.Phoenix.DrareDor.Models
         }
 
         /// <summary>
-        /// Exact inverse of ToAccessPointType for the four listed types.
+        /// Exact inverse of ToAccessPointType for the listed types.
         /// </summary>
         public Draredor.AccessPoint.Types.Type FromAccessPointType(PhoenixAccessPointType convertFromType)
         {
             Draredor.AccessPoint.Types.Type convertToType;
             switch (convertFromType)
             {
-                case PhoenixAccessPointType.AudioInput: convertToType = Draredor.AccessPoint.Types.Type.AudioInput; break;
-                case PhoenixAccessPointType.AudioOutput: convertToType = Draredor.AccessPoint.Types.Type.AudioOutput; break;
-                case PhoenixAccessPointType.AudioMic: convertToType = Draredor.AccessPoint.Types.Type.AudioMic; break;
-                case PhoenixAccessPointType.Unknown: convertToType = Draredor.AccessPoint.Types.Type.Unknown; break;
+                case PhoenixAccessPointType.Door: convertToType = Draredor.AccessPoint.Types.Type.Door; break;
+                case PhoenixAccessPointType.DoorWithReader: convertToType = Draredor.AccessPoint.Types.Type.DoorWithReader; break;
+                case PhoenixAccessPointType.Gate: convertToType = Draredor.AccessPoint.Types.Type.Gate; break;
                 default: convertToType = Draredor.AccessPoint.Types.Type.Unknown; break;
             }
 

@@ -54,6 +54,22 @@ namespace Dranetia.Phoenix.DrareDor.Models
             TimeTableId = trigger.TimeTableId;
         }
 
+        /// <summary>
+        /// Takes the values of the server's trigger (after it was added or saved), the id included.
+        /// </summary>
+        public void UpdateModel(ISerScheduleTrigger trigger)
+        {
+            Action = trigger.Action;
+            Event = trigger.Event;
+            EventInactive = trigger.EventInactive;
+            Framerate = trigger.Framerate;
+            Id = trigger.Id;
+            PostTrigger = trigger.PostTrigger;
+            PreTrigger = trigger.PreTrigger;
+            Timeout = trigger.Timeout;
+            TimeTableId = trigger.TimeTableId;
+        }
+
         public bool HasTimeTable(string timeTableId)
         {
             return string.Equals(timeTableId, TimeTableId);

@@ -115,7 +115,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             switch (type)
             {
-                case Draredor.FileInfo.Types.Type.UpdateReport:
+                case Draredor.FileInfo.Types.Type.Update:
                     return FileInfoType.UPDATE;
                 case Draredor.FileInfo.Types.Type.Report:
                     return FileInfoType.REPORT;
@@ -128,7 +128,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             switch (status)
             {
-                case Draredor.FileInfo.Types.Status.Available:
+                case Draredor.FileInfo.Types.Status.Ready:
                     return FileStatus.READY;
                 case Draredor.FileInfo.Types.Status.Generating:
                     return FileStatus.GENERATING;
@@ -144,13 +144,13 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             switch (status)
             {
-                case Draredor.FileInfo.Types.ExportStatus.NotAvailable:
+                case Draredor.FileInfo.Types.ExportStatus.Na:
                     return ExportStatus.NA;
                 case Draredor.FileInfo.Types.ExportStatus.Exporting:
                     return ExportStatus.EXPORTING;
                 case Draredor.FileInfo.Types.ExportStatus.Exported:
                     return ExportStatus.EXPORTED;
-                case Draredor.FileInfo.Types.ExportStatus.Failed:
+                case Draredor.FileInfo.Types.ExportStatus.ExportFailed:
                     return ExportStatus.FAILED;
                 // Unexpected export states are logged and treated as not available.
                 default:
@@ -166,7 +166,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
         private FailureReason GetFailureReason(Draredor.FileInfo.Types.FailureReason reason)
         {
             // Only UNAUTHORIZED is kept; any other reason becomes UNKNOWN.
-            if (reason == Draredor.FileInfo.Types.FailureReason.UNAUTHORIZED)
+            if (reason == Draredor.FileInfo.Types.FailureReason.Unauthorized)
             {
                 return FailureReason.UNAUTHORIZED;
             }

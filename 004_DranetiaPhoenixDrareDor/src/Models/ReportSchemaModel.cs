@@ -200,30 +200,28 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             switch (type)
             {
-                case ReportSchema.Types.Type.CAMERA:
+                case ReportSchema.Types.Type.Camera:
                     return ReportType.CAMERA;
-                case Draredor.ReportSchema.Types.Type.DEVICE:
+                case Draredor.ReportSchema.Types.Type.Device:
                     return ReportType.DEVICE;
-                case ReportSchema.Types.Type.EVENT:
+                case ReportSchema.Types.Type.Event:
                     return ReportType.EVENT;
-                case ReportSchema.Types.Type.STORAGE:
+                case ReportSchema.Types.Type.Storage:
                     return ReportType.STORAGE;
-                case ReportSchema.Types.Type.USER:
+                case ReportSchema.Types.Type.User:
                     return ReportType.USER;
-                case ReportSchema.Types.Type.ROLE:
+                case ReportSchema.Types.Type.Role:
                     return ReportType.ROLE;
-                case ReportSchema.Types.Type.USER_ACTION:
+                case ReportSchema.Types.Type.UserAction:
                     return ReportType.USER_ACTION;
-                case ReportSchema.Types.Type.RECORDING_GAP:
+                case ReportSchema.Types.Type.RecordingGap:
                     return ReportType.RECORDING_GAP;
-                case ReportSchema.Types.Type.CAMERA_ROLE_ACCESS:
+                case ReportSchema.Types.Type.CameraRoleAccess:
                     return ReportType.CAMERA_ROLE_ACCESS;
-                case ReportSchema.Types.Type.SYSTEM_STATUS:
+                case ReportSchema.Types.Type.SystemStatus:
                     return ReportType.SYSTEM_STATUS;
-                case ReportSchema.Types.Type.LINE_COUNT:
+                case ReportSchema.Types.Type.CountingLines:
                     return ReportType.LINE_COUNT;
-                case ReportSchema.Types.Type.LICENSE:
-                    return ReportType.LICENSE;
                 default:
                     return ReportType.NONE;
             }

@@ -224,8 +224,6 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             switch (recurType)
             {
-                case Draredor.ScheduleInfo.Types.RecurType.Daily:
-                    return RecurrenceType.Daily;
                 case Draredor.ScheduleInfo.Types.RecurType.Monthly:
                     return RecurrenceType.Monthly;
                 case Draredor.ScheduleInfo.Types.RecurType.Weekly:

@@ -17,6 +17,7 @@ using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Serenity.Enums;
 using AlarmState = Dranetia.Phoenix.Common.Model.AlarmState;
 using AlarmInputType = Dranetia.Phoenix.Common.Model.AlarmInputType;
+using RelayState = Dranetia.Phoenix.Common.Model.RelayState;
 
 using DeviceState = Dranetia.Phoenix.Common.Model.DeviceState;
 
@@ -197,9 +198,9 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             switch (state)
             {
-                case Draredor.AlarmInput.Types.State.Normal: return AlarmState.Normal;
-                case Draredor.AlarmInput.Types.State.Alarm: return AlarmState.Alarm;
-                // Any Draredor state other than Normal or Alarm, including values added later,
+                case Draredor.AlarmInput.Types.State.Inactive: return AlarmState.Normal;
+                case Draredor.AlarmInput.Types.State.Active: return AlarmState.Alarm;
+                // Any Draredor state other than Inactive (normal) or Active (alarm), including values added later,
                 // becomes Unknown.
                 default: return AlarmState.Unknown;
             }
@@ -209,11 +210,9 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             switch (type)
             {
-                case Draredor.AlarmInput.Types.Type.Supervised: return AlarmInputType.Supervised;
-                case Draredor.AlarmInput.Types.Type.Unsupervised: return AlarmInputType.Unsupervised;
-                case Draredor.AlarmInput.Types.Type.Notset: return AlarmInputType.NotSet;
-                // Values not mapped above fall back to NotSet, the same result as an explicit
-                // Notset.
+                case Draredor.AlarmInput.Types.Type.Alarm: return AlarmInputType.Alarm;
+                case Draredor.AlarmInput.Types.Type.Fire: return AlarmInputType.Fire;
+                // Values not mapped above fall back to NotSet.
                 default: return AlarmInputType.NotSet;
             }
         }
@@ -368,9 +367,9 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             switch (relayState)
             {
-                // The Draredor Normal state counts as Low.
-                case Draredor.RelayOutput.Types.State.Normal: return RelayState.Low;
-                case Draredor.RelayOutput.Types.State.High: return RelayState.High;
+                // The Draredor Inactive state counts as Low.
+                case Draredor.RelayOutput.Types.State.Inactive: return RelayState.Low;
+                case Draredor.RelayOutput.Types.State.Active: return RelayState.High;
                 default: return RelayState.Unknown;
             }
         }

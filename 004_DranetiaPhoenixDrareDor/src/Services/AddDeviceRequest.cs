@@ -9,7 +9,9 @@ namespace Dranetia.Phoenix.DrareDor.Services
     {
         ADDED,
         DUPLICATE,
-        NOT_FOUND
+        NOT_FOUND,
+        SERVER_ERROR,
+        SOCKET_TIMEOUT
     }
 
     public static class DeviceSettingsStrings

@@ -75,8 +75,8 @@ namespace Dranetia.Phoenix.DrareDor.Services
         public bool IsExpandedEventsLeftPanel { get => _state.IsExpandedEventsLeftPanel; set => _state.IsExpandedEventsLeftPanel = value; }
         public bool IsExpandedLicenseDetailPanel { get => _state.IsExpandedLicenseDetailPanel; set => _state.IsExpandedLicenseDetailPanel = value; }
 
-        public string DefaultWorkstationUsername => Settings.Default.Username;
-        public string DefaultWorkstationPassword => Settings.Default.Password;
+        public string DefaultWorkstationUsername => Properties.Settings.Default.Username;
+        public string DefaultWorkstationPassword => Properties.Settings.Default.Password;
 
         // The saved tunables count when set (above zero); otherwise the defaults hold.
         public TimeSpan DeviceSettingsCacheTime => TimeSpan.FromMinutes(_state.DeviceSettingsCacheTime > 0 ? _state.DeviceSettingsCacheTime : DefaultCacheMinutes);

@@ -361,12 +361,12 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     // and the server decides what that means.
                     if(isUpnpSelected)
                     {
-                        request.Protocol.Add(Draredor.SearchProtocol.Types.Type.Upnp);
+                        request.Protocol.Add(Draredor.SearchProtocol.Types.Type.Ssdp);
                     }
 
                     if(isOnvifSelected)
                     {
-                        request.Protocol.Add(Draredor.SearchProtocol.Types.Type.Onvif);
+                        request.Protocol.Add(Draredor.SearchProtocol.Types.Type.Wsdiscovery);
                     }
 
                     var reply = _serviceClient.Discover(request);
@@ -1226,7 +1226,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             {
                 var result = await _serviceClient.SaveAnalyticRulesAsync(response);
                 // Any status other than Fail counts as saved.
-                if (result.Status == Draredor.GenericResponseStatus.Fail)
+                if (result.Status == Draredor.GenericResponseStatus.Error)
                 {
                     Log.Warn("Unable to save DNN analytic session - look at toolbox server logs for more details.");
                 }
@@ -1257,9 +1257,9 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 // NotSupported throws ActionNotSupportedException, and any other non-success
                 // status throws GrpcException. Neither is an RpcException, so both reach the
                 // caller directly.
-                if (response.Status != Draredor.GenericResponseStatus.Success)
+                if (response.Status != Draredor.GenericResponseStatus.Ok)
                 {
-                    if (response.Status == Draredor.GenericResponseStatus.NotSupported)
+                    if (response.Status == Draredor.GenericResponseStatus.Unsupported)
                     {
                         throw new ActionNotSupportedException("Not a PTZ device");
                     }
@@ -1289,7 +1289,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             {
                 var request = new Draredor.TriggerPtzPresetRequest { DeviceId = deviceId , AuthToken = UserAuthToken, PresetToken = presetId};
                 var response = await _serviceClient.TriggerPtzPresetAsync(request);
-                return response.Status == Draredor.GenericResponseStatus.Success;
+                return response.Status == Draredor.GenericResponseStatus.Ok;
             }
             catch (RpcException ex)
             {
@@ -1308,7 +1308,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             {
                 var request = new Draredor.CreatePtzPresetRequest { DeviceId = deviceId, AuthToken = UserAuthToken };
                 var response = await _serviceClient.CreatePtzPresetAsync(request);
-                return response.Status == Draredor.GenericResponseStatus.Success;
+                return response.Status == Draredor.GenericResponseStatus.Ok;
             }
             catch (RpcException ex)
             {
@@ -1682,31 +1682,31 @@ namespace Dranetia.Phoenix.DrareDor.Services
             switch (type)
             {
                 case ReportType.CAMERA:
-                    return Draredor.ReportSchema.Types.Type.CameraStatus;
+                    return Draredor.ReportSchema.Types.Type.Camera;
                 case ReportType.DEVICE:
-                    return Draredor.ReportSchema.Types.Type.DeviceStatus;
+                    return Draredor.ReportSchema.Types.Type.Device;
                 case ReportType.EVENT:
                     return Draredor.ReportSchema.Types.Type.Event;
                 case ReportType.STORAGE:
-                    return Draredor.ReportSchema.Types.Type.StorageStatus;
+                    return Draredor.ReportSchema.Types.Type.Storage;
                 case ReportType.USER:
-                    return Draredor.ReportSchema.Types.Type.LoggedInUsers;
+                    return Draredor.ReportSchema.Types.Type.User;
                 case ReportType.ROLE:
-                    return Draredor.ReportSchema.Types.Type.RoleAccess;
+                    return Draredor.ReportSchema.Types.Type.Role;
                 case ReportType.USER_ACTION:
-                    return Draredor.ReportSchema.Types.Type.UserAccess;
+                    return Draredor.ReportSchema.Types.Type.UserAction;
                 case ReportType.RECORDING_GAP:
                     return Draredor.ReportSchema.Types.Type.RecordingGap;
                 case ReportType.CAMERA_ROLE_ACCESS:
-                    return Draredor.ReportSchema.Types.Type.UserCameraRoleAccess;
+                    return Draredor.ReportSchema.Types.Type.CameraRoleAccess;
                 case ReportType.SYSTEM_STATUS:
                     return Draredor.ReportSchema.Types.Type.SystemStatus;
                 case ReportType.LINE_COUNT:
-                    return Draredor.ReportSchema.Types.Type.CountingLine;
+                    return Draredor.ReportSchema.Types.Type.CountingLines;
             }
 
             // Unmapped report types fall back to CameraStatus.
-            return Draredor.ReportSchema.Types.Type.CameraStatus;
+            return Draredor.ReportSchema.Types.Type.Camera;
         }
 
         private Draredor.ReportFilter.Types.DataFilterType GetDataTypeFilter(DataTypeFilter filterType)
@@ -1714,9 +1714,9 @@ namespace Dranetia.Phoenix.DrareDor.Services
             switch (filterType)
             {
                 case DataTypeFilter.DATASOURCE:
-                    return Draredor.ReportFilter.Types.DataFilterType.Datasource;
+                    return Draredor.ReportFilter.Types.DataFilterType.DataSource;
                 case DataTypeFilter.DATASTORAGE:
-                    return Draredor.ReportFilter.Types.DataFilterType.Datastorage;
+                    return Draredor.ReportFilter.Types.DataFilterType.DataStorage;
                 case DataTypeFilter.DEVICE:
                     return Draredor.ReportFilter.Types.DataFilterType.Device;
                 case DataTypeFilter.SITUATION:
@@ -1745,15 +1745,11 @@ namespace Dranetia.Phoenix.DrareDor.Services
         {
             switch (recurType)
             {
-                case RecurrenceType.None:
-                    return Draredor.ScheduleInfo.Types.RecurType.None;
                 case RecurrenceType.Weekly:
                     return Draredor.ScheduleInfo.Types.RecurType.Weekly;
-                case RecurrenceType.Daily:
-                    return Draredor.ScheduleInfo.Types.RecurType.Daily;
             }
-            // Unmapped recurrence types are sent as None.
-            return Draredor.ScheduleInfo.Types.RecurType.None;
+            // Unmapped recurrence types (None, Daily) are sent as the zero value of the wire enum.
+            return default(Draredor.ScheduleInfo.Types.RecurType);
         }
 
         #endregion
@@ -2300,7 +2296,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 IsReadOnly = schema.AccessType == pbcst.AccessType.ReadOnly,
                 IsReadWrite = schema.AccessType == pbcst.AccessType.ReadWrite,
                 IsWriteOnly = schema.AccessType == pbcst.AccessType.WriteOnly,
-                IsNormal = schema.Type == pbcst.Type.String,
+                IsNormal = schema.Type == pbcst.Type.Normal,
                 IsPassword = schema.Type == pbcst.Type.Password,
                 IsConfirm = schema.Confirm,
                 IsRequired = schema.Require,
@@ -2341,7 +2337,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
         {
             switch (configSetting.Schema.Type)
             {
-                case pbcst.Type.String:
+                case pbcst.Type.Normal:
                     // For string-typed schemas the real type comes from which value field is set.
                     // A string with a list of allowed values becomes a SELECTION.
                     switch (configSetting.ValueCase)
@@ -2362,7 +2358,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     }
                 case pbcst.Type.Password:
                     return SchemaDataType.PASSWORD;
-                case pbcst.Type.File:
+                case pbcst.Type.FileId:
                     return SchemaDataType.FILE_ID;
                 case pbcst.Type.Command:
                     return SchemaDataType.COMMAND;

@@ -108,7 +108,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 {
                     // The delete call's false result is reported as FAILED, while an empty or null
                     // lookup is reported as NOT_FOUND.
-                    return await response[0].DeleteDeviceAsync() ? DeleteSerDeviceResponseType.SUCCESS :  DeleteSerDeviceResponseType.FAILED;
+                    return await response[0].DeleteDeviceAsync() ? DeleteSerDeviceResponseType.DELETED :  DeleteSerDeviceResponseType.FAILED;
                 }
                 else
                 {

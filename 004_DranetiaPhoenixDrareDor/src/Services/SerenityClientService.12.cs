@@ -310,7 +310,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                             Password = password
                         });
 
-                        response.Response = result.IsSuccess ? AuthenticateDeviceResponseType.SUCCESS : AuthenticateDeviceResponseType.FAILED;
+                        response.Response = result.IsSuccess ? AuthenticateDeviceResponseType.AUTHORIZED : AuthenticateDeviceResponseType.FAILED;
                     }
                     else
                     {
@@ -344,7 +344,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                         var result = await device.SaveAsync();
 
-                        response.Response = result ? AuthenticateDeviceResponseType.SUCCESS : AuthenticateDeviceResponseType.FAILED;
+                        response.Response = result ? AuthenticateDeviceResponseType.AUTHORIZED : AuthenticateDeviceResponseType.FAILED;
                     }
                 }
                 catch (Exception e)

@@ -632,7 +632,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     if (schedule != null && schedule.Schedules.Count > 0)
                     {
                         Log.Error($"Reason: Schedule {newSchedule.Name} already exists in the Vx System {_siteManager.SelectedSite.Address}");
-                        return AddScheduleResponseType.NAME_EXISTS;
+                        return AddScheduleResponseType.DUPLICATE;
 
                     }
 
@@ -669,7 +669,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 {
                     Log.Error($"Reason:Failed to add Schedule since User has no permission {_siteManager.SelectedSite.Address}", e);
 
-                    return AddScheduleResponseType.PERMISSION_MISSING;
+                    return AddScheduleResponseType.FAILED;
                 }
 
             }

@@ -514,7 +514,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                 taskMap.ForEach((deviceId, result) =>
                 {
-                    if (result.Result != DeleteSerDeviceResponseType.Success)
+                    if (result.Result != DeleteSerDeviceResponseType.DELETED)
                     {
                         failedIds.Add(deviceId);
                         Log.Debug($"Failed to delete the device {deviceId}");

@@ -11,5 +11,41 @@ namespace Dranetia.Phoenix.Common.Dialogs
         {
             WindowStyle = WindowStyle.ToolWindow;
         }
+
+        public static readonly DependencyProperty HeaderTextProperty =
+            DependencyProperty.Register(nameof(HeaderText), typeof(string), typeof(HighVisibilityDialog), new PropertyMetadata(null, OnHeaderChanged));
+
+        public static readonly DependencyProperty HeaderTextEmphasisProperty =
+            DependencyProperty.Register(nameof(HeaderTextEmphasis), typeof(string), typeof(HighVisibilityDialog), new PropertyMetadata(null, OnHeaderChanged));
+
+        public static readonly DependencyProperty HeaderMessageProperty =
+            DependencyProperty.Register(nameof(HeaderMessage), typeof(string), typeof(HighVisibilityDialog));
+
+        /// <summary>The dialog's heading; with <see cref="HeaderTextEmphasis"/> it also makes the window title.</summary>
+        public string HeaderText
+        {
+            get => (string)GetValue(HeaderTextProperty);
+            set => SetValue(HeaderTextProperty, value);
+        }
+
+        /// <summary>The part of the heading shown in bold after it (e.g. the name of the item edited).</summary>
+        public string HeaderTextEmphasis
+        {
+            get => (string)GetValue(HeaderTextEmphasisProperty);
+            set => SetValue(HeaderTextEmphasisProperty, value);
+        }
+
+        /// <summary>A line shown under the heading.</summary>
+        public string HeaderMessage
+        {
+            get => (string)GetValue(HeaderMessageProperty);
+            set => SetValue(HeaderMessageProperty, value);
+        }
+
+        private static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var dialog = (HighVisibilityDialog)d;
+            dialog.Title = string.IsNullOrEmpty(dialog.HeaderTextEmphasis) ? dialog.HeaderText : dialog.HeaderText + " " + dialog.HeaderTextEmphasis;
+        }
     }
 }

@@ -8,9 +8,10 @@ namespace Dranetia.Phoenix.Common.Model
     public class AccessPointModel : SeObservableObject
     {
         private string _iD;
-        private string _name;
-        private AccessStatus _state;
-        private AccessPointType _type;
+        protected string _name;
+        private DeviceState _state;
+        protected AccessPointType _type;
+        private List<AccessStatus> _status;
 
         public virtual string ID
         {
@@ -24,10 +25,16 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _name, value);
         }
 
-        public virtual AccessStatus State
+        public virtual DeviceState State
         {
             get => _state;
             set => Set(ref _state, value);
+        }
+
+        public virtual List<AccessStatus> Status
+        {
+            get => _status;
+            set => Set(ref _status, value);
         }
 
         public virtual AccessPointType Type

@@ -9,7 +9,7 @@ namespace Dranetia.Phoenix.Common.Model
     {
         private bool _enabled;
         private string _serverName;
-        private string _serverPort;
+        private int _serverPort;
         private bool _serverTlsEnabled;
         private bool _isServerTlsEnabled;
         private string _baseDn;
@@ -37,7 +37,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _serverName, value);
         }
 
-        public virtual string ServerPort
+        public virtual int ServerPort
         {
             get => _serverPort;
             set => Set(ref _serverPort, value);
@@ -132,7 +132,7 @@ namespace Dranetia.Phoenix.Common.Model
         {
             Enabled = false;
             ServerName = null;
-            ServerPort = null;
+            ServerPort = 0;
             ServerTlsEnabled = false;
             IsServerTlsEnabled = false;
             BaseDn = null;
@@ -148,5 +148,34 @@ namespace Dranetia.Phoenix.Common.Model
             IsSingleSignOnEnabled = false;
             ActiveDirectoryDomain = null;
         }
+
+        public LdapModel()
+        {
+        }
+
+        /// <summary>A copy of every setting of <paramref name="other"/>.</summary>
+        public LdapModel(LdapModel other)
+        {
+            _enabled = other._enabled;
+            _serverName = other._serverName;
+            _serverPort = other._serverPort;
+            _serverTlsEnabled = other._serverTlsEnabled;
+            _isServerTlsEnabled = other._isServerTlsEnabled;
+            _baseDn = other._baseDn;
+            _searchDn = other._searchDn;
+            _searchDnPassword = other._searchDnPassword;
+            _bindPassword = other._bindPassword;
+            _searchAttributes = other._searchAttributes;
+            _objectClasses = other._objectClasses;
+            _vxRootDn = other._vxRootDn;
+            _vxSystemDn = other._vxSystemDn;
+            _ldapUsersAndRoles = other._ldapUsersAndRoles;
+            _twoStageBinding = other._twoStageBinding;
+            _isSingleSignOnEnabled = other._isSingleSignOnEnabled;
+            _activeDirectoryDomain = other._activeDirectoryDomain;
+        }
+
+        /// <summary>A copy of every setting (without the original's listeners).</summary>
+        public LdapModel Clone() => new LdapModel(this);
     }
 }

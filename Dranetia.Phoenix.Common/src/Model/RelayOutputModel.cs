@@ -11,7 +11,7 @@ namespace Dranetia.Phoenix.Common.Model
         private string _name;
         private string _description;
         private bool _enabled;
-        private string _state;
+        private RelayState _state;
 
         public virtual string Id
         {
@@ -37,7 +37,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _enabled, value);
         }
 
-        public virtual string State
+        public virtual RelayState State
         {
             get => _state;
             set => Set(ref _state, value);

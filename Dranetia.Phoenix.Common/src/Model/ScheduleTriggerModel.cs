@@ -63,5 +63,14 @@ namespace Dranetia.Phoenix.Common.Model
             get => _timeTableId;
             set => Set(ref _timeTableId, value);
         }
+
+        private Dranetia.Serenity.Interfaces.RecordFramerate _framerate;
+
+        /// <summary>The frame rate the trigger records at.</summary>
+        public virtual Dranetia.Serenity.Interfaces.RecordFramerate Framerate
+        {
+            get => _framerate;
+            set => Set(ref _framerate, value);
+        }
     }
 }

@@ -105,5 +105,7 @@ namespace Dranetia.Phoenix.Common.Threading
                 UnderlyingDispatcher.BeginInvoke(action);
             }
         }
+
+        public T Dispatch<T>(Func<T> func) => Invoke(func);
     }
 }

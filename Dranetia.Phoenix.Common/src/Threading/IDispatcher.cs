@@ -36,5 +36,8 @@ namespace Dranetia.Phoenix.Common.Threading
         Task<T> InvokeAsync<T>(Func<T> func, DispatcherPriority priority);
 
         void BeginInvoke(Action action);
+
+        /// <summary>Runs the function on the UI thread (at once when already there) and returns its result.</summary>
+        T Dispatch<T>(Func<T> func);
     }
 }

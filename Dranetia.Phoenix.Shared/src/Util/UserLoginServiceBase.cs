@@ -22,6 +22,9 @@ namespace Dranetia.Phoenix.Shared.Util
         public bool HasWarned { get; set; }
 
         public SystemModel SystemModel { get; set; }
+
+        /// <summary>The user's answer to the warning (true, go on, until the user refuses).</summary>
+        public bool Result { get; set; } = true;
     }
 
     /// <summary>
@@ -29,7 +32,7 @@ namespace Dranetia.Phoenix.Shared.Util
     /// one, and for a server whose certificate is not trusted asks the user once (when that server's settings
     /// ask for the warning) whether to go on.
     /// </summary>
-    public abstract class UserLoginServiceBase
+    public abstract class UserLoginServiceBase : Dranetia.Phoenix.Common.ViewModel.SeObservableObject
     {
         protected UserLoginServiceBase()
         {
@@ -93,7 +96,23 @@ namespace Dranetia.Phoenix.Shared.Util
             }
 
             check.Value.Value.HasWarned = true;
-            return CanProceedInsecureConnection(check.Value.Key);
+            return check.Value.Value.Result = CanProceedInsecureConnection(check.Value.Key);
+        }
+
+        /// <summary>The user's answer to the last warning about this server; true when none was refused.</summary>
+        protected bool CheckInsecureWarningResult(string serverAddress)
+        {
+            return serverAddress == null || !SystemsCertificateCheck.TryGetValue(serverAddress, out var check) || check.Result;
+        }
+
+        /// <summary>Forgets the answer about this server, so that its next insecure connection warns again.</summary>
+        protected void Refresh(string serverAddress)
+        {
+            if (serverAddress != null && SystemsCertificateCheck.TryGetValue(serverAddress, out var check))
+            {
+                check.HasWarned = false;
+                check.Result = true;
+            }
         }
 
         private System.Collections.Generic.KeyValuePair<string, CertificateCheck>? FindCheck(Uri uri)

@@ -98,7 +98,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
 
                 // Name and type become writable only when the point reports CanEdit. Otherwise
                 // they get Unknown access.
-                var accessType = accessPoint.CanEdit ? GetAccessType(Draredor.ConfigSchema.Types.AccessType.Write) : Draredor.ConfigSchema.Types.AccessType.Unknown;
+                var accessType = accessPoint.CanEdit ? GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadWrite) : Draredor.ConfigSchema.Types.AccessType.ReadOnly;
                 var accessPointStateSetting = new Draredor.ConfigSetting
                 {
                     Id = GetSettingId(accessPoint.ID, AccessPointSettingEnum.STATE),

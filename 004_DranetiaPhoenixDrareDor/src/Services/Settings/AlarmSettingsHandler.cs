@@ -116,7 +116,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                                         Name = PhoenixStrings.DeviceSettingsLabelState,
                                         GroupName = groupName,
                                         ValueString = GetAlarmStateString(alarm.State),
-                                        Schema = new Draredor.ConfigSchema { AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.Unknown) }
+                                        Schema = new Draredor.ConfigSchema { AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadOnly) }
                                    };
                 alarmSetting.ChildSetting.Add(stateSetting);
 
@@ -129,7 +129,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                                      GroupName = groupName,
                                      Schema = new Draredor.ConfigSchema 
                                      { 
-                                         AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.Write), 
+                                         AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadWrite), 
                                          DefaultValueString = alarm.Name ?? alarm.Id,
                                          MultipleDeviceSelectionSupported = true
                                      },
@@ -146,7 +146,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                                              GroupName = groupName,
                                              Schema = new Draredor.ConfigSchema 
                                              { 
-                                                 AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.Write),
+                                                 AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadWrite),
                                                  MultipleDeviceSelectionSupported = true,
                                              },
                                              ValueString = alarm.Description ?? string.Empty
@@ -163,7 +163,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                                              ValueString = alarm.Id,
                                              Schema = new Draredor.ConfigSchema
                                              {
-                                                 AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.Unknown)
+                                                 AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadOnly)
                                              }
                                          };
                 alarmSetting.ChildSetting.Add(guidSetting);
@@ -178,7 +178,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                                  ValueString = GetAlarmTypeString(alarm.AlarmType),
                                  Schema = new Draredor.ConfigSchema
                                  {
-                                    AccessType = Draredor.ConfigSchema.Types.AccessType.Write,
+                                    AccessType = Draredor.ConfigSchema.Types.AccessType.ReadWrite,
                                     DefaultValueString = GetAlarmTypeString(alarm.AlarmType),
                                     MultipleDeviceSelectionSupported = true
                                  }

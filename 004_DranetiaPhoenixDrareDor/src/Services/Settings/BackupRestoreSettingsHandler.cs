@@ -54,7 +54,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     Name = subGroupName,
                     Schema = new Draredor.ConfigSchema
                     {
-                        AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.ViewOnly)
+                        AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadOnly)
                     }
                 };
 
@@ -67,8 +67,8 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     Name = PhoenixStrings.DeviceSettingsBackupRestoreLabelEBackup,
                     Schema = new Draredor.ConfigSchema
                     {
-                        Type = Draredor.ConfigSchema.Types.Type.BtnActiondlg,
-                        AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.NotRestricted)
+                        Type = Draredor.ConfigSchema.Types.Type.Command,
+                        AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadWrite)
                     }
                 });
 
@@ -81,10 +81,10 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     Name = PhoenixStrings.DeviceSettingsBackupRestoreLabelRestore,
                     Schema = new Draredor.ConfigSchema
                     {
-                        Type = Draredor.ConfigSchema.Types.Type.BtnActiondlg,
+                        Type = Draredor.ConfigSchema.Types.Type.Command,
                         DefaultValueString = PhoenixStrings.SettingsBackupFileFilter,
                         MultipleDeviceSelectionSupported = false,
-                        AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.NotRestricted)
+                        AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadWrite)
                     }
                 });
 

@@ -414,7 +414,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                 {
                     var groupName = PhoenixStrings.DeviceSettingsCameraConfigEncoderPtzGroupLabel;
                     var device = new ConfigSetting { Id = HostId + "PTZ", HostId = HostId, Name = groupName, GroupName = groupName };
-                    var settingsAccessType = GetAccessType(AccessType.Rw);
+                    var settingsAccessType = GetAccessType(AccessType.ReadWrite);
                     // Only a protocol that is present and is a PtzControlProtocol gets the
                     // enabled/protocol pair. Otherwise the PTZ group is still returned, but empty.
                     if (ptzConfig.Protocol is PtzControlProtocol protocol)
@@ -480,7 +480,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                         GroupName = PhoenixStrings.DeviceSettingsVideoConfigGroupName
                     };
 
-                    var settingsAccessType = GetAccessType(AccessType.Rw);
+                    var settingsAccessType = GetAccessType(AccessType.ReadWrite);
                     // Enabled is derived from the level: anything but Off counts as enabled.
                     var enabled = BuildConfigSetting(smartCompression.Level != SmartCompressionLevel.Off, null, PhoenixStrings.DeviceSettingsSmartCompressionEnabled, CameraSettingType.SMART_COMPRESSION_ENABLED, settingsAccessType);
                     device.ChildSetting.Add(enabled);

@@ -100,7 +100,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
         {
             // When the host state is exactly "Offline", every setting is marked Ignore regardless
             // of the requested access type.
-            return HostState == "Offline" ? AccessType.Ignore : accessType;
+            return HostState == "Offline" ? AccessType.ReadOnly : accessType;
         }
 
         /// <summary>

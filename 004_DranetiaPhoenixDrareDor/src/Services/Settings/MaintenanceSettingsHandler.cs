@@ -40,7 +40,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     HostId = HostId,
                     GroupName = PhoenixStrings.DeviceSettingsSystemGroupName,
                     Name = mainGroupName,
-                    Schema = new ConfigSchema { AccessType = GetAccessType(AccessType.Ignore) },
+                    Schema = new ConfigSchema { AccessType = GetAccessType(AccessType.ReadOnly) },
                 };
                 // Reboot is a confirm-first RPC command, so the user must confirm before it is
                 // sent.
@@ -52,9 +52,9 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     Name = PhoenixStrings.DeviceSettingsMaintenanceLabelReboot,
                     Schema = new ConfigSchema
                     {
-                        Type = ConfigSchema.Types.Type.Custom1,
+                        Type = ConfigSchema.Types.Type.Command,
                         Confirm = true,
-                        AccessType = GetAccessType(AccessType.RpcCmd)
+                        AccessType = GetAccessType(AccessType.ReadWrite)
                     },
                 });
 

@@ -99,7 +99,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     GroupName = groupName,
                     Schema = new ConfigSchema
                     {
-                        AccessType = GetAccessType(AccessType.Rw)
+                        AccessType = GetAccessType(AccessType.ReadWrite)
                     },
                     ValueString = relay.Enabled ? PhoenixStrings.DeviceSettingsRelaysStatusEnabled : PhoenixStrings.DeviceSettingsRelaysStatusDisabled
                 };
@@ -126,8 +126,8 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     Schema = new ConfigSchema
                     {
                         // Settings as ConfigCmd fail with Dranetia.Phoenix.DrareDor.Services.GrpcClientService.GrpcRequestFailedException: Unknown type ConfigCmd
-                        Type = ConfigSchema.Types.Type.Custom1,
-                        AccessType = GetAccessType(AccessType.Rw),
+                        Type = ConfigSchema.Types.Type.Command,
+                        AccessType = GetAccessType(AccessType.ReadWrite),
                         MultipleDeviceSelectionSupported = true
                     }
                 };
@@ -142,8 +142,8 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     Schema = new ConfigSchema
                     {
                         // Settings as ConfigCmd fail with Dranetia.Phoenix.DrareDor.Services.GrpcClientService.GrpcRequestFailedException: Unknown type ConfigCmd
-                        Type = ConfigSchema.Types.Type.Custom1,
-                        AccessType = GetAccessType(AccessType.Rw),
+                        Type = ConfigSchema.Types.Type.Command,
+                        AccessType = GetAccessType(AccessType.ReadWrite),
                         MultipleDeviceSelectionSupported = true
                     }
                 };
@@ -157,7 +157,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     GroupName = groupName,
                     Schema = new ConfigSchema
                     {
-                        AccessType = GetAccessType(AccessType.Rw),
+                        AccessType = GetAccessType(AccessType.ReadWrite),
                         // Sdk gets out of memory exceptions if the name is empty.
                         DefaultValueString = !relay.Name.IsNullOrWhitespace() ? relay.Name : relay.Id
                     },
@@ -171,7 +171,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     HostId = relay.Id,
                     Name = PhoenixStrings.DeviceSettingsLabelDescription,
                     GroupName = groupName,
-                    Schema = new ConfigSchema { AccessType = GetAccessType(AccessType.Rw) },
+                    Schema = new ConfigSchema { AccessType = GetAccessType(AccessType.ReadWrite) },
                     ValueString = relay.Description
                 };
                 configGroup.ChildSetting.Add(descriptionSetting);

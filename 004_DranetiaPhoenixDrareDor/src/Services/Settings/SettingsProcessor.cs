@@ -379,7 +379,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     Name = groupName,
                     Schema = new ConfigSchema
                     {
-                        AccessType = GetAccessType(ConfigSchema.Types.AccessType.Unknown)
+                        AccessType = GetAccessType(ConfigSchema.Types.AccessType.ReadOnly)
                     }
                 };
 
@@ -392,8 +392,8 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     ValueString = HostInfo.HostDevice.Version,
                     Schema = new ConfigSchema
                     {
-                        Type = ConfigSchema.Types.Type.String,
-                        AccessType = GetAccessType(ConfigSchema.Types.AccessType.Unknown)
+                        Type = ConfigSchema.Types.Type.Normal,
+                        AccessType = GetAccessType(ConfigSchema.Types.AccessType.ReadOnly)
                     }
                 });
 
@@ -406,8 +406,8 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     Name = Dranetia.Phoenix.Common.Resources.PhoenixStrings.DeviceSettingsSoftwareSettingsUpdateFirmwareLabel,
                     Schema = new ConfigSchema
                     {
-                        Type = ConfigSchema.Types.Type.File,
-                        AccessType = GetAccessType(ConfigSchema.Types.AccessType.Rw),
+                        Type = ConfigSchema.Types.Type.FileId,
+                        AccessType = GetAccessType(ConfigSchema.Types.AccessType.ReadWrite),
                         MultipleDeviceSelectionSupported = true
                     }
                 });

@@ -388,7 +388,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                 // The stream node id is the datasource id joined directly to the ordinal, e.g.
                 // "ds1Primary". It has no '|' separators, so the id parser can never read it.
                 var settingId = string.Format("{0}{1}", dataSourceId, videoEncoding.Stream);
-                AccessType accessType = GetAccessType(AccessType.Writable);
+                AccessType accessType = GetAccessType(AccessType.ReadWrite);
 
                 //Encoding
                 string encodingString = videoEncoding.Format.ToString();

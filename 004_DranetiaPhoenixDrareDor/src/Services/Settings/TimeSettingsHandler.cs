@@ -7,6 +7,7 @@ using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
+using static Draredor.ConfigSchema.Types.AccessType;
 
 
 namespace Dranetia.Phoenix.DrareDor.Services.Settings
@@ -93,7 +94,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     GroupName = TIME_SERVER_TYPE_LABEL,
                     Schema = new Draredor.ConfigSchema
                     {
-                        Type = STRING,
+                        Type = Draredor.ConfigSchema.Types.Type.Normal,
                         Require = true,
                         AccessType = GetAccessType(access),
                         ForParentValueString = PhoenixStrings.DeviceSettingsTimeSettingsServerTypeNtp,
@@ -110,7 +111,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     GroupName = TIME_SERVER_TYPE_LABEL,
                     Schema = new Draredor.ConfigSchema
                     {
-                        Type = DATETIME,
+                        Type = Draredor.ConfigSchema.Types.Type.Time,
                         AccessType = GetAccessType(access),
                         ForParentValueString = PhoenixStrings.DeviceSettingsTimeSettingsServerTypeManual
                     },

@@ -101,7 +101,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                             Schema = new ConfigSchema()
                             {
                                 Type = ConfigSchema.Types.Type.Password,
-                                AccessType = GetAccessType(supportsPasswordManagement ? ConfigSchema.Types.AccessType.Write : ConfigSchema.Types.AccessType.Readable),
+                                AccessType = GetAccessType(supportsPasswordManagement ? ConfigSchema.Types.AccessType.ReadWrite : ConfigSchema.Types.AccessType.ReadOnly),
                                 Confirm = true
                             }
                         });
@@ -119,7 +119,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                             GroupName = authGroupName,
                             Schema = new ConfigSchema()
                             {
-                                AccessType = GetAccessType(ConfigSchema.Types.AccessType.Write)
+                                AccessType = GetAccessType(ConfigSchema.Types.AccessType.ReadWrite)
                             }
                         });
                         model.ChildSetting.Add(new ConfigSetting()
@@ -131,7 +131,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                             Schema = new ConfigSchema()
                             {
                                 Type = ConfigSchema.Types.Type.Password,
-                                AccessType = GetAccessType(ConfigSchema.Types.AccessType.Write)
+                                AccessType = GetAccessType(ConfigSchema.Types.AccessType.ReadWrite)
                             }
                         });
                         configSettings.Add(GrpcClientService.ToDeviceSettingModel(HostId, model));
@@ -177,7 +177,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                         // Check for error
                         if (!result.IsSuccess)
                         {
-                            result.Response = SetInvalidResponse(response.Message, SetConfigError.Types.Status.InvalidValue);
+                            result.Response = SetInvalidResponse(response.Message, SetConfigError.Types.Status.InvalidArgument);
                         }
                     }
                     else if (updatedUser != null)
@@ -188,19 +188,19 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                         // Check for error
                         if (!result.IsSuccess)
                         {
-                            result.Response = SetInvalidResponse(response.Message, SetConfigError.Types.Status.InvalidValue);
+                            result.Response = SetInvalidResponse(response.Message, SetConfigError.Types.Status.InvalidArgument);
                         }
                     }
                     else
                     {
                         Log.Warn("Neither the new user nor updated user are present. This is not supported.");
-                        result.Response = SetInvalidResponse("Invalid settings passed to user settings handler.", SetConfigError.Types.Status.UnknownError);
+                        result.Response = SetInvalidResponse("Invalid settings passed to user settings handler.", SetConfigError.Types.Status.OperationFailed);
                     }
                 }
                 catch (Exception e)
                 {
                     Log.Error("Error attempting to set user configuration.", e);
-                    result.Response = SetInvalidResponse(e.Message, SetConfigError.Types.Status.InvalidValue);
+                    result.Response = SetInvalidResponse(e.Message, SetConfigError.Types.Status.InvalidArgument);
                 }
             }
             return result;

@@ -330,7 +330,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.WindowManager
 
                 // The hide state comes from the saved environment setting, not just this dialog. A
                 // user who opted out earlier and cancels now gets CANCELANDHIDE.
-                return _appEnvironment.HideWorkstationAccountConfirmationDialog ? WorkstationConfirmationStatus.CANCELANDHIDE : WorkstationConfirmationStatus.CANCEL;
+                return _appEnvironment.HideWorkstationAccountConfirmationDialog ? WorkstationConfirmationStatus.NO_THANKS_AND_HIDE : WorkstationConfirmationStatus.NO_THANKS;
             }
             catch (Exception e)
             {
@@ -568,7 +568,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.WindowManager
             if (_manageSystemsWindow == null)
             {
                 ManageSystemsWindow window = new ManageSystemsWindow();
-                window.EnabledSaveRestorePositionHelper("ManageSystemsWindowPosition", Settings.Default);
+                window.EnabledSaveRestorePositionHelper("ManageSystemsWindowPosition", Properties.Settings.Default);
                 window.Title = PhoenixStrings.ManageSystemsLabel;
                 // No owner lets this window stay open on its own beside the main window and be
                 // minimized separately.

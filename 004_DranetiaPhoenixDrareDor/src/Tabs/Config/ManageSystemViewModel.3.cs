@@ -130,6 +130,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             }
         }
 
+#if OTHER_VERSION // another version of ExecuteSaveCommand (the one in use is in ManageSystemViewModel.6.cs); left out
         private async Task ExecuteSaveCommand(IHaveMaskedText password)
         {
             try
@@ -339,6 +340,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 IsSaveInProgress = false;
             }
         }
+#endif
 
         /// <summary>
         /// async void: exceptions must be caught here, because nothing awaits this handler and an
@@ -428,6 +430,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             });
         }
 
+#if OTHER_VERSION // another version of SaveClusterConfiguration (the one in use is in ManageSystemViewModel.7.cs); left out
         internal async Task<bool?> SaveClusterConfiguration(bool showProcessWindow = true)
         {
             if (VxClusterConfig != null)
@@ -466,6 +469,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             // No cluster config, or an exception, both return false.
             return false;
         }
+#endif
 
         private async Task<SerenityResponse> UpdateVxClusterConfig(DrareDorVxClusterConfigModel clusterConfig, DrareDorVxClusterConfigModel clusterConfigCopy)
         {
@@ -802,6 +806,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             _ = _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.FailedDialogTitle, PhoenixStrings.FailedLoadCertMessage));
         }
 
+#if OTHER_VERSION // another version of InstallNewCertificate (the one in use is in ManageSystemViewModel.7.cs); left out
         private async Task InstallNewCertificate(string fileName)
         {
             int progress = 0;
@@ -853,6 +858,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 _windowMgr.HideProcessWindow();
             }
         }
+#endif
 
         private void LoadCertificate()
         {

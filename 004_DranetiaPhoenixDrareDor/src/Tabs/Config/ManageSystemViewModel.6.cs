@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using Google.Protobuf;
 using GongSolutions.Wpf.DragDrop;
 using GongSolutions.Wpf.DragDrop.Utilities;
-using MobileAuthClient.Utils;
 using Newtonsoft.Json;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Behaviors;
@@ -23,9 +22,7 @@ using Dranetia.Phoenix.DrareDor.Extensions;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Tabs.Config.Ldap;
-using Dranetia.Serenity.Configuration;
 using Dranetia.Serenity.Utils;
-using MobileAuthClient.Utils.Crypto;
 using Newtonsoft.Json.Linq;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
@@ -65,7 +62,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             try
             {
                 DeleteMemberResponseType result = await _serClient.DeleteMember(memberSystem);
-                if (result == DeleteMemberResponseType.OK)
+                if (result == DeleteMemberResponseType.DELETED)
                 {
                     confirmResult = _windowMgr.ShowConfirmationDialog(
                         new ConfirmationDialogViewModel(

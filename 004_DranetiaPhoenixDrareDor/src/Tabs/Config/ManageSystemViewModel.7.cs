@@ -27,7 +27,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
     {
         #region Commands
 
-#if OTHER_VERSION // another version of InstallNewCertificate in ManageSystemViewModel.3.cs; left out
         /// <summary>
         /// Installs a certificate file on the connected system, trying it first with no password
         /// and asking for one only when that attempt returns false. Every exit, including the early
@@ -136,7 +135,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 }
             }
         }
-#endif
 
         #endregion // Commands
 
@@ -229,7 +227,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             }
         }
 
-#if OTHER_VERSION // another version of SaveClusterConfiguration in ManageSystemViewModel.3.cs; left out
         /// <summary>
         /// Returns null when nothing reported a result, for example when the configuration is
         /// invalid. Otherwise each non-null response is ANDed into the result, so any single
@@ -349,7 +346,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 
             return isSuccess;
         }
-#endif
 
         #endregion // Aggregation
     }

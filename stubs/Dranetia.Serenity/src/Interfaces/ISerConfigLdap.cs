@@ -6,19 +6,19 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerConfigLdap
     {
-        object BaseDn { get; set; }
+        string BaseDn { get; set; }
 
         bool Enabled { get; set; }
 
-        object LdapUsersAndRoles { get; set; }
+        bool LdapUsersAndRoles { get; set; }
 
-        object ObjectClasses { get; set; }
+        string ObjectClasses { get; set; }
 
         Task<bool> SaveAsync();
 
-        object SearchAttributes { get; set; }
+        string SearchAttributes { get; set; }
 
-        object SearchDn { get; set; }
+        string SearchDn { get; set; }
 
         string SearchDnPassword { get; set; }
 
@@ -26,18 +26,18 @@ namespace Dranetia.Serenity.Interfaces
 
         int ServerPort { get; set; }
 
-        object ServerTlsEnabled { get; set; }
+        bool ServerTlsEnabled { get; set; }
 
-        object SingleSignOnDomain { get; set; }
+        string SingleSignOnDomain { get; set; }
 
-        object SingleSignOnEnabled { get; set; }
+        bool SingleSignOnEnabled { get; set; }
 
-        object TwoStageBinding { get; set; }
+        bool TwoStageBinding { get; set; }
 
         Task<SerenityResponse> ValidateLdapServer(string username, string password);
 
-        object VxRootDn { get; set; }
+        string VxRootDn { get; set; }
 
-        object VxSystemDn { get; set; }
+        string VxSystemDn { get; set; }
     }
 }

@@ -17,11 +17,11 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> SaveAsync();
 
-        object Timeout { get; set; }
+        int Timeout { get; set; }
 
-        object Username { get; set; }
+        string Username { get; set; }
 
-        object ValidateCert { get; set; }
+        bool ValidateCert { get; set; }
 
         Task<bool> ValidateSmtpServer(string mailTo);
     }

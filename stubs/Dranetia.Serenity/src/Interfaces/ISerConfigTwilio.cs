@@ -7,9 +7,9 @@ namespace Dranetia.Serenity.Interfaces
     {
         string ActSID { get; set; }
 
-        object AuthToken { get; set; }
+        string AuthToken { get; set; }
 
-        int FromNumber { get; set; }
+        string FromNumber { get; set; }
 
         bool IsSmsEnabled { get; set; }
 

@@ -12,7 +12,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<SerenityResponse> AutoActivateLicenseAsync(object count, object activationId, object licenseServer);
 
-        string CanSetCompanyName { get; }
+        bool CanSetCompanyName { get; }
 
         Task<SerenityResponse> CommissionDevicesAsync(IList<string> idList);
 

@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerScheduleTrigger
     {
-        Action Action { get; }
+        string Action { get; }
 
         bool CanDelete { get; }
 
@@ -16,17 +16,17 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> DeleteAsync();
 
-        ISerEvent Event { get; }
+        string Event { get; }
 
-        object EventInactive { get; }
+        string EventInactive { get; }
 
-        object Framerate { get; }
+        RecordFramerate Framerate { get; }
 
         string Id { get; }
 
-        object PostTrigger { get; }
+        int PostTrigger { get; }
 
-        object PreTrigger { get; }
+        int PreTrigger { get; }
 
         object RecurMonthly { get; }
 
@@ -36,7 +36,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object RecurYearly { get; }
 
-        object Timeout { get; }
+        int Timeout { get; }
 
         string TimeTableId { get; set; }
     }

@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Interfaces
         bool HasEventsPermission { get; }
         bool HasPlaybackPermission { get; }
         bool HasManageUserPermission { get; }
-        bool HasManageLicensePermission { get; }
+        Task<bool> HasManageLicensePermission();
         bool HasManageDevicePermission { get; }
         bool HasManageRulesPermission { get; }
         bool HasManageMonitorWallsPermission { get; }

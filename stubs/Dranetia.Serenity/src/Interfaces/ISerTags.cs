@@ -7,5 +7,9 @@ namespace Dranetia.Serenity.Interfaces
     public interface ISerTags
     {
         Task<IList<ISerTag>> GetAsync();
+
+        Task<IList<ISerTag>> GetAll();
+
+        Task Refresh(System.Threading.CancellationToken cancellationToken);
     }
 }

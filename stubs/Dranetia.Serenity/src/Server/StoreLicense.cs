@@ -30,7 +30,7 @@ namespace Dranetia.Serenity.Server
 
         public string Company_Name { get; set; }
 
-        public string CanSetCompanyName { get; set; }
+        public bool CanSetCompanyName { get; set; }
 
         public bool HasDecommissionPermission() => false;
 

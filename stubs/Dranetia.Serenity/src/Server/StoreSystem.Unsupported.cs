@@ -20,7 +20,7 @@ namespace Dranetia.Serenity.Server
 
         public bool HasManageUserPermission { get; set; } = true;
 
-        public bool HasManageLicensePermission { get; set; } = true;
+        public Task<bool> HasManageLicensePermission() => Task.FromResult(true);
 
         public bool HasManageDevicePermission { get; set; } = true;
 
