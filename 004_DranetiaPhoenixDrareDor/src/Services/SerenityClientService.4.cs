@@ -73,6 +73,15 @@ namespace Dranetia.Phoenix.DrareDor.Services
             }
         }
 
+        /// <summary>
+        /// The server's schedule with this id, or null when the system has none such.
+        /// </summary>
+        private async Task<ISerSchedule> GetScheduleByIdAsync(string scheduleId)
+        {
+            var serSchedules = await GetSerSystem(SerSystemCancellationTokenSource).GetSchedulesAsync();
+            return serSchedules?.Schedules?.FirstOrDefault(s => s.Id == scheduleId);
+        }
+
         public async Task<bool> AddScheduleTrigger(DrareDorScheduleModel schedule, DrareDorScheduleTriggerModel trigger)
         {
             if (schedule == null || trigger == null)

@@ -66,6 +66,8 @@ namespace Dranetia.Phoenix.Common.Logging
         public static void InfoException(string message, Exception ex) => Write(LogLevel.Info, message, ex);
         public static void WarnException(Exception ex) => Write(LogLevel.Warn, null, ex);
         public static void WarnException(string message, Exception ex) => Write(LogLevel.Warn, message, ex);
+
+        public static void WarnException(Exception ex, string message) => Write(LogLevel.Warn, message, ex);
         public static void ErrorException(Exception ex) => Write(LogLevel.Error, null, ex);
         public static void ErrorException(string message, Exception ex) => Write(LogLevel.Error, message, ex);
 

@@ -10,9 +10,9 @@ namespace Dranetia.Serenity.Interfaces
 
         bool HasEditUserLink { get; }
 
-        int PasswordExpirationDays { get; }
+        int PasswordExpirationDays { get; set; }
 
-        bool PasswordExpirationEnabled { get; }
+        bool PasswordExpirationEnabled { get; set; }
 
         Task<object> SetPassword(string password);
 

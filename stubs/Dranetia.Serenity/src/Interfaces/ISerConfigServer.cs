@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerConfigServer
     {
-        Task<object> GetCertificate(string password);
+        Task<Custom.ISerByteArray> GetCertificate(string password);
 
         object GetDefaultValue(string arg0, bool defaultReverseDnsLookup);
 

@@ -7,12 +7,12 @@ namespace Dranetia.Serenity.Interfaces
     {
         bool Enabled { get; set; }
 
-        object NormalRangeLowerBound { get; set; }
+        double NormalRangeLowerBound { get; set; }
 
-        object NormalRangeUpperBound { get; set; }
+        double NormalRangeUpperBound { get; set; }
 
         Task<bool> SaveAsync();
 
-        object Timeout { get; set; }
+        int Timeout { get; set; }
     }
 }

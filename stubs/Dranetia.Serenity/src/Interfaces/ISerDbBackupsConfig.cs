@@ -1,15 +1,16 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System.Collections.Generic;
     public interface ISerDbBackupsConfig
     {
-        object BackupInterval { get; }
+        int BackupInterval { get; }
 
-        object Backups { get; }
+        List<ISerDbBackup> Backups { get; }
 
-        object BackupTime { get; }
+        System.DateTime BackupTime { get; }
 
-        object Keep { get; }
+        int Keep { get; }
 
         string Password { get; }
 

@@ -1,14 +1,17 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System.Collections.Generic;
     using System.Threading.Tasks;
 
     public interface ISerRules
     {
-        Task<object> CreateNewRule(object newSerRule);
+        Task<string> CreateNewRule(ISerRule newSerRule);
 
-        object GetSerNewRule();
+        ISerRule GetSerNewRule();
 
         bool HasAddRulePermission { get; }
+
+        List<ISerRule> Rules { get; }
     }
 }

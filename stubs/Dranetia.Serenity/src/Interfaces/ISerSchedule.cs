@@ -9,7 +9,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         Action Action { get; }
 
-        object AllDataSources { get; }
+        bool AllDataSources { get; set; }
 
         Task<bool> DeleteAsync();
 
@@ -19,7 +19,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> LinkDataSource(List<string> dataSourceList);
 
-        string Name { get; }
+        string Name { get; set; }
+
+        Task<bool> SaveAsync();
 
         IEnumerable<ISerScheduleTrigger> ScheduleTriggers { get; }
 

@@ -40,7 +40,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<bool> AddClientEvent(ISerNewEvent newEvent);
         Task<bool> AddClientEvent2(ISerNewEvent newEvent);
         Task<SerenityResponse> AddDevice(ISerNewDevice newDevice);
-        Task<IList<ISerSchedule>> GetSchedulesAsync();
+        Task<ISerSchedules> GetSchedulesAsync();
         Task<ISerSchedule> GetScheduleByNameAsync(string scheduleName, string scheduleId);
         Task<ISerSchedules> GetSchedulesLinksAsync();
         Task<bool> AddExport(ISerNewExport serNewExport);
@@ -135,7 +135,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerConfig> GetConfigAsync();
 
-        Task<object> GetDataSourcesByParams(Dictionary<string, string> parameters);
+        Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters);
 
         Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync();
 

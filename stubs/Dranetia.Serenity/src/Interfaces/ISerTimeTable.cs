@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string EndDate { get; set; }
 
-        object GetNewSerTimeRange(DayOfWeek day, TimeSpan from, TimeSpan to);
+        ISerTimeRange GetNewSerTimeRange(DayOfWeek day, TimeSpan from, TimeSpan to);
 
         string Id { get; }
 

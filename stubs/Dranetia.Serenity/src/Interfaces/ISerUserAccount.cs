@@ -1,18 +1,21 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System.Threading.Tasks;
     public interface ISerUserAccount
     {
-        bool AllowRunAs { get; }
+        bool AllowRunAs { get; set; }
 
-        bool BypassLdap { get; }
+        bool BypassLdap { get; set; }
 
         bool CanEdit { get; }
 
-        bool Enabled { get; }
+        bool Enabled { get; set; }
 
         object IsWritableFieldReadOnly(string arg0);
 
-        bool PasswordExpirationDisabled { get; }
+        bool PasswordExpirationDisabled { get; set; }
+
+        Task<bool> SaveAsync();
     }
 }

@@ -3,5 +3,6 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerNewCert
     {
+        public string Value { get; set; }
     }
 }

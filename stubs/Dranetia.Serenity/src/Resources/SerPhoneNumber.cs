@@ -1,10 +1,10 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources
 {
-    public class SerPhoneNumber
+    public class SerPhoneNumber : Dranetia.Serenity.Interfaces.ISerPhoneNumber
     {
-        public int Number { get; set; }
+        public string Number { get; set; }
 
-        public object PhoneType { get; set; }
+        public PhoneType PhoneType { get; set; }
     }
 }

@@ -56,7 +56,7 @@ namespace Dranetia.Serenity.Server
 
         public bool HasDeviceLink { get; set; }
 
-        public Task<IList<ISerSchedule>> GetSchedulesAsync() => throw Unsupported();
+        public Task<ISerSchedules> GetSchedulesAsync() => throw Unsupported();
 
         public Task<ISerFile> GetFileAsync(string id) => throw Unsupported();
 
@@ -179,7 +179,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
 
-        public Task<object> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
+        public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() => throw Unsupported();
 
