@@ -20,7 +20,7 @@ namespace Dranetia.Phoenix.Common.Model
         private bool _audibleNotify;
         private bool _popupBanner;
         private bool _expandBanner;
-        private bool _autoAck;
+        private int _autoAck;
         private bool _log;
         private bool _windowsEventLogging;
         private int _audibleLoopDelay;
@@ -121,7 +121,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _expandBanner, value);
         }
 
-        public virtual bool AutoAck
+        public virtual int AutoAck
         {
             get => _autoAck;
             set => Set(ref _autoAck, value);
@@ -185,6 +185,15 @@ namespace Dranetia.Phoenix.Common.Model
         {
             get => _notifications;
             set => Set(ref _notifications, value);
+        }
+
+        private Dranetia.Serenity.Interfaces.ServiceType _serviceType;
+
+        /// <summary>The service that raises the situation.</summary>
+        public virtual Dranetia.Serenity.Interfaces.ServiceType ServiceType
+        {
+            get => _serviceType;
+            set => Set(ref _serviceType, value);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerConfigVxConnection> GetConfigVxConnectionAsync();
 
-        Task<object> GetLdapConfigAsync();
+        Task<ISerConfigLdap> GetLdapConfigAsync();
 
         bool HasExportLinks { get; }
 

@@ -22,9 +22,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> InstallCertificate(SerNewCert arg0, System.Net.Http.MultipartFormDataContent arg1);
 
-        object IsFieldSupported(string arg0);
+        bool IsFieldSupported(string arg0);
 
-        object IsWritableFieldReadOnly(string arg0);
+        bool IsWritableFieldReadOnly(string arg0);
 
         Task<bool> ResetCertificate();
 
@@ -32,7 +32,7 @@ namespace Dranetia.Serenity.Interfaces
 
         int RtspPort { get; }
 
-        Task<object> RestartServer();
+        Task<Dranetia.Serenity.Utils.SerenityResponse> RestartServer();
 
         Task<bool> SaveAsync();
     }

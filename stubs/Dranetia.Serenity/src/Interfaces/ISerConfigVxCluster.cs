@@ -10,13 +10,13 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<object> AddNewNodes(IList<string> nodes, IList<string> vxdb);
 
-        object AvailabilityMode { get; set; }
+        ClusterAvailabilityMode? AvailabilityMode { get; set; }
 
-        object EnableVxsStreamProxy { get; set; }
+        bool EnableVxsStreamProxy { get; set; }
 
         string ExportPath { get; set; }
 
-        object ExportPathEnabled { get; set; }
+        bool? ExportPathEnabled { get; set; }
 
         string ExportPathPassword { get; set; }
 
@@ -24,15 +24,15 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerConfigTime> GetConfigTimeAsync();
 
-        Task<object> GetLdapConfigAsync();
+        Task<ISerConfigLdap> GetLdapConfigAsync();
 
         bool IsFieldSupported(string arg0);
 
         string MgTranscast { get; set; }
 
-        object NodeLicenseLimit { get; }
+        int? NodeLicenseLimit { get; }
 
-        object Nodes { get; }
+        List<ISerVxNode> Nodes { get; }
 
         Task<SerenityResponse> SaveConfigAsync();
 

@@ -3,7 +3,7 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerDeviceAssignment
     {
-        object DataSourceIds { get; }
+        System.Collections.Generic.List<string> DataSourceIds { get; }
 
         ISerDataStorage EmbeddedDataStorage { get; }
 

@@ -5,17 +5,17 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDiscovery
     {
-        object Initiated { get; }
+        System.DateTime? Initiated { get; }
 
         bool IsDiscovering { get; }
 
         bool IsInitializing { get; }
 
-        object NumDiscovered { get; }
+        int NumDiscovered { get; }
 
-        object NumInitializationErrors { get; }
+        int NumInitializationErrors { get; }
 
-        object NumInitialized { get; }
+        int NumInitialized { get; }
 
         Task Trigger(bool isUpnpSelected = default, bool isOnvifSelected = default);
     }

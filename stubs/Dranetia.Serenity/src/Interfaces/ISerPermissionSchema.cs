@@ -11,6 +11,6 @@ namespace Dranetia.Serenity.Interfaces
 
         IList<ISerPermissionSchema> PermissionSchema { get; }
 
-        object Restrictions { get; }
+        System.Collections.Generic.List<string> Restrictions { get; }
     }
 }

@@ -3,6 +3,6 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerRelayOutputs
     {
-        object Relays { get; }
+        System.Collections.Generic.List<ISerRelayOutput> Relays { get; }
     }
 }

@@ -7,7 +7,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerReportTemplates : IEnumerable<ISerReportTemplate>
     {
-        Task<object> AddReportTemplateAsync(SerNewReportTemplate newReportTemplate);
+        Task<Dranetia.Serenity.Utils.SerenityResponse> AddReportTemplateAsync(SerNewReportTemplate newReportTemplate);
 
         IList<ISerReportTemplate> AvailableReportTemplates { get; }
 

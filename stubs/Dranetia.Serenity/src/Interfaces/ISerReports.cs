@@ -7,7 +7,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerReports : IEnumerable<ISerReport>
     {
-        Task<object> AddReportAsync(SerNewReport arg0);
+        Task<Dranetia.Serenity.Utils.SerenityResponse> AddReportAsync(SerNewReport arg0);
 
         ISerReports Reports { get; }
     }

@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerRoles
     {
-        Task<object> AddRole(SerNewRole role);
+        Task<Dranetia.Serenity.Utils.SerenityResponse> AddRole(SerNewRole role);
 
         Task<ISerPermissionSchema> GetPermissionSchemaAsync();
 

@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool Enabled { get; set; }
 
-        object GetNewSerRuleTrigger(string situationType, List<SerResourceRef> resourceRefs);
+        ISerRuleTrigger GetNewSerRuleTrigger(string situationType, List<SerResourceRef> resourceRefs);
 
         Task<List<ISerTimeTable>> GetTimeTablesAsync();
 

@@ -3,7 +3,7 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerRuleTrigger
     {
-        object ResourceRefs { get; }
+        System.Collections.Generic.List<Dranetia.Serenity.Resources.SerResourceRef> ResourceRefs { get; }
 
         string SituationType { get; }
     }

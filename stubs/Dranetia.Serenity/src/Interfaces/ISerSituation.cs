@@ -1,6 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
+    using System.Collections.Generic;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces.Custom;
     using Dranetia.Serenity.Resources.Custom;
@@ -27,7 +28,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsWritableFieldReadOnly(string arg0);
 
-        ISerLog Log { get; set; }
+        bool Log { get; set; }
 
         string Name { get; set; }
 
@@ -35,9 +36,9 @@ namespace Dranetia.Serenity.Interfaces
 
         bool Notify { get; set; }
 
-        object OppositeSituationType { get; set; }
+        string OppositeSituationType { get; set; }
 
-        object PopupBanner { get; set; }
+        bool PopupBanner { get; set; }
 
         Task<bool> SaveAsync();
 
@@ -45,16 +46,16 @@ namespace Dranetia.Serenity.Interfaces
 
         Task SetAudioAsync(ISerByteArray customAudioBinary);
 
-        object Severity { get; set; }
+        int Severity { get; set; }
 
         string SituationType { get; set; }
 
-        object SnoozeIntervals { get; set; }
+        List<int> SnoozeIntervals { get; set; }
 
         string SourceDeviceId { get; set; }
 
         object SourceDeviceTypes { get; }
 
-        object WindowsEventLogging { get; set; }
+        bool WindowsEventLogging { get; set; }
     }
 }

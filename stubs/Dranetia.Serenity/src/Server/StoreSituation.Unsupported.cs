@@ -26,27 +26,27 @@ namespace Dranetia.Serenity.Server
 
         public bool IsWritableFieldReadOnly(string arg0) => throw Unsupported();
 
-        public ISerLog Log { get; set; }
+        public bool Log { get; set; }
 
         public ISerNotifications Notifications { get; set; }
 
-        public object OppositeSituationType { get; set; }
+        public string OppositeSituationType { get; set; }
 
-        public object PopupBanner { get; set; }
+        public bool PopupBanner { get; set; }
 
         public ServiceType ServiceType { get; set; }
 
         public Task SetAudioAsync(ISerByteArray customAudioBinary) => throw Unsupported();
 
-        public object Severity { get; set; }
+        public int Severity { get; set; }
 
-        public object SnoozeIntervals { get; set; }
+        public System.Collections.Generic.List<int> SnoozeIntervals { get; set; }
 
         public string SourceDeviceId { get; set; }
 
         public object SourceDeviceTypes { get; set; }
 
-        public object WindowsEventLogging { get; set; }
+        public bool WindowsEventLogging { get; set; }
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

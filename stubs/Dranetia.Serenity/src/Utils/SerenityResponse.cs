@@ -33,5 +33,8 @@ namespace Dranetia.Serenity.Utils
         public bool IsSuccess { get; set; }
 
         public string Message { get; set; }
+
+        /// <summary>The resource the call created or changed, when it returns one.</summary>
+        public object AssociatedResource { get; set; }
     }
 }
