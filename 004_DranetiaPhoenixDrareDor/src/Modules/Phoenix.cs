@@ -7,6 +7,7 @@ using Dranetia.Phoenix.Common.Playback;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Common.Windows;
+using Dranetia.Phoenix.Common.Windows.Registry;
 using Dranetia.Phoenix.Maps;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.Shared.Util;

@@ -50,7 +50,7 @@ using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics;
 using DeviceType = Dranetia.Phoenix.Common.Model.DeviceType;
 using Dranetia.Phoenix.DrareDor.Tabs;
 
-using DataSourceType = Dranetia.Serenity.Interfaces.DataSourceType;
+using DataSourceType = Dranetia.Phoenix.Common.Model.DataSourceType;
 
 namespace Dranetia.Phoenix.DrareDor.Services
 {
@@ -2487,7 +2487,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             {
                 // PermissionDenied is taken to mean a template with the same identity exists.
                 // Every other status is INVALID.
-                response.Status = ex.Status.StatusCode == StatusCode.PermissionDenied ? ReportTemplateValidationStatus.DUPLICATE : ReportTemplateValidationStatus.INVALID;
+                response.Status = ex.Status.StatusCode == StatusCode.PermissionDenied ? ReportTemplateValidationStatus.PERMISSION_DENIED : ReportTemplateValidationStatus.INVALID;
                 HandleRpcException(ex, logException: true);
             }
             return Task.FromResult(response);
@@ -2514,7 +2514,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             }
             catch (RpcException ex)
             {
-                result = ex.Status.StatusCode == StatusCode.PermissionDenied ? ReportTemplateValidationStatus.DUPLICATE : ReportTemplateValidationStatus.INVALID;
+                result = ex.Status.StatusCode == StatusCode.PermissionDenied ? ReportTemplateValidationStatus.PERMISSION_DENIED : ReportTemplateValidationStatus.INVALID;
                 HandleRpcException(ex, logException: true);
             }
             return Task.FromResult(result);

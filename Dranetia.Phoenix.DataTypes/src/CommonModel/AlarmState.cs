@@ -11,6 +11,7 @@ namespace Dranetia.Phoenix.Common.Model
         UNKNOWN = Unknown,
         ACTIVE = Active,
         INACTIVE = Normal,
-        On = Active
+        On = Active,
+        Inactive = Normal
     }
 }

@@ -85,7 +85,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
             foreach (var accessPoint in accessPoints)
             {
                 var groupName = string.Format(PhoenixStrings.DeviceSettingsAccessPointNameFormatString,
-                    accessPoint.Name.OrElse(""));
+                    (accessPoint.Name ?? ""));
 
                 // top level config setting
                 var accessPointConfigSetting = new Draredor.ConfigSetting
@@ -121,11 +121,11 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     HostId = accessPoint.ID,
                     Name = PhoenixStrings.DeviceSettingsLabelName,
                     GroupName = groupName,
-                    ValueString = accessPoint.Name.OrElse(""),
+                    ValueString = (accessPoint.Name ?? ""),
                     Schema = new Draredor.ConfigSchema
                     {
                         AccessType = accessType,
-                        DefaultValueString = accessPoint.Name.OrElse(accessPoint.ID),
+                        DefaultValueString = (accessPoint.Name ?? accessPoint.ID),
                     }
                 };
                 accessPointConfigSetting.ChildSetting.Add(accessPointNameSetting);

@@ -13,7 +13,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDbBackups> GetDbBackupsAsync();
 
-        Task<object> GetSettingsBackupData();
+        Task<System.IO.Stream> GetSettingsBackupData();
 
         bool HasAuthLink { get; }
 

@@ -14,9 +14,9 @@ namespace Dranetia.Serenity.Interfaces
 
         bool PasswordExpirationEnabled { get; set; }
 
-        Task<object> SetPassword(string password);
+        Task<Dranetia.Serenity.Resources.ConfigAuthResponse> SetPassword(string password);
 
-        Task<object> SetUser(SerNewUser arg0);
+        Task<Dranetia.Serenity.Resources.ConfigAuthResponse> SetUser(SerNewUser arg0);
 
         Task<bool> SaveAsync();
     }

@@ -10,13 +10,13 @@ namespace Dranetia.Serenity.Interfaces
 
         SmartCompressionLevel Level { get; set; }
 
-        int PrimaryDynamicGop { get; set; }
+        int? PrimaryDynamicGop { get; set; }
 
         Task<bool> SaveAsync();
 
-        int SecondaryDynamicGop { get; set; }
+        int? SecondaryDynamicGop { get; set; }
 
-        int TertiaryDynamicGop { get; set; }
+        int? TertiaryDynamicGop { get; set; }
 
         int? MaxPrimaryDynamicGop { get; }
 

@@ -8,13 +8,13 @@ namespace Dranetia.Serenity.Interfaces
     {
         int Bitrate { get; set; }
 
-        object ConfigurationOptions { get; }
+        System.Collections.Generic.Dictionary<Dranetia.Serenity.Enums.StreamFormat, IVideoEncodingConfigurationOption> ConfigurationOptions { get; }
 
-        object Format { get; set; }
+        Dranetia.Serenity.Enums.StreamFormat Format { get; set; }
 
         float Framerate { get; set; }
 
-        int Gop { get; set; }
+        int? Gop { get; set; }
 
         string MulticastIP { get; set; }
 
@@ -22,13 +22,13 @@ namespace Dranetia.Serenity.Interfaces
 
         string Name { get; set; }
 
-        object Profile { get; set; }
+        Dranetia.Serenity.Enums.EncoderProfile? Profile { get; set; }
 
         string RateControl { get; set; }
 
         SerResolution Resolution { get; set; }
 
-        Task<bool> SaveAsync();
+        Task<Utils.SerenityResponse> SaveAsync();
 
         VideoStreamSourceType Stream { get; }
     }

@@ -42,7 +42,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync();
 
-        object GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice);
+        Task<IList<ISerDeviceAssignment>> GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice);
 
         Task<ISerConfig> GetConfigAsync();
 
@@ -54,7 +54,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<List<ISerMonitor>> GetMonitorsAsync();
 
-        object GetSerAlarmInputsAsync();
+        Task<ISerAlarmInputs> GetSerAlarmInputsAsync();
 
         Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync();
 
@@ -62,7 +62,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<object> GetSerLogs();
 
-        Task<object> GetSerRelayOutputsAsync(bool arg0 = default);
+        Task<ISerRelayOutputs> GetSerRelayOutputsAsync(bool arg0 = default);
 
         Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync();
 
@@ -96,7 +96,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task RebootAsync();
 
-        object RefreshAsync();
+        Task RefreshAsync();
 
         Task<bool> SaveAsync();
 
@@ -104,7 +104,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string State { get; }
 
-        object Status { get; }
+        List<DeviceStatus> Status { get; }
 
         string SystemId { get; }
 

@@ -37,7 +37,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() => throw Unsupported();
 
-        public object GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice) => throw Unsupported();
+        public Task<IList<ISerDeviceAssignment>> GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice) => throw Unsupported();
 
         public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
 
@@ -47,7 +47,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<List<ISerMonitor>> GetMonitorsAsync() => throw Unsupported();
 
-        public object GetSerAlarmInputsAsync() => throw Unsupported();
+        public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() => throw Unsupported();
 
         public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() => throw Unsupported();
 
@@ -55,7 +55,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<object> GetSerLogs() => throw Unsupported();
 
-        public Task<object> GetSerRelayOutputsAsync(bool arg0 = default) => throw Unsupported();
+        public Task<ISerRelayOutputs> GetSerRelayOutputsAsync(bool arg0 = default) => throw Unsupported();
 
         public Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync() => throw Unsupported();
 
@@ -83,13 +83,13 @@ namespace Dranetia.Serenity.Server
 
         public Task RebootAsync() => throw Unsupported();
 
-        public object RefreshAsync() => throw Unsupported();
+        public Task RefreshAsync() => throw Unsupported();
 
         public string Serial { get; set; }
 
         public string State { get; set; }
 
-        public object Status { get; set; }
+        public System.Collections.Generic.List<DeviceStatus> Status { get; set; }
 
         public Task<bool> UpdateSoftware(string fileId) => throw Unsupported();
 
