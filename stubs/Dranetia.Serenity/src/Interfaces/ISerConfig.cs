@@ -13,7 +13,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDbBackups> GetDbBackupsAsync();
 
-        Task<object> GetSettingsBackupData();
+        Task<System.IO.Stream> GetSettingsBackupData();
 
         bool HasAuthLink { get; }
 
@@ -41,7 +41,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerConfigVxConnection> GetConfigVxConnectionAsync();
 
-        Task<object> GetLdapConfigAsync();
+        Task<ISerConfigLdap> GetLdapConfigAsync();
 
         bool HasExportLinks { get; }
 

@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerConfigServer
     {
-        Task<object> GetCertificate(string password);
+        Task<Custom.ISerByteArray> GetCertificate(string password);
 
         object GetDefaultValue(string arg0, bool defaultReverseDnsLookup);
 
@@ -22,7 +22,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> InstallCertificate(SerNewCert arg0, System.Net.Http.MultipartFormDataContent arg1);
 
-        object IsFieldSupported(string arg0);
+        bool IsFieldSupported(string arg0);
 
         bool IsWritableFieldReadOnly(string arg0);
 
@@ -32,7 +32,7 @@ namespace Dranetia.Serenity.Interfaces
 
         int RtspPort { get; }
 
-        Task<object> RestartServer();
+        Task<Dranetia.Serenity.Utils.SerenityResponse> RestartServer();
 
         Task<bool> SaveAsync();
     }
