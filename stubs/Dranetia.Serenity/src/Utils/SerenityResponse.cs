@@ -36,5 +36,8 @@ namespace Dranetia.Serenity.Utils
 
         /// <summary>The resource the call created or changed, when it returns one.</summary>
         public object AssociatedResource { get; set; }
+
+        /// <summary>Callers that only ask whether it worked read the response as its success.</summary>
+        public static implicit operator bool(SerenityResponse response) => response != null && response.IsSuccess;
     }
 }
