@@ -24,6 +24,7 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.DataTypes.Enum;
 using Dranetia.Phoenix.UI.Login;
+using Dranetia.Phoenix.UI.MainWindow;
 using Dranetia.Phoenix.UI.Tucson;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Core.Configuration;

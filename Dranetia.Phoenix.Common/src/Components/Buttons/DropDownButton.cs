@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Windows.Data;
 
-namespace Dranetia.Phoenix.EventViewer.Components
+namespace Dranetia.Phoenix.Common.Components.Buttons
 {
     public class DropDownButton : ToggleButton
     {
