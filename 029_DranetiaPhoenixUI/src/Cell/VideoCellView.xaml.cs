@@ -1,0 +1,14 @@
+namespace Dranetia.Phoenix.UI.Cell
+{
+    /// <summary>
+    /// The view of a video cell (CellViewProvider makes one for each video or overlay plug-in cell): the
+    /// overlay panel over the cell's native video, which a drag of the cell starts from.
+    /// </summary>
+    public partial class VideoCellView : CellViewBase
+    {
+        public VideoCellView()
+        {
+            InitializeComponent();
+        }
+    }
+}
