@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Threading;
 using Dranetia.Phoenix.Common.Components.Buttons;
+using Dranetia.Phoenix.UI.Core.Components.PopupButtons;
 using Dranetia.Phoenix.Common.Extensions;
 
 namespace Dranetia.Phoenix.UI.Alerts

@@ -35,7 +35,7 @@ namespace Dranetia.Phoenix.UI.Tab
         private readonly IWorkspaceManager _workspaceManager;
         private readonly IGlobalWindowManager _globalWindowManager;
         private readonly IMessenger _messenger;
-        private readonly Shared.Util.ISecurityManager _securityManager;
+        private readonly Phoenix.Shared.Util.ISecurityManager _securityManager;
         private readonly ILoginManager _loginManager;
         private readonly TabViewModelBase _tabViewModel;
         private DispatcherTimer timer = new DispatcherTimer();
@@ -65,7 +65,7 @@ namespace Dranetia.Phoenix.UI.Tab
         private bool _isSaveConfirmationVisible;
 
         public SavePresetWindowViewModel(TabViewModelBase tabViewModel, IKeyboardShortcutManager keyboardShortcutManager,
-            IWorkspaceManager workspaceManager, IGlobalWindowManager globalWindowManager, IMessenger messenger, Shared.Util.ISecurityManager securityManager, ILoginManager loginManger)
+            IWorkspaceManager workspaceManager, IGlobalWindowManager globalWindowManager, IMessenger messenger, Phoenix.Shared.Util.ISecurityManager securityManager, ILoginManager loginManger)
         {
             _keyboardShortcutManager = keyboardShortcutManager;
             _workspaceManager = workspaceManager;
