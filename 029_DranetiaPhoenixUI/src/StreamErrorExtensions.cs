@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.UI.Util;
 
 public static class StreamErrorExtensions

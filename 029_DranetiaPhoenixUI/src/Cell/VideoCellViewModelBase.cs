@@ -1,4 +1,5 @@
 using Common.Command;
+using Dranetia.Phoenix.Common.Windows;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;

@@ -1,4 +1,5 @@
 using System;
+using Dranetia.Phoenix.Common.Windows;
 using System.Reactive.Subjects;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,3 +1,5 @@
+using Dranetia.Phoenix.DataTypes.Streaming;
+
 namespace Dranetia.Phoenix.UI.Util
 {
 	public static class StreamErrorExtensions
@@ -17,6 +19,25 @@ namespace Dranetia.Phoenix.UI.Util
 
 				default:
 					return false;
+			}
+		}
+
+		/// <summary>
+		/// True when the error leaves no working video: any error but a degraded or slowed stream.
+		/// </summary>
+		public static bool IsStreamNonFunctional( this StreamError streamError )
+		{
+			switch( streamError )
+			{
+				case StreamError.None:
+				case StreamError.Degraded:
+				case StreamError.SourceDegraded:
+				case StreamError.LowThroughput:
+				case StreamError.LowNetworkThroughput:
+					return false;
+
+				default:
+					return true;
 			}
 		}
 	}

@@ -57,5 +57,8 @@ namespace Dranetia.Phoenix.Common.Extensions
 
         public static TValue Find<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) =>
             key != null && dictionary.TryGetValue(key, out TValue value) ? value : defaultValue;
+    
+        /// <summary>Whether the reference is null.</summary>
+        public static bool IsNull(this object value) => value == null;
     }
 }

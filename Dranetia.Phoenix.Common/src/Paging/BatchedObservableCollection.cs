@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using Dranetia.Phoenix.Common.Threading;
 
 namespace Dranetia.Phoenix.Common.Paging
 {
@@ -61,6 +62,11 @@ namespace Dranetia.Phoenix.Common.Paging
                 _changedWhileDeferred = true;
                 return;
             }
+            if (_dispatcher != null && !_dispatcher.UnderlyingDispatcher.CheckAccess())
+            {
+                _dispatcher.Dispatch(() => base.OnCollectionChanged(e));
+                return;
+            }
             base.OnCollectionChanged(e);
         }
 
@@ -100,6 +106,16 @@ namespace Dranetia.Phoenix.Common.Paging
                 _owner = null;
             }
         }
+
+        private IDispatcher _dispatcher;
+
+        /// <summary>The lock that code changing the collection from several threads takes.</summary>
+        public object SynchronizeRoot { get; } = new object();
+
+        /// <summary>A collection that raises its change events on the dispatcher's thread.</summary>
+        public static BatchedObservableCollection<T> Create(IDispatcher dispatcher) => new BatchedObservableCollection<T> { _dispatcher = dispatcher };
+
+        protected void SetDispatcher(IDispatcher dispatcher) => _dispatcher = dispatcher;
     }
 
     /// <summary>A <see cref="BatchedObservableCollection{T}"/> that adds and removes ranges of items with one event.</summary>
@@ -112,6 +128,14 @@ namespace Dranetia.Phoenix.Common.Paging
         public RangedBatchedObservableCollection(IEnumerable<T> items)
             : base(items)
         {
+        }
+
+        /// <summary>A collection that raises its change events on the dispatcher's thread.</summary>
+        public static new RangedBatchedObservableCollection<T> Create(IDispatcher dispatcher)
+        {
+            var collection = new RangedBatchedObservableCollection<T>();
+            collection.SetDispatcher(dispatcher);
+            return collection;
         }
     }
 

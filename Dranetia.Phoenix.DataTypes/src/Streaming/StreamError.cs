@@ -25,7 +25,6 @@ namespace Dranetia.Phoenix.DataTypes.Streaming
         InitializationFailure,
         InsufficientMemory,
         InsufficientPermissions,
-        IsStreamNonFunctional,
         JPEGStreamOverLimit,
         JpegLimitedReached,
         LiveError,

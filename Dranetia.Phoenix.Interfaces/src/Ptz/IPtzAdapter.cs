@@ -23,7 +23,7 @@ namespace Dranetia.Phoenix.Interfaces.Ptz
 
         bool CanLock { get; }
 
-        Task PTZ(int? vx, int? vy, int? vz, int? xOffset, int? yOffset, int? zOffset);
+        Task PTZ(int? vx = null, int? vy = null, int? vz = null, int? xOffset = null, int? yOffset = null, int? zOffset = null);
 
         Task PTZ(int? vx, int? vy, int? vz, int? xOffset, int? yOffset, int? zOffset, int? focusAbsolute,
             int? focusVelocity, int? irisAbsolute, int? irisVelocity);

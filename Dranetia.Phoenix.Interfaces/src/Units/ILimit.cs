@@ -6,6 +6,10 @@ namespace Dranetia.Phoenix.Interfaces.Units
         T Min<T>();
 
         T Max<T>();
+
+        int Min();
+
+        int Max();
     }
 
     /// <summary>The ranges of a PTZ camera's positions (X, Y, Z, ...) and velocities (VX, ...).</summary>

@@ -20,8 +20,12 @@ namespace Dranetia.Phoenix.Common.Units
             _max = max;
         }
 
-        public T Min<T>() => (T)Convert.ChangeType(_min, typeof(T), CultureInfo.InvariantCulture);
+        public T Min<T>() => (T)Convert.ChangeType(_min, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
 
-        public T Max<T>() => (T)Convert.ChangeType(_max, typeof(T), CultureInfo.InvariantCulture);
+        public T Max<T>() => (T)Convert.ChangeType(_max, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
+
+        public int Min() => Min<int>();
+
+        public int Max() => Max<int>();
     }
 }

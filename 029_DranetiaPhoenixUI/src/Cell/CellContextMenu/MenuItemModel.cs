@@ -75,10 +75,10 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
         /// </summary>
         public Func<bool> GetIsVisible => _getIsVisible;
 
-        public MenuItemModel(string header, bool isVisible, MenuItemGroup menuItemGroup, ICommand command, 
-            bool isCheckable = false, Func<bool> getIsVisible = null)
+        public MenuItemModel(string header, bool isVisible, MenuItemGroup menuItemGroup, ICommand command = null, 
+            bool isCheckable = false, Func<bool> isVisibleAction = null)
         {
-            _getIsVisible = getIsVisible;
+            _getIsVisible = isVisibleAction;
             Header = header;
             IsVisible = isVisible;
             MenuItemCommand = command;

@@ -1,4 +1,5 @@
 using System;
+using Dranetia.Phoenix.Common.Windows;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

@@ -92,14 +92,14 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
                 if (adapter != null)
                 {
                     // Percent zoom needs a known maximum; without one the call does nothing.
-                    if (adapter.Limits.Z.Max != null)
+                    if (adapter.Limits.Z.Max<int?>() != null)
                     {
-                        int max = adapter.Limits.Z.Max.Value;
+                        int max = adapter.Limits.Z.Max<int?>().Value;
                         // When the camera reports no minimum, 100 is used as the lower bound.
                         int min = 100;
-                        if (adapter.Limits.Z.Min != null)
+                        if (adapter.Limits.Z.Min<int?>() != null)
                         {
-                            min = adapter.Limits.Z.Min.Value;
+                            min = adapter.Limits.Z.Min<int?>().Value;
                         }
                         // Maps the percentage linearly onto the camera range. For example, 50%
                         // with min 100 and max 900 gives 500.
@@ -218,7 +218,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
                 if (ptzAdapter.Z != null)
                 {
                     CameraGivesZoomFeedback = false;
-                    if (ptzAdapter.Limits.Z.Max != 0)
+                    if (ptzAdapter.Limits.Z.Max() != 0)
                     {
                         CameraGivesZoomFeedback = true;
                     }
@@ -291,9 +291,9 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 
             // Clamps the result to the maximum so the last step stops at the limit.
             // GetNextZoomOutValue clamps to the minimum the same way.
-            if (zoomAbsoluteTo > ptzAdapter.Limits.Z.Max)
+            if (zoomAbsoluteTo > ptzAdapter.Limits.Z.Max())
             {
-                zoomAbsoluteTo = (int)ptzAdapter.Limits.Z.Max;
+                zoomAbsoluteTo = ptzAdapter.Limits.Z.Max();
             }
 
             return zoomAbsoluteTo;
@@ -306,9 +306,9 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 
             int zoomAbsoluteTo = zoom + -zoomIncrement;
 
-            if (zoomAbsoluteTo < ptzAdapter.Limits.Z.Min)
+            if (zoomAbsoluteTo < ptzAdapter.Limits.Z.Min())
             {
-                zoomAbsoluteTo = (int)ptzAdapter.Limits.Z.Min;
+                zoomAbsoluteTo = ptzAdapter.Limits.Z.Min();
             }
 
             return zoomAbsoluteTo;
@@ -316,8 +316,8 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
 
         private int GetZoomIncrement(IPtzAdapter ptzAdapter)
         {
-            int max = (int)ptzAdapter.Limits.Z.Max;
-            int min = (int)ptzAdapter.Limits.Z.Min;
+            int max = ptzAdapter.Limits.Z.Max();
+            int min = ptzAdapter.Limits.Z.Min();
 
             return (max - min) / ZOOM_INCREMENT_FACTOR;
         }

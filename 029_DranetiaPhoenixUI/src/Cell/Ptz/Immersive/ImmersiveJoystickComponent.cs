@@ -101,8 +101,8 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Immersive
                 var z = _lastReceivedJoystickData.Item3;
 
                 var ptzAdapter = await GetPtzAdapter();
-                var velocityToSend = new PtzVelocity(ptzAdapter.Limits, velocityX: x, velocityY: y,
-                    velocityZ: z);
+                var velocityToSend = new PtzVelocity(ptzAdapter.Limits, x, y,
+                    z);
 
                 // A repeated zero is suppressed only after a zero has actually been sent, so the
                 // first stop after movement always goes out.

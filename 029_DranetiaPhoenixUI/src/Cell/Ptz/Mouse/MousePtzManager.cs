@@ -1,4 +1,5 @@
 using System;
+using Dranetia.Phoenix.Common.Windows;
 using System.Reactive.Concurrency;
 using System.Threading;
 using System.Threading.Tasks;

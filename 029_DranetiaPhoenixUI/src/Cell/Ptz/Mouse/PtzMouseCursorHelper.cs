@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Dranetia.Phoenix.Common.Windows;
 using System.Windows;
 using System.Windows.Input;
 using Dranetia.Phoenix.UI.Util;

@@ -1,4 +1,5 @@
 using System.Reactive.Concurrency;
+using Dranetia.Phoenix.Common.Windows;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
