@@ -8,6 +8,12 @@ namespace Dranetia.Phoenix.UI.Tucson.SourceManagers
         None,
         Lowest,
         Low,
-        High
+        High,
+
+        // The names the client's cells use for these rates.
+        OneSec = Low,
+        Medium = Low,
+        Max = High,
+        Unthrottled = High
     }
 }

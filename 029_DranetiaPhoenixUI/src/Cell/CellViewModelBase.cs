@@ -876,8 +876,8 @@ namespace Dranetia.Phoenix.UI.Cell
                 // every other cell gives it up. This relies on ParentDetail being set, which holds
                 // while registered.
                 useParent = (message.ViewModel == this) 
-                          ? CellCallUpDialogParentDesire.ForceParentViewModel
-                          : CellCallUpDialogParentDesire.ForceParentViewModelNull;
+                          ? CellCallUpDialogParentDesire.WantsCellCallUpDialog
+                          : CellCallUpDialogParentDesire.DoesNotWantCellCallUpDialog;
             }
 
             ParentDetail.SetCellCallUpDialog(true, useParent);

@@ -232,7 +232,7 @@ namespace Dranetia.Phoenix.UI.Cell
 			ISerPlaybackState playbackState = this._playbackManager?.GetPlaybackState();
 			// With no anchor or no VCR mode the loop has nothing to return to, so the timer is
 			// dropped.
-			if (playbackState?.PlayParameter?.Anchor != Instant.FromMillisecondsSinceUnixEpoch(0) &&
+			if (playbackState?.PlayParameter?.Anchor != Instant.FromUnixTimeMilliseconds(0) &&
 			    playbackState?.VcrMode != default(VcrMode))
 			{
 				if (playbackState.Speed > 0)

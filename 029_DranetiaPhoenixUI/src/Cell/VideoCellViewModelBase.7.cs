@@ -65,7 +65,7 @@ namespace Dranetia.Phoenix.UI.Cell
 
         #region fields
 
-        static readonly Instant UNIX_EPOCH = Instant.FromMillisecondsSinceUnixEpoch(0);
+        static readonly Instant UNIX_EPOCH = Instant.FromUnixTimeMilliseconds(0);
         static readonly TimeSpan OVERLAY_REFRESH_RATE_DELAY = TimeSpan.FromSeconds(2.0);
         static readonly TimeSpan MAX_SNAPSHOT_WAIT = TimeSpan.FromSeconds(3.0);
 

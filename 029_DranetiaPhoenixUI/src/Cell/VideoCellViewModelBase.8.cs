@@ -66,7 +66,7 @@ namespace Dranetia.Phoenix.UI.Cell
             await CleanupTucsonController();
 
             // Resets the timestamp to the Unix epoch as the cleared value.
-            Timestamp = Instant.FromTicksSinceUnixEpoch(0);
+            Timestamp = Instant.FromUnixTimeTicks(0);
             IsFullViewEnabled = false;
 
             // UN-initialize the loop streaming timer

@@ -24,7 +24,7 @@ namespace Dranetia.Phoenix.UI.Cell
         /// <summary>
         /// Starts at the epoch so the first open always passes the five-second throttle.
         /// </summary>
-        private Instant _lastUpdateTime = Instant.FromSecondsSinceUnixEpoch(0);
+        private Instant _lastUpdateTime = Instant.FromUnixTimeSeconds(0);
 
         public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register(
                                                                         "DataSource",
@@ -90,7 +90,7 @@ namespace Dranetia.Phoenix.UI.Cell
         {
             // Opening again within five seconds of a good update keeps the shown text and skips
             // the refresh.
-            if (_clock.Now - _lastUpdateTime < MinTimeBetweenUpdates)
+            if (_clock.GetCurrentInstant() - _lastUpdateTime < MinTimeBetweenUpdates)
                 return;
 
             UpdateVideoInfo().RunAsync();
@@ -111,7 +111,7 @@ namespace Dranetia.Phoenix.UI.Cell
 
             // The timestamp is taken only after valid detail arrives, so failed fetches never
             // suppress a retry.
-            _lastUpdateTime = _clock.Now;
+            _lastUpdateTime = _clock.GetCurrentInstant();
             Content = string.Format(
                 PhoenixStrings.CameraNameToolTipTextFormat,
                 DataSourceIP,
@@ -122,7 +122,7 @@ namespace Dranetia.Phoenix.UI.Cell
 
         private void SetInitialText()
         {
-            _lastUpdateTime = Instant.FromSecondsSinceUnixEpoch(0);
+            _lastUpdateTime = Instant.FromUnixTimeSeconds(0);
             Content = string.Format(PhoenixStrings.InitialCameraNameToolTipTextFormat, DataSourceIP);
         }
     }

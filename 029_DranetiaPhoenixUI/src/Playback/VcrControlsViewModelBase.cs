@@ -34,5 +34,16 @@ namespace Dranetia.Phoenix.UI.Playback
         public virtual IAsyncCommand<DateTimeEventArgs> JumpToTimeCommand => _jumpToTimeCommand;
 
         public virtual IAsyncCommand<bool> PlayPauseCommand => _playPauseCommand;
+
+        private bool _jumpToTimePopupIsOpen;
+
+        /// <summary>Whether the jump-to-time popup of these controls is open.</summary>
+        public bool JumpToTimePopupIsOpen
+        {
+            get => _jumpToTimePopupIsOpen;
+            set => Set(ref _jumpToTimePopupIsOpen, value);
+        }
+
+        public void CloseJumpToPopup() => JumpToTimePopupIsOpen = false;
     }
 }

@@ -152,5 +152,9 @@ namespace Dranetia.Phoenix.Common.Logging
             _writer?.Dispose();
             _writer = null;
         }
+
+        public static void Debug(string message, CallerDetails caller) => Write(LogLevel.Debug, $"{message} ({caller})", null);
+        public static void Warn(string message, CallerDetails caller) => Write(LogLevel.Warn, $"{message} ({caller})", null);
+        public static void DebugException(Exception ex, CallerDetails caller) => Write(LogLevel.Debug, $"({caller})", ex);
     }
 }

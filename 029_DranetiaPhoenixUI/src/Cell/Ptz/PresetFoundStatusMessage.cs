@@ -1,12 +1,15 @@
-using System;
-using System.Collections.Generic;
-
 namespace Dranetia.Phoenix.UI.Cell.Ptz
 {
     /// <summary>
-    /// Tells whether a PTZ preset was found.
+    /// Whether the preset that the call-up dialog asked for was found: the dialog closes, or shows a warning.
     /// </summary>
     public class PresetFoundStatusMessage
     {
+        public PresetFoundStatusMessage(bool presetFound)
+        {
+            PresetFound = presetFound;
+        }
+
+        public bool PresetFound { get; }
     }
 }

@@ -7,11 +7,11 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDataInterface
     {
-        object Bitrate { get; }
+        int? Bitrate { get; }
 
         Task<ISerDataSession> CreateMjpegDataSession(SerNewMjpegDataSession newDataSession);
 
-        object EndPoint { get; }
+        string EndPoint { get; }
 
         bool IsD1Resolution();
 
@@ -21,9 +21,9 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsTranscoded { get; }
 
-        object Ordinal { get; }
+        StreamOrdinal Ordinal { get; }
 
-        object Protocol { get; }
+        StreamProtocol Protocol { get; }
 
         RenderType RenderType { get; }
 

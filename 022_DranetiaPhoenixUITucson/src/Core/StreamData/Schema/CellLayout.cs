@@ -7,6 +7,12 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema
     {
         PANORAMIC_ONLY = 1,
         IMMERSIVE_ONLY,
-        PANORAMIC_AND_IMMERSIVE
+        PANORAMIC_AND_IMMERSIVE,
+
+        // The immersive layouts that the client's cells name.
+        Quad,
+        Quadruple = Quad,
+        FocusRegionOfInterest,
+        Dynamic
     }
 }

@@ -107,7 +107,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
                 // Converted to UTC first so the comparison with the clock's Instant is correct
                 // whatever DateTimeKind was stored.
                 Instant lastCommandTime = Instant.FromDateTimeUtc(LastPtzCommandTime.ToUniversalTime());
-                if (_clock.Now - lastCommandTime < LOCK_DURATION)
+                if (_clock.GetCurrentInstant() - lastCommandTime < LOCK_DURATION)
                 {
                     var timeSinceLastValidCommand = lastCommandTime - _lockAquiredTime;
                     await Lock(timeSinceLastValidCommand);
@@ -125,7 +125,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
             if (adapter != null)
             {
                 await adapter.Lock(expireTime.ToTimeSpan());
-                _lockAquiredTime = _clock.Now;
+                _lockAquiredTime = _clock.GetCurrentInstant();
                 await RefreshLocalLockState();
                 ScheduleLockRefresh();
             }
