@@ -24,6 +24,7 @@ namespace Dranetia.Phoenix.Common.Units
 
         public T Max<T>() => (T)Convert.ChangeType(_max, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
 
+        /// <summary>The range in whole numbers (the joystick limits a plug-in sets).</summary>
         public int Min() => Min<int>();
 
         public int Max() => Max<int>();
