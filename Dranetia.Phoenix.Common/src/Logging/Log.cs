@@ -162,5 +162,8 @@ namespace Dranetia.Phoenix.Common.Logging
             Write(LogLevel.Warn, $"({callerMember} in {Path.GetFileName(callerPath)}:{callerLine})", ex);
         public static void DebugException(Exception ex, string callerPath, string callerMember, int callerLine) =>
             Write(LogLevel.Debug, $"({callerMember} in {Path.GetFileName(callerPath)}:{callerLine})", ex);
+        public static void Debug(string message, CallerDetails caller) => Write(LogLevel.Debug, $"{message} ({caller})", null);
+        public static void Warn(string message, CallerDetails caller) => Write(LogLevel.Warn, $"{message} ({caller})", null);
+        public static void DebugException(Exception ex, CallerDetails caller) => Write(LogLevel.Debug, $"({caller})", ex);
     }
 }

@@ -7,11 +7,11 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDataInterface
     {
-        object Bitrate { get; }
+        int? Bitrate { get; }
 
         Task<ISerDataSession> CreateMjpegDataSession(SerNewMjpegDataSession newDataSession);
 
-        object EndPoint { get; }
+        string EndPoint { get; }
 
         bool IsD1Resolution();
 

@@ -1,13 +1,19 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): an enum the client code reads.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the protocol of a data interface's stream.
 namespace Dranetia.Serenity.Interfaces
 {
-    /// <summary>How a data interface streams; Secondary is the interface that serves the lighter stream and snapshots.</summary>
     public enum StreamProtocol
     {
+        Unknown,
         Rtsp,
+        RTSP = Rtsp,
+        RTP,
+        RTP_OVER_UDP,
         Http,
+        Mjpeg,
+        MJPEG = Mjpeg,
         Mplayer,
-        MJPEG,
-        Secondary
+        PhxStream,
+        Serenity,
+        Secondary,
     }
 }
