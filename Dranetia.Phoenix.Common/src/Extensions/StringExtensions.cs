@@ -153,5 +153,8 @@ namespace Dranetia.Phoenix.Common.Extensions
             int at = upn?.IndexOf('@') ?? -1;
             return at > 0 ? upn.Substring(0, at) : upn;
         }
+
+        public static bool IsIPv6(this string value) =>
+            System.Net.IPAddress.TryParse(value ?? string.Empty, out var address) && address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6;
     }
 }

@@ -33,6 +33,7 @@ using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Tags;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.ViewModel;

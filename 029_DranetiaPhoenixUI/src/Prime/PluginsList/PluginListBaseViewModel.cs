@@ -15,6 +15,7 @@ using Dranetia.Phoenix.PluginHost.Host;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Prime.PopupMenu;
 using Dranetia.Phoenix.UI.Tab.Messages;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using GalaSoft.MvvmLight.Command;

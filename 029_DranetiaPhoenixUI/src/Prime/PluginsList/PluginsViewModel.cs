@@ -17,6 +17,7 @@ using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Prime.ScreenArranger;
 using Dranetia.Phoenix.UI.Tab.Messages;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.ViewModel;

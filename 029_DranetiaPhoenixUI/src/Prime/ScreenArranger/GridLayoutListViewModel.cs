@@ -14,6 +14,7 @@ using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Prime.PopupMenu;
 using Dranetia.Phoenix.UI.Properties;
 using Dranetia.Phoenix.UI.Tab;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.Util.Keyboard;

@@ -1455,7 +1455,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
                folderState = _workspaceManager.SavedFolderTagState;
             }
 
-            List<TreeNodeModel> items = _treeViewManager.TreeViewBuilder.BuildTreeView(systems, folderTags, DataView.Cast<ISerDataSource>().ToList(), isExpanded: true, loadChildNodesOnExpand: isCurrentFilterEmpty, lazyLoadSystemNodes: true, folderTagState: folderState).ToList();
+            List<TreeNodeModel> items = _treeViewManager.TreeViewBuilder.BuildTreeView(systems, folderTags, DataView.Cast<ISerDataSource>().ToList(), savedFolderTagState: folderState).ToList();
 
             // In single-site mode the one system root is dropped and its children become the top
             // level.

@@ -71,5 +71,7 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
         public static bool IsValidIndex<T>(this ICollection<T> collection, int index) => index >= 0 && index < collection.Count;
 
         public static string ToDelimitedString(this IEnumerable<string> source, string delimiter = ", ") => string.Join(delimiter, source);
+
+        public static bool Any(this System.Collections.IEnumerable source, Func<object, bool> predicate) => source.Cast<object>().Any(predicate);
     }
 }

@@ -23,7 +23,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1);
 
-        Task<object> GetAllFolderTags();
+        Task<IList<ISerTag>> GetAllFolderTags();
 
         object GetAuthToken(string systemId);
 
@@ -43,7 +43,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> HasCollabTabPermission();
 
-        object LastDataSourceRequestResults { get; }
+        IList<ISerDataSource> LastDataSourceRequestResults { get; }
 
         object Monitors { get; }
 

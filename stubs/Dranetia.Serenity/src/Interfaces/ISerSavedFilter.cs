@@ -5,9 +5,9 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerSavedFilter
     {
-        string FilterText { get; }
+        string FilterText { get; set; }
 
-        object GenerateFilterName();
+        string GenerateFilterName();
 
         string Name { get; set; }
 

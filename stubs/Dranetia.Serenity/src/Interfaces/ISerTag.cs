@@ -12,5 +12,11 @@ namespace Dranetia.Serenity.Interfaces
         string Owner { get; }
 
         string OwnerUPN { get; }
+
+        string ParentId { get; set; }
+
+        System.Collections.Generic.ICollection<string> LinkedResourceIds { get; }
+
+        System.Threading.Tasks.Task<bool> SaveAsync();
     }
 }

@@ -29,10 +29,12 @@ namespace Dranetia.Serenity.Server
 
         public bool Folder { get; }
 
-        public string ParentId { get; }
+        public string ParentId { get; set; }
 
         /// <summary>The ids of the resources the tag is linked to.</summary>
         internal HashSet<string> ResourceIds { get; } = new HashSet<string>();
+
+        public ICollection<string> LinkedResourceIds => ResourceIds;
 
         internal bool VisibleTo(string userName) => Owner == null || string.Equals(Owner, userName, StringComparison.OrdinalIgnoreCase);
 

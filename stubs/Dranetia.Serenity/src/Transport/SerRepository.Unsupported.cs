@@ -21,8 +21,6 @@ namespace Dranetia.Serenity.Transport
 
         public Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
 
-        public Task<object> GetAllFolderTags() => throw Unsupported();
-
         public object GetAuthToken(string systemId) => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags) => throw Unsupported();
@@ -38,8 +36,6 @@ namespace Dranetia.Serenity.Transport
         public Task<bool> HasAddExportPermission(string systemId) => Task.FromResult(true);
 
         public Task<bool> HasCollabTabPermission() => Task.FromResult(true);
-
-        public object LastDataSourceRequestResults { get; set; }
 
         public object Monitors { get; set; }
 

@@ -25,13 +25,16 @@ namespace Dranetia.Serenity.Transport
             return new ObservableResult<ISerDataSource>(Observable.Create<PageData<ISerDataSource>>(async observer =>
             {
                 var retrieved = 0;
+                var results = new System.Collections.Generic.List<ISerDataSource>();
                 foreach (var system in systems)
                 {
                     var page = await system.GetAllDataSourcesAsync(null, false, null, null);
                     retrieved += page.Count;
+                    results.AddRange(page);
                     observer.OnNext(new PageData<ISerDataSource>(page, retrieved, null));
                 }
 
+                LastDataSourceRequestResults = results;
                 observer.OnCompleted();
             }));
         }
