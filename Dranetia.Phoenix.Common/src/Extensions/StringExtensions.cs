@@ -157,5 +157,8 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>The text as a URI, or null when it is not one.</summary>
         public static System.Uri ToUri(this string value)
             => System.Uri.TryCreate(value, System.UriKind.RelativeOrAbsolute, out System.Uri uri) ? uri : null;
+
+        public static bool IsIPv6(this string value) =>
+            System.Net.IPAddress.TryParse(value ?? string.Empty, out var address) && address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6;
     }
 }

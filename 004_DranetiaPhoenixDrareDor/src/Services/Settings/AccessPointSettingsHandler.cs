@@ -85,7 +85,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
             foreach (var accessPoint in accessPoints)
             {
                 var groupName = string.Format(PhoenixStrings.DeviceSettingsAccessPointNameFormatString,
-                    accessPoint.Name.OrElse(""));
+                    (accessPoint.Name ?? ""));
 
                 // top level config setting
                 var accessPointConfigSetting = new Draredor.ConfigSetting
@@ -98,7 +98,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
 
                 // Name and type become writable only when the point reports CanEdit. Otherwise
                 // they get Unknown access.
-                var accessType = accessPoint.CanEdit ? GetAccessType(Draredor.ConfigSchema.Types.AccessType.Write) : Draredor.ConfigSchema.Types.AccessType.Unknown;
+                var accessType = accessPoint.CanEdit ? GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadWrite) : Draredor.ConfigSchema.Types.AccessType.ReadOnly;
                 var accessPointStateSetting = new Draredor.ConfigSetting
                 {
                     Id = GetSettingId(accessPoint.ID, AccessPointSettingEnum.STATE),
@@ -121,11 +121,11 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                     HostId = accessPoint.ID,
                     Name = PhoenixStrings.DeviceSettingsLabelName,
                     GroupName = groupName,
-                    ValueString = accessPoint.Name.OrElse(""),
+                    ValueString = (accessPoint.Name ?? ""),
                     Schema = new Draredor.ConfigSchema
                     {
                         AccessType = accessType,
-                        DefaultValueString = accessPoint.Name.OrElse(accessPoint.ID),
+                        DefaultValueString = (accessPoint.Name ?? accessPoint.ID),
                     }
                 };
                 accessPointConfigSetting.ChildSetting.Add(accessPointNameSetting);

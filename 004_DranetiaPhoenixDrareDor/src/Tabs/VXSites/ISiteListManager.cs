@@ -46,6 +46,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         LOCAL_NETWORK_AND_VX_SITE,
 
         /// <summary>
+        /// No site is selected yet, so no workflow applies
+        /// </summary>
+        UNKNOWN,
+
+        /// <summary>
         /// No workflow
         /// </summary>
         None

@@ -135,7 +135,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerConfig> GetConfigAsync();
 
-        Task<object> GetDataSourcesByParams(Dictionary<string, string> parameters);
+        Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters);
 
         Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync();
 

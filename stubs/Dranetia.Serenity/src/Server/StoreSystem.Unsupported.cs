@@ -179,7 +179,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
 
-        public Task<object> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
+        public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() => throw Unsupported();
 
