@@ -121,8 +121,27 @@ namespace Dranetia.Phoenix.Common.Components
             }
         }
 
-        /// <summary>The range's other names: the same properties as <see cref="MinimumProperty"/> and <see cref="MaximumProperty"/>.</summary>
-        public static readonly DependencyProperty MinValueProperty = MinimumProperty;
-        public static readonly DependencyProperty MaxValueProperty = MaximumProperty;
+        /// <summary>The range as decimals, as some views set it; setting them sets <see cref="Minimum"/> and <see cref="Maximum"/>.</summary>
+        public static readonly DependencyProperty MinValueProperty =
+            DependencyProperty.Register(nameof(MinValue), typeof(decimal), typeof(NumericUpDown),
+                new PropertyMetadata(0m, (d, e) => ((NumericUpDown)d).Minimum = ToInt((decimal)e.NewValue)));
+
+        public static readonly DependencyProperty MaxValueProperty =
+            DependencyProperty.Register(nameof(MaxValue), typeof(decimal), typeof(NumericUpDown),
+                new PropertyMetadata((decimal)int.MaxValue, (d, e) => ((NumericUpDown)d).Maximum = ToInt((decimal)e.NewValue)));
+
+        public decimal MinValue
+        {
+            get { return (decimal)GetValue(MinValueProperty); }
+            set { SetValue(MinValueProperty, value); }
+        }
+
+        public decimal MaxValue
+        {
+            get { return (decimal)GetValue(MaxValueProperty); }
+            set { SetValue(MaxValueProperty, value); }
+        }
+
+        private static int ToInt(decimal value) => value >= int.MaxValue ? int.MaxValue : value <= int.MinValue ? int.MinValue : (int)Math.Round(value);
     }
 }
