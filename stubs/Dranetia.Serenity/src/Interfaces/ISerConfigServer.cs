@@ -8,7 +8,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<Custom.ISerByteArray> GetCertificate(string password);
 
-        object GetDefaultValue(string arg0, bool defaultReverseDnsLookup);
+        T GetDefaultValue<T>(string fieldName, T defaultValue);
 
         bool HasCertLink { get; }
 
@@ -16,9 +16,9 @@ namespace Dranetia.Serenity.Interfaces
 
         bool HasSetCertLink { get; }
 
-        int HttpPort { get; }
+        int HttpPort { get; set; }
 
-        int HttpsPort { get; }
+        int HttpsPort { get; set; }
 
         Task<bool> InstallCertificate(SerNewCert arg0, System.Net.Http.MultipartFormDataContent arg1);
 
@@ -28,9 +28,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> ResetCertificate();
 
-        object ReverseDnsLookup { get; }
+        bool? ReverseDnsLookup { get; set; }
 
-        int RtspPort { get; }
+        int RtspPort { get; set; }
 
         Task<Dranetia.Serenity.Utils.SerenityResponse> RestartServer();
 

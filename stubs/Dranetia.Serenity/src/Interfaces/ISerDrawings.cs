@@ -6,5 +6,8 @@ namespace Dranetia.Serenity.Interfaces
     public interface ISerDrawings : IEnumerable<ISerDrawing>
     {
         IList<ISerDrawing> DrawingItems { get; }
+
+        /// <summary>Adds a drawing (with no image yet) to the system and to this collection.</summary>
+        System.Threading.Tasks.Task<ISerDrawing> AddDrawing(Dranetia.Serenity.Resources.SerNewDrawing newDrawing);
     }
 }

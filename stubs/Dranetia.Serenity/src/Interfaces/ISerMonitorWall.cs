@@ -7,6 +7,12 @@ namespace Dranetia.Serenity.Interfaces
     {
         bool CanDelete { get; }
 
+        bool CanEdit { get; }
+
+        string Name { get; set; }
+
+        Task<bool> SaveAsync();
+
         Task<bool> DeleteAsync();
     }
 }

@@ -3,11 +3,11 @@ namespace Dranetia.Serenity.Interfaces
 {
     using System.Threading.Tasks;
 
-    public interface ISerMonitorWalls
+    public interface ISerMonitorWalls : System.Collections.Generic.IEnumerable<ISerMonitorWall>
     {
-        Task<object> CreateNewMonitorWall(object sermMonitorWall);
+        Task<string> CreateNewMonitorWall(ISerMonitorWall sermMonitorWall);
 
-        object GetSerNewMonitorWall();
+        ISerMonitorWall GetSerNewMonitorWall();
 
         bool HasAddMonitorWallPermission { get; }
 

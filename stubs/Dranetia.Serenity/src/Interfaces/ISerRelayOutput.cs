@@ -6,6 +6,8 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerRelayOutput
     {
+        ISerDevice EmbeddedDevice { get; }
+
         Task ActivateRelayAsync();
 
         Task DeactivateRelayAsync();

@@ -57,6 +57,10 @@ namespace Dranetia.Serenity.Interfaces
         Task<IList<ISerDataStorage>> GetDataStoragesAsync(string dataStorageId = null, bool includeEdge = false, bool restrictAggregatedDevices = false);
         Task<List<ISerDevice>> GetDevicesAsync(string deviceID = null, DeviceType? type = null, bool queryBySystemID = false);
 
+        Task<List<ISerDevice>> GetDevicesAsync(string deviceId, DeviceType? deviceTypeInfo, DeviceEmbedOptions embedOptions,
+            Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null,
+            bool restrictAggregatedDevices = true);
+
         ISerEventManager EventManager { get; }
         Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags);
         Task<ISerLicense> GetLicenseAsync();
@@ -141,7 +145,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDiscovery> GetDiscovery();
 
-        Task<object> GetEmptyDrawingsCollection();
+        Task<ISerDrawings> GetEmptyDrawingsCollection();
 
         Task<ISerConfigEvent> GetEventConfig();
 

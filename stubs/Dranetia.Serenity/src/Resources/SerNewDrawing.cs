@@ -3,5 +3,8 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerNewDrawing
     {
+        public string Name { get; set; }
+
+        public string Provider { get; set; }
     }
 }

@@ -15,18 +15,34 @@ namespace Dranetia.Serenity.Server
         {
             var drawings = _store.Drawings().Cast<ISerDrawing>().ToList();
             pageCallback?.Invoke(new PageData<ISerDrawing>(drawings, drawings.Count, null));
-            return Task.FromResult<ISerDrawings>(new DrawingList(drawings));
+            return Task.FromResult<ISerDrawings>(new DrawingList(_store, drawings));
         }
+
+        public Task<ISerDrawings> GetEmptyDrawingsCollection() =>
+            Task.FromResult<ISerDrawings>(new DrawingList(_store, new List<ISerDrawing>()));
 
         private class DrawingList : ISerDrawings
         {
-            public DrawingList(IList<ISerDrawing> drawings) => DrawingItems = drawings;
+            private readonly SerenityStore _store;
+
+            public DrawingList(SerenityStore store, IList<ISerDrawing> drawings)
+            {
+                _store = store;
+                DrawingItems = drawings;
+            }
 
             public IList<ISerDrawing> DrawingItems { get; }
 
             public IEnumerator<ISerDrawing> GetEnumerator() => DrawingItems.GetEnumerator();
 
             IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+            public Task<ISerDrawing> AddDrawing(Dranetia.Serenity.Resources.SerNewDrawing newDrawing)
+            {
+                var drawing = _store.AddDrawing(newDrawing.Name, newDrawing.Provider, default(Dranetia.Serenity.Enums.DrawingImageType));
+                DrawingItems.Add(drawing);
+                return Task.FromResult(drawing);
+            }
         }
     }
 }

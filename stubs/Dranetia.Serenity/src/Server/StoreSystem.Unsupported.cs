@@ -185,7 +185,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDiscovery> GetDiscovery() => throw Unsupported();
 
-        public Task<object> GetEmptyDrawingsCollection() => throw Unsupported();
 
         public Task<ISerConfigEvent> GetEventConfig() => throw Unsupported();
 

@@ -95,6 +95,12 @@ namespace Dranetia.Serenity.Server
         public Task<List<ISerDevice>> GetDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool queryBySystemID = false) =>
             Task.FromResult(Devices(deviceID, typeFilter).ToList());
 
+        /// <summary>The devices (one, or all of a type, or all), paged; the server keeps no tags or embedded data.</summary>
+        public Task<List<ISerDevice>> GetDevicesAsync(string deviceId, DeviceType? deviceTypeInfo, DeviceEmbedOptions embedOptions,
+            Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null,
+            bool restrictAggregatedDevices = true) =>
+            Task.FromResult(Paged(Devices(deviceId, deviceTypeInfo).ToList(), pageCallback, pageSize).ToList());
+
         public Task<IList<ISerDevice>> GetAllDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool embedDataSources = false,
             Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100) =>
             Task.FromResult(Paged(Devices(deviceID, typeFilter).ToList(), pageCallback, pageSize));
