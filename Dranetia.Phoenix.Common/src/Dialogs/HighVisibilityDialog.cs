@@ -28,6 +28,16 @@ namespace Dranetia.Phoenix.Common.Dialogs
             set => SetValue(HeaderTextProperty, value);
         }
 
+        public static readonly DependencyProperty IsHeaderVisibleProperty =
+            DependencyProperty.Register(nameof(IsHeaderVisible), typeof(bool), typeof(HighVisibilityDialog), new PropertyMetadata(true));
+
+        /// <summary>Whether the dialog shows its heading.</summary>
+        public bool IsHeaderVisible
+        {
+            get => (bool)GetValue(IsHeaderVisibleProperty);
+            set => SetValue(IsHeaderVisibleProperty, value);
+        }
+
         /// <summary>The part of the heading shown in bold after it (e.g. the name of the item edited).</summary>
         public string HeaderTextEmphasis
         {

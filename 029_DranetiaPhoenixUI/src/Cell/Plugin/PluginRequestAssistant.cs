@@ -483,7 +483,7 @@ namespace Dranetia.Phoenix.UI.Cell.Plugin {
         var listOfCellStartInfo = new List<IHaveCellStartInfo>();
         // Each item is wrapped according to its runtime type. Any start info that is neither a
         // plugin nor a data source throws NotSupportedException before the window is opened.
-        listOfCellStartInfo.AddRange(cellContentToLaunch.Select(x =>
+        listOfCellStartInfo.AddRange(cellContentToLaunch.Select<ICellStartInfo, IHaveCellStartInfo>(x =>
         {
           if (x is IPluginStartInfo) return new HasPluginCellStartInfo(x as IPluginStartInfo);
           if (x is IDataSourceStartInfo) return new HasDatasourceCellStartInfo(x as IDataSourceStartInfo);
@@ -543,7 +543,7 @@ namespace Dranetia.Phoenix.UI.Cell.Plugin {
     public void ExitJoystickMode() {
       // PTZ is deactivated only when the cell is not selected, so a selected plugin cell keeps
       // joystick control.
-      if (_cell.Status != CellViewModelStatus.Selected)
+      if (!_cell.IsSelected)
           (_cell as PluginCellViewModel)?.DeactivatePtz();
     }
   }

@@ -10,7 +10,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool Enabled { get; set; }
 
-        bool LdapUsersAndRoles { get; set; }
+        bool? LdapUsersAndRoles { get; set; }
 
         string ObjectClasses { get; set; }
 

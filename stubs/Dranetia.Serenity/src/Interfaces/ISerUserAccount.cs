@@ -12,7 +12,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool Enabled { get; set; }
 
-        object IsWritableFieldReadOnly(string arg0);
+        bool IsWritableFieldReadOnly(string arg0);
 
         bool PasswordExpirationDisabled { get; set; }
 
