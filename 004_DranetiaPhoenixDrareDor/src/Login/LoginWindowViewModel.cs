@@ -42,7 +42,7 @@ namespace Dranetia.Phoenix.DrareDor.Login
             LoginCommand = new AsyncDelegateCommand<IHaveMaskedText>(ExecuteLoginCommand, CanExecuteLoginCommand);
             CancelCommand = new RelayCommand<ICloseable>(ExecuteCancelCommand);
 
-            ProductVersion = versionInfoProvider.GetVersion();
+            ProductVersion = versionInfoProvider.GetFormattedVersionForDisplay();
         }
 
 

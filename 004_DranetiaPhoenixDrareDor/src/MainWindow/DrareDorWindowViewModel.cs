@@ -746,7 +746,7 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
                                 _userLoginService.AddOrUpdateCertificateCheck(change.SiteInfo, change.SiteInfo.Address, change.SiteInfo.WarnOnInsecureCertificate);
                                 // Only a truly new site refreshes reports, and only it can satisfy
                                 // a pending add-site request.
-                                if (siteListOperation == ListOperations.Add)
+                                if (siteListOperation == ListOperations.ADD)
                                 {
                                     await _reportsManager.Refresh();
 

@@ -87,7 +87,7 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
                             string.Format(Dranetia.Phoenix.Common.Resources.PhoenixStrings.AutoConfiguredVxSystemMessage,
                             serverName, new DialogButtonDefault(Common.Resources.PhoenixStrings.OkButton, null))));
 
-                        Log.Debug("Successfully added the VxPro Server {0} to VxToolbox", serverName);
+                        Log.DebugFormat("Successfully added the VxPro Server {0} to VxToolbox", serverName);
                     }
                     else
                     {
@@ -125,7 +125,7 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
                 res = await _serClient.ProbeSite(siteInfo);
                 // A secure-connection-required error is still treated as reachable, so the add is
                 // attempted anyway.
-                if (res.Status == SiteStatus.OK || res.SerException?.SerenityError?.Code == SerenityCode.SecureConnectionRequired)
+                if (res.Status == SiteStatus.Ready || res.SerException?.SerenityError?.Code == SerenityCode.SecureConnectionRequired)
                 {
                    
                     try

@@ -1,6 +1,7 @@
 using Dranetia.Phoenix.DrareDor.Components.Dialogs;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Utils;
+using Dranetia.Serenity.Primitives;
 using System;
 
 namespace Dranetia.Phoenix.DrareDor.Models

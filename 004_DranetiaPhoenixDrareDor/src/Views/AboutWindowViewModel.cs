@@ -37,7 +37,7 @@ namespace Dranetia.Phoenix.DrareDor.Views
             _logToSupportHelper = logToSupportHelper;
             _modalDialogService = modalDialogService;
 
-            Version = versionInfoProvider.GetVersion();
+            Version = versionInfoProvider.GetFormattedVersionForDisplay();
             LogButtonEnabled = true;
 
             OkayButtonCommand = new RelayCommand<ICloseable>(ExecuteOkayButtonCommand);

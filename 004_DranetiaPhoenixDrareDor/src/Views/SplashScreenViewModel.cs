@@ -12,7 +12,7 @@ namespace Dranetia.Phoenix.DrareDor.Views
         public SplashScreenViewModel(IVersionInformationProvider versionInformationProvider)
         {
             Status = PhoenixStrings.LoginProcessingDialogTitle;
-            Version = PhoenixStrings.AboutWindowVersionLabel + " " + versionInformationProvider.GetVersion();
+            Version = PhoenixStrings.AboutWindowVersionLabel + " " + versionInformationProvider.GetFormattedVersionForDisplay();
         }
 
         public string Status { get; }

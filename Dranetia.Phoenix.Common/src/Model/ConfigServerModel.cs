@@ -10,9 +10,8 @@ namespace Dranetia.Phoenix.Common.Model
         private int _httpPort;
         private int _httpsPort;
         private int _rtspPort;
-        private bool _reverseDnsLookup;
+        private bool? _reverseDnsLookup;
         private bool _isServerConfigurable;
-        private bool _isServerRestartNeeded;
 
         public virtual int HttpPort
         {
@@ -32,7 +31,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _rtspPort, value);
         }
 
-        public virtual bool ReverseDnsLookup
+        public virtual bool? ReverseDnsLookup
         {
             get => _reverseDnsLookup;
             set => Set(ref _reverseDnsLookup, value);
@@ -44,10 +43,18 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _isServerConfigurable, value);
         }
 
-        public virtual bool IsServerRestartNeeded
+        /// <summary>True when a port or the reverse DNS lookup differs from <paramref name="original"/>: the server
+        /// applies those only after a restart.</summary>
+        public virtual bool IsServerRestartNeeded(ConfigServerModel original)
         {
-            get => _isServerRestartNeeded;
-            set => Set(ref _isServerRestartNeeded, value);
+            return original == null || HttpPort != original.HttpPort || HttpsPort != original.HttpsPort ||
+                   RtspPort != original.RtspPort || ReverseDnsLookup != original.ReverseDnsLookup;
         }
+
+        /// <summary>The lowest port number a server port may be set to.</summary>
+        public int PortNumberMinValue => 1;
+
+        /// <summary>The highest port number a server port may be set to.</summary>
+        public int PortNumberMaxValue => ushort.MaxValue;
     }
 }

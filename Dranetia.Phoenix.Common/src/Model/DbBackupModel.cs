@@ -35,5 +35,29 @@ namespace Dranetia.Phoenix.Common.Model
             get => _status;
             set => Set(ref _status, value);
         }
+
+        private DateTime? _initiated;
+        private DateTime? _completed;
+        private BackupStatusReason _statusReason;
+
+        /// <summary>When the backup started; null when the server gave no time.</summary>
+        public virtual DateTime? Initiated
+        {
+            get => _initiated;
+            set => Set(ref _initiated, value);
+        }
+
+        /// <summary>When the backup finished; null while it runs or when it failed.</summary>
+        public virtual DateTime? Completed
+        {
+            get => _completed;
+            set => Set(ref _completed, value);
+        }
+
+        public virtual BackupStatusReason StatusReason
+        {
+            get => _statusReason;
+            set => Set(ref _statusReason, value);
+        }
     }
 }

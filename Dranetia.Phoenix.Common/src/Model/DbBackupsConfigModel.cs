@@ -13,7 +13,7 @@ namespace Dranetia.Phoenix.Common.Model
         private string _path;
         private string _userName;
         private string _password;
-        private List<DbBackupModel> _backups;
+        private IList<DbBackupModel> _backups;
 
         public virtual int BackupInterval
         {
@@ -51,7 +51,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _password, value);
         }
 
-        public virtual List<DbBackupModel> Backups
+        public virtual IList<DbBackupModel> Backups
         {
             get => _backups;
             set => Set(ref _backups, value);

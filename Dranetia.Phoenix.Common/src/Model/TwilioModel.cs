@@ -24,5 +24,8 @@ namespace Dranetia.Phoenix.Common.Model
         {
             IsSmsEnabled = false;
         }
+
+        /// <summary>True when the sender number and the account are filled in (the token is checked apart).</summary>
+        public virtual bool IsValid => !string.IsNullOrWhiteSpace(FromNumber) && !string.IsNullOrWhiteSpace(AccountSID);
     }
 }

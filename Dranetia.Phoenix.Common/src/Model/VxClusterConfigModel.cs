@@ -133,5 +133,8 @@ namespace Dranetia.Phoenix.Common.Model
             get => _status;
             set => Set(ref _status, value);
         }
+
+        /// <summary>The member nodes of the cluster.</summary>
+        public virtual List<VxNodeConfigModel> Nodes { get; } = new List<VxNodeConfigModel>();
     }
 }

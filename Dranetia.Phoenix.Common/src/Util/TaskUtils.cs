@@ -22,5 +22,13 @@ namespace Dranetia.Phoenix.Common.Util
             }
             return true;
         }
+
+        /// <summary>
+        /// Polls the condition until it gives <paramref name="expectedValue"/> or the timeout passes; returns whether it did.
+        /// </summary>
+        public static Task<bool> WaitOnCondition(int timeoutMilliseconds, int pollMilliseconds, Func<bool> condition, bool expectedValue)
+        {
+            return WaitOnCondition(timeoutMilliseconds, pollMilliseconds, () => condition() == expectedValue);
+        }
     }
 }

@@ -497,7 +497,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                     // Add new member
                     var addResult = await _serClient.AddMember(MemberModel);
 
-                    if (addResult == AddMemberResponseType.Success)
+                    if (addResult == AddMemberResponseType.ADDED)
                     {
                         // The edit window is closed before the confirmation, so the confirmation
                         // does not sit over it.

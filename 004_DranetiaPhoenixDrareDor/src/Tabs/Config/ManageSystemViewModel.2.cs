@@ -860,7 +860,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 UpdatePermissions();
                 // Permissions must be updated before loading, because the refresh methods consult
                 // flags such as HasAggregationPermission to decide what to fetch.
-                await LoadAllConfigDetails(force: true);
+                await LoadAllConfigDetails();
 
                 _areHostnamesSupported = _serClient.IsSerenityVersionAtLeast(SerConstants.SERENITY_VERSION_51);
             }
@@ -993,7 +993,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 // A null result is treated as no access: the tab falls back to General and the
                 // permission flag is cleared. The same pattern follows for mail, messaging and
                 // backups.
-                SelectedTabIndex = (int)SystemTabType.General;
+                SelectedTabIndex = (int)SystemTabType.GENERAL_SETTINGS;
             }
 
             HasLdapPermission = ldapModel != null;
@@ -1010,7 +1010,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             }
             else
             {
-                SelectedTabIndex = (int)SystemTabType.General;
+                SelectedTabIndex = (int)SystemTabType.GENERAL_SETTINGS;
             }
 
             HasSmtpPermission = smtpModel != null;
@@ -1026,7 +1026,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             }
             else
             {
-                SelectedTabIndex = (int)SystemTabType.General;
+                SelectedTabIndex = (int)SystemTabType.GENERAL_SETTINGS;
             }
 
             HasTwilioPermission = twilioModel != null;
@@ -1042,7 +1042,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             }
             else
             {
-                SelectedTabIndex = (int)SystemTabType.General;
+                SelectedTabIndex = (int)SystemTabType.GENERAL_SETTINGS;
             }
 
             HasBackupPermission = dbBackupsModel != null;

@@ -1,3 +1,4 @@
+using Common.Command;
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config {
 	using System;
 	using System.Collections.ObjectModel;

@@ -3,7 +3,7 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerAnalyticBehavior
     {
-        string BehaviorType { get; }
+        Dranetia.Serenity.Enums.AnalyticBehaviorType BehaviorType { get; }
 
         bool Enabled { get; }
 
@@ -19,6 +19,10 @@ namespace Dranetia.Serenity.Interfaces
 
         ISerObjectWrongWayZone ObjectWrongWayZone { get; }
 
-        object Severity { get; }
+        System.Threading.Tasks.Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
+
+        System.Threading.Tasks.Task<bool> DeleteAsync();
+
+        int? Severity { get; }
     }
 }

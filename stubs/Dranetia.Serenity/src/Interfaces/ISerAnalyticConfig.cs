@@ -18,6 +18,8 @@ namespace Dranetia.Serenity.Interfaces
 
         string PtzPresetName { get; }
 
-        object Size { get; }
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
+
+        Dranetia.Serenity.Resources.SerResolution Size { get; set; }
     }
 }

@@ -7,6 +7,6 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<bool> SaveAsync();
 
-        object XResolution { get; set; }
+        int? XResolution { get; set; }
     }
 }

@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string ObjectClasses { get; set; }
 
-        Task<bool> SaveAsync();
+        Task<SerenityResponse> SaveAsync();
 
         string SearchAttributes { get; set; }
 

@@ -5,28 +5,28 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerConfigVxStorage
     {
-        bool GapFiller { get; }
+        bool? GapFiller { get; }
 
-        int GapFillerAttempts { get; }
+        int? GapFillerAttempts { get; }
 
-        int GapFillerDownloads { get; }
+        int? GapFillerDownloads { get; }
 
-        int GapFillerInterval { get; }
+        int? GapFillerInterval { get; }
 
         bool IsVideoStreamSource2Supported { get; }
 
-        int MaxOutboundBitrate { get; }
+        int? MaxOutboundBitrate { get; }
 
-        int PruningThreshold { get; }
+        int? PruningThreshold { get; }
 
         double RetentionLimit { get; }
 
         VideoStreamSourceType VideoStreamSource { get; }
 
-        object VideoStreamSource2 { get; }
+        VideoStreamSourceType? VideoStreamSource2 { get; }
 
         List<VideoStreamSourceType> VideoStreamSourceSupportedTypes { get; }
 
-        object XCast { get; }
+        string XCast { get; }
     }
 }

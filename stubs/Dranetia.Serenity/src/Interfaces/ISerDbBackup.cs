@@ -3,14 +3,14 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerDbBackup
     {
-        object Completed { get; }
+        System.DateTime? Completed { get; }
 
         string Id { get; }
 
-        object Initiated { get; }
+        System.DateTime? Initiated { get; }
 
-        object Status { get; }
+        int? Status { get; }
 
-        object StatusReason { get; }
+        int? StatusReason { get; }
     }
 }

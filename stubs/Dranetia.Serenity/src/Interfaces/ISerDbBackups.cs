@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> ValidateStoragePath();
 
-        object Backups { get; }
+        System.Collections.Generic.List<ISerDbBackup> Backups { get; }
 
         Task<bool> TriggerDbBackup();
     }

@@ -10,5 +10,7 @@ namespace Dranetia.Serenity.Interfaces
         string Id { get; }
 
         string VolumeGroupId { get; }
+
+        System.Threading.Tasks.Task<bool> SaveAsync();
     }
 }

@@ -8,5 +8,7 @@ namespace Dranetia.Serenity.Interfaces
         string Id { get; }
 
         List<string> RoleIds { get; }
+
+        List<string> UserIds { get; }
     }
 }

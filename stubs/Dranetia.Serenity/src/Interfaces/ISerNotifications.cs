@@ -1,7 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
-    public interface ISerNotifications
+    public interface ISerNotifications : System.Collections.Generic.IEnumerable<ISerNotification>
     {
     }
 }

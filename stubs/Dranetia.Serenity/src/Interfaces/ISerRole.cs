@@ -22,7 +22,11 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsRoleRemovable { get; }
 
-        string Name { get; }
+        string Name { get; set; }
+
+        Task<bool> DeleteAsync();
+
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
 
         object Privileges { get; }
 

@@ -3,5 +3,17 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerNewDeviceAssignment
     {
+        public SerNewDeviceAssignment()
+        {
+        }
+
+        public SerNewDeviceAssignment(string deviceId)
+        {
+            DeviceId = deviceId;
+        }
+
+        public string DeviceId { get; set; }
+
+        public System.Collections.Generic.List<string> DataSourceIDs { get; set; }
     }
 }

@@ -3,6 +3,6 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerNewDeviceAssignments
     {
-        public object Assignments { get; set; }
+        public System.Collections.Generic.List<SerNewDeviceAssignment> Assignments { get; set; } = new System.Collections.Generic.List<SerNewDeviceAssignment>();
     }
 }

@@ -3,5 +3,8 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerNewReport
     {
+        public string Name { get; set; }
+
+        public string TemplateId { get; set; }
     }
 }

@@ -16,7 +16,7 @@ namespace Dranetia.Serenity.Server
 
         public string Id { get; }
 
-        public string Name { get; }
+        public string Name { get; set; }
 
         public bool HasDeletePermission => false;
 
@@ -35,5 +35,9 @@ namespace Dranetia.Serenity.Server
         public Task<object> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
 
         public Task<object> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
+
+        public Task<bool> DeleteAsync() => throw StoreLicense.Unsupported();
+
+        public Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync() => throw StoreLicense.Unsupported();
     }
 }
