@@ -125,7 +125,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
             // SourceTargetTypeChanged. DataSourceID is therefore assigned explicitly on the next
             // line, after this one.
             SourceTargetType = string.IsNullOrEmpty(other.DataSourceID)
-                ? SourceTargetType.TriggeringSource
+                ? SourceTargetType.EventTrigger
                 : SourceTargetType.SelectedCamera;
             DataSourceID = SourceTargetType == SourceTargetType.SelectedCamera ? other.DataSourceID : null;
             // Each Copy* method sets CategoryType first. Setting it to Recording applies the
@@ -1063,7 +1063,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
             // The list instance is shared with the source, not copied. The same applies to the
             // e-mail and SMS recipient lists.
             SelectedRelaySources = other.SelectedRelaySources;
-            RelayTargetType = SelectedRelaySources?.Count > 0 ? RelayTargetType.SelectedRelays : RelayTargetType.TriggeringSource;
+            RelayTargetType = SelectedRelaySources?.Count > 0 ? RelayTargetType.SelectedRelays : RelayTargetType.EventTrigger;
         }
 
         private void CopyRecordingData(RuleResponseCustomScriptModel other)

@@ -89,12 +89,12 @@ namespace Dranetia.Phoenix.DrareDor.Models
 				// The source target is derived from the copied id: an empty or null DataSourceID
 				// means None, anything else means Selected.
 				SourceTargetType =
-					string.IsNullOrEmpty(DataSourceID) ? SourceTargetType.None : SourceTargetType.Selected;
+					string.IsNullOrEmpty(DataSourceID) ? SourceTargetType.EventTrigger : SourceTargetType.SelectedCamera;
 			}
 
 			// With no selected source, any leftover id is cleared so it is not serialized
 			// ("data_source_id" is skipped only when null).
-			if (SourceTargetType == SourceTargetType.None)
+			if (SourceTargetType == SourceTargetType.EventTrigger)
 			{
 				DataSourceID = null;
 			}
@@ -199,7 +199,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
 					PtzPresetNumber = other?.PtzPresetNumber ?? 1;
 					break;
 				case RuleResponseType.SendNotification:
-					CategoryType = CategoryType.SendNotification;
+					CategoryType = CategoryType.ExternalNotification;
 					// Channels that are not enabled in the source are left at their defaults: off,
 					// with empty recipient lists.
 					if (other?.SendEmail == true)

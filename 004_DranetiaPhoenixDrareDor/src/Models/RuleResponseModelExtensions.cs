@@ -43,7 +43,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
                 case StartRecordingType.TriggeringSource:
                     script.AppendLine($"dataSourceIds.addAll(actions.getAssociatedDataSourceIds(eventSourceReference))");
                     break;
-                case StartRecordingType.TriggeringSourceFilter:
+                case StartRecordingType.AllSourcesForTrigger:
                     script.AppendLine($"dataSourceIds.addAll(actions.getAssociatedDataSourceIds(ruleTriggerSourceFilter))");
                     break;
                 default:
@@ -102,9 +102,9 @@ namespace Dranetia.Phoenix.DrareDor.Models
                         // ignored.
                         script.AppendLine($"endEventSource = new ResourceRef(\"{firstResourceRef.Id}\", \"{firstResourceRef.Type}\")");
                     }
-                    else if (trigger.SourceType == Tabs.Rules.Triggers.EventSourceType.SystemSource)
+                    else if (trigger.SourceType == Tabs.Rules.Triggers.EventSourceType.AnySource)
                     {
-                        // A system source has no resource, so only the situation type filters the
+                        // Any source has no resource, so only the situation type filters the
                         // stop event.
                         script.AppendLine($"endEventSource = null");
                     }

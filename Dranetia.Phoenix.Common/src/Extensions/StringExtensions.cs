@@ -153,5 +153,8 @@ namespace Dranetia.Phoenix.Common.Extensions
             int at = upn?.IndexOf('@') ?? -1;
             return at > 0 ? upn.Substring(0, at) : upn;
         }
+
+        /// <summary>The values with <paramref name="separator"/> between them.</summary>
+        public static string Join(this System.Collections.Generic.IEnumerable<string> values, string separator) => string.Join(separator, values);
     }
 }

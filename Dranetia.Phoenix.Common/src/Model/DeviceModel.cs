@@ -254,5 +254,16 @@ namespace Dranetia.Phoenix.Common.Model
             get => _license;
             set => Set(ref _license, value);
         }
+
+        /// <summary>
+        /// Forgets what the device's VX site said about it (its id and state there, whether it was authorized), so
+        /// that the site's next answer fills them again.
+        /// </summary>
+        public virtual void ClearSiteInfo()
+        {
+            SiteDeviceId = null;
+            DeviceSiteState = DeviceState.Unknown;
+            SiteAuthorized = false;
+        }
     }
 }

@@ -258,6 +258,9 @@ namespace Esri.ArcGISRuntime.Data
             HasM = hasM;
         }
 
+        /// <summary>The table's title, as a layer list shows it.</summary>
+        public string Title { get; set; }
+
         /// <summary>A table holding a copy of each feature of the set: its attributes and geometry.</summary>
         public FeatureCollectionTable(IFeatureSet featureSet) : this(featureSet.Cast<GeoElement>(), featureSet.Fields)
         {

@@ -95,6 +95,15 @@ namespace Esri.ArcGISRuntime.UI.Controls
             Callout = content;
         }
 
+        /// <summary>Shows the content at the location, its leader moved by the offset (kept, not drawn here).</summary>
+        public void ShowCalloutAt(MapPoint location, UIElement content, Point leaderOffset)
+        {
+            CalloutLeaderOffset = leaderOffset;
+            ShowCalloutAt(location, content);
+        }
+
+        public Point CalloutLeaderOffset { get; private set; }
+
         public void DismissCallout()
         {
             Callout = null;

@@ -291,7 +291,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                         // Id is read after the server call, so it reflects whatever the add left
                         // on the model.
                         Result.Id = CurrentTimeTable.Id;
-                        if (Result.ResponseType != AddTimeTableResponseType.OK)
+                        if (Result.ResponseType != AddTimeTableResponseType.ADDED)
                         {
                             Log.Error("Add timetable failed");
                         }

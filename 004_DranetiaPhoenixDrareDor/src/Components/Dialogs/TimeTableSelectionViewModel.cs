@@ -204,7 +204,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                 // update of the source.
                 currentTimeTableModel.Id = null;
                 var response = _windowMgr.ShowCopyTimeTableWindow(currentTimeTableModel);
-                if (response.ResponseType == TimeTableResponseType.Yes)
+                if (response.ResponseType == AddTimeTableResponseType.ADDED)
                 {
                     // The saved copy is fetched again by the returned Id, so the list shows the
                     // stored record and the new item starts unselected.
@@ -242,7 +242,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                 // its Id since the old item instance is replaced.
                 var actionTaken = _windowMgr.ShowEditTimeTableWindow(selectedTimeTable, SelectTimeTablesModel);
 
-                if (actionTaken == TimeTableActionType.Save)
+                if (actionTaken == UpdateTimeTableResponseType.UPDATED)
                 {
                     await GetAvailableSourceList(true);
                     SelectedSource = AvailableSources.FirstOrDefault(s => s.Element.SourceID == selectedTimeTable.Id);
@@ -266,7 +266,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                 // Same flow as copy. Only a Yes response fetches and adds the new timetable, which
                 // is then selected by Id.
                 var response = _windowMgr.ShowAddTimeTableWindow();
-                if (response.ResponseType == TimeTableResponseType.Yes)
+                if (response.ResponseType == AddTimeTableResponseType.ADDED)
                 {
                     var selection = new SelectionItem<ISourceTag>((ISourceTag)await _serenityClient.GetTimeTableAsync(response.Id));
                     selection.IsSelected = false;

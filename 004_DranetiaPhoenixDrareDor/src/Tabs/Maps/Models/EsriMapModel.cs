@@ -227,7 +227,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
             //convert the dropped access point to a marker and add it to the marker table
             var id = Guid.NewGuid().ToString();
             var info = new ResourceInfo(accessPoint, id);
-            feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.AccessPoint.ToString());
+            feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.ACCESSPOINT);
             feature.SetAttributeValue(MarkerFields.SubTypeField, GetSubType(accessPoint.Type));
             feature.SetAttributeValue(MarkerFields.AngleField, 90f);
             feature.SetAttributeValue(MarkerFields.MarkerId, id);
@@ -248,7 +248,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
             //convert the dropped alarm input to a marker and add it to the marker table
             var id = Guid.NewGuid().ToString();
             var info = new ResourceInfo(alarmInput, id);
-            feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.AlarmInput.ToString());
+            feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.ALARMINPUT);
             feature.SetAttributeValue(MarkerFields.SubTypeField, GetSubType(alarmInput.AlarmType));
             feature.SetAttributeValue(MarkerFields.AngleField, 90f);
             feature.SetAttributeValue(MarkerFields.MarkerId, id);
@@ -270,7 +270,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
             // PTZ cameras start at angle 0. Every other dropped marker starts at 90.
             var newRotation = dataSource.IsPTZ ? 0f : 90f;
             var info = new ResourceInfo(dataSource, id);
-            feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.DataSource.ToString());
+            feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.DATASOURCE);
             feature.SetAttributeValue(MarkerFields.SubTypeField, GetSubType(dataSource));
             feature.SetAttributeValue(MarkerFields.AngleField, newRotation);
             feature.SetAttributeValue(MarkerFields.MarkerId, id);
@@ -290,8 +290,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
             //convert the dropped drawing to a marker and add it to the marker table
             var id = Guid.NewGuid().ToString();
             var info = new ResourceInfo(drawing, id);
-            feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.Drawing.ToString());
-            feature.SetAttributeValue(MarkerFields.SubTypeField, MarkerSubTypes.None.ToString());
+            feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.DRAWING);
+            feature.SetAttributeValue(MarkerFields.SubTypeField, MarkerSubTypes.NONE);
             feature.SetAttributeValue(MarkerFields.AngleField, 90f);
             feature.SetAttributeValue(MarkerFields.MarkerId, id);
             feature.SetAttributeValue(MarkerFields.ResourceInfoField, JsonConvert.SerializeObject(info));
@@ -332,7 +332,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
                     //Data Source Marker, we need the dataSource associated with the marker to set the sub type etc
                     var dataSource = (ISerDataSource) await marker.GetLinkedDataSource();
 
-                    feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.DataSource.ToString());
+                    feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.DATASOURCE);
                     feature.SetAttributeValue(MarkerFields.SubTypeField, GetSubType(dataSource));
                     feature.SetAttributeValue(MarkerFields.ResourceInfoField, JsonConvert.SerializeObject(new ResourceInfo(dataSource, marker.Id)));
                 }
@@ -341,8 +341,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
                     //Drawing Marker, we need the drawing associated with the marker
                     var drawing = (ISerDrawing) await marker.GetLinkedDrawing();
 
-                    feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.Drawing.ToString());
-                    feature.SetAttributeValue(MarkerFields.SubTypeField, MarkerSubTypes.None.ToString());
+                    feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.DRAWING);
+                    feature.SetAttributeValue(MarkerFields.SubTypeField, MarkerSubTypes.NONE);
                     feature.SetAttributeValue(MarkerFields.ResourceInfoField, JsonConvert.SerializeObject(new ResourceInfo(drawing, marker.Id)));
                 }
                 else if (resourceType == ResourceTypes.AccessPoint)
@@ -350,7 +350,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
                     //Access Point Marker, we need the access point linked with the marker
                     var accessPoint = (ISerAccessPoint)await marker.GetLinkedAccessPoint();
 
-                    feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.AccessPoint.ToString());
+                    feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.ACCESSPOINT);
                     feature.SetAttributeValue(MarkerFields.SubTypeField, GetSubType(accessPoint.AccessType));
                     feature.SetAttributeValue(MarkerFields.ResourceInfoField, JsonConvert.SerializeObject(new ResourceInfo(accessPoint, marker.Id)));
                 }
@@ -359,7 +359,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
                     //Alarm Input Marker, we need the Alarm Input linked with this marker
                     var alarmInput = (ISerAlarmInput)await marker.GetLinkedAlarmInput();
 
-                    feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.AlarmInput.ToString());
+                    feature.SetAttributeValue(MarkerFields.TypeField, MarkerTypes.ALARMINPUT);
                     feature.SetAttributeValue(MarkerFields.SubTypeField, GetSubType(alarmInput.AlarmType));
                     feature.SetAttributeValue(MarkerFields.ResourceInfoField, JsonConvert.SerializeObject(new ResourceInfo(alarmInput, marker.Id)));
                 }
@@ -470,7 +470,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
 
                 marker.X = (float)point.X;
                 marker.Y = (float)point.Y;
-                marker.Direction = (float)feature.GetAttributeValue(MarkerFields.AngleField);
+                marker.Direction = (int)Math.Round((float)feature.GetAttributeValue(MarkerFields.AngleField));
 
                 // The dirty flag stays 1 when the save returns false, so the feature is retried on
                 // the next save and still counts in HasPendingEdits.

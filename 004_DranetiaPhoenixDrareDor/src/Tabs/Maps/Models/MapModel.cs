@@ -75,7 +75,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
                     return "Door";
                 case AccessPointType.DoorWithReader:
                     return "DoorWithReader";
-                case AccessPointType.TurnStileGate:
+                case AccessPointType.Gate:
                     return "Gate";
             }
 

@@ -165,7 +165,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
                     // Server coordinates are floats, so precision beyond float is lost.
                     marker.X = (float)feature.NativeCoordinate.X;
                     marker.Y = (float)feature.NativeCoordinate.Y;
-                    marker.Direction = feature.Rotation;
+                    marker.Direction = (int)Math.Round(feature.Rotation);
 
                     if( await marker.SaveAsync() )
                         feature.Status = DevicePlacementStatus.Unmodified;

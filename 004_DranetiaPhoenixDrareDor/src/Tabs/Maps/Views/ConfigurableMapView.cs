@@ -48,10 +48,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
 			ToggleColorModesAreaVisibility(mapView);
 		}
 
+		// The map's background grid takes a System.Drawing colour; the dark and light mode colours are WPF ones.
+		private static System.Drawing.Color ToDrawingColor(System.Windows.Media.Color color) => System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
+
 		private static void OnIsDarkModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var mapView = (ConfigurableMapView)d;
-			mapView.BackgroundGrid.Color = mapView.IsDarkMode ? mapView.DarkModeColor : mapView.LightModeColor;
+			mapView.BackgroundGrid.Color = ToDrawingColor(mapView.IsDarkMode ? mapView.DarkModeColor : mapView.LightModeColor);
 		}
 
 		public static readonly DependencyProperty MarkerTableProperty = DependencyProperty.Register(
@@ -208,12 +211,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
 			// here for the initial IsDarkMode value.
 			if (IsDarkMode)
 			{
-				BackgroundGrid.Color = DarkModeColor;
+				BackgroundGrid.Color = ToDrawingColor(DarkModeColor);
 				darkModeButton.IsChecked = true;
 			}
 			else
 			{ 
-				BackgroundGrid.Color = LightModeColor;
+				BackgroundGrid.Color = ToDrawingColor(LightModeColor);
 				lightModeButton.IsChecked = true;
 			}
 		}
