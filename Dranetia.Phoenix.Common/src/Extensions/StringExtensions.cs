@@ -160,5 +160,8 @@ namespace Dranetia.Phoenix.Common.Extensions
 
         public static bool IsIPv6(this string value) =>
             System.Net.IPAddress.TryParse(value ?? string.Empty, out var address) && address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6;
+
+        /// <summary>The values with <paramref name="separator"/> between them.</summary>
+        public static string Join(this System.Collections.Generic.IEnumerable<string> values, string separator) => string.Join(separator, values);
     }
 }
