@@ -153,5 +153,12 @@ namespace Dranetia.Phoenix.Common.Extensions
             int at = upn?.IndexOf('@') ?? -1;
             return at > 0 ? upn.Substring(0, at) : upn;
         }
+
+        /// <summary>The text as a URI, or null when it is not one.</summary>
+        public static System.Uri ToUri(this string value)
+            => System.Uri.TryCreate(value, System.UriKind.RelativeOrAbsolute, out System.Uri uri) ? uri : null;
+
+        public static bool IsIPv6(this string value) =>
+            System.Net.IPAddress.TryParse(value ?? string.Empty, out var address) && address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6;
     }
 }

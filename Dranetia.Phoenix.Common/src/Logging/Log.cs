@@ -66,6 +66,8 @@ namespace Dranetia.Phoenix.Common.Logging
         public static void InfoException(string message, Exception ex) => Write(LogLevel.Info, message, ex);
         public static void WarnException(Exception ex) => Write(LogLevel.Warn, null, ex);
         public static void WarnException(string message, Exception ex) => Write(LogLevel.Warn, message, ex);
+
+        public static void WarnException(Exception ex, string message) => Write(LogLevel.Warn, message, ex);
         public static void ErrorException(Exception ex) => Write(LogLevel.Error, null, ex);
         public static void ErrorException(string message, Exception ex) => Write(LogLevel.Error, message, ex);
 
@@ -152,5 +154,16 @@ namespace Dranetia.Phoenix.Common.Logging
             _writer?.Dispose();
             _writer = null;
         }
+
+        // The forms with the caller's file, member and line, as the callers pass them.
+        public static void Warn(string message, string callerPath, string callerMember, int callerLine) =>
+            Write(LogLevel.Warn, $"{message} ({callerMember} in {Path.GetFileName(callerPath)}:{callerLine})", null);
+        public static void WarnException(Exception ex, string callerPath, string callerMember, int callerLine) =>
+            Write(LogLevel.Warn, $"({callerMember} in {Path.GetFileName(callerPath)}:{callerLine})", ex);
+        public static void DebugException(Exception ex, string callerPath, string callerMember, int callerLine) =>
+            Write(LogLevel.Debug, $"({callerMember} in {Path.GetFileName(callerPath)}:{callerLine})", ex);
+        public static void Debug(string message, CallerDetails caller) => Write(LogLevel.Debug, $"{message} ({caller})", null);
+        public static void Warn(string message, CallerDetails caller) => Write(LogLevel.Warn, $"{message} ({caller})", null);
+        public static void DebugException(Exception ex, CallerDetails caller) => Write(LogLevel.Debug, $"({caller})", ex);
     }
 }

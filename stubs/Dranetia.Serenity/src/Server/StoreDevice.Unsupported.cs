@@ -9,25 +9,25 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreDevice
     {
-        public object Commissioned { get; set; }
+        public bool Commissioned { get; set; }
 
         public DeviceInitializationStatusReason? DeviceInitializationStatusReason { get; set; }
 
-        public object Discovered { get; set; }
+        public System.DateTime Discovered { get; set; }
 
-        public object DriverData { get; set; }
+        public string DriverData { get; set; }
 
         public string DriverType { get; set; }
 
-        public object EmbeddedAccessPoints { get; set; }
+        public System.Collections.Generic.IList<ISerAccessPoint> EmbeddedAccessPoints { get; set; } = new List<ISerAccessPoint>();
 
-        public ISerAlarmInputs EmbeddedAlarmInputs { get; set; }
+        public System.Collections.Generic.IList<ISerAlarmInput> EmbeddedAlarmInputs { get; set; } = new List<ISerAlarmInput>();
 
-        public object EmbeddedDataSources { get; set; }
+        public System.Collections.Generic.IList<ISerDataSource> EmbeddedDataSources { get; set; } = new List<ISerDataSource>();
 
         public ISerLicense EmbeddedLicense { get; set; }
 
-        public ISerRelayOutputs EmbeddedRelayOutputs { get; set; }
+        public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();
 
         public Task<IList<ISerAccessPoint>> GetAccessPointsAsync() => throw Unsupported();
 
@@ -37,7 +37,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() => throw Unsupported();
 
-        public object GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice) => throw Unsupported();
+        public Task<IList<ISerDeviceAssignment>> GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice) => throw Unsupported();
 
         public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
 
@@ -47,7 +47,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<List<ISerMonitor>> GetMonitorsAsync() => throw Unsupported();
 
-        public object GetSerAlarmInputsAsync() => throw Unsupported();
+        public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() => throw Unsupported();
 
         public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() => throw Unsupported();
 
@@ -55,7 +55,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<object> GetSerLogs() => throw Unsupported();
 
-        public Task<object> GetSerRelayOutputsAsync(bool arg0 = default) => throw Unsupported();
+        public Task<ISerRelayOutputs> GetSerRelayOutputsAsync(bool arg0 = default) => throw Unsupported();
 
         public Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync() => throw Unsupported();
 
@@ -71,9 +71,9 @@ namespace Dranetia.Serenity.Server
 
         public string Hostname { get; set; }
 
-        public object LicensableFeatures { get; set; }
+        public System.Collections.Generic.IList<string> LicensableFeatures { get; set; } = new List<string>();
 
-        public object LicensedFeatures { get; set; }
+        public System.Collections.Generic.IList<string> LicensedFeatures { get; set; } = new List<string>();
 
         public string MacAddress { get; set; }
 
@@ -83,19 +83,19 @@ namespace Dranetia.Serenity.Server
 
         public Task RebootAsync() => throw Unsupported();
 
-        public object RefreshAsync() => throw Unsupported();
+        public Task RefreshAsync() => throw Unsupported();
 
         public string Serial { get; set; }
 
         public string State { get; set; }
 
-        public object Status { get; set; }
+        public System.Collections.Generic.List<DeviceStatus> Status { get; set; } = new System.Collections.Generic.List<DeviceStatus>();
 
         public Task<bool> UpdateSoftware(string fileId) => throw Unsupported();
 
         public string Username { get; set; }
 
-        public object Vendor { get; set; }
+        public string Vendor { get; set; }
 
         public string Version { get; set; }
 

@@ -33,5 +33,11 @@ namespace Dranetia.Serenity.Utils
         public bool IsSuccess { get; set; }
 
         public string Message { get; set; }
+
+        /// <summary>The resource the call created or changed, when it returns one.</summary>
+        public object AssociatedResource { get; set; }
+
+        /// <summary>Callers that only ask whether it worked read the response as its success.</summary>
+        public static implicit operator bool(SerenityResponse response) => response != null && response.IsSuccess;
     }
 }
