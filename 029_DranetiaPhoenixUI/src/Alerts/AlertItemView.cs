@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Windows.Controls;
 
 namespace Dranetia.Phoenix.UI.Alerts
@@ -7,7 +5,11 @@ namespace Dranetia.Phoenix.UI.Alerts
     /// <summary>
     /// The view of one alert in the alert list.
     /// </summary>
-    public class AlertItemView : UserControl
+    public partial class AlertItemView : UserControl
     {
+        public AlertItemView()
+        {
+            InitializeComponent();
+        }
     }
 }

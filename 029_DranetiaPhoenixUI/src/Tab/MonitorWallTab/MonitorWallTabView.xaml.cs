@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.UI.Monitors;
 using Dranetia.Phoenix.UI.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab
