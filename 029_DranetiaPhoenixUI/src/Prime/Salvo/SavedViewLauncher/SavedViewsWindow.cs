@@ -1,13 +1,21 @@
-using System;
-using System.Collections.Generic;
 using System.Windows;
 
 namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
 {
     /// <summary>
-    /// The window that lists the saved views.
+    /// The window that lists the saved views; its view model is the SavedViewsWindowViewModel that the
+    /// view model module registers.
     /// </summary>
-    public class SavedViewsWindow : Window
+    public partial class SavedViewsWindow : Window
     {
+        public SavedViewsWindow()
+        {
+            InitializeComponent();
+        }
+
+        private void CloseButton_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
     }
 }
