@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows;
 using System.Windows.Controls.Primitives;
 
 namespace Dranetia.Phoenix.UI.Core.Components.PopupButtons
@@ -9,5 +10,15 @@ namespace Dranetia.Phoenix.UI.Core.Components.PopupButtons
     /// </summary>
     public class BasePopupButton : ToggleButton
     {
+        /// <summary>
+        /// Raised when the button is checked, before its popup opens, so the owner can fill the popup.
+        /// </summary>
+        public event EventHandler PopupOpening;
+
+        protected override void OnChecked(RoutedEventArgs e)
+        {
+            PopupOpening?.Invoke(this, EventArgs.Empty);
+            base.OnChecked(e);
+        }
     }
 }
