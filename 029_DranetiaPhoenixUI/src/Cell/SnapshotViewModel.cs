@@ -1,4 +1,5 @@
 using System;
+using Dranetia.Phoenix.Interfaces.Overlays;
 using System.Threading.Tasks;
 using System.Windows.Media.Imaging;
 using GalaSoft.MvvmLight.Command;

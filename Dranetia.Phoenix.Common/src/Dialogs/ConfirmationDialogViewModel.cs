@@ -142,5 +142,11 @@ namespace Dranetia.Phoenix.Common.Dialogs
         {
             return button != null;
         }
+    
+        /// <summary>Closes the dialog's window without an answer, as its cancel button would.</summary>
+        public void CloseDialog()
+        {
+            _window?.Close();
+        }
     }
 }

@@ -51,10 +51,5 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>Maps every item through an async selector, all at once, keeping the order.</summary>
         public static async Task<IEnumerable<TResult>> SelectAsync<T, TResult>(this IEnumerable<T> source, Func<T, Task<TResult>> selector)
             => await Task.WhenAll(source.Select(selector).ToList()).ConfigureAwait(false);
-    
-        /// <summary>The same as <see cref="TimeoutAfter(Task, TimeSpan)"/>.</summary>
-        public static Task WithTimeout(this Task task, TimeSpan timeout) => task.TimeoutAfter(timeout);
-
-        public static Task<T> WithTimeout<T>(this Task<T> task, TimeSpan timeout) => task.TimeoutAfter(timeout);
-    }
+        }
 }

@@ -30,17 +30,17 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsRefreshPresetsAndPatternsAvailable { get; }
 
-        object Limits { get; }
+        SerPtzLimits Limits { get; }
 
         bool Locked { get; }
 
-        object PresetIndexRange { get; }
+        Dranetia.Phoenix.Interfaces.Units.ILimit PresetIndexRange { get; }
 
         Task PTZ(int? vx = default, int? vy = default, int? vz = default, int? xOffset = default, int? yOffset = default, int? zOffset = default, int? focusAbsolute = default, int? focusVelocity = default, int? irisAbsolute = default, int? irisVelocity = default);
 
-        object PtzStarted { get; set; }
+        event System.EventHandler<PtzEventArgs> PtzStarted;
 
-        object PtzStopped { get; set; }
+        event System.EventHandler<PtzEventArgs> PtzStopped;
 
         Task RefreshPresetsAndPatterns();
 

@@ -53,7 +53,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         bool ShowTopOverlayBar { get; }
 
-        object SnapshotFileFormat { get; }
+        Dranetia.Phoenix.Interfaces.Overlays.SnapshotFileFormat SnapshotFileFormat { get; }
 
         string SnapshotFolderPath { get; set; }
 

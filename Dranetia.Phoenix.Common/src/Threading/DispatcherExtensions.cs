@@ -1,0 +1,15 @@
+using System;
+
+namespace Dranetia.Phoenix.Common.Threading
+{
+    /// <summary>Reading a value on the dispatcher's thread.</summary>
+    public static class DispatcherExtensions
+    {
+        /// <summary>Runs the function on the dispatcher's thread, waits for it and returns its result.</summary>
+        public static T Dispatch<T>(this IDispatcher dispatcher, Func<T> func)
+        {
+            var underlying = dispatcher.UnderlyingDispatcher;
+            return underlying == null || underlying.CheckAccess() ? func() : underlying.Invoke(func);
+        }
+    }
+}
