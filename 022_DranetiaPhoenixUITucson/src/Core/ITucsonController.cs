@@ -144,7 +144,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         /// <summary>
         /// Tells the controller that PTZ movement started or stopped at the given instant.
         /// </summary>
-        Task NotifyPtzStartedOrStopped(bool started, Instant eventTime);
+        Task NotifyPtzStartedOrStopped(bool isStart, Instant eventTime);
         Task EnableDisableLiveTimestamp(bool enable);
 
         /// <summary>

@@ -1971,7 +1971,7 @@ namespace Dranetia.Phoenix.UI.Cell
             return Task.FromResult<Func<Task>>(() => Task.CompletedTask);
         }
 
-        public async Task<bool> ReloadCellContentAsync(Func<Task> doInBetween = null, bool unloadAll = true)
+        public async Task<bool> ReloadCellContentAsync(Func<Task> doInBetween = null, bool unloadAll = true, bool allowRetry = false)
         {
             try
             {
@@ -1985,6 +1985,11 @@ namespace Dranetia.Phoenix.UI.Cell
             catch (Exception e)
             {
                 Log.WarnException(e);
+                if (allowRetry)
+                {
+                    // One more try; the retry itself is not retried.
+                    return await ReloadCellContentAsync(doInBetween, unloadAll);
+                }
                 OnCellLoadFailure();
                 return false;
             }

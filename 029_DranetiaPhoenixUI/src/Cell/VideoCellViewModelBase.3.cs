@@ -265,7 +265,7 @@ namespace Dranetia.Phoenix.UI.Cell
         /// source or interface still returns true, with a null source or a stream error set, so the
         /// caller goes on to show that state.
         /// </summary>
-        protected async Task<bool> SetUpDataSource(bool forceRefresh)
+        protected async Task<bool> SetUpDataSource(bool forceRefresh = false)
         {
             try
             {

@@ -1,4 +1,5 @@
 using System;
+using Dranetia.Phoenix.Common.Windows;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -199,7 +200,7 @@ namespace Dranetia.Phoenix.UI.Cell
             StopHideHoverControlsOnQuiescenceTimer();
             StopShowHoverControlsTimer();
             AdjustPtzButtonsOnCellMouseLeave();
-            OverrideCursor(Cursors.Arrow);
+            CursorHelper.OverrideCursor(Cursors.Arrow);
         }
 
         /// <summary>
@@ -211,7 +212,7 @@ namespace Dranetia.Phoenix.UI.Cell
             // elsewhere the PTZ manager picks the cursor.
             if (_isToolBarOverlaysHover)
             {
-                OverrideCursor(Cursors.Arrow);
+                CursorHelper.OverrideCursor(Cursors.Arrow);
             }
             else
             {

@@ -38,7 +38,7 @@ namespace Dranetia.Phoenix.UI.Cell
                 await UnloadVideoAsync();
 
                 // Terminate the cell (unloadAll)
-                await UnloadCellAsync(unloadAll);
+                await UnloadCellContentAsync(unloadAll);
 
                 return disposeController;
             }

@@ -407,7 +407,7 @@ namespace Dranetia.Phoenix.UI.Cell
 			{
 				// A request to keep the controls hidden wins over hover, even after the delay has
 				// passed.
-				if (base.KeepCellHoverControlsHidden)
+				if (this.KeepCellHoverControlsHidden)
 				{
 					base.IsCellHoverControlsVisible = false;
 				}
@@ -422,7 +422,7 @@ namespace Dranetia.Phoenix.UI.Cell
 				// While something must stay visible, or the scrubber context menu is open, the
 				// timer restarts instead of hiding. This repeats every 500 ms until the condition
 				// clears.
-				if (base.KeepCellHoverControlsVisible || (PlaybackManager != null && PlaybackManager.ScrubberViewModel.IsScrubberContextMenuOpen))
+				if (this.KeepCellHoverControlsVisible || (PlaybackManager != null && PlaybackManager.ScrubberViewModel.IsScrubberContextMenuOpen))
 				{
 					_hideHoverControlsOnLeaveTimer.Start();
 				}
@@ -437,7 +437,7 @@ namespace Dranetia.Phoenix.UI.Cell
 			_hideHoverControlsOnQuiescenceTimer.Elapsed += delegate
 			{
 				// Same retry rule as on leave, but every 3 s and without the scrubber check.
-				if (base.KeepCellHoverControlsVisible)
+				if (this.KeepCellHoverControlsVisible)
 				{
 					_hideHoverControlsOnQuiescenceTimer.Start();
 				}
@@ -511,7 +511,7 @@ namespace Dranetia.Phoenix.UI.Cell
 			_alarmStatusMessageReceivedDelayer = videoCellEnvironment.SchedulerFactory.GetActionDelayer(TimeSpan.FromMilliseconds(500.0), true, true);
 		}
 
-		public void OnVideoCellChange(double aspectRatio)
+		public void OnVideoCellChange(double aspectRatio = -1)
 		{
 			PluginViewModel.OnVideoCellChange(aspectRatio, VideoRotation);
 		}
@@ -539,6 +539,15 @@ namespace Dranetia.Phoenix.UI.Cell
 		private void ReraisePropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			NotifyPropertyChanged(e.PropertyName);
+		}
+
+		// The overlay refresh rate follows the playback mode and the PTZ status (UpdateRefreshRate).
+		private void VideoCellViewModelBase_PropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == nameof(CurrentVcrMode) || e.PropertyName == nameof(Status))
+			{
+				UpdateRefreshRate();
+			}
 		}
 
 		private void Notifications_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

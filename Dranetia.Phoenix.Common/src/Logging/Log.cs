@@ -155,6 +155,7 @@ namespace Dranetia.Phoenix.Common.Logging
 
         public static void Debug(string message, CallerDetails caller) => Write(LogLevel.Debug, $"{message} ({caller})", null);
         public static void Warn(string message, CallerDetails caller) => Write(LogLevel.Warn, $"{message} ({caller})", null);
+        public static void WarnException(string message, Exception ex, CallerDetails caller) => Write(LogLevel.Warn, $"{message} ({caller})", ex);
         public static void DebugException(Exception ex, CallerDetails caller) => Write(LogLevel.Debug, $"({caller})", ex);
     }
 }

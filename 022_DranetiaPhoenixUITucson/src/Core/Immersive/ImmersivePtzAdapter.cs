@@ -72,7 +72,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Immersive
             _linkedPtzOperations = linkedPtzOperations;
         }
 
-        public async Task PTZ(int? vx, int? vy, int? vz, int? xOffset, int? yOffset, int? zOffset)
+        public async Task PTZ(int? vx, int? vy, int? vz, int? xOffset = null, int? yOffset = null, int? zOffset = null)
         {
             // A missing velocity is treated as 0 on the input scale. That is not zero motion
             // unless the input range is symmetric.

@@ -12,8 +12,8 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
         private T _commandParameter;
 
         public MenuItemModel(string header, bool isVisible, MenuItemGroup menuItemGroup, ICommand command, T commandParameter,
-            bool isCheckable = false, Func<bool> getIsVisible = null) :
-            base(header, isVisible, menuItemGroup, command, isCheckable, getIsVisible)
+            bool isCheckable = false, Func<bool> isVisibleAction = null) :
+            base(header, isVisible, menuItemGroup, command, isCheckable, isVisibleAction)
         {
             CommandParameter = commandParameter;
         }

@@ -20,6 +20,15 @@ namespace Dranetia.Phoenix.Common.Units
             _max = max;
         }
 
+        /// <summary>A range in the named units (degrees, steps...).</summary>
+        public Limit(double min, double max, string units)
+            : this(min, max)
+        {
+            Units = units;
+        }
+
+        public string Units { get; }
+
         public T Min<T>() => (T)Convert.ChangeType(_min, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
 
         public T Max<T>() => (T)Convert.ChangeType(_max, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);

@@ -21,7 +21,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<System.Windows.Media.Imaging.BitmapSource> GetSnapShotAsync(System.DateTime thumbnailTime, int bookmarkThumbnailWidth);
 
-        object MediaType { get; }
+        string MediaType { get; }
 
         StringComparison SourceDataStorageID { get; }
 
