@@ -10,13 +10,13 @@ namespace Dranetia.Serenity.Interfaces
 
         bool HasEditUserLink { get; }
 
-        int PasswordExpirationDays { get; }
+        int PasswordExpirationDays { get; set; }
 
-        bool PasswordExpirationEnabled { get; }
+        bool PasswordExpirationEnabled { get; set; }
 
-        Task<object> SetPassword(string password);
+        Task<Dranetia.Serenity.Resources.ConfigAuthResponse> SetPassword(string password);
 
-        Task<object> SetUser(SerNewUser arg0);
+        Task<Dranetia.Serenity.Resources.ConfigAuthResponse> SetUser(SerNewUser arg0);
 
         Task<bool> SaveAsync();
     }

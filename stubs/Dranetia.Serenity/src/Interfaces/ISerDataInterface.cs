@@ -27,8 +27,10 @@ namespace Dranetia.Serenity.Interfaces
 
         RenderType RenderType { get; }
 
-        double XResolution { get; }
+        double? XResolution { get; }
 
-        double YResolution { get; }
+        double? YResolution { get; }
+
+        System.Collections.Generic.IList<OverlayType> Overlays { get; }
     }
 }
