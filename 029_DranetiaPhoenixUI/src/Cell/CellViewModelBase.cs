@@ -1935,7 +1935,7 @@ namespace Dranetia.Phoenix.UI.Cell
                 {
                     Messenger.Default.Send(new UpdateMonitorCellDataSourceMessage(ParentTabViewModel,
                                                                                   CellInfo?.DataSourceID,
-                                                                                  CellDefinition.Index + 1));
+                                                                                  (int)CellDefinition.Index + 1));
                 }
                 else
                 {

@@ -1,4 +1,5 @@
 using System;
+using Snapshotter = Dranetia.Phoenix.UI.Util.Snapshotter;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;

@@ -92,7 +92,7 @@ namespace Dranetia.Phoenix.UI.Cell
 
     public int BitsPerSecond
     {
-      get { return this.Stats.BitsPerSecond; }
+      get { return (int)this.Stats.BitsPerSecond; }
     }
 
     public int StreamIndex
@@ -113,7 +113,7 @@ namespace Dranetia.Phoenix.UI.Cell
 
     public int NumberOfLostPackets
     {
-      get { return this.Stats.NumberOfLostPackets; }
+      get { return (int)this.Stats.NumberOfLostPackets; }
     }
 
     public VideoDetail VideoDetail
@@ -148,7 +148,7 @@ namespace Dranetia.Phoenix.UI.Cell
 
     public int PipelineLatencyMSec
     {
-      get { return this.Stats.PipelineLatencyInMSec; }
+      get { return (int)this.Stats.PipelineLatencyInMSec; }
     }
 
     public IReadOnlyList<ISerDataInterface> DataInterfaces

@@ -50,5 +50,10 @@ namespace Dranetia.Phoenix.Common.Extensions
 
         /// <summary>True for the Unix epoch (or earlier), which the server sends for "no time".</summary>
         public static bool IsMinimumUnixDateTime(this DateTime value) => value.ToUniversalTime() <= UnixEpoch;
+    
+
+        /// <summary>The time in UTC as text, e.g. "2020-01-01T12:00:00.000Z".</summary>
+        public static string ToUtcString(this DateTime value) =>
+            value.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -71,7 +71,13 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Messages
             ConnectFailure,
             NoUdpTrafficReceived,
             ReceiveFailure,
-            KnownErrorResponse
+            KnownErrorResponse,
+
+            // The names the client's cells use.
+            FailedConnection = ConnectFailure,
+            UdpFailure = NoUdpTrafficReceived,
+            TimeoutFailure = ReceiveFailure,
+            Rtsp404 = KnownErrorResponse
         }
     }
 }

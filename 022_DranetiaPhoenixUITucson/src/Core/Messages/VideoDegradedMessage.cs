@@ -30,7 +30,11 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Messages
             FullFrame,
             Terminated,
             Restored,
-            Unknown
+            Unknown,
+
+            // The names the client's cells use.
+            Undecodable = Terminated,
+            Recovered = Restored
         }
     }
 }

@@ -9,6 +9,7 @@ namespace Dranetia.Phoenix.UI.Cell.Converters
         /// All shows every reported frame rate; RenderedOnly shows just the rendered one.
         /// </summary>
         All,
-        RenderedOnly
+        RenderedOnly,
+        Full = All
     }
 }

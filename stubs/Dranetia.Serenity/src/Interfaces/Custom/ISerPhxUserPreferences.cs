@@ -9,7 +9,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         object AlertSortType { get; }
 
-        object AutoPlayAudioOption { get; }
+        AutoPlayAudioOptions AutoPlayAudioOption { get; }
 
         bool AutoSaveSnapshots { get; }
 
@@ -39,7 +39,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         object PropertyChanged { get; set; }
 
-        object ShowImmersivePositionIndicator { get; }
+        bool ShowImmersivePositionIndicator { get; }
 
         bool ShowOverlayOnSnapshots { get; }
 

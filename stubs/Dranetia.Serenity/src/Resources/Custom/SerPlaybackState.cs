@@ -12,15 +12,15 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public double PlaybackScopeInMinutes { get; set; }
 
-        public object PlayParameter { get; set; }
+        public Dranetia.Phoenix.DataTypes.Streaming.PlayParameter PlayParameter { get; set; }
 
-        public int Speed { get; set; }
+        public double Speed { get; set; }
 
         public System.DateTime StartRange { get; set; }
 
         public System.DateTime Timestamp { get; set; }
 
-        public object VcrMode { get; set; }
+        public Dranetia.Phoenix.Common.Constants.VcrMode VcrMode { get; set; }
 
         /// <summary>A state with nothing set: live, no range.</summary>
         public static ISerPlaybackState GetDefault() => new SerPlaybackState();
