@@ -222,7 +222,7 @@ namespace Dranetia.Phoenix.UI.Cell
             {
                 var state = videoCell.SyncPlaybackManager.GetPlaybackState();
                 videoCell.CellInfo.SinglePlaybackState = state;
-                videoCell.SyncPlaybackManager.LeaveSyncPlaybackGroup(videoCell, leaveAsVideoLoss: true, trimAfterLeaving: true);
+                videoCell.SyncPlaybackManager.LeaveSyncPlaybackGroup(videoCell, true, true);
 
                 // This keeps us in sync w any over-writes
                 videoCell.RestoreSinglePlaybackState();

@@ -1971,6 +1971,9 @@ namespace Dranetia.Phoenix.UI.Cell
             return Task.FromResult<Func<Task>>(() => Task.CompletedTask);
         }
 
+        /// <summary>Whether the cell holds a plugin that must be asked before it closes.</summary>
+        public bool HasPlugin() => this is ICanShutdown canShutdown && canShutdown.HasPlugin;
+
         public async Task<bool> ReloadCellContentAsync(Func<Task> doInBetween = null, bool unloadAll = true, bool allowRetry = false)
         {
             try

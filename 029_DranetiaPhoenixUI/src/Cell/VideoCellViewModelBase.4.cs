@@ -1,4 +1,5 @@
 using System;
+using Dranetia.Phoenix.Common.Constants;
 using System.ComponentModel;
 using System.Linq;
 using System.Reactive;

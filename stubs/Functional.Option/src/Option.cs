@@ -32,7 +32,7 @@ namespace Functional.Option
         /// <summary>The value, or default(T) when there is none.</summary>
         public T ValueOrDefault => HasValue ? _value : default(T);
 
-        public T ValueOr(T alternative) => HasValue ? _value : alternative;
+        public T ValueOr(T defaultValue) => HasValue ? _value : defaultValue;
 
         public TResult Match<TResult>(Func<TResult> none, Func<T, TResult> some) => HasValue ? some(_value) : none();
 

@@ -7,6 +7,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Immersive
     {
         None,
         Top,
-        Bottom
+        Bottom,
+
+        // The names the client's cells use: the PTZ view is the bottom sub-cell, and a point on the divider is in none.
+        PtzView = Bottom,
+        Divider = None
     }
 }

@@ -123,7 +123,7 @@ namespace Dranetia.Phoenix.UI.Cell.Models
             var originalRange = ClipRange;
             var originalUseEdgeDataStorage = UseEdgeDataStorage;
 
-            var clips = await _clipManager.GetClipsAsync(SerDataSource, ClipRange.Start, ClipRange.End, useEdgeDataStorage: UseEdgeDataStorage);
+            var clips = await _clipManager.GetClipsAsync(SerDataSource, ClipRange.Start, ClipRange.End, edge: UseEdgeDataStorage);
 
             _dispatcher.Dispatch(() =>
             {

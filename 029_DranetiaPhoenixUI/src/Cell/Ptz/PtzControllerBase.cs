@@ -399,7 +399,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz
         /// </summary>
         private void HandleDefaultException(Exception exception, bool shortCircuitStopTimers)
         {
-            Messenger.Default.Send(new Notification.DisplayCellNotificationMessage(PhoenixStrings.PtzUnavailable, this._cellId));
+            Messenger.Default.Send(new Cell.Notification.DisplayCellNotificationMessage(PhoenixStrings.PtzUnavailable, this._cellId));
             Log.DebugException(exception);
         }
 

@@ -23,7 +23,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string MediaType { get; }
 
-        StringComparison SourceDataStorageID { get; }
+        string SourceDataStorageID { get; }
 
         string StartTime { get; }
     }

@@ -21,7 +21,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> RefreshMemberSystem();
 
-        object RtspCapability { get; set; }
+        Dranetia.Phoenix.Interfaces.Streaming.ProtocolType RtspCapability { get; set; }
 
         Task<bool> SaveAsync();
 

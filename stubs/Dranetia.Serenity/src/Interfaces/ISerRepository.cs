@@ -25,7 +25,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<IList<ISerTag>> GetAllFolderTags();
 
-        object GetAuthToken(string systemId);
+        string GetAuthToken(string systemId);
 
         Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = default, bool forceRefresh = default);
 

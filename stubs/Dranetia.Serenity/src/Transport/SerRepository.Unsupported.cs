@@ -21,7 +21,7 @@ namespace Dranetia.Serenity.Transport
 
         public Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
 
-        public object GetAuthToken(string systemId) => throw Unsupported();
+        public string GetAuthToken(string systemId) => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags) => throw Unsupported();
 

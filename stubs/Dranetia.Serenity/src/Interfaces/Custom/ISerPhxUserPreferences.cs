@@ -3,7 +3,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 {
     using System.Collections.Generic;
 
-    public interface ISerPhxUserPreferences
+    public interface ISerPhxUserPreferences : System.ComponentModel.INotifyPropertyChanged
     {
         object ActiveTabIsFullOption { get; }
 
@@ -37,8 +37,6 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         object PrimeDockPosition { get; set; }
 
-        object PropertyChanged { get; set; }
-
         bool ShowImmersivePositionIndicator { get; }
 
         bool ShowOverlayOnSnapshots { get; }
@@ -63,7 +61,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         object VideoAspectRatioOption { get; }
 
-        object WANStreamingOption { get; }
+        WANStreamingOptions WANStreamingOption { get; }
 
         bool IsDetailsExpanded { get; set; }
 

@@ -9,9 +9,9 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         SerCoordinate ImmersiveCoordinate { get; }
 
-        double? ImmersiveDividerPos { get; }
+        double ImmersiveDividerPos { get; }
 
-        bool? IsImmersiveDividerDynamic { get; }
+        bool IsImmersiveDividerDynamic { get; }
 
         bool IsNull();
 

@@ -8,9 +8,9 @@ namespace Dranetia.Serenity.Resources.Custom
     {
         public SerCoordinate ImmersiveCoordinate { get; set; }
 
-        public double? ImmersiveDividerPos { get; set; }
+        public double ImmersiveDividerPos { get; set; }
 
-        public bool? IsImmersiveDividerDynamic { get; set; }
+        public bool IsImmersiveDividerDynamic { get; set; }
 
         public System.Windows.Rect CropBounds { get; set; }
 
