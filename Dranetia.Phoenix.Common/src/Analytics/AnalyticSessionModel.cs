@@ -35,7 +35,7 @@ namespace Dranetia.Phoenix.Common.Analytics
 
         public IList<AnalyticBehaviorModel> AnalyticBehaviors { get; }
 
-        public IList<AnalyticPresetModel> PtzPresets { get; }
+        public IList<AnalyticPresetModel> PtzPresets { get; set; }
 
         public IList<ObjectShapeType> SupportedObjectShapeTypes { get; set; }
 
@@ -52,7 +52,10 @@ namespace Dranetia.Phoenix.Common.Analytics
             copy.DesignerXResolution = DesignerXResolution;
             copy.DesignerYResolution = DesignerYResolution;
             copy.SupportedObjectShapeTypes = SupportedObjectShapeTypes.ToList();
+            copy.DataSourceDisplayNameWithNumber = DataSourceDisplayNameWithNumber;
             return copy;
         }
+
+        public string DataSourceDisplayNameWithNumber { get; set; }
     }
 }

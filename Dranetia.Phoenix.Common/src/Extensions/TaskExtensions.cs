@@ -51,5 +51,5 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>Maps every item through an async selector, all at once, keeping the order.</summary>
         public static async Task<IEnumerable<TResult>> SelectAsync<T, TResult>(this IEnumerable<T> source, Func<T, Task<TResult>> selector)
             => await Task.WhenAll(source.Select(selector).ToList()).ConfigureAwait(false);
-    }
+        }
 }

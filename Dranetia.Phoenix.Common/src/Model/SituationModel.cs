@@ -186,5 +186,14 @@ namespace Dranetia.Phoenix.Common.Model
             get => _notifications;
             set => Set(ref _notifications, value);
         }
+
+        private Dranetia.Serenity.Interfaces.ServiceType _serviceType;
+
+        /// <summary>The service that raises the situation.</summary>
+        public virtual Dranetia.Serenity.Interfaces.ServiceType ServiceType
+        {
+            get => _serviceType;
+            set => Set(ref _serviceType, value);
+        }
     }
 }

@@ -48,7 +48,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         /// <summary>
         /// No site is selected yet, so no workflow applies
         /// </summary>
-        UNKNOWN
+        UNKNOWN,
+
+        /// <summary>
+        /// No workflow
+        /// </summary>
+        None
     }
 
     public interface ISiteListManager : INotifyPropertyChanged

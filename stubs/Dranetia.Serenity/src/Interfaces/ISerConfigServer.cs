@@ -6,9 +6,9 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerConfigServer
     {
-        Task<object> GetCertificate(string password);
+        Task<Custom.ISerByteArray> GetCertificate(string password);
 
-        object GetDefaultValue(string arg0, bool defaultReverseDnsLookup);
+        T GetDefaultValue<T>(string fieldName, T defaultValue);
 
         bool HasCertLink { get; }
 
@@ -16,23 +16,23 @@ namespace Dranetia.Serenity.Interfaces
 
         bool HasSetCertLink { get; }
 
-        int HttpPort { get; }
+        int HttpPort { get; set; }
 
-        int HttpsPort { get; }
+        int HttpsPort { get; set; }
 
         Task<bool> InstallCertificate(SerNewCert arg0, System.Net.Http.MultipartFormDataContent arg1);
 
-        object IsFieldSupported(string arg0);
+        bool IsFieldSupported(string arg0);
 
         bool IsWritableFieldReadOnly(string arg0);
 
         Task<bool> ResetCertificate();
 
-        object ReverseDnsLookup { get; }
+        bool? ReverseDnsLookup { get; set; }
 
-        int RtspPort { get; }
+        int RtspPort { get; set; }
 
-        Task<object> RestartServer();
+        Task<Dranetia.Serenity.Utils.SerenityResponse> RestartServer();
 
         Task<bool> SaveAsync();
     }

@@ -8,7 +8,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         bool CanEdit { get; }
 
-        object Commissioned { get; }
+        bool Commissioned { get; }
 
         Task<bool> DeleteAsync();
 
@@ -18,21 +18,21 @@ namespace Dranetia.Serenity.Interfaces
 
         DeviceType DeviceType { get; }
 
-        object Discovered { get; }
+        System.DateTime Discovered { get; }
 
-        object DriverData { get; }
+        string DriverData { get; }
 
         string DriverType { get; set; }
 
-        object EmbeddedAccessPoints { get; }
+        System.Collections.Generic.IList<ISerAccessPoint> EmbeddedAccessPoints { get; }
 
-        ISerAlarmInputs EmbeddedAlarmInputs { get; }
+        System.Collections.Generic.IList<ISerAlarmInput> EmbeddedAlarmInputs { get; }
 
-        object EmbeddedDataSources { get; }
+        System.Collections.Generic.IList<ISerDataSource> EmbeddedDataSources { get; }
 
         ISerLicense EmbeddedLicense { get; }
 
-        ISerRelayOutputs EmbeddedRelayOutputs { get; }
+        System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; }
 
         Task<IList<ISerAccessPoint>> GetAccessPointsAsync();
 
@@ -42,7 +42,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync();
 
-        object GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice);
+        Task<IList<ISerDeviceAssignment>> GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice);
 
         Task<ISerConfig> GetConfigAsync();
 
@@ -54,7 +54,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<List<ISerMonitor>> GetMonitorsAsync();
 
-        object GetSerAlarmInputsAsync();
+        Task<ISerAlarmInputs> GetSerAlarmInputsAsync();
 
         Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync();
 
@@ -62,7 +62,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<object> GetSerLogs();
 
-        Task<object> GetSerRelayOutputsAsync(bool arg0 = default);
+        Task<ISerRelayOutputs> GetSerRelayOutputsAsync(bool arg0 = default);
 
         Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync();
 
@@ -82,9 +82,9 @@ namespace Dranetia.Serenity.Interfaces
 
         string Ip { get; set; }
 
-        object LicensableFeatures { get; }
+        System.Collections.Generic.IList<string> LicensableFeatures { get; }
 
-        object LicensedFeatures { get; }
+        System.Collections.Generic.IList<string> LicensedFeatures { get; }
 
         string MacAddress { get; }
 
@@ -96,7 +96,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task RebootAsync();
 
-        object RefreshAsync();
+        Task RefreshAsync();
 
         Task<bool> SaveAsync();
 
@@ -104,7 +104,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string State { get; }
 
-        object Status { get; }
+        List<DeviceStatus> Status { get; }
 
         string SystemId { get; }
 
@@ -112,7 +112,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Username { get; set; }
 
-        object Vendor { get; }
+        string Vendor { get; }
 
         string Version { get; set; }
 

@@ -3,12 +3,14 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerDeviceAssignment
     {
-        object DataSourceIds { get; }
+        System.Collections.Generic.List<string> DataSourceIds { get; }
 
         ISerDataStorage EmbeddedDataStorage { get; }
 
         string Id { get; }
 
         string VolumeGroupId { get; }
+
+        System.Threading.Tasks.Task<bool> SaveAsync();
     }
 }

@@ -3,6 +3,6 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerRelayOutputs
     {
-        System.Collections.Generic.IList<ISerRelayOutput> Relays { get; }
+        System.Collections.Generic.List<ISerRelayOutput> Relays { get; }
     }
 }

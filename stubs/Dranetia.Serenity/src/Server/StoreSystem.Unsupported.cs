@@ -179,13 +179,12 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
 
-        public Task<object> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
+        public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() => throw Unsupported();
 
         public Task<ISerDiscovery> GetDiscovery() => throw Unsupported();
 
-        public Task<object> GetEmptyDrawingsCollection() => throw Unsupported();
 
         public Task<ISerConfigEvent> GetEventConfig() => throw Unsupported();
 
