@@ -77,6 +77,7 @@ namespace Dranetia.Phoenix.Common.Model
         NVR_DECODER = 1L << 56,
         Bwma = 1L << 57,
         Elite = 1L << 58,
-        Web_Endpoint = 1L << 59
+        Web_Endpoint = 1L << 59,
+        NotSpecified = 0
     }
 }

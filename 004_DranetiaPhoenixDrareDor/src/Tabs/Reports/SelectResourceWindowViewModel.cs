@@ -1563,7 +1563,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
 					// the active selection are restricted to it.
 					int serviceTypesAllowed = (int)(DeviceType.DNN | DeviceType.ALPR | DeviceType.Gateway | DeviceType.VXR);
 					FilterDeviceInfo.SetDeviceTypeFilterItemList(serviceTypesAllowed);
-					FilterDeviceInfo.SetDeviceTypeFilterItems(serviceTypesAllowed);
+					FilterDeviceInfo.SetDeviceTypeFilterItems(serviceTypesAllowed, true);
 					ReportSourceSelectionViewModel.SourceType = SourceType.DEVICE;
                     ReportSourceSelectionViewModel.FilterSourceInfo = FilterDeviceInfo;
                     ReportSourceSelectionViewModel.LoadSourceAction = LoadAvailableDevices;
