@@ -9,7 +9,7 @@ namespace Dranetia.Phoenix.Common.Extensions
     /// <summary>
     /// Deep copy of a model, field by field through the whole graph (objects reached twice are copied once, so
     /// parent links stay a graph). A field the filter refuses stays at its default in the copy; event handlers
-    /// are not carried over. Strings, enums, primitives and types are shared.
+    /// are not carried over. Strings, enums, primitives and handles (see IsShared) are shared.
     /// </summary>
     public static class ObjectCopyExtensions
     {
@@ -25,8 +25,7 @@ namespace Dranetia.Phoenix.Common.Extensions
                 return null;
             }
             var type = value.GetType();
-            if (type.IsPrimitive || type.IsEnum || value is string || value is decimal || value is Delegate
-                || value is MemberInfo || value is Pointer || type == typeof(IntPtr))
+            if (type.IsPrimitive || type.IsEnum || value is string || value is decimal || IsShared(value, type))
             {
                 return value;
             }
@@ -62,6 +61,18 @@ namespace Dranetia.Phoenix.Common.Extensions
                 }
             }
             return copy;
+        }
+
+        /// <summary>
+        /// Handles rather than state: delegates, reflection objects, threads and tasks, streams and OS handles,
+        /// WPF's dispatcher-bound objects and the video server's live resources (SDK objects) are shared by the copy.
+        /// </summary>
+        private static bool IsShared(object value, Type type)
+        {
+            return value is Delegate || value is MemberInfo || value is Pointer || type == typeof(IntPtr)
+                || value is System.Threading.Tasks.Task || value is System.Threading.Thread || value is MarshalByRefObject
+                || value is System.Runtime.InteropServices.SafeHandle || value is System.Windows.Threading.DispatcherObject
+                || value is System.Windows.Threading.Dispatcher || type.Assembly.GetName().Name == "Dranetia.Serenity";
         }
 
         private static void CopyElements(Array source, Array target, int dimension, int[] index, Func<FieldInfo, bool> fieldFilter, Dictionary<object, object> copies)

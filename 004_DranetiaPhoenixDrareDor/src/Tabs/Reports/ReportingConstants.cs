@@ -21,6 +21,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
         /// </summary>
         public static readonly IReadOnlyDictionary<Draredor.ReportField.Types.Type, SerReportFieldType> GRPC_TO_SERENITY_REPORT_FIELD_TYPE_MAPPINGS = new Dictionary<Draredor.ReportField.Types.Type, SerReportFieldType>
         {
+            { Draredor.ReportField.Types.Type.FieldGroup, SerReportFieldType.FIELD_GROUP },
             { Draredor.ReportField.Types.Type.SystemName, SerReportFieldType.SystemName },
             { Draredor.ReportField.Types.Type.SystemId, SerReportFieldType.SystemId },
             { Draredor.ReportField.Types.Type.DeviceId, SerReportFieldType.DeviceId },

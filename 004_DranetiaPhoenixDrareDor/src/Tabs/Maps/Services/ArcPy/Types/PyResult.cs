@@ -19,5 +19,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.ArcPy.Types
 
         /// <summary>The script exited with 0 and wrote no "error" line.</summary>
         public bool IsSuccessful => ExitCode == 0 && !StdErr.Any(line => line != null && line.StartsWith("error", System.StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>What the script reported as errors, one line each, for the error dialog.</summary>
+        public string GetErrorMsg() => string.Join(System.Environment.NewLine, StdErr.Where(line => !string.IsNullOrWhiteSpace(line)));
     }
 }
