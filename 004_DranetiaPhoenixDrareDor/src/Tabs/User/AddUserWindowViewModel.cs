@@ -1260,6 +1260,15 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
         }
 
 
+        /// <summary>
+        /// The server's restricted accounts among the members of the loaded roles; a new user may not take one of
+        /// their names.
+        /// </summary>
+        private IEnumerable<string> RestrictedUsers => (_roles ?? new List<DrareDorRoleModel>())
+            .SelectMany(role => role.Users ?? Enumerable.Empty<DrareDorUserModel>())
+            .Where(user => user.IsRestrictedUser)
+            .Select(user => user.Name);
+
         private bool IsRestrictedUser(string userName)
         {
             return RestrictedUsers.Contains(userName);
