@@ -283,7 +283,7 @@ namespace Dranetia.Phoenix.UI.Events
                 HandleDataSourceModified(evnt, dataSourceId);
             }
 
-            AllProperties.Send(new DataSourceRelatedEventReceivedMessage(dataSourceId, evnt));
+            bkb.Send(new DataSourceRelatedEventReceivedMessage(dataSourceId, evnt));
 
             return true;
         }
@@ -292,7 +292,7 @@ namespace Dranetia.Phoenix.UI.Events
         {
             var alarmIndex = evnt.GetAlarmIndexFromProperties();
             if (alarmIndex > -1)
-                AllProperties.Send(new AlarmIndexRelatedEventReceivedMessage(alarmIndex, evnt));
+                bkb.Send(new AlarmIndexRelatedEventReceivedMessage(alarmIndex, evnt));
         }
 
         private async Task<bool> TryToHandleEventAsDeviceAssignedUnassigned(ISerEvent evnt)
@@ -327,7 +327,7 @@ namespace Dranetia.Phoenix.UI.Events
                 .Where(p => !String.IsNullOrEmpty(p.ID))
                 .Select(p => p.ID));
             
-            AllProperties.Send(new DataInterfaceRefreshMessage(oldDataSourceIds));
+            bkb.Send(new DataInterfaceRefreshMessage(oldDataSourceIds));
 
             return true;
         }
@@ -489,7 +489,7 @@ namespace Dranetia.Phoenix.UI.Events
 
                 try
                 {
-                    var monitor = new MonitorModel
+                    var monitor = new Common.Model.MonitorModel
                     {
                         SystemId = evnt.SystemId,
                         Id = monitorId?.ToString(),
@@ -557,7 +557,7 @@ namespace Dranetia.Phoenix.UI.Events
             {
                 try
                 {
-                    AllProperties.Send(new SituationModifiedMessage(evnt));
+                    bkb.Send(new SituationModifiedMessage(evnt));
                 }
                 catch (Exception e)
                 { Log.WarnException(e); }

@@ -271,7 +271,7 @@ namespace Dranetia.Phoenix.UI.Monitors
                         await localVM.LoadVideo(
                             cellViewModel, 
                             newDataSourceId, 
-                            isAutoConnect: false,
+                            false,
                             false, 
                             playbackState);
                         // LoadVideo may replace the cell view model, so the cell is fetched again

@@ -1,5 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.Collections;
+using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
@@ -66,7 +67,7 @@ namespace Dranetia.Phoenix.UI.Monitors
             _loginManager = loginManager;
             // Refresh requests from anywhere in the UI reach this manager through the messenger
             // and trigger a repository refresh.
-            Messenger.Register<MonitorRefreshMessage>(this, MonitorRefreshMessageReceived);
+            bkb.Register<MonitorRefreshMessage>(this, MonitorRefreshMessageReceived);
         }
 
         #endregion Constructors

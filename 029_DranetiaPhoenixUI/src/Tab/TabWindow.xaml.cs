@@ -684,7 +684,7 @@ namespace Dranetia.Phoenix.UI.Tab
             }
         }
 
-        private TabContainerViewModelBase GetTabContainerViewModel()
+        internal TabContainerViewModelBase GetTabContainerViewModel()
         {
             return TabExtensions.GetTabContainerViewModel(this);
         }

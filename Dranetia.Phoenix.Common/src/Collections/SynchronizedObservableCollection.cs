@@ -118,5 +118,8 @@ namespace Dranetia.Phoenix.Common.Collections
                 base.ClearItems();
             }
         }
+
+        /// <summary>The lock that every change takes, for callers that do several changes as one.</summary>
+        public object SynchronizeRoot => _sync;
     }
 }

@@ -152,5 +152,9 @@ namespace Dranetia.Phoenix.Common.Logging
             _writer?.Dispose();
             _writer = null;
         }
+
+        /// <summary>An exception at debug level, with the file, member and line where it was caught.</summary>
+        public static void DebugException(Exception ex, string callerFile, string callerMember, int callerLine) =>
+            Write(LogLevel.Debug, $"{callerMember} ({System.IO.Path.GetFileName(callerFile?.Replace('\\', '/'))}:{callerLine})", ex);
     }
 }

@@ -51,5 +51,14 @@ namespace Dranetia.Phoenix.Common.Model
             get => _systemId;
             set => Set(ref _systemId, value);
         }
+
+        private string _layout;
+
+        /// <summary>The monitor's cell layout, as the server names it.</summary>
+        public virtual string Layout
+        {
+            get => _layout;
+            set => Set(ref _layout, value);
+        }
     }
 }

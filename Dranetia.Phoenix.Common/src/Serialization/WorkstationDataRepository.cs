@@ -13,7 +13,7 @@ namespace Dranetia.Phoenix.Common.Serialization
     {
         /// <summary>When the last user logged off (UTC).</summary>
         [DataMember]
-        public DateTime? LastLogoff { get; set; }
+        public DateTime LastLogoff { get; set; }
 
         /// <summary>Whether the warning about the machine's performance settings is no longer shown.</summary>
         [DataMember]

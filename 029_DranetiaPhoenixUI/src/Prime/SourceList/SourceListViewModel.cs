@@ -747,7 +747,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
                // The await returns before this line, so the list is cleared only once the tag
                // results have arrived.
                DataSources.Clear();
-               DataSources.AddRange(datasources.Where(ds => ds.DataSourceType == DataSourceType.Video));
+               DataSources.AddRange(datasources.Where(ds => ds.DataSourceType == Serenity.Interfaces.DataSourceType.Video));
             }
             else
             {
@@ -2182,7 +2182,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
                var selectedDataSource = selectedSourceList.FirstOrDefault();
                if (selectedDataSource != null)
                {
-                  Messenger.Default.Send(new CenterCameraOnMapMessage(selectedDataSource.ID, selectedDataSource.Number.ToString()));
+                  Messenger.Default.Send(new Cell.CenterCameraOnMapMessage(selectedDataSource.ID, selectedDataSource.Number.ToString()));
                }
             }
          }
@@ -2198,7 +2198,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
          {
             //CHECK IF THERE IS AT LEAST ANY DEVICE OF DEVICE TYPE UICONTROLLER
             var siteActiveConnected = _securityManager.Repository.Devices.Resources?
-               .Any(dev => dev.DeviceType == DeviceType.UiController) == true;
+               .Any(dev => dev.DeviceType == Serenity.Interfaces.DeviceType.UiController) == true;
 
             // Monitor devices are queried only when no UI controller is known. If neither exists,
             // the user is told there is nowhere to send to.
@@ -2356,7 +2356,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
          if (dataSource == null)
             return false;
          // Any source whose device type is known counts as a camera here.
-         return dataSource.DeviceInfo.DeviceType != DeviceType.Unknown;
+         return dataSource.DeviceInfo.DeviceType != Dranetia.Phoenix.Interfaces.Devices.StreamingDeviceType.Undefined;
       }
 
       private void ExecuteToggleDataSourceViewCommand()

@@ -52,7 +52,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDataStorage> GetDataStorageAsync();
 
-        Task<List<ISerMonitor>> GetMonitorsAsync();
+        Task<List<ISerMonitor>> GetMonitorsAsync(string monitorId = null, bool forceRefresh = false);
 
         object GetSerAlarmInputsAsync();
 

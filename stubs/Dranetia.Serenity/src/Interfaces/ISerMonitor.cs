@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerMonitor
     {
-        object Cells { get; }
+        ISerMonitorCell[] Cells { get; }
 
         Task<bool> DeleteAsync();
 
@@ -25,5 +25,8 @@ namespace Dranetia.Serenity.Interfaces
         int? Number { get; set; }
 
         Task<bool> SaveAsync();
+
+        /// <summary>The id of the device (workstation) the monitor belongs to.</summary>
+        string DeviceId { get; }
     }
 }

@@ -45,10 +45,12 @@ namespace Dranetia.Serenity.Interfaces
 
         IList<ISerDataSource> LastDataSourceRequestResults { get; }
 
-        object Monitors { get; }
+        ISerMonitors Monitors { get; }
 
         Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> RefreshDataSources();
 
         ISerTags Tags { get; }
+
+        ISerDevices Devices { get; }
     }
 }

@@ -45,7 +45,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDataStorage> GetDataStorageAsync() => throw Unsupported();
 
-        public Task<List<ISerMonitor>> GetMonitorsAsync() => throw Unsupported();
+        public Task<List<ISerMonitor>> GetMonitorsAsync(string monitorId = null, bool forceRefresh = false) => throw Unsupported();
 
         public object GetSerAlarmInputsAsync() => throw Unsupported();
 

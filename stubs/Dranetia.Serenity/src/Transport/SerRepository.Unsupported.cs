@@ -37,8 +37,6 @@ namespace Dranetia.Serenity.Transport
 
         public Task<bool> HasCollabTabPermission() => Task.FromResult(true);
 
-        public object Monitors { get; set; }
-
         public ISerTags Tags { get; set; }
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>

@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         double PlaybackScopeInMinutes { get; set; }
 
-        object PlayParameter { get; set; }
+        Dranetia.Phoenix.DataTypes.Streaming.PlayParameter PlayParameter { get; set; }
 
         int Speed { get; set; }
 

@@ -12,7 +12,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public double PlaybackScopeInMinutes { get; set; }
 
-        public object PlayParameter { get; set; }
+        public Dranetia.Phoenix.DataTypes.Streaming.PlayParameter PlayParameter { get; set; }
 
         public int Speed { get; set; }
 

@@ -1,0 +1,20 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the cell layouts as the server's strings (the enum
+// member names).
+namespace Dranetia.Serenity.Enums
+{
+    using System;
+    using Dranetia.Serenity.Interfaces.Custom;
+
+    public static class CellLayoutExtensions
+    {
+        public static string ToString(CellLayout layout) => layout.ToString();
+
+        /// <summary>The layout a string names; an unknown one is a single cell.</summary>
+        public static CellLayout ToCellLayout(this string layout) =>
+            Enum.TryParse(layout, true, out CellLayout value) ? value : CellLayout.Single;
+
+        /// <summary>The layout type a string names; an unknown one is one cell (OneUp).</summary>
+        public static LayoutType ToLayoutType(this string layout) =>
+            Enum.TryParse(layout, true, out LayoutType value) ? value : LayoutType.OneUp;
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the monitors of the connected systems' devices.
+namespace Dranetia.Serenity.Interfaces
+{
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Transport;
+
+    public interface ISerMonitors
+    {
+        /// <summary>The monitors the last read returned (null before the first).</summary>
+        IList<ISerMonitor> Resources { get; }
+
+        Task<IList<ISerMonitor>> GetAll();
+
+        Task<ISerMonitor> GetMonitorByIdAsync(string systemId, string monitorId);
+
+        Task<ISerMonitor> GetMonitorByNumberAsync(string systemId, int monitorNumber);
+
+        /// <summary>The monitors with this number, on every system.</summary>
+        Task<IList<ISerMonitor>> GetMonitorsAsync(int monitorNumber);
+
+        /// <summary>Reads the monitors again, one page per system.</summary>
+        ObservableResult<ISerMonitor> Refresh();
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the devices and monitors across the connected
+// systems.
+namespace Dranetia.Serenity.Transport
+{
+    using Dranetia.Serenity.Interfaces;
+
+    public partial class SerRepository
+    {
+        private ISerDevices _devices;
+        private ISerMonitors _monitors;
+
+        public ISerDevices Devices => _devices ?? (_devices = new SerDevices(ConnectionStore));
+
+        public ISerMonitors Monitors => _monitors ?? (_monitors = new SerMonitors(ConnectionStore));
+    }
+}
