@@ -60,5 +60,8 @@ namespace Dranetia.Phoenix.Common.Model
             get => _layout;
             set => Set(ref _layout, value);
         }
+
+        /// <summary>The monitor as the user knows it: its number and name, e.g. "3 - Lobby", or the name alone.</summary>
+        public virtual string DisplayCaption => Number.HasValue ? $"{Number} - {Name}" : Name;
     }
 }

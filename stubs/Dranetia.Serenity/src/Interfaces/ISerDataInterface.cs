@@ -7,11 +7,11 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDataInterface
     {
-        object Bitrate { get; }
+        int? Bitrate { get; }
 
         Task<ISerDataSession> CreateMjpegDataSession(SerNewMjpegDataSession newDataSession);
 
-        object EndPoint { get; }
+        string EndPoint { get; }
 
         bool IsD1Resolution();
 
@@ -21,14 +21,16 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsTranscoded { get; }
 
-        object Ordinal { get; }
+        StreamOrdinal Ordinal { get; }
 
-        object Protocol { get; }
+        StreamProtocol Protocol { get; }
 
         RenderType RenderType { get; }
 
-        double XResolution { get; }
+        double? XResolution { get; }
 
-        double YResolution { get; }
+        double? YResolution { get; }
+
+        System.Collections.Generic.IList<OverlayType> Overlays { get; }
     }
 }
