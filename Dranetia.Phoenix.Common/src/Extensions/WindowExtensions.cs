@@ -87,5 +87,9 @@ namespace Dranetia.Phoenix.Common.Extensions
                 source.CompositionTarget.RenderMode = RenderMode.SoftwareOnly;
             }
         }
+
+        /// <summary>The screen that holds the window (the one with most of it).</summary>
+        public static System.Windows.Forms.Screen GetScreen(this Window window) =>
+            System.Windows.Forms.Screen.FromHandle(new WindowInteropHelper(window).Handle);
     }
 }

@@ -986,7 +986,7 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
       if (deleteBookmarkRequests.Count == 0 && invalidBookmarkModels.Count > 0)
       {
         var invalidDialog = new ConfirmationDialogViewModel(PhoenixStrings.DeleteBookmarksConfirmationTitle, PhoenixStrings.DeleteBookmarksNotAuthorizedMessage, new DialogButtonDefault());
-        _globalWindowManager.ShowConfirmationDialog(invalidDialog, null);
+        _globalWindowManager.ShowConfirmationDialog(invalidDialog);
         return;
       }
 
@@ -997,7 +997,7 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
 
       var dialog = new ConfirmationDialogViewModel(PhoenixStrings.DeleteBookmarksConfirmationTitle, string.Format(PhoenixStrings.DeleteBookmarksConfirmationMessage, deleteBookmarkRequests.Count),
         new DialogButtonModel(PhoenixStrings.OkButton), new DialogButtonDefaultCancel());
-      if (_globalWindowManager.ShowConfirmationDialog(dialog, null) == true)
+      if (_globalWindowManager.ShowConfirmationDialog(dialog) == true)
       {
         try
         {
@@ -1019,14 +1019,14 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
             var failedDialog = new ConfirmationDialogViewModel(PhoenixStrings.DeleteBookmarksConfirmationTitle,
               string.Format(PhoenixStrings.DeleteBookmarksFailedMessage, failed.Count, deleteBookmarkRequests.Count),
               new DialogButtonDefault());
-            _globalWindowManager.ShowConfirmationDialog(failedDialog, null);
+            _globalWindowManager.ShowConfirmationDialog(failedDialog);
           }
         }
         catch (Exception exception)
         {
           var failedDialog = new ConfirmationDialogViewModel(PhoenixStrings.DeleteBookmarksConfirmationTitle, string.Format(PhoenixStrings.DeleteBookmarksErrorMessage), new DialogButtonDefault());
           Log.WarnException(exception);
-          _globalWindowManager.ShowConfirmationDialog(failedDialog, null);
+          _globalWindowManager.ShowConfirmationDialog(failedDialog);
         }
       }
     }

@@ -671,7 +671,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
             {
                 _globalWindowManager.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.SaveFailedDialogTitle,
                     PhoenixStrings.ConfigurationFileSaveFailedMessage,
-                    new DialogButtonModel[] { new DialogButtonCancel(PhoenixStrings.OkButton, null, null) }), null);
+                    new DialogButtonModel[] { new DialogButtonCancel(PhoenixStrings.OkButton, null, null) }));
             }
 
             return saved;

@@ -225,7 +225,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
                 this._globalWindowManager.ShowConfirmationDialog(
                     new ConfirmationDialogViewModel(PhoenixStrings.SaveFailedDialogTitle,
                         PhoenixStrings.ConfigurationFileSaveFailedMessage,
-                        new DialogButtonCancel(PhoenixStrings.OkButton)), null);
+                        new DialogButtonCancel(PhoenixStrings.OkButton)));
             }
 
             return success;
@@ -317,7 +317,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
                     this._globalWindowManager?.ShowConfirmationDialog(new ConfirmationDialogViewModel(
                         PhoenixStrings.InvalidDataTitle,
                         PhoenixStrings.InvalidWorkstationConfigurationModel,
-                        new DialogButtonModel(PhoenixStrings.OkButton)), null);
+                        new DialogButtonModel(PhoenixStrings.OkButton)));
                     return false;
                 }
 
@@ -464,7 +464,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
                         this._globalWindowManager.ShowConfirmationDialog(
                            new ConfirmationDialogViewModel(PhoenixStrings.SaveFailedDialogTitle,
                                        PhoenixStrings.ConfigurationFileSaveFailedMessage,
-                                       new DialogButtonCancel(PhoenixStrings.OkButton)), null);
+                                       new DialogButtonCancel(PhoenixStrings.OkButton)));
                     }
 
                     // Update the login configuration model with the one that was just saved
@@ -486,7 +486,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
                 new ConfirmationDialogViewModel(dialogTitle,
                     dialogMessage,
                     new DialogButtonDefault(PhoenixStrings.GoBackText),
-                    new DialogButtonModel(PhoenixStrings.SaveAsIsButton, new RelayCommand(() => saveData = true))), null);
+                    new DialogButtonModel(PhoenixStrings.SaveAsIsButton, new RelayCommand(() => saveData = true))));
 
             return saveData;
         }
@@ -535,7 +535,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
                         PhoenixStrings.MonitorConfigValidationFailMessage,
                         new DialogButtonCancel(PhoenixStrings.OkButton,
                             new RelayCommand(() => _globalWindowManager.CloseOpenedWindows<MonitorConfigurationWindow>(true)))
-                    ), null);
+                    ));
             }
             else
             {

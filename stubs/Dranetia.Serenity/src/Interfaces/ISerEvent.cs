@@ -28,7 +28,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string GetAccessPointIdFromProperties();
 
-        object GetAlarmIndexFromProperties();
+        int GetAlarmIndexFromProperties();
 
         Task<ISerAlarmInput> GetAlarmInputFromProperties();
 

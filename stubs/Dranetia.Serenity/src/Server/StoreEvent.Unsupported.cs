@@ -23,8 +23,6 @@ namespace Dranetia.Serenity.Server
 
         public string GetAccessPointIdFromProperties() => throw Unsupported();
 
-        public object GetAlarmIndexFromProperties() => throw Unsupported();
-
         public Task<ISerAlarmInput> GetAlarmInputFromProperties() => throw Unsupported();
 
         public string GetAlarmInputIdFromProperties() => throw Unsupported();

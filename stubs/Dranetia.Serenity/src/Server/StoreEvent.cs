@@ -65,6 +65,10 @@ namespace Dranetia.Serenity.Server
         public string GetDataSourceIdFromProperties() =>
             Properties.TryGetValue(DataSourceIdKey, out var id) ? id as string : null;
 
+        /// <summary>The index of the alarm input the event names ("alarm_index"), or -1.</summary>
+        public int GetAlarmIndexFromProperties() =>
+            Properties.TryGetValue("alarm_index", out var index) && int.TryParse(Convert.ToString(index, System.Globalization.CultureInfo.InvariantCulture), out var value) ? value : -1;
+
         public Task<SerEventActionResult> AcknowledgeAsync() => Task.FromResult(Mark("acked"));
 
         public Task<SerEventActionResult> SilenceAsync(int seconds) => Task.FromResult(Mark("silenced"));

@@ -35,7 +35,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         object PlacingMultipleCamerasOption { get; }
 
-        object PrimeDockPosition { get; set; }
+        Dranetia.Phoenix.Common.Constants.PrimeDockPosition PrimeDockPosition { get; set; }
 
         object PropertyChanged { get; set; }
 

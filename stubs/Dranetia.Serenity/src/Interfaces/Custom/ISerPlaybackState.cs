@@ -13,7 +13,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         Dranetia.Phoenix.DataTypes.Streaming.PlayParameter PlayParameter { get; set; }
 
-        int Speed { get; set; }
+        double Speed { get; set; }
 
         System.DateTime StartRange { get; set; }
 

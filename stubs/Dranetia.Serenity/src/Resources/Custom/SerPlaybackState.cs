@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public Dranetia.Phoenix.DataTypes.Streaming.PlayParameter PlayParameter { get; set; }
 
-        public int Speed { get; set; }
+        public double Speed { get; set; }
 
         public System.DateTime StartRange { get; set; }
 
