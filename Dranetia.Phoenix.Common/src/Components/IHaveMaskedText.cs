@@ -14,5 +14,11 @@ namespace Dranetia.Phoenix.Common.Components
         void Clear();
 
         void SetFocus();
+
+        /// <summary>Whether the user changed the secret since the box was filled.</summary>
+        bool IsPasswordChanged { get; }
+
+        /// <summary>Marks the box as needing attention (e.g. a required secret that is empty).</summary>
+        void UpdateIsWarningMode(bool isWarningMode);
     }
 }

@@ -55,10 +55,26 @@ namespace Dranetia.Phoenix.Common.Components
 
         public void SetFocus() => Focus();
 
+        /// <summary>True once the user typed in the box.</summary>
+        public bool IsPasswordChanged { get; private set; }
+
+        public static readonly DependencyProperty IsWarningModeProperty =
+            DependencyProperty.Register(nameof(IsWarningMode), typeof(bool), typeof(SePasswordBox), new PropertyMetadata(false));
+
+        /// <summary>Set when the box needs attention; styles show it.</summary>
+        public bool IsWarningMode
+        {
+            get { return (bool)GetValue(IsWarningModeProperty); }
+            set { SetValue(IsWarningModeProperty, value); }
+        }
+
+        public void UpdateIsWarningMode(bool isWarningMode) => IsWarningMode = isWarningMode;
+
         protected override void OnTextChanged(TextChangedEventArgs e)
         {
             if (!_updating)
             {
+                IsPasswordChanged = true;
                 if (IsMasked)
                 {
                     var shown = Text;

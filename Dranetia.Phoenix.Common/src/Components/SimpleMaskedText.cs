@@ -19,5 +19,11 @@ namespace Dranetia.Phoenix.Common.Components
         public void SetFocus()
         {
         }
+
+        public bool IsPasswordChanged => false;
+
+        public void UpdateIsWarningMode(bool isWarningMode)
+        {
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace Dranetia.Phoenix.Common.Extensions
     public static class ConverterExtensions
     {
         /// <summary>The value at the index when it is a T, else the default.</summary>
-        public static T ExtractValue<T>(this object[] values, int index, T defaultValue)
+        public static T ExtractValue<T>(this object[] values, int index, T defaultValue = default(T))
         {
             return values != null && index >= 0 && index < values.Length && values[index] is T value ? value : defaultValue;
         }

@@ -248,7 +248,7 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
                                             System.Windows.Rect windowSize = new System.Windows.Rect(_newDropWindow.Left, _newDropWindow.Top, _newDropWindow.Width, _newDropWindow.Height);
 
                                             // Drag ended outside of an area where we accept releasing a drag object
-                                            _workspaceManager.OpenTab(selectedLayout, null, true, windowSize);
+                                            _workspaceManager.OpenTab(selectedLayout, LaunchContentSourceTriggerType.DRAG_AND_DROP, null, true, windowSize);
 
                                             // Releases capture so the list does not keep taking
                                             // mouse input after the new window opens.
@@ -343,7 +343,7 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
                     var tabDefinitionModel = layoutItem.DataContext as TabDefinitionModel;
                     if (tabDefinitionModel != null)
                     {
-                        _workspaceManager.OpenTab(tabDefinitionModel, null, false, null);
+                        _workspaceManager.OpenTab(tabDefinitionModel, LaunchContentSourceTriggerType.MOUSE_DOUBLE_CLICK, null, false, null);
                     }
 
                     // The popup closes after a double-click on a layout item even if it has no

@@ -135,7 +135,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
 
             // The message is sent with the data source ID as token, so only receivers registered
             // with that token get it.
-            Messenger.Send(new DataSourceIsStreamingMessage(onScreenDataSource, isStreaming), dataSourceID);
+            bkb.Send(new DataSourceIsStreamingMessage(onScreenDataSource, isStreaming), dataSourceID);
         }
 
         public bool IsDataSourceOnScreen(string dataSourceID)
@@ -184,7 +184,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         public void QueryAllStreams()
         {
             var msg = new QueryStreamsMessage();
-            Messenger.Send(msg);
+            bkb.Send(msg);
         }
 
         public void ScheduleStreamCleanup()

@@ -2182,7 +2182,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
                var selectedDataSource = selectedSourceList.FirstOrDefault();
                if (selectedDataSource != null)
                {
-                  Messenger.Default.Send(new Cell.CenterCameraOnMapMessage(selectedDataSource.ID, selectedDataSource.Number.ToString()));
+                  Messenger.Default.Send(new CenterCameraOnMapMessage(selectedDataSource.ID, selectedDataSource.Number.ToString()));
                }
             }
          }
