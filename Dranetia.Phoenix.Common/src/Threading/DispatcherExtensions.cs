@@ -11,5 +11,11 @@ namespace Dranetia.Phoenix.Common.Threading
             var underlying = dispatcher.UnderlyingDispatcher;
             return underlying == null || underlying.CheckAccess() ? func() : underlying.Invoke(func);
         }
+
+        /// <summary>The same, for the callers that also name their file and line.</summary>
+        public static T Dispatch<T>(this IDispatcher dispatcher, Func<T> func, string callerFile, int callerLine)
+        {
+            return dispatcher.Invoke(func);
+        }
     }
 }
