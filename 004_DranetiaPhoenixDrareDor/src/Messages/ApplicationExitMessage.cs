@@ -12,6 +12,6 @@ namespace Dranetia.Phoenix.DrareDor.Messages
             SelectedTabName = selectedTabName;
         }
 
-        public string SelectedTabName { get; private set; }
+        public string SelectedTabName { get; protected set; }
     }
 }

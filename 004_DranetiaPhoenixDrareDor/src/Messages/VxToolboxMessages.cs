@@ -108,7 +108,7 @@ namespace Dranetia.Phoenix.DrareDor.Messages
         /// Initializes a new instance of the <see cref="VxToolboxExitMessage"/> class.
         /// </summary>
         /// <param name="selectedTabName">Name of the selected tab</param>
-        public VxToolboxExitMessage(string selectedTabName)
+        public VxToolboxExitMessage(string selectedTabName) : base(selectedTabName)
         {
             // Kept so the selected tab can be restored in the next session; may be null or empty.
             this.SelectedTabName = selectedTabName;

@@ -64,5 +64,8 @@ namespace Dranetia.Phoenix.Common.Collections
         }
 
         protected virtual void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e) => ItemPropertyChanged?.Invoke(sender, e);
+
+        /// <summary>Raises PropertyChanged for a property of the collection itself.</summary>
+        protected void NotifyPropertyChanged(string propertyName) => OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
     }
 }

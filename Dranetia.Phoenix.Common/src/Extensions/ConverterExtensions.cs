@@ -21,6 +21,18 @@ namespace Dranetia.Phoenix.Common.Extensions
             return parameter is object[] values ? values.OfType<T>().FirstOrDefault() : default(T);
         }
 
+        /// <summary>As <see cref="GetFirstOrDefault{T}(object)"/>; when <paramref name="required"/> is set, a parameter
+        /// without a T throws instead of giving the default.</summary>
+        public static T GetFirstOrDefault<T>(this object parameter, bool required)
+        {
+            var value = parameter.GetFirstOrDefault<T>();
+            if (required && value == null)
+            {
+                throw new System.ArgumentException($"The parameter holds no {typeof(T).Name}.", nameof(parameter));
+            }
+            return value;
+        }
+
         public static T GetFirstOrDefault<T>(this object[] values) => values == null ? default(T) : values.OfType<T>().FirstOrDefault();
 
         /// <summary>The first T1 and the first T2 of a parameter array.</summary>

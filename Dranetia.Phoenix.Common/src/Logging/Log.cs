@@ -58,6 +58,8 @@ namespace Dranetia.Phoenix.Common.Logging
         public static void Warn(string message, Exception ex) => Write(LogLevel.Warn, message, ex);
         public static void Error(string message) => Write(LogLevel.Error, message, null);
         public static void Error(string message, Exception ex) => Write(LogLevel.Error, message, ex);
+        public static void Error(string message, Exception ex, string callerPath, string callerMember, int callerLine) =>
+            Write(LogLevel.Error, $"{message} ({callerMember} in {System.IO.Path.GetFileName(callerPath)}:{callerLine})", ex);
         public static void Error(Exception ex) => Write(LogLevel.Error, null, ex);
 
         public static void DebugException(Exception ex) => Write(LogLevel.Debug, null, ex);

@@ -42,5 +42,14 @@ namespace Dranetia.Phoenix.Common.Model
             get => _triggers;
             set => Set(ref _triggers, value);
         }
+
+        private string _action;
+
+        /// <summary>What the schedule does when it applies (for example, record).</summary>
+        public virtual string Action
+        {
+            get => _action;
+            set => Set(ref _action, value);
+        }
     }
 }

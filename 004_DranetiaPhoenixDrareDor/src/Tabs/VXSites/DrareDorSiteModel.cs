@@ -318,18 +318,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         }
 
         /// <summary>
-        /// Every state other than Connected and Locked, including unrecognised values, maps to
-        /// DISCONNECTED.
+        /// Every state other than Online, including unrecognised values, maps to DISCONNECTED.
         /// </summary>
         private static SiteState GetSiteState(Site.Types.State siteState)
         {
             switch (siteState)
             {
-                case Site.Types.State.Connected:
+                case Site.Types.State.Online:
                     return SiteState.CONNECTED;
-
-                case Site.Types.State.Locked:
-                    return SiteState.LOCKED;
 
                 default:
                     return SiteState.DISCONNECTED;
@@ -337,13 +333,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         }
 
         /// <summary>
-        /// Digital sites map to RemotePtz; anything other than Digital or Vx becomes Unknown.
+        /// Endura (digital) sites map to RemotePtz; anything other than Endura or Vx becomes Unknown.
         /// </summary>
         private static SiteType GetSiteType(Site.Types.Type deviceType)
         {
             switch (deviceType)
             {
-                case Site.Types.Type.Digital:
+                case Site.Types.Type.Endura:
                     return SiteType.RemotePtz;
                 case Site.Types.Type.Vx:
                     return SiteType.Vx;

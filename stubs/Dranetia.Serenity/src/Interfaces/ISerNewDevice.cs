@@ -14,7 +14,7 @@ namespace Dranetia.Serenity.Interfaces
 
         object DriverType { get; set; }
 
-        HashSet<Uri> Endpoints { get; set; }
+        ISet<Uri> Endpoints { get; set; }
 
         string Host { get; set; }
 
@@ -26,7 +26,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Password { get; set; }
 
-        int Port { get; set; }
+        int? Port { get; set; }
 
         object Serial { get; set; }
 

@@ -7,7 +7,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerSchedule
     {
-        Action Action { get; }
+        string Action { get; }
 
         bool AllDataSources { get; set; }
 

@@ -23,13 +23,13 @@ namespace Dranetia.Serenity.Resources
 
         public object DriverType { get; set; }
 
-        public HashSet<Uri> Endpoints { get; set; }
+        public ISet<Uri> Endpoints { get; set; }
 
         public string Id { get; set; }
 
         public string Name { get; set; }
 
-        public int Port { get; set; }
+        public int? Port { get; set; }
 
         public object Serial { get; set; }
 
