@@ -55,7 +55,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                             var saveResult = await systemDevice.SaveAsync();
 
-                            return saveResult.IsSuccess;
+                            return saveResult;
 
                         }
                     }

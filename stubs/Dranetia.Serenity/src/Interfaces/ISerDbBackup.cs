@@ -12,5 +12,7 @@ namespace Dranetia.Serenity.Interfaces
         int? Status { get; }
 
         int? StatusReason { get; }
+
+        System.Threading.Tasks.Task<bool> DeleteAsync();
     }
 }

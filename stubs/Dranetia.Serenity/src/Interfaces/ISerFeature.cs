@@ -26,5 +26,9 @@ namespace Dranetia.Serenity.Interfaces
         bool Pending { get; }
 
         bool IsSupFeature();
+
+        System.Threading.Tasks.Task<bool> DeleteAsync();
+
+        System.Threading.Tasks.Task<Custom.ISerByteArray> GetManualLicenseRequestFileAsync(ISerLicense license);
     }
 }

@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Name { get; set; }
 
-        Task<bool> SaveAsync();
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
 
         Task<bool> DeleteAsync();
     }

@@ -7,8 +7,10 @@ namespace Dranetia.Serenity.Interfaces
     {
         string Id { get; }
 
-        List<string> RoleIds { get; }
+        List<string> RoleIds { get; set; }
 
-        List<string> UserIds { get; }
+        List<string> UserIds { get; set; }
+
+        System.Threading.Tasks.Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
     }
 }

@@ -3,5 +3,7 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerNotifications : System.Collections.Generic.IEnumerable<ISerNotification>
     {
+
+        System.Threading.Tasks.Task<ISerNotification> CreateNotification();
     }
 }

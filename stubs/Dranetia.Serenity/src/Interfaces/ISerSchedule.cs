@@ -21,12 +21,16 @@ namespace Dranetia.Serenity.Interfaces
 
         string Name { get; set; }
 
-        Task<bool> SaveAsync();
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
 
         IEnumerable<ISerScheduleTrigger> ScheduleTriggers { get; }
 
         IEnumerable<ISerDataSource> Sources { get; }
 
         Task<bool> UnLinkDataSource(List<string> dataSourceList);
+
+        ISerScheduleTrigger GetNewSerScheduleTrigger();
+
+        IList<ISerScheduleTrigger> Triggers { get; }
     }
 }

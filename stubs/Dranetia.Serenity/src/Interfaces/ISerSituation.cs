@@ -20,7 +20,17 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> DeleteAsync();
 
-        Task DeleteAudioAsync();
+        Task<bool> DeleteAudioAsync();
+
+        Task<bool> SetAudioAsync(string audioFilePath);
+
+        Task<bool> LinkResource(List<string> resourceIds);
+
+        Task<bool> UnLinkResource(List<string> resourceIds);
+
+        Task GetResources(System.Func<Dranetia.Serenity.Utils.PageData<ISerDataSource>, bool> pageCallback);
+
+        Task<ISerNotifications> GetSerNotificationsCollection();
 
         bool ExpandBanner { get; set; }
 

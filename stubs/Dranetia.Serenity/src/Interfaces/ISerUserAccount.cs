@@ -16,6 +16,6 @@ namespace Dranetia.Serenity.Interfaces
 
         bool PasswordExpirationDisabled { get; set; }
 
-        Task<bool> SaveAsync();
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
     }
 }

@@ -3,6 +3,6 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerPtzPresets
     {
-        public object Items { get; set; }
+        public System.Collections.Generic.List<SerPtzPreset> Items { get; set; } = new System.Collections.Generic.List<SerPtzPreset>();
     }
 }

@@ -57,6 +57,11 @@ namespace Dranetia.Serenity.Server
     /// <summary>A licensed feature: its activation, its name, how many it grants and until when.</summary>
     public class StoreFeature : ISerFeature
     {
+        public Task<bool> DeleteAsync() => throw StoreLicense.Unsupported();
+
+        public Task<Dranetia.Serenity.Interfaces.Custom.ISerByteArray> GetManualLicenseRequestFileAsync(ISerLicense license) =>
+            throw StoreLicense.Unsupported();
+
         public string Id { get; set; } = Guid.NewGuid().ToString();
 
         public string ActivationId { get; set; }

@@ -18,7 +18,17 @@ namespace Dranetia.Serenity.Server
 
         public int AutoAck { get; set; }
 
-        public Task DeleteAudioAsync() => throw Unsupported();
+        public Task<bool> DeleteAudioAsync() => throw Unsupported();
+
+        public Task<bool> SetAudioAsync(string audioFilePath) => throw Unsupported();
+
+        public Task<bool> LinkResource(System.Collections.Generic.List<string> resourceIds) => throw Unsupported();
+
+        public Task<bool> UnLinkResource(System.Collections.Generic.List<string> resourceIds) => throw Unsupported();
+
+        public Task GetResources(Func<Dranetia.Serenity.Utils.PageData<ISerDataSource>, bool> pageCallback) => throw Unsupported();
+
+        public Task<ISerNotifications> GetSerNotificationsCollection() => throw Unsupported();
 
         public bool ExpandBanner { get; set; }
 
