@@ -490,7 +490,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
             // Only the SERENITY and BOTH options are handled. Any other option is logged and
             // raises ArgumentException before any device is touched.
-            if (deleteOption == DeviceDeleteOptions.SERENITY || deleteOption == DeviceDeleteOptions.BOTH)
+            if (deleteOption == DeviceDeleteOptions.VX_SYSTEM || deleteOption == DeviceDeleteOptions.BOTH)
             {
                 var taskMap = new Dictionary<string, Task<DeleteSerDeviceResponseType>>();
                 foreach (var device in devices)

@@ -37,5 +37,14 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>Sets the key's value, adding the key when it is not there.</summary>
         public static void AddOrUpdate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
             => dictionary[key] = value;
+
+        /// <summary>Runs the action for each key and value.</summary>
+        public static void ForEach<TKey, TValue>(this System.Collections.Generic.IDictionary<TKey, TValue> dictionary, System.Action<TKey, TValue> action)
+        {
+            foreach (var pair in dictionary)
+            {
+                action(pair.Key, pair.Value);
+            }
+        }
     }
 }

@@ -51,5 +51,23 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>Maps every item through an async selector, all at once, keeping the order.</summary>
         public static async Task<IEnumerable<TResult>> SelectAsync<T, TResult>(this IEnumerable<T> source, Func<T, Task<TResult>> selector)
             => await Task.WhenAll(source.Select(selector).ToList()).ConfigureAwait(false);
+
+        /// <summary>
+        /// Completes with the task, or throws <see cref="System.OperationCanceledException"/> as soon as the token is
+        /// cancelled (the task itself keeps running).
+        /// </summary>
+        public static async System.Threading.Tasks.Task AllowCancelToInterrupt(this System.Threading.Tasks.Task task, System.Threading.CancellationToken cancellationToken)
+        {
+            var cancelled = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            using (cancellationToken.Register(() => cancelled.TrySetResult(true)))
+            {
+                if (await System.Threading.Tasks.Task.WhenAny(task, cancelled.Task).ConfigureAwait(false) != task)
+                {
+                    throw new System.OperationCanceledException(cancellationToken);
+                }
+            }
+
+            await task.ConfigureAwait(false);
+        }
     }
 }

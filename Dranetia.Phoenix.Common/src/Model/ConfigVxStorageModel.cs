@@ -17,10 +17,10 @@ namespace Dranetia.Phoenix.Common.Model
         private bool _isGapFillerEnabled;
         private int _gapFillerAttempts;
         private int _gapFillerDownloads;
-        private int _gapFillerInterval;
+        private int? _gapFillerInterval;
         private int _maxOutboundBitrate;
-        private double? _pruningThreshold;
-        private double? _retentionLimit;
+        private int? _pruningThreshold;
+        private int? _retentionLimit;
         private VideoStreamSourceType _videoStreamSource;
         private VideoStreamSourceType _videoStreamSource2;
         private List<VideoStreamSourceType> _videoStreamSourceSupportedTypes;
@@ -86,7 +86,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _gapFillerDownloads, value);
         }
 
-        public virtual int GapFillerInterval
+        public virtual int? GapFillerInterval
         {
             get => _gapFillerInterval;
             set => Set(ref _gapFillerInterval, value);
@@ -98,13 +98,13 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _maxOutboundBitrate, value);
         }
 
-        public virtual double? PruningThreshold
+        public virtual int? PruningThreshold
         {
             get => _pruningThreshold;
             set => Set(ref _pruningThreshold, value);
         }
 
-        public virtual double? RetentionLimit
+        public virtual int? RetentionLimit
         {
             get => _retentionLimit;
             set => Set(ref _retentionLimit, value);

@@ -12,7 +12,7 @@ namespace Dranetia.Phoenix.Common.Model
         private System.Windows.Media.ImageSource _headerIcon;
         private double _headerIconSize;
         private bool _isBulletText;
-        private List<string> _bulletedText;
+        private IList<string> _bulletedText;
         private string _footerMessage;
         private List<ResultFormatSetting> _subResults;
 
@@ -46,7 +46,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _isBulletText, value);
         }
 
-        public virtual List<string> BulletedText
+        public virtual IList<string> BulletedText
         {
             get => _bulletedText;
             set => Set(ref _bulletedText, value);

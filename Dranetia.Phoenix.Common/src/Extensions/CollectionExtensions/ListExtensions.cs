@@ -71,5 +71,27 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
         public static bool IsValidIndex<T>(this ICollection<T> collection, int index) => index >= 0 && index < collection.Count;
 
         public static string ToDelimitedString(this IEnumerable<string> source, string delimiter = ", ") => string.Join(delimiter, source);
+
+        /// <summary>
+        /// The check state of a parent over its items: true when every item is selected, false when none is (or there
+        /// are no items), null when some are.
+        /// </summary>
+        public static bool? GetSelectionState<T>(this IEnumerable<T> items, System.Func<T, bool> isSelected)
+        {
+            bool any = false, all = true;
+            foreach (var item in items)
+            {
+                if (isSelected(item))
+                {
+                    any = true;
+                }
+                else
+                {
+                    all = false;
+                }
+            }
+
+            return any && all ? true : any ? (bool?)null : false;
+        }
     }
 }

@@ -1,0 +1,20 @@
+using System;
+
+namespace Dranetia.Phoenix.DataTypes.Exceptions
+{
+    /// <summary>The service that a request needs (for example, device discovery) is not available now.</summary>
+    public class ServiceUnavailableException : Exception
+    {
+        public ServiceUnavailableException()
+        {
+        }
+
+        public ServiceUnavailableException(string message) : base(message)
+        {
+        }
+
+        public ServiceUnavailableException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+}
