@@ -98,6 +98,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task RefreshAsync();
 
+        /// <summary>Hands this device's configuration over to the device with the given id.</summary>
+        Task Replace(string newDeviceId);
+
         Task<bool> SaveAsync();
 
         string Serial { get; }

@@ -12,5 +12,8 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>The events that a query (start, count, sort, search_start_time, search_end_time, situation_type, q) selects, page by page.</summary>
         Task<IList<ISerEvent>> GetEventsAsync(Dictionary<string, string> queryParams, Func<PageData<ISerEvent>, bool> pageCallback = null, int pageSize = 100);
+
+        /// <summary>Raises an event of the client on the system.</summary>
+        Task<bool> AddClientEvent2(ISerNewEvent newEvent);
     }
 }

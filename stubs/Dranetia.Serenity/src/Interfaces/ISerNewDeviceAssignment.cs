@@ -3,5 +3,8 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerNewDeviceAssignment
     {
+        string DeviceId { get; }
+
+        System.Collections.Generic.List<string> DataSourceIDs { get; }
     }
 }

@@ -6,11 +6,11 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerRole
     {
-        Task<object> GetPrivilegeLinksAsync();
+        Task<ISerPrivileges> GetPrivilegeLinksAsync();
 
-        Task<object> GetSerPrivilegesAsync();
+        Task<ISerPrivileges> GetSerPrivilegesAsync();
 
-        Task<object> GetSerPrivilegesWithResourceCountAsync();
+        Task<IList<ISerPrivilege>> GetSerPrivilegesWithResourceCountAsync();
 
         bool HasDeletePermission { get; }
 
@@ -28,7 +28,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
 
-        object Privileges { get; }
+        IList<ISerPrivilege> Privileges { get; }
 
         IList<ISerUser> Users { get; }
     }

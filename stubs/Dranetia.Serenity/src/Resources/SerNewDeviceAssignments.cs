@@ -3,6 +3,6 @@ namespace Dranetia.Serenity.Resources
 {
     public class SerNewDeviceAssignments
     {
-        public System.Collections.Generic.List<SerNewDeviceAssignment> Assignments { get; set; } = new System.Collections.Generic.List<SerNewDeviceAssignment>();
+        public System.Collections.Generic.List<Dranetia.Serenity.Interfaces.ISerNewDeviceAssignment> Assignments { get; set; } = new System.Collections.Generic.List<Dranetia.Serenity.Interfaces.ISerNewDeviceAssignment>();
     }
 }

@@ -85,6 +85,8 @@ namespace Dranetia.Serenity.Server
 
         public Task RefreshAsync() => throw Unsupported();
 
+        public Task Replace(string newDeviceId) => throw Unsupported();
+
         public string Serial { get; set; }
 
         public string State { get; set; }

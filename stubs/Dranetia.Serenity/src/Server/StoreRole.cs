@@ -26,15 +26,15 @@ namespace Dranetia.Serenity.Server
 
         public bool IsRoleRemovable => false;
 
-        public object Privileges => null;
+        public IList<ISerPrivilege> Privileges => null;
 
         public IList<ISerUser> Users { get; } = new List<ISerUser>();
 
-        public Task<object> GetPrivilegeLinksAsync() => throw StoreLicense.Unsupported();
+        public Task<ISerPrivileges> GetPrivilegeLinksAsync() => throw StoreLicense.Unsupported();
 
-        public Task<object> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
+        public Task<ISerPrivileges> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
 
-        public Task<object> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
+        public Task<IList<ISerPrivilege>> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
 
         public Task<bool> DeleteAsync() => throw StoreLicense.Unsupported();
 

@@ -26,6 +26,8 @@ namespace Dranetia.Serenity.Server
 
             public Task<ISerEventNotifier> GetSerEventNotifierAsync(bool includeClientEvents) => _system.GetSerEventNotifierAsync(includeClientEvents);
 
+            public Task<bool> AddClientEvent2(ISerNewEvent newEvent) => _system.AddClientEvent2(newEvent);
+
             public Task<IList<ISerEvent>> GetEventsAsync(Dictionary<string, string> queryParams, Func<PageData<ISerEvent>, bool> pageCallback = null, int pageSize = 100)
             {
                 string Param(string key) => queryParams != null && queryParams.TryGetValue(key, out var value) ? value : null;
