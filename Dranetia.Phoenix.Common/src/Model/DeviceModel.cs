@@ -267,5 +267,16 @@ namespace Dranetia.Phoenix.Common.Model
             DateAdded = null;
             LocallyDiscovered = Commissioned = IsAdded = IsAddedToServer = IsDranetiaDevice = Recorder = false;
         }
+
+        /// <summary>
+        /// Forgets what the device's VX site said about it (its id and state there, whether it was authorized), so
+        /// that the site's next answer fills them again.
+        /// </summary>
+        public virtual void ClearSiteInfo()
+        {
+            SiteDeviceId = null;
+            DeviceSiteState = DeviceState.Unknown;
+            SiteAuthorized = false;
+        }
     }
 }

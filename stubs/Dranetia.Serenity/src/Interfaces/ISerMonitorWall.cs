@@ -9,6 +9,10 @@ namespace Dranetia.Serenity.Interfaces
 
         bool CanEdit { get; }
 
+        string Name { get; set; }
+
+        Task<bool> SaveAsync();
+
         Task<bool> DeleteAsync();
     }
 }

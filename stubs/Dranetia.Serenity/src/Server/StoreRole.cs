@@ -16,7 +16,7 @@ namespace Dranetia.Serenity.Server
 
         public string Id { get; }
 
-        public string Name { get; }
+        public string Name { get; set; }
 
         public bool HasDeletePermission => false;
 
@@ -26,7 +26,7 @@ namespace Dranetia.Serenity.Server
 
         public bool IsRoleRemovable => false;
 
-        public object Privileges => null;
+        public System.Collections.Generic.IList<ISerPrivilege> Privileges => null;
 
         public IList<ISerUser> Users { get; } = new List<ISerUser>();
 
@@ -35,5 +35,9 @@ namespace Dranetia.Serenity.Server
         public Task<object> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
 
         public Task<object> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
+
+        public Task<bool> DeleteAsync() => throw StoreLicense.Unsupported();
+
+        public Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync() => throw StoreLicense.Unsupported();
     }
 }
