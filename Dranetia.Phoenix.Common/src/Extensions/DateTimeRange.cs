@@ -72,5 +72,8 @@ namespace Dranetia.Phoenix.Common.Extensions
         public override bool Equals(object obj) => Equals(obj as DateTimeRangeNullable);
 
         public override int GetHashCode() => Start.GetHashCode() * 397 ^ End.GetHashCode();
+
+        /// <summary>The length of the range; null unless both ends are set.</summary>
+        public TimeSpan? Range => Start.HasValue && End.HasValue ? End.Value - Start.Value : (TimeSpan?)null;
     }
 }

@@ -5,6 +5,10 @@ namespace Dranetia.Phoenix.DataTypes.Enum
     /// </summary>
     public enum OperationStatus
     {
-        Completed
+        Completed,
+        NotStarted,
+        Running,
+        Cancelled,
+        Failed
     }
 }
