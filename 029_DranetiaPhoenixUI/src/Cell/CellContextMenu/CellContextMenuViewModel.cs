@@ -1,4 +1,5 @@
 using System;
+using Dranetia.Phoenix.UI.Prime.SourceList.FolderView;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;

@@ -43,6 +43,10 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> HasCollabTabPermission();
 
+        Task<bool> HasAddClientEventPermission(string systemId);
+
+        ISerDevices Devices { get; }
+
         IList<ISerDataSource> LastDataSourceRequestResults { get; }
 
         object Monitors { get; }

@@ -36,6 +36,8 @@ namespace Dranetia.Serenity.Transport
         public Task<bool> HasAddExportPermission(string systemId) => Task.FromResult(true);
 
         public Task<bool> HasCollabTabPermission() => Task.FromResult(true);
+        public Task<bool> HasAddClientEventPermission(string systemId) => Task.FromResult(true);
+        public ISerDevices Devices { get; set; }
 
         public object Monitors { get; set; }
 
