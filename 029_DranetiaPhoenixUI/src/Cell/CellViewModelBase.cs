@@ -114,7 +114,7 @@ namespace Dranetia.Phoenix.UI.Cell
         private bool _isDropTarget;
         private bool _wantsJoystickOrKeyboardInput = false;
         private bool _isCellHoverControlsVisible;
-        private ICellParentDetail _parentDetail;
+        protected ICellParentDetail _parentDetail;
         private bool _isMaximizedCellActivated;
         private ITucsonController _tucsonController;
 

@@ -599,7 +599,7 @@ namespace Dranetia.Phoenix.UI.Cell
 				await UnloadPtzController();
 			}
 
-			UnRegisterForPlaybackManagerEvents();
+			UnregisterForAllPlaybackManagerEvents();
 
 			if (GlobalTimeSource != null)
 			{
@@ -734,7 +734,7 @@ namespace Dranetia.Phoenix.UI.Cell
 			DwellControlManager?.CleanUp();
 			PointClickManager?.CleanUp();
 			_playbackManager?.Dispose();
-			UnRegisterForPlaybackManagerEvents();
+			UnregisterForAllPlaybackManagerEvents();
 			ActionLogSubscriptionManager?.CleanUp();
 			TimeGestureTracker?.CleanUp();
 			CallUpDialogRequestLogicalService.Unregister(OnCallUpDialogRequestLogicalService);

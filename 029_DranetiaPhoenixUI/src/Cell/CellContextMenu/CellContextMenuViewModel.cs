@@ -823,7 +823,7 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
                                     new StrongActionRelayCommand(async () => { await PresetDelete(preset); }), null),
                                 new DialogButtonCancel(PhoenixStrings.CancelButton,
                                     null, null),
-                            }), null);
+                            }));
             }
             catch (Exception exception)
             {
@@ -870,7 +870,7 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
                                     new StrongActionRelayCommand(async () => { await RepositionPreset(preset); }), null),
                                 new DialogButtonCancel(PhoenixStrings.CancelButton,
                                     null, null),
-                            }), null);
+                            }));
             }
             catch (Exception exception)
             {
