@@ -1,17 +1,54 @@
 using System.Windows;
 using System.Windows.Controls;
+using Dranetia.Phoenix.UI.Tab;
+using Dranetia.Phoenix.UI.View;
 
 namespace Dranetia.Phoenix.UI.Cell
 {
     /// <summary>
-    /// The base of the cell views: runs OnLoaded and OnUnloaded when the view is loaded and unloaded.
+    /// Base of the cell views. To its cell view model it is the parent detail: the tab window the cell shows in, the
+    /// window's message token, the tab container, and the window's call-up dialog, which goes to the cell that wants it.
     /// </summary>
-    public class CellViewBase : UserControl
+    public class CellViewBase : UserControl, ICellParentDetail
     {
         public CellViewBase()
         {
             Loaded += OnLoaded;
             Unloaded += OnUnloaded;
+        }
+
+        public Window ParentWindow => Window.GetWindow(this);
+
+        public TabContainerViewModelBase ContainerViewModel => (ParentWindow?.DataContext as TabWindowViewModel)?.TabCVM;
+
+        public object ParentWindowMessengerToken => (ParentWindow as IMessengerToken)?.MessengerToken;
+
+        /// <summary>
+        /// Gives the window's call-up dialog to this view's cell, or takes it away: a cell that wants it gets it, one
+        /// that does not want it loses it, and otherwise the selected cell has it. forceClosed closes the dialog of a
+        /// cell that loses it.
+        /// </summary>
+        public void SetCellCallUpDialog(bool forceClosed = false, CellCallUpDialogParentDesire cellCallUpDialogDesire = CellCallUpDialogParentDesire.UseSelected)
+        {
+            if (!(DataContext is CellViewModelBase cell))
+            {
+                return;
+            }
+
+            bool wantsDialog = cellCallUpDialogDesire == CellCallUpDialogParentDesire.WantsCellCallUpDialog
+                || (cellCallUpDialogDesire == CellCallUpDialogParentDesire.UseSelected && cell.IsSelected);
+            if (wantsDialog)
+            {
+                cell.CellCallUpDialog = (ParentWindow as TabWindow)?.CellCallUpDialog;
+            }
+            else if (cell.CellCallUpDialog != null)
+            {
+                if (forceClosed)
+                {
+                    cell.HideCellCallUpDialog();
+                }
+                cell.CellCallUpDialog = null;
+            }
         }
 
         protected virtual void OnLoaded(object sender, RoutedEventArgs e)
