@@ -43,6 +43,10 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> HasCollabTabPermission();
 
+        Task<bool> HasAddClientEventPermission(string systemId);
+
+        ISerDevices Devices { get; }
+
         IList<ISerDataSource> LastDataSourceRequestResults { get; }
 
         ISerMonitors Monitors { get; }
@@ -50,7 +54,5 @@ namespace Dranetia.Serenity.Interfaces
         Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> RefreshDataSources();
 
         ISerTags Tags { get; }
-
-        ISerDevices Devices { get; }
     }
 }
