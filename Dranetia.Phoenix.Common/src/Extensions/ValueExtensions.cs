@@ -60,5 +60,12 @@ namespace Dranetia.Phoenix.Common.Extensions
     
         /// <summary>Whether the reference is null.</summary>
         public static bool IsNull(this object value) => value == null;
+
+        /// <summary>The selector's value of an object, or the default when the object is null.</summary>
+        public static TResult ValueOrDefault<T, TResult>(this T source, Func<T, TResult> selector) where T : class =>
+            source == null ? default(TResult) : selector(source);
+
+        /// <summary>The item at the index, or the default when the index is outside the list.</summary>
+        public static T Get<T>(this IList<T> list, int index) => list != null && index >= 0 && index < list.Count ? list[index] : default(T);
     }
 }

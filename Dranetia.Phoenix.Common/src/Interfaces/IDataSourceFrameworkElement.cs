@@ -9,5 +9,7 @@ namespace Dranetia.Phoenix.Common.Interfaces
     /// </summary>
     public interface IDataSourceFrameworkElement
     {
+        /// <summary>The model of the data source shown; streaming and alarm updates are written to it.</summary>
+        Dranetia.Phoenix.Common.Model.DataSourceModel DataSourceModel { get; }
     }
 }

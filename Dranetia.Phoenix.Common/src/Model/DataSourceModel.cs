@@ -156,5 +156,10 @@ namespace Dranetia.Phoenix.Common.Model
 
         /// <summary>The kind of stream the source carries.</summary>
         public virtual DataSourceType Type { get => _type; set => Set(ref _type, value); }
+
+        private bool _isStreaming;
+
+        /// <summary>Whether the source is on screen (streaming) in this client.</summary>
+        public virtual bool IsStreaming { get => _isStreaming; set => Set(ref _isStreaming, value); }
     }
 }

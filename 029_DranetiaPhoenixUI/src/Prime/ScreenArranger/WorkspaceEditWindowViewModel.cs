@@ -215,7 +215,7 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
                     var overwritePresetShortcutRequest = new OverwritePresetShortcutRequest
                     {
                         Shortcut = KeyboardShortcut,
-                        Type = SaveAsGlobalWorkspace ? PresetShortcutType.CommonAccessible : PresetShortcutType.PrivateAccessible,
+                        Type = SaveAsGlobalWorkspace ? PresetShortcutType.GlobalShortcut : PresetShortcutType.PersonalShortcut,
                         Owner = WorkspaceDefinition.Owner
                     };
                     await _workspaceManager.OverwriteWorkspaceShortcuts(new List<OverwritePresetShortcutRequest>() { overwritePresetShortcutRequest });
