@@ -172,7 +172,7 @@ namespace Dranetia.Phoenix.UI.Util
         /// <param name="keepOpenedWindows">False to close opened windows</param>
         /// <param name="useWorkspaceAsGiven">True will force the workspace to open as given, if this workspace is araedy opened this will reopen it</param>
         /// <returns></returns>
-        Task LoadWorkspace(ISerWorkspace serWorkspace, bool keepOpenedWindows, bool useWorkspaceAsGiven);
+        Task LoadWorkspace(ISerWorkspace serWorkspace, bool keepOpenedWindows, bool useWorkspaceAsGiven = false);
         
         /// <summary>
         /// Loads the specified workspace

@@ -66,7 +66,7 @@ namespace Dranetia.Phoenix.UI.Tab.Messages
     /// </summary>
     public class NewWorkspaceSavingMessage : MessageBase
     {
-        public NewWorkspaceSavingMessage(string name, string owner, string keyboardShortcutDisplayString, bool isGlobal)
+        public NewWorkspaceSavingMessage(string name, string owner, string keyboardShortcutDisplayString = null, bool isGlobal = false)
         {
             this.Name = name;
             this.Owner = owner;

@@ -73,5 +73,25 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
         public static string ToDelimitedString(this IEnumerable<string> source, string delimiter = ", ") => string.Join(delimiter, source);
 
         public static bool Any(this System.Collections.IEnumerable source, Func<object, bool> predicate) => source.Cast<object>().Any(predicate);
+
+        /// <summary>Runs the action on every item, at most maxDegree at a time.</summary>
+        public static async Task ParallelForEachAsync<T>(this IEnumerable<T> source, Func<T, Task> action, int maxDegree)
+        {
+            using (var gate = new System.Threading.SemaphoreSlim(Math.Max(1, maxDegree)))
+            {
+                await Task.WhenAll(source.Select(async item =>
+                {
+                    await gate.WaitAsync();
+                    try
+                    {
+                        await action(item);
+                    }
+                    finally
+                    {
+                        gate.Release();
+                    }
+                }).ToList());
+            }
+        }
     }
 }

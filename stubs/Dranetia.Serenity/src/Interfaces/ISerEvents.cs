@@ -1,4 +1,5 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): the past events the client can ask the server for.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the events of the connected systems that the client
+// reads and adds.
 namespace Dranetia.Serenity.Interfaces
 {
     using System;
@@ -8,5 +9,11 @@ namespace Dranetia.Serenity.Interfaces
     public interface ISerEvents
     {
         Task<IList<ISerEvent>> GetRetroactiveWebSocketEvents(int maxEvents, DateTime? searchStartTime = null);
+
+        /// <summary>Adds a client event on every connected system; true when all took it.</summary>
+        Task<bool> AddClientEvent2(ISerNewEvent newEvent);
+
+        /// <summary>Whether the user may add client events on the system (on every connected system when none is named).</summary>
+        Task<bool> HasAddClientEventPermission(string systemId = null);
     }
 }

@@ -8,9 +8,16 @@ namespace Dranetia.Serenity.Transport
     {
         private ISerDevices _devices;
         private ISerMonitors _monitors;
+        private ISerEvents _events;
 
         public ISerDevices Devices => _devices ?? (_devices = new SerDevices(ConnectionStore));
 
         public ISerMonitors Monitors => _monitors ?? (_monitors = new SerMonitors(ConnectionStore));
+
+        public ISerEvents Events
+        {
+            get => _events ?? (_events = new SerEvents(ConnectionStore));
+            set => _events = value;
+        }
     }
 }

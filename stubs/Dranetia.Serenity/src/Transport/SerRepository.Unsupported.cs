@@ -15,8 +15,6 @@ namespace Dranetia.Serenity.Transport
 
         public void ClearData() => throw Unsupported();
 
-        public ISerEvents Events { get; set; }
-
         public Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts) => throw Unsupported();
 
         public Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();

@@ -1,0 +1,55 @@
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the events of the connected systems.
+namespace Dranetia.Serenity.Transport
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Interfaces.Transport;
+
+    public class SerEvents : ISerEvents
+    {
+        private readonly ISerenityConnectionStore _connectionStore;
+
+        public SerEvents(ISerenityConnectionStore connectionStore)
+        {
+            _connectionStore = connectionStore;
+        }
+
+        public async Task<IList<ISerEvent>> GetRetroactiveWebSocketEvents(int maxEvents, DateTime? searchStartTime = null)
+        {
+            var events = new List<ISerEvent>();
+            foreach (var system in _connectionStore.GetConnectedSystems())
+            {
+                events.AddRange(await system.GetRetroactiveWebSocketEvents(maxEvents, searchStartTime));
+            }
+
+            return events;
+        }
+
+        public async Task<bool> AddClientEvent2(ISerNewEvent newEvent)
+        {
+            var systems = _connectionStore.GetConnectedSystems();
+            var added = systems.Count > 0;
+            foreach (var system in systems)
+            {
+                added &= await system.AddClientEvent2(newEvent);
+            }
+
+            return added;
+        }
+
+        public async Task<bool> HasAddClientEventPermission(string systemId = null)
+        {
+            var systems = _connectionStore.GetConnectedSystems().Where(s => systemId == null || s.ID == systemId).ToList();
+            var allowed = systems.Count > 0;
+            foreach (var system in systems)
+            {
+                allowed &= await system.HasAddClientEventPermission();
+            }
+
+            return allowed;
+        }
+    }
+}
