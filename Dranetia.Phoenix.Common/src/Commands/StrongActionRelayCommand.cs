@@ -29,5 +29,11 @@ namespace Dranetia.Phoenix.Common.Commands
         public void Execute(object parameter) => _execute(parameter);
 
         public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>A command whose action takes no parameter.</summary>
+        public StrongActionRelayCommand(Action execute)
+            : this(execute == null ? null : (Action<object>)(_ => execute()))
+        {
+        }
     }
 }

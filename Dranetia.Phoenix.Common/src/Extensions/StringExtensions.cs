@@ -64,18 +64,18 @@ namespace Dranetia.Phoenix.Common.Extensions
         public static string RollbackDoublingCurlyBrace(this string value) => value?.Replace("{{", "{").Replace("}}", "}");
 
         /// <summary>Splits the text into the part before start, the part from start to end, and the rest.</summary>
-        public static string[] SplitByIndex(this string value, int start, int end)
+        public static System.Collections.Generic.List<string> SplitByIndex(this string value, int start, int end)
         {
             start = Math.Max(0, Math.Min(start, value.Length));
             end = Math.Max(start, Math.Min(end, value.Length));
-            return new[] { value.Substring(0, start), value.Substring(start, end - start), value.Substring(end) };
+            return new System.Collections.Generic.List<string> { value.Substring(0, start), value.Substring(start, end - start), value.Substring(end) };
         }
 
         /// <summary>Splits the text into the part before the index and the rest.</summary>
-        public static string[] SplitByIndex(this string value, int index)
+        public static System.Collections.Generic.List<string> SplitByIndex(this string value, int index)
         {
             index = Math.Max(0, Math.Min(index, value.Length));
-            return new[] { value.Substring(0, index), value.Substring(index) };
+            return new System.Collections.Generic.List<string> { value.Substring(0, index), value.Substring(index) };
         }
 
         public static string IncludeTrailingBackslash(this string path) =>

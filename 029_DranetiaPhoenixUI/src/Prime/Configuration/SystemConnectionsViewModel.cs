@@ -15,6 +15,7 @@ using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Phoenix.UI.Util.WindowManager;
 using Dranetia.Phoenix.Common.Commands;
+using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.UI.Util;
 
 namespace Dranetia.Phoenix.UI.Prime.Configuration

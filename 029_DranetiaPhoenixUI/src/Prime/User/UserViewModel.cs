@@ -12,6 +12,7 @@ using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Prime.Configuration;
 using Dranetia.Phoenix.UI.Prime.Salvo.SavedViews;
+using Dranetia.Phoenix.UI.Prime.SourceList.FolderView;
 using Dranetia.Phoenix.UI.Tags;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;

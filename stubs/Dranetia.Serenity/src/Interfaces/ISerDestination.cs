@@ -5,7 +5,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDestination
     {
-        string MonitorId { get; }
+        string MonitorId { get; set; }
 
         string SystemId { get; }
 

@@ -18,7 +18,7 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.Models
         public DestinationModel(ISerDevice device, SystemModel system)
         {
             Device = device;
-            IsMonitorWall = device.DeviceType == DeviceType.MonitorWall;
+            IsMonitorWall = device.DeviceType == Serenity.Interfaces.DeviceType.MonitorWall;
             SerDestination = new SerDestination
             {
                 DestinationType = IsMonitorWall ? DestinationTypeEnum.MonitorWall : DestinationTypeEnum.Workstation,
@@ -33,7 +33,7 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.Models
 
         public bool IsMonitorWall { get; }
 
-        public SerDestination SerDestination { get; }
+        public ISerDestination SerDestination { get; }
 
         /// <summary>The id of the launch request the destination last answers to (empty when none).</summary>
         public Guid CurrentRequestId { get; set; }
