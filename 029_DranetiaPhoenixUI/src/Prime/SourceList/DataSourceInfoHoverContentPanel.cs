@@ -41,7 +41,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
             }
         }
         public static readonly DependencyProperty AutoClosePanelProperty =
-        DependencyProperty.Register("AutoClosePanel", typeof(bool), typeof(Dranetia.Phoenix.Common.Components.HoverContentPanel), new FrameworkPropertyMetadata(false, AutoClosePanelPropertyChanged));
+        DependencyProperty.Register("AutoClosePanel", typeof(bool), typeof(HoverContentPanel), new FrameworkPropertyMetadata(false, AutoClosePanelPropertyChanged));
 
         static DataSourceInfoHoverContentPanel()
         {
@@ -121,7 +121,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
             var newValue = (bool)e.NewValue;
             if (newValue)
             {
-                var hoverContentPanel = d as Phoenix.Common.Components.HoverContentPanel;
+                var hoverContentPanel = d as HoverContentPanel;
                 if (hoverContentPanel != null)
                 {
                     hoverContentPanel.ClosePopupCommand.Execute(null);

@@ -33,10 +33,14 @@ namespace Dranetia.Phoenix.UI.Prime.User
             Name = name;
         }
 
+        protected RoleModel()
+        {
+        }
+
         public string Name
         {
             get { return _name; }
-            private set { Set(ref _name, value); }
+            protected set { Set(ref _name, value); }
         }
 
         public override string ToString()
@@ -99,6 +103,10 @@ namespace Dranetia.Phoenix.UI.Prime.User
         {
             SetName(null, null, name);
             Roles = roles;
+        }
+
+        protected UserModel()
+        {
         }
 
         private void SetName(string firstName, string lastName, string name, string systemName = null)

@@ -7,7 +7,7 @@ namespace Dranetia.Serenity.Interfaces
     using Dranetia.Serenity.Resources;
     using Dranetia.Serenity.Utils;
 
-    public interface ISerUser
+    public interface ISerUser : Dranetia.Phoenix.Interfaces.User.IEmployeeInfo
     {
         bool CanDelete { get; }
         bool CanEdit { get; }

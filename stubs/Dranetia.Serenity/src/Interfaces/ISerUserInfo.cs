@@ -1,7 +1,7 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a resource interface of the server.
 namespace Dranetia.Serenity.Interfaces
 {
-    public interface ISerUserInfo
+    public interface ISerUserInfo : Dranetia.Phoenix.Interfaces.User.IEmployeeInfo
     {
         string FirstName { get; }
 
