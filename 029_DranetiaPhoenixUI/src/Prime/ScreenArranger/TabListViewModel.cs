@@ -30,6 +30,7 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.Util.Messages;
 using Dranetia.Phoenix.UI.ViewModel;
+using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 using ISecurityManager = Dranetia.Phoenix.Shared.Util.ISecurityManager;
 

@@ -33,7 +33,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default);
 
-        Task<ISerMembers> GetMembersAsync();
+        Task<List<ISerMember>> GetMembersAsync();
 
         Task<ISerMonitorWalls> GetMonitorWallsAsync();
 

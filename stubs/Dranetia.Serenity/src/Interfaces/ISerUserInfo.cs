@@ -8,5 +8,8 @@ namespace Dranetia.Serenity.Interfaces
         string LastName { get; }
 
         string Name { get; }
+
+        /// <summary>The system the user is logged in to.</summary>
+        string SystemId { get; }
     }
 }

@@ -11,6 +11,18 @@ namespace Dranetia.Serenity.Transport
         /// <summary>The data sources the last full request returned (null before the first).</summary>
         public IList<ISerDataSource> LastDataSourceRequestResults { get; private set; }
 
+        /// <summary>The members of every connected system, in system order.</summary>
+        public async Task<List<ISerMember>> GetMembersAsync()
+        {
+            var members = new List<ISerMember>();
+            foreach (var system in ConnectionStore.GetConnectedSystems())
+            {
+                members.AddRange(await system.GetMembersAsync());
+            }
+
+            return members;
+        }
+
         /// <summary>The folder tags of every connected system, in system order.</summary>
         public async Task<IList<ISerTag>> GetAllFolderTags()
         {
