@@ -399,7 +399,7 @@ namespace Dranetia.Phoenix.UI.Prime.PluginsList
                     var plugin = _pluginVM.AvailablePlugins.FirstOrDefault(x => x.Name.Equals(txtBox.Text));
                     if (plugin != null)
                     {
-                        _workspaceManager.LoadCellSourceInNextAvailableCell(plugin);
+                        _workspaceManager.LoadCellSourceInNextAvailableCell(plugin, LaunchContentSourceTriggerType.MOUSE_DOUBLE_CLICK);
                         SendClosePopupMessage();
                     }
                 }

@@ -1763,7 +1763,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
             {
                Log.DebugException(e);
             }
-         }, DataView.Dispatcher, priority, true).Task;
+         }, DataView.Dispatcher, priority, true);
       }
 
       private void ExecuteSourceTreeViewPreviewMouseLeftButtonDown(MouseButtonEventArgs args)

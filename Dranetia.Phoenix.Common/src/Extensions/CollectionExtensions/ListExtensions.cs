@@ -93,5 +93,8 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
                 }).ToList());
             }
         }
+
+        /// <summary>The first item of type T that matches, in an untyped collection (a collection view).</summary>
+        public static T FirstOrDefault<T>(this System.Collections.IEnumerable source, Func<T, bool> predicate) => source.OfType<T>().FirstOrDefault(predicate);
     }
 }

@@ -29,7 +29,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = default, bool forceRefresh = default);
 
-        Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags);
+        Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(IList<string> tags);
 
         Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default);
 

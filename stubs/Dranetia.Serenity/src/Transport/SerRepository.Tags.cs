@@ -3,6 +3,7 @@
 namespace Dranetia.Serenity.Transport
 {
     using System.Collections.Generic;
+    using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
 
@@ -21,6 +22,20 @@ namespace Dranetia.Serenity.Transport
             }
 
             return members;
+        }
+
+        /// <summary>The data sources linked to any of the tags (named by name or id), on every connected system.</summary>
+        public async Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(IList<string> tags)
+        {
+            var result = new List<ISerDataSource>();
+            foreach (var system in ConnectionStore.GetConnectedSystems())
+            {
+                var systemTags = (await system.GetAllNonFolderTags()).Concat(await system.GetAllFolderTags());
+                var ids = new HashSet<string>(systemTags.Where(t => tags.Contains(t.Name) || tags.Contains(t.ID)).SelectMany(t => t.LinkedResourceIds));
+                result.AddRange((await system.GetAllDataSourcesAsync(null, false, null, null)).Where(d => ids.Contains(d.ID)));
+            }
+
+            return result;
         }
 
         /// <summary>The folder tags of every connected system, in system order.</summary>

@@ -21,8 +21,6 @@ namespace Dranetia.Serenity.Transport
 
         public object GetAuthToken(string systemId) => throw Unsupported();
 
-        public Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags) => throw Unsupported();
-
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();
 
         public Task<ISerMonitorWalls> GetMonitorWallsAsync() => throw Unsupported();
