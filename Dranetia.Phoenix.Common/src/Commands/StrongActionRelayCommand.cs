@@ -32,7 +32,7 @@ namespace Dranetia.Phoenix.Common.Commands
 
         /// <summary>A command whose action takes no parameter.</summary>
         public StrongActionRelayCommand(Action execute)
-            : this(_ => execute())
+            : this(execute == null ? null : (Action<object>)(_ => execute()))
         {
         }
     }

@@ -94,5 +94,28 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
 
             return any && all ? true : any ? (bool?)null : false;
         }
+
+        /// <summary>Runs the action on every item, at most maxDegree at a time.</summary>
+        public static async Task ParallelForEachAsync<T>(this IEnumerable<T> source, Func<T, Task> action, int maxDegree)
+        {
+            using (var gate = new System.Threading.SemaphoreSlim(Math.Max(1, maxDegree)))
+            {
+                await Task.WhenAll(source.Select(async item =>
+                {
+                    await gate.WaitAsync();
+                    try
+                    {
+                        await action(item);
+                    }
+                    finally
+                    {
+                        gate.Release();
+                    }
+                }).ToList());
+            }
+        }
+
+        /// <summary>The first item of type T that matches, in an untyped collection (a collection view).</summary>
+        public static T FirstOrDefault<T>(this System.Collections.IEnumerable source, Func<T, bool> predicate) => source.OfType<T>().FirstOrDefault(predicate);
     }
 }

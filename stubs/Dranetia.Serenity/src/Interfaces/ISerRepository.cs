@@ -29,11 +29,11 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = default, bool forceRefresh = default);
 
-        Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags);
+        Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(IList<string> tags);
 
         Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default);
 
-        Task<ISerMembers> GetMembersAsync();
+        Task<List<ISerMember>> GetMembersAsync();
 
         Task<ISerMonitorWalls> GetMonitorWallsAsync();
 

@@ -15,19 +15,13 @@ namespace Dranetia.Serenity.Transport
 
         public void ClearData() => throw Unsupported();
 
-        public ISerEvents Events { get; set; }
-
         public Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts) => throw Unsupported();
 
         public Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
 
         public string GetAuthToken(string systemId) => throw Unsupported();
 
-        public Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags) => throw Unsupported();
-
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();
-
-        public Task<ISerMembers> GetMembersAsync() => throw Unsupported();
 
         public Task<ISerMonitorWalls> GetMonitorWallsAsync() => throw Unsupported();
 
