@@ -229,7 +229,7 @@ namespace Dranetia.Phoenix.UI.Cell
 
         public ISerAnalyticConfigs EmbeddedAnalyticConfigs => null;
 
-        public int PruningThreshold { get; set; }
+        public int? PruningThreshold { get; set; }
 
         public Task EnsurePtzCapabilitiesAreAccurate()
         {

@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.Common.Extensions;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Serenity.Interfaces;

@@ -31,6 +31,7 @@ namespace Dranetia.Phoenix.UI.Login
     {
         LoginCredentials,
         LoggedIn,
-        SharedDisplay
+        SharedDisplay,
+        Ready
     }
 }

@@ -474,7 +474,7 @@ namespace Dranetia.Phoenix.UI.Login
         {
             var loginLocalButton = new DialogButtonDefault(PhoenixStrings.LogInLocallyButton, StrongActionRelayCommand.Create(loginLocalCommand));
             var options = new ConfirmationDialogViewModel(PhoenixStrings.CouldNotConnectToServerTitle,
-                PhoenixStrings.LogInLocallyConfirmationMessage, new[] { new DialogButtonCancel(null), loginLocalButton });
+                PhoenixStrings.LogInLocallyConfirmationMessage, new DialogButtonModel[] { new DialogButtonCancel(null), loginLocalButton });
             _globalWindowManager.ShowConfirmationDialog(options);
         }
 

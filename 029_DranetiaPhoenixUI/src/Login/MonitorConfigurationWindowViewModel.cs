@@ -408,7 +408,7 @@ namespace Dranetia.Phoenix.UI.Login
                     shouldCloseWindowOnExecution: false
                 )
                 , new DialogButtonCancel(PhoenixStrings.CancelButton)),
-                null);
+                (System.Windows.Window)null);
 
             // Same pattern as reboot: the dialog sets the flag through its button command before
             // returning.
@@ -637,7 +637,7 @@ namespace Dranetia.Phoenix.UI.Login
                 
                 _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(
                     PhoenixStrings.MonitorConfigSettingsRestoreSuccessDialogTitle, PhoenixStrings.MonitorConfigSettingsRestoreSuccessDialogText,
-                    new DialogButtonDefault(PhoenixStrings.OkButton)), null);
+                    new DialogButtonDefault(PhoenixStrings.OkButton)), (System.Windows.Window)null);
             }
             catch (Exception ex)
             {
@@ -648,7 +648,7 @@ namespace Dranetia.Phoenix.UI.Login
                 Log.WarnException(ex);
                 _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(
                     PhoenixStrings.MonitorConfigSettingsRestoreUnsuccessDialogTitle, PhoenixStrings.MonitorConfigSettingsRestoreUnsuccessDialogText,
-                    new DialogButtonDefault(PhoenixStrings.OkButton)), null);
+                    new DialogButtonDefault(PhoenixStrings.OkButton)), (System.Windows.Window)null);
             }
             finally
             {
@@ -757,7 +757,7 @@ namespace Dranetia.Phoenix.UI.Login
 
                 _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(
                         PhoenixStrings.SaveFailedDialogTitle, PhoenixStrings.ConfigurationFileSaveFailedMessage,
-                        new DialogButtonCancel(PhoenixStrings.OkButton)), null);
+                        new DialogButtonCancel(PhoenixStrings.OkButton)), (System.Windows.Window)null);
             }
             catch (UnauthorizedAccessException ex)
             {
@@ -765,7 +765,7 @@ namespace Dranetia.Phoenix.UI.Login
 
                 _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(
                         PhoenixStrings.SaveFailedDialogTitle, PhoenixStrings.ConfigurationFileSaveFailedMessage,
-                        new DialogButtonCancel(PhoenixStrings.OkButton)), null);
+                        new DialogButtonCancel(PhoenixStrings.OkButton)), (System.Windows.Window)null);
             }
             finally
             {

@@ -195,7 +195,7 @@ namespace Dranetia.Phoenix.UI.Login
 
         private void ResetCertificateWarning(SystemModel site)
         {
-            CertificateCheck certificateCheck;
+            Shared.Util.CertificateCheck certificateCheck;
             if (SystemsCertificateCheck.TryGetValue(site.Address, out certificateCheck)) {
                 certificateCheck.HasWarned = false;
             }

@@ -813,7 +813,7 @@ namespace Dranetia.Phoenix.UI.Login
             throw new NotImplementedException();
         }
 
-        public Task<object> GetDataSourcesByParams(Dictionary<string, string> parameters)
+        public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters)
         {
             throw new NotImplementedException();
         }

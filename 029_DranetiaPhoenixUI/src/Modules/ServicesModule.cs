@@ -144,7 +144,7 @@ namespace Dranetia.Phoenix.UI.Modules
             // Application.Current is null, this line throws. It must also stay above the messenger
             // setup, which resolves IDispatcher.
             container.RegisterInstance<IDispatcher>(new ApplicationDispatcher(Application.Current.Dispatcher));
-            container.RegisterType<IWindowDimensionChangeProvider, WindowDimensionProvider>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Common.Windows.IWindowDimensionChangeProvider, WindowDimensionProvider>(new ContainerControlledLifetimeManager());
             container.RegisterType<INavigationManager, NavigationManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<IDrareDorManager, DrareDorManager>(new ContainerControlledLifetimeManager());            
             container.RegisterType<IVersionIdentifier, VersionIdentifier>(new ContainerControlledLifetimeManager());            
@@ -215,7 +215,7 @@ namespace Dranetia.Phoenix.UI.Modules
             // EventManager is built now rather than on first use, so its constructor dependencies
             // must be registered above. The resulting object is then held as the single
             // IEventManager for the container.
-            container.RegisterInstance<IEventManager>(container.Resolve<EventManager>(), new ContainerControlledLifetimeManager());
+            container.RegisterInstance<IEventManager>(container.Resolve<Events.EventManager>(), new ContainerControlledLifetimeManager());
             // Same eager pattern as IEventManager: the license checker is constructed during
             // registration and kept as the single ILicenseCheckerService.
             container.RegisterInstance<ILicenseCheckerService>(container.Resolve<LicenseCheckerService>(),new ContainerControlledLifetimeManager());            

@@ -16,6 +16,7 @@ using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
 using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.Util.Keyboard;
 using Dranetia.Phoenix.UI.ViewModel;

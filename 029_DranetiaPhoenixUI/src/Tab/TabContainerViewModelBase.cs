@@ -27,6 +27,7 @@ using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Tab.TabMode;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
 using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util.Keyboard;
 using Dranetia.Phoenix.UI.Util.Messages;
 using Dranetia.Phoenix.UI.Util.Shutdown;

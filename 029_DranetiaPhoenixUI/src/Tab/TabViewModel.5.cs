@@ -48,7 +48,7 @@ namespace Dranetia.Phoenix.UI.Tab
             TabWindow window = WorkspaceManager.GetWindow(tab);
             // While the tab's window is minimized, no cell counts as selected. The window state is
             // read on the window's dispatcher.
-            if (null != window && DispatchHelper.DispatchIfNeeded(window, () => window.WindowState == WindowState.Minimized))
+            if (null != window && DispatchHelper.DispatchIfNeeded(window, () => window.WindowState == System.Windows.WindowState.Minimized))
             {
                 return null;
             }

@@ -677,7 +677,7 @@ namespace Dranetia.Phoenix.UI.Tab
             switch (message.Direction)
             {
                 case ArrowKeyMessage.DIRECTION.LEFT:
-                    if (message.PressType == ArrowKeyMessage.PRESS_TYPE.DOWN)
+                    if (message.PressType == ArrowKeyMessage.KeyPressType.Down)
                     {
                         ArrowLeftKeyDown(currentCell);
                     }
@@ -687,7 +687,7 @@ namespace Dranetia.Phoenix.UI.Tab
                     }
                     break;
                 case ArrowKeyMessage.DIRECTION.RIGHT:
-                    if (message.PressType == ArrowKeyMessage.PRESS_TYPE.DOWN)
+                    if (message.PressType == ArrowKeyMessage.KeyPressType.Down)
                     {
                         ArrowRightKeyDown(currentCell);
                     }
@@ -697,7 +697,7 @@ namespace Dranetia.Phoenix.UI.Tab
                     }
                     break;
                 case ArrowKeyMessage.DIRECTION.UP:
-                    if (message.PressType == ArrowKeyMessage.PRESS_TYPE.DOWN)
+                    if (message.PressType == ArrowKeyMessage.KeyPressType.Down)
                     {
                         ArrowUpKeyDown(currentCell);
                     }
@@ -707,7 +707,7 @@ namespace Dranetia.Phoenix.UI.Tab
                     }
                     break;
                 case ArrowKeyMessage.DIRECTION.DOWN:
-                    if (message.PressType == ArrowKeyMessage.PRESS_TYPE.DOWN)
+                    if (message.PressType == ArrowKeyMessage.KeyPressType.Down)
                     {
                         ArrowDownKeyDown(currentCell);
                     }

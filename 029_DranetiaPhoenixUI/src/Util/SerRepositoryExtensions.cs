@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.Common.Extensions;
 using System.Linq;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Serenity.Interfaces;

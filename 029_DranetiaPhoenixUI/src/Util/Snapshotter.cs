@@ -10,6 +10,7 @@ using NodaTime;
 using NodaTime.Text;
 using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Tucson.Core;
+using Dranetia.Phoenix.UI.Tucson.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 

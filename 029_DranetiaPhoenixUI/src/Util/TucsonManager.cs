@@ -8,6 +8,8 @@ using System.Globalization;
 using Communication.Services;
 using GalaSoft.MvvmLight.Messaging;
 using NodaTime;
+using Duration = NodaTime.Duration;
+using Decoder = Dranetia.Phoenix.UI.Tucson.Core.Decoder;
 using Humanizer;
 using Dranetia.Phoenix.Common.Messages;
 using Dranetia.Phoenix.Common.Logging;

@@ -31,6 +31,7 @@ using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Resources.Custom;
+using WindowState = System.Windows.WindowState;
 using Dranetia.Serenity.Resources.Requests;
 using Dranetia.Serenity.Utils;
 using Functional.Option;

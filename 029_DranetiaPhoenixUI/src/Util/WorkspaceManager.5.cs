@@ -28,6 +28,7 @@ using Dranetia.Phoenix.UI.View;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Resources.Custom;
+using WindowState = System.Windows.WindowState;
 using Dranetia.Serenity.Utils;
 
 namespace Dranetia.Phoenix.UI.Util

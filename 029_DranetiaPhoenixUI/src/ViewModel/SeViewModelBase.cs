@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.Common.Windows;
 
 namespace Dranetia.Phoenix.UI.ViewModel
 {

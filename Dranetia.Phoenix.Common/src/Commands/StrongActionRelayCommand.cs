@@ -29,5 +29,10 @@ namespace Dranetia.Phoenix.Common.Commands
         public void Execute(object parameter) => _execute(parameter);
 
         public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+
+        public StrongActionRelayCommand(Action execute)
+            : this(_ => execute())
+        {
+        }
     }
 }

@@ -33,5 +33,8 @@ namespace Dranetia.Phoenix.Common.Dialogs
         /// False keeps the dialog open after the button's command has run.
         /// </summary>
         public bool ShouldCloseWindowOnExecution { get; set; }
+
+        /// <summary>The parameter the command runs with (the same as <see cref="CommandParameter"/>).</summary>
+        public object CommandArg { get => CommandParameter; set => CommandParameter = value; }
     }
 }

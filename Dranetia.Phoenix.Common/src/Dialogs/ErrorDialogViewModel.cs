@@ -17,5 +17,11 @@ namespace Dranetia.Phoenix.Common.Dialogs
         public string DetailText { get; }
 
         public double IconBorderThickness { get; }
+
+        /// <summary>A dialog at most <paramref name="maxWidth"/> wide.</summary>
+        public ErrorDialogViewModel(string title, string text, string detailText, double maxWidth)
+            : this(title, text, detailText, maxWidth, 0d)
+        {
+        }
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace Dranetia.Phoenix.Common.Logging
 {
     /// <summary>An instance over <see cref="Log"/>, for classes that take their logger in the constructor.</summary>
-    public class Logger
+    public class Logger : Dranetia.Phoenix.Interfaces.Log.ILogger
     {
         public void Debug(string message) => Log.Debug(message);
 
@@ -16,5 +16,9 @@ namespace Dranetia.Phoenix.Common.Logging
         public void Error(string message) => Log.Error(message);
 
         public void Error(string message, Exception ex) => Log.Error(message, ex);
+
+        public void Exception(Exception exception) => Log.ErrorException(exception);
+
+        public void Exception(string message, Exception exception = null) => Log.ErrorException(message, exception);
     }
 }

@@ -7,6 +7,7 @@ namespace Dranetia.Phoenix.Common.Model
         Connecting,
         Connected,
         CredentialsFailed,
-        Error
+        Error,
+        Unknown
     }
 }

@@ -130,5 +130,25 @@ namespace Dranetia.Phoenix.Common.Threading
         }
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        /// <summary>The lock every call takes; hold it to make several calls as one.</summary>
+        public object Lock => _sync;
+
+        /// <summary>Runs the action on each item of a copy of the list.</summary>
+        public void ForEach(System.Action<T> action)
+        {
+            foreach (var item in this)
+            {
+                action(item);
+            }
+        }
+
+        public int CountWhere(System.Func<T, bool> predicate)
+        {
+            lock (_sync)
+            {
+                return _list.Count(predicate);
+            }
+        }
     }
 }

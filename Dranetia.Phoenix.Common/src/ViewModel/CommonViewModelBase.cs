@@ -73,5 +73,10 @@ namespace Dranetia.Phoenix.Common.ViewModel
                 throw;
             }
         }
+
+        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null) => Set(ref field, value, propertyName);
+
+        protected void ValidateProperty<T>(Expression<Func<T>> propertyExpression, object value) =>
+            ValidateProperty(PropertyName.Of(propertyExpression), value);
     }
 }

@@ -110,7 +110,7 @@ namespace Dranetia.Phoenix.Common.Windows
         /// <summary>
         /// Moves and sizes the window; a null value keeps that coordinate or dimension as it is.
         /// </summary>
-        public static void MoveAndResizeWindow(Window window, double? left, double? top, double? width, double? height)
+        public static void MoveAndResizeWindow(Window window, double? left, double? top, double? width = null, double? height = null)
         {
             if (left.HasValue)
             {

@@ -20,13 +20,13 @@ namespace Dranetia.Phoenix.Shared.Dialogs
         private bool _showSuccessMessage;
 
         public ChangePasswordWindowViewModel(ISchedulerFactory schedulerFactory, ISerError error, string userName,
-            string systemName, bool sendExpiredPasswordChangedMessage)
+            string systemName, bool isExpired)
         {
             SchedulerFactory = schedulerFactory;
             _error = error;
             UserName = userName;
             SystemName = systemName;
-            SendExpiredPasswordChangedMessage = sendExpiredPasswordChangedMessage;
+            SendExpiredPasswordChangedMessage = isExpired;
             ChangePasswordCommand = new AsyncDelegateCommand<ICloseable>(ExecuteChangePassword);
             CancelCommand = new AsyncDelegateCommand<ICloseable>(window =>
             {

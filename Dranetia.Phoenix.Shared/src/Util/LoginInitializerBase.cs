@@ -48,5 +48,7 @@ namespace Dranetia.Phoenix.Shared.Util
             ShowFailedMessage(serenityException?.Message ?? PhoenixStrings.LoginFailedDialogMessage, PhoenixStrings.LoginFailedDialogTitle);
             return false;
         }
+
+        protected void ShowLoginFailedMessage(string errorMessage) => ShowFailedMessage(errorMessage, PhoenixStrings.LoginFailedDialogTitle);
     }
 }

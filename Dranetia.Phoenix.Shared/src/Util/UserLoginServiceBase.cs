@@ -39,6 +39,19 @@ namespace Dranetia.Phoenix.Shared.Util
             ServicePointManager.ServerCertificateValidationCallback += ValidateServerCertificate;
         }
 
+        /// <summary>A service that shows its prompts through the dispatcher and the window manager.</summary>
+        protected UserLoginServiceBase(Dranetia.Phoenix.Common.Threading.IDispatcher dispatcher,
+            Dranetia.Phoenix.Common.Windows.ICommonGlobalWindowManager commonGlobalWindowManager)
+            : this()
+        {
+            Dispatcher = dispatcher;
+            CommonGlobalWindowManager = commonGlobalWindowManager;
+        }
+
+        protected Dranetia.Phoenix.Common.Threading.IDispatcher Dispatcher { get; }
+
+        protected Dranetia.Phoenix.Common.Windows.ICommonGlobalWindowManager CommonGlobalWindowManager { get; }
+
         /// <summary>The checks by server address (host or host:port).</summary>
         protected ConcurrentDictionary<string, CertificateCheck> SystemsCertificateCheck { get; } =
             new ConcurrentDictionary<string, CertificateCheck>(StringComparer.OrdinalIgnoreCase);

@@ -7,6 +7,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Configuration
     {
         Unset = 0,
         Direct,
-        Decoder
+        Decoder,
+        TombstoneDecoder,
+        Failover,
+        AlwaysConnected,
+        Virtual
     }
 }

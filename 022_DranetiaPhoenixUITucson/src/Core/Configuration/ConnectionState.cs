@@ -10,6 +10,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Configuration
         Connecting,
         Connected,
         Disconnected,
-        FailedConnection
+        FailedConnection,
+        Lost,
+        Failed
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 
+using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;

@@ -23,6 +23,7 @@ using Dranetia.Phoenix.UI.Playback.Clips;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.Properties;
 using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;

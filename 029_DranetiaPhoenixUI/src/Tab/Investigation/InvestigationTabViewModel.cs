@@ -36,6 +36,7 @@ using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Tab.Navigation;
 using Dranetia.Phoenix.UI.Tab.SyncPlayback.Notification;
 using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Serenity.Interfaces;

@@ -27,7 +27,7 @@ using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
 using Dranetia.Serenity.Utils;
 using Dranetia.Phoenix.UI.Tab;
-using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
+using DataSourceModel = Dranetia.Phoenix.Common.Model.DataSourceModel;
 using MonitorModel = Dranetia.Phoenix.Common.Model.MonitorModel;
 
 namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab

@@ -14,7 +14,7 @@ using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.UI.Cell;
-using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
+using DataSourceModel = Dranetia.Phoenix.Common.Model.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Threading;
-using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
+using DataSourceModel = Dranetia.Phoenix.Common.Model.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

@@ -3,7 +3,7 @@ using Dranetia.Phoenix.UI.Cell;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
+using DataSourceModel = Dranetia.Phoenix.Common.Model.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

@@ -23,7 +23,7 @@ using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
-using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
+using DataSourceModel = Dranetia.Phoenix.Common.Model.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

@@ -184,7 +184,7 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
             }
 
             var splashScreenViewModel = _container.Resolve<SplashScreenViewModel>();
-            var splashScreen = new SplashScreen(splashScreenViewModel);
+            var splashScreen = new Startup.SplashScreen(splashScreenViewModel);
             splashScreen.Show();
 
             // The DPI setting is written only when it is not already optimal.

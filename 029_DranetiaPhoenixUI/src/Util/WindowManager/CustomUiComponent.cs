@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Messaging;
+using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Dialogs.ExpirationWarning;
 using Dranetia.Phoenix.Common.Extensions;

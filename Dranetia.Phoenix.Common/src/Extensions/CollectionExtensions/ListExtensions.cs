@@ -73,5 +73,25 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
         public static string ToDelimitedString(this IEnumerable<string> source, string delimiter = ", ") => string.Join(delimiter, source);
 
         public static bool Any(this System.Collections.IEnumerable source, Func<object, bool> predicate) => source.Cast<object>().Any(predicate);
+
+        /// <summary>Runs the async action for all items, at most <paramref name="maxDegreeOfParallelism"/> at a time.</summary>
+        public static async Task ParallelForEachAsync<T>(this IEnumerable<T> source, Func<T, Task> action, int maxDegreeOfParallelism)
+        {
+            using (var slots = new System.Threading.SemaphoreSlim(maxDegreeOfParallelism))
+            {
+                await Task.WhenAll(source.Select(async item =>
+                {
+                    await slots.WaitAsync();
+                    try
+                    {
+                        await action(item);
+                    }
+                    finally
+                    {
+                        slots.Release();
+                    }
+                }).ToList());
+            }
+        }
     }
 }

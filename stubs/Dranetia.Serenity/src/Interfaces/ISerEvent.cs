@@ -72,7 +72,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Time { get; }
 
-        bool TryGetPayloadDataType(out object arg0);
+        bool TryGetPayloadDataType<T>(out T dataType);
 
         bool TryGetRequestId(out Guid arg0);
 

@@ -39,10 +39,6 @@ namespace Dranetia.Serenity.Server
 
         public string Source_Client_ID { get; set; }
 
-        public bool TryGetPayloadDataType(out object arg0) => throw Unsupported();
-
-        public bool TryGetRequestId(out Guid arg0) => throw Unsupported();
-
         public bool TryGetTabUpdateData(out ISerTabUpdate update) => throw Unsupported();
 
         public int Wakeup { get; set; }

@@ -87,5 +87,19 @@ namespace Dranetia.Serenity.Server
         public bool IsClientPushEvent() => Situation_Type == "system/client_push";
 
         public bool IsClientPushAckEvent() => Situation_Type == "system/client_push_ack";
+
+        /// <summary>The payload type that a client push event carries (see SerNewClientPushEvent).</summary>
+        public bool TryGetPayloadDataType<T>(out T dataType)
+        {
+            var found = Properties.TryGetValue(Resources.Custom.SerNewClientPushEvent.PayloadTypeKey, out var value) && value is T;
+            dataType = found ? (T)value : default(T);
+            return found;
+        }
+
+        public bool TryGetRequestId(out Guid requestId)
+        {
+            requestId = Properties.TryGetValue(Resources.Custom.SerNewClientPushEvent.RequestIdKey, out var value) && value is Guid id ? id : Guid.Empty;
+            return requestId != Guid.Empty;
+        }
     }
 }

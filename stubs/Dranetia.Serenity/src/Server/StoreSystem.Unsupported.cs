@@ -199,7 +199,8 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerFiles> GetSerFilesAsync() => throw Unsupported();
 
-        public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime() => throw Unsupported();
+        /// <summary>The in-memory server keeps this machine's clock: no difference.</summary>
+        public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime() => Task.FromResult<TimeSpan?>(TimeSpan.Zero);
 
         public Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback) => throw Unsupported();
 

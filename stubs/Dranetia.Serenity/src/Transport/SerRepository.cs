@@ -14,6 +14,7 @@ namespace Dranetia.Serenity.Transport
         public SerRepository()
         {
             ConnectionStore = new SerenityConnectionStore();
+            Events = new SerEvents(ConnectionStore);
         }
 
         public ISerenityConnectionStore ConnectionStore { get; }

@@ -44,6 +44,8 @@ namespace Dranetia.Serenity.Transport
             return System.Threading.Tasks.Task.CompletedTask;
         }
 
+        public IEnumerable<object> GetConnections() => _savedConnections.ToList();
+
         public void RemoveAllConnections()
         {
             foreach (var systemId in _clients.Keys.ToList())

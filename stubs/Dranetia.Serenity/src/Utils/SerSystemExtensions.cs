@@ -3,8 +3,9 @@ namespace Dranetia.Serenity.Utils
 {
     using System;
 
-    public class SerSystemExtensions
+    public static class SerSystemExtensions
     {
-        public TimeSpan? MAX_TIME_DIFFERENCE { get; set; }
+        /// <summary>How far a server's clock may be from the workstation's before the client warns of it.</summary>
+        public static readonly TimeSpan MAX_TIME_DIFFERENCE = TimeSpan.FromMinutes(1);
     }
 }

@@ -5,7 +5,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
     public interface ISerPhxUserPreferences
     {
-        object ActiveTabIsFullOption { get; }
+        ActiveTabIsFullOptions ActiveTabIsFullOption { get; }
 
         object AlertSortType { get; }
 
@@ -15,7 +15,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         bool AutoStartAudio { get; }
 
-        object CollapseSpaceBetweenCells { get; }
+        bool CollapseSpaceBetweenCells { get; }
 
         List<string> DisabledWarningMessageKeys { get; set; }
 
@@ -31,11 +31,11 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         bool IsScrollToSelectedCameraEnabled { get; }
 
-        bool KeepOpenWindows { get; }
+        bool KeepOpenWindows { get; set; }
 
-        object PlacingMultipleCamerasOption { get; }
+        PlacingMultipleCamerasOptions PlacingMultipleCamerasOption { get; }
 
-        object PrimeDockPosition { get; set; }
+        Dranetia.Phoenix.Common.Constants.PrimeDockPosition PrimeDockPosition { get; set; }
 
         object PropertyChanged { get; set; }
 
@@ -57,11 +57,11 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         string SnapshotFolderPath { get; set; }
 
-        object SourceDoubleClickOption { get; }
+        Dranetia.Phoenix.DataTypes.Enum.SourceDoubleClickOptions SourceDoubleClickOption { get; }
 
         bool UseLiveLabelForTimestamp { get; }
 
-        object VideoAspectRatioOption { get; }
+        Dranetia.Phoenix.DataTypes.Video.VideoAspectRatioMode VideoAspectRatioOption { get; }
 
         object WANStreamingOption { get; }
 

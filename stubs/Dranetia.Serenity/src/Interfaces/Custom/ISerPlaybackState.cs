@@ -11,14 +11,14 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         double PlaybackScopeInMinutes { get; set; }
 
-        object PlayParameter { get; set; }
+        Dranetia.Phoenix.DataTypes.Streaming.PlayParameter PlayParameter { get; set; }
 
-        int Speed { get; set; }
+        double Speed { get; set; }
 
         System.DateTime StartRange { get; set; }
 
         System.DateTime Timestamp { get; set; }
 
-        object VcrMode { get; set; }
+        Dranetia.Phoenix.Common.Constants.VcrMode VcrMode { get; set; }
     }
 }

@@ -15,7 +15,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         object Clone();
 
-        object CollaborationOption { get; set; }
+        Dranetia.Serenity.Resources.Custom.CollaborationOption CollaborationOption { get; set; }
 
         LayoutType CurrentLayoutId { get; set; }
 

@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
     public interface ISerWindow
     {
-        object DockPosition { get; set; }
+        Dranetia.Phoenix.Common.Constants.PrimeDockPosition DockPosition { get; set; }
 
         double Height { get; set; }
 
@@ -24,9 +24,9 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         double Width { get; set; }
 
-        object WindowState { get; set; }
+        Dranetia.Serenity.Resources.Custom.WindowState WindowState { get; set; }
 
-        object WindowType { get; set; }
+        Dranetia.Serenity.Resources.Custom.WindowType WindowType { get; set; }
 
         int ZIndex { get; set; }
     }

@@ -15,5 +15,8 @@ namespace Dranetia.Serenity.Interfaces.Transport
 
         /// <summary>Keeps a connection entry (the client's own model of it) to connect with later.</summary>
         System.Threading.Tasks.Task AddConnection(object connection);
+
+        /// <summary>The connection entries kept by <see cref="AddConnection"/>, oldest first.</summary>
+        IEnumerable<object> GetConnections();
     }
 }

@@ -1,7 +1,27 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
 namespace Dranetia.Serenity.Resources.Custom
 {
-    public class SerClientTabEvent
+    using System;
+    using System.Collections.Generic;
+    using Dranetia.Serenity.Interfaces;
+
+    /// <summary>A client event telling the other workstations that a tab was changed.</summary>
+    public class SerClientTabEvent : ISerNewEvent
     {
+        public SerClientTabEvent(string name, string situationType, string sourceDeviceId, string owner, DateTime time)
+        {
+            SituationType = situationType;
+            SourceDeviceID = sourceDeviceId;
+            SourceUserName = owner;
+            Properties = new Dictionary<string, object> { ["name"] = name, ["time"] = time };
+        }
+
+        public string SituationType { get; }
+
+        public string SourceDeviceID { get; }
+
+        public string SourceUserName { get; }
+
+        public IEnumerable<KeyValuePair<string, object>> Properties { get; }
     }
 }

@@ -16,7 +16,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public object Clone() => MemberwiseClone();
 
-        public object CollaborationOption { get; set; }
+        public CollaborationOption CollaborationOption { get; set; }
 
         public LayoutType CurrentLayoutId { get; set; }
 

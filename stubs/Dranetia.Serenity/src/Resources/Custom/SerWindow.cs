@@ -6,7 +6,7 @@ namespace Dranetia.Serenity.Resources.Custom
     using System;
     public class SerWindow : ISerWindow
     {
-        public object DockPosition { get; set; }
+        public Dranetia.Phoenix.Common.Constants.PrimeDockPosition DockPosition { get; set; }
 
         public double Height { get; set; }
 
@@ -24,9 +24,9 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public double Width { get; set; }
 
-        public object WindowState { get; set; }
+        public WindowState WindowState { get; set; }
 
-        public object WindowType { get; set; }
+        public WindowType WindowType { get; set; }
 
         public int ZIndex { get; set; }
     }
