@@ -1935,7 +1935,7 @@ namespace Dranetia.Phoenix.UI.Cell
                 {
                     Messenger.Default.Send(new UpdateMonitorCellDataSourceMessage(ParentTabViewModel,
                                                                                   CellInfo?.DataSourceID,
-                                                                                  CellDefinition.Index + 1));
+                                                                                  (int)CellDefinition.Index + 1));
                 }
                 else
                 {
@@ -1971,7 +1971,10 @@ namespace Dranetia.Phoenix.UI.Cell
             return Task.FromResult<Func<Task>>(() => Task.CompletedTask);
         }
 
-        public async Task<bool> ReloadCellContentAsync(Func<Task> doInBetween = null, bool unloadAll = true)
+        /// <summary>Whether the cell holds a plugin that must be asked before it closes.</summary>
+        public bool HasPlugin() => this is ICanShutdown canShutdown && canShutdown.HasPlugin;
+
+        public async Task<bool> ReloadCellContentAsync(Func<Task> doInBetween = null, bool unloadAll = true, bool allowRetry = false)
         {
             try
             {
@@ -1985,6 +1988,11 @@ namespace Dranetia.Phoenix.UI.Cell
             catch (Exception e)
             {
                 Log.WarnException(e);
+                if (allowRetry)
+                {
+                    // One more try; the retry itself is not retried.
+                    return await ReloadCellContentAsync(doInBetween, unloadAll);
+                }
                 OnCellLoadFailure();
                 return false;
             }

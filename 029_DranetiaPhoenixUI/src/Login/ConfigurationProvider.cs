@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.Common.Extensions;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Serenity.Interfaces;

@@ -1,4 +1,3 @@
-using Dranetia.Phoenix.Common.Extensions;
 using System.Linq;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Serenity.Interfaces;

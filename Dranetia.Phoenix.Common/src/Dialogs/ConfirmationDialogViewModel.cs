@@ -13,7 +13,6 @@ namespace Dranetia.Phoenix.Common.Dialogs
     public class ConfirmationDialogViewModel : DialogViewModelBase
     {
         private ICloseable _window;
-        private bool? _dialogResult;
         private bool _doNotShowThisWarning;
 
         public ConfirmationDialogViewModel(string title, string message, params DialogButtonModel[] buttons)
@@ -82,15 +81,6 @@ namespace Dranetia.Phoenix.Common.Dialogs
         }
 
         /// <summary>
-        /// The result of the button that closed the dialog; null while no button closed it.
-        /// </summary>
-        public bool? DialogResult
-        {
-            get { return _dialogResult; }
-            protected set { Set(ref _dialogResult, value); }
-        }
-
-        /// <summary>
         /// Replaces the buttons of the dialog. Without any button the dialog gets a default "OK".
         /// </summary>
         public void SetButtons(params DialogButtonModel[] buttons)
@@ -141,6 +131,12 @@ namespace Dranetia.Phoenix.Common.Dialogs
         protected virtual bool CanExecuteButtonCommand(DialogButtonModel button, ICloseable window)
         {
             return button != null;
+        }
+    
+        /// <summary>Closes the dialog's window without an answer, as its cancel button would.</summary>
+        public void CloseDialog()
+        {
+            _window?.Close();
         }
     }
 }

@@ -9,13 +9,9 @@ using Dranetia.Serenity.Transport;
 
 namespace Dranetia.Phoenix.Common.Extensions
 {
-    /// <summary>The connection store seen through the sites (<see cref="SystemModel"/>) that a program configures.</summary>
+    /// <summary>Connecting the sites (<see cref="SystemModel"/>) that a program configures through the connection store.</summary>
     public static class ConnectionStoreExtensions
     {
-        /// <summary>The sites kept in the store whose system this process holds a session with.</summary>
-        public static IEnumerable<SystemModel> GetConnectedSites(this ISerenityConnectionStore store) =>
-            store.GetConnections().OfType<SystemModel>().Where(s => store.GetClient(s.SystemId) != null).Distinct().ToList();
-
         /// <summary>Logs in to the site, keeps it in the store and returns its system.</summary>
         public static async Task<ISerSystem> AddConnection(this ISerenityConnectionStore store, SystemModel site, string clientId)
         {
@@ -29,7 +25,5 @@ namespace Dranetia.Phoenix.Common.Extensions
 
             return system;
         }
-
-        public static void RemoveConnection(this ISerenityConnectionStore store, SystemModel site) => store.RemoveConnection(site?.SystemId);
     }
 }

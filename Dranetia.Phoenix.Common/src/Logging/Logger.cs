@@ -17,8 +17,8 @@ namespace Dranetia.Phoenix.Common.Logging
 
         public void Error(string message, Exception ex) => Log.Error(message, ex);
 
-        public void Exception(Exception exception) => Log.ErrorException(exception);
+        public void Exception(Exception exception) => Log.Error(exception);
 
-        public void Exception(string message, Exception exception = null) => Log.ErrorException(message, exception);
+        public void Exception(string message, Exception exception = null) => Log.Error(message, exception);
     }
 }

@@ -14,5 +14,6 @@ namespace Dranetia.Serenity.Interfaces
         float? MinConfidence { get; set; }
         string PtzPresetName { get; }
         SerResolution Size { get; set; }
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
     }
 }

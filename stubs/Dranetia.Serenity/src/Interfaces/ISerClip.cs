@@ -21,9 +21,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<System.Windows.Media.Imaging.BitmapSource> GetSnapShotAsync(System.DateTime thumbnailTime, int bookmarkThumbnailWidth);
 
-        object MediaType { get; }
+        string MediaType { get; }
 
-        StringComparison SourceDataStorageID { get; }
+        string SourceDataStorageID { get; }
 
         string StartTime { get; }
     }

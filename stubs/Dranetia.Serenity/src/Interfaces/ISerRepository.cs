@@ -25,7 +25,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<IList<ISerTag>> GetAllFolderTags();
 
-        object GetAuthToken(string systemId);
+        string GetAuthToken(string systemId);
 
         Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = default, bool forceRefresh = default);
 
@@ -45,10 +45,12 @@ namespace Dranetia.Serenity.Interfaces
 
         IList<ISerDataSource> LastDataSourceRequestResults { get; }
 
-        object Monitors { get; }
+        ISerMonitors Monitors { get; }
 
         Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> RefreshDataSources();
 
         ISerTags Tags { get; }
+
+        ISerDevices Devices { get; }
     }
 }

@@ -22,9 +22,13 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsRoleRemovable { get; }
 
-        string Name { get; }
+        string Name { get; set; }
 
-        object Privileges { get; }
+        Task<bool> DeleteAsync();
+
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
+
+        System.Collections.Generic.IList<ISerPrivilege> Privileges { get; }
 
         IList<ISerUser> Users { get; }
     }

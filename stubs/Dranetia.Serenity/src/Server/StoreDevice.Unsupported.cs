@@ -23,8 +23,6 @@ namespace Dranetia.Serenity.Server
 
         public System.Collections.Generic.IList<ISerAlarmInput> EmbeddedAlarmInputs { get; set; } = new List<ISerAlarmInput>();
 
-        public System.Collections.Generic.IList<ISerDataSource> EmbeddedDataSources { get; set; } = new List<ISerDataSource>();
-
         public ISerLicense EmbeddedLicense { get; set; }
 
         public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();
@@ -45,7 +43,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDataStorage> GetDataStorageAsync() => throw Unsupported();
 
-        public Task<List<ISerMonitor>> GetMonitorsAsync() => throw Unsupported();
+        public Task<List<ISerMonitor>> GetMonitorsAsync(string monitorId = null, bool forceRefresh = false) => throw Unsupported();
 
         public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() => throw Unsupported();
 

@@ -1,4 +1,5 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): conversions of the layout and window enums.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): layout types as the layout IDs of the server's
+// cell grid definitions, and back; the saved window states and cell layouts.
 namespace Dranetia.Serenity.Interfaces.Custom
 {
     using System;
@@ -7,8 +8,12 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
     public static class EnumExtensions
     {
-        /// <summary>The id of the cell grid definition that a tab's layout names.</summary>
+        /// <summary>The layout ID of the layout type: its name.</summary>
         public static string ToLayoutTypeString(this LayoutType layoutType) => layoutType.ToString();
+
+        /// <summary>The layout type of a layout ID, in any case; an unknown ID gives <see cref="LayoutType.OneUp"/>.</summary>
+        public static LayoutType ToLayoutType(this string layoutId) =>
+            Enum.TryParse(layoutId, true, out LayoutType layoutType) ? layoutType : LayoutType.OneUp;
 
         /// <summary>The cell layout that a layout id names (the default layout for an id that names none).</summary>
         public static CellLayout ToCellLayout(this string layoutId) =>
