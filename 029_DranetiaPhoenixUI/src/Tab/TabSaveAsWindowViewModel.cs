@@ -14,6 +14,7 @@ using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.Keyboard;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using Dranetia.Phoenix.Common.Commands;
@@ -455,8 +456,8 @@ namespace Dranetia.Phoenix.UI.Tab
                 var request = new OverwritePresetShortcutRequest();
                 request.Shortcut = tabDefinition.KeyboardShortcut;
                 request.Type = tabDefinition.SaveAsGlobalTab
-                    ? PresetShortcutType.Global
-                    : PresetShortcutType.User;
+                    ? PresetShortcutType.GlobalShortcut
+                    : PresetShortcutType.PersonalShortcut;
                 request.Owner = tabDefinition.Owner;
 
                 await _workspaceManager.OverwriteTabShortcuts(new List<OverwritePresetShortcutRequest> {request},

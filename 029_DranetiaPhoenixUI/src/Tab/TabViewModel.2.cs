@@ -224,7 +224,7 @@ namespace Dranetia.Phoenix.UI.Tab
                     var removedCell = CellViewModels.IndexOf(vm);
                     if (removedCell >= 0)
                     {
-                        RemoveCellViewModelAt(removedCell, isReload: true);
+                        RemoveCellViewModelAt(removedCell, true);
                     }
                 }
 
@@ -297,7 +297,7 @@ namespace Dranetia.Phoenix.UI.Tab
                 foreach (var vm in removed)
                 {
                     var index = CellViewModelsInternal.IndexOf(vm);
-                    RemoveCellViewModelAt(index, isReload: true);
+                    RemoveCellViewModelAt(index, true);
                 }
 
                 // Keeps the collection ordered by cell index after removals and additions.

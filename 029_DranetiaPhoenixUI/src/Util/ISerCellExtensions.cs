@@ -42,7 +42,7 @@ namespace Dranetia.Phoenix.UI.Util
             PlayParameter initialPlayParameter = new PlayParameter(
                 currentLocalState.Speed,
                 instant,
-                SystemClock.Instance.Now,
+                SystemClock.Instance.GetCurrentInstant(),
                 DecoderOperation.Unspecified);
 
             return initialPlayParameter;

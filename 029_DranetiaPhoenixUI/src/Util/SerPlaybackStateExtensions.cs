@@ -49,7 +49,7 @@ namespace Dranetia.Phoenix.UI.Util
             result.EndRange += timeSpan;
 
             // Do not return a bookmark set to go to now.
-            if (currentTime >= clock.Now)
+            if (currentTime >= clock.GetCurrentInstant())
             {
                 return null;
             }

@@ -11,7 +11,7 @@ namespace Dranetia.Phoenix.Common.Collections
         /// Puts the items in key order in place, moving each one (bound views see moves, not a reset); items with
         /// equal keys keep their order.
         /// </summary>
-        public static void Sort<T, TKey>(this ObservableCollection<T> collection, Func<T, TKey> keySelector, ListSortDirection direction)
+        public static void Sort<T, TKey>(this ObservableCollection<T> collection, Func<T, TKey> keySelector, ListSortDirection direction = ListSortDirection.Ascending)
         {
             var sorted = direction == ListSortDirection.Ascending
                 ? collection.OrderBy(keySelector).ToList()

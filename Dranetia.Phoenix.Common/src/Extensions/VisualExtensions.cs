@@ -155,5 +155,16 @@ namespace Dranetia.Phoenix.Common.Extensions
             DependencyObject parent = node is Visual || node is System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetParent(node) : null;
             return parent ?? LogicalTreeHelper.GetParent(node) ?? (node as FrameworkContentElement)?.Parent;
         }
+
+        /// <summary>Clears the data context of the element's descendants, so that closed views hold no view models.</summary>
+        public static void CleanupChildren(this DependencyObject element)
+        {
+            for (var i = 0; element is Visual && i < VisualTreeHelper.GetChildrenCount(element); i++)
+            {
+                var child = VisualTreeHelper.GetChild(element, i);
+                CleanupChildren(child);
+                (child as FrameworkElement)?.ClearValue(FrameworkElement.DataContextProperty);
+            }
+        }
     }
 }

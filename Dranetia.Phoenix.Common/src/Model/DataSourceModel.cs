@@ -156,5 +156,8 @@ namespace Dranetia.Phoenix.Common.Model
 
         /// <summary>The kind of stream the source carries.</summary>
         public virtual DataSourceType Type { get => _type; set => Set(ref _type, value); }
+
+        /// <summary>One line on the source for diagnostics output.</summary>
+        public virtual string DiagnosticsString => $"{Name?.PadRight(40)} IsActiveInSequence: {IsActiveInSequence}";
     }
 }

@@ -134,6 +134,9 @@ namespace Dranetia.Phoenix.Common.Threading
         /// <summary>The lock every call takes; hold it to make several calls as one.</summary>
         public object Lock => _sync;
 
+        /// <summary>The list this wraps (not thread safe itself).</summary>
+        public IList<T> WrappedList => _list;
+
         /// <summary>Runs the action on each item of a copy of the list.</summary>
         public void ForEach(System.Action<T> action)
         {

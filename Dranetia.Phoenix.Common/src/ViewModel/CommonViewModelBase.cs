@@ -78,5 +78,10 @@ namespace Dranetia.Phoenix.Common.ViewModel
 
         protected void ValidateProperty<T>(Expression<Func<T>> propertyExpression, object value) =>
             ValidateProperty(PropertyName.Of(propertyExpression), value);
+
+        /// <summary>Raised before a property changes, for those that act on the old value.</summary>
+        public event PropertyChangingEventHandler PropertyChanging;
+
+        protected void NotifyPropertyChanging(string propertyName) => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
     }
 }

@@ -394,7 +394,7 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
             }
             else
             {
-                dataSources = (await serEvent.GetAllAssociatedDataSources())?.Where(ds => ds.DataSourceType == DataSourceType.Video)?.ToList();
+                dataSources = (await serEvent.GetAllAssociatedDataSources())?.Where(ds => ds.DataSourceType == Serenity.Interfaces.DataSourceType.Video)?.ToList();
             }
 
             return dataSources?.FirstOrDefault(ds => ds?.Index == alarmIndex);

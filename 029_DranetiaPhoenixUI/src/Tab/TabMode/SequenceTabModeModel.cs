@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.Serialization;
 using Dranetia.Phoenix.Common.Constants;
-using Dranetia.Phoenix.UI.Prime.SourceList;
+using Dranetia.Phoenix.Common.Model;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {

@@ -30,6 +30,8 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
         /// <summary>The tab this mode runs in.</summary>
         public TabViewModel ParentTabViewModel { get; }
 
+        protected ISecurityManager SecurityManager => _securityManager;
+
         /// <summary>The mode's settings; a new value is watched for property changes.</summary>
         public virtual TabModeModel TabMode
         {

@@ -10,6 +10,10 @@ namespace Dranetia.Phoenix.UI.Util.Shutdown
         /// </summary>
         None,
         /// <summary>
+        /// Not shutting down: the same as <see cref="None"/>.
+        /// </summary>
+        Normal = None,
+        /// <summary>
         /// Shutdown is in progress.
         /// </summary>
         ShuttingDown,

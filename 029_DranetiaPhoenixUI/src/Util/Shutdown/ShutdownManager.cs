@@ -347,7 +347,7 @@ namespace Dranetia.Phoenix.UI.Util.Shutdown
                         // Counts plugins not in the Active status; if that is fewer than the
                         // total, some plugins are already shutting down or shut down, which is
                         // logged but the task still goes to all of them.
-                        if (plugins.Count(x => x.ShutdownStatus != ShutdownStatus.Active) != plugins.Count)
+                        if (plugins.Count(x => x.ShutdownStatus != PhxShutdownStatus.Normal) != plugins.Count)
                         {
                             Log.Warn("A subset of plugins have been shutdown or are already shutting down.");
                         }

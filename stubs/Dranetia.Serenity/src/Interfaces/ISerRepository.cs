@@ -39,7 +39,7 @@ namespace Dranetia.Serenity.Interfaces
 
         ISerSystem GetSystem(object wrappedSystem);
 
-        Task<bool> HasAddExportPermission(string systemId);
+        Task<bool> HasAddExportPermission(string systemId = null);
 
         Task<bool> HasCollabTabPermission();
 
@@ -52,5 +52,11 @@ namespace Dranetia.Serenity.Interfaces
         ISerTags Tags { get; }
 
         ISerDevices Devices { get; }
+
+        /// <summary>Whether the user may play recorded video on any connected system.</summary>
+        bool HasPlaybackPermission();
+
+        /// <summary>The data sources that the event names.</summary>
+        Task<IList<ISerDataSource>> GetAllAssociatedDataSources(ISerEvent serEvent);
     }
 }

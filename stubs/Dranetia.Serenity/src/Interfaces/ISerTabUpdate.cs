@@ -7,7 +7,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         ISerCellGridDefinition CellGridDefinition { get; }
 
-        string OriginatorTabInstanceId { get; }
+        System.Guid OriginatorTabInstanceId { get; }
 
         ISerTab Tab { get; }
     }

@@ -3,8 +3,8 @@ namespace Dranetia.Serenity.Messages
 {
     public class SerenityHttpRequestExceptionMessage
     {
-        public object Exception { get; set; }
+        public System.Exception Exception { get; set; }
 
-        public string Uri { get; set; }
+        public System.Uri Uri { get; set; }
     }
 }

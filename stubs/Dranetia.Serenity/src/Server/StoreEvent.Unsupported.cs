@@ -37,8 +37,6 @@ namespace Dranetia.Serenity.Server
 
         public string Source_Client_ID { get; set; }
 
-        public bool TryGetTabUpdateData(out ISerTabUpdate update) => throw Unsupported();
-
         public int Wakeup { get; set; }
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>

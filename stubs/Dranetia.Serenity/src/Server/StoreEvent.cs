@@ -100,6 +100,13 @@ namespace Dranetia.Serenity.Server
             return found;
         }
 
+        /// <summary>The tab update that a client push of a collaborative tab carries.</summary>
+        public bool TryGetTabUpdateData(out ISerTabUpdate update)
+        {
+            update = Properties.TryGetValue(Resources.Custom.SerNewClientPushEvent.PayloadKey, out var value) ? value as ISerTabUpdate : null;
+            return update != null;
+        }
+
         public bool TryGetRequestId(out Guid requestId)
         {
             requestId = Properties.TryGetValue(Resources.Custom.SerNewClientPushEvent.RequestIdKey, out var value) && value is Guid id ? id : Guid.Empty;

@@ -1,9 +1,8 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): layout types as the layout IDs of the server's
-// cell grid definitions, and back; the saved window states and cell layouts.
+// cell grid definitions, and back; the saved window states.
 namespace Dranetia.Serenity.Interfaces.Custom
 {
     using System;
-    using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Resources.Custom;
 
     public static class EnumExtensions
@@ -14,10 +13,6 @@ namespace Dranetia.Serenity.Interfaces.Custom
         /// <summary>The layout type of a layout ID, in any case; an unknown ID gives <see cref="LayoutType.OneUp"/>.</summary>
         public static LayoutType ToLayoutType(this string layoutId) =>
             Enum.TryParse(layoutId, true, out LayoutType layoutType) ? layoutType : LayoutType.OneUp;
-
-        /// <summary>The cell layout that a layout id names (the default layout for an id that names none).</summary>
-        public static CellLayout ToCellLayout(this string layoutId) =>
-            Enum.TryParse(layoutId, true, out CellLayout layout) ? layout : default(CellLayout);
 
         public static System.Windows.WindowState ToSystemWindowState(this WindowState state) => (System.Windows.WindowState)(int)state;
 
