@@ -83,7 +83,7 @@ namespace Dranetia.Phoenix.UI.Tab
                 return;
             }
 
-            KeyGesture keyGestureForNewTab = message.Gesture;
+            KeyGesture keyGestureForNewTab = message.Gesture as KeyGesture;
 
             // Shortcuts act only when the selected tab has a selected navigation item; otherwise
             // the message is left unhandled.
@@ -99,7 +99,7 @@ namespace Dranetia.Phoenix.UI.Tab
                 }
 
                 // NextTab Command
-                KeyGesture keyGestureNextTab = message.Gesture;
+                KeyGesture keyGestureNextTab = message.Gesture as KeyGesture;
 
                 if (keyGestureNextTab.Modifiers == ModifierKeys.Control &&
                     keyGestureNextTab.Key == Key.Tab)

@@ -92,12 +92,12 @@ namespace Dranetia.Phoenix.UI.Tab
 
         public VideoQuality VideoQuality
         {
-            get { return (VideoQuality)Tab.VideoQuality; }
+            get { return Tab.VideoQuality; }
             set
             {
-                if (Tab.VideoQuality != (int)value)
+                if (Tab.VideoQuality != value)
                 {
-                    Tab.VideoQuality = (int)value;
+                    Tab.VideoQuality = value;
                     NotifyPropertyChanged();
                 }
             }

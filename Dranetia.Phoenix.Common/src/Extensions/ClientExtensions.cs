@@ -48,9 +48,9 @@ namespace Dranetia.Phoenix.Common.Extensions
         private static Screen ScreenOf(Window window) =>
             Screen.FromRectangle(new Rectangle((int)window.Left, (int)window.Top, (int)window.ActualWidth, (int)window.ActualHeight));
 
-        /// <summary>Whether the list holds items and all of them are of the type.</summary>
+        /// <summary>Whether the list's item type (its indexer's type) is the type or derives from it.</summary>
         public static bool IsListOf(this IList list, Type type) =>
-            list != null && list.Count > 0 && list.Cast<object>().All(type.IsInstanceOfType);
+            list != null && type.IsAssignableFrom(list.GetType().GetProperty("Item")?.PropertyType ?? typeof(object));
 
         /// <summary>The user name without the local domain (".\" or "local\" before it, "@local" after it).</summary>
         public static string RemoveLocalDomain(this string userName)

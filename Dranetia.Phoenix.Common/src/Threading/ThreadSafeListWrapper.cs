@@ -137,6 +137,22 @@ namespace Dranetia.Phoenix.Common.Threading
         /// <summary>The list this wraps (not thread safe itself).</summary>
         public IList<T> WrappedList => _list;
 
+        /// <summary>Removes and returns the item at the index, or the default when there is none.</summary>
+        public T Take(int index)
+        {
+            lock (_sync)
+            {
+                if (index < 0 || index >= _list.Count)
+                {
+                    return default(T);
+                }
+
+                var item = _list[index];
+                _list.RemoveAt(index);
+                return item;
+            }
+        }
+
         /// <summary>Runs the action on each item of a copy of the list.</summary>
         public void ForEach(System.Action<T> action)
         {

@@ -1,3 +1,4 @@
+using Dranetia.Phoenix.UI.Util;
 using System.Collections.Generic;
 using System.Linq;
 using Dranetia.Phoenix.Common.Interfaces;

@@ -1040,7 +1040,7 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
             bool isFeatureDialogSkippable;
             // SA warnings can never be skipped. A feature warning can be skipped only when its
             // type is FeatureDismissible.
-            if (dialogType == ExpirationWarningDialogType.SA)
+            if (dialogType == ExpirationWarningDialogType.Sup)
             {
                 // With showSystemNames set, the texts that list system names are used.
                 title = showSystemNames ? Common.Resources.PhoenixStrings.ExpirationWarningMessageSupMsa : Common.Resources.PhoenixStrings.ExpirationWarningMessageSup;

@@ -9,8 +9,6 @@ namespace Dranetia.Serenity.Exceptions
     {
         public SerenityCode Code { get; set; }
 
-        object ISerError.Code => Code;
-
         public string Message { get; set; }
 
         /// <summary>True when the server refused a login only because the password must be changed first.</summary>

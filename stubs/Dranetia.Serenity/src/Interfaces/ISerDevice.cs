@@ -60,7 +60,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDiagnostic> GetSerDiagnostic();
 
-        Task<object> GetSerLogs();
+        Task<ISerLogs> GetSerLogs();
 
         Task<ISerRelayOutputs> GetSerRelayOutputsAsync(bool arg0 = default);
 

@@ -5,7 +5,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerError
     {
-        object Code { get; }
+        Dranetia.Serenity.Exceptions.SerenityCode Code { get; }
 
         string Message { get; }
 

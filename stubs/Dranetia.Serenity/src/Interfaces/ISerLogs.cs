@@ -6,5 +6,7 @@ namespace Dranetia.Serenity.Interfaces
     public interface ISerLogs
     {
         Task RequestAddLogAsync();
+
+        System.Collections.Generic.IList<ISerLog> Logs { get; }
     }
 }

@@ -51,7 +51,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDiagnostic> GetSerDiagnostic() => throw Unsupported();
 
-        public Task<object> GetSerLogs() => throw Unsupported();
+        public Task<ISerLogs> GetSerLogs() => throw Unsupported();
 
         public Task<ISerRelayOutputs> GetSerRelayOutputsAsync(bool arg0 = default) => throw Unsupported();
 

@@ -29,7 +29,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         object KeyboardShortcut { get; set; }
 
-        int MaximizedCellIndex { get; set; }
+        int? MaximizedCellIndex { get; set; }
 
         System.DateTime ModifiedDate { get; set; }
 
@@ -51,6 +51,6 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         TabType TabType { get; set; }
 
-        int VideoQuality { get; set; }
+        Dranetia.Phoenix.DataTypes.Video.VideoQuality VideoQuality { get; set; }
     }
 }

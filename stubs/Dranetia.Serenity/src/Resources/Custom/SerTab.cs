@@ -30,7 +30,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public object KeyboardShortcut { get; set; }
 
-        public int MaximizedCellIndex { get; set; }
+        public int? MaximizedCellIndex { get; set; }
 
         public System.DateTime ModifiedDate { get; set; }
 
@@ -52,7 +52,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public TabType TabType { get; set; }
 
-        public int VideoQuality { get; set; }
+        public Dranetia.Phoenix.DataTypes.Video.VideoQuality VideoQuality { get; set; }
 
         /// <summary>The client type under which tabs are kept as data objects.</summary>
         public const string CLIENT_TYPE = "phx_tab";
