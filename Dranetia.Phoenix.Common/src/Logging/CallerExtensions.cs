@@ -7,7 +7,8 @@ namespace Dranetia.Phoenix.Common.Logging
     /// </summary>
     public static class CallerExtensions
     {
-        /// <summary>The name of the calling member.</summary>
-        public static string GetMethodName(this object caller, [CallerMemberName] string memberName = null) => memberName;
+        /// <summary>The calling method, named with its class ("Class.Method"), for the logs of the call it makes.</summary>
+        public static string GetMethodName(this object caller, [CallerMemberName] string memberName = null) =>
+            caller == null ? memberName : caller.GetType().Name + "." + memberName;
     }
 }

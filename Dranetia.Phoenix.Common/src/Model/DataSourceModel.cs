@@ -161,5 +161,8 @@ namespace Dranetia.Phoenix.Common.Model
 
         /// <summary>Whether the source is on screen (streaming) in this client.</summary>
         public virtual bool IsStreaming { get => _isStreaming; set => Set(ref _isStreaming, value); }
+
+        /// <summary>One line on the source for diagnostics output.</summary>
+        public virtual string DiagnosticsString => $"{Name?.PadRight(40)} IsActiveInSequence: {IsActiveInSequence}";
     }
 }

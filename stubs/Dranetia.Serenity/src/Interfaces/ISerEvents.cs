@@ -15,5 +15,13 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>Whether the user may add client events on the system (on every connected system when none is named).</summary>
         Task<bool> HasAddClientEventPermission(string systemId = null);
+
+        /// <summary>Sends a client event to every connected system.</summary>
+        Task<bool> AddClientEvent(ISerNewEvent newEvent);
+
+        /// <summary>Sends a client event to one system.</summary>
+        Task<bool> AddClientEvent(string systemId, ISerNewEvent newEvent);
+
+        Task<bool> AddClientEvent2(string systemId, ISerNewEvent newEvent);
     }
 }

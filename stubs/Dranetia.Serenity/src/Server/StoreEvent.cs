@@ -91,5 +91,26 @@ namespace Dranetia.Serenity.Server
         public bool IsClientPushEvent() => Situation_Type == "system/client_push";
 
         public bool IsClientPushAckEvent() => Situation_Type == "system/client_push_ack";
+
+        /// <summary>The payload type that a client push event carries (see SerNewClientPushEvent).</summary>
+        public bool TryGetPayloadDataType<T>(out T dataType)
+        {
+            var found = Properties.TryGetValue(Resources.Custom.SerNewClientPushEvent.PayloadTypeKey, out var value) && value is T;
+            dataType = found ? (T)value : default(T);
+            return found;
+        }
+
+        /// <summary>The tab update that a client push of a collaborative tab carries.</summary>
+        public bool TryGetTabUpdateData(out ISerTabUpdate update)
+        {
+            update = Properties.TryGetValue(Resources.Custom.SerNewClientPushEvent.PayloadKey, out var value) ? value as ISerTabUpdate : null;
+            return update != null;
+        }
+
+        public bool TryGetRequestId(out Guid requestId)
+        {
+            requestId = Properties.TryGetValue(Resources.Custom.SerNewClientPushEvent.RequestIdKey, out var value) && value is Guid id ? id : Guid.Empty;
+            return requestId != Guid.Empty;
+        }
     }
 }

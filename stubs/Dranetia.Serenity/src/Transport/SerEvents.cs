@@ -51,5 +51,21 @@ namespace Dranetia.Serenity.Transport
 
             return allowed;
         }
+
+        public async Task<bool> AddClientEvent(ISerNewEvent newEvent)
+        {
+            var sent = false;
+            foreach (var system in _connectionStore.GetConnectedSystems())
+            {
+                sent |= await system.AddClientEvent(newEvent);
+            }
+
+            return sent;
+        }
+
+        public Task<bool> AddClientEvent(string systemId, ISerNewEvent newEvent) =>
+            _connectionStore.GetClient(systemId)?.CachedSystem?.AddClientEvent(newEvent) ?? Task.FromResult(false);
+
+        public Task<bool> AddClientEvent2(string systemId, ISerNewEvent newEvent) => AddClientEvent(systemId, newEvent);
     }
 }

@@ -1,0 +1,21 @@
+using System.Collections.ObjectModel;
+using Dranetia.Phoenix.UI.Tab;
+using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.UI.ViewModel;
+
+namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewWindow
+{
+    /// <summary>The saved views window: the saved tabs and workspaces that can be launched as views.</summary>
+    public class SavedViewsWindowViewModel : SeViewModelBase
+    {
+        public SavedViewsWindowViewModel(IWorkspaceManager workspaceManager)
+        {
+            Tabs = workspaceManager.TabDefinitions;
+            Workspaces = workspaceManager.WorkspaceDefinitions;
+        }
+
+        public ObservableCollection<TabDefinitionModel> Tabs { get; }
+
+        public ObservableCollection<WorkspaceDefinitionModel> Workspaces { get; }
+    }
+}
