@@ -24,10 +24,10 @@ namespace Mapping.Tests
             return port;
         }
 
-        private static async Task<string> LogIn(string host)
+        private static async Task<string> LogIn(string host, string user = "mapper")
         {
-            SerenityStore.ForHost(host).AddUser("mapper", "pw");
-            var client = await new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(host, "mapper", "pw", 443, true, "Mapping");
+            SerenityStore.ForHost(host).AddUser(user, "pw");
+            var client = await new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(host, user, "pw", 443, true, "Mapping");
             return ((Dranetia.Serenity.Transport.SerenityClient)client).AuthToken;
         }
 
@@ -78,6 +78,45 @@ namespace Mapping.Tests
                 Assert.Equal(new[] { b, a }, updated.index);
                 var reread = await new Mapping.Serenity.SerenityClient(baseUri, token).GetSerenityResource<DrawingCollectionAPI>(baseUri + "/drawings");
                 Assert.Equal(new[] { b, a }, reread.drawings.Where(d => d.id == a || d.id == b).Select(d => d.id));
+            }
+        }
+
+        [Fact]
+        public async Task Map_editing_adds_a_drawing_with_its_image_and_a_marker_under_the_users_lock()
+        {
+            using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))
+            {
+                var baseUri = server.BaseUri.AbsoluteUri.TrimEnd('/');
+                var client = new Mapping.Serenity.SerenityClient(baseUri, await LogIn("127.0.0.1"));
+                var drawings = await client.GetSerenityResource<DrawingCollectionAPI>(baseUri + "/drawings");
+                Assert.Equal(HttpStatusCode.Created, (await client.PostSerenityResource(baseUri + drawings._links.add_drawing, new NewDrawingApi("Cellar"))).StatusCode);
+                var drawing = (await client.GetSerenityResource<DrawingCollectionAPI>(baseUri + "/drawings")).drawings.Single(d => d.name == "Cellar");
+                Assert.Null(drawing._links.image);
+
+                var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".png");
+                System.IO.File.WriteAllBytes(file, new byte[] { 137, 80, 78, 71, 13, 10 });
+                await client.PutSerenityResource(baseUri + drawing._links.setimage, "image/png", file);
+                System.IO.File.Delete(file);
+                // Mono's HttpWebRequest sends a POST without a body with no Content-Length, which its HttpListener refuses (411):
+                // the lock is taken here with an empty JSON body, which the server ignores.
+                (await client.PostSerenityResource(baseUri + drawing._links.setlock, new object())).Dispose();
+                drawing = await client.GetSerenityResource<DrawingAPI>(baseUri + drawing._links.self);
+                Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10 }, (await client.GetSerenityResource<Tuple<byte[], string, string>>(baseUri + drawing._links.image, "*/*")).Item1);
+                Assert.Equal("mapper@local", (await client.GetSerenityResource<ResourceLockAPI>(baseUri + drawing._links.@lock)).owner);
+
+                var markers = await client.GetSerenityResource<MarkerCollectionAPI>(baseUri + drawing._links.markers);
+                var marker = new NewMarkerApi { name = "Door", x = 12.5, y = 40, direction = 90, resource_ref = new ResourceRef { id = "cam-1", type = "DataSource" } };
+                Assert.Equal(HttpStatusCode.Created, (await client.PostSerenityResource(baseUri + markers._links.add_marker, marker)).StatusCode);
+                var added = (await client.GetSerenityResource<MarkerCollectionAPI>(baseUri + drawing._links.markers + "?&start=0&count=555")).markers.Single();
+                (await client.PatchSerenityResource(baseUri + added._links.edit, new UpdateMarker { x = 20, y = 40, direction = 180 })).Dispose();
+
+                var reread = (await client.GetSerenityResource<MarkerCollectionAPI>(baseUri + drawing._links.markers)).markers.Single();
+                Assert.Equal(new object[] { "Door", 20.0, 40.0, 180.0, "cam-1" }, new object[] { reread.name, reread.x, reread.y, reread.direction, reread.resource_ref.id });
+
+                // Another user is kept out of the locked drawing.
+                var other = new Mapping.Serenity.SerenityClient(baseUri, await LogIn("127.0.0.1", "other"));
+                Assert.Null(await other.DeleteSerenityResource(baseUri + drawing._links.delete));
+                Assert.Equal("200", (await client.GetSerenityResource<DrawingAPI>(baseUri + drawing._links.self)).httpStatusCode);
             }
         }
     }

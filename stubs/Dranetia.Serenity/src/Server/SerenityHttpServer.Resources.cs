@@ -1,7 +1,7 @@
 // Stand-in for the video server's REST resources that 027's own client (Mapping.Serenity.SerenityClient) reads:
 // GET /system, GET /drawings (the store's drawings in the order last patched, with their links), PATCH /drawings
 // (a new "index" order), GET /drawings/{id}/markers, GET /data_sources and GET /tags (with the resources each tag
-// holds), paged by start and count. A session cookie that names no live session is answered 403, as the server answers an
+// holds), paged by start and count with a next link. A session cookie that names no live session is answered 403, as the server answers an
 // expired token.
 namespace Dranetia.Serenity.Server
 {
@@ -36,12 +36,12 @@ namespace Dranetia.Serenity.Server
                 {
                     ["id"] = store.Id,
                     ["name"] = store.Name,
-                    ["_links"] = new JObject { ["self"] = "/system", ["drawings"] = "/drawings", ["data_sources"] = "/data_sources", ["tags"] = "/tags", ["event_wss"] = "/notifications" },
+                    ["_links"] = new JObject { ["self"] = "/system", ["drawings"] = "/drawings", ["data_sources"] = "/data_sources", ["tags"] = "/tags", ["event_wss"] = "/notifications", ["user"] = "/user" },
                 });
                 return true;
             }
 
-            if (method == "GET" && ServeCollection(context, store, path))
+            if (ServeMapEditing(context, store, path) || (method == "GET" && ServeCollection(context, store, path)))
             {
                 return true;
             }
@@ -86,19 +86,9 @@ namespace Dranetia.Serenity.Server
             }
             Write(context.Response, new JObject
             {
-                ["drawings"] = new JArray(drawings.Select(d => new JObject
-                {
-                    ["id"] = d.ID,
-                    ["name"] = d.Name,
-                    ["_links"] = new JObject
-                    {
-                        ["self"] = $"/drawings/{d.ID}",
-                        ["image"] = $"/drawings/{d.ID}/image",
-                        ["markers"] = $"/drawings/{d.ID}/markers",
-                    },
-                })),
+                ["drawings"] = new JArray(drawings.Select(DrawingJson)),
                 ["index"] = new JArray(drawings.Select(d => d.ID)),
-                ["_links"] = new JObject { ["self"] = "/drawings" },
+                ["_links"] = new JObject { ["self"] = "/drawings", ["add_drawing"] = "/drawings" },
             });
             return true;
         }
@@ -108,6 +98,7 @@ namespace Dranetia.Serenity.Server
         {
             string name;
             List<JObject> items;
+            JObject links = null;
             var parts = path.Trim('/').Split('/');
             if (parts.Length == 3 && parts[0] == "drawings" && parts[2] == "markers")
             {
@@ -117,29 +108,13 @@ namespace Dranetia.Serenity.Server
                     return false;
                 }
                 name = "markers";
-                items = drawing.GetMarkers().Result.Select(m => new JObject
-                {
-                    ["id"] = m.Id,
-                    ["name"] = m.Name,
-                    ["x"] = m.X,
-                    ["y"] = m.Y,
-                    ["direction"] = m.Direction ?? 0,
-                    ["resource_ref"] = m.ResourceRef == null ? null : new JObject { ["id"] = m.ResourceRef.Id, ["type"] = m.ResourceRef.Type },
-                }).ToList();
+                items = drawing.GetMarkers().Result.Select(m => MarkerJson(drawing, m)).ToList();
+                links = new JObject { ["self"] = path, ["add_marker"] = path };
             }
             else if (path == "/data_sources")
             {
                 name = "data_sources";
-                items = store.DataSources().Select(d => new JObject
-                {
-                    ["id"] = d.ID,
-                    ["name"] = d.Name,
-                    ["number"] = d.Number ?? 0,
-                    ["type"] = "video",
-                    ["state"] = "online",
-                    ["ip"] = (d.EmbeddedDevice as StoreDevice)?.Ip,
-                    ["_links"] = new JObject { ["self"] = $"/data_sources/{d.ID}" },
-                }).ToList();
+                items = store.DataSources().Select(DataSourceJson).ToList();
             }
             else if (path == "/tags")
             {
@@ -164,10 +139,13 @@ namespace Dranetia.Serenity.Server
 
             int.TryParse(context.Request.QueryString["start"], out var start);
             var count = int.TryParse(context.Request.QueryString["count"], out var c) ? c : items.Count;
+            // A page that leaves items after it links the next page, which the client follows as it is given.
+            var next = count > 0 && start + count < items.Count ? $"{path}?start={start + count}&count={count}" : null;
             Write(context.Response, new JObject
             {
-                ["collection_header"] = new JObject { ["total_items"] = items.Count },
+                ["collection_header"] = new JObject { ["total_items"] = items.Count, ["_links"] = new JObject { ["next"] = next } },
                 [name] = new JArray(items.Skip(start).Take(count)),
+                ["_links"] = links,
             });
             return true;
         }

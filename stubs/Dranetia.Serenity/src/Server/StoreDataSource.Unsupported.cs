@@ -80,8 +80,6 @@ namespace Dranetia.Serenity.Server
 
         public bool HasPtzController { get; set; }
 
-        public bool CanSnapShot() => throw Unsupported();
-
         public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default) => throw Unsupported();
 
         public Task<ISerDataSource> GetAudioDataSourceAsync() => throw Unsupported();
@@ -107,8 +105,6 @@ namespace Dranetia.Serenity.Server
         public Task RefreshDataInterfaces() => throw Unsupported();
 
         public Task RefreshEmbeddedDevice() => throw Unsupported();
-
-        public Task<BitmapImage> SnapShot(int width) => throw Unsupported();
 
         public Task<ISerConfigMotion> GetConfigMotionAsync() => throw Unsupported();
 

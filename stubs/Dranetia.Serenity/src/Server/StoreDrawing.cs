@@ -89,6 +89,19 @@ namespace Dranetia.Serenity.Server
                 _markers.Remove(marker);
             }
         }
+
+        /// <summary>The background data (heob) uploaded with a DWG drawing; null while none is.</summary>
+        internal byte[] Heob { get; set; }
+
+        /// <summary>Who holds the edit lock ("name@domain"); null while nobody does.</summary>
+        internal string LockOwner { get; set; }
+
+        internal void SetImage(byte[] image, DrawingImageType imageType)
+        {
+            Image = image;
+            ImageType = imageType;
+            LastModified = DateTime.UtcNow;
+        }
     }
 
     /// <summary>A marker on a drawing: a position, a direction and the resource it stands for.</summary>
