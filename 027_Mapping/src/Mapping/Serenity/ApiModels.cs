@@ -217,7 +217,7 @@ namespace Mapping.Serenity
 		public bool? locked { get; set; }
 	}
 
-	public class P_TagDetails
+	public class P_TagDetails : APIModelBase
 	{
 		public string name { get; set; }
 	}

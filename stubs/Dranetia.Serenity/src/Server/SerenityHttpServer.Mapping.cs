@@ -3,10 +3,12 @@
 // drawings (POST /drawings, GET|PATCH|DELETE /drawings/{id}, PUT /drawings/{id}/image, GET|PUT /drawings/{id}/heob,
 // the edit lock GET|POST|DELETE /drawings/{id}/lock), their markers (POST /drawings/{id}/markers,
 // PATCH|DELETE /drawings/{id}/markers/{id}) and what a camera's hover shows (GET /data_sources/{id} and its
-// member, data_storages, multiview (who watches), ptz_controller and snapshot). All of it over the in-memory store.
+// member, data_storages, multiview (who watches), ptz_controller and snapshot), and a tag (GET /tags/{id}). All of
+// it over the in-memory store; each change to a drawing or its markers is sent to subscribers as an "admin/drawing_..." event.
 namespace Dranetia.Serenity.Server
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using System.Net;
@@ -124,6 +126,18 @@ namespace Dranetia.Serenity.Server
                 return member != null;
             }
 
+            if (parts.Length == 2 && parts[0] == "tags" && parts[1] != "system" && method == "GET")
+            {
+                // The system's tags are listed at /tags/system; each tag stands at /tags/{id}.
+                var tag = store.Tags().FirstOrDefault(t => t.ID == parts[1]);
+                if (tag != null)
+                {
+                    Write(response, new JObject { ["id"] = tag.ID, ["name"] = tag.Name });
+                }
+
+                return tag != null;
+            }
+
             if (parts[0] == "data_sources" && parts.Length >= 2 && method == "GET")
             {
                 return ServeDataSource(context, store.FindDataSource(parts[1]), parts);
@@ -143,6 +157,7 @@ namespace Dranetia.Serenity.Server
 
                 var added = (StoreDrawing)store.AddDrawing((string)ReadJson(context)["name"], "serenity", DrawingImageType.Drawing);
                 Created(response, $"/drawings/{added.ID}");
+                PublishChange(store, user, "added", added);
                 return true;
             }
 
@@ -161,6 +176,7 @@ namespace Dranetia.Serenity.Server
                 return true;
             }
 
+            string change = null;
             switch (parts.Length == 2 ? method : $"{parts[2]} {method}")
             {
                 case "GET":
@@ -168,12 +184,15 @@ namespace Dranetia.Serenity.Server
                     return true;
                 case "PATCH":
                     drawing.Name = (string)ReadJson(context)["name"] ?? drawing.Name;
+                    change = "modified";
                     break;
                 case "DELETE":
                     store.RemoveDrawing(drawing);
+                    change = "removed";
                     break;
                 case "image PUT":
                     drawing.SetImage(ReadUpload(context, out var contentType), ImageTypeOf(contentType));
+                    change = "image_modified";
                     break;
                 case "heob PUT":
                     drawing.Heob = ReadUpload(context, out _);
@@ -219,16 +238,27 @@ namespace Dranetia.Serenity.Server
                         ResourceRef = reference == null ? null : new SerResourceRef { Id = (string)reference["id"], Type = (string)reference["type"] },
                     }).Result;
                     Created(response, $"/drawings/{drawing.ID}/markers/{marker.Id}");
+                    PublishChange(store, user, "marker_added", drawing);
                     return true;
                 default:
-                    return parts.Length == 4 && parts[2] == "markers" && ServeMarker(context, drawing, parts[3]);
+                    return parts.Length == 4 && parts[2] == "markers" && ServeMarker(context, store, user, drawing, parts[3]);
             }
 
             response.StatusCode = (int)HttpStatusCode.NoContent;
+            if (change != null)
+            {
+                PublishChange(store, user, change, drawing);
+            }
+
             return true;
         }
 
-        private static bool ServeMarker(HttpListenerContext context, StoreDrawing drawing, string id)
+        /// <summary>Tells subscribers that a drawing changed, by whom ("domain\name") and which (resource_id).</summary>
+        private static void PublishChange(SerenityStore store, StoreUser user, string change, StoreDrawing drawing) =>
+            store.Publish("admin/drawing_" + change, drawing.ID, null, user == null ? null : $"{user.Domain ?? "local"}\\{user.Name}",
+                new Dictionary<string, object> { ["resource_id"] = drawing.ID });
+
+        private static bool ServeMarker(HttpListenerContext context, SerenityStore store, StoreUser user, StoreDrawing drawing, string id)
         {
             var marker = drawing.GetMarkers().Result.FirstOrDefault(m => m.Id == id);
             switch (marker == null ? null : context.Request.HttpMethod)
@@ -250,6 +280,7 @@ namespace Dranetia.Serenity.Server
             }
 
             context.Response.StatusCode = (int)HttpStatusCode.NoContent;
+            PublishChange(store, user, context.Request.HttpMethod == "PATCH" ? "marker_modified" : "marker_removed", drawing);
             return true;
         }
 

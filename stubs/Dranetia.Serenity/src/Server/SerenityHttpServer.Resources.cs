@@ -1,8 +1,8 @@
 // Stand-in for the video server's REST resources that 027's own client (Mapping.Serenity.SerenityClient) reads:
 // GET /system, GET /drawings (the store's drawings in the order last patched, with their links), PATCH /drawings
-// (a new "index" order), GET /drawings/{id}/markers, GET /data_sources and GET /tags (with the resources each tag
-// holds), paged by start and count with a next link. A session cookie that names no live session is answered 403, as the server answers an
-// expired token.
+// (a new "index" order), GET /drawings/{id}/markers, GET /data_sources (all_tags / all_private_tags filter by a
+// tag's name) and GET /tags/system (with the resources each tag holds), paged by start and count with a next link.
+// A session cookie that names no live session is answered 403, as the server answers an expired token.
 namespace Dranetia.Serenity.Server
 {
     using System.Collections.Generic;
@@ -36,7 +36,7 @@ namespace Dranetia.Serenity.Server
                 {
                     ["id"] = store.Id,
                     ["name"] = store.Name,
-                    ["_links"] = new JObject { ["self"] = "/system", ["drawings"] = "/drawings", ["data_sources"] = "/data_sources", ["tags"] = "/tags", ["event_wss"] = "/notifications", ["user"] = "/user" },
+                    ["_links"] = new JObject { ["self"] = "/system", ["drawings"] = "/drawings", ["data_sources"] = "/data_sources", ["tags"] = "/tags/system", ["event_wss"] = "/notifications", ["user"] = "/user" },
                 });
                 return true;
             }
@@ -114,9 +114,16 @@ namespace Dranetia.Serenity.Server
             else if (path == "/data_sources")
             {
                 name = "data_sources";
-                items = store.DataSources().Select(DataSourceJson).ToList();
+                // all_tags names a public tag, all_private_tags one of the caller's: only the sources it is linked to.
+                var publicTag = context.Request.QueryString["all_tags"];
+                var tagName = publicTag ?? context.Request.QueryString["all_private_tags"];
+                var caller = publicTag == null ? CallerOf(context.Request, store)?.Name : null;
+                var tagged = tagName == null ? null : new HashSet<string>(store.Tags()
+                    .Where(t => t.Name == tagName && (publicTag != null ? t.Owner == null : t.Owner != null && t.VisibleTo(caller)))
+                    .SelectMany(t => t.ResourceIds));
+                items = store.DataSources().Where(d => tagged == null || tagged.Contains(d.ID)).Select(DataSourceJson).ToList();
             }
-            else if (path == "/tags")
+            else if (path == "/tags/system")
             {
                 name = "tags";
                 items = store.Tags().Select(t => new JObject
