@@ -17,7 +17,7 @@ namespace Dranetia.Phoenix.Common.Model
         private bool _isGapFillerEnabled;
         private int _gapFillerAttempts;
         private int _gapFillerDownloads;
-        private int _gapFillerInterval;
+        private int? _gapFillerInterval;
         private int _maxOutboundBitrate;
         private int? _pruningThreshold;
         private int _retentionLimit;
@@ -86,7 +86,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _gapFillerDownloads, value);
         }
 
-        public virtual int GapFillerInterval
+        public virtual int? GapFillerInterval
         {
             get => _gapFillerInterval;
             set => Set(ref _gapFillerInterval, value);

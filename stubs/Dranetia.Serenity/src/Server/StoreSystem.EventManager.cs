@@ -28,6 +28,7 @@ namespace Dranetia.Serenity.Server
 
             public Task<IList<ISerEvent>> GetRetroactiveClientPushWebSocketEvents(int maxEvents, DateTime searchStartTime) =>
                 _system.GetRetroactiveClientPushWebSocketEvents(maxEvents, searchStartTime);
+            public Task<bool> AddClientEvent2(ISerNewEvent newEvent) => _system.AddClientEvent2(newEvent);
 
             public Task<IList<ISerEvent>> GetEventsAsync(Dictionary<string, string> queryParams, Func<PageData<ISerEvent>, bool> pageCallback = null, int pageSize = 100)
             {
