@@ -101,7 +101,8 @@ namespace Mapping.Tests
                 // the lock is taken here with an empty JSON body, which the server ignores.
                 (await client.PostSerenityResource(baseUri + drawing._links.setlock, new object())).Dispose();
                 drawing = await client.GetSerenityResource<DrawingAPI>(baseUri + drawing._links.self);
-                Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10 }, (await client.GetSerenityResource<Tuple<byte[], string, string>>(baseUri + drawing._links.image, "*/*")).Item1);
+                var image = await client.GetSerenityResource<Tuple<byte[], string, string>>(baseUri + drawing._links.image, "*/*");
+                Assert.Equal(Tuple.Create(new byte[] { 137, 80, 78, 71, 13, 10 }, "image/png"), Tuple.Create(image.Item1, image.Item2));
                 Assert.Equal("mapper@local", (await client.GetSerenityResource<ResourceLockAPI>(baseUri + drawing._links.@lock)).owner);
 
                 var markers = await client.GetSerenityResource<MarkerCollectionAPI>(baseUri + drawing._links.markers);

@@ -406,6 +406,27 @@ namespace Dranetia.Serenity.Server
             }
         }
 
+        /// <summary>The content type of the image at /drawings/{id}/image, by the type it was uploaded as.</summary>
+        private static string ImageContentTypeOf(SerenityStore store, string path)
+        {
+            switch (store.Drawings().FirstOrDefault(d => d.ID == path.Trim('/').Split('/')[1])?.ImageType)
+            {
+                case DrawingImageType.Png:
+                case DrawingImageType.PNG:
+                    return "image/png";
+                case DrawingImageType.Jpeg:
+                case DrawingImageType.JPEG:
+                case DrawingImageType.Jpg:
+                case DrawingImageType.JPG:
+                    return "image/jpeg";
+                case DrawingImageType.DWG:
+                case DrawingImageType.Dwg:
+                    return "image/x-dwg";
+                default:
+                    return "application/octet-stream";
+            }
+        }
+
         private static void Created(HttpListenerResponse response, string location)
         {
             response.StatusCode = (int)HttpStatusCode.Created;

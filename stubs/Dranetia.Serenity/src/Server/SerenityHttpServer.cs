@@ -63,7 +63,7 @@ namespace Dranetia.Serenity.Server
                     }
                     else if (context.Request.HttpMethod == "GET" && FindDrawingImage(store, context.Request.Url.AbsolutePath) is byte[] image)
                     {
-                        response.ContentType = "application/octet-stream";
+                        response.ContentType = ImageContentTypeOf(store, context.Request.Url.AbsolutePath);
                         response.OutputStream.Write(image, 0, image.Length);
                     }
                     else if (!ServeResource(context, store) && !ServeNotificationRequest(context, store))
