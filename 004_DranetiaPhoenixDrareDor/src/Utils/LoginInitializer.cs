@@ -13,6 +13,7 @@ using Dranetia.Phoenix.Shared.Dialogs;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Serenity.Exceptions;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Dranetia.Phoenix.DrareDor.Utils
@@ -115,6 +116,20 @@ namespace Dranetia.Phoenix.DrareDor.Utils
         {
             return new DrareDorChangePasswordWindowViewModel(schedulerFactory,
                 serenityException.SerenityError, systemModel.Username, systemModel.SystemListDisplayName, _windowMgr);
+        }
+
+        public bool IsInternalAdmin(System.Collections.Generic.IList<Dranetia.Serenity.Interfaces.ISerRole> roles)
+        {
+            return roles?.Any(role => role.Internal) == true;
+        }
+
+        public async Task RefreshUserInformation(string userName)
+        {
+            var site = ViewModel.ViewModelLocator.Resolve<ISiteListManager>().SelectedSite;
+            if (site != null && string.Equals(site.Username, userName, StringComparison.OrdinalIgnoreCase))
+            {
+                await LoginAndInitialize(site);
+            }
         }
 
         #endregion
