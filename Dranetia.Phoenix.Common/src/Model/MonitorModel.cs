@@ -52,6 +52,15 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _systemId, value);
         }
 
+        private string _layout;
+
+        /// <summary>The monitor's cell layout, as the server names it.</summary>
+        public virtual string Layout
+        {
+            get => _layout;
+            set => Set(ref _layout, value);
+        }
+
         /// <summary>The monitor as the user knows it: its number and name, e.g. "3 - Lobby", or the name alone.</summary>
         public virtual string DisplayCaption => Number.HasValue ? $"{Number} - {Name}" : Name;
     }

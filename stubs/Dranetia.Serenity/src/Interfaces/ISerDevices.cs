@@ -6,10 +6,10 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDevices
     {
-        /// <summary>The devices loaded so far.</summary>
+        /// <summary>The devices the last request returned (null before the first).</summary>
         IList<ISerDevice> Resources { get; }
 
-        /// <summary>The client workstations and monitors that video can be sent to.</summary>
-        Task<IList<ISerDevice>> GetUiAndMonitorDevicesAsync();
+        /// <summary>The UI controller and monitor devices (the destinations of sent video) of one system, or of all.</summary>
+        Task<IList<ISerDevice>> GetUiAndMonitorDevicesAsync(string deviceId = null, string systemId = null);
     }
 }

@@ -45,14 +45,14 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> HasAddClientEventPermission(string systemId);
 
-        ISerDevices Devices { get; }
-
         IList<ISerDataSource> LastDataSourceRequestResults { get; }
 
-        object Monitors { get; }
+        ISerMonitors Monitors { get; }
 
         Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> RefreshDataSources();
 
         ISerTags Tags { get; }
+
+        ISerDevices Devices { get; }
     }
 }

@@ -37,9 +37,6 @@ namespace Dranetia.Serenity.Transport
 
         public Task<bool> HasCollabTabPermission() => Task.FromResult(true);
         public Task<bool> HasAddClientEventPermission(string systemId) => Task.FromResult(true);
-        public ISerDevices Devices { get; set; }
-
-        public object Monitors { get; set; }
 
         public ISerTags Tags { get; set; }
 
