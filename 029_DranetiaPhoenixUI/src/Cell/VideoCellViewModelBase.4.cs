@@ -729,7 +729,7 @@ namespace Dranetia.Phoenix.UI.Cell
 			await UnloadVideoAsync();
 			await CleanupTucsonController();
 			await UnloadPtzController();
-			ZoomMapViewModel.CleanUp();
+			ZoomMapViewModel.Cleanup();
 			VirtualEnvironmentManager?.CleanUp();
 			DwellControlManager?.CleanUp();
 			PointClickManager?.CleanUp();
