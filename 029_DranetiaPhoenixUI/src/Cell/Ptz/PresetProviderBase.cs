@@ -37,10 +37,10 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz
 
         public Task<bool> HasAddDigitalPresetPermission() => HasAddPresetPermission();
 
-        public Task<bool> AddPreset(int index)
+        public async Task<bool> AddPreset(int index)
         {
-            string id = index.ToString(CultureInfo.InvariantCulture);
-            return AddAsync(new SerPtzPreset { Id = id, Name = id });
+            var serPresets = SerPtzController == null ? null : await SerPtzController.GetPtzPresetsAsync().ConfigureAwait(false);
+            return serPresets != null && await serPresets.AddPreset(index).ConfigureAwait(false);
         }
 
         public Task<bool> AddDigitalPreset(string name, double x, double y, double z, string description = null)

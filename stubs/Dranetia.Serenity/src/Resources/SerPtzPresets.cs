@@ -17,6 +17,13 @@ namespace Dranetia.Serenity.Resources
 
         public System.Threading.Tasks.Task<bool> Add(SerPtzPreset preset) => AddAction?.Invoke(preset) ?? System.Threading.Tasks.Task.FromResult(false);
 
+        /// <summary>Saves the camera's current position as the preset with this index.</summary>
+        public System.Threading.Tasks.Task<bool> AddPreset(int index)
+        {
+            string id = index.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            return Add(new SerPtzPreset { Id = id, Name = id });
+        }
+
         /// <summary>The presets as the client's presets: triggering one triggers it on the camera.</summary>
         public ISet<IPreset> AsSet() => new HashSet<IPreset>((Items ?? new List<SerPtzPreset>()).Select(p =>
             new Preset(p.Name, p.Description, p.Trigger, p.CanDelete ? p.DeleteAsync : (System.Func<System.Threading.Tasks.Task<bool>>)null,
