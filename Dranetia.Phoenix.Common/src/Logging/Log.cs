@@ -58,6 +58,8 @@ namespace Dranetia.Phoenix.Common.Logging
         public static void Warn(string message, Exception ex) => Write(LogLevel.Warn, message, ex);
         public static void Error(string message) => Write(LogLevel.Error, message, null);
         public static void Error(string message, Exception ex) => Write(LogLevel.Error, message, ex);
+        public static void Error(string message, Exception ex, string callerPath, string callerMember, int callerLine) =>
+            Write(LogLevel.Error, $"{message} ({callerMember} in {System.IO.Path.GetFileName(callerPath)}:{callerLine})", ex);
         public static void Error(Exception ex) => Write(LogLevel.Error, null, ex);
 
         public static void DebugException(Exception ex) => Write(LogLevel.Debug, null, ex);
@@ -164,6 +166,7 @@ namespace Dranetia.Phoenix.Common.Logging
             Write(LogLevel.Debug, $"({callerMember} in {Path.GetFileName(callerPath)}:{callerLine})", ex);
         public static void Debug(string message, CallerDetails caller) => Write(LogLevel.Debug, $"{message} ({caller})", null);
         public static void Warn(string message, CallerDetails caller) => Write(LogLevel.Warn, $"{message} ({caller})", null);
+        public static void WarnException(string message, Exception ex, CallerDetails caller) => Write(LogLevel.Warn, $"{message} ({caller})", ex);
         public static void DebugException(Exception ex, CallerDetails caller) => Write(LogLevel.Debug, $"({caller})", ex);
     }
 }

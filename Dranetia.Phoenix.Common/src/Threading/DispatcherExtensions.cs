@@ -2,12 +2,17 @@ using System;
 
 namespace Dranetia.Phoenix.Common.Threading
 {
-    /// <summary>
-    /// The dispatch calls that also name the calling file and line (for the log of a slow or failing call).
-    /// </summary>
+    /// <summary>Reading a value on the dispatcher's thread.</summary>
     public static class DispatcherExtensions
     {
-        /// <summary>Runs the function on the dispatcher's thread and gives its result.</summary>
+        /// <summary>Runs the function on the dispatcher's thread, waits for it and returns its result.</summary>
+        public static T Dispatch<T>(this IDispatcher dispatcher, Func<T> func)
+        {
+            var underlying = dispatcher.UnderlyingDispatcher;
+            return underlying == null || underlying.CheckAccess() ? func() : underlying.Invoke(func);
+        }
+
+        /// <summary>The same, for the callers that also name their file and line.</summary>
         public static T Dispatch<T>(this IDispatcher dispatcher, Func<T> func, string callerFile, int callerLine)
         {
             return dispatcher.Invoke(func);

@@ -1,22 +1,26 @@
-using System;
-using System.Collections.Generic;
 using System.Windows.Controls;
 
 namespace Dranetia.Phoenix.UI.Prime.SourceList
 {
     /// <summary>
-    /// The view of a data source's info, shown in a hover panel.
+    /// The view of a data source's info, shown as the hover content of a source list entry or a cell's name label.
     /// </summary>
-    public class DataSourceInfoView : UserControl
+    public partial class DataSourceInfoView : UserControl
     {
-        /// <summary>The view model shown (the DataContext the panel sets).</summary>
-        public DataSourceInfoViewModel ViewModel
+        public DataSourceInfoView()
         {
-            get { return DataContext as DataSourceInfoViewModel; }
-            set { DataContext = value; }
+            InitializeComponent();
         }
 
-        /// <summary>The hover panel that holds this view.</summary>
+        /// <summary>
+        /// The view model the hosting panel made for this view (the same one it sets as DataContext); cleared
+        /// with it when the panel closes.
+        /// </summary>
+        public DataSourceInfoViewModel ViewModel { get; set; }
+
+        /// <summary>
+        /// The hover panel that shows this view.
+        /// </summary>
         public DataSourceInfoHoverContentPanel ParentHoverContentPanel { get; set; }
     }
 }

@@ -96,5 +96,27 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
 
         /// <summary>The first item of type T that matches, in an untyped collection (a collection view).</summary>
         public static T FirstOrDefault<T>(this System.Collections.IEnumerable source, Func<T, bool> predicate) => source.OfType<T>().FirstOrDefault(predicate);
+
+        /// <summary>
+        /// The check state of a parent over its items: true when every item is selected, false when none is (or there
+        /// are no items), null when some are.
+        /// </summary>
+        public static bool? GetSelectionState<T>(this IEnumerable<T> items, System.Func<T, bool> isSelected)
+        {
+            bool any = false, all = true;
+            foreach (var item in items)
+            {
+                if (isSelected(item))
+                {
+                    any = true;
+                }
+                else
+                {
+                    all = false;
+                }
+            }
+
+            return any && all ? true : any ? (bool?)null : false;
+        }
     }
 }

@@ -14,5 +14,7 @@ namespace Dranetia.Serenity.Interfaces
         AnalyticObjectType ObjectType { get; }
         ISerObjectWrongWayZone ObjectWrongWayZone { get; set; }
         int? Severity { get; set; }
+        System.Threading.Tasks.Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
+        System.Threading.Tasks.Task<bool> DeleteAsync();
     }
 }

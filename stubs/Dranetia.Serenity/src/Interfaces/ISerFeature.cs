@@ -28,5 +28,9 @@ namespace Dranetia.Serenity.Interfaces
         bool IsSupFeature();
 
         DateTime? Installation { get; }
+
+        System.Threading.Tasks.Task<bool> DeleteAsync();
+
+        System.Threading.Tasks.Task<Custom.ISerByteArray> GetManualLicenseRequestFileAsync(ISerLicense license);
     }
 }

@@ -9,6 +9,10 @@ namespace Dranetia.Serenity.Interfaces
 
         bool CanEdit { get; }
 
+        string Name { get; set; }
+
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
+
         Task<bool> DeleteAsync();
     }
 }

@@ -6,11 +6,11 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerRole
     {
-        Task<object> GetPrivilegeLinksAsync();
+        Task<ISerPrivileges> GetPrivilegeLinksAsync();
 
-        Task<object> GetSerPrivilegesAsync();
+        Task<ISerPrivileges> GetSerPrivilegesAsync();
 
-        Task<object> GetSerPrivilegesWithResourceCountAsync();
+        Task<IList<ISerPrivilege>> GetSerPrivilegesWithResourceCountAsync();
 
         bool HasDeletePermission { get; }
 
@@ -22,9 +22,13 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsRoleRemovable { get; }
 
-        string Name { get; }
+        string Name { get; set; }
 
-        object Privileges { get; }
+        Task<bool> DeleteAsync();
+
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
+
+        System.Collections.Generic.IList<ISerPrivilege> Privileges { get; }
 
         IList<ISerUser> Users { get; }
     }

@@ -23,8 +23,6 @@ namespace Dranetia.Serenity.Server
 
         public System.Collections.Generic.IList<ISerAlarmInput> EmbeddedAlarmInputs { get; set; } = new List<ISerAlarmInput>();
 
-        public System.Collections.Generic.IList<ISerDataSource> EmbeddedDataSources { get; set; } = new List<ISerDataSource>();
-
         public ISerLicense EmbeddedLicense { get; set; }
 
         public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();
@@ -84,6 +82,8 @@ namespace Dranetia.Serenity.Server
         public Task RebootAsync() => throw Unsupported();
 
         public Task RefreshAsync() => throw Unsupported();
+
+        public Task Replace(string newDeviceId) => throw Unsupported();
 
         public string Serial { get; set; }
 

@@ -16,7 +16,7 @@ namespace Dranetia.Serenity.Server
 
         public string Id { get; }
 
-        public string Name { get; }
+        public string Name { get; set; }
 
         public bool HasDeletePermission => false;
 
@@ -26,14 +26,18 @@ namespace Dranetia.Serenity.Server
 
         public bool IsRoleRemovable => false;
 
-        public object Privileges => null;
+        public System.Collections.Generic.IList<ISerPrivilege> Privileges => null;
 
         public IList<ISerUser> Users { get; } = new List<ISerUser>();
 
-        public Task<object> GetPrivilegeLinksAsync() => throw StoreLicense.Unsupported();
+        public Task<ISerPrivileges> GetPrivilegeLinksAsync() => throw StoreLicense.Unsupported();
 
-        public Task<object> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
+        public Task<ISerPrivileges> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
 
-        public Task<object> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
+        public Task<IList<ISerPrivilege>> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
+
+        public Task<bool> DeleteAsync() => throw StoreLicense.Unsupported();
+
+        public Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync() => throw StoreLicense.Unsupported();
     }
 }

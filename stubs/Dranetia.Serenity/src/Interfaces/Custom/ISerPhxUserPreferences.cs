@@ -3,13 +3,13 @@ namespace Dranetia.Serenity.Interfaces.Custom
 {
     using System.Collections.Generic;
 
-    public interface ISerPhxUserPreferences
+    public interface ISerPhxUserPreferences : System.ComponentModel.INotifyPropertyChanged
     {
         object ActiveTabIsFullOption { get; }
 
         object AlertSortType { get; }
 
-        object AutoPlayAudioOption { get; }
+        AutoPlayAudioOptions AutoPlayAudioOption { get; }
 
         bool AutoSaveSnapshots { get; }
 
@@ -37,9 +37,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         Dranetia.Phoenix.Common.Constants.PrimeDockPosition PrimeDockPosition { get; set; }
 
-        object PropertyChanged { get; set; }
-
-        object ShowImmersivePositionIndicator { get; }
+        bool ShowImmersivePositionIndicator { get; }
 
         bool ShowOverlayOnSnapshots { get; }
 
@@ -53,7 +51,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         bool ShowTopOverlayBar { get; }
 
-        object SnapshotFileFormat { get; }
+        Dranetia.Phoenix.Interfaces.Overlays.SnapshotFileFormat SnapshotFileFormat { get; }
 
         string SnapshotFolderPath { get; set; }
 
@@ -63,7 +61,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         object VideoAspectRatioOption { get; }
 
-        object WANStreamingOption { get; }
+        WANStreamingOptions WANStreamingOption { get; }
 
         bool IsDetailsExpanded { get; set; }
 

@@ -19,6 +19,6 @@ namespace Dranetia.Serenity.Interfaces.Custom
 
         System.DateTime Timestamp { get; set; }
 
-        object VcrMode { get; set; }
+        Dranetia.Phoenix.Common.Constants.VcrMode VcrMode { get; set; }
     }
 }

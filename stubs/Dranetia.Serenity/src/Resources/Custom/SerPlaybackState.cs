@@ -20,7 +20,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public System.DateTime Timestamp { get; set; }
 
-        public object VcrMode { get; set; }
+        public Dranetia.Phoenix.Common.Constants.VcrMode VcrMode { get; set; }
 
         /// <summary>A state with nothing set: live, no range.</summary>
         public static ISerPlaybackState GetDefault() => new SerPlaybackState();
