@@ -3,7 +3,6 @@
 namespace Dranetia.Serenity.Enums
 {
     using System;
-    using Dranetia.Serenity.Interfaces.Custom;
 
     public static class CellLayoutExtensions
     {
@@ -12,9 +11,5 @@ namespace Dranetia.Serenity.Enums
         /// <summary>The layout a string names; an unknown one is a single cell.</summary>
         public static CellLayout ToCellLayout(this string layout) =>
             Enum.TryParse(layout, true, out CellLayout value) ? value : CellLayout.Single;
-
-        /// <summary>The layout type a string names; an unknown one is one cell (OneUp).</summary>
-        public static LayoutType ToLayoutType(this string layout) =>
-            Enum.TryParse(layout, true, out LayoutType value) ? value : LayoutType.OneUp;
     }
 }
