@@ -145,7 +145,7 @@ namespace Dranetia.Phoenix.DrareDor.Login
                 var retypePassword = parameters[1];
                 var window = parameters[2] as ICloseable;
                 var result = await _userLoginService.CreateWorkstationAccount(password.MaskedText);
-                if (result == LoginResultType.SUCCEEDED)
+                if (result == PasswordChangeResultType.SUCESS)
                 {
                     // Only success closes the window; any other result shows an error and keeps it
                     // open for retry.

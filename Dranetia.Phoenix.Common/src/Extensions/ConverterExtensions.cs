@@ -6,7 +6,7 @@ namespace Dranetia.Phoenix.Common.Extensions
     public static class ConverterExtensions
     {
         /// <summary>The value at the index when it is a T, else the default.</summary>
-        public static T ExtractValue<T>(this object[] values, int index, T defaultValue)
+        public static T ExtractValue<T>(this object[] values, int index, T defaultValue = default(T))
         {
             return values != null && index >= 0 && index < values.Length && values[index] is T value ? value : defaultValue;
         }
@@ -21,19 +21,17 @@ namespace Dranetia.Phoenix.Common.Extensions
             return parameter is object[] values ? values.OfType<T>().FirstOrDefault() : default(T);
         }
 
-        /// <summary>As <see cref="GetFirstOrDefault{T}(object)"/>; when <paramref name="required"/> is set, a parameter
-        /// without a T throws instead of giving the default.</summary>
-        public static T GetFirstOrDefault<T>(this object parameter, bool required)
-        {
-            var value = parameter.GetFirstOrDefault<T>();
-            if (required && value == null)
-            {
-                throw new System.ArgumentException($"The parameter holds no {typeof(T).Name}.", nameof(parameter));
-            }
-            return value;
-        }
-
         public static T GetFirstOrDefault<T>(this object[] values) => values == null ? default(T) : values.OfType<T>().FirstOrDefault();
+
+        /// <summary>The first T of the parameter, or with <paramref name="second"/> the second one (a password and its repetition).</summary>
+        public static T GetFirstOrDefault<T>(this object parameter, bool second)
+        {
+            if (!second)
+            {
+                return parameter.GetFirstOrDefault<T>();
+            }
+            return parameter is object[] values ? values.OfType<T>().Skip(1).FirstOrDefault() : default(T);
+        }
 
         /// <summary>The first T1 and the first T2 of a parameter array.</summary>
         public static System.Tuple<T1, T2> ToTuple<T1, T2>(this object[] values) =>

@@ -2,7 +2,7 @@ using System;
 
 namespace Dranetia.Phoenix.DataTypes.Exceptions
 {
-    /// <summary>The service that a request needs (for example, device discovery) is not available now.</summary>
+    /// <summary>The server could not take the request because it is not available now.</summary>
     public class ServiceUnavailableException : Exception
     {
         public ServiceUnavailableException()
@@ -10,10 +10,6 @@ namespace Dranetia.Phoenix.DataTypes.Exceptions
         }
 
         public ServiceUnavailableException(string message) : base(message)
-        {
-        }
-
-        public ServiceUnavailableException(string message, Exception innerException) : base(message, innerException)
         {
         }
     }

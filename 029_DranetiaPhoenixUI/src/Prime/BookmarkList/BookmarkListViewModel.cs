@@ -33,6 +33,7 @@ using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Tags;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.ViewModel;
@@ -985,7 +986,7 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
       if (deleteBookmarkRequests.Count == 0 && invalidBookmarkModels.Count > 0)
       {
         var invalidDialog = new ConfirmationDialogViewModel(PhoenixStrings.DeleteBookmarksConfirmationTitle, PhoenixStrings.DeleteBookmarksNotAuthorizedMessage, new DialogButtonDefault());
-        _globalWindowManager.ShowConfirmationDialog(invalidDialog, null);
+        _globalWindowManager.ShowConfirmationDialog(invalidDialog);
         return;
       }
 
@@ -996,7 +997,7 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
 
       var dialog = new ConfirmationDialogViewModel(PhoenixStrings.DeleteBookmarksConfirmationTitle, string.Format(PhoenixStrings.DeleteBookmarksConfirmationMessage, deleteBookmarkRequests.Count),
         new DialogButtonModel(PhoenixStrings.OkButton), new DialogButtonDefaultCancel());
-      if (_globalWindowManager.ShowConfirmationDialog(dialog, null) == true)
+      if (_globalWindowManager.ShowConfirmationDialog(dialog) == true)
       {
         try
         {
@@ -1018,14 +1019,14 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
             var failedDialog = new ConfirmationDialogViewModel(PhoenixStrings.DeleteBookmarksConfirmationTitle,
               string.Format(PhoenixStrings.DeleteBookmarksFailedMessage, failed.Count, deleteBookmarkRequests.Count),
               new DialogButtonDefault());
-            _globalWindowManager.ShowConfirmationDialog(failedDialog, null);
+            _globalWindowManager.ShowConfirmationDialog(failedDialog);
           }
         }
         catch (Exception exception)
         {
           var failedDialog = new ConfirmationDialogViewModel(PhoenixStrings.DeleteBookmarksConfirmationTitle, string.Format(PhoenixStrings.DeleteBookmarksErrorMessage), new DialogButtonDefault());
           Log.WarnException(exception);
-          _globalWindowManager.ShowConfirmationDialog(failedDialog, null);
+          _globalWindowManager.ShowConfirmationDialog(failedDialog);
         }
       }
     }

@@ -93,5 +93,7 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
 
             return any && all ? true : any ? (bool?)null : false;
         }
+
+        public static bool Any(this System.Collections.IEnumerable source, Func<object, bool> predicate) => source.Cast<object>().Any(predicate);
     }
 }

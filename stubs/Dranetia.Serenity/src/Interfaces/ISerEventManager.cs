@@ -15,5 +15,8 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>Raises an event of the client on the system.</summary>
         Task<bool> AddClientEvent2(ISerNewEvent newEvent);
+
+        /// <summary>The client push events since a time (at most maxEvents), to replay those missed while logged off.</summary>
+        Task<IList<ISerEvent>> GetRetroactiveClientPushWebSocketEvents(int maxEvents, DateTime searchStartTime);
     }
 }

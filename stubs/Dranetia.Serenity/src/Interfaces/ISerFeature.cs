@@ -17,9 +17,9 @@ namespace Dranetia.Serenity.Interfaces
 
         object GetFeatureDescription();
 
-        Task<object> LinkDeviceToFeature(List<string> arg0);
+        Task<Dranetia.Serenity.Utils.SerenityResponse> LinkDeviceToFeature(List<string> arg0);
 
-        object Used { get; }
+        int? Used { get; }
 
         string Id { get; }
 
@@ -30,5 +30,7 @@ namespace Dranetia.Serenity.Interfaces
         System.Threading.Tasks.Task<bool> DeleteAsync();
 
         System.Threading.Tasks.Task<Custom.ISerByteArray> GetManualLicenseRequestFileAsync(ISerLicense license);
+
+        DateTime? Installation { get; }
     }
 }

@@ -6,8 +6,6 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerRelayOutput
     {
-        ISerDevice EmbeddedDevice { get; }
-
         Task ActivateRelayAsync();
 
         Task DeactivateRelayAsync();
@@ -15,6 +13,8 @@ namespace Dranetia.Serenity.Interfaces
         string Description { get; set; }
 
         bool Enabled { get; set; }
+
+        ISerDevice EmbeddedDevice { get; }
 
         string Id { get; }
 

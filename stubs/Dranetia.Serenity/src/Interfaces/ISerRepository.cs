@@ -23,9 +23,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1);
 
-        Task<object> GetAllFolderTags();
+        Task<IList<ISerTag>> GetAllFolderTags();
 
-        object GetAuthToken(string systemId);
+        string GetAuthToken(string systemId);
 
         Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = default, bool forceRefresh = default);
 
@@ -43,12 +43,14 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> HasCollabTabPermission();
 
-        object LastDataSourceRequestResults { get; }
+        IList<ISerDataSource> LastDataSourceRequestResults { get; }
 
-        object Monitors { get; }
+        ISerMonitors Monitors { get; }
 
         Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> RefreshDataSources();
 
         ISerTags Tags { get; }
+
+        ISerDevices Devices { get; }
     }
 }

@@ -28,7 +28,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
 
-        IList<ISerPrivilege> Privileges { get; }
+        System.Collections.Generic.IList<ISerPrivilege> Privileges { get; }
 
         IList<ISerUser> Users { get; }
     }

@@ -9,25 +9,23 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreDevice
     {
-        public object Commissioned { get; set; }
+        public bool Commissioned { get; set; }
 
         public DeviceInitializationStatusReason? DeviceInitializationStatusReason { get; set; }
 
-        public object Discovered { get; set; }
+        public System.DateTime Discovered { get; set; }
 
-        public object DriverData { get; set; }
+        public string DriverData { get; set; }
 
         public string DriverType { get; set; }
 
-        public object EmbeddedAccessPoints { get; set; }
+        public System.Collections.Generic.IList<ISerAccessPoint> EmbeddedAccessPoints { get; set; } = new List<ISerAccessPoint>();
 
-        public ISerAlarmInputs EmbeddedAlarmInputs { get; set; }
-
-        public object EmbeddedDataSources { get; set; }
+        public System.Collections.Generic.IList<ISerAlarmInput> EmbeddedAlarmInputs { get; set; } = new List<ISerAlarmInput>();
 
         public ISerLicense EmbeddedLicense { get; set; }
 
-        public ISerRelayOutputs EmbeddedRelayOutputs { get; set; }
+        public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();
 
         public Task<IList<ISerAccessPoint>> GetAccessPointsAsync() => throw Unsupported();
 
@@ -45,7 +43,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDataStorage> GetDataStorageAsync() => throw Unsupported();
 
-        public Task<List<ISerMonitor>> GetMonitorsAsync() => throw Unsupported();
+        public Task<List<ISerMonitor>> GetMonitorsAsync(string monitorId = null, bool forceRefresh = false) => throw Unsupported();
 
         public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() => throw Unsupported();
 
@@ -71,9 +69,9 @@ namespace Dranetia.Serenity.Server
 
         public string Hostname { get; set; }
 
-        public object LicensableFeatures { get; set; }
+        public System.Collections.Generic.IList<string> LicensableFeatures { get; set; } = new List<string>();
 
-        public object LicensedFeatures { get; set; }
+        public System.Collections.Generic.IList<string> LicensedFeatures { get; set; } = new List<string>();
 
         public string MacAddress { get; set; }
 
@@ -91,13 +89,13 @@ namespace Dranetia.Serenity.Server
 
         public string State { get; set; }
 
-        public System.Collections.Generic.List<DeviceStatus> Status { get; set; }
+        public System.Collections.Generic.List<DeviceStatus> Status { get; set; } = new System.Collections.Generic.List<DeviceStatus>();
 
         public Task<bool> UpdateSoftware(string fileId) => throw Unsupported();
 
         public string Username { get; set; }
 
-        public object Vendor { get; set; }
+        public string Vendor { get; set; }
 
         public string Version { get; set; }
 
