@@ -49,6 +49,7 @@ namespace Dranetia.Phoenix.Common.Analytics
             copy.DeviceName = DeviceName;
             copy.DataSourceId = DataSourceId;
             copy.DataEncodingId = DataEncodingId;
+            copy.Source = Source;
             copy.DesignerXResolution = DesignerXResolution;
             copy.DesignerYResolution = DesignerYResolution;
             copy.SupportedObjectShapeTypes = SupportedObjectShapeTypes.ToList();
@@ -57,5 +58,7 @@ namespace Dranetia.Phoenix.Common.Analytics
         }
 
         public string DataSourceDisplayNameWithNumber { get; set; }
+
+        public string Source { get; set; }
     }
 }

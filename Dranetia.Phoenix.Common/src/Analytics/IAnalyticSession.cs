@@ -31,5 +31,11 @@ namespace Dranetia.Phoenix.Common.Analytics
 
         /// <summary>The session's camera as the lists name it, with its number.</summary>
         string DataSourceDisplayNameWithNumber { get; set; }
+
+        /// <summary>The id of the data encoding (stream) the session analyses.</summary>
+        string DataEncodingId { get; set; }
+
+        /// <summary>Where the session takes its video from.</summary>
+        string Source { get; set; }
     }
 }

@@ -15,5 +15,13 @@ namespace Dranetia.Serenity.Interfaces
         Task<bool> DeleteAsync();
 
         ISerAnalyticConfig SerAnalyticConfig { get; }
+
+        bool CanEdit { get; }
+
+        string DataEncodingId { get; set; }
+
+        string Source { get; set; }
+
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
     }
 }

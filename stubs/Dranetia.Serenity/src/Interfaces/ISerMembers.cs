@@ -6,9 +6,9 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerMembers : IEnumerable<ISerMember>
     {
-        Task<object> CreateNewMember(object serNewMember);
+        Task<string> CreateNewMember(ISerNewMember serNewMember);
 
-        object GetSerNewMember();
+        ISerNewMember GetSerNewMember();
 
         bool HasAddMemberPermission { get; }
 
