@@ -3,8 +3,8 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerDiagnostic
     {
-        object DiagnosticLoad { get; }
+        System.Collections.Generic.IList<ISerDiagnosticLoad> DiagnosticLoad { get; }
 
-        object DiagnosticRetention { get; }
+        ISerDiagnosticRetention DiagnosticRetention { get; }
     }
 }
