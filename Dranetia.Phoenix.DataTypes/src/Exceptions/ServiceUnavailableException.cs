@@ -12,5 +12,9 @@ namespace Dranetia.Phoenix.DataTypes.Exceptions
         public ServiceUnavailableException(string message) : base(message)
         {
         }
+
+        public ServiceUnavailableException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
     }
 }

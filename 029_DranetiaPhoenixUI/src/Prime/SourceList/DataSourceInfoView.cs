@@ -13,15 +13,14 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
             InitializeComponent();
         }
 
-        /// <summary>
-        /// The view model the hosting panel made for this view (the same one it sets as DataContext); cleared
-        /// with it when the panel closes.
-        /// </summary>
-        public DataSourceInfoViewModel ViewModel { get; set; }
+        /// <summary>The view model shown (the DataContext the panel sets).</summary>
+        public DataSourceInfoViewModel ViewModel
+        {
+            get { return DataContext as DataSourceInfoViewModel; }
+            set { DataContext = value; }
+        }
 
-        /// <summary>
-        /// The hover panel that shows this view.
-        /// </summary>
-        public HoverContentPanel ParentHoverContentPanel { get; set; }
+        /// <summary>The hover panel that holds this view.</summary>
+        public DataSourceInfoHoverContentPanel ParentHoverContentPanel { get; set; }
     }
 }

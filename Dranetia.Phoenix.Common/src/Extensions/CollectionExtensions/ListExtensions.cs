@@ -72,6 +72,7 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
 
         public static string ToDelimitedString(this IEnumerable<string> source, string delimiter = ", ") => string.Join(delimiter, source);
 
+        public static bool Any(this System.Collections.IEnumerable source, Func<object, bool> predicate) => source.Cast<object>().Any(predicate);
         /// <summary>
         /// The check state of a parent over its items: true when every item is selected, false when none is (or there
         /// are no items), null when some are.
@@ -94,6 +95,27 @@ namespace Dranetia.Phoenix.Common.Extensions.CollectionExtensions
             return any && all ? true : any ? (bool?)null : false;
         }
 
-        public static bool Any(this System.Collections.IEnumerable source, Func<object, bool> predicate) => source.Cast<object>().Any(predicate);
+        /// <summary>Runs the action on every item, at most maxDegree at a time.</summary>
+        public static async Task ParallelForEachAsync<T>(this IEnumerable<T> source, Func<T, Task> action, int maxDegree)
+        {
+            using (var gate = new System.Threading.SemaphoreSlim(Math.Max(1, maxDegree)))
+            {
+                await Task.WhenAll(source.Select(async item =>
+                {
+                    await gate.WaitAsync();
+                    try
+                    {
+                        await action(item);
+                    }
+                    finally
+                    {
+                        gate.Release();
+                    }
+                }).ToList());
+            }
+        }
+
+        /// <summary>The first item of type T that matches, in an untyped collection (a collection view).</summary>
+        public static T FirstOrDefault<T>(this System.Collections.IEnumerable source, Func<T, bool> predicate) => source.OfType<T>().FirstOrDefault(predicate);
     }
 }

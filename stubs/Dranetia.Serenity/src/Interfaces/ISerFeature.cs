@@ -27,10 +27,10 @@ namespace Dranetia.Serenity.Interfaces
 
         bool IsSupFeature();
 
+        DateTime? Installation { get; }
+
         System.Threading.Tasks.Task<bool> DeleteAsync();
 
         System.Threading.Tasks.Task<Custom.ISerByteArray> GetManualLicenseRequestFileAsync(ISerLicense license);
-
-        DateTime? Installation { get; }
     }
 }

@@ -54,7 +54,7 @@ namespace Dranetia.Serenity.Server
 
         public string SourceDeviceId { get; set; }
 
-        public object SourceDeviceTypes { get; set; }
+        public System.Collections.Generic.IList<DeviceType> SourceDeviceTypes { get; set; }
 
         public bool WindowsEventLogging { get; set; }
 
