@@ -58,7 +58,7 @@ namespace Dranetia.Phoenix.UI.Tab
             var oldVM = e.OldValue as TabViewModel;
             if (oldVM != null)
             {
-                oldVM.CellViewModels.CollectionChanged -=
+                ((System.Collections.Specialized.INotifyCollectionChanged)oldVM.CellViewModels).CollectionChanged -=
                     CellViewModelsChanged;
                 oldVM.PropertyChanged -= ViewModel_PropertyChanged;
             }
@@ -66,7 +66,7 @@ namespace Dranetia.Phoenix.UI.Tab
             var newVM = e.NewValue as TabViewModel;
             if (newVM != null)
             {
-                newVM.CellViewModels.CollectionChanged +=
+                ((System.Collections.Specialized.INotifyCollectionChanged)newVM.CellViewModels).CollectionChanged +=
                     CellViewModelsChanged;
                 KeyBindingCommandUtil.BindAll(newVM, this);
                 newVM.PropertyChanged += ViewModel_PropertyChanged;
@@ -113,7 +113,7 @@ namespace Dranetia.Phoenix.UI.Tab
                 return;
 
             var cellView = hitTest.VisualHit
-                .FindAncestor(parent => Equals(parent, TabCells),
+                .FindAncestor<DependencyObject>(parent => Equals(parent, TabCells),
                     child => child is CellViewBase) as CellViewBase;
             if (cellView == null)
                 return;

@@ -38,5 +38,8 @@ namespace Dranetia.Serenity.Resources
         public string Model { get; set; }
 
         public string DataStorageId { get; set; }
+
+        /// <summary>The software version of the device (a workstation registers its client version).</summary>
+        public string Version { get; set; }
     }
 }
