@@ -32,6 +32,13 @@ namespace Dranetia.Phoenix.UI.Cell
         void RefreshClips();
         bool GetStreamingState();
         IStreamErrorMessage StreamErrorMessage { get; }
-        ISerPlaybackState CollaborativePlaybackState { get; }
+        ISerPlaybackState CollaborativePlaybackState { get; set; }
+        void OnBlockedForRebufferingChanged();
+        int BufferingPercent { get; }
+        bool IsMaster { get; }
+        Dranetia.Phoenix.Interfaces.Devices.PipelineType StreamType { get; }
+        System.IDisposable StartStickyLoading();
+        void SetVideoPermissionNotification(Dranetia.Phoenix.Common.Constants.VcrMode vcrMode);
+        bool OnPerformingUserPlaybackAction(UserPlaybackAction action);
     }
 }

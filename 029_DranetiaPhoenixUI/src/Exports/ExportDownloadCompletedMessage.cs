@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-
 namespace Dranetia.Phoenix.UI.Exports
 {
     /// <summary>
@@ -8,5 +5,11 @@ namespace Dranetia.Phoenix.UI.Exports
     /// </summary>
     public class ExportDownloadCompletedMessage
     {
+        public ExportDownloadCompletedMessage(ExportedDataSetModel exportedDataSetModel)
+        {
+            ExportedDataSetModel = exportedDataSetModel;
+        }
+
+        public ExportedDataSetModel ExportedDataSetModel { get; }
     }
 }

@@ -5,6 +5,7 @@ using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Interfaces.Streaming;
 using Dranetia.Serenity.Interfaces;
 

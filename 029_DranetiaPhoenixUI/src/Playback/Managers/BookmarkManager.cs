@@ -10,6 +10,7 @@ using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Interfaces.User;
 using Dranetia.Phoenix.Shared.Util;

@@ -644,7 +644,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                 // A zero Instant means the group is not blocked. Any positive anchor marks an
                 // active rebuffer. Because of this, a real blocked timestamp of 0 would not
                 // register.
-                return _bufferingAnchor.Ticks > 0;
+                return _bufferingAnchor.ToUnixTimeTicks() > 0;
             }
         }
 
@@ -652,7 +652,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
         {
             if (IsBlockedForRebuffering)
             {
-                _bufferingAnchor = new Instant(0);
+                _bufferingAnchor = Instant.FromUnixTimeTicks(0);
                 RaisePropertyChanged(() => IsBlockedForRebuffering);
 
                 foreach (var playbackMember in PlaybackGroup)

@@ -22,9 +22,9 @@ namespace Dranetia.Serenity.Interfaces
 
         string GroupID { get; }
 
-        StringComparison Id { get; }
+        string Id { get; }
 
-        bool Lock { get; }
+        ISerBookmarkLock Lock { get; }
 
         string Name { get; set; }
 

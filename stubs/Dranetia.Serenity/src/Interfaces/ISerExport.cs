@@ -37,9 +37,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> SaveAsync();
 
-        object Size { get; }
+        long Size { get; }
 
-        object Status { get; set; }
+        ExportStatus Status { get; set; }
 
         Task<System.Net.HttpStatusCode> TrashExportAsync();
     }

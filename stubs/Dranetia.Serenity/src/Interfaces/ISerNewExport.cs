@@ -3,10 +3,10 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerNewExport
     {
-        object Export_Clips { get; }
+        System.Collections.Generic.IList<ISerNewExportClip> Export_Clips { get; }
 
         string Name { get; set; }
 
-        object Protect { get; set; }
+        string Protect { get; set; }
     }
 }

@@ -52,5 +52,8 @@ namespace Dranetia.Serenity.Interfaces
         ISerTags Tags { get; }
 
         ISerDevices Devices { get; }
+
+        /// <summary>The exports of the system, or those moved to the trash.</summary>
+        Task<List<ISerExport>> GetExportsAsync(bool trash = false);
     }
 }

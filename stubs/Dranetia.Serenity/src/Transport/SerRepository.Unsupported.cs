@@ -11,6 +11,8 @@ namespace Dranetia.Serenity.Transport
     {
         public Task<bool> AddExport(ISerNewExport serNewExport) => throw Unsupported();
 
+        public Task<List<ISerExport>> GetExportsAsync(bool trash = false) => throw Unsupported();
+
         public object Bookmarks { get; set; }
 
         public void ClearData() => throw Unsupported();

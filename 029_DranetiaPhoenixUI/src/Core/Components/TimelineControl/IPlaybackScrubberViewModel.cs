@@ -31,5 +31,6 @@ namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
         DateTime TimeOnMouseRightClickPosition { get; set; }
         void CurrentFeedbackChanged(PlaybackCommandFeedback feedback);
         PlaybackCommandFeedback VisibleCommandFeedback { get; set; }
+        DateTime SeekToPosition { get; set; }
     }
 }

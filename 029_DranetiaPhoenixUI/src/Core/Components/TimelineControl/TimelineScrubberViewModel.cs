@@ -260,5 +260,18 @@ namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
                 }
             }
         }
+
+        private DateTime _seekToPosition;
+
+        /// <summary>The time the user asked to seek to; the playback manager seeks on its change.</summary>
+        public DateTime SeekToPosition
+        {
+            get { return _seekToPosition; }
+            set
+            {
+                _seekToPosition = value;
+                NotifyPropertyChanged();
+            }
+        }
     }
 }

@@ -174,7 +174,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers.PlaybackRequests
                     {
                         // A zero tick count is treated as no reported time, so the cached current
                         // time is used instead.
-                        if (time.Ticks == 0)
+                        if (time.ToUnixTimeTicks() == 0)
                         {
                             time = playableWrapper.GetCurrentPlaybackTime();
                         }

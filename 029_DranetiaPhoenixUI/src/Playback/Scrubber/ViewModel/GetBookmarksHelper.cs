@@ -55,7 +55,7 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.ViewModel
                 {
                     _bookmarksView = new ListCollectionView(_bookmarkManager.Bookmarks);
                     _bookmarksView.Filter = OnFilter;
-                    _bookmarksView.CollectionChanged += BookmarksView_CollectionChanged;
+                    ((System.Collections.Specialized.INotifyCollectionChanged)_bookmarksView).CollectionChanged += BookmarksView_CollectionChanged;
                 });
 
                 // Subscribes to the current data source's temporary bookmarks;
@@ -92,7 +92,7 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.ViewModel
                 {
                     if (_bookmarksView != null)
                     {
-                        _bookmarksView.CollectionChanged -= BookmarksView_CollectionChanged;
+                        ((System.Collections.Specialized.INotifyCollectionChanged)_bookmarksView).CollectionChanged -= BookmarksView_CollectionChanged;
                         _bookmarksView.Filter = null;
                     }
                 });
