@@ -54,7 +54,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string SourceDeviceId { get; set; }
 
-        object SourceDeviceTypes { get; }
+        System.Collections.Generic.IList<DeviceType> SourceDeviceTypes { get; }
 
         bool WindowsEventLogging { get; set; }
     }
