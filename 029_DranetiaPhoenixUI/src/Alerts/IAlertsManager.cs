@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.UI.Alerts.Models;
+using Dranetia.Phoenix.UI.Util.Workspace;
 
 namespace Dranetia.Phoenix.UI.Alerts
 {

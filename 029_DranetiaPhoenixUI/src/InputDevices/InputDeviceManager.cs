@@ -704,7 +704,7 @@ namespace Dranetia.Phoenix.UI.InputDevices
                 // The tick is scheduled before the first increment is awaited, so the first
                 // automatic step comes 1000 ms after this immediate one.
                 ScheduleSpeedTick(videoCell, IncreaseFastForwardSpeed);
-                await playbackManager.IncrementSpeed(shiftKeyHeldDown: KeysDown.IsShiftKeyHeldDown());
+                await playbackManager.IncrementSpeed(includeFractionalSpeeds: KeysDown.IsShiftKeyHeldDown());
             });
         }
 
@@ -713,7 +713,7 @@ namespace Dranetia.Phoenix.UI.InputDevices
             return DoPlayback(async (videoCell, playbackManager) =>
             {
                 ScheduleSpeedTick(videoCell, IncreaseFastReverseSpeed);
-                await playbackManager.DecrementSpeed(shiftKeyHeldDown: KeysDown.IsShiftKeyHeldDown());
+                await playbackManager.DecrementSpeed(includeFractionalSpeeds: KeysDown.IsShiftKeyHeldDown());
             });
         }
 
@@ -817,7 +817,7 @@ namespace Dranetia.Phoenix.UI.InputDevices
         {
             try
             {
-                await videoCell.GetCurrentPlaybackManager().IncrementSpeed(shiftKeyHeldDown: KeysDown.IsShiftKeyHeldDown());
+                await videoCell.GetCurrentPlaybackManager().IncrementSpeed(includeFractionalSpeeds: KeysDown.IsShiftKeyHeldDown());
                 videoCell.CollaborationWatcher.OnCollaborationAction(nameof(IncreaseFastForwardSpeed));
             }
             catch (Exception e)
@@ -830,7 +830,7 @@ namespace Dranetia.Phoenix.UI.InputDevices
         {
             try
             {
-                await videoCell.GetCurrentPlaybackManager().DecrementSpeed(shiftKeyHeldDown: KeysDown.IsShiftKeyHeldDown());
+                await videoCell.GetCurrentPlaybackManager().DecrementSpeed(includeFractionalSpeeds: KeysDown.IsShiftKeyHeldDown());
                 videoCell.CollaborationWatcher.OnCollaborationAction(nameof(IncreaseFastReverseSpeed));
             }
             catch (Exception e)

@@ -124,5 +124,7 @@ namespace Dranetia.Phoenix.Common.Collections
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Item[]"));
             _collectionChanged?.Invoke(this, args);
         }
+
+        protected void NotifyPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 }

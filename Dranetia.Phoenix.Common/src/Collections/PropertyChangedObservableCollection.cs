@@ -64,5 +64,7 @@ namespace Dranetia.Phoenix.Common.Collections
         }
 
         protected virtual void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e) => ItemPropertyChanged?.Invoke(sender, e);
+
+        protected void NotifyPropertyChanged(string propertyName) => OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
     }
 }

@@ -80,7 +80,7 @@ namespace Dranetia.Phoenix.Common.Extensions
         }
 
         /// <summary>Renders this window in software (for content the graphics card draws wrongly).</summary>
-        public static void ForceSoftwareRenderingForWindow(Window window)
+        public static void ForceSoftwareRenderingForWindow(this Window window)
         {
             if (PresentationSource.FromVisual(window) is HwndSource source)
             {

@@ -92,7 +92,7 @@ namespace Dranetia.Phoenix.Common.PerMonitorDpi
             return GetScaleRatioForMonitor(() => MonitorFromWindow(hwnd, MONITOR_DEFAULTTONEAREST));
         }
 
-        public static double GetScaleRatioForWindow(Window window)
+        public static double GetScaleRatioForWindow(this Window window)
         {
             return window == null ? 1.0 : GetScaleRatioForWindow(new WindowInteropHelper(window).Handle);
         }

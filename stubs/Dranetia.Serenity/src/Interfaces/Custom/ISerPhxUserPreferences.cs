@@ -7,7 +7,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
     {
         object ActiveTabIsFullOption { get; }
 
-        object AlertSortType { get; }
+        AlertSortType AlertSortType { get; }
 
         AutoPlayAudioOptions AutoPlayAudioOption { get; }
 
