@@ -67,5 +67,8 @@ namespace Dranetia.Phoenix.UI.ViewModel
             get { return _securityManager.Repository; }
         }
        
+
+        /// <summary>The messenger this manager registered with (the default one unless another was given).</summary>
+        protected Messenger Messenger => bkb as Messenger ?? Messenger.Default;
     }
 }

@@ -60,6 +60,9 @@ namespace Dranetia.Phoenix.Common.Extensions
 
         public bool HasValue => Start.HasValue || End.HasValue;
 
+        /// <summary>The span from start to end; null while either is open.</summary>
+        public TimeSpan? Range => End - Start;
+
         /// <summary>True unless both ends are set and the end lies before the start.</summary>
         public bool IsValid => !Start.HasValue || !End.HasValue || Start.Value <= End.Value;
 

@@ -73,5 +73,8 @@ namespace Dranetia.Phoenix.Common.ViewModel
                 throw;
             }
         }
+
+        /// <summary>False when the view model cleans itself up, so whoever closes its view does not call Cleanup.</summary>
+        public bool RequiresCleanup { get; protected set; } = true;
     }
 }

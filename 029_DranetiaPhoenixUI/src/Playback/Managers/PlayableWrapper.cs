@@ -103,7 +103,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
             }
 
             // No video detail yields an empty option rather than an exception.
-            return null;
+            return Option<Instant>.None;
         }
 
         public Task Reset()

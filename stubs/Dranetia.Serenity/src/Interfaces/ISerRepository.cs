@@ -29,7 +29,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = default, bool forceRefresh = default);
 
-        Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags);
+        Task<ISerDataSource> GetDataSourceAsync(string dataSourceId, string systemId, bool forceRefresh);
+
+        Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(IList<string> tags);
 
         Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default);
 

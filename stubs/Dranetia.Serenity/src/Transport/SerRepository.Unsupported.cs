@@ -25,7 +25,7 @@ namespace Dranetia.Serenity.Transport
 
         public string GetAuthToken(string systemId) => throw Unsupported();
 
-        public Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(string[] tags) => throw Unsupported();
+        public Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(IList<string> tags) => throw Unsupported();
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();
 

@@ -54,5 +54,23 @@ namespace Dranetia.Serenity.Transport
 
             return null;
         }
+
+        /// <summary>The data source of one connected system (any connected system when systemId is empty).</summary>
+        public async Task<ISerDataSource> GetDataSourceAsync(string dataSourceId, string systemId, bool forceRefresh)
+        {
+            foreach (var system in ConnectionStore.GetConnectedSystems())
+            {
+                if (string.IsNullOrEmpty(systemId) || system.ID == systemId)
+                {
+                    var dataSource = await system.GetDataSourceAsync(dataSourceId);
+                    if (dataSource != null)
+                    {
+                        return dataSource;
+                    }
+                }
+            }
+
+            return null;
+        }
     }
 }

@@ -4,6 +4,23 @@ namespace Dranetia.Serenity.Resources.Custom
     using Dranetia.Serenity.Interfaces.Custom;
     public class SerPlaybackState : ISerPlaybackState
     {
+        public SerPlaybackState()
+        {
+        }
+
+        public SerPlaybackState(Dranetia.Phoenix.Common.Constants.VcrMode vcrMode, double speed, System.DateTime timestamp, System.DateTime startRange,
+            System.DateTime endRange, double playbackScopeInMinutes, Dranetia.Phoenix.DataTypes.Streaming.PlayParameter playParameter, bool isMultiTabSyncMode)
+        {
+            VcrMode = vcrMode;
+            Speed = speed;
+            Timestamp = timestamp;
+            StartRange = startRange;
+            EndRange = endRange;
+            PlaybackScopeInMinutes = playbackScopeInMinutes;
+            PlayParameter = playParameter;
+            IsMultiTabSyncMode = isMultiTabSyncMode;
+        }
+
         public object Clone() => MemberwiseClone();
 
         public System.DateTime EndRange { get; set; }
