@@ -26,7 +26,7 @@ namespace Dranetia.Phoenix.Common.Threading
 
         public static void DispatchIfNeeded(Action action) => DispatchIfNeeded(Application.Current, action);
 
-        public static void DispatchIfNeeded(Dispatcher dispatcher, Action action)
+        public static void DispatchIfNeeded(this Dispatcher dispatcher, Action action)
         {
             if (dispatcher == null || dispatcher.CheckAccess()) action();
             else dispatcher.Invoke(action);
@@ -50,5 +50,17 @@ namespace Dranetia.Phoenix.Common.Threading
         }
 
         public static Task DispatchIfNeededAsync(Action action) => DispatchIfNeededAsync(Application.Current, action);
+
+        /// <summary>Queues the action on the target's dispatcher at the priority (to run after work of a higher one, such as layout).</summary>
+        public static Task DispatchIfNeededAsync(DispatcherObject target, Action action, DispatcherPriority priority)
+        {
+            Dispatcher dispatcher = target?.Dispatcher;
+            if (dispatcher == null)
+            {
+                action();
+                return Task.CompletedTask;
+            }
+            return dispatcher.InvokeAsync(action, priority).Task;
+        }
     }
 }

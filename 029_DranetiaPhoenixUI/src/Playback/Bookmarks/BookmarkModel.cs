@@ -104,7 +104,7 @@ namespace Dranetia.Phoenix.UI.Playback.Bookmarks
                 {
                     // Validation runs before the field is assigned, so errors are reported against
                     // the new value.
-                    ValidateProperty(value, "Name");
+                    ValidateProperty("Name", value);
                     _name = value;
                     NotifyPropertyChanged("Name");
                     // IsDirty and DisplayName are computed, so they get raised by hand whenever
@@ -131,7 +131,7 @@ namespace Dranetia.Phoenix.UI.Playback.Bookmarks
             {
                 if (!string.Equals(_description, value))
                 {
-                    ValidateProperty(value, "Description");
+                    ValidateProperty("Description", value);
                     _description = value;
                     NotifyPropertyChanged("Description");
                     RaisePropertyChanged("IsDirty");
@@ -336,7 +336,7 @@ namespace Dranetia.Phoenix.UI.Playback.Bookmarks
                         _lockObserver = null;
                     }
 
-                    ValidateProperty(value, "Lock");
+                    ValidateProperty("Lock", value);
 
                     if (_lock != null)
                     {

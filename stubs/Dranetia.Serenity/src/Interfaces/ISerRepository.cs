@@ -9,7 +9,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<bool> AddExport(ISerNewExport serNewExport);
 
-        object Bookmarks { get; }
+        ISerBookmarks Bookmarks { get; }
 
         void ClearData();
 

@@ -13,7 +13,7 @@ namespace Dranetia.Serenity.Transport
 
         public Task<List<ISerExport>> GetExportsAsync(bool trash = false) => throw Unsupported();
 
-        public object Bookmarks { get; set; }
+        public ISerBookmarks Bookmarks { get; set; }
 
         public void ClearData() => throw Unsupported();
 
