@@ -60,9 +60,6 @@ namespace Dranetia.Phoenix.Common.Extensions
 
         public bool HasValue => Start.HasValue || End.HasValue;
 
-        /// <summary>The span from start to end; null while either is open.</summary>
-        public TimeSpan? Range => End - Start;
-
         /// <summary>True unless both ends are set and the end lies before the start.</summary>
         public bool IsValid => !Start.HasValue || !End.HasValue || Start.Value <= End.Value;
 
@@ -75,5 +72,8 @@ namespace Dranetia.Phoenix.Common.Extensions
         public override bool Equals(object obj) => Equals(obj as DateTimeRangeNullable);
 
         public override int GetHashCode() => Start.GetHashCode() * 397 ^ End.GetHashCode();
+
+        /// <summary>The length of the range; null unless both ends are set.</summary>
+        public TimeSpan? Range => Start.HasValue && End.HasValue ? End.Value - Start.Value : (TimeSpan?)null;
     }
 }

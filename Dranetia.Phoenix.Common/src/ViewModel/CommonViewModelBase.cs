@@ -74,6 +74,16 @@ namespace Dranetia.Phoenix.Common.ViewModel
             }
         }
 
+        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null) => Set(ref field, value, propertyName);
+
+        protected void ValidateProperty<T>(Expression<Func<T>> propertyExpression, object value) =>
+            ValidateProperty(PropertyName.Of(propertyExpression), value);
+
+        /// <summary>Raised before a property changes, for those that act on the old value.</summary>
+        public event PropertyChangingEventHandler PropertyChanging;
+
+        protected void NotifyPropertyChanging(string propertyName) => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
+
         /// <summary>False when the view model cleans itself up, so whoever closes its view does not call Cleanup.</summary>
         public bool RequiresCleanup { get; protected set; } = true;
     }

@@ -21,7 +21,7 @@ using System.Linq;
 using System.Runtime.Caching;
 using System.Text;
 using System.Threading.Tasks;
-using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
+using DataSourceModel = Dranetia.Phoenix.Common.Model.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {
@@ -394,7 +394,7 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
             }
             else
             {
-                dataSources = (await serEvent.GetAllAssociatedDataSources())?.Where(ds => ds.DataSourceType == DataSourceType.Video)?.ToList();
+                dataSources = (await serEvent.GetAllAssociatedDataSources())?.Where(ds => ds.DataSourceType == Serenity.Interfaces.DataSourceType.Video)?.ToList();
             }
 
             return dataSources?.FirstOrDefault(ds => ds?.Index == alarmIndex);

@@ -60,7 +60,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDiagnostic> GetSerDiagnostic();
 
-        Task<object> GetSerLogs();
+        Task<ISerLogs> GetSerLogs();
 
         Task<ISerRelayOutputs> GetSerRelayOutputsAsync(bool arg0 = default);
 
@@ -97,6 +97,9 @@ namespace Dranetia.Serenity.Interfaces
         Task RebootAsync();
 
         Task RefreshAsync();
+
+        /// <summary>Hands this device's configuration over to the device with the given id.</summary>
+        Task Replace(string newDeviceId);
 
         Task<bool> SaveAsync();
 

@@ -15,5 +15,7 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>The client push events since a time (at most maxEvents), to replay those missed while logged off.</summary>
         Task<IList<ISerEvent>> GetRetroactiveClientPushWebSocketEvents(int maxEvents, DateTime searchStartTime);
+        /// <summary>Raises an event of the client on the system.</summary>
+        Task<bool> AddClientEvent2(ISerNewEvent newEvent);
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): the past events the client can ask the server for.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the events of the connected systems that the client
+// reads and adds.
 namespace Dranetia.Serenity.Interfaces
 {
     using System;
@@ -9,13 +10,24 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<IList<ISerEvent>> GetRetroactiveWebSocketEvents(int maxEvents, DateTime? searchStartTime = null);
 
+        /// <summary>Adds a client event on every connected system; true when all took it.</summary>
+        Task<bool> AddClientEvent2(ISerNewEvent newEvent);
+
+        /// <summary>Whether the user may add client events on the system (on every connected system when none is named).</summary>
+        Task<bool> HasAddClientEventPermission(string systemId = null);
+
+        /// <summary>Sends a client event to every connected system.</summary>
+        Task<bool> AddClientEvent(ISerNewEvent newEvent);
+
+        /// <summary>Sends a client event to one system.</summary>
+        Task<bool> AddClientEvent(string systemId, ISerNewEvent newEvent);
+
+        Task<bool> AddClientEvent2(string systemId, ISerNewEvent newEvent);
+
         /// <summary>Whether the user may acknowledge all events at once.</summary>
         Task<bool> CanAcknowledgeAll();
 
         Task<bool> AcknowledgeAll();
-
-        /// <summary>Posts a client event (a snooze) to the events of a system.</summary>
-        Task<bool> AddClientEvent2(string systemId, Resources.Custom.SerClientSnoozeEvent clientEvent);
 
         /// <summary>The situation (event type) of a system, for one source device when given.</summary>
         Task<ISerSituation> GetSituationByType(string systemId, string situationType, string sourceDeviceId = null);

@@ -35,15 +35,19 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default);
 
-        Task<ISerMembers> GetMembersAsync();
+        Task<List<ISerMember>> GetMembersAsync();
 
         Task<ISerMonitorWalls> GetMonitorWallsAsync();
 
         ISerSystem GetSystem(object wrappedSystem);
 
-        Task<bool> HasAddExportPermission(string systemId);
+        Task<bool> HasAddExportPermission(string systemId = null);
 
         Task<bool> HasCollabTabPermission();
+
+        Task<bool> HasAddClientEventPermission(string systemId);
+
+        ISerDevices Devices { get; }
 
         IList<ISerDataSource> LastDataSourceRequestResults { get; }
 
@@ -53,7 +57,11 @@ namespace Dranetia.Serenity.Interfaces
 
         ISerTags Tags { get; }
 
-        ISerDevices Devices { get; }
+        /// <summary>Whether the user may play recorded video on any connected system.</summary>
+        bool HasPlaybackPermission();
+
+        /// <summary>The data sources that the event names.</summary>
+        Task<IList<ISerDataSource>> GetAllAssociatedDataSources(ISerEvent serEvent);
 
         /// <summary>The exports of the system, or those moved to the trash.</summary>
         Task<List<ISerExport>> GetExportsAsync(bool trash = false);

@@ -6,11 +6,11 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerRole
     {
-        Task<object> GetPrivilegeLinksAsync();
+        Task<ISerPrivileges> GetPrivilegeLinksAsync();
 
-        Task<object> GetSerPrivilegesAsync();
+        Task<ISerPrivileges> GetSerPrivilegesAsync();
 
-        Task<object> GetSerPrivilegesWithResourceCountAsync();
+        Task<IList<ISerPrivilege>> GetSerPrivilegesWithResourceCountAsync();
 
         bool HasDeletePermission { get; }
 

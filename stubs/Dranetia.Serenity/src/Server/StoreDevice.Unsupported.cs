@@ -51,7 +51,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDiagnostic> GetSerDiagnostic() => throw Unsupported();
 
-        public Task<object> GetSerLogs() => throw Unsupported();
+        public Task<ISerLogs> GetSerLogs() => throw Unsupported();
 
         public Task<ISerRelayOutputs> GetSerRelayOutputsAsync(bool arg0 = default) => throw Unsupported();
 
@@ -82,6 +82,8 @@ namespace Dranetia.Serenity.Server
         public Task RebootAsync() => throw Unsupported();
 
         public Task RefreshAsync() => throw Unsupported();
+
+        public Task Replace(string newDeviceId) => throw Unsupported();
 
         public string Serial { get; set; }
 

@@ -30,11 +30,11 @@ namespace Dranetia.Serenity.Server
 
         public IList<ISerUser> Users { get; } = new List<ISerUser>();
 
-        public Task<object> GetPrivilegeLinksAsync() => throw StoreLicense.Unsupported();
+        public Task<ISerPrivileges> GetPrivilegeLinksAsync() => throw StoreLicense.Unsupported();
 
-        public Task<object> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
+        public Task<ISerPrivileges> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
 
-        public Task<object> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
+        public Task<IList<ISerPrivilege>> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
 
         public Task<bool> DeleteAsync() => throw StoreLicense.Unsupported();
 

@@ -8,8 +8,9 @@ namespace Dranetia.Serenity.Resources.Custom
         {
         }
 
-        public SerPlaybackState(Dranetia.Phoenix.Common.Constants.VcrMode vcrMode, double speed, System.DateTime timestamp, System.DateTime startRange,
-            System.DateTime endRange, double playbackScopeInMinutes, Dranetia.Phoenix.DataTypes.Streaming.PlayParameter playParameter, bool isMultiTabSyncMode)
+        /// <summary>A state in the given mode at the timestamp, showing the range around it.</summary>
+        public SerPlaybackState(Dranetia.Phoenix.Common.Constants.VcrMode vcrMode, double speed, System.DateTime timestamp,
+            System.DateTime startRange, System.DateTime endRange, double playbackScopeInMinutes)
         {
             VcrMode = vcrMode;
             Speed = speed;
@@ -17,6 +18,12 @@ namespace Dranetia.Serenity.Resources.Custom
             StartRange = startRange;
             EndRange = endRange;
             PlaybackScopeInMinutes = playbackScopeInMinutes;
+        }
+
+        public SerPlaybackState(Dranetia.Phoenix.Common.Constants.VcrMode vcrMode, double speed, System.DateTime timestamp, System.DateTime startRange,
+            System.DateTime endRange, double playbackScopeInMinutes, Dranetia.Phoenix.DataTypes.Streaming.PlayParameter playParameter, bool isMultiTabSyncMode)
+            : this(vcrMode, speed, timestamp, startRange, endRange, playbackScopeInMinutes)
+        {
             PlayParameter = playParameter;
             IsMultiTabSyncMode = isMultiTabSyncMode;
         }
