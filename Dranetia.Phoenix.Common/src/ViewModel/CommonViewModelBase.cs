@@ -83,5 +83,8 @@ namespace Dranetia.Phoenix.Common.ViewModel
         public event PropertyChangingEventHandler PropertyChanging;
 
         protected void NotifyPropertyChanging(string propertyName) => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
+
+        /// <summary>False when the view model cleans itself up, so whoever closes its view does not call Cleanup.</summary>
+        public bool RequiresCleanup { get; protected set; } = true;
     }
 }

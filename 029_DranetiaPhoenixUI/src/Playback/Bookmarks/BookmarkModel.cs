@@ -5,6 +5,7 @@ using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
 using Dranetia.Phoenix.Interfaces.Streaming;
 using Dranetia.Serenity.Interfaces;
 
@@ -103,7 +104,7 @@ namespace Dranetia.Phoenix.UI.Playback.Bookmarks
                 {
                     // Validation runs before the field is assigned, so errors are reported against
                     // the new value.
-                    ValidateProperty(value, "Name");
+                    ValidateProperty("Name", value);
                     _name = value;
                     NotifyPropertyChanged("Name");
                     // IsDirty and DisplayName are computed, so they get raised by hand whenever
@@ -130,7 +131,7 @@ namespace Dranetia.Phoenix.UI.Playback.Bookmarks
             {
                 if (!string.Equals(_description, value))
                 {
-                    ValidateProperty(value, "Description");
+                    ValidateProperty("Description", value);
                     _description = value;
                     NotifyPropertyChanged("Description");
                     RaisePropertyChanged("IsDirty");
@@ -335,7 +336,7 @@ namespace Dranetia.Phoenix.UI.Playback.Bookmarks
                         _lockObserver = null;
                     }
 
-                    ValidateProperty(value, "Lock");
+                    ValidateProperty("Lock", value);
 
                     if (_lock != null)
                     {

@@ -23,5 +23,15 @@ namespace Dranetia.Serenity.Interfaces
         Task<bool> AddClientEvent(string systemId, ISerNewEvent newEvent);
 
         Task<bool> AddClientEvent2(string systemId, ISerNewEvent newEvent);
+
+        /// <summary>Whether the user may acknowledge all events at once.</summary>
+        Task<bool> CanAcknowledgeAll();
+
+        Task<bool> AcknowledgeAll();
+
+        /// <summary>The situation (event type) of a system, for one source device when given.</summary>
+        Task<ISerSituation> GetSituationByType(string systemId, string situationType, string sourceDeviceId = null);
+
+        Task<List<ISerSituation>> GetSituations();
     }
 }

@@ -9,7 +9,7 @@ namespace Dranetia.Serenity.Interfaces
     {
         Task<bool> AddExport(ISerNewExport serNewExport);
 
-        object Bookmarks { get; }
+        ISerBookmarks Bookmarks { get; }
 
         void ClearData();
 
@@ -28,6 +28,8 @@ namespace Dranetia.Serenity.Interfaces
         string GetAuthToken(string systemId);
 
         Task<ISerDataSource> GetDataSourceAsync(string dataSourceId = default, bool forceRefresh = default);
+
+        Task<ISerDataSource> GetDataSourceAsync(string dataSourceId, string systemId, bool forceRefresh);
 
         Task<IList<ISerDataSource>> GetDataSourcesByTagAsync(IList<string> tags);
 
@@ -58,5 +60,8 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>The data sources that the event names.</summary>
         Task<IList<ISerDataSource>> GetAllAssociatedDataSources(ISerEvent serEvent);
+
+        /// <summary>The exports of the system, or those moved to the trash.</summary>
+        Task<List<ISerExport>> GetExportsAsync(bool trash = false);
     }
 }

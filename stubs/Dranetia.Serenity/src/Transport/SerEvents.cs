@@ -67,5 +67,27 @@ namespace Dranetia.Serenity.Transport
             _connectionStore.GetClient(systemId)?.CachedSystem?.AddClientEvent(newEvent) ?? Task.FromResult(false);
 
         public Task<bool> AddClientEvent2(string systemId, ISerNewEvent newEvent) => AddClientEvent(systemId, newEvent);
+
+        /// <summary>The stand-in server has no bulk acknowledge, so each event is acknowledged on its own.</summary>
+        public Task<bool> CanAcknowledgeAll() => Task.FromResult(false);
+
+        public Task<bool> AcknowledgeAll() => throw new NotSupportedException("AcknowledgeAll is not held by the stand-in server.");
+
+        public async Task<ISerSituation> GetSituationByType(string systemId, string situationType, string sourceDeviceId = null)
+        {
+            var system = _connectionStore.GetClient(systemId)?.CachedSystem;
+            return system == null ? null : (await system.GetSituations(null, situationType, false, sourceDeviceId)).FirstOrDefault();
+        }
+
+        public async Task<List<ISerSituation>> GetSituations()
+        {
+            var situations = new List<ISerSituation>();
+            foreach (var system in _connectionStore.GetConnectedSystems())
+            {
+                situations.AddRange(await system.GetSituations());
+            }
+
+            return situations;
+        }
     }
 }

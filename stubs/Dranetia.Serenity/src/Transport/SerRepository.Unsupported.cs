@@ -11,7 +11,9 @@ namespace Dranetia.Serenity.Transport
     {
         public Task<bool> AddExport(ISerNewExport serNewExport) => throw Unsupported();
 
-        public object Bookmarks { get; set; }
+        public Task<List<ISerExport>> GetExportsAsync(bool trash = false) => throw Unsupported();
+
+        public ISerBookmarks Bookmarks { get; set; }
 
         public void ClearData() => throw Unsupported();
 

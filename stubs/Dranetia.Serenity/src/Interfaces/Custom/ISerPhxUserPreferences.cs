@@ -7,7 +7,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
     {
         ActiveTabIsFullOptions ActiveTabIsFullOption { get; }
 
-        object AlertSortType { get; }
+        AlertSortType AlertSortType { get; }
 
         AutoPlayAudioOptions AutoPlayAudioOption { get; }
 

@@ -20,6 +20,14 @@ namespace Dranetia.Serenity.Resources.Custom
             PlaybackScopeInMinutes = playbackScopeInMinutes;
         }
 
+        public SerPlaybackState(Dranetia.Phoenix.Common.Constants.VcrMode vcrMode, double speed, System.DateTime timestamp, System.DateTime startRange,
+            System.DateTime endRange, double playbackScopeInMinutes, Dranetia.Phoenix.DataTypes.Streaming.PlayParameter playParameter, bool isMultiTabSyncMode)
+            : this(vcrMode, speed, timestamp, startRange, endRange, playbackScopeInMinutes)
+        {
+            PlayParameter = playParameter;
+            IsMultiTabSyncMode = isMultiTabSyncMode;
+        }
+
         public object Clone() => MemberwiseClone();
 
         public System.DateTime EndRange { get; set; }
