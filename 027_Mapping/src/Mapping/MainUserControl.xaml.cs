@@ -23,7 +23,7 @@
     using Serenity;
     using DragDropSortList;
     using Util;
-    using Dranetia.Phoenix.UI.Core.Components.TagSelector;
+    using Dranetia.Phoenix.Common.Components.TagSelector;
     using System.ComponentModel;
 
     public partial class MainUserControl : UserControl, INotifyPropertyChanged

@@ -153,7 +153,7 @@ namespace Dranetia.Phoenix.Common.Components
                 .RemoveValueChanged(this, IsExpandedPropertyChanged);
         }
 
-        /// <summary>Whether the scroll viewer around the content shows its vertical scroll bar, for the template to leave room for it.</summary>
+        /// <summary>Whether the scroll viewer around the content shows its vertical scroll bar (004 binds it).</summary>
         public static readonly DependencyProperty ContentComputedVerticalScrollBarVisibilityProperty = DependencyProperty.Register(
             nameof(ContentComputedVerticalScrollBarVisibility), typeof(Visibility), typeof(AnimationExpander), new PropertyMetadata(Visibility.Collapsed));
 

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 using Dranetia.Phoenix.UI.Core;
+using Dranetia.Phoenix.Common.Extensions;
 
 namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
 {

@@ -5,38 +5,48 @@ using System.Windows.Media;
 namespace Dranetia.Phoenix.Common.Components.Buttons
 {
     /// <summary>
-    /// The product's image button (its look, with the hover image, comes from the theme's style).
+    /// Button with separate images for the normal, hover, pressed and disabled states. This class
+    /// only holds the images and has no logic choosing among them by state.
     /// </summary>
     public class HoverImageButton : Button
     {
-        public static readonly DependencyProperty NormalImageProperty =
-            DependencyProperty.Register(nameof(NormalImage), typeof(ImageSource), typeof(HoverImageButton), new FrameworkPropertyMetadata(null));
+        /// <summary>
+        /// Each image is null until set.
+        /// </summary>
+        public static readonly DependencyProperty NormalImageProperty = 
+            DependencyProperty.Register("NormalImage", typeof(ImageSource), typeof(HoverImageButton), new FrameworkPropertyMetadata(null));
 
         public static readonly DependencyProperty HoverImageProperty =
-            DependencyProperty.Register(nameof(HoverImage), typeof(ImageSource), typeof(HoverImageButton), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("HoverImage", typeof(ImageSource), typeof(HoverImageButton), new FrameworkPropertyMetadata(null));
 
-        public static readonly DependencyProperty PressedImageProperty =
-            DependencyProperty.Register(nameof(PressedImage), typeof(ImageSource), typeof(HoverImageButton), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty DisabledImageProperty =
+            DependencyProperty.Register("DisabledImage", typeof(ImageSource), typeof(HoverImageButton), new FrameworkPropertyMetadata(null));
 
-        /// <summary>The image shown at rest.</summary>
+        public static readonly DependencyProperty PressedImageProperty = 
+            DependencyProperty.Register("PressedImage", typeof(ImageSource), typeof(HoverImageButton), new FrameworkPropertyMetadata(null));
+
         public ImageSource NormalImage
         {
-            get => (ImageSource)GetValue(NormalImageProperty);
-            set => SetValue(NormalImageProperty, value);
+            get { return (ImageSource)GetValue(NormalImageProperty); }
+            set { SetValue(NormalImageProperty, value); }
         }
 
-        /// <summary>The image shown while the mouse is over the button.</summary>
         public ImageSource HoverImage
         {
-            get => (ImageSource)GetValue(HoverImageProperty);
-            set => SetValue(HoverImageProperty, value);
+            get { return (ImageSource)GetValue(HoverImageProperty); }
+            set { SetValue(HoverImageProperty, value); }
         }
 
-        /// <summary>The image shown while the button is pressed.</summary>
+        public ImageSource DisabledImage
+        {
+            get { return (ImageSource)GetValue(DisabledImageProperty); }
+            set { SetValue(DisabledImageProperty, value); }
+        }
+
         public ImageSource PressedImage
         {
-            get => (ImageSource)GetValue(PressedImageProperty);
-            set => SetValue(PressedImageProperty, value);
+            get { return (ImageSource)GetValue(PressedImageProperty); }
+            set { SetValue(PressedImageProperty, value); }
         }
     }
 }

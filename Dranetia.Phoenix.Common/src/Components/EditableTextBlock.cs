@@ -4,7 +4,7 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.Extensions;
 
-namespace Dranetia.Phoenix.UI.Core.Components {
+namespace Dranetia.Phoenix.Common.Components {
     /// <summary>
     /// A control which will ether display a text block in standard display mode or a host a textbox
     /// which is when the control is in edit mode.

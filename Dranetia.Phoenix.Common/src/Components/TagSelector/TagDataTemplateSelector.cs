@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Dranetia.Phoenix.UI.Core.Components.TagSelector
+namespace Dranetia.Phoenix.Common.Components.TagSelector
 {
     public class TagDataTemplateSelector : DataTemplateSelector
     {

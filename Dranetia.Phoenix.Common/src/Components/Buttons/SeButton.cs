@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-namespace Dranetia.Phoenix.UI.Core.Components.Buttons
+namespace Dranetia.Phoenix.Common.Components.Buttons
 {
     /// <summary>
     /// A button exposing brushes for the hover, pressed, disabled and focused states, for use by

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Media;
 
-namespace Dranetia.Phoenix.UI.Core.Components
+namespace Dranetia.Phoenix.Common.Components
 {
     /// <summary>
     /// Colors for the three spinner dots, bound from ProgressSpinner through its Model property.

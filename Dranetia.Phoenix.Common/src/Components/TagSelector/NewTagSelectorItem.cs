@@ -1,6 +1,6 @@
-using Dranetia.Phoenix.UI.Core.Components;
+using Dranetia.Phoenix.Common.Components;
 
-namespace Dranetia.Phoenix.UI.Core.Components.TagSelector
+namespace Dranetia.Phoenix.Common.Components.TagSelector
 {
     /// <summary>
     /// Item built with an empty string for its base. FilterText raises a change on every set, even

@@ -5,7 +5,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 
-namespace Dranetia.Phoenix.UI.Core.Components
+namespace Dranetia.Phoenix.Common.Components
 {
     /// <summary>
     /// Interaction logic for ProgressSpinner.xaml

@@ -10,7 +10,7 @@ using System.Windows.Input;
 using Dranetia.Phoenix.Common.Extensions;
 using System.Runtime.CompilerServices;
 
-namespace Dranetia.Phoenix.UI.Core.Components.ComboBoxes
+namespace Dranetia.Phoenix.Common.Components.ComboBoxes
 {
     /// <summary>
     /// Both template parts are required: the lazy accessors below are used without null checks once

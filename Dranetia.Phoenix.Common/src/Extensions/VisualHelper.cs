@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Dranetia.Phoenix.Common.Logging;
 
-namespace Dranetia.Phoenix.UI.Core
+namespace Dranetia.Phoenix.Common.Extensions
 {
     /// <summary>
     /// This static class provides helper methods for browsing DependencyProperties inside

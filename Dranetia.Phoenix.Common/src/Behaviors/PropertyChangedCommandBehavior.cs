@@ -1,11 +1,11 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using Dranetia.Phoenix.UI.Core.Behaviors;
+using Dranetia.Phoenix.Common.Behaviors;
 using System.ComponentModel;
 using Dranetia.Phoenix.Common.Logging;
 
-namespace Dranetia.Phoenix.UI.Core.Behaviors
+namespace Dranetia.Phoenix.Common.Behaviors
 {
     /// <summary>
     /// Watches the dependency property named by DependencyPropertyName on the associated element

@@ -6,7 +6,7 @@ using System.Timers;
 using System.Windows.Controls;
 
 
-namespace Dranetia.Phoenix.UI.ViewModel {
+namespace Dranetia.Phoenix.Common.ViewModel {
     
     
     /// <summary>
@@ -107,18 +107,19 @@ namespace Dranetia.Phoenix.UI.ViewModel {
         /// <param name="field">The field to update.</param>
         /// <param name="newValue">The new value.</param>
         /// <param name="propertyName">Name of the property.</param>
-        protected void Set<T>(ref T field, T newValue, [System.Runtime.CompilerServices.CallerMemberName()] string propertyName = "")
+        protected bool Set<T>(ref T field, T newValue, [System.Runtime.CompilerServices.CallerMemberName()] string propertyName = "")
         {
             // When the value is unchanged by the default equality for T, the field is not written
             // and no event is raised. This prevents binding feedback loops.
             if (EqualityComparer<T>.Default.Equals(field, newValue))
             {
-                return;
+                return false;
             }
             field = newValue;
             // The name comes from CallerMemberName, so calling this from a property setter needs
             // no name argument.
             RaisePropertyChanged(propertyName);
+            return true;
         }
 
         /// <summary>
@@ -128,14 +129,15 @@ namespace Dranetia.Phoenix.UI.ViewModel {
         /// <param name="propertyExpression">The property expression from which to get the property name.</param>
         /// <param name="field">The field.</param>
         /// <param name="newValue">The new value.</param>
-        protected void Set<T>(System.Linq.Expressions.Expression<System.Func<T>> propertyExpression, ref T field, T newValue)
+        protected bool Set<T>(System.Linq.Expressions.Expression<System.Func<T>> propertyExpression, ref T field, T newValue)
         {
             if (EqualityComparer<T>.Default.Equals(field, newValue))
             {
-                return;
+                return false;
             }
             field = newValue;
             RaisePropertyChanged(propertyExpression);
+            return true;
         }
 
         /// <summary>
@@ -145,14 +147,15 @@ namespace Dranetia.Phoenix.UI.ViewModel {
         /// <param name="propertyName">The property name.</param>
         /// <param name="field">The field.</param>
         /// <param name="newValue">The new value.</param>
-        protected void Set<T>(string propertyName, ref T field, T newValue)
+        protected bool Set<T>(string propertyName, ref T field, T newValue)
         {
             if (EqualityComparer<T>.Default.Equals(field, newValue))
             {
-                return;
+                return false;
             }
             field = newValue;
             RaisePropertyChanged(propertyName);
+            return true;
         }
 
         /// <summary>
@@ -304,12 +307,12 @@ namespace Dranetia.Phoenix.UI.ViewModel {
         }
 
         /// <summary>
-        /// Validates the current instance of <see cref="T:Dranetia.Phoenix.UI.ViewModel.SeObservableObject" /> using a validation context and a collection to hold failed validations.
+        /// Validates the current instance of <see cref="T:Dranetia.Phoenix.Common.ViewModel.SeObservableObject" /> using a validation context and a collection to hold failed validations.
         /// </summary>
         /// <returns>
         /// true if the object validates; otherwise, false.
         /// </returns>
-        public bool ValidateObject()
+        public virtual bool ValidateObject()
         {
             SeObservableObject viewModel = this;
             // All errors are cleared before revalidating, so properties without validation
@@ -345,16 +348,25 @@ namespace Dranetia.Phoenix.UI.ViewModel {
 
             RaisePropertyChanged(propertyName);
         }
+
+        /// <summary>Validates the property again when it holds errors, so that they clear once the value is mended (029's models call it).</summary>
+        protected void RevalidateProperty(object value, [System.Runtime.CompilerServices.CallerMemberName()] string propertyName = "")
+        {
+            if (Errors.ContainsKey(propertyName))
+            {
+                ValidateProperty(propertyName, value);
+            }
+        }
     }
 }
 
-namespace Dranetia.Phoenix.UI.Core {
+namespace Dranetia.Phoenix.Common.Threading {
     
     
     /// <summary>
     /// An action delayer used to delay method invocation.
     /// </summary>
-    public class ActionDelayer : System.IDisposable {
+    public class ActionDelayer : IActionDelayer {
         
         private System.Action _action;
         
@@ -482,6 +494,18 @@ namespace Dranetia.Phoenix.UI.Core {
             {
                 if (_dispatchOnUiThread)
                 {
+                    DispatchOnUiThread(actionToInvoke);
+                }
+                else
+                {
+                    actionToInvoke.Invoke();
+                }
+            }
+        }
+
+        // A method of its own, so that the timer's handler runs where WPF can't be loaded (Mono) when no UI dispatch is asked.
+        private static void DispatchOnUiThread(System.Action actionToInvoke)
+        {
                     // When UI dispatch is requested but no WPF Application exists, the action is
                     // dropped without being run.
                     if ((System.Windows.Application.Current != null))
@@ -491,12 +515,6 @@ namespace Dranetia.Phoenix.UI.Core {
                             actionToInvoke.Invoke();
                         });
                     }
-                }
-                else
-                {
-                    actionToInvoke.Invoke();
-                }
-            }
         }
 
         /// <summary>
@@ -848,6 +866,8 @@ namespace Dranetia.Phoenix.UI.Core {
     }
 }
 
+// The VisualHelper that 029 holds (Extensions/VisualHelper.cs) is the one built.
+#if OTHER_VERSION
 namespace Dranetia.Phoenix.UI.Core {
     
     
@@ -1103,8 +1123,9 @@ namespace Dranetia.Phoenix.UI.Core {
         }
     }
 }
+#endif
 
-namespace Dranetia.Phoenix.UI.Core.Converters {
+namespace Dranetia.Phoenix.Common.Converters {
     
     
     /// <summary>
@@ -1206,7 +1227,7 @@ namespace Dranetia.Phoenix.UI.Core.Converters {
     }
 }
 
-namespace Dranetia.Phoenix.UI.Core.Converters {
+namespace Dranetia.Phoenix.Common.Converters {
     
     
     /// <summary>
@@ -1227,7 +1248,7 @@ namespace Dranetia.Phoenix.UI.Core.Converters {
     }
 }
 
-namespace Dranetia.Phoenix.UI.Core.Converters {
+namespace Dranetia.Phoenix.Common.Converters {
     
     
     /// <summary>
@@ -1272,7 +1293,7 @@ namespace Dranetia.Phoenix.UI.Core.Converters {
     }
 }
 
-namespace Dranetia.Phoenix.UI.Core.Converters {
+namespace Dranetia.Phoenix.Common.Converters {
     
     
     /// <summary>
@@ -1290,7 +1311,7 @@ namespace Dranetia.Phoenix.UI.Core.Converters {
     }
 }
 
-namespace Dranetia.Phoenix.UI.Core.Behaviors {
+namespace Dranetia.Phoenix.Common.Behaviors {
     
     
     /// <summary>
@@ -1465,7 +1486,7 @@ namespace Dranetia.Phoenix.UI.Core.Behaviors {
     }
 }
 
-namespace Dranetia.Phoenix.UI.Core.Behaviors {
+namespace Dranetia.Phoenix.Common.Behaviors {
     
     
     /// <summary>

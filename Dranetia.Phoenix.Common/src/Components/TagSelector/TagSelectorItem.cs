@@ -1,6 +1,6 @@
-using Dranetia.Phoenix.UI.ViewModel;
+using Dranetia.Phoenix.Common.ViewModel;
 
-namespace Dranetia.Phoenix.UI.Core.Components.TagSelector
+namespace Dranetia.Phoenix.Common.Components.TagSelector
 {
     /// <summary>
     /// Wraps one selected value as a chip, so chips bind to it while SelectedItems keeps the raw
