@@ -1,23 +1,29 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
+using Dranetia.Phoenix.Common.Extensions;
 
 namespace Dranetia.Phoenix.Common.Components
 {
     /// <summary>
-    /// A text box that shows a grey hint while it is empty.
+    /// Shows its hint by writing it into Text while unfocused and empty, so Text equals Hint
+    /// whenever the hint is visible.
     /// </summary>
     public class HintTextBox : TextBox
     {
         public static readonly DependencyProperty HintProperty =
-            DependencyProperty.Register(nameof(Hint), typeof(string), typeof(HintTextBox),
-                new PropertyMetadata(null, (d, e) => ((HintTextBox)d).UpdateHint()));
+            DependencyProperty.Register("Hint", typeof(string), typeof(HintTextBox), new PropertyMetadata(null, HintChanged));
 
-        private Brush _background;
+        public static readonly DependencyProperty IsHintVisibleProperty =
+            DependencyProperty.Register("IsHintVisible", typeof(bool), typeof(HintTextBox), new PropertyMetadata(true));
+
+        private FrameworkElement _textContent;
 
         public HintTextBox()
         {
-            Loaded += (s, e) => UpdateHint();
+            this.GotFocus += HintTextBox_GotFocus;
+            this.LostFocus += HintTextBox_LostFocus;
+            this.TextChanged += HintTextBox_TextChanged;
         }
 
         public string Hint
@@ -26,25 +32,65 @@ namespace Dranetia.Phoenix.Common.Components
             set { SetValue(HintProperty, value); }
         }
 
-        protected override void OnTextChanged(TextChangedEventArgs e)
+        public bool IsHintVisible
         {
-            base.OnTextChanged(e);
-            UpdateHint();
+            get { return (bool)GetValue(IsHintVisibleProperty); }
+            // Set only by UpdateText; it is a dependency property so templates can restyle the box
+            // while the hint shows.
+            private set { SetValue(IsHintVisibleProperty, value); }
         }
 
-        private void UpdateHint()
+        public override void OnApplyTemplate()
         {
-            var showHint = string.IsNullOrEmpty(Text) && !string.IsNullOrEmpty(Hint);
-            if (showHint)
+            base.OnApplyTemplate();
+
+            _textContent = (FrameworkElement)GetTemplateChild("PART_ContentHost");
+        }
+
+        private void HintTextBox_LostFocus(object sender, RoutedEventArgs e)
+        {
+            UpdateText();
+        }
+
+        private void HintTextBox_GotFocus(object sender, RoutedEventArgs e)
+        {
+            UpdateText();
+        }
+
+        private void HintTextBox_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            UpdateText();
+        }
+
+        private static void HintChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var textBox = d as HintTextBox;
+
+            textBox?.UpdateText();
+        }
+
+        private static void HintStyleChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var textBox = d as HintTextBox;
+
+            textBox?.UpdateText();
+        }
+
+        private void UpdateText()
+        {
+            // Text equal to Hint counts as empty here, because the hint itself is stored in Text.
+            IsHintVisible = !IsFocused && (Text.IsNullOrEmpty() || string.Equals(Text, Hint));
+
+            if (IsHintVisible)
             {
-                _background = _background ?? Background;
-                var hint = new TextBlock { Text = Hint, Foreground = Brushes.Gray, Margin = new Thickness(2, 0, 0, 0), FontStyle = FontStyles.Italic };
-                Background = new VisualBrush(hint) { Stretch = Stretch.None, AlignmentX = AlignmentX.Left, AlignmentY = AlignmentY.Center };
+                // This raises TextChanged and re-enters UpdateText; the second pass computes the
+                // same state, so it does not loop.
+                Text = Hint;
             }
-            else if (_background != null)
+            else if (string.Equals(Text, Hint))
             {
-                Background = _background;
-                _background = null;
+                // On focus the hint is removed so the user starts typing into an empty box.
+                Text = null;
             }
         }
     }
