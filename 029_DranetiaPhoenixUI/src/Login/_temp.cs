@@ -375,7 +375,10 @@ namespace Dranetia.Phoenix.UI.Login
 
         public Task<List<ISerDevice>> GetDevicesAsync(string deviceId, DeviceType? deviceTypeInfo, DeviceEmbedOptions embedOptions,
             Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null,
-            bool restrictAggregatedDevices = true) => GetDevicesAsync(deviceId, deviceTypeInfo);
+            bool restrictAggregatedDevices = true)
+        {
+            return Task.FromResult(new List<ISerDevice>());
+        }
 
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags)
         {

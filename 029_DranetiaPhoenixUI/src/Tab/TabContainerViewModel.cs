@@ -16,6 +16,7 @@ using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
 using Dranetia.Phoenix.UI.Util;
+using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.Util.Keyboard;
 using Dranetia.Phoenix.UI.ViewModel;
@@ -82,7 +83,7 @@ namespace Dranetia.Phoenix.UI.Tab
                 return;
             }
 
-            KeyGesture keyGestureForNewTab = message.Gesture;
+            KeyGesture keyGestureForNewTab = message.Gesture as KeyGesture;
 
             // Shortcuts act only when the selected tab has a selected navigation item; otherwise
             // the message is left unhandled.
@@ -98,7 +99,7 @@ namespace Dranetia.Phoenix.UI.Tab
                 }
 
                 // NextTab Command
-                KeyGesture keyGestureNextTab = message.Gesture;
+                KeyGesture keyGestureNextTab = message.Gesture as KeyGesture;
 
                 if (keyGestureNextTab.Modifiers == ModifierKeys.Control &&
                     keyGestureNextTab.Key == Key.Tab)

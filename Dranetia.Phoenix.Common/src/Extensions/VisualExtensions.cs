@@ -60,6 +60,18 @@ namespace Dranetia.Phoenix.Common.Extensions
             var mouse = System.Windows.Forms.Control.MousePosition;
             return new Rect(topLeft, bottomRight).Contains(new Point(mouse.X, mouse.Y));
         }
+
         public static IntPtr Hwnd(this Window window) => window == null ? IntPtr.Zero : new WindowInteropHelper(window).Handle;
+
+        /// <summary>Clears the data context of the element's descendants, so that closed views hold no view models.</summary>
+        public static void CleanupChildren(this DependencyObject element)
+        {
+            for (var i = 0; element is Visual && i < VisualTreeHelper.GetChildrenCount(element); i++)
+            {
+                var child = VisualTreeHelper.GetChild(element, i);
+                CleanupChildren(child);
+                (child as FrameworkElement)?.ClearValue(FrameworkElement.DataContextProperty);
+            }
+        }
     }
 }

@@ -130,5 +130,44 @@ namespace Dranetia.Phoenix.Common.Threading
         }
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        /// <summary>The lock every call takes; hold it to make several calls as one.</summary>
+        public object Lock => _sync;
+
+        /// <summary>The list this wraps (not thread safe itself).</summary>
+        public IList<T> WrappedList => _list;
+
+        /// <summary>Removes and returns the item at the index, or the default when there is none.</summary>
+        public T Take(int index)
+        {
+            lock (_sync)
+            {
+                if (index < 0 || index >= _list.Count)
+                {
+                    return default(T);
+                }
+
+                var item = _list[index];
+                _list.RemoveAt(index);
+                return item;
+            }
+        }
+
+        /// <summary>Runs the action on each item of a copy of the list.</summary>
+        public void ForEach(System.Action<T> action)
+        {
+            foreach (var item in this)
+            {
+                action(item);
+            }
+        }
+
+        public int CountWhere(System.Func<T, bool> predicate)
+        {
+            lock (_sync)
+            {
+                return _list.Count(predicate);
+            }
+        }
     }
 }

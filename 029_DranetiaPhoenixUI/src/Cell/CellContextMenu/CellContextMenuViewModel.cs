@@ -1,4 +1,5 @@
 using System;
+using Dranetia.Phoenix.UI.Prime.SourceList.FolderView;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -822,7 +823,7 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
                                     new StrongActionRelayCommand(async () => { await PresetDelete(preset); }), null),
                                 new DialogButtonCancel(PhoenixStrings.CancelButton,
                                     null, null),
-                            }), null);
+                            }));
             }
             catch (Exception exception)
             {
@@ -869,7 +870,7 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
                                     new StrongActionRelayCommand(async () => { await RepositionPreset(preset); }), null),
                                 new DialogButtonCancel(PhoenixStrings.CancelButton,
                                     null, null),
-                            }), null);
+                            }));
             }
             catch (Exception exception)
             {

@@ -4,6 +4,22 @@ namespace Dranetia.Serenity.Resources.Custom
     using Dranetia.Serenity.Interfaces.Custom;
     public class SerPlaybackState : ISerPlaybackState
     {
+        public SerPlaybackState()
+        {
+        }
+
+        /// <summary>A state in the given mode at the timestamp, showing the range around it.</summary>
+        public SerPlaybackState(Dranetia.Phoenix.Common.Constants.VcrMode vcrMode, double speed, System.DateTime timestamp,
+            System.DateTime startRange, System.DateTime endRange, double playbackScopeInMinutes)
+        {
+            VcrMode = vcrMode;
+            Speed = speed;
+            Timestamp = timestamp;
+            StartRange = startRange;
+            EndRange = endRange;
+            PlaybackScopeInMinutes = playbackScopeInMinutes;
+        }
+
         public object Clone() => MemberwiseClone();
 
         public System.DateTime EndRange { get; set; }
