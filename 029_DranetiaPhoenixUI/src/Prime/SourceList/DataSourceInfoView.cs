@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Dranetia.Phoenix.UI.Core.Components.Panels;
 
 namespace Dranetia.Phoenix.UI.Prime.SourceList
 {

@@ -45,8 +45,6 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> HasAddClientEventPermission(string systemId);
 
-        ISerDevices Devices { get; }
-
         IList<ISerDataSource> LastDataSourceRequestResults { get; }
 
         ISerMonitors Monitors { get; }
