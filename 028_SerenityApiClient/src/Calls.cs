@@ -113,7 +113,7 @@ namespace SerenityApiClient
                 default:
                     var config = await serSystem.GetConfigVxClusterAsync();
 
-                    return config.Status != Dranetia.Serenity.Enums.ClusterStatus.Normal;
+                    return config.Status != Dranetia.Serenity.Interfaces.VxConfigStatus.Normal;
             }
         }
 

@@ -98,10 +98,10 @@ namespace Dranetia.Phoenix.DrareDor.Converters
                 return Binding.DoNothing;
             }
 
-            // NONE has no icon set, so it must be screened out before the ICON_KEYS lookup.
+            // UNKNOWN has no icon set, so it must be screened out before the ICON_KEYS lookup.
             DeviceIoType type = (DeviceIoType)values[DEVICE_IO_TYPE_VALUE_INDEX];
             
-            if (type == DeviceIoType.NONE)
+            if (type == DeviceIoType.UNKNOWN)
             {
                 return Binding.DoNothing;
             }

@@ -23,7 +23,7 @@ namespace Dranetia.Phoenix.DrareDor.Converters
 			string amount = string.Empty;
 			if (supEvent != null && supEvent.EventType != null)
 			{
-				switch (supEvent.EventType.Value)
+				switch (supEvent.EventType)
 				{
 					case SupEventType.ENROLL:
 

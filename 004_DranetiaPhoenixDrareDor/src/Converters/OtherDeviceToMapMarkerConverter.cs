@@ -4,6 +4,7 @@ using System.Windows.Data;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Maps.Models;
+using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.DrareDor.Models;
 
 namespace Dranetia.Phoenix.DrareDor.Converters

@@ -5,6 +5,7 @@ using Dranetia.Phoenix.Common.Converters;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Models;
+using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.DrareDor.Converters
 {

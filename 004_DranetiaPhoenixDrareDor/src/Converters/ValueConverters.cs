@@ -27,7 +27,7 @@ namespace Dranetia.Phoenix.DrareDor.Converters
             {
                 // The ?? only covers a ToString override that returns null. It does not cover a
                 // null value.
-                switch (EnumExtensions.GetEnumFromStringValue<Tabs.User.PermissionSchemaEnum>(value.ToString() ?? string.Empty))
+                switch (StringExtensions.GetEnumFromStringValue<Tabs.User.PermissionSchemaEnum>(value.ToString() ?? string.Empty))
                 {
                     case Tabs.User.PermissionSchemaEnum.INTERNAL:
                         return PhoenixStrings.Internal;

@@ -186,13 +186,13 @@ namespace Dranetia.Phoenix.DrareDor.Models
                 PendingCount = UpdatePendingLicenses(pendingLicenses);
             }
 
-            var nonPendingLicenses = licensingFeatureList.Where(feature => !feature.Pending && !IsSupLicenseFeature(feature.Name));
+            var nonPendingLicenses = licensingFeatureList.Where(feature => !feature.Pending && !IsSupLicenseFeature(feature.Name.ToString()));
             if ((nonPendingLicenses != null) && nonPendingLicenses.Any())
             {
                 ActiveCount = UpdateNonPendingLicenses(nonPendingLicenses);
             }
 
-            var supLicenses = licensingFeatureList.Where(feature => IsSupLicenseFeature(feature.Name));
+            var supLicenses = licensingFeatureList.Where(feature => IsSupLicenseFeature(feature.Name.ToString()));
             if ((supLicenses != null) && supLicenses.Any())
             {
                 UpdateSupLicenses(supLicenses);
@@ -288,7 +288,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
 
             _licenseMasterFeatureGroupingDetails.Add(new FeatureModel
             {
-                Name = PhoenixStrings.SoftwareUpgradeLicenseLabel,
+                Name = entryLicenseFeature.Name,
                 Pending = false,
                 Count = supGroupItems.Sum(feature => feature.Count),
                 Used = supGroupItems.Sum(feature => feature.Used ?? 0),
@@ -306,9 +306,8 @@ namespace Dranetia.Phoenix.DrareDor.Models
 
         public bool IsSupLicense(FeatureModel featureModel)
         {
-            // An upgrade-protection row is recognised by its localised label name, not by
-            // SUP_FEATURES.
-            return string.Equals(featureModel?.Name, PhoenixStrings.SoftwareUpgradeLicenseLabel);
+            // An upgrade-protection row is recognised by its IsSupFeature mark, not by SUP_FEATURES.
+            return featureModel?.IsSupFeature == true;
         }
 
         public bool IsLicenseNearOrAtExpiration(FeatureModel featureModel)

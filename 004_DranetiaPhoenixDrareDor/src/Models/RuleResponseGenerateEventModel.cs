@@ -1,5 +1,6 @@
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Model;
+using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Models.Interface;
 using Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses;
@@ -112,7 +113,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
 
         public static string GetNewSituationType(SituationType category)
         {
-            return GetNewSituationType(category.ToEnumMemberValue());
+            return GetNewSituationType(category.GetEnumMemberValue());
         }
 
         private static string GetNewSituationType(string category)

@@ -1,6 +1,7 @@
 using System;
 using GalaSoft.MvvmLight.Ioc;
 using Dranetia.Phoenix.Common.Infrastructure;
+using Dranetia.Phoenix.Common.Components.MonitorWallDesignerControl;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Networking;
 using Dranetia.Phoenix.Common.Services;

@@ -115,7 +115,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                         p.Name.Equals(localReportSchema.Title) && p.ReportType == localReportSchema.ReportType.ToSerReportType())
                     )
                     {
-                        await _serenityService.AddReportTemplate(localTemplate, reportTemplateCollection: vxReportTemplateCollection);
+                        await _serenityService.AddReportTemplate(localTemplate, serReportTemplates: vxReportTemplateCollection);
                     }
 
                     // The record is written even when the template was skipped as already present.

@@ -322,7 +322,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                     var tags = await GetSerRepository(cts).Tags.GetAll();
                     await GetSerSystem(cts).GetAllDataSourcesAsync(dataSourceId,
-                        embedDataStorageDetails, embedProperties: tagFilter?.Select(tag => tag.Name).ToList(),
+                        embedDataStorageDetails, tags: tagFilter?.Select(tag => tag.Name).ToList(),
                         pageCallback: (Dranetia.Serenity.Utils.PageData<Dranetia.Serenity.Interfaces.ISerDataSource> pageData) =>
                     {
                         foreach (var dataSourceInfo in pageData.Data)
@@ -437,7 +437,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     }
 
                     await GetSerSystem(cts).GetAllDataSourcesAsync(dataSourceId,
-                        embedDataStorageDetails, embedProperties: null,
+                        embedDataStorageDetails, tags: null,
                         pageCallback: (Dranetia.Serenity.Utils.PageData<Dranetia.Serenity.Interfaces.ISerDataSource> pageData) =>
                         {
                             foreach (var dataSourceInfo in pageData.Data)

@@ -60,11 +60,11 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     new DialogButtonDefault(PhoenixStrings.NextLabel)
                     })) ?? false)
                 {
-                    // Offers the edit-site window so the user can sign in again. Only a Deactivate
+                    // Offers the edit-site window so the user can sign in again. Only a Cancel
                     // result moves the selection back to the first site whose view context is
                     // LOCAL_NETWORK; any other result keeps the current site selected.
                     if (_windowMgr.Value.ShowEditVxSiteWindow(_siteManager.SelectedSite, true) ==
-                        EditVxSiteResult.Deactivate)
+                        UpdateSiteResponseType.CANCEL)
                         _siteManager.SelectedSite =
                             _siteManager.MasterList.FirstOrDefault(
                                 site =>
@@ -458,9 +458,9 @@ namespace Dranetia.Phoenix.DrareDor.Services
                         var triggerModel = recordingResponseAsCustom.StopRecordingTriggerModel;
                         if (triggerModel != null)
                         {
-                            if (triggerModel.SourceType == TriggerType.Situational)
+                            if (triggerModel.SourceType == Tabs.Rules.Triggers.EventSourceType.AnySource)
                             {
-                                // For a situational trigger, existing resource refs are cleared
+                                // For a trigger on any source of the event, existing resource refs are cleared
                                 // first, so GetTriggerDetails has no stale refs to rename. A null
                                 // list is allowed here but would throw in the foreach inside
                                 // GetTriggerDetails, where it is caught and logged.
@@ -473,7 +473,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 }
                 else if (response is RuleResponseGenerateEventModel generateEventResponse)
                 {
-                    generateEventResponse.SituationModel = await GetSituationAsync(generateEventResponse.SituationType, includeResourceFriendlyNames: true);
+                    generateEventResponse.SituationModel = await GetSituationAsync(generateEventResponse.SituationType);
                 }
             }
         }

@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Dranetia.Phoenix.Common.Logging;
+using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.Reports;

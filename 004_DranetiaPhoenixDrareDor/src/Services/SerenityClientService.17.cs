@@ -14,6 +14,7 @@ using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.Settings;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Serenity;
 using Dranetia.Serenity.Enums;

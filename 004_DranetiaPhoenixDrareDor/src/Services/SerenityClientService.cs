@@ -340,7 +340,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             try
             {
                 string clientInfo = GetClientInfo();
-                await this._securityManager.Repository.ConnectionStore.AddConnection(siteDetails, clientInfo, false);
+                await this._securityManager.Repository.ConnectionStore.AddConnection(siteDetails, clientInfo);
                 // The client is read back from the connection store by SystemId.
                 // IsVersionSupported and the discovery checks use this field, so they return false
                 // until this line has run.

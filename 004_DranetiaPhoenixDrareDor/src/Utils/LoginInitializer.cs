@@ -148,9 +148,9 @@ namespace Dranetia.Phoenix.DrareDor.Utils
 
             try
             {
-                // Non-site models and sites in Modify mode authenticate with a null site and get
-                // no progress window and no site or permission updates.
-                if (siteDetails == null || siteDetails.ViewContextType == SiteViewStates.Modify)
+                // Non-site models authenticate with a null site and get no progress window and no
+                // site or permission updates.
+                if (siteDetails == null)
                 {
                     response = await _serClient.Authenticate(null);
                 }

@@ -5,6 +5,7 @@ using GalaSoft.MvvmLight.Messaging;
 
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Resources;
+using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.Shared.Util;
@@ -56,8 +57,8 @@ namespace Dranetia.Phoenix.DrareDor.Utils
                 {
                     // Only a Cancel result from the edit window reverts to the local-network site;
                     // any other result keeps the expired site selected.
-                    if (_windowMgr.Value.ShowEditVxSiteWindow(_siteManager.SelectedSite, showRegandAuthfields: true, goToLogin: true)
-                        == ConfirmationDialogResult.Cancel)
+                    if (_windowMgr.Value.ShowEditVxSiteWindow(_siteManager.SelectedSite, true)
+                        == UpdateSiteResponseType.CANCEL)
                     {
                         //revert it to lnl
                         _siteManager.SelectedSite = _siteManager.MasterList.FirstOrDefault(site => site.ViewContextType.Equals(ViewContexts.LOCAL_NETWORK));

@@ -822,7 +822,7 @@ namespace Dranetia.Phoenix.UI.Login
             return Task.FromResult<TimeSpan?>(null);
         }
 
-        public Task<object> GetAvailableReportTemplatesAsync()
+        public Task<IList<ISerReportTemplate>> GetAvailableReportTemplatesAsync()
         {
             throw new NotImplementedException();
         }

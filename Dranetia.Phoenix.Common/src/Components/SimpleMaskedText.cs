@@ -16,14 +16,15 @@ namespace Dranetia.Phoenix.Common.Components
 
         public void Clear() => MaskedText = string.Empty;
 
-        public void SetFocus()
-        {
-        }
+        public void SetFocus() => ControlToSetFocus?.SetFocus();
 
         public bool IsPasswordChanged => false;
 
         public void UpdateIsWarningMode(bool isWarningMode)
         {
         }
+
+        /// <summary>The password box that takes the focus in this secret's place.</summary>
+        public IHaveMaskedText ControlToSetFocus { get; set; }
     }
 }

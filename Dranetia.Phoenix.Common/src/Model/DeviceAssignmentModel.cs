@@ -21,5 +21,9 @@ namespace Dranetia.Phoenix.Common.Model
             get => _dataSourceIds;
             set => Set(ref _dataSourceIds, value);
         }
+
+        public virtual string Id { get; set; }
+
+        public virtual string VolumeGroupId { get; set; }
     }
 }

@@ -78,6 +78,20 @@ namespace Dranetia.Phoenix.Common.Model
         Bwma = 1L << 57,
         Elite = 1L << 58,
         Web_Endpoint = 1L << 59,
-        NotSpecified = 0
+        NotSpecified = 0,
+        // Kinds that only name an icon: distinct values in the top four bits, outside every filter group.
+        VideoDecoder = 1L << 60,
+        PtzControl = 2L << 60,
+        EgressPort = 3L << 60,
+        Other = 4L << 60,
+        VideoDecoderChannelGroup = 5L << 60,
+        VideoEncoder = 6L << 60,
+        IoDevice = 7L << 60,
+        VideoSwitcher = 8L << 60,
+        CctvKeyboard = 9L << 60,
+        Cctv = 10L << 60,
+        RemsNt = 11L << 60,
+        AccessControl = 12L << 60,
+        GENERIC = 13L << 60
     }
 }

@@ -55,5 +55,8 @@ namespace Dranetia.Phoenix.Common.Model
 
         /// <summary>True for a support (SUP) licence rather than a feature licence.</summary>
         public virtual bool IsSupFeature { get => _isSupFeature; set => Set(ref _isSupFeature, value); }
+
+        /// <summary>How many more the licence allows (Count less Used); null when the server counts no use.</summary>
+        public virtual int? Available { get; set; }
     }
 }

@@ -17,7 +17,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<ISerDevice> GetDevice();
 
-        object GetResourceRels();
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Dranetia.Serenity.Resources.SerResourceRel>> GetResourceRels();
 
         string ID { get; }
 

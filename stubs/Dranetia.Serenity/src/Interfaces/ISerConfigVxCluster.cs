@@ -8,7 +8,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerConfigVxCluster
     {
-        Task<object> AddNewNodes(IList<string> nodes, IList<string> vxdb);
+        Task<dynamic> AddNewNodes(IList<string> nodes, IList<string> vxdb);
 
         ClusterAvailabilityMode? AvailabilityMode { get; set; }
 
@@ -36,9 +36,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<SerenityResponse> SaveConfigAsync();
 
-        Task<object> SetNewConfig(ClusterAvailabilityMode availabilityMode, IList<string> hosts, IList<string> vxDbNodes, string mgTranscast, string vxCoreVIP, string vxMediaGatewayVIP);
+        Task<dynamic> SetNewConfig(ClusterAvailabilityMode availabilityMode, IList<string> hosts, IList<string> vxDbNodes, string mgTranscast, string vxCoreVIP, string vxMediaGatewayVIP);
 
-        ClusterStatus Status { get; }
+        VxConfigStatus Status { get; }
 
         Task<bool> ValidateNetworkStoragePath(string path, string username, string password);
 

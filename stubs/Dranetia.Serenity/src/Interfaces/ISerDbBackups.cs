@@ -14,5 +14,13 @@ namespace Dranetia.Serenity.Interfaces
         System.Collections.Generic.List<ISerDbBackup> Backups { get; }
 
         Task<bool> TriggerDbBackup();
+
+        int BackupInterval { get; set; }
+
+        int Keep { get; set; }
+
+        string Path { get; set; }
+
+        string UserName { get; set; }
     }
 }

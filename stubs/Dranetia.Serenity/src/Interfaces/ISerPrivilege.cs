@@ -12,7 +12,7 @@ namespace Dranetia.Serenity.Interfaces
 
         IList<ISerResource> ExcludedResources { get; }
 
-        bool ExcludeRestricted { get; }
+        bool ExcludeRestricted { get; set; }
 
         Task GetResources(Func<PageData<ISerResource>, bool> pageCallback);
 
@@ -22,16 +22,18 @@ namespace Dranetia.Serenity.Interfaces
 
         PermissionId PermissionId { get; }
 
-        int Priority { get; }
+        int Priority { get; set; }
 
         IList<ISerResource> Resources { get; }
 
-        bool Restricted { get; }
+        bool Restricted { get; set; }
 
         int TotalExcludedResourcesCount { get; }
 
         int TotalResourcesCount { get; }
 
         Task<bool> UnLinkResource(List<string> unlinkedSources, string restrictions);
+
+        Task<SerenityResponse> SaveAsync();
     }
 }

@@ -21,7 +21,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts);
 
-        Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1);
+        Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool arg0, bool arg1);
 
         Task<IList<ISerTag>> GetAllFolderTags();
 

@@ -13,7 +13,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> DeleteAsync();
 
-        object GetLinkedDataSources();
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<ISerDataSource>> GetLinkedDataSources();
 
         string Id { get; }
 

@@ -24,9 +24,9 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> SetAudioAsync(string audioFilePath);
 
-        Task<bool> LinkResource(List<string> resourceIds);
+        Task<bool> LinkResource(IList<string> resourceIds);
 
-        Task<bool> UnLinkResource(List<string> resourceIds);
+        Task<bool> UnLinkResource(IList<string> resourceIds);
 
         Task GetResources(System.Func<Dranetia.Serenity.Utils.PageData<ISerDataSource>, bool> pageCallback);
 

@@ -104,7 +104,6 @@ namespace Dranetia.Serenity.Interfaces
         Task<IList<ISerDrawing>> GetAllDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null);
         Task<ISerNotifications> GetAllNotifications(bool includeContent = true);
         Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback, string situationType, bool embedNotification, string sourceDeviceId = null);
-        Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(PageCallback<ISerUser> pageCallback);
         Task<IList<ISerTag>> GetAllFolderTags();
         Task<IList<ISerTag>> GetAllNonFolderTags();
         Task<ISerTimeTables> GetTimeTablesLinksAsync();
@@ -135,7 +134,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool CanEdit { get; }
 
-        Task<object> GetAvailableReportTemplatesAsync();
+        Task<IList<ISerReportTemplate>> GetAvailableReportTemplatesAsync();
 
         Task<ISerConfig> GetConfigAsync();
 

@@ -22,9 +22,9 @@ namespace Dranetia.Serenity.Server
 
         public Task<bool> SetAudioAsync(string audioFilePath) => throw Unsupported();
 
-        public Task<bool> LinkResource(System.Collections.Generic.List<string> resourceIds) => throw Unsupported();
+        public Task<bool> LinkResource(System.Collections.Generic.IList<string> resourceIds) => throw Unsupported();
 
-        public Task<bool> UnLinkResource(System.Collections.Generic.List<string> resourceIds) => throw Unsupported();
+        public Task<bool> UnLinkResource(System.Collections.Generic.IList<string> resourceIds) => throw Unsupported();
 
         public Task GetResources(Func<Dranetia.Serenity.Utils.PageData<ISerDataSource>, bool> pageCallback) => throw Unsupported();
 

@@ -128,8 +128,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerNotifications> GetAllNotifications(bool includeContent = true) => throw Unsupported();
 
-        public Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(PageCallback<ISerUser> pageCallback) => throw Unsupported();
-
         public Task<ISerTimeTables> GetTimeTablesLinksAsync() => throw Unsupported();
 
         public Task<ISerTimeTables> GetTimeTablesAsync() => throw Unsupported();
@@ -175,7 +173,7 @@ namespace Dranetia.Serenity.Server
 
         public bool CanEdit { get; set; }
 
-        public Task<object> GetAvailableReportTemplatesAsync() => throw Unsupported();
+        public Task<IList<ISerReportTemplate>> GetAvailableReportTemplatesAsync() => throw Unsupported();
 
         public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
 

@@ -19,7 +19,7 @@ namespace Dranetia.Serenity.Transport
 
         public Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts) => throw Unsupported();
 
-        public Task<object> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
+        public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
 
         public string GetAuthToken(string systemId) => throw Unsupported();
 
