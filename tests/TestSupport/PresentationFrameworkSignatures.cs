@@ -1,0 +1,29 @@
+// Test-only: Mono has no PresentationFramework. The plug-in assistant contract (021 hands requests to it) names WPF's
+// Dock in SetDockParameters. When Mono asks for that assembly, an in-memory one with the bare Dock enum (its four
+// sides, as WPF numbers them) lets the contract load; nothing else of WPF is used.
+namespace TestSupport
+{
+    using System;
+    using System.Reflection;
+    using System.Reflection.Emit;
+
+    public static class PresentationFrameworkSignatures
+    {
+        private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
+        {
+            var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
+            var dock = assembly.DefineDynamicModule("PresentationFramework").DefineEnum("System.Windows.Controls.Dock", TypeAttributes.Public, typeof(int));
+            dock.DefineLiteral("Left", 0);
+            dock.DefineLiteral("Top", 1);
+            dock.DefineLiteral("Right", 2);
+            dock.DefineLiteral("Bottom", 3);
+            dock.CreateType();
+            return assembly;
+        });
+
+        public static void Resolve()
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => args.Name.StartsWith("PresentationFramework,") ? Assembly.Value : null;
+        }
+    }
+}
