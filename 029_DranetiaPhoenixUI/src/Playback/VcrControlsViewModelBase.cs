@@ -27,7 +27,8 @@ namespace Dranetia.Phoenix.UI.Playback
 
         public JumpToPopupViewModel JumpToPopupViewModel { get; }
 
-        public IPlaybackManager PlaybackManager { get; protected set; }
+        /// <summary>The manager the controls drive; the synchronized bar sets it once its group's manager exists.</summary>
+        public IPlaybackManager PlaybackManager { get; set; }
 
         public BindingCollaborationWatcher CollaborationWatcher { get; protected set; }
 
@@ -45,5 +46,12 @@ namespace Dranetia.Phoenix.UI.Playback
         }
 
         public void CloseJumpToPopup() => JumpToTimePopupIsOpen = false;
+
+        public void ShowJumpToTimePopup() => JumpToTimePopupIsOpen = true;
+
+        private GalaSoft.MvvmLight.Command.RelayCommand _closeJumpToTimeCommand;
+
+        public GalaSoft.MvvmLight.Command.RelayCommand CloseJumpToTimeCommand =>
+            _closeJumpToTimeCommand ?? (_closeJumpToTimeCommand = new GalaSoft.MvvmLight.Command.RelayCommand(CloseJumpToPopup));
     }
 }

@@ -9,5 +9,6 @@ namespace Dranetia.Phoenix.UI.Tab.SyncPlayback
     /// </summary>
     public class InvestigationPlaybackBarViewModel : SyncPlaybackBarViewModelBase
     {
+        protected override Dranetia.Phoenix.UI.Playback.Managers.PlaybackManagerType PlaybackManagerType => Dranetia.Phoenix.UI.Playback.Managers.PlaybackManagerType.INVESTIGATION;
     }
 }

@@ -9,5 +9,6 @@ namespace Dranetia.Phoenix.UI.Tab.SyncPlayback
     /// </summary>
     public class SyncPlaybackBarViewModel : SyncPlaybackBarViewModelBase
     {
+        protected override Dranetia.Phoenix.UI.Playback.Managers.PlaybackManagerType PlaybackManagerType => Dranetia.Phoenix.UI.Playback.Managers.PlaybackManagerType.SYNC_PLAYBACK;
     }
 }
