@@ -15,6 +15,12 @@ namespace Dranetia.Phoenix.Common.Dialogs
         private ICloseable _window;
         private bool _doNotShowThisWarning;
 
+        /// <summary>For dialogs that set their title, text and buttons themselves.</summary>
+        protected ConfirmationDialogViewModel()
+            : this(null, null, new DialogButtonModel[0])
+        {
+        }
+
         public ConfirmationDialogViewModel(string title, string message, params DialogButtonModel[] buttons)
             : this(title, message, (double?)null, null, buttons)
         {

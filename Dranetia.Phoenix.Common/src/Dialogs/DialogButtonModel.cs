@@ -36,5 +36,8 @@ namespace Dranetia.Phoenix.Common.Dialogs
 
         /// <summary>The parameter the command runs with (the same as <see cref="CommandParameter"/>).</summary>
         public object CommandArg { get => CommandParameter; set => CommandParameter = value; }
+
+        /// <summary>Whether the dialog closes when the button runs (ShouldCloseWindowOnExecution).</summary>
+        public bool AutoClosesDialog { get => ShouldCloseWindowOnExecution; set => ShouldCloseWindowOnExecution = value; }
     }
 }
