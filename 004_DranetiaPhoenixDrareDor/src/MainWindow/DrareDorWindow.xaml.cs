@@ -21,7 +21,7 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
         /// <summary>
         /// Resolved once per type, so every main window instance shares the same window manager.
         /// </summary>
-        private static readonly IGlobalWindowManager GlobalWindowManager = ViewModel.ViewModelLocator.Resolve<IGlobalWindowManager>();
+        private static readonly IGlobalWindowManager GlobalWindowManager = Dranetia.Phoenix.DrareDor.ViewModel.ViewModelLocator.Resolve<IGlobalWindowManager>();
         private const string WINDOWPOSITION_APPSETTINGKEY = "DrareDorWindowPosition";
         public DrareDorWindow()
         {
