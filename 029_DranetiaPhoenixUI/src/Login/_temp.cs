@@ -380,13 +380,6 @@ namespace Dranetia.Phoenix.UI.Login
             return Task.FromResult(new List<ISerDevice>());
         }
 
-        public Task<List<ISerDevice>> GetDevicesAsync(string deviceId, DeviceType? deviceTypeInfo, DeviceEmbedOptions embedOptions,
-            Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null,
-            bool restrictAggregatedDevices = true)
-        {
-            return Task.FromResult(new List<ISerDevice>());
-        }
-
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags)
         {
             return Task.FromResult(new List<ISerDevice>());
