@@ -124,6 +124,8 @@ namespace Dranetia.Serenity.Server
                 tag.ResourceIds.Add(id);
             }
 
+            tag.LinksSaved();
+
             lock (_lock)
             {
                 _tags.Add(tag);

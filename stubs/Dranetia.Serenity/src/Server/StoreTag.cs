@@ -3,6 +3,7 @@ namespace Dranetia.Serenity.Server
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Resources;
 
@@ -38,7 +39,39 @@ namespace Dranetia.Serenity.Server
 
         internal bool VisibleTo(string userName) => Owner == null || string.Equals(Owner, userName, StringComparison.OrdinalIgnoreCase);
 
-        internal override bool SaveToStore() => Store.Save(this, Store.TagList, null, ID, null) && Store.Publish("system/tag_modified", ID, null) != null;
+        /// <summary>The links as last saved, to tell the linked and unlinked resources on the next save.</summary>
+        private HashSet<string> _savedResourceIds = new HashSet<string>();
+
+        internal override bool SaveToStore()
+        {
+            if (!Store.Save(this, Store.TagList, null, ID, null))
+            {
+                return false;
+            }
+
+            Store.Publish("system/tag_modified", ID, null);
+            PublishLinks(ResourceIds.Except(_savedResourceIds), "system/tag_linked");
+            PublishLinks(_savedResourceIds.Except(ResourceIds), "system/tag_unlinked");
+            _savedResourceIds = new HashSet<string>(ResourceIds);
+            return true;
+        }
+
+        /// <summary>Takes the current links as saved (a tag made with its links).</summary>
+        internal void LinksSaved() => _savedResourceIds = new HashSet<string>(ResourceIds);
+
+        /// <summary>One event a resource, naming the tag and the resource, as clients read them.</summary>
+        private void PublishLinks(IEnumerable<string> resourceIds, string situationType)
+        {
+            foreach (var resourceId in resourceIds.ToList())
+            {
+                Store.Publish(situationType, resourceId, null, Owner, new Dictionary<string, object>
+                {
+                    ["tag_id"] = ID,
+                    ["tag_name"] = Name,
+                    ["resource_id"] = resourceId,
+                });
+            }
+        }
 
         internal override bool DeleteFromStore()
         {
