@@ -229,6 +229,8 @@ namespace Dranetia.Phoenix.UI.Cell
 
         public ISerAnalyticConfigs EmbeddedAnalyticConfigs => null;
 
+        public Task<ISerAnalyticConfigs> GetAnalyticConfigsAsync() => Task.FromResult<ISerAnalyticConfigs>(null);
+
         public int? PruningThreshold { get; set; }
 
         public Task EnsurePtzCapabilitiesAreAccurate()

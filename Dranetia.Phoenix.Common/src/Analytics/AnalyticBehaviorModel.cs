@@ -66,5 +66,8 @@ namespace Dranetia.Phoenix.Common.Analytics
         /// <summary>The lowest and highest sensitivity a rule may have.</summary>
         public const int MIN_SENSITIVITY = 1;
         public const int MAX_SENSITIVITY = 10;
+
+        /// <summary>The data source whose analytic config holds the rule; null when it is not known.</summary>
+        public Dranetia.Phoenix.Common.Model.DataSourceModel AssociatedDataSource { get; set; }
     }
 }

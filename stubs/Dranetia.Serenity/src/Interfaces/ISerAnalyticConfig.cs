@@ -15,5 +15,7 @@ namespace Dranetia.Serenity.Interfaces
         string PtzPresetName { get; }
         SerResolution Size { get; set; }
         Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
+
+        Task<bool> DeleteAsync();
     }
 }

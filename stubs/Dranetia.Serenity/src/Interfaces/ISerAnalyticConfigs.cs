@@ -11,5 +11,10 @@ namespace Dranetia.Serenity.Interfaces
         IList<ISerAnalyticConfig> AnalyticConfigs { get; }
 
         IList<AnalyticBehaviorType> AvailableAnalyticBehaviorTypes { get; }
+
+        bool HasAddAnalyticConfigPermission { get; }
+
+        /// <summary>The created config, a SerenityResponse carrying the error, or null.</summary>
+        System.Threading.Tasks.Task<object> CreateNewAnalyticConfig(ISerNewAnalyticConfig newConfig);
     }
 }

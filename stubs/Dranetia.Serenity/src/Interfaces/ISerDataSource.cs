@@ -95,5 +95,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<SerResourceRels> GetVideoRels();
 
         int? PruningThreshold { get; set; }
+
+        Task<ISerAnalyticConfigs> GetAnalyticConfigsAsync();
     }
 }

@@ -18,5 +18,8 @@ namespace Dranetia.Serenity.Interfaces
         int NumInitialized { get; }
 
         Task Trigger(bool isUpnpSelected = default, bool isOnvifSelected = default);
+
+        /// <summary>Discovery of the given hosts only.</summary>
+        Task Trigger(System.Collections.Generic.List<Dranetia.Serenity.Resources.SerDeviceSearch> hosts);
     }
 }

@@ -21,5 +21,8 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>Reads the monitors again, one page per system.</summary>
         ObservableResult<ISerMonitor> Refresh();
+
+        /// <summary>Forgets the monitors read so far.</summary>
+        void ClearData();
     }
 }

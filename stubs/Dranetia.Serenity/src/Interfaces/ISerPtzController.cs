@@ -49,5 +49,10 @@ namespace Dranetia.Serenity.Interfaces
         int? z { get; }
 
         Task ZoomAbsolute(int z);
+
+        /// <summary>The camera's absolute pan and tilt; null when it reports none (not a PTZ camera).</summary>
+        int? x { get; }
+
+        int? y { get; }
     }
 }

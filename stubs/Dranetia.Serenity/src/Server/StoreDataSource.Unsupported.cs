@@ -114,6 +114,8 @@ namespace Dranetia.Serenity.Server
 
         public ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; set; }
 
+        public Task<ISerAnalyticConfigs> GetAnalyticConfigsAsync() => Task.FromResult(EmbeddedAnalyticConfigs);
+
         public Task EnsurePtzCapabilitiesAreAccurate() => throw Unsupported();
 
         public Task<ISerConfigPtz> GetConfigPtzAsync() => throw Unsupported();

@@ -53,7 +53,7 @@ namespace Dranetia.Serenity.Server
             GetAllDataSourcesAsync(null, false, null, pageCallback);
 
         public Task<IList<ISerDataSource>> GetAllDataSourcesAsync(string dataSourceId = null, bool embedStorageDetails = false, IList<string> tags = null,
-            Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string type = null)
+            Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string dataSourceType = null, bool embedDeviceDetails = false, bool embedDeviceProperties = false)
         {
             var all = _store.DataSources().Where(d => dataSourceId == null || d.ID == dataSourceId).Cast<ISerDataSource>().ToList();
             return Task.FromResult(Paged(all, pageCallback, pageSize));

@@ -23,6 +23,8 @@ namespace Dranetia.Serenity.Transport
 
         public async Task<IList<ISerMonitor>> GetAll() => Resources = await Refresh();
 
+        public void ClearData() => Resources = null;
+
         public async Task<ISerMonitor> GetMonitorByIdAsync(string systemId, string monitorId) =>
             (await GetOfSystemAsync(systemId)).FirstOrDefault(m => m.Id == monitorId);
 
