@@ -612,7 +612,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 }
 
 
-                systemGeneralSettings.Status = GetVxConfigStatus(configVxCluster.Status);
+                systemGeneralSettings.Status = configVxCluster.Status;
 
                 // VxCore VIP
                 systemGeneralSettings.VxCoreVIP = configVxCluster.VxCoreVIP;

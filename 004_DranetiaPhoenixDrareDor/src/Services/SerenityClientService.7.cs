@@ -132,7 +132,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     var serAnalyticSessions = await GetSerSystem(cancellationTokenSource).GetAnalyticSessionsAsync();
                     if (serAnalyticSessions != null)
                     {                        
-                        serAnalyticSessionsList = serAnalyticSessions.Items?.ToList();
+                        serAnalyticSessionsList = serAnalyticSessions.ToList();
                     }
 
                     if (!(dataSourceId is null))

@@ -5,28 +5,30 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerConfigVxStorage
     {
-        bool? GapFiller { get; }
+        bool? GapFiller { get; set; }
 
-        int? GapFillerAttempts { get; }
+        int? GapFillerAttempts { get; set; }
 
-        int? GapFillerDownloads { get; }
+        int? GapFillerDownloads { get; set; }
 
-        int? GapFillerInterval { get; }
+        int? GapFillerInterval { get; set; }
 
         bool IsVideoStreamSource2Supported { get; }
 
-        int? MaxOutboundBitrate { get; }
+        int? MaxOutboundBitrate { get; set; }
 
-        int? PruningThreshold { get; }
+        int? PruningThreshold { get; set; }
 
-        double RetentionLimit { get; }
+        double RetentionLimit { get; set; }
 
-        VideoStreamSourceType VideoStreamSource { get; }
+        VideoStreamSourceType VideoStreamSource { get; set; }
 
-        VideoStreamSourceType? VideoStreamSource2 { get; }
+        VideoStreamSourceType? VideoStreamSource2 { get; set; }
 
         List<VideoStreamSourceType> VideoStreamSourceSupportedTypes { get; }
 
-        string XCast { get; }
+        string XCast { get; set; }
+
+        System.Threading.Tasks.Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
     }
 }

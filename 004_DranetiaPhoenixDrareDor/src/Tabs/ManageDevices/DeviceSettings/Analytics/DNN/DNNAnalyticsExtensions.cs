@@ -1001,7 +1001,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
             return existingSerAnalyticConfig;
         }
 
-        private static Serenity.Resources.SerNewAnalyticBehavior CreateNewAnalyticBehavior(AnalyticBehaviorModel analyticBehaviorModel)
+        internal static Serenity.Resources.SerNewAnalyticBehavior CreateNewAnalyticBehavior(AnalyticBehaviorModel analyticBehaviorModel)
         {
             var newAnalyticBehavior = new Serenity.Resources.SerNewAnalyticBehavior
             {

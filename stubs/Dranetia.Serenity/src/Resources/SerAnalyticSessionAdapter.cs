@@ -1,7 +1,0 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): a type the client code names.
-namespace Dranetia.Serenity.Resources
-{
-    public class SerAnalyticSessionAdapter
-    {
-    }
-}
