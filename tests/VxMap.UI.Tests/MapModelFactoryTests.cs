@@ -52,7 +52,7 @@ namespace VxMap.UI.Tests
             public Task<IList<ISerMarker>> GetMarkers(Func<PageData<ISerMarker>, bool> pageCallback = null, bool arg1 = false) => Task.FromResult<IList<ISerMarker>>(new List<ISerMarker>());
             public Task Refresh() => Task.CompletedTask;
             public Task<bool> SaveAsync() => Task.FromResult(false);
-            public Task<object> SetImage(string filePath = null, DrawingImageType imageType = default) => Task.FromResult<object>(null);
+            public Task<Dranetia.Serenity.Utils.SerenityResponse> SetImage(string filePath = null, DrawingImageType imageType = default) => Task.FromResult<Dranetia.Serenity.Utils.SerenityResponse>(null);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
     /// <summary>
     /// A model that represents an <see cref="ISerAccessPoint"/>.
     /// </summary>
-    public class DrareDorAccessPointModel : AccessPointModel, ICanConfig, IMapResource, ISourceTag
+    public class DrareDorAccessPointModel : AccessPointModel, ICanConfig, IMapResource, ISourceTag, Interface.IOtherMapDevice
     {
         #region Constructors
 
@@ -125,6 +125,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
         public MapResourceType ResourceType => MapResourceType.AccessPoint;
 
         string IMapResource.Id => ID;
+        string Interface.IOtherMapDevice.Id => ID;
 
         public IconTargetType MapIconTargetType
         {

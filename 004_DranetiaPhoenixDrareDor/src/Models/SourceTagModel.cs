@@ -27,7 +27,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
     /// Alarm input on a device, exposed as a rule source, a configurable device I/O item and a map
     /// resource. Device-derived members read Device directly, so they throw while Device is null.
     /// </summary>
-    public class DrareDorAlarmInputModel : AlarmInputModel, ISourceTag, ICloneable, IDeviceIo, ICanConfig, IMapResource
+    public class DrareDorAlarmInputModel : AlarmInputModel, ISourceTag, ICloneable, IDeviceIo, ICanConfig, IMapResource, IOtherMapDevice
     {
         public string SourceID { get { return Id; } }
         public string SourceName { get { return Name; } }

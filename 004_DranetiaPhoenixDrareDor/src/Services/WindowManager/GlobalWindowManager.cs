@@ -784,7 +784,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.WindowManager
         {
             AddRoleWindow window = new AddRoleWindow();
             AddRoleWindowViewModel windowViewModel = window.DataContext as AddRoleWindowViewModel;
-            windowViewModel.SelectedRole = roleDetails ?? new DrareDorRoleModel(isPHB: false);
+            windowViewModel.SelectedRole = roleDetails ?? new DrareDorRoleModel();
             window.HeaderText = headerText ?? PhoenixStrings.AddRoleWindowHeader;
             windowViewModel.IsEditMode = roleDetails != null;
             windowViewModel.CopiedRoleId = originalRoleId;
@@ -874,6 +874,19 @@ namespace Dranetia.Phoenix.DrareDor.Services.WindowManager
             _modalDialogService.ShowModalDialog(dialog);
 
             return viewModel.SavedMap;
+        }
+
+        /// <summary>
+        /// Hosts the import utility (a drawing imported into a geodatabase) in a modal dialog.
+        /// </summary>
+        public void ShowAddMapDialog(ImportUtilityViewModel viewModel)
+        {
+            _modalDialogService.ShowModalDialog(new HighVisibilityDialog
+            {
+                Owner = Application.Current.MainWindow,
+                Content = new ImportUtilityView(),
+                DataContext = viewModel
+            });
         }
 
         public UpdateUserResponseType ShowEditVxUserWindow(DrareDorUserModel user,

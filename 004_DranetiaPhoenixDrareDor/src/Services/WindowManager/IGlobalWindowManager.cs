@@ -12,6 +12,7 @@ using Dranetia.Phoenix.DrareDor.Models.Interface;
 using Dranetia.Phoenix.DrareDor.Tabs;
 using Dranetia.Phoenix.DrareDor.Tabs.Config;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.Types;
+using Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels;
 using Dranetia.Phoenix.DrareDor.Tabs.User;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Tabs.Licensing;
@@ -281,6 +282,8 @@ namespace Dranetia.Phoenix.DrareDor.Services.WindowManager
         bool ShowSetVideoAssociations(DrareDorDataSourceModel audioSource);
 
         MapDrawingModel ShowAddMapDialog(MapTypeSelectionOption mapTypeOption);
+
+        void ShowAddMapDialog(ImportUtilityViewModel viewModel);
 
         /// <summary>
         /// allowDisabling and allowSnoozing decide which actions the expiration warning offers.

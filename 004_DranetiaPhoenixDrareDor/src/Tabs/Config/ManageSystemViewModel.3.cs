@@ -419,7 +419,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             // The process window closes itself by polling IsSaveClusterConfigInProgress every 100
             // ms. SaveClusterConfiguration must reset the flag in finally or the window never
             // closes.
-            _windowMgr.ShowProcessWindow(PhoenixStrings.SavingClusterConfigurationTitle, null, allowCancel: true, async delegate
+            _windowMgr.ShowProcessWindow(PhoenixStrings.SavingClusterConfigurationTitle, null, action: async delegate
             {
                 while (IsSaveClusterConfigInProgress)
                 {
@@ -519,14 +519,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                     {
                         // The same filter as GetNewCores, so exactly the nodes just sent are
                         // marked configured.
-                        if (!core.IsConfigured && ValidateHost(core.HostAddress, isSingleHostValidation: false, showErrorMsgs: false))
+                        if (!core.IsConfigured && ValidateHost(core.HostAddress))
                         {
                             core.IsConfigured = true;
                         }
                     }
                     foreach (ConfigurableHostModel node in VxDatabaseCollection)
                     {
-                        if (!node.IsConfigured && ValidateHost(node.HostAddress, isSingleHostValidation: false, showErrorMsgs: false))
+                        if (!node.IsConfigured && ValidateHost(node.HostAddress))
                         {
                             node.IsConfigured = true;
                         }
@@ -566,14 +566,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 }
                 foreach (ConfigurableHostModel core in MultipleCoreCollection)
                 {
-                    if (!core.IsConfigured && ValidateHost(core.HostAddress, isSingleHostValidation: false, showErrorMsgs: false))
+                    if (!core.IsConfigured && ValidateHost(core.HostAddress))
                     {
                         core.IsConfigured = true;
                     }
                 }
                 foreach (ConfigurableHostModel node in VxDatabaseCollection)
                 {
-                    if (!node.IsConfigured && ValidateHost(node.HostAddress, isSingleHostValidation: false, showErrorMsgs: false))
+                    if (!node.IsConfigured && ValidateHost(node.HostAddress))
                     {
                         node.IsConfigured = true;
                     }
@@ -591,7 +591,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             List<string> newCores = new List<string>();
             foreach (ConfigurableHostModel core in MultipleCoreCollection)
             {
-                if (!core.IsConfigured && ValidateHost(core.HostAddress, isSingleHostValidation: false, showErrorMsgs: false))
+                if (!core.IsConfigured && ValidateHost(core.HostAddress))
                 {
                     newCores.Add(core.HostAddress);
                 }
@@ -604,7 +604,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             List<string> newNodes = new List<string>();
             foreach (ConfigurableHostModel node in VxDatabaseCollection)
             {
-                if (!node.IsConfigured && ValidateHost(node.HostAddress, isSingleHostValidation: false, showErrorMsgs: false))
+                if (!node.IsConfigured && ValidateHost(node.HostAddress))
                 {
                     newNodes.Add(node.HostAddress);
                 }
@@ -635,7 +635,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             bool? addMgResult = null;
 
             // An invalid address gives null, not false, so no gateway error is shown for it.
-            if (ValidateHost(MediaGatewayHostAddress, isSingleHostValidation: false, showErrorMsgs: false))
+            if (ValidateHost(MediaGatewayHostAddress))
             {
                 bool addMediaGatewayResult = await _serClient.AddMediaGatewayDevice(MediaGatewayHostAddress);
                 addMgResult = addMediaGatewayResult;
@@ -669,7 +669,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             bool? addMgResult = null;
             foreach (ConfigurableHostModel mg in MultipleMediaGatewayCollection)
             {
-                if (!mg.IsConfigured && ValidateHost(mg.HostAddress, isSingleHostValidation: false, showErrorMsgs: false))
+                if (!mg.IsConfigured && ValidateHost(mg.HostAddress))
                 {
                     bool addMultipleMediaGatewaysResult = await _serClient.AddMediaGatewayDevice(mg.HostAddress);
                     // Null becomes true on the first call, so the result is the AND of every
@@ -748,7 +748,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             {
                 // The reset runs inside the process window. RevertCertificate closes it itself on
                 // both paths.
-                _windowMgr.ShowProcessWindow(PhoenixStrings.RevertHttpsCertificateTitle, PhoenixStrings.RevertToDefaultLabel, allowCancel: true, async delegate
+                _windowMgr.ShowProcessWindow(PhoenixStrings.RevertHttpsCertificateTitle, PhoenixStrings.RevertToDefaultLabel, action: async delegate
                 {
                     await RevertCertificate();
                 });
@@ -767,7 +767,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                     DialogStatus = DialogStatus.Success
                 });
                 // A second process window is opened, and its delegate starts the reconnect timer.
-                _windowMgr.ShowProcessWindow(PhoenixStrings.TryingToConnectVxSystemTitle, _siteManager.SelectedSite?.Name, null, allowCancel: true, delegate
+                _windowMgr.ShowProcessWindow(PhoenixStrings.TryingToConnectVxSystemTitle, _siteManager.SelectedSite?.Name, null, action: delegate
                 {
                     _systemReconnectCertTimer.Start();
                 });
@@ -784,7 +784,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             string fileName = _windowMgr.ShowOpenFileDialog(PhoenixStrings.SelectHttpsCertificateTitle, PFX_CERT_EXT, PhoenixStrings.CertificateFilterText + "(*.pfx, *.p12)|*.pfx; *.p12;");
             if (!string.IsNullOrWhiteSpace(fileName))
             {
-                _windowMgr.ShowProcessWindow(PhoenixStrings.InstallHttpsCertificateTitle, PhoenixStrings.InstallingLabel, allowCancel: true, async delegate
+                _windowMgr.ShowProcessWindow(PhoenixStrings.InstallHttpsCertificateTitle, PhoenixStrings.InstallingLabel, action: async delegate
                 {
                     await InstallNewCertificate(fileName);
                 });
@@ -839,7 +839,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                         {
                             DialogStatus = DialogStatus.Success
                         });
-                        _windowMgr.ShowProcessWindow(PhoenixStrings.TryingToConnectVxSystemTitle, _siteManager.SelectedSite?.Name, null, allowCancel: true, delegate
+                        _windowMgr.ShowProcessWindow(PhoenixStrings.TryingToConnectVxSystemTitle, _siteManager.SelectedSite?.Name, null, action: delegate
                         {
                             _systemReconnectCertTimer.Start();
                         });

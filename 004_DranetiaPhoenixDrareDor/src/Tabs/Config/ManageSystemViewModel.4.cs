@@ -733,7 +733,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 _isReconnecting = true;
 
                 // Copy new site information
-                var siteModel = _siteManager.SelectedSite.Copy();
+                var siteModel = (DrareDorSiteModel)_siteManager.SelectedSite.Copy();
 
                 // Update using new information if user changed port
                 if (updateSiteInfo)
@@ -742,7 +742,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 }
 
                 var probeResult = await _serClient.ProbeSite(siteModel);
-                if (probeResult.Status == SiteProbeStatus.SUCCESSFUL)
+                if (probeResult.Status == SiteStatus.Ready)
                 {
                     // Only stop timer after first site probe attempt to ensure enough time for server restart
                     activeTimer.Stop();

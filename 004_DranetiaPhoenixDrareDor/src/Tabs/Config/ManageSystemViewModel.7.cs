@@ -91,13 +91,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                     isInstalled = await _serClient.InstallCertificate(fileName, password.GetStringValue());
                     if (isInstalled)
                     {
-                        // The reconnect timer starts only after this window closes, because
-                        // installing the certificate drops the current connection.
+                        // The reconnect timer starts as the window opens; it closes the window
+                        // once the server answers again after the certificate change.
                         _windowMgr.ShowProcessWindow(
                             PhoenixStrings.TryingToConnectVxSystemTitle,
                             _siteManager.SelectedSite?.Name,
-                            activeTimeout: true,
-                            closeAction: () => _systemReconnectCertTimer.Start());
+                            action: () => _systemReconnectCertTimer.Start());
                     }
                     else
                     {

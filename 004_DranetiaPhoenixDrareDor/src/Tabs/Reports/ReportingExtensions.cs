@@ -15,6 +15,7 @@ using ReportFieldGrpc = Draredor.ReportField;
 using ReportFieldTypeGrpc = Draredor.ReportField.Types.Type;
 using ReportFilterGrpc = Draredor.ReportFilter;
 using static Draredor.ReportField.Types;
+using ExportStatus = Dranetia.Phoenix.DrareDor.Models.ExportStatus;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
 {

@@ -57,7 +57,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             this.ViewContextType = viewContextType;
             // Only NONE and VX_SITE_LIST get placeholder names; other contexts keep an empty
             // model.
-            if (viewContextType == ViewContexts.NONE)
+            if (viewContextType == ViewContexts.None)
             {
                 Name = PhoenixStrings.NoneSelectedLabel;
                 SystemListDisplayName = PhoenixStrings.NoneLabel;

@@ -682,9 +682,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                             RefreshFilterAndSelectionStatus();
                             NotifyPropertyChanged("DataSourcesView");
                         },
-                        isPeopleCountEnabled: true,
-                        loadCameraExtensions: true,
-                        dataSourceType: DataSourceType.UNDEFINED);
+                        type: Dranetia.Serenity.Interfaces.DataSourceType.UNDEFINED);
 
                     // This is the non-paged path. Adding here as well as in the callback would
                     // duplicate items if both ran, hence the IsPagingEnabled check.
@@ -1012,7 +1010,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
 
                         if (dataSourceModel != null)
                         {
-                            if ((FilterDataSourceInfo.SelectedDataSourceType == DataSourceType.UNDEFINED) || (dataSourceModel.Type == FilterDataSourceInfo.SelectedDataSourceType))
+                            if ((FilterDataSourceInfo.SelectedDataSourceType == Dranetia.Serenity.Interfaces.DataSourceType.UNDEFINED) || (dataSourceModel.Type.ToString() == FilterDataSourceInfo.SelectedDataSourceType.ToString()))
                             {
                                 if (string.IsNullOrWhiteSpace(FilterDataSourceInfo.FilterText) ||
                                     string.IsNullOrEmpty(FilterDataSourceInfo.FilterText.Trim()) ||

@@ -64,7 +64,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             // Sites are reloaded only when the edit window returns OK, and ActiveSite is re-raised
             // once the refresh completes.
             var result = _windowMgr.ShowEditVxSiteWindow(ActiveSite);
-            if (result == WindowResult.OK)
+            if (result == UpdateSiteResponseType.UPDATED)
             {
                 await LoadAvailableVxSites();
                 NotifyPropertyChanged(nameof(ActiveSite));

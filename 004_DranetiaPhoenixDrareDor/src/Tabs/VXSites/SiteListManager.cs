@@ -296,7 +296,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         /// False when nothing is selected, so every permission check below that depends on it
         /// treats "no site" as non-VX.
         /// </summary>
-        public bool IsVxSystemSelected => SelectedSite != null && SelectedSite.ViewContextType != SiteContextTypeEnum.Generic;
+        public bool IsVxSystemSelected => SelectedSite != null && SelectedSite.ViewContextType == ViewContexts.VX_SITE;
 
         public const string LOCAL_NETWORK_SITEID = "LOCAL_NETWORK";
 

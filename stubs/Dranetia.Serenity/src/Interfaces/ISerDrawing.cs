@@ -33,6 +33,6 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<bool> SaveAsync();
 
-        Task<object> SetImage(string filePath = default, DrawingImageType imageType = default);
+        Task<Dranetia.Serenity.Utils.SerenityResponse> SetImage(string filePath = default, DrawingImageType imageType = default);
     }
 }

@@ -68,12 +68,12 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult<IList<ISerMarker>>(markers);
         }
 
-        public Task<object> SetImage(string filePath = null, DrawingImageType imageType = default)
+        public Task<Utils.SerenityResponse> SetImage(string filePath = null, DrawingImageType imageType = default)
         {
             Image = System.IO.File.ReadAllBytes(filePath);
             ImageType = imageType;
             LastModified = DateTime.UtcNow;
-            return Task.FromResult<object>(this);
+            return Task.FromResult(new Utils.SerenityResponse { IsSuccess = true });
         }
 
         public Task Refresh() => Task.CompletedTask;

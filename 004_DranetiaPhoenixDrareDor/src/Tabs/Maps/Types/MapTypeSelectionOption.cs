@@ -23,6 +23,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Types
         /// <summary>
         /// Drawing (DWG) map type was selected.
         /// </summary>
-        Dwg = 3
+        Dwg = 3,
+
+        /// <summary>
+        /// Drawing (DWG) imported into a geodatabase was selected.
+        /// </summary>
+        DwgGeoDb = 4
     }
 }

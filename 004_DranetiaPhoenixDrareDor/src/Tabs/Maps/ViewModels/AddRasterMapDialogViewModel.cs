@@ -22,7 +22,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
         private readonly IFileIO _fileIo;
         private string _filePath;
         public AddRasterMapDialogViewModel(IGlobalWindowManager windowManager, IFileIO fileIo, ISerenityClientService serenityClient)
-                : base(serenityClient)
+                : base(serenityClient, fileIo)
         {
             _windowMgr = windowManager;
             _fileIo = fileIo;
@@ -32,6 +32,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
         }
 
         public RelayCommand SelectRasterCommand { get; }
+
+        public string HeaderText { get; }
 
         public string FilePath
         {

@@ -142,22 +142,22 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
 
         private async Task LoadDataSources(List<string> existingMarkerResourceIds)
         {
-            await _client.GetDataSources(default(CancellationToken), null, p => AddDataSourcePage(p, existingMarkerResourceIds), false, false, DataSourceType.Video);
+            await _client.GetDataSources(default(CancellationToken), null, p => AddDataSourcePage(p, existingMarkerResourceIds), false, false, Dranetia.Serenity.Interfaces.DataSourceType.Video);
         }
 
         private async Task LoadDrawings()
         {
-            await _client.GetVxMapsDrawings(addPageAction: AddDrawingPage);
+            await _client.GetAllDrawings(AddDrawingPage);
         }
 
         private async Task LoadAccessPoints(List<string> existingMarkerResourceIds)
         {
-            await _client.GetAccessPoints(addPageAction: p => AddAccessPointPage(p, existingMarkerResourceIds));
+            await _client.GetAccessPoints(pageCallback: p => AddAccessPointPage(p, existingMarkerResourceIds));
         }
 
         private async Task LoadAlarmInputs(List<string> existingMarkerResourceIds)
         {
-            await _client.GetAlarmInputs(addPageAction: p => AddAlarmInputsPage(p, existingMarkerResourceIds));
+            await _client.GetAlarmInputs(pageCallback: p => AddAlarmInputsPage(p, existingMarkerResourceIds));
         }
 
         private void AddDataSourcePage(IList<DrareDorDataSourceModel> page, IList<string> existingMarkerResourceIds)

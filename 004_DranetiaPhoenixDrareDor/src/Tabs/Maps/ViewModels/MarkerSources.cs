@@ -122,7 +122,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
         private async Task LoadDataSources(CancellationToken cancelToken)
         {
             await _client.GetDataSources(cancelToken, null, AddDataSourcePage,
-                false, false, DataSourceType.Camera);
+                false, false, Dranetia.Serenity.Interfaces.DataSourceType.Camera);
         }
 
         private async Task LoadAccessPoints()

@@ -110,7 +110,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                 // Clearing the list does not reset SelectedDrawing, so the earlier selection stays
                 // in place unless nothing was selected.
                 Drawings.Clear();
-                foreach (var map in (await _client.GetVxMapsDrawings(null)).OrderBy(d => d.Name))
+                foreach (var map in (await _client.GetAllDrawings(null)).OrderBy(d => d.Name))
                 {
                     Drawings.Add(map);
                 }

@@ -1,0 +1,13 @@
+using System.Windows;
+using Dranetia.Phoenix.Common.Dialogs;
+
+namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.AnalyticEngine
+{
+    public partial class AddSessionsFailedWindow : HighVisibilityDialog
+    {
+        public AddSessionsFailedWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
