@@ -81,7 +81,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Types
                 //hide the point layer as they are not used
                 if (await HasLines(table))
                 {
-                    FeatureLayer f = new FeatureLayer(table) { Renderer = new CadRenderer() };
+                    FeatureLayer f = new FeatureLayer(table) { Renderer = new EsriImpl.Renderers.RendererFactory().CreateCadRenderer() };
 
                     map.OperationalLayers.Add(f);
                 }
