@@ -24,7 +24,7 @@ namespace Dranetia.Phoenix.Common.Model
         private string _vxCoreVIP;
         private string _vxMediaGatewayVIP;
         private int? _nodeLicenseLimit;
-        private string _status;
+        private VxConfigStatus _status;
 
         public virtual ClusterAvailabilityMode AvailabilityMode
         {
@@ -128,7 +128,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _nodeLicenseLimit, value);
         }
 
-        public virtual string Status
+        public virtual VxConfigStatus Status
         {
             get => _status;
             set => Set(ref _status, value);

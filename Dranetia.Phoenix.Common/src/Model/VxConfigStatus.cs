@@ -8,6 +8,9 @@ namespace Dranetia.Phoenix.Common.Model
         ConfigError,
         ConfigConflict,
         Offline,
-        Error
+        Error,
+        Yellow,
+        Red,
+        Normal
     }
 }

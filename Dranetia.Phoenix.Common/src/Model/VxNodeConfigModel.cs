@@ -9,7 +9,7 @@ namespace Dranetia.Phoenix.Common.Model
     {
         private string _host;
         private string _nodeType;
-        private string _status;
+        private VxConfigStatus _status;
 
         public virtual string Host
         {
@@ -23,7 +23,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _nodeType, value);
         }
 
-        public virtual string Status
+        public virtual VxConfigStatus Status
         {
             get => _status;
             set => Set(ref _status, value);

@@ -20,6 +20,7 @@ using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DrareDor.ViewModel;
 
 using ValidationResult = System.ComponentModel.DataAnnotations.ValidationResult;
+using VxConfigStatus = Dranetia.Phoenix.Common.Model.VxConfigStatus;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 {
