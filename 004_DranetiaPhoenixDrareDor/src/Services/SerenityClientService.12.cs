@@ -612,7 +612,9 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 }
 
 
-                systemGeneralSettings.Status = configVxCluster.Status;
+                systemGeneralSettings.Status = GetVxConfigStatus(configVxCluster.Status);
+                systemGeneralSettings.Pending = configVxCluster.Pending;
+                systemGeneralSettings.ErrorMessage = configVxCluster.ErrorMessage;
 
                 // VxCore VIP
                 systemGeneralSettings.VxCoreVIP = configVxCluster.VxCoreVIP;

@@ -24,7 +24,7 @@ namespace Dranetia.Phoenix.Common.Model
         private string _vxCoreVIP;
         private string _vxMediaGatewayVIP;
         private int? _nodeLicenseLimit;
-        private Dranetia.Serenity.Interfaces.VxConfigStatus _status;
+        private VxConfigStatus _status;
 
         public virtual ClusterAvailabilityMode AvailabilityMode
         {
@@ -128,7 +128,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _nodeLicenseLimit, value);
         }
 
-        public virtual Dranetia.Serenity.Interfaces.VxConfigStatus Status
+        public virtual VxConfigStatus Status
         {
             get => _status;
             set => Set(ref _status, value);
@@ -136,5 +136,11 @@ namespace Dranetia.Phoenix.Common.Model
 
         /// <summary>The member nodes of the cluster.</summary>
         public virtual List<VxNodeConfigModel> Nodes { get; } = new List<VxNodeConfigModel>();
+
+        /// <summary>True while the server is still applying a new configuration.</summary>
+        public virtual bool Pending { get; set; }
+
+        /// <summary>Why the last configuration failed; null when it did not.</summary>
+        public virtual string ErrorMessage { get; set; }
     }
 }

@@ -45,5 +45,11 @@ namespace Dranetia.Serenity.Interfaces
         string VxCoreVIP { get; set; }
 
         string VxMediaGatewayVIP { get; set; }
+
+        /// <summary>True while the server is still applying a new cluster configuration.</summary>
+        bool Pending { get; }
+
+        /// <summary>Why the last configuration failed; null when it did not.</summary>
+        string ErrorMessage { get; }
     }
 }
