@@ -14,5 +14,9 @@ namespace Dranetia.Serenity.Interfaces
         Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync();
 
         Task<bool> DeleteAsync();
+
+        string Id { get; }
+
+        System.Collections.Generic.List<Dranetia.Serenity.Resources.SerMonitorPosition> Positions { get; set; }
     }
 }
