@@ -52,7 +52,9 @@ namespace VxMap.UI.Tests
             public Task<IList<ISerMarker>> GetMarkers(Func<PageData<ISerMarker>, bool> pageCallback = null, bool arg1 = false) => Task.FromResult<IList<ISerMarker>>(new List<ISerMarker>());
             public Task Refresh() => Task.CompletedTask;
             public Task<bool> SaveAsync() => Task.FromResult(false);
-            public Task<Dranetia.Serenity.Utils.SerenityResponse> SetImage(string filePath = null, DrawingImageType imageType = default) => Task.FromResult<Dranetia.Serenity.Utils.SerenityResponse>(null);
+            public Task<SerenityResponse> SetImage(string filePath = null, DrawingImageType imageType = default) => Task.FromResult<SerenityResponse>(null);
+
+            public Task DownloadImage(string filePath) => Task.CompletedTask;
         }
     }
 }

@@ -34,5 +34,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<bool> SaveAsync();
 
         Task<Dranetia.Serenity.Utils.SerenityResponse> SetImage(string filePath = default, DrawingImageType imageType = default);
+
+        Task DownloadImage(string filePath);
     }
 }

@@ -68,12 +68,12 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult<IList<ISerMarker>>(markers);
         }
 
-        public Task<Utils.SerenityResponse> SetImage(string filePath = null, DrawingImageType imageType = default)
+        public Task<SerenityResponse> SetImage(string filePath = null, DrawingImageType imageType = default)
         {
             Image = System.IO.File.ReadAllBytes(filePath);
             ImageType = imageType;
             LastModified = DateTime.UtcNow;
-            return Task.FromResult(new Utils.SerenityResponse { IsSuccess = true });
+            return Task.FromResult(new SerenityResponse(true, null, null));
         }
 
         public Task Refresh() => Task.CompletedTask;
@@ -101,6 +101,13 @@ namespace Dranetia.Serenity.Server
             Image = image;
             ImageType = imageType;
             LastModified = DateTime.UtcNow;
+        }
+
+        /// <summary>Writes the drawing's image bytes to the file.</summary>
+        public Task DownloadImage(string filePath)
+        {
+            System.IO.File.WriteAllBytes(filePath, Image);
+            return Task.CompletedTask;
         }
     }
 
