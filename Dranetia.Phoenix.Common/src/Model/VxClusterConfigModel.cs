@@ -24,7 +24,7 @@ namespace Dranetia.Phoenix.Common.Model
         private string _vxCoreVIP;
         private string _vxMediaGatewayVIP;
         private int? _nodeLicenseLimit;
-        private VxConfigStatus _status;
+        private Dranetia.Serenity.Interfaces.VxConfigStatus _status;
 
         public virtual ClusterAvailabilityMode AvailabilityMode
         {
@@ -128,7 +128,7 @@ namespace Dranetia.Phoenix.Common.Model
             set => Set(ref _nodeLicenseLimit, value);
         }
 
-        public virtual VxConfigStatus Status
+        public virtual Dranetia.Serenity.Interfaces.VxConfigStatus Status
         {
             get => _status;
             set => Set(ref _status, value);

@@ -8,9 +8,6 @@ namespace Dranetia.Phoenix.Common.Model
         ConfigError,
         ConfigConflict,
         Offline,
-        Error,
-        Yellow,
-        Red,
-        Normal
+        Error
     }
 }

@@ -30,7 +30,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 
-using VxConfigStatus = Dranetia.Phoenix.Common.Model.VxConfigStatus;
+using VxConfigStatus = Dranetia.Serenity.Interfaces.VxConfigStatus;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 {

@@ -20,7 +20,7 @@ using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DrareDor.ViewModel;
 
 using ValidationResult = System.ComponentModel.DataAnnotations.ValidationResult;
-using VxConfigStatus = Dranetia.Phoenix.Common.Model.VxConfigStatus;
+using VxConfigStatus = Dranetia.Serenity.Interfaces.VxConfigStatus;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 {
