@@ -613,6 +613,8 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
 
                 systemGeneralSettings.Status = GetVxConfigStatus(configVxCluster.Status);
+                systemGeneralSettings.Pending = configVxCluster.Pending;
+                systemGeneralSettings.ErrorMessage = configVxCluster.ErrorMessage;
 
                 // VxCore VIP
                 systemGeneralSettings.VxCoreVIP = configVxCluster.VxCoreVIP;

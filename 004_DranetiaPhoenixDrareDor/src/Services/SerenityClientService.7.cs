@@ -10,6 +10,7 @@ using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.DrareDor.Messages;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Tabs.User;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.DNN;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.Shared;
 using Dranetia.Serenity;
@@ -131,7 +132,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     var serAnalyticSessions = await GetSerSystem(cancellationTokenSource).GetAnalyticSessionsAsync();
                     if (serAnalyticSessions != null)
                     {                        
-                        serAnalyticSessionsList = serAnalyticSessions.Items?.ToList();
+                        serAnalyticSessionsList = serAnalyticSessions.ToList();
                     }
 
                     if (!(dataSourceId is null))

@@ -136,5 +136,11 @@ namespace Dranetia.Phoenix.Common.Model
 
         /// <summary>The member nodes of the cluster.</summary>
         public virtual List<VxNodeConfigModel> Nodes { get; } = new List<VxNodeConfigModel>();
+
+        /// <summary>True while the server is still applying a new configuration.</summary>
+        public virtual bool Pending { get; set; }
+
+        /// <summary>Why the last configuration failed; null when it did not.</summary>
+        public virtual string ErrorMessage { get; set; }
     }
 }

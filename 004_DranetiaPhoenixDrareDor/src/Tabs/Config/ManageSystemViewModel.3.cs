@@ -699,7 +699,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
         {
             for (var attemps = 0; attemps < maxAttempts; attemps++)
             {
-                var response = await _serClient.GetVxClusterConfig();
+                var response = await _serClient.GetConfigVxCluster();
                 // Completion is checked before the error status, so a finished-but-errored
                 // response counts as completed.
                 if (!response.Pending)

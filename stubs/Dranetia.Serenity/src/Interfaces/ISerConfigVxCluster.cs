@@ -8,7 +8,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerConfigVxCluster
     {
-        Task<object> AddNewNodes(IList<string> nodes, IList<string> vxdb);
+        Task<dynamic> AddNewNodes(IList<string> nodes, IList<string> vxdb);
 
         ClusterAvailabilityMode? AvailabilityMode { get; set; }
 
@@ -36,14 +36,20 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<SerenityResponse> SaveConfigAsync();
 
-        Task<object> SetNewConfig(ClusterAvailabilityMode availabilityMode, IList<string> hosts, IList<string> vxDbNodes, string mgTranscast, string vxCoreVIP, string vxMediaGatewayVIP);
+        Task<dynamic> SetNewConfig(ClusterAvailabilityMode availabilityMode, IList<string> hosts, IList<string> vxDbNodes, string mgTranscast, string vxCoreVIP, string vxMediaGatewayVIP);
 
-        ClusterStatus Status { get; }
+        VxConfigStatus Status { get; }
 
         Task<bool> ValidateNetworkStoragePath(string path, string username, string password);
 
         string VxCoreVIP { get; set; }
 
         string VxMediaGatewayVIP { get; set; }
+
+        /// <summary>True while the server is still applying a new cluster configuration.</summary>
+        bool Pending { get; }
+
+        /// <summary>Why the last configuration failed; null when it did not.</summary>
+        string ErrorMessage { get; }
     }
 }

@@ -47,7 +47,7 @@ namespace Dranetia.Serenity.Interfaces
         Task<ISerRole> GetRoleByNameAsync(string roleName);
         Task<bool> DoesUIOrMonitorDeviceAlreadyExist(string workstationName);
         Task<IList<ISerDataSource>> GetAllDataSourcesAsync(Func<PageData<ISerDataSource>, bool> pageCallback);
-        Task<IList<ISerDataSource>> GetAllDataSourcesAsync(string dataSourceId = null, bool embedStorageDetails = false, IList<string> tags = null, Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string type = null);
+        Task<IList<ISerDataSource>> GetAllDataSourcesAsync(string dataSourceId = null, bool embedStorageDetails = false, IList<string> tags = null, Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string dataSourceType = null, bool embedDeviceDetails = false, bool embedDeviceProperties = false);
         Task<IList<ISerDevice>> GetAllDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool embedDataSources = false, Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100);
         Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime startTime, DateTime endTime, string dataSourceID);
         Task<ISerConfigVxCluster> GetConfigVxClusterAsync();
@@ -104,7 +104,6 @@ namespace Dranetia.Serenity.Interfaces
         Task<IList<ISerDrawing>> GetAllDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null);
         Task<ISerNotifications> GetAllNotifications(bool includeContent = true);
         Task<IList<ISerSituation>> GetSituations(Func<PageData<ISerSituation>, bool> pageCallback, string situationType, bool embedNotification, string sourceDeviceId = null);
-        Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(PageCallback<ISerUser> pageCallback);
         Task<IList<ISerTag>> GetAllFolderTags();
         Task<IList<ISerTag>> GetAllNonFolderTags();
         Task<ISerTimeTables> GetTimeTablesLinksAsync();
@@ -135,7 +134,7 @@ namespace Dranetia.Serenity.Interfaces
 
         bool CanEdit { get; }
 
-        Task<object> GetAvailableReportTemplatesAsync();
+        Task<IList<ISerReportTemplate>> GetAvailableReportTemplatesAsync();
 
         Task<ISerConfig> GetConfigAsync();
 
