@@ -152,7 +152,7 @@ namespace Dranetia.Phoenix.UI.Dialogs
         {
             _globalWindowManager.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.LoginFailedDialogTitle,
                                                                 PhoenixStrings.WorkstationConfigLoginFailedDialogMessage,
-                                                                new DialogButtonCancel(PhoenixStrings.OkButton, null)), null);
+                                                                new DialogButtonCancel(PhoenixStrings.OkButton, null)), (ISerWindow)null);
         }
 
         /// <summary>

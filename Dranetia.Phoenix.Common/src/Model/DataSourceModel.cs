@@ -5,6 +5,7 @@ using Dranetia.Phoenix.Common.ViewModel;
 namespace Dranetia.Phoenix.Common.Model
 {
     /// <summary>A data source (camera stream, audio, I/O) of a device.</summary>
+    [System.Runtime.Serialization.DataContract]
     public class DataSourceModel : SeObservableObject
     {
         private string _iD;

@@ -12,7 +12,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
     /// Defines a data source.
     /// </summary>
     [DataContract]
-    public class DataSourceModel : SeObservableObject
+    public class DataSourceModel : Common.Model.DataSourceModel
     {
         /// <summary>
         /// Not a data member, so the wrapped source is not serialized; a loaded model keeps only
@@ -34,7 +34,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         /// </value>
         [DataMember]
         [Required(AllowEmptyStrings = false)]
-        public string Name
+        public override string Name
         {
             get { return _name; }
             set
@@ -54,7 +54,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         /// The data source identifier.
         /// </value>
         [DataMember]
-        public string ID
+        public override string ID
         {
             get { return _id; }
             set
@@ -76,7 +76,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         /// </value>
         [DataMember]
         [Range(0, int.MaxValue)]
-        public int? Number
+        public override int? Number
         {
             get { return _number; }
             set
@@ -94,7 +94,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         /// <summary>
         /// Not a data member, so streaming state is never saved and starts false after loading.
         /// </summary>
-        public bool IsStreaming { get { return _isStreaming; } set { Set(ref _isStreaming, value); } }
+        public override bool IsStreaming { get { return _isStreaming; } set { Set(ref _isStreaming, value); } }
 
         public DataSourceModel() { }
 
@@ -179,6 +179,16 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         /// <summary>
         /// Returns debug string for diagnostics.
         /// </summary>
-        public string DiagnosticsString { get { return $"{Name.PadRight(40)} IsStreaming: {IsStreaming}"; } }
+        public override string DiagnosticsString { get { return $"{Name.PadRight(40)} IsStreaming: {IsStreaming}"; } }
+
+        public bool Ptz { get; set; }
+
+        public Dranetia.Phoenix.Interfaces.Devices.StreamingDeviceType DeviceType { get; set; }
+
+        public bool IsAuthenticated { get; set; }
+
+        public System.Collections.Generic.List<LinkedPtzInfoModel> LinkedPtzInfoList { get; set; }
+
+        public bool IsLinked { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
     /// Source-list model of a camera, filled from the underlying ISerDataSource.
     /// </summary>
     [DataContract]
-    public class OccDataSourceModel : Common.Model.DataSourceModel
+    public class OccDataSourceModel : DataSourceModel
     {
         private ISerDataSource _serDataSource;
 

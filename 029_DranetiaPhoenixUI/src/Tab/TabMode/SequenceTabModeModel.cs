@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Model;
+using DataSourceModel = Dranetia.Phoenix.UI.Prime.SourceList.DataSourceModel;
 
 namespace Dranetia.Phoenix.UI.Tab.TabMode
 {
