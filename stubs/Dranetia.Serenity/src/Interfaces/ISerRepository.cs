@@ -63,5 +63,8 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>The exports of the system, or those moved to the trash.</summary>
         Task<List<ISerExport>> GetExportsAsync(bool trash = false);
+
+        /// <summary>The devices of the connected systems.</summary>
+        ISerDevices Devices { get; }
     }
 }
