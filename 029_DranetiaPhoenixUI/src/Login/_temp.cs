@@ -368,6 +368,13 @@ namespace Dranetia.Phoenix.UI.Login
         /// Returns a new empty list on every call, with all filters ignored. Callers can enumerate
         /// the result without a null check.
         /// </summary>
+        public Task<List<ISerDevice>> GetDevicesAsync(string deviceId, DeviceType? deviceTypeInfo, DeviceEmbedOptions embedOptions,
+            Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null,
+            bool restrictAggregatedDevices = true)
+        {
+            return Task.FromResult(new List<ISerDevice>());
+        }
+
         public Task<List<ISerDevice>> GetDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool queryBySystemID = false)
         {
             return Task.FromResult(new List<ISerDevice>());
