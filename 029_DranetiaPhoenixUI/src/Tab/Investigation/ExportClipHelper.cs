@@ -471,7 +471,7 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
             var clipContainer = _exportClipsControl.ItemContainerGenerator.ContainerFromItem(clip) as FrameworkElement;
             if (clipContainer != null)
             {
-                ExportClipEditType type = isLeftThumb == null ? ExportClipEditType.Move : (isLeftThumb == true ? ExportClipEditType.Left : ExportClipEditType.Right);
+                ExportClipEditType type = isLeftThumb == null ? ExportClipEditType.MOVE : (isLeftThumb == true ? ExportClipEditType.START : ExportClipEditType.END);
                 DateTime? savedStart = null;
                 DateTime? savedEnd = null;
                 ExportClipModel export = clip as ExportClipModel;
