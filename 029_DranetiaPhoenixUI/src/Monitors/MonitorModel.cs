@@ -1,3 +1,4 @@
+using System.Linq;
 using Dranetia.Serenity.Interfaces;
 
 namespace Dranetia.Phoenix.UI.Monitors
@@ -5,7 +6,7 @@ namespace Dranetia.Phoenix.UI.Monitors
     /// <summary>
     /// Class used for storing monitor formation in a Serenity-independent way
     /// </summary>
-    public class MonitorModel
+    public class MonitorModel : Common.Model.MonitorModel
     {
         private readonly ISerMonitor _internalMonitor;
 
@@ -15,9 +16,18 @@ namespace Dranetia.Phoenix.UI.Monitors
         public MonitorModel(ISerMonitor monitor)
         {
             _internalMonitor = monitor;
+            if (monitor != null)
+            {
+                Name = monitor.Name;
+                Number = monitor.Number;
+                Layout = monitor.Layout.ToString();
+                Cells = (monitor.Cells ?? new ISerMonitorCell[0])
+                    .Select(c => new Common.Model.MonitorCellModel { MonitorId = monitor.Id, Index = c.Index, DataSourceId = c.DataSourceId })
+                    .ToList();
+            }
         }
 
-        public string Id 
+        public override string Id 
         { 
             get
             {

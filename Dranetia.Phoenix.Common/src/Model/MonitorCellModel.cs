@@ -37,5 +37,14 @@ namespace Dranetia.Phoenix.Common.Model
             get => _time;
             set => Set(ref _time, value);
         }
+
+        private DataSourceModel _dataSourceModel;
+
+        /// <summary>The model of the data source the cell shows (null when it shows none).</summary>
+        public DataSourceModel DataSourceModel
+        {
+            get => _dataSourceModel;
+            set => Set(ref _dataSourceModel, value);
+        }
     }
 }

@@ -63,5 +63,8 @@ namespace Dranetia.Phoenix.Common.Model
 
         /// <summary>The monitor as the user knows it: its number and name, e.g. "3 - Lobby", or the name alone.</summary>
         public virtual string DisplayCaption => Number.HasValue ? $"{Number} - {Name}" : Name;
+
+        /// <summary>The monitor's cells, by index.</summary>
+        public virtual IList<MonitorCellModel> Cells { get; set; } = new List<MonitorCellModel>();
     }
 }
