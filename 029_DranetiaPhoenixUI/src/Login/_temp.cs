@@ -372,7 +372,7 @@ namespace Dranetia.Phoenix.UI.Login
             Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null,
             bool restrictAggregatedDevices = true)
         {
-            throw new NotImplementedException();
+            return Task.FromResult(new List<ISerDevice>());
         }
 
         public Task<List<ISerDevice>> GetDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool queryBySystemID = false)
