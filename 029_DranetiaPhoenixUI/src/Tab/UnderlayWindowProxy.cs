@@ -7,7 +7,7 @@ using System.Windows.Media;
 namespace Dranetia.Phoenix.UI.Tab
 {
     /// <summary>
-    /// The window under a tab window (video underlay): video is drawn into it while the tab
+    /// Plain stand-in for the video underlay process: the window under a tab window, which video is drawn into while the tab
     /// window's own content lies over it. Here the underlay is a plain borderless window of this
     /// process that follows its owner's bounds; its handle is handed on once it is shown.
     /// </summary>
