@@ -74,10 +74,6 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>Whether the key is a digit key, of the main keys or of the number pad.</summary>
         public static bool IsNumberKey(this Key key) => (key >= Key.D0 && key <= Key.D9) || (key >= Key.NumPad0 && key <= Key.NumPad9);
 
-        /// <summary>The item at the index, or the default when the index is outside the list.</summary>
-        public static T Get<T>(this System.Collections.Generic.IList<T> list, int index) =>
-            list != null && index >= 0 && index < list.Count ? list[index] : default(T);
-
         /// <summary>The innermost exception that the exception wraps (itself when it wraps none).</summary>
         public static Exception GetInnerMostException(this Exception exception)
         {
