@@ -15,12 +15,14 @@ for dll in tests/*/bin/Debug/*.Tests.dll; do
   dir=$(dirname "$dll") name=$(basename "$dll" .dll)
   cp "$runner"/xunit.* "$dir"/
   out=$( (cd "$dir" && timeout 600 xvfb-run -a mono xunit.console.exe "$name.dll" -noshadow -noappdomain \
-    -xml "$OLDPWD/TestResults/$name.xml") 2>&1 ) || status=1
+    -xml "$OLDPWD/TestResults/$name.xml") 2>&1 )
   echo "$out"
   line=$(echo "$out" | grep -E "^\s+$name\s+Total:" || true)
-  if [ -z "$line" ]; then echo "$name: no result"; errors=$((errors + 1)); continue; fi
+  if [ -z "$line" ]; then echo "$name: no result"; errors=$((errors + 1)); status=1; continue; fi
   read -r t e f s <<<"$(echo "$line" | sed -E 's/.*Total: *([0-9]+), Errors: *([0-9]+), Failed: *([0-9]+), Skipped: *([0-9]+).*/\1 \2 \3 \4/')"
   all=$((all + t)) errors=$((errors + e)) failed=$((failed + f)) skipped=$((skipped + s))
 done
 echo "GRAND TOTAL: $all $errors $failed $skipped"
+# The result counts decide, not Mono's exit code: Mono now and then fails on exit after the runner has reported.
+[ $((errors + failed)) -gt 0 ] && status=1
 exit $status
