@@ -6,16 +6,9 @@ namespace Dranetia.Phoenix.Common.Threading
     public static class DispatcherExtensions
     {
         /// <summary>Runs the function on the dispatcher's thread, waits for it and returns its result.</summary>
-        public static T Dispatch<T>(this IDispatcher dispatcher, Func<T> func)
-        {
-            var underlying = dispatcher.UnderlyingDispatcher;
-            return underlying == null || underlying.CheckAccess() ? func() : underlying.Invoke(func);
-        }
+        public static T Dispatch<T>(this IDispatcher dispatcher, Func<T> func) => dispatcher.Invoke(func);
 
         /// <summary>The same, for the callers that also name their file and line.</summary>
-        public static T Dispatch<T>(this IDispatcher dispatcher, Func<T> func, string callerFile, int callerLine)
-        {
-            return dispatcher.Invoke(func);
-        }
+        public static T Dispatch<T>(this IDispatcher dispatcher, Func<T> func, string callerFile, int callerLine) => dispatcher.Dispatch(func);
     }
 }
