@@ -66,6 +66,8 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             var devices = new List<DrareDorDeviceModel>();
             await _client.GetAllDevices(null, null, CancellationToken.None, page => devices.AddRange(page));
             Assert.Equal(id, Assert.Single(devices).ID);
+            // The device settings tab reads them again by id, from the returned list.
+            Assert.Equal(id, Assert.Single(await _client.RefreshDevices(new[] { id, "other" }, CancellationToken.None)).ID);
 
             var setting = Assert.Single(_client.GetConfig(id));
             Assert.Equal("fps", setting.Id);

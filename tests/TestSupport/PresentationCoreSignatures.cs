@@ -1,7 +1,10 @@
 // Test-only: Mono has no PresentationCore. The SDK stand-in's ISerDataSource names BitmapImage in two signatures
 // (LastSnapShot, SnapShot), as its callers in 010, 029 and 004 need, so Mono can't lay out a data source class. When
 // Mono asks for that assembly, an empty in-memory one with the bare type lets the signatures resolve; no test makes a
-// BitmapImage or calls those members.
+// BitmapImage or calls those members. A WPF program's assembly (004) also carries PresentationCore's
+// AssemblyAssociatedContentFile attribute for each content file (Grpc.Core's native libraries): Mono reads every
+// assembly attribute when a test first reaches the program's internals (InternalsVisibleTo), so the attribute type
+// is here too, with its one constructor.
 namespace TestSupport
 {
     using System;
@@ -13,7 +16,14 @@ namespace TestSupport
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
         {
             var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-            assembly.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public).CreateType();
+            var module = assembly.DefineDynamicModule("PresentationCore");
+            module.DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public).CreateType();
+            var content = module.DefineType("System.Windows.Resources.AssemblyAssociatedContentFileAttribute", TypeAttributes.Public, typeof(Attribute));
+            var constructor = content.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string) }).GetILGenerator();
+            constructor.Emit(OpCodes.Ldarg_0);
+            constructor.Emit(OpCodes.Call, typeof(Attribute).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null));
+            constructor.Emit(OpCodes.Ret);
+            content.CreateType();
             return assembly;
         });
 

@@ -1,0 +1,40 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.Csv;
+using Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.Csv.Types;
+using Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.Sqlite.Types;
+using Xunit;
+
+namespace Dranetia.Phoenix.DrareDor.Tests
+{
+    // The import wizard's camera report: the cameras found on a map, matched by number with the system's cameras.
+    public class MapCameraReportTests
+    {
+        static MapCameraReportTests() => TestSupport.PresentationCoreSignatures.Resolve();
+
+        [Fact]
+        public async Task WritesEachMapCameraWithTheSystemCameraOfItsNumber()
+        {
+            var map = new[] { new FeatureData { CameraNumber = 7, LayerName = "Cameras", BlockName = "Dome" },
+                              new FeatureData { CameraNumber = 8, LayerName = "Cameras", BlockName = "Bullet" } };
+            var system = new DrareDorDataSourceModel { Number = 7, Name = "Lobby", IPAddress = "10.0.0.7" };
+
+            var result = await new Csv().WriteCsv(map.Select(f => new MapData(f)), new[] { new CameraData(system) }, "Floor/1");
+            try
+            {
+                Assert.Equal(2, result.MapCamerasFound);
+                Assert.Equal(1, result.MapAssociatedCamerasFound);
+                Assert.StartsWith("VxMapsReport-Floor1-", Path.GetFileName(result.CsvPath));
+                Assert.Equal(new[] { "Camera Numbers,Camera Names,Camera IPs,Found In VideoXpert,Layer Name,Block Name",
+                    "7,Lobby,10.0.0.7,True,Cameras,Dome", "8,,,False,Cameras,Bullet" }, File.ReadAllLines(result.CsvPath));
+            }
+            finally
+            {
+                result.DeleteCsv();
+            }
+            Assert.False(File.Exists(result.CsvPath));
+        }
+    }
+}

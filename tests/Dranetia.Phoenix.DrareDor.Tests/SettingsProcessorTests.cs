@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.DrareDor.Models;
+using Dranetia.Phoenix.DrareDor.Services.Settings;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Serenity;
+using Dranetia.Serenity.Interfaces;
+using NSubstitute;
+using Xunit;
+
+namespace Dranetia.Phoenix.DrareDor.Tests
+{
+    // The settings of a site's device, as the site client hands them to SettingsProcessor: it picks the handlers by
+    // the kind of host and routes each changed value to the handler its setting id names. The SDK's system and
+    // device are substitutes that answer what each test sets.
+    public class SettingsProcessorTests
+    {
+        static SettingsProcessorTests() => TestSupport.PresentationCoreSignatures.Resolve();
+
+        private readonly ISerSystem _system = Substitute.For<ISerSystem>();
+        private readonly ISerDevice _device = Substitute.For<ISerDevice>();
+        private readonly DrareDorDeviceModel _model;
+
+        public SettingsProcessorTests()
+        {
+            _device.DeviceType.Returns(DeviceType.Camera);
+            _device.HasRebootPermission.Returns(true);
+            _device.HasSoftwareUpdatePermission.Returns(true);
+            _system.HasManageFilesPermission.Returns(true);
+            _device.Id.Returns("cam-1");
+            _system.GetDevicesAsync("cam-1").Returns(new List<ISerDevice> { _device });
+            _model = new DrareDorDeviceModel("site-1", _device);
+        }
+
+        [Fact]
+        public async Task AnOnlineCameraGetsItsDriverSettingsAndAnOfflineOneNone()
+        {
+            var processor = new SettingsProcessor(_system, new CancellationTokenSource());
+            _device.State.Returns("Offline");
+            Assert.Empty(await processor.GetConfig(_model));
+
+            _device.State.Returns("online");
+            var ids = (await processor.GetConfig(_model)).Select(s => s.Id).ToList();
+            Assert.Contains("Maintenance|maintenanceGroup", ids);
+            Assert.Contains("Software|firmwareGroup", ids);
+        }
+
+        [Fact]
+        public async Task EachValueGoesToTheHandlerItsIdNamesAndOnlyFailuresAreAnswered()
+        {
+            _device.State.Returns("Online");
+            _device.UpdateSoftware("fw-9").Returns(false);
+            var values = new[] { Value("Maintenance|reboot", true), Value("Software|fwUpdate", "fw-9"), Value("Nothing|x", 1) };
+
+            var responses = await new SettingsProcessor(_system, new CancellationTokenSource()).SetConfig(values);
+
+            await _device.Received(1).RebootAsync();
+            await _device.Received(1).UpdateSoftware("fw-9");
+            var failed = Assert.Single(responses);
+            Assert.Equal("cam-1", failed.HostId);
+            Assert.False(failed.IsSuccess);
+            Assert.Equal("Failed to apply setting for Software", failed.Message);
+        }
+
+        private DeviceSettingValueModel Value(string settingId, object value) =>
+            new DeviceSettingValueModel("cam-1", settingId, value, null) { ConfigItem = _model };
+    }
+}
