@@ -83,7 +83,9 @@ namespace Dranetia.Phoenix.DrareDor
             new Bootstrapper(viewModelContainer)
                    .RegisterModule<CommonServicesModule>()
                    .RegisterModule<Primary>()
-                   .RegisterModule<Modules.Phoenix>();
+                   .RegisterModule<Modules.Phoenix>()
+                   // The views find their view models (ViewModelMarkup, ViewModelLocator) through the service locator.
+                   .ConfigureServiceLocator();
 
             // Resolved only for the side effects of its construction; the instance itself is not
             // kept.

@@ -20,7 +20,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // 004's toolbox client against the stand-in toolbox server on 127.0.0.1, over TLS as Start sets it up: the
     // authority certificate (ca.crt) is read from the working folder.
-    public class GrpcClientServiceTests : IDisposable
+    public partial class GrpcClientServiceTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         private readonly string _oldFolder = Environment.CurrentDirectory;

@@ -42,6 +42,8 @@ namespace Dranetia.Phoenix.DrareDor.Modules
                                                                                                 new ResolvedParameter<IVersionInformationProvider>("AssemblyVersion"),
                                                                                                 "SOFTWARE\\Dranetia\\VxToolbox",
                                                                                                 "CurrentVersion"));
+            // The version of the program's own file, for when the installer wrote none.
+            container.RegisterType<IVersionInformationProvider, DrareDorVersionInformationProvider>("AssemblyVersion", new ContainerControlledLifetimeManager());
             container.RegisterType<IUserPreferencesProvider, DefaultUserPreferencesProvider>(new ContainerControlledLifetimeManager());
             container.RegisterType<ISchedulerFactory, SchedulerFactory>();
             container.RegisterType<IFileSerializer, FileSerializer>();

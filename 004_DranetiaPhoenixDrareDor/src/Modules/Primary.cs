@@ -49,12 +49,15 @@ namespace Dranetia.Phoenix.DrareDor.Modules
             container.RegisterType<IGrpcClientService, GrpcClientService>(new ContainerControlledLifetimeManager());
             container.RegisterType<IUserLoginService, UserLoginService>(new ContainerControlledLifetimeManager());
             container.RegisterType<ISerenityClientService, CustomSerenityClientService>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IClientService, CustomSerenityClientService>(new ContainerControlledLifetimeManager());
+            // Unity 5 keeps one instance per registration: IClientService is the same site client as ISerenityClientService.
+            container.RegisterType<IClientService, ISerenityClientService>();
             container.RegisterType<IOCCManager, OCCManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<ITabViewModelFactory, TabViewModelFactory>(new ContainerControlledLifetimeManager());
             container.RegisterType<IAppEnvironment, AppEnvironment>(new ContainerControlledLifetimeManager());
             container.RegisterType<ICacheManager, CacheManager>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IReportsManager, ReportsManager>(new ContainerControlledLifetimeManager());
+            // SaveTemplateWindowViewModel asks for the class itself: both names reach the one shared manager.
+            container.RegisterType<ReportsManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IReportsManager, ReportsManager>();
             container.RegisterType<IDriverListManager, DriverListManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<ILocalConfiguration, LocalConfiguration>(new ContainerControlledLifetimeManager());
             container.RegisterType<IEventTypeListManager, EventTypeListManager>(new ContainerControlledLifetimeManager());

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Reflection;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
+using Dranetia.Phoenix.Common.Windows.Registry;
 using Microsoft.Win32;
 
 namespace Dranetia.Phoenix.Common.Util
@@ -17,6 +18,12 @@ namespace Dranetia.Phoenix.Common.Util
 
         public string GetFormattedVersionForDisplay()
         {
+            if (_registryUtils != null)
+            {
+                var written = _registryUtils.GetValue(RegistryHive.LocalMachine, _registryKey, _valueName);
+                return string.IsNullOrEmpty(written) ? _fallback.GetFormattedVersionForDisplay() : written;
+            }
+
             try
             {
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey(RegistryKey))
@@ -37,5 +44,23 @@ namespace Dranetia.Phoenix.Common.Util
         }
 
         public string GetFormattedVersionForSerenity() => GetFormattedVersionForDisplay();
+
+        private readonly IRegistryUtils _registryUtils;
+        private readonly IVersionInformationProvider _fallback;
+        private readonly string _registryKey;
+        private readonly string _valueName;
+
+        public VersionInformationProvider()
+        {
+        }
+
+        /// <summary>The version that the program's installer wrote at registryKey/valueName, else the fallback's (004).</summary>
+        public VersionInformationProvider(IRegistryUtils registryUtils, IVersionInformationProvider fallback, string registryKey, string valueName)
+        {
+            _registryUtils = registryUtils;
+            _fallback = fallback;
+            _registryKey = registryKey;
+            _valueName = valueName;
+        }
     }
 }
