@@ -13,7 +13,9 @@ using Dranetia.Phoenix.DrareDor.Login;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using System.Windows.Threading;
 using Grpc.Core;
+using NSubstitute;
 using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
@@ -28,6 +30,8 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         private readonly Server _server;
         private readonly LoginState _login = new LoginState();
         private readonly GrpcClientService _client;
+        // The UI thread's queue: pages handed to the dispatcher run when the test drains it, after the call returns.
+        private readonly List<Action> _uiQueue = new List<Action>();
 
         public GrpcClientServiceTests()
         {
@@ -38,7 +42,9 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             openssl.WaitForExit();
             Environment.CurrentDirectory = _folder;
             _server = _toolbox.Start(0, new SslServerCredentials(new[] { new KeyCertificatePair(File.ReadAllText("ca.crt"), File.ReadAllText("key.pem")) }));
-            _client = new GrpcClientService(new Lazy<IUserLoginService>(() => _login), new CallersThread(), new AppEnvironment(Path.Combine(_folder, "app.json")), null, null);
+            var dispatcher = Substitute.For<IDispatcher>();
+            dispatcher.When(d => d.Dispatch(Arg.Any<Action>(), Arg.Any<DispatcherPriority>())).Do(call => _uiQueue.Add(call.Arg<Action>()));
+            _client = new GrpcClientService(new Lazy<IUserLoginService>(() => _login), dispatcher, new AppEnvironment(Path.Combine(_folder, "app.json")), null, null);
             _client.Start("127.0.0.1:" + _server.Ports.Single().BoundPort);
         }
 
@@ -65,6 +71,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             // As DeviceListManager reads it: the devices come in pages, through the dispatcher.
             var devices = new List<DrareDorDeviceModel>();
             await _client.GetAllDevices(null, null, CancellationToken.None, page => devices.AddRange(page));
+            _uiQueue.ForEach(run => run());
             Assert.Equal(id, Assert.Single(devices).ID);
             // The device settings tab reads them again by id, from the returned list.
             Assert.Equal(id, Assert.Single(await _client.RefreshDevices(new[] { id, "other" }, CancellationToken.None)).ID);
@@ -76,12 +83,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.True((await _client.SetConfig(new DeviceSettingValueModel(id, "fps", 25, setting))).IsSuccess);
             Assert.False((await _client.SetConfig(new DeviceSettingValueModel(id, "fps", 99, setting))).IsSuccess);
             Assert.Equal(25, _client.GetConfig(id).Single().Values[id].Value);
-        }
-
-        // No WPF application runs here: pages are handed on at once on the caller's thread.
-        private class CallersThread : DispatcherBase
-        {
-            public CallersThread() : base(null) { }
         }
 
         // The login state that UserLoginService keeps: only the token is read by the client service.

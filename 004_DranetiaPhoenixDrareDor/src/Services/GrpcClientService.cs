@@ -280,7 +280,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 // Flushes any partial page, fewer than DISPLAY_PAGE_SIZE items, and returns every
                 // device collected. On an RPC error the list holds what was read before the
                 // failure. A copy: disposing the helper clears its own list.
-                return pageCallbackHelper.Done().ToList();
+                return pageCallbackHelper.Done().Copy();
             }
         }
 

@@ -68,11 +68,12 @@ namespace Dranetia.Phoenix.DrareDor.Services
             // With the default of 100, the callback fires on the 100th, 200th and later items.
             if (_currentPage.Count >= _pageCount)
             {
-                // The lambda captures the field rather than the page, so it sees whatever
-                // _currentPage holds when it runs; the field is set to null right after this call.
+                // The page is handed on as it is now: the dispatcher may run the callback later,
+                // after the field is set to null below.
+                var page = _currentPage;
                 _dispatcher.Dispatch(() =>
                 {
-                    _pageCallback(_currentPage);
+                    _pageCallback(page);
                 }, _priority);
 
                 if (!_holdEntireDetails)
@@ -92,9 +93,10 @@ namespace Dranetia.Phoenix.DrareDor.Services
             _doneCalled = true;
             if (_pageCallback != null && _currentPage?.Any() == true)
             {
+                var page = _currentPage;
                 _dispatcher.Dispatch(() => 
                 {
-                    _pageCallback(_currentPage);
+                    _pageCallback(page);
                 }, _priority);
                 _currentPage = null;
             }
