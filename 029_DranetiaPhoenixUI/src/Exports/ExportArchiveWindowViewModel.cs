@@ -286,10 +286,10 @@ namespace Dranetia.Phoenix.UI.Exports
 
         private static readonly TimeSpan _FILTER_DELAY = TimeSpan.FromMilliseconds(250);
         /// <summary>
-        /// runInMain is false, so delayed filter actions are not forced onto the main thread by the
+        /// dispatchOnUiThread is false, so delayed filter actions are not forced onto the main thread by the
         /// delayer itself.
         /// </summary>
-        private ActionDelayer _filterDelayer = new ActionDelayer(_FILTER_DELAY, runInMain: false, throttle: true);
+        private ActionDelayer _filterDelayer = new ActionDelayer(_FILTER_DELAY, dispatchOnUiThread: false, throttleMode: true);
         private IList<string> _tagFilteredDataSources = new List<string>();
 
         private bool _hasFilter;
@@ -416,8 +416,8 @@ namespace Dranetia.Phoenix.UI.Exports
                     // server state.
                     await LoadExportArchiveList();
                 },
-                deleteOnlyCallback: null,
-                deleteOnlyButtonContent: PhoenixStrings.DeleteExportPermanentlyButton);
+                noAction: null,
+                actionModifierText: PhoenixStrings.DeleteExportPermanentlyButton);
         }
 
         private void ExecuteEditExportCommand(ExportedDataSetModel export)
@@ -705,7 +705,7 @@ namespace Dranetia.Phoenix.UI.Exports
                         // Cancelling the token stops the running download. The confirmation is
                         // offered only when a token exists.
                         export.CancellationToken.Cancel();
-                    });
+                    }, null);
             }
         }
 
@@ -755,7 +755,7 @@ namespace Dranetia.Phoenix.UI.Exports
                 {
                     await _exportSerenityManager.DeleteExportAsync(export.Export);
                     await LoadExportArchiveList();
-                });
+                }, null);
         }
 
         private void ExecuteViewTrashBinCommand()
@@ -817,8 +817,8 @@ namespace Dranetia.Phoenix.UI.Exports
 
                     await LoadExportArchiveList();
                 },
-                deleteOnlyCallback: null,
-                deleteOnlyButtonContent: PhoenixStrings.DeleteExportPermanentlyButton);
+                noAction: null,
+                actionModifierText: PhoenixStrings.DeleteExportPermanentlyButton);
         }
 
         private void ExecuteDeleteSelectedExportsCommand()
@@ -873,8 +873,8 @@ namespace Dranetia.Phoenix.UI.Exports
 
                     await LoadExportArchiveList();
                 },
-                deleteOnlyCallback: null,
-                deleteOnlyButtonContent: PhoenixStrings.DeleteExportPermanentlyButton);
+                noAction: null,
+                actionModifierText: PhoenixStrings.DeleteExportPermanentlyButton);
         }
 
 

@@ -316,7 +316,7 @@ namespace Dranetia.Phoenix.UI.Exports
             // Name and camera data come from the data source, overwriting any name already set.
             CameraNumber = dataSource.Number;
             Name = dataSource.Name;
-            CameraType = (dataSource.IsPTZ ? CameraType.PTZ : CameraType.Complete);
+            CameraType = (dataSource.IsPTZ ? CameraType.PTZ : CameraType.FIXED);
         }
 
         public void SaveEdit()

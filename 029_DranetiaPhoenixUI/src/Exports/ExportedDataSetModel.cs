@@ -394,7 +394,7 @@ namespace Dranetia.Phoenix.UI.Exports
             string message = string.Format(PhoenixStrings.ExportDownloadAbortedMessage);
             GlobalWindowManager.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.LowDiskSpace,
               message,
-              new DialogButtonCancel(PhoenixStrings.OkButton)), null);
+              new DialogButtonCancel(PhoenixStrings.OkButton)), (ISerWindow)null);
           }
 
           if (!string.IsNullOrEmpty(userMessage))
@@ -402,7 +402,7 @@ namespace Dranetia.Phoenix.UI.Exports
             string message = string.Format(PhoenixStrings.ExportDownloadFailMessage, Name);
             GlobalWindowManager.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.ExportDownloadFailed,
               message,
-              new DialogButtonCancel(PhoenixStrings.OkButton)), null);
+              new DialogButtonCancel(PhoenixStrings.OkButton)), (ISerWindow)null);
           }
 
         }

@@ -56,14 +56,14 @@ namespace Dranetia.Phoenix.UI.Exports
             var oldViewModel = e.OldValue as RetrimTabViewModel;
             if (oldViewModel != null)
             {
-                oldViewModel.CellViewModels.CollectionChanged -= CellViewModelsChanged;
+                ((INotifyCollectionChanged)oldViewModel.CellViewModels).CollectionChanged -= CellViewModelsChanged;
                 TaskExtensions.RunAsync(oldViewModel.UnloadTabAsync());
             }
 
             var viewModel = e.NewValue as RetrimTabViewModel;
             if (viewModel != null)
             {
-                viewModel.CellViewModels.CollectionChanged += CellViewModelsChanged;
+                ((INotifyCollectionChanged)viewModel.CellViewModels).CollectionChanged += CellViewModelsChanged;
                 TaskExtensions.RunAsync(viewModel.LoadTabAsync());
             }
             Keyboard.Focus(TabCells);
@@ -88,7 +88,7 @@ namespace Dranetia.Phoenix.UI.Exports
 
             // Walks up from the hit element to the nearest cell view, stopping at TabCells; clicks
             // outside any cell are ignored.
-            if (!((hitTest.VisualHit.FindAncestor(
+            if (!((hitTest.VisualHit.FindAncestor<DependencyObject>(
                     parent => Equals(parent, TabCells),
                     child => child is CellViewBase) as CellViewBase)?.DataContext is CellViewModelBase cellViewModel))
             {

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using GalaSoft.MvvmLight;
+using Dranetia.Phoenix.UI.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Login
 {
     /// <summary>
     /// The view model of the local administrator's log-in dialog.
     /// </summary>
-    public class AdminLoginWindowViewModel : ViewModelBase
+    public class AdminLoginWindowViewModel : SeViewModelBase
     {
     }
 }

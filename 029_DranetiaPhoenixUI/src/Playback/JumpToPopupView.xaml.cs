@@ -152,7 +152,7 @@ namespace Dranetia.Phoenix.UI.Playback
 
         #region Properties
         public static readonly DependencyProperty RangeProperty =
-            DependencyProperty.Register("Range", typeof(DateTimeRange?), typeof(JumpToPopupView), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("Range", typeof(DateTimeRange), typeof(JumpToPopupView), new FrameworkPropertyMetadata(null));
 
         public DateTimeRange? Range
         {
@@ -174,8 +174,8 @@ namespace Dranetia.Phoenix.UI.Playback
             {
                 // Range is stored in UTC and converted to local time so it can be compared with
                 // the model timestamp. Without a Range, the span runs from 1 Jan 2000 to now.
-                _minimum = Range.Value.Start.ToLocalTime();
-                _maximum = Range.Value.End.ToLocalTime();
+                _minimum = Range.Start.ToLocalTime();
+                _maximum = Range.End.ToLocalTime();
             }
             else
             {

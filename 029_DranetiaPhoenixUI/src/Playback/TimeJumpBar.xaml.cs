@@ -18,7 +18,7 @@ namespace Dranetia.Phoenix.UI.Playback
         /// property.
         /// </summary>
         public static readonly DependencyProperty RangeProperty =
-            DependencyProperty.Register("Range", typeof(DateTimeRange?), typeof(TimeJumpBar), new FrameworkPropertyMetadata(null));
+            DependencyProperty.Register("Range", typeof(DateTimeRange), typeof(TimeJumpBar), new FrameworkPropertyMetadata(null));
 
         public DateTimeRange? Range
         {

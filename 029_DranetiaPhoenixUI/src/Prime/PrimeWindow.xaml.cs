@@ -271,6 +271,11 @@ namespace Dranetia.Phoenix.UI.Prime
                     { 
                         return OnNcHitTest(hwnd, wParam, lParam, ref handled); 
                     } 
+                case WindowMessage.WM_SYSCOMMAND:
+                    {
+                        RaiseWindowStateChanging(wParam);
+                        return IntPtr.Zero;
+                    }
                 default: 
                     { 
                         return IntPtr.Zero; 
@@ -314,5 +319,27 @@ namespace Dranetia.Phoenix.UI.Prime
                 ViewModel.Cleanup();
             }
         } 
+
+        /// <summary>
+        /// Raised before a minimize, maximize or restore that the caption buttons or the system menu ask for.
+        /// </summary>
+        public event EventHandler<WindowStateChangingEventArgs> WindowStateChanging;
+
+        private void RaiseWindowStateChanging(IntPtr wParam)
+        {
+            const int SC_MINIMIZE = 0xF020, SC_MAXIMIZE = 0xF030, SC_RESTORE = 0xF120;
+            switch (wParam.ToInt32() & 0xFFF0)
+            {
+                case SC_MINIMIZE:
+                    WindowStateChanging?.Invoke(this, new WindowStateChangingEventArgs(WindowState.Minimized));
+                    break;
+                case SC_MAXIMIZE:
+                    WindowStateChanging?.Invoke(this, new WindowStateChangingEventArgs(WindowState.Maximized));
+                    break;
+                case SC_RESTORE:
+                    WindowStateChanging?.Invoke(this, new WindowStateChangingEventArgs(WindowState.Normal));
+                    break;
+            }
+        }
     } 
 }

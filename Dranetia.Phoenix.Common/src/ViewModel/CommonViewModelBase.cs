@@ -86,5 +86,16 @@ namespace Dranetia.Phoenix.Common.ViewModel
 
         /// <summary>False when the view model cleans itself up, so whoever closes its view does not call Cleanup.</summary>
         public bool RequiresCleanup { get; protected set; } = true;
+
+        /// <summary>Set, then validates the property by its attributes when <paramref name="validate"/> is true.</summary>
+        protected bool Set<T>(ref T field, T newValue, bool? validate, [CallerMemberName] string propertyName = null)
+        {
+            var changed = Set(ref field, newValue, propertyName);
+            if (validate == true)
+            {
+                ValidateProperty(propertyName, newValue);
+            }
+            return changed;
+        }
     }
 }

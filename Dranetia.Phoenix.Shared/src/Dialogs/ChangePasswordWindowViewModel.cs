@@ -85,13 +85,13 @@ namespace Dranetia.Phoenix.Shared.Dialogs
                 throw new InvalidOperationException("The new passwords do not match.");
             }
 
-            if (_error == null)
+            if (_error == null && _user == null)
             {
                 throw new InvalidOperationException("No server asked for a password change.");
             }
 
             ErrorMessage = null;
-            await _error.ChangePassword(UserName, current, newPassword);
+            await (_user != null ? _user.ChangePassword(current, newPassword) : _error.ChangePassword(UserName, current, newPassword));
             NewPassword = newPassword;
             ShowSuccessMessage = true;
         }
@@ -120,5 +120,16 @@ namespace Dranetia.Phoenix.Shared.Dialogs
                 HandleCatch(exception, NewPasswordBox, CurrentPasswordBox);
             }
         }
+
+        /// <summary>
+        /// A change the signed-in user asks for: the password is changed through the user's own account.
+        /// </summary>
+        public ChangePasswordWindowViewModel(ISchedulerFactory schedulerFactory, ISerUser user, bool isExpired)
+            : this(schedulerFactory, null, user?.Name, null, isExpired)
+        {
+            _user = user;
+        }
+
+        private readonly ISerUser _user;
     }
 }

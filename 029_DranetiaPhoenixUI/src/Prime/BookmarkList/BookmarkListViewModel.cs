@@ -523,7 +523,7 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
         // Delete any audio locks for this bookmark.
         if (success && deleteAudioLock)
         {
-          success = await BookmarkManager.DeleteAudioLocksAsync(bookmark, ignoreLockState: true);
+          success = await BookmarkManager.DeleteAudioLocksAsync(bookmark, skipExistingAudioBookmark: true);
         }
       }
 

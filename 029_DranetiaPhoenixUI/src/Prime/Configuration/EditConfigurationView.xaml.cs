@@ -51,7 +51,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
         {
             // Pushing the text back to its source makes validation of the monitor number run again
             // when uniqueness changes elsewhere, so its error state stays current.
-            if (string.Equals(e.PropertyName, nameof(IWorkstationCollection.IsMonitorNumberUnique)))
+            if (string.Equals(e.PropertyName, nameof(IEditConfigurationViewModel.IsMonitorNumberUnique)))
             {
                 // Update the text binding source for the numeric text box of same monitor number
                 numberTextBox.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();

@@ -375,7 +375,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
                     {
                         configSaved = await _deviceCreator.CreateOrUpdateDevice(this.ConfigurationModel,
                             this.SharedModeDeviceValuesChanged
-                            || this.WorkstationModeChanged);
+                            || this.WorkstationModeChanged, Serenity.Interfaces.DeviceType.MonitorAndUiDeviceSharedDisplay);
 
                         if (configSaved)
                         {

@@ -9,6 +9,7 @@ using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Converters;
 using System.Globalization;
 using Unity;
+using Dranetia.Phoenix.UI.Tab;
 
 namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
 {
@@ -21,6 +22,9 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
         {
             InitializeComponent();
         }
+
+        /// <summary>Cleared when an item's edit button is pressed.</summary>
+        public bool IsFocusOnIndivudualEditTextBox { get; set; }
     }
 
     /// <summary>

@@ -156,7 +156,7 @@ namespace Dranetia.Phoenix.UI.Prime.User
         public bool UseMultipleSites
         {
             get => _useMultipleSites;
-            set => Set(ref _useMultipleSites, value, broadcast: nameof(UseMultipleSites));
+            set => Set(ref _useMultipleSites, value, nameof(UseMultipleSites));
         }
 
         public IList<AboutWindowSystemModel> Systems => _systems;

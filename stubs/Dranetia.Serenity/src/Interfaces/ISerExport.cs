@@ -15,7 +15,7 @@ namespace Dranetia.Serenity.Interfaces
 
         void DownloadExportAsync(string filePath, SerDownloadCallbacks downloadCallback);
 
-        object EmbeddedResources { get; }
+        ISerExportEmbeddedResources EmbeddedResources { get; }
 
         IList<ISerExportClip> ExportClips { get; }
 

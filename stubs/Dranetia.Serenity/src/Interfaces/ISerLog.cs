@@ -10,5 +10,8 @@ namespace Dranetia.Serenity.Interfaces
         string Id { get; }
 
         System.DateTime? Initiated { get; }
+
+        /// <summary>When the server finished gathering the log; DateTime.MinValue while it is still running.</summary>
+        System.DateTime Completed { get; }
     }
 }

@@ -19,6 +19,12 @@ namespace Dranetia.Phoenix.UI.Core.Components.PopupButtons
         {
             PopupOpening?.Invoke(this, EventArgs.Empty);
             base.OnChecked(e);
+            PopupOpened?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Raised when the button is checked, after its popup opened.
+        /// </summary>
+        public event EventHandler PopupOpened;
     }
 }
