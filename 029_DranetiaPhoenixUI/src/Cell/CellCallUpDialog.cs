@@ -105,6 +105,31 @@ namespace Dranetia.Phoenix.UI.Cell
             IsCellCallUpOverlayVisible = false;
         }
 
+        /// <summary>Takes the last typed character back.</summary>
+        public void BackSpace()
+        {
+            string text = cellCallUpNumberTextBox.Text ?? string.Empty;
+            if (text.Length > 0)
+            {
+                cellCallUpNumberTextBox.Text = text.Substring(0, text.Length - 1);
+                cellCallUpNumberTextBox.CaretIndex = cellCallUpNumberTextBox.Text.Length;
+            }
+        }
+
+        /// <summary>The number typed so far names the wall monitor the camera goes to; the camera number is typed next.</summary>
+        public void MonitorSelect()
+        {
+            MonitorNumber = cellCallUpNumberTextBox.Text;
+            cellCallUpNumberTextBox.Text = string.Empty;
+        }
+
+        /// <summary>The number typed so far names the cell of the wall monitor; the camera number is typed next.</summary>
+        public void CellSelect()
+        {
+            CellNumber = cellCallUpNumberTextBox.Text;
+            cellCallUpNumberTextBox.Text = string.Empty;
+        }
+
         public void ShowWarningMessage(string message)
         {
             _warningTextBlock.Text = message;

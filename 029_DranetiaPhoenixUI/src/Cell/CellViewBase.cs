@@ -23,6 +23,12 @@ namespace Dranetia.Phoenix.UI.Cell
 
         public object ParentWindowMessengerToken => (ParentWindow as IMessengerToken)?.MessengerToken;
 
+        /// <summary>Whether the cell this view shows may be enlarged to full screen.</summary>
+        public bool CanGoFullScreen { get; set; } = true;
+
+        /// <summary>Where this view shows the window's call-up dialog while its cell has it; none shows it nowhere.</summary>
+        public ContentControl CellCallUpDialogContainer { get; set; }
+
         /// <summary>
         /// Gives the window's call-up dialog to this view's cell, or takes it away: a cell that wants it gets it, one
         /// that does not want it loses it, and otherwise the selected cell has it. forceClosed closes the dialog of a
@@ -40,12 +46,22 @@ namespace Dranetia.Phoenix.UI.Cell
             if (wantsDialog)
             {
                 cell.CellCallUpDialog = (ParentWindow as TabWindow)?.CellCallUpDialog;
+                if (CellCallUpDialogContainer != null && cell.CellCallUpDialog != null)
+                {
+                    // The one dialog of the window moves into this view, out of the view that showed it before.
+                    (cell.CellCallUpDialog.Parent as ContentControl)?.SetValue(ContentControl.ContentProperty, null);
+                    CellCallUpDialogContainer.Content = cell.CellCallUpDialog;
+                }
             }
             else if (cell.CellCallUpDialog != null)
             {
                 if (forceClosed)
                 {
                     cell.HideCellCallUpDialog();
+                }
+                if (CellCallUpDialogContainer != null && CellCallUpDialogContainer.Content == cell.CellCallUpDialog)
+                {
+                    CellCallUpDialogContainer.Content = null;
                 }
                 cell.CellCallUpDialog = null;
             }

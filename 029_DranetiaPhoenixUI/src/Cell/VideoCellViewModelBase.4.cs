@@ -608,10 +608,10 @@ namespace Dranetia.Phoenix.UI.Cell
 
 			if (_parentDetail != null)
 			{
-				Messenger.Default.Send(new WindowIsActiveChangedMessage() { IsActive = true }, _parentDetail.WindowGuid);
+				Messenger.Default.Send(new WindowIsActiveChangedMessage() { IsActive = true }, _parentDetail.ParentWindowMessengerToken);
 			}
 
-			PtzConfigData?.UnloadConfigs(DataSource?.DeviceInfo?.SystemId);
+			PtzConfigData?.UnloadConfigs(DataSource?.SystemId);
 
 			// The overlay unregister is handed back to the caller to run later on the dispatcher,
 			// and only when everything is unloaded.
@@ -742,7 +742,7 @@ namespace Dranetia.Phoenix.UI.Cell
 			StopAutoPanLogicalService.Unregister(OnStopAutoPanCommandService);
 			UnsubscribeToLogicalCommandServices();
 			// Remove stuff from ACM
-			if (WindowExtensions.FindVisualChildren<CameraOverlay>(Element.Visual).SingleOrDefault() is CameraOverlay overlay)
+			if (VisualHelper.FindVisualChildren<CameraOverlay>(Element.Overlay.Visual).SingleOrDefault() is CameraOverlay overlay)
 			{
 				overlay.CleanUp();
 			}

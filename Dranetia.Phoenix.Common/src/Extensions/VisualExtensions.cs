@@ -39,7 +39,7 @@ namespace Dranetia.Phoenix.Common.Extensions
         }
 
         /// <summary>Focuses the element once the dispatcher has laid it out.</summary>
-        public static void DispatcherFocus(this UIElement element, Dispatcher dispatcher)
+        public static void DispatcherFocus(this UIElement element, Dispatcher dispatcher = null)
         {
             (dispatcher ?? element.Dispatcher).BeginInvoke(DispatcherPriority.Input, new Action(() =>
             {
