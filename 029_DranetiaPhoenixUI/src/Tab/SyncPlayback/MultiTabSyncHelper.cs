@@ -1,14 +1,19 @@
 using System;
+using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.UI.Playback.Managers;
 
 namespace Dranetia.Phoenix.UI.Tab.SyncPlayback
 {
     /// <summary>
     /// Synchronizes playback across tabs. The sync playback manager creates it with itself and disposes it with
-    /// itself; nothing else of it is called, so it holds no more than that manager.
+    /// itself; the workspace manager clears the play parameter the tabs last shared when it loads a workspace.
+    /// Nothing else of it is called.
     /// </summary>
     public class MultiTabSyncHelper : IDisposable
     {
+        /// <summary>The play parameter the synchronized tabs last shared.</summary>
+        public static PlayParameter LAST_PLAYPARAMETER;
+
         public MultiTabSyncHelper(ISyncPlaybackManager syncPlaybackManager)
         {
             SyncPlaybackManager = syncPlaybackManager;
