@@ -3,9 +3,12 @@ using Dranetia.Phoenix.Common.Serialization;
 
 namespace Dranetia.Phoenix.Common
 {
-    /// <summary>Reads objects from the XML files that the data-contract serializer writes.</summary>
+    /// <summary>Writes objects to XML files with the data-contract serializer and reads them back.</summary>
     public static class SerializationUtils
     {
+        public static void SerializeToFile<T>(T value, string filePath) =>
+            File.WriteAllText(filePath, SerializationHelper.SerializeObjectUsingDataContractSerializer(value));
+
         public static T DeserializeFromFile<T>(string filePath) =>
             SerializationHelper.DeserializeObjectUsingDataContractSerializer<T>(File.ReadAllText(filePath));
     }
