@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 namespace Dranetia.Phoenix.Common.Logging
 {
@@ -10,12 +11,17 @@ namespace Dranetia.Phoenix.Common.Logging
     {
         private CallerDetails(StackFrame frame)
         {
-            Member = frame.GetMethod()?.Name;
+            // An async method runs in its state machine's MoveNext and a lambda in a method named <Member>b__..;
+            // both are named by the member they are written in, as the callers that pass the member name do.
+            var method = frame.GetMethod();
+            string name = method?.Name == "MoveNext" && method.DeclaringType?.Name.StartsWith("<") == true ? method.DeclaringType.Name : method?.Name;
+            Member = name != null && name.StartsWith("<") ? name.TrimStart('<').Split('>')[0] : name;
             File = Path.GetFileName(frame.GetFileName() ?? string.Empty);
             Line = frame.GetFileLineNumber();
         }
 
-        public static CallerDetails Here => new CallerDetails(new StackFrame(1, true));
+        // Not inlined, so the frame above it is always the caller's.
+        public static CallerDetails Here { [MethodImpl(MethodImplOptions.NoInlining)] get => new CallerDetails(new StackFrame(1, true)); }
 
         public string Member { get; }
 
