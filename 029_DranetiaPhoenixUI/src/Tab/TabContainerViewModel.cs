@@ -579,7 +579,7 @@ namespace Dranetia.Phoenix.UI.Tab
                         _executingNextTabCommand = false;
                     }
                 },
-                skipConfirmationIfNoChanges: true);
+                cancelClose: false);
         }
         #endregion
 

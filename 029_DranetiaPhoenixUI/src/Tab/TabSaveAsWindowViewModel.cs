@@ -445,7 +445,7 @@ namespace Dranetia.Phoenix.UI.Tab
             // serialized and saved.
             tabDefinition.SetTabModeAsync(tabMode).RunAsync();
 
-            tabDefinition.PrepareForSerialization();
+            tabDefinition.PrepareForSerialization(_tabViewModel);
 
             // A clashing shortcut is first removed from its current holder in the global or user
             // scope, matching SaveAsGlobalTab, so two tabs never end up sharing it.

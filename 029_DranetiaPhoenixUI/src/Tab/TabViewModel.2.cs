@@ -789,14 +789,14 @@ namespace Dranetia.Phoenix.UI.Tab
 
         private void ReceiveUserPreferenceChangedMessage(UserPreferenceChangedMessage msg)
         {
-            if (msg.UserPreferenceName.Equals(nameof(UserPreferences.VideoAspectRatioOption)))
+            if (msg.UserPreferenceName.Equals(nameof(ISerPhxUserPreferences.VideoAspectRatioOption)))
             {
                 // Null clears the tab override, so the getter falls back to the new user
                 // preference.
                 TabDefinition.VideoAspectRatio = null;
                 NotifyPropertyChanged(nameof(VideoAspectRatio));
             }
-            else if (msg.UserPreferenceName.Equals(nameof(UserPreferences.CollapseSpaceBetweenCells)))
+            else if (msg.UserPreferenceName.Equals(nameof(ISerPhxUserPreferences.CollapseSpaceBetweenCells)))
             {
                 TabDefinition.CollapseSpaceBetweenCells = null;
                 NotifyPropertyChanged(nameof(CollapseSpaceBetweenCells));

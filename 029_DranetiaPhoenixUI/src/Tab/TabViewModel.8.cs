@@ -215,6 +215,15 @@ namespace Dranetia.Phoenix.UI.Tab
             }, System.Windows.Threading.DispatcherPriority.Input);
         }
 
+        /// <summary>The maximized cell that the last maximized-mode change handed over.</summary>
+        private CellViewModelBase _maximizedCell;
+
+        /// <summary>Tells the listeners which cell is maximized now (how it is shown is the listeners' view of the cell).</summary>
+        private void OnMaximizedCellChangedEventReceived(CellViewModelBase maximizedCellViewModel, bool saveAndRestore, bool showFullScreen)
+        {
+            OnMaximizedCellChangedEventReceived(maximizedCellViewModel);
+        }
+
         /// <summary>
         /// Cell maximized command Execution
         /// </summary>

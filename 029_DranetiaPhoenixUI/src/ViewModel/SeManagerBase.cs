@@ -69,6 +69,6 @@ namespace Dranetia.Phoenix.UI.ViewModel
        
 
         /// <summary>The messenger this manager registered with (the default one unless another was given).</summary>
-        protected Messenger Messenger => bkb as Messenger ?? Messenger.Default;
+        protected Messenger Messenger => bkb as Messenger ?? (Messenger)Messenger.Default;
     }
 }

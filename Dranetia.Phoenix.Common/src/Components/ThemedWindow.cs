@@ -210,5 +210,10 @@ namespace Dranetia.Phoenix.Common.Components
         {
             return IntPtr.Zero;
         }
+
+        public void RestoreWindow()
+        {
+            WindowState = WindowState.Normal;
+        }
     }
 }

@@ -75,5 +75,8 @@ namespace Dranetia.Phoenix.Common.Extensions
 
         /// <summary>The length of the range; null unless both ends are set.</summary>
         public TimeSpan? Range => Start.HasValue && End.HasValue ? End.Value - Start.Value : (TimeSpan?)null;
+
+        /// <summary>Whether the range shares a moment with the other one (an open end reaches without limit).</summary>
+        public bool Intersects(DateTimeRange other) => other != null && (!Start.HasValue || Start.Value <= other.End) && (!End.HasValue || other.Start <= End.Value);
     }
 }

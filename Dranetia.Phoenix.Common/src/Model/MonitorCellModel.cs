@@ -46,5 +46,14 @@ namespace Dranetia.Phoenix.Common.Model
             get => _dataSourceModel;
             set => Set(ref _dataSourceModel, value);
         }
+
+        private CellLayoutModel _cellLayout;
+
+        /// <summary>Where the cell sits in the monitor's layout (null until the layout is known).</summary>
+        public CellLayoutModel CellLayout
+        {
+            get => _cellLayout;
+            set => Set(ref _cellLayout, value);
+        }
     }
 }

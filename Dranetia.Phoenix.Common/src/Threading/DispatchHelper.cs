@@ -62,5 +62,11 @@ namespace Dranetia.Phoenix.Common.Threading
             }
             return dispatcher.InvokeAsync(action, priority).Task;
         }
+
+        /// <summary>The function's result, read on the dispatcher's thread (at once when the caller is on it).</summary>
+        public static T DispatchIfNeeded<T>(this Dispatcher dispatcher, Func<T> func)
+        {
+            return dispatcher == null || dispatcher.CheckAccess() ? func() : dispatcher.Invoke(func);
+        }
     }
 }

@@ -10,5 +10,8 @@ namespace Dranetia.Phoenix.Common.Threading
 
         /// <summary>The same, for the callers that also name their file and line.</summary>
         public static T Dispatch<T>(this IDispatcher dispatcher, Func<T> func, string callerFile, int callerLine) => dispatcher.Dispatch(func);
+
+        /// <summary>Queues the action on the dispatcher's thread, for the callers that also name their file and line.</summary>
+        public static void Dispatch(this IDispatcher dispatcher, Action action, string callerFile, int callerLine) => dispatcher.Dispatch(action);
     }
 }

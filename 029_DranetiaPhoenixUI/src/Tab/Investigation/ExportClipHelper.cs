@@ -192,9 +192,9 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
             if (mouseTime != null)
             {
                 bool? isLeftThumb = IsLeftThumb(e);
-                // A null thumb result means the clip body was grabbed. It maps to ResizeRight
-                // here, but PlaceTrimmedClip still treats null as a move.
-                _viewModel.CurrentClipTrimMode = isLeftThumb == null ? ClipTrimMode.ResizeRight : ClipTrimMode.ResizeLeft;
+                // A null thumb result means the clip body was grabbed; PlaceTrimmedClip treats
+                // null as a move.
+                _viewModel.CurrentClipTrimMode = ClipTrimMode.Resize;
 
                 PlaceTrimmedClip(_viewModel.SelectedTimelineClip, (DateTime)mouseTime, isLeftThumb, false, true);
                 e.Handled = true;

@@ -173,7 +173,7 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
                 // We are about to tell the background to save itself, so set the name of the real tab def so it knows to use it.  
 				_tabViewModel.TabDefinition.Name = Name;
 				// Tell the TabManager to save this tab
-				Messenger.Default.Send(new TabSavingMessage(_tabViewModel));
+				Messenger.Default.Send(new TabSavingMessage(_tabViewModel, null, null));
 			}
 		}
 
@@ -226,7 +226,7 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
 		/// </summary>
 		private async Task CloseDialog()
 		{
-			await _globalWindowManager.CloseOpenedWindows<RenameInvestigationDialog>();
+			await _globalWindowManager.CloseOpenedWindows<RenameInvestigationDialog>(true);
 		}
 
 		private void SetPredefinedValues()

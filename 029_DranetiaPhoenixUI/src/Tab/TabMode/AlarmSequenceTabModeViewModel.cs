@@ -177,7 +177,7 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
                 return alertsToMaintain;
             }
 
-            if (AlarmSequenceTabMode.EventsToIncludeMode == EventsToIncludeMode.ALL)
+            if (AlarmSequenceTabMode.EventsToIncludeMode == EventsToIncludeMode.ALERT_BASED)
             {
                 alertsToMaintain.AddRange(alertStatus.Alerts);
                 return alertsToMaintain;

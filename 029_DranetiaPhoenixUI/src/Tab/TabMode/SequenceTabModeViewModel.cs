@@ -20,6 +20,7 @@ using Dranetia.Phoenix.UI.Cell;
 using Dranetia.Phoenix.UI.Prime.SourceList;
 using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Tab;
+using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
@@ -643,18 +644,13 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
                     {
                         Log.Debug(
                             $"Trying to load cell at index {layoutCellIndex} in tab {ParentTabViewModel.TabDefinition.Name}");
-                        // Cells that are not yet video cells receive a deferred load, so the dwell
-                        // time counts from when the video is ready.
+                        // Cells that are not yet video cells get a new video cell with the source.
                         return ParentTabViewModel.LoadVideo(
                             cell,
                             dataSource.DataSourceID,
-                            isPluginRequest: false,
-                            isManualPluginLaunch: false,
-                            progress: null,
-                            shouldDeferLoad: true, //dwell time should count from when video is ready.
                             rotation: VideoRotation.Rotation0,
-                            shouldSelectCell: selectCell,
-                            storageSource: StorageSource.LTS);
+                            selectCell: selectCell,
+                            dataStorageSource: StorageSource.LTS);
                     });
                 }
                 catch (Exception e)
@@ -705,17 +701,17 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
             {
                 viewModel.CellInfo.ResetVideoInfo(dataSourceModel.DataSourceID);
                 return Task.CompletedTask;
-            }, refreshOverlay: true);
+            });
             if(!success)
                 return;
 
             viewModel.Element?.Overlay.OnUpdateRequested(this);
 
-            // A reloaded cell that is not live is moved to live without playing.
+            // A reloaded cell that is not live is moved to live.
             if (viewModel.IsLive)
                 return;
 
-            await viewModel.PlaybackManager.GoLive(play: false);
+            await viewModel.PlaybackManager.GoLive();
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace Dranetia.Phoenix.Common.Components.CustomTabControl
     /// A tab control whose views learn when the selected tab changes, and which finds the tab under a point (for
     /// dragging tabs).
     /// </summary>
-    public interface ICustomTabControl
+    public interface ICustomTabControl : IInputElement
     {
         int SelectedIndex { get; }
 
@@ -16,5 +16,8 @@ namespace Dranetia.Phoenix.Common.Components.CustomTabControl
         /// The tab under the point (relative to the control), or null.
         /// </summary>
         ICustomTabItem HitTestTabItem(Point point);
+
+        /// <summary>The point (relative to the control) relative to another element.</summary>
+        Point TranslatePoint(Point point, UIElement relativeTo);
     }
 }

@@ -6,5 +6,7 @@ namespace Dranetia.Phoenix.Common.Components.CustomTabControl
     public interface ICustomTabItem
     {
         object Content { get; }
+
+        double ActualWidth { get; }
     }
 }

@@ -85,5 +85,21 @@ namespace Dranetia.Phoenix.Common.Instrumentation.Dispatcher
                 }
             };
         }
+
+        /// <summary>
+        /// Runs the action on the dispatcher's thread and waits for it; with alwaysQueue it goes through the queue at the
+        /// given priority even on that thread, so the work queued before it at a higher priority runs first.
+        /// </summary>
+        public static void Invoke(Action action, System.Windows.Threading.Dispatcher dispatcher, DispatcherPriority priority,
+            bool alwaysQueue, [CallerMemberName] string caller = null)
+        {
+            System.Windows.Threading.Dispatcher target = dispatcher ?? System.Windows.Application.Current?.Dispatcher;
+            if (target == null || !alwaysQueue)
+            {
+                Invoke(action, target, priority, caller);
+                return;
+            }
+            target.Invoke(Timed(action, caller), priority);
+        }
     }
 }

@@ -11,5 +11,9 @@ namespace Dranetia.Serenity.Enums
         /// <summary>The layout a string names; an unknown one is a single cell.</summary>
         public static CellLayout ToCellLayout(this string layout) =>
             Enum.TryParse(layout, true, out CellLayout value) ? value : CellLayout.Single;
+
+        /// <summary>The layout type of the same name (<see cref="Interfaces.Custom.LayoutType.OneUp"/> for an unknown one).</summary>
+        public static Interfaces.Custom.LayoutType ToLayoutType(this CellLayout layout) =>
+            Interfaces.Custom.EnumExtensions.ToLayoutType(layout.ToString());
     }
 }

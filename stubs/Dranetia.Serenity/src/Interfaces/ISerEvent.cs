@@ -36,7 +36,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<IList<ISerDataSource>> GetAllAssociatedDataSources();
 
-        Task<object> GetDataSourceFromProperties();
+        Task<ISerDataSource> GetDataSourceFromProperties();
 
         string GetDataSourceIdFromProperties();
 

@@ -15,7 +15,7 @@ namespace Dranetia.Serenity.Interfaces
 
         int Count { get; }
 
-        object GetFeatureDescription();
+        string GetFeatureDescription();
 
         Task<Dranetia.Serenity.Utils.SerenityResponse> LinkDeviceToFeature(List<string> arg0);
 

@@ -24,5 +24,8 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>Forgets the monitors read so far.</summary>
         void ClearData();
+
+        /// <summary>Gives the monitor of the system another layout and saves it.</summary>
+        Task<bool> UpdateMonitorLayoutAsync(string systemId, string monitorId, Dranetia.Serenity.Enums.CellLayout layout);
     }
 }

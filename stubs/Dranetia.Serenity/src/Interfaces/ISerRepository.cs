@@ -37,7 +37,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<List<ISerMember>> GetMembersAsync();
 
-        Task<ISerMonitorWalls> GetMonitorWallsAsync();
+        Task<IList<ISerSystemMonitorWalls>> GetMonitorWallsAsync();
 
         ISerSystem GetSystem(object wrappedSystem);
 

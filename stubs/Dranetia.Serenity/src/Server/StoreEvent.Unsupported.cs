@@ -29,7 +29,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataSource>> GetAllAssociatedDataSources() => throw Unsupported();
 
-        public Task<object> GetDataSourceFromProperties() => throw Unsupported();
+        public Task<ISerDataSource> GetDataSourceFromProperties() => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesFromResources() => throw Unsupported();
 

@@ -81,7 +81,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>A Software Upgrade Plan feature is one whose name holds "SUP".</summary>
         public bool IsSupFeature() => Name != null && Name.Contains("SUP");
 
-        public object GetFeatureDescription() => Name;
+        public string GetFeatureDescription() => Name;
 
         public Task<Dranetia.Serenity.Utils.SerenityResponse> LinkDeviceToFeature(List<string> arg0) => throw StoreLicense.Unsupported();
     }

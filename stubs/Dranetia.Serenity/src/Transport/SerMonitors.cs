@@ -51,6 +51,18 @@ namespace Dranetia.Serenity.Transport
             }));
         }
 
+        public async Task<bool> UpdateMonitorLayoutAsync(string systemId, string monitorId, Dranetia.Serenity.Enums.CellLayout layout)
+        {
+            var monitor = await GetMonitorByIdAsync(systemId, monitorId);
+            if (monitor == null)
+            {
+                return false;
+            }
+
+            monitor.Layout = layout;
+            return await monitor.SaveAsync();
+        }
+
         private async Task<IList<ISerMonitor>> GetOfSystemAsync(string systemId)
         {
             var monitors = new List<ISerMonitor>();

@@ -25,7 +25,6 @@ namespace Dranetia.Serenity.Transport
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();
 
-        public Task<ISerMonitorWalls> GetMonitorWallsAsync() => throw Unsupported();
 
         public ISerSystem GetSystem(object wrappedSystem) => throw Unsupported();
 

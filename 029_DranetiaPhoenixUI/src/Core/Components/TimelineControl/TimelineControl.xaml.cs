@@ -5,10 +5,10 @@ using System.Windows.Controls;
 namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
 {
     /// <summary>
-    /// The investigation timeline. Its scroll viewer's zoom stays between MinDuration and MaxDuration
-    /// (TimelineZoomHelper clamps to the TimelineControl it sits in).
+    /// The investigation timeline: a grid with a row per cell of the tab. Its scroll viewers' zoom stays between
+    /// MinDuration and MaxDuration (TimelineZoomHelper clamps to the TimelineControl it sits in).
     /// </summary>
-    public partial class TimelineControl : UserControl
+    public partial class TimelineControl : DataGrid
     {
         public static readonly DependencyProperty MinDurationProperty =
             DependencyProperty.Register("MinDuration", typeof(TimeSpan), typeof(TimelineControl),

@@ -44,5 +44,8 @@ namespace Dranetia.Serenity.Interfaces.Custom
         List<ISerWindow> Windows { get; set; }
 
         byte WorkspacePresetIndex { get; set; }
+
+        /// <summary>The owner's user record, when the client has looked it up (null otherwise).</summary>
+        ISerUserInfo User { get; set; }
     }
 }

@@ -49,6 +49,9 @@ namespace Dranetia.Serenity.Resources.Custom
         public const string CLIENT_TYPE = "phx_workspace";
 
         /// <summary>Reads a workspace from the JSON of its data object, keeping the data object with it.</summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public ISerUserInfo User { get; set; }
+
         public static ISerWorkspace ParseDataObject(ISerDataObject serDataObject)
         {
             var workspace = serDataObject?.Data.DeserializeSerDataObject<SerWorkspace>();
