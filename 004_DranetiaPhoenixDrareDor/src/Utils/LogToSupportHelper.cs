@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Mail;
 using System.Windows;
 using System.Windows.Forms;
 using Dranetia.Phoenix.Common;

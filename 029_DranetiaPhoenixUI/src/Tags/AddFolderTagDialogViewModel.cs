@@ -9,5 +9,7 @@ namespace Dranetia.Phoenix.UI.Tags
     /// </summary>
     public class AddFolderTagDialogViewModel : ViewModelBase
     {
+        /// <summary>Whether a folder tag was added; read once the dialog closes.</summary>
+        public bool TagAdded { get; set; }
     }
 }

@@ -9,5 +9,7 @@ namespace Dranetia.Phoenix.UI.Tags
     /// </summary>
     public class EditFolderTagDialogViewModel : ViewModelBase
     {
+        /// <summary>Whether the folder tag was changed; read once the dialog closes.</summary>
+        public bool TagUpdated { get; set; }
     }
 }

@@ -5,7 +5,7 @@ using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Prime.SourceList.FolderView;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Interfaces;
-using GalaSoft.MvvmLight;
+using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Tags
 {
@@ -13,7 +13,7 @@ namespace Dranetia.Phoenix.UI.Tags
     /// The view model of the tags window: the tags of the given sources (none from the menus that manage all tags)
     /// and the folder tag tree, on tabs.
     /// </summary>
-    public class TagsWindowViewModel : ViewModelBase
+    public class TagsWindowViewModel : CommonViewModelBase
     {
         private int _selectedTabIndex;
 

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
+using Dranetia.Phoenix.Common.Mail;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Serenity.Utils;
 using Dranetia.Serenity.Interfaces;

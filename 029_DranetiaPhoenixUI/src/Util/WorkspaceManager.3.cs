@@ -343,7 +343,7 @@ namespace Dranetia.Phoenix.UI.Util
 
             if (isPrime && !_globalWindowManager.IsSharedDisplayMode)
             {
-                primeDockManager.DockPrimeInTabWindow(tabWindow, isAdminMode: true);
+                primeDockManager.DockPrimeInTabWindow(tabWindow);
             }
 
             tabWindow.ShowActivated = true;
@@ -507,7 +507,7 @@ namespace Dranetia.Phoenix.UI.Util
 
                 if (candidateWindow != null && primeCurrentWindow != null && candidateWindow.IsOnSameScreen(primeCurrentWindow))
                 {
-                    PrimeDockManager.DockPrimeInTabWindow(newDockCandidate, isAdminMode: true);
+                    PrimeDockManager.DockPrimeInTabWindow(newDockCandidate);
                 }
             }
         }

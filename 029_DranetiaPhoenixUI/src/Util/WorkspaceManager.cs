@@ -40,6 +40,7 @@ using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Interfaces.Custom;
+using Dranetia.Serenity.JsonValidators;
 using Dranetia.Serenity.Resources.Custom;
 using Dranetia.Serenity.Utils;
 

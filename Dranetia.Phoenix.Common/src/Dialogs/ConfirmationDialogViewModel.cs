@@ -144,5 +144,8 @@ namespace Dranetia.Phoenix.Common.Dialogs
         {
             _window?.Close();
         }
+
+        /// <summary>The key under which "do not show this again" is remembered (<see cref="DoNotShowKey"/>).</summary>
+        public string WarningKey => DoNotShowKey;
     }
 }

@@ -57,5 +57,9 @@ namespace Dranetia.Phoenix.Common.Dialogs
             var dialog = (HighVisibilityDialog)d;
             dialog.Title = string.IsNullOrEmpty(dialog.HeaderTextEmphasis) ? dialog.HeaderText : dialog.HeaderText + " " + dialog.HeaderTextEmphasis;
         }
+
+        /// <summary>Whether the dialog is shown modally (ShowDialog): WPF keeps that in a private field of Window.</summary>
+        public bool IsModal =>
+            (bool)(typeof(Window).GetField("_showingAsDialog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(this) ?? false);
     }
 }

@@ -22,29 +22,8 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// </summary>
         public static void EnabledSaveRestorePositionHelper(this Window window, string settingKey, ApplicationSettingsBase settings)
         {
-            window.SourceInitialized += (s, e) =>
-            {
-                var parts = (settings[settingKey] as string)?.Split(',');
-                if (parts == null || parts.Length != 5)
-                {
-                    return;
-                }
-
-                window.WindowStartupLocation = WindowStartupLocation.Manual;
-                window.Left = double.Parse(parts[0], CultureInfo.InvariantCulture);
-                window.Top = double.Parse(parts[1], CultureInfo.InvariantCulture);
-                window.Width = double.Parse(parts[2], CultureInfo.InvariantCulture);
-                window.Height = double.Parse(parts[3], CultureInfo.InvariantCulture);
-                window.WindowState = parts[4] == WindowState.Maximized.ToString() ? WindowState.Maximized : WindowState.Normal;
-            };
-            window.Closing += (s, e) =>
-            {
-                var bounds = window.RestoreBounds;
-                settings[settingKey] = string.Join(",", Convert.ToString(bounds.Left, CultureInfo.InvariantCulture),
-                    Convert.ToString(bounds.Top, CultureInfo.InvariantCulture), Convert.ToString(bounds.Width, CultureInfo.InvariantCulture),
-                    Convert.ToString(bounds.Height, CultureInfo.InvariantCulture), window.WindowState.ToString());
-                settings.Save();
-            };
+            var helper = new WindowSaveRestorePositionHelper(window, settingKey, settings);
+            window.SourceInitialized += (s, e) => helper.OnWindowShown();
         }
 
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
@@ -91,5 +70,8 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>The screen that holds the window (the one with most of it).</summary>
         public static System.Windows.Forms.Screen GetScreen(this Window window) =>
             System.Windows.Forms.Screen.FromHandle(new WindowInteropHelper(window).Handle);
+
+        /// <summary>Whether a window asked to show maximized did not become so (checked once layout has run).</summary>
+        public static bool HasMaximizeFailed(this Window window) => window.IsVisible && window.WindowState != WindowState.Maximized;
     }
 }

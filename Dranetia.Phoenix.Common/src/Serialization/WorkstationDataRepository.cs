@@ -22,6 +22,17 @@ namespace Dranetia.Phoenix.Common.Serialization
         /// <summary>The workstation's mode; the communication service reads it to start a shared display.</summary>
         [DataMember]
         public WorkstationModeOption WorkstationMode { get; set; }
+
+        /// <summary>Where the client program that last saved this data runs from.</summary>
+        [DataMember]
+        public string AssemblyPath { get; set; }
+
+        /// <summary>Whether the client's last shutdown was the user's choice (not a crash or a restart).</summary>
+        [DataMember]
+        public bool DidUserInitiateShutdown { get; set; }
+
+        /// <summary>Takes the path of the program that runs now (its entry assembly).</summary>
+        public void UpdateAssemblyPath() => AssemblyPath = System.Reflection.Assembly.GetEntryAssembly()?.Location;
     }
 
     public interface IWorkstationDataRepository

@@ -11,10 +11,10 @@ namespace Dranetia.Phoenix.Common.Threading
     {
         private static SynchronizationContext _context;
 
-        /// <summary>Takes the current thread's context; call on the UI thread at start.</summary>
-        public static void Init()
+        /// <summary>Takes the given context, or the current thread's (null); call on the UI thread at start.</summary>
+        public static void Init(SynchronizationContext context = null)
         {
-            _context = SynchronizationContext.Current ?? new SynchronizationContext();
+            _context = context ?? SynchronizationContext.Current ?? new SynchronizationContext();
         }
 
         public static bool IsOnUIThread => _context != null && SynchronizationContext.Current == _context;

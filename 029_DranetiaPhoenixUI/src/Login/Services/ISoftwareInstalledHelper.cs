@@ -8,5 +8,7 @@ namespace Dranetia.Phoenix.UI.Login.Services
     /// </summary>
     public interface ISoftwareInstalledHelper
     {
+        /// <summary>Whether a program with this display name is installed.</summary>
+        bool IsInstalled(string displayName);
     }
 }

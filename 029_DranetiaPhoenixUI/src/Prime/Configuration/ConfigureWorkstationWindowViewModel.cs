@@ -34,5 +34,16 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
             get { return _selectedTabIndex; }
             set { Set(ref _selectedTabIndex, value); }
         }
+
+        /// <summary>The first-run mode (no admin credentials yet), handed on to both tabs.</summary>
+        public bool IsInitialConfiguration
+        {
+            get { return EditConfigurationViewModel.IsInitialConfiguration; }
+            set
+            {
+                EditConfigurationViewModel.IsInitialConfiguration = value;
+                SystemConnectionsViewModel.IsInitialConfiguration = value;
+            }
+        }
     }
 }

@@ -44,7 +44,7 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
             stateInfo: stateInfo,
             windowComponent: windowComponent,
             shutdownConfirmationDialogComponent: shutdownConfirmationDialogComponent,
-            workspaceManager: workspaceManager,
+            workspaceManagerProvider: workspaceManager,
             container: container,
             maintenanceService: maintenanceService,
             globalWindowManagerProvider: globalWindowManagerProvider)

@@ -76,7 +76,7 @@ namespace Dranetia.Phoenix.UI.Util.Workspace
                         {
                             tabWindow.SetSelectedTabViewModel(tabViewModel);
                             // Focuses the first cell of the new tab.
-                            _navigationManager.SelectCell(0, (ViewModelBase)tabViewModel, false);
+                            _navigationManager.SelectCell(0, tabViewModel, false);
                             tabWindow.Activate();
                             return new LaunchAssociatedVideoResult(tabWindow, serDataSources, layout, cursorScreen);
                         }

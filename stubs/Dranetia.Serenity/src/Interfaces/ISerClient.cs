@@ -5,6 +5,6 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerClient
     {
-        Task<ISerSystem> GetSystemAsync(bool arg0);
+        Task<ISerSystem> GetSystemAsync(bool forceRefresh = false);
     }
 }

@@ -12,13 +12,16 @@ namespace Dranetia.Serenity.Interfaces
 
         ISerSavedFilter CurrentFilter { get; set; }
 
-        IList<object> EnabledQuickLaunchButtons { get; set; }
+        IList<QuickLaunchGroupType> EnabledQuickLaunchButtons { get; set; }
 
         bool IsFolderViewSelected { get; set; }
 
         ISerCell NewCell();
 
         ISerTab NewTab(LayoutType layoutType);
+
+        /// <summary>A new tab on the cell grid definition's layout.</summary>
+        ISerTab NewTab(ISerCellGridDefinition layout);
 
         ISerWindow NewWindow();
 

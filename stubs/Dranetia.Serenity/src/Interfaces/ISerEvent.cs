@@ -16,7 +16,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Ack_User { get; }
 
-        Task<SerEventActionResult> AcknowledgeAsync();
+        Task<EventPostResult> AcknowledgeAsync();
 
         bool Audible_Notify { get; }
 
@@ -36,7 +36,7 @@ namespace Dranetia.Serenity.Interfaces
 
         Task<IList<ISerDataSource>> GetAllAssociatedDataSources();
 
-        Task<object> GetDataSourceFromProperties();
+        Task<ISerDataSource> GetDataSourceFromProperties();
 
         string GetDataSourceIdFromProperties();
 
@@ -58,7 +58,7 @@ namespace Dranetia.Serenity.Interfaces
 
         int Severity { get; }
 
-        Task<SerEventActionResult> SilenceAsync(int seconds);
+        Task<EventPostResult> SilenceAsync(int seconds);
 
         string Situation_Type { get; }
 

@@ -3,7 +3,7 @@ namespace Dranetia.Serenity.Interfaces
 {
     public interface ISerWorkspaceListFilter
     {
-        object CategoryType { get; set; }
+        int CategoryType { get; set; }
 
         string FilterText { get; set; }
 

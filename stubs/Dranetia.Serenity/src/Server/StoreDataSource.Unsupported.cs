@@ -100,8 +100,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerPtzController> GetPtzControllerFromServer() => throw Unsupported();
 
-        public void RefreshAlarmStatus() => throw Unsupported();
-
         public Task RefreshDataInterfaces() => throw Unsupported();
 
         public Task RefreshEmbeddedDevice() => throw Unsupported();

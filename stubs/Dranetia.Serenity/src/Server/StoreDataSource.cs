@@ -84,5 +84,8 @@ namespace Dranetia.Serenity.Server
             _savedName = Name;
             _savedNumber = Number;
         }
+
+        /// <summary>Asks the client's alarm status callback, when one is set.</summary>
+        public void RefreshAlarmStatus() => IsAlarmActive = Utils.SerDataSourceHelper.CheckAlarmStatusCallback?.Invoke(this) ?? IsAlarmActive;
     }
 }

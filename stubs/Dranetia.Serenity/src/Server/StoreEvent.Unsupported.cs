@@ -29,8 +29,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataSource>> GetAllAssociatedDataSources() => throw Unsupported();
 
-        public Task<object> GetDataSourceFromProperties() => throw Unsupported();
-
         public Task<IList<ISerDataSource>> GetDataSourcesFromResources() => throw Unsupported();
 
         public int Severity { get; set; }

@@ -65,24 +65,27 @@ namespace Dranetia.Serenity.Server
         public string GetDataSourceIdFromProperties() =>
             Properties.TryGetValue(DataSourceIdKey, out var id) ? id as string : null;
 
+        public Task<ISerDataSource> GetDataSourceFromProperties() =>
+            Task.FromResult(_store.DataSources().Find(d => d.ID == GetDataSourceIdFromProperties()));
+
         /// <summary>The index of the alarm input the event names ("alarm_index"), or -1.</summary>
         public int GetAlarmIndexFromProperties() =>
             Properties.TryGetValue("alarm_index", out var index) && int.TryParse(Convert.ToString(index, System.Globalization.CultureInfo.InvariantCulture), out var value) ? value : -1;
 
-        public Task<SerEventActionResult> AcknowledgeAsync() => Task.FromResult(Mark("acked"));
+        public Task<EventPostResult> AcknowledgeAsync() => Task.FromResult(Mark("acked"));
 
-        public Task<SerEventActionResult> SilenceAsync(int seconds) => Task.FromResult(Mark("silenced"));
+        public Task<EventPostResult> SilenceAsync(int seconds) => Task.FromResult(Mark("silenced"));
 
         public Task<ISerDevice> GetSourceDeviceAsync()
         {
             return Task.FromResult<ISerDevice>(_store.Devices().FirstOrDefault(d => d.Id == Source_Device_ID));
         }
 
-        private SerEventActionResult Mark(string ackState)
+        private EventPostResult Mark(string ackState)
         {
             Ack_State = ackState;
             Ack_Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
-            return new SerEventActionResult(true, this);
+            return new EventPostResult(true, this);
         }
 
         public Task<ISerSituation> GetSituationAsync() =>

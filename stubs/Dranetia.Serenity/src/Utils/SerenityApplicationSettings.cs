@@ -10,7 +10,7 @@ namespace Dranetia.Serenity.Utils
         public static bool ShouldUsePreviousDatabaseForEmbeddedLocalDatabaseEngine { get; private set; }
 
         public static void Initialize(bool shouldListenForApplicationEvents, bool shouldListenForWindowsEvents,
-            bool shouldUsePreviousDatabaseForEmbeddedLocalDatabaseEngine)
+            bool shouldUsePreviousDatabaseForEmbeddedLocalDatabaseEngine = false)
         {
             ShouldListenForApplicationEvents = shouldListenForApplicationEvents;
             ShouldListenForWindowsEvents = shouldListenForWindowsEvents;

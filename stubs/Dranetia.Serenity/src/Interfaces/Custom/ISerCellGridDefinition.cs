@@ -10,5 +10,8 @@ namespace Dranetia.Serenity.Interfaces.Custom
         string ID { get; }
 
         string Name { get; }
+
+        /// <summary>Whether the current user may use this layout.</summary>
+        bool IsAccessable { get; }
     }
 }

@@ -4,14 +4,12 @@ namespace Dranetia.Serenity.Interfaces.Transport
     using System;
     using System.Threading.Tasks;
 
-    public interface ISerenityClient : IDisposable
+    public interface ISerenityClient : IDisposable, ISerClient
     {
         /// <summary>The system of this session; null once the session is closed.</summary>
         ISerSystem CachedSystem { get; }
 
         string Version { get; }
-
-        Task<ISerSystem> GetSystemAsync(bool forceRefresh = false);
 
         Task<ISerVersions> GetVersionsAsync(bool forceRefresh = false);
     }

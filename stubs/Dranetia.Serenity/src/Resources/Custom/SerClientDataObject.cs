@@ -29,7 +29,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public ISerSavedFilter CurrentFilter { get; set; }
 
-        public IList<object> EnabledQuickLaunchButtons { get; set; }
+        public IList<QuickLaunchGroupType> EnabledQuickLaunchButtons { get; set; }
 
         public bool IsFolderViewSelected { get; set; }
 
@@ -39,6 +39,8 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public ISerTab NewTab(LayoutType layoutType) =>
             new SerTab { Id = Guid.NewGuid(), CurrentLayoutId = layoutType, Cells = new List<ISerCell>(), ModifiedDate = DateTime.UtcNow };
+
+        public ISerTab NewTab(ISerCellGridDefinition layout) => NewTab(layout.ID.ToLayoutType());
 
         public ISerWindow NewWindow() => new SerWindow();
 

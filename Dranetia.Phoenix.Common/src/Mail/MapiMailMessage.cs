@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 
-namespace Dranetia.Phoenix.Common
+namespace Dranetia.Phoenix.Common.Mail
 {
     /// <summary>A mail handed to the user's mail program through Simple MAPI (MAPISendMail), with recipients and attached files.</summary>
     public class MapiMailMessage

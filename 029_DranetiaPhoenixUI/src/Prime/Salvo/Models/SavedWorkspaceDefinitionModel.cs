@@ -1,7 +1,7 @@
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Serenity.Interfaces.Custom;
 
-namespace Dranetia.Phoenix.UI.Prime.Salvo
+namespace Dranetia.Phoenix.UI.Prime.Salvo.Models
 {
     /// <summary>
     /// A saved workspace as the saved view launcher lists it.

@@ -1,11 +1,10 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): the answer to acknowledging or silencing an event.
-namespace Dranetia.Serenity.Resources
+namespace Dranetia.Serenity.Interfaces
 {
-    using Dranetia.Serenity.Interfaces;
 
-    public class SerEventActionResult
+    public class EventPostResult
     {
-        public SerEventActionResult(bool success, ISerEvent updatedEvent)
+        public EventPostResult(bool success, ISerEvent updatedEvent)
         {
             Success = success;
             UpdatedEvent = updatedEvent;
