@@ -3,6 +3,7 @@ namespace Dranetia.Serenity.Interfaces
 {
     using System.Collections.Generic;
     using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Transport;
 
     public interface ISerMonitors
@@ -24,5 +25,12 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>Forgets the monitors read so far.</summary>
         void ClearData();
+
+        /// <summary>Gives the workstation's (device's) monitor this name, number and layout, adding it when it has none.</summary>
+        Task<bool> CreateOrUpdateMonitor(ISerSystemInternal system, string workstationId, string name, int? number,
+            CellLayout layout = CellLayout.OneByOne);
+
+        /// <summary>Adds a monitor to the workstation (device); a number in use on the system is refused (NonUniqueSerPropertyException).</summary>
+        Task<bool> CreateMonitor(ISerSystemInternal system, string workstationId, int number, string name, CellLayout layout);
     }
 }

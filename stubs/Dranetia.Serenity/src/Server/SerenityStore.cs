@@ -58,9 +58,9 @@ namespace Dranetia.Serenity.Server
             return user;
         }
 
-        public ISerDevice AddDevice(string name, string ip, DeviceType type)
+        public ISerDevice AddDevice(string name, string ip, DeviceType type, string id = null)
         {
-            var device = new StoreDevice(this) { Name = name, Ip = ip, DeviceType = type };
+            var device = new StoreDevice(this, id) { Name = name, Ip = ip, DeviceType = type };
             device.SaveAsync();
             return device;
         }

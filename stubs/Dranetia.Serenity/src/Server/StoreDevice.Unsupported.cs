@@ -43,8 +43,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDataStorage> GetDataStorageAsync() => throw Unsupported();
 
-        public Task<List<ISerMonitor>> GetMonitorsAsync(string monitorId = null, bool forceRefresh = false) => throw Unsupported();
-
         public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() => throw Unsupported();
 
         public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() => throw Unsupported();

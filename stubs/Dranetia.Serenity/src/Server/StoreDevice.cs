@@ -13,10 +13,10 @@ namespace Dranetia.Serenity.Server
         private string _savedName;
         private string _savedIp;
 
-        internal StoreDevice(SerenityStore store)
+        internal StoreDevice(SerenityStore store, string id = null)
         {
             Store = store;
-            Id = Guid.NewGuid().ToString();
+            Id = id ?? Guid.NewGuid().ToString();
             SystemId = store.Id;
         }
 
@@ -37,6 +37,10 @@ namespace Dranetia.Serenity.Server
         }
 
         public Task<bool> DeleteDeviceAsync() => DeleteAsync();
+
+        /// <summary>The monitors of this device (the one with that id only, when one is given).</summary>
+        public Task<List<ISerMonitor>> GetMonitorsAsync(string monitorId = null, bool forceRefresh = false) =>
+            Task.FromResult(Store.Monitors().Where(m => m.DeviceId == Id && (monitorId == null || m.Id == monitorId)).Cast<ISerMonitor>().ToList());
 
         /// <summary>The data sources the store holds for this device.</summary>
         public IList<ISerDataSource> EmbeddedDataSources => Store.DataSources().Where(d => d.DeviceId == Id).Cast<ISerDataSource>().ToList();

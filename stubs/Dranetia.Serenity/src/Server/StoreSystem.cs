@@ -111,7 +111,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<SerenityResponse> AddDevice(ISerNewDevice newDevice)
         {
-            var device = _store.AddDevice(newDevice.Name, newDevice.Ip ?? newDevice.Host, newDevice.DeviceType);
+            var device = _store.AddDevice(newDevice.Name, newDevice.Ip ?? newDevice.Host, newDevice.DeviceType, newDevice.Id);
             newDevice.Id = device.Id;
             return Task.FromResult(new SerenityResponse(true, null, null));
         }

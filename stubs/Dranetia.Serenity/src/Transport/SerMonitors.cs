@@ -6,6 +6,7 @@ namespace Dranetia.Serenity.Transport
     using System.Linq;
     using System.Reactive.Linq;
     using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Interfaces.Transport;
     using Dranetia.Serenity.Utils;
@@ -24,6 +25,24 @@ namespace Dranetia.Serenity.Transport
         public async Task<IList<ISerMonitor>> GetAll() => Resources = await Refresh();
 
         public void ClearData() => Resources = null;
+
+        public Task<bool> CreateOrUpdateMonitor(ISerSystemInternal system, string workstationId, string name, int? number,
+            CellLayout layout = CellLayout.OneByOne)
+        {
+            var monitor = system?.Monitors.FirstOrDefault(m => m.DeviceId == workstationId);
+            if (monitor == null)
+            {
+                return Task.FromResult(system?.AddMonitor(workstationId, number, name, layout) != null);
+            }
+
+            monitor.Name = name;
+            monitor.Number = number;
+            monitor.Layout = layout;
+            return monitor.SaveAsync();
+        }
+
+        public Task<bool> CreateMonitor(ISerSystemInternal system, string workstationId, int number, string name, CellLayout layout) =>
+            Task.FromResult(system?.AddMonitor(workstationId, number, name, layout) != null);
 
         public async Task<ISerMonitor> GetMonitorByIdAsync(string systemId, string monitorId) =>
             (await GetOfSystemAsync(systemId)).FirstOrDefault(m => m.Id == monitorId);

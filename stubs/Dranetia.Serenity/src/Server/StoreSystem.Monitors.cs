@@ -1,0 +1,20 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the monitors of a system.
+namespace Dranetia.Serenity.Server
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+
+    public partial class StoreSystem : ISerSystemInternal
+    {
+        public IList<ISerMonitor> Monitors => _store.Monitors().Cast<ISerMonitor>().ToList();
+
+        public ISerMonitor AddMonitor(string deviceId, int? number, string name, CellLayout layout)
+        {
+            var monitor = new StoreMonitor(_store, deviceId) { Number = number, Name = name, Layout = layout };
+            monitor.SaveAsync();
+            return monitor;
+        }
+    }
+}
