@@ -6,7 +6,7 @@ namespace Dranetia.Phoenix.UI.Tab.SyncPlayback
     /// <summary>
     /// Synchronizes playback across tabs.
     /// </summary>
-    public partial class MultiTabSyncHelper
+    public class MultiTabSyncHelper
     {
     }
 }
