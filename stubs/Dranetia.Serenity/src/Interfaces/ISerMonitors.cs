@@ -32,5 +32,8 @@ namespace Dranetia.Serenity.Interfaces
 
         /// <summary>Adds a monitor to the workstation (device); a number in use on the system is refused (NonUniqueSerPropertyException).</summary>
         Task<bool> CreateMonitor(ISerSystemInternal system, string workstationId, int number, string name, CellLayout layout);
+
+        /// <summary>Gives the monitor of the system another layout and saves it.</summary>
+        Task<bool> UpdateMonitorLayoutAsync(string systemId, string monitorId, Dranetia.Serenity.Enums.CellLayout layout);
     }
 }
