@@ -16,7 +16,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string Ack_User { get; }
 
-        Task<SerEventActionResult> AcknowledgeAsync();
+        Task<EventPostResult> AcknowledgeAsync();
 
         bool Audible_Notify { get; }
 
@@ -58,7 +58,7 @@ namespace Dranetia.Serenity.Interfaces
 
         int Severity { get; }
 
-        Task<SerEventActionResult> SilenceAsync(int seconds);
+        Task<EventPostResult> SilenceAsync(int seconds);
 
         string Situation_Type { get; }
 
