@@ -13,7 +13,10 @@ namespace TestSupport
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
         {
             var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-            assembly.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public).CreateType();
+            var module = assembly.DefineDynamicModule("PresentationCore");
+            module.DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public).CreateType();
+            // 011's cell view model holds a command typed by DragEventArgs.
+            module.DefineType("System.Windows.DragEventArgs", TypeAttributes.Public).CreateType();
             return assembly;
         });
 

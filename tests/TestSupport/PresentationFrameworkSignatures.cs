@@ -18,6 +18,9 @@ namespace TestSupport
             dock.DefineLiteral("Right", 2);
             dock.DefineLiteral("Bottom", 3);
             dock.CreateType();
+            // 011's cell view model keeps a value converter of the common library in a static field.
+            assembly.GetDynamicModule("PresentationFramework").DefineType("System.Windows.Data.IValueConverter",
+                TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
             return assembly;
         });
 

@@ -32,10 +32,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         /// <summary>
         /// Abstraction for taking snapshots with VideoX.
         /// </summary>
-        public Snapshotter(ITucsonController tucsonController, ISnapshotPreferences userPreferences)
+        public Snapshotter(ITucsonController tucsonController, ISnapshotPreferences preferences)
         {
             _tucsonController = tucsonController;
-            _userPreferences = userPreferences;
+            _userPreferences = preferences;
         }
 
         #endregion Constructors

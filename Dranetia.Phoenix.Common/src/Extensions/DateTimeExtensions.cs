@@ -55,5 +55,7 @@ namespace Dranetia.Phoenix.Common.Extensions
         /// <summary>The time in UTC as text, e.g. "2020-01-01T12:00:00.000Z".</summary>
         public static string ToUtcString(this DateTime value) =>
             value.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
+        /// <summary>True when the time lies in [start, end], both ends included.</summary>
+        public static bool IsBetween(this DateTime value, DateTime start, DateTime end) => value >= start && value <= end;
     }
 }

@@ -1,11 +1,8 @@
 using System.Windows.Interop;
 using System.Windows.Media.Media3D;
-using DataTypes.Ptz;
-using Dranetia.Phoenix.Common.Timers;
 using Dranetia.Phoenix.ExportPlayer.DataTypes;
 using Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer;
 using Dranetia.Phoenix.UI.Tucson.Controls;
-using Dranetia.Phoenix.UI.Tucson.Controls.Ptz;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using System.Windows.Controls;
 

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Common.Command;
 
 namespace Dranetia.Phoenix.ExportPlayer.Services.PlaybackManager
 {
@@ -29,7 +30,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.PlaybackManager
 
         public abstract Task StopPlayer();
 
-        public abstract Models.ExportClipModel CurrentExportClipFileInfo { get; set; }
+        public abstract ExportClipFileInfo CurrentExportClipFileInfo { get; set; }
 
         public event EventHandler<EndReachedEventArgs> EndReached = delegate { };
 

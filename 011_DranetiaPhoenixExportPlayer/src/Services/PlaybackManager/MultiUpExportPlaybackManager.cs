@@ -219,7 +219,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.PlaybackManager
                 return new PlayParameter(
                     1,
                     Instant.FromDateTimeUtc(info.Metadata.StartTime),
-                    _clock.Now);
+                    _clock.GetCurrentInstant());
             }
 
             return viewToUseForPlayParameter.TucsonController.PlaybackController.LastRequestedPlayParameter.MakeCopy();
@@ -428,7 +428,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.PlaybackManager
             var viewModels = GetLoadedViewModels();
             var pausePosition = Instant.FromDateTimeUtc(ScrubberViewModel.Position);
             // The queued parameter marks the pause as a decoder pause at the scrubber position.
-            var queueParam = new PlayParameter(0, pausePosition, _clock.Now, DecoderOperation.Pause);
+            var queueParam = new PlayParameter(0, pausePosition, _clock.GetCurrentInstant(), DecoderOperation.Pause);
 
             // When already paused no commands are sent, only the mode is refreshed.
             if (PlaybackSpeed != 0)
@@ -460,7 +460,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.PlaybackManager
             {
                 var viewModels = GetLoadedViewModels();
                 var playPosition = Instant.FromDateTimeUtc(ScrubberViewModel.Position);
-                var playParam = new PlayParameter(speed, playPosition, _clock.Now);
+                var playParam = new PlayParameter(speed, playPosition, _clock.GetCurrentInstant());
                 var queueParam = playParam.MakeCopy();
                 queueParam.Speed = 0;
                 queueParam.ResumeSpeed = speed == 0 ? 1 : speed;
@@ -482,7 +482,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.PlaybackManager
                         if (speed != 0)
                         {
                             await DoPlayback(viewModel,
-                                playbackController => playbackController.Play(playParam, isMultiUp: true));
+                                playbackController => playbackController.Play(playParam));
                         }
                     };
 

@@ -25,13 +25,14 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
         public PtzEvolution(Dranetia.Phoenix.UI.Tucson.Core.IHaveTucsonController haveTucsonController)
             : base(haveTucsonController)
         {
-            // The adapter drives continuous pan, tilt and zoom. X and Y are each limited to -2..2
+            // The adapter drives continuous pan, tilt and zoom. Velocity and zoom inputs each run -2..2
             // with 0 as the rest value.
             this._immersivePtzAdapter = new Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzAdapter(
-                                                haveTucsonController: this.TucsonControllerProvider,
-                                                xLimit: new Dranetia.Phoenix.Common.Units.Limit(-2, 2, 0),
-                                                yLimit: new Dranetia.Phoenix.Common.Units.Limit(-2, 2, 0),
-                                                operationsFactory: new Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzOperationsFactory());
+                                                this.TucsonControllerProvider,
+                                                inputVelocityLimit: new Dranetia.Phoenix.Common.Units.Limit(-2, 2),
+                                                inputZoomLimit: new Dranetia.Phoenix.Common.Units.Limit(-2, 2),
+                                                operationsFactory: new Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzOperationsFactory(),
+                                                presetProvider: null, linkedPtzOperations: null);
         }
 
         public override void OnMouseLeftButtonDown(System.Windows.Size size, System.Windows.Input.MouseButtonEventArgs e)
@@ -54,7 +55,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
                 {
                     Dranetia.Phoenix.UI.Tucson.Core.Immersive.IImmersivePtzOperations imPtzFactory =
                             new Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzOperationsFactory()
-                                .Get(tucsonHaveController: this.TucsonControllerProvider);
+                                .Get(this.TucsonControllerProvider);
 
                     if (imPtzFactory != null)
                     {
@@ -78,7 +79,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
                             System.Windows.Point pointPercents = new System.Windows.Point(pointInWindow.X / size.Width, pointInWindow.Y / size.Height);
 
                             Dranetia.Phoenix.UI.Tucson.Core.Immersive.SubCell subCell =
-                                imPtzFactory.DetermineSubCell(webPoint: pointPercents,
+                                imPtzFactory.DetermineSubCell(pointPercents,
                                                               dividerValues: dividerValue);
 
                             switch (subCell)
@@ -176,7 +177,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
                             */
                         System.Windows.Point cursor = e.MouseDevice.GetPosition(e.MouseDevice.Target);
                         Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzOperationsFactory immPtzFactory = new Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzOperationsFactory();
-                        Dranetia.Phoenix.UI.Tucson.Core.Immersive.IImmersivePtzOperations imPtzOperations = immPtzFactory.Get(tucsonHaveController: this.TucsonControllerProvider);
+                        Dranetia.Phoenix.UI.Tucson.Core.Immersive.IImmersivePtzOperations imPtzOperations = immPtzFactory.Get(this.TucsonControllerProvider);
 
                         if (imPtzOperations != null)
                         {
@@ -186,7 +187,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
                             // The drag is applied only when the cursor is in the WALL sub cell.
                             // Elsewhere the move only updates the previous cursor.
                             if (dividerValues.HasValue &&
-                                imPtzOperations.DetermineSubCell(webPoint: pointPercents,
+                                imPtzOperations.DetermineSubCell(pointPercents,
                                                                  dividerValues: dividerValues.Value) == Dranetia.Phoenix.UI.Tucson.Core.Immersive.SubCell.WALL)
                             {
                                 // Both points are fractions of the whole view. For example, moving
@@ -200,9 +201,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
                                 System.Windows.Point prevPoint = new System.Windows.Point(prevPtzX, prevPtzY);
                                 System.Windows.Point currPoint = new System.Windows.Point(ptzX, ptzY);
 
-                                await imPtzOperations.Drag(initialPoint: prevPoint,
-                                                           finalPoint: currPoint,
-                                                           isCellSpace: true);
+                                await imPtzOperations.Drag(prevPoint, currPoint, slide: false);
                             }
 
                             imPtzOperations.Dispose();
@@ -236,7 +235,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
         {
             Dranetia.Phoenix.UI.Tucson.Core.Immersive.IImmersivePtzOperations imPtzFactory =
                             new Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzOperationsFactory()
-                                .Get(tucsonHaveController: this.TucsonControllerProvider);
+                                .Get(this.TucsonControllerProvider);
 
             if (imPtzFactory != null)
             {

@@ -18,7 +18,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
         {
             Dranetia.Phoenix.UI.Tucson.Core.Immersive.IImmersivePtzOperations imPtzFactory =
                             new Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzOperationsFactory()
-                                .Get(tucsonHaveController: this.TucsonControllerProvider);
+                                .Get(this.TucsonControllerProvider);
             if (imPtzFactory != null)
             {
                 await imPtzFactory.SetImmersivePositionIndicator(shown);
@@ -34,7 +34,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
         {
             Dranetia.Phoenix.UI.Tucson.Core.Immersive.IImmersivePtzOperations imPtzFactory =
                             new Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzOperationsFactory()
-                                .Get(tucsonHaveController: this.TucsonControllerProvider);
+                                .Get(this.TucsonControllerProvider);
             if (imPtzFactory != null)
             {
                 try
@@ -64,7 +64,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz
 
             Dranetia.Phoenix.UI.Tucson.Core.Immersive.IImmersivePtzOperations imPtzOperations =
                         new Dranetia.Phoenix.UI.Tucson.Core.Immersive.ImmersivePtzOperationsFactory()
-                            .Get(tucsonHaveController: this.TucsonControllerProvider);
+                            .Get(this.TucsonControllerProvider);
 
             if (imPtzOperations != null)
             {

@@ -13,6 +13,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema
         Quad,
         Quadruple = Quad,
         FocusRegionOfInterest,
-        Dynamic
+        Dynamic,
+
+        // The export player's names: one immersive view, or the 2x2 quad.
+        Single = IMMERSIVE_ONLY,
+        Layout2x2 = Quad
     }
 }

@@ -1,0 +1,41 @@
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using Dranetia.Phoenix.Common.Services.ModalDialog;
+using Dranetia.Phoenix.Common.Windows;
+using Dranetia.Phoenix.ExportPlayer.ViewModels;
+using Dranetia.Phoenix.ExportPlayer.Views;
+using Dranetia.Phoenix.UI.Tucson.Core;
+
+namespace Dranetia.Phoenix.ExportPlayer.Services.WindowManager
+{
+    /// <summary>
+    /// Opens the player's main window and starts the video back end; tells the video layer each window's place in
+    /// the z order (<see cref="IWindowManager"/>).
+    /// </summary>
+    internal class GlobalWindowManager : CommonGlobalWindowManager, IGlobalWindowManager, IWindowManager
+    {
+        private readonly IOrchestrator _orchestrator;
+        private readonly ExportPlayerViewModel _mainViewModel;
+
+        public GlobalWindowManager(IModalDialogService modalDialogService, IOrchestrator orchestrator, ExportPlayerViewModel mainViewModel)
+            : base(modalDialogService)
+        {
+            _orchestrator = orchestrator;
+            _mainViewModel = mainViewModel;
+        }
+
+        public async Task StartApplicationAsync()
+        {
+            var window = new MainWindow { DataContext = _mainViewModel };
+            Application.Current.MainWindow = window;
+            window.Show();
+
+            // The export player has no VNC access to give the decoder.
+            await _orchestrator.StartAsync(null);
+        }
+
+        /// <summary>The window's index among the application's windows, in the order they were opened.</summary>
+        public int GetZIndex(Window window) => Application.Current.Windows.Cast<Window>().ToList().IndexOf(window);
+    }
+}
