@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -16,18 +17,20 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.WindowManager
     internal class GlobalWindowManager : CommonGlobalWindowManager, IGlobalWindowManager, IWindowManager
     {
         private readonly IOrchestrator _orchestrator;
-        private readonly ExportPlayerViewModel _mainViewModel;
+        private readonly Func<ExportPlayerViewModel> _createMainViewModel;
 
-        public GlobalWindowManager(IModalDialogService modalDialogService, IOrchestrator orchestrator, ExportPlayerViewModel mainViewModel)
+        public GlobalWindowManager(IModalDialogService modalDialogService, IOrchestrator orchestrator,
+            Func<ExportPlayerViewModel> createMainViewModel)
             : base(modalDialogService)
         {
             _orchestrator = orchestrator;
-            _mainViewModel = mainViewModel;
+            _createMainViewModel = createMainViewModel;
         }
 
         public async Task StartApplicationAsync()
         {
-            var window = new MainWindow { DataContext = _mainViewModel };
+            // Made here, not handed in: the main view model's cells need this window manager.
+            var window = new MainWindow { DataContext = _createMainViewModel() };
             Application.Current.MainWindow = window;
             window.Show();
 

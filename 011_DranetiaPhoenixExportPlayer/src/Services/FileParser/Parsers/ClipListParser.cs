@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
@@ -29,9 +30,15 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.FileParser.Parsers
                 foreach (var clip in clips)
                 {
                     clip.FilePath = Path.Combine(info.DirectoryName, clip.FilePath);
+                    clip.StartTime = ToUtc(clip.StartTime);
+                    clip.EndTime = ToUtc(clip.EndTime);
                     Clips.Add(clip);
                 }
             });
         }
+
+        /// <summary>The list's times are UTC; the serializer reads a time with a zone as local and one without as unspecified.</summary>
+        private static DateTime ToUtc(DateTime time) =>
+            time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : DateTime.SpecifyKind(time, DateTimeKind.Utc);
     }
 }
