@@ -481,7 +481,7 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
                 UpdateTimestampSubscription();
 
                 ZoomMapViewModel = new ZoomMapViewModel();
-                var snapshotter = new Snapshotter(TucsonController, preferences: null);
+                var snapshotter = new Snapshotter(TucsonController, null);
                 ZoomMapViewModel.Snapshotter = snapshotter;
 
                 CameraType = exportClip.Metadata.GetExportType();

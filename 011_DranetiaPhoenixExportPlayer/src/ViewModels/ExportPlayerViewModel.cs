@@ -38,6 +38,7 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
             PlaybackManager = manager;
             NextClipCommand = new AsyncOneAtATimeCommand(manager.NextClip);
             PreviousClipCommand = new AsyncOneAtATimeCommand(manager.PreviousClip);
+            EndOfPreviousClipCommand = new AsyncOneAtATimeCommand(manager.GoToEndOfPreviousClip);
             OpenCommand = new AsyncOneAtATimeCommand(Open);
             CellSelectedCommand = new RelayCommand<ExportCellViewModel>(SelectCell);
             SelectCell(Cells[0]);
@@ -54,6 +55,8 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
         public AsyncOneAtATimeCommand NextClipCommand { get; }
 
         public AsyncOneAtATimeCommand PreviousClipCommand { get; }
+
+        public AsyncOneAtATimeCommand EndOfPreviousClipCommand { get; }
 
         public RelayCommand<ExportCellViewModel> CellSelectedCommand { get; }
 

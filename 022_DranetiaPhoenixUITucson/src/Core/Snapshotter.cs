@@ -32,10 +32,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         /// <summary>
         /// Abstraction for taking snapshots with VideoX.
         /// </summary>
-        public Snapshotter(ITucsonController tucsonController, ISnapshotPreferences preferences)
+        public Snapshotter(ITucsonController tucsonController, ISnapshotPreferences userPreferences)
         {
             _tucsonController = tucsonController;
-            _userPreferences = preferences;
+            _userPreferences = userPreferences;
         }
 
         #endregion Constructors
