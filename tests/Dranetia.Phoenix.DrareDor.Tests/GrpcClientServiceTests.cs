@@ -20,7 +20,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // 004's toolbox client against the stand-in toolbox server on 127.0.0.1, over TLS as Start sets it up: the
     // authority certificate (ca.crt) is read from the working folder.
-    public class GrpcClientServiceTests : IDisposable
+    public partial class GrpcClientServiceTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         private readonly string _oldFolder = Environment.CurrentDirectory;
@@ -66,6 +66,8 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             var devices = new List<DrareDorDeviceModel>();
             await _client.GetAllDevices(null, null, CancellationToken.None, page => devices.AddRange(page));
             Assert.Equal(id, Assert.Single(devices).ID);
+            // The device settings tab reads them again by id, from the returned list.
+            Assert.Equal(id, Assert.Single(await _client.RefreshDevices(new[] { id, "other" }, CancellationToken.None)).ID);
 
             var setting = Assert.Single(_client.GetConfig(id));
             Assert.Equal("fps", setting.Id);
