@@ -1,7 +1,7 @@
 // Test-only: Mono has no PresentationCore. The SDK stand-in's ISerDataSource names BitmapImage in two signatures
-// (LastSnapShot, SnapShot), as its callers in 010, 029 and 004 need, so Mono can't lay out a data source class. When
-// Mono asks for that assembly, an empty in-memory one with the bare type lets the signatures resolve; no test makes a
-// BitmapImage or calls those members.
+// (LastSnapShot, SnapShot), as its callers in 010, 029 and 004 need, so Mono can't lay out a data source class; its
+// ISerClip names BitmapSource, and 029's IAlert an ImageSource. When Mono asks for that assembly, an empty in-memory
+// one with the bare types lets the signatures resolve; no test makes one of them or calls those members.
 namespace TestSupport
 {
     using System;
@@ -10,10 +10,19 @@ namespace TestSupport
 
     public static class PresentationCoreSignatures
     {
+        private static readonly string[] TypeNames =
+        {
+            "System.Windows.Media.Imaging.BitmapImage", "System.Windows.Media.Imaging.BitmapSource", "System.Windows.Media.ImageSource",
+        };
+
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
         {
             var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-            assembly.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public).CreateType();
+            var module = assembly.DefineDynamicModule("PresentationCore");
+            foreach (string name in TypeNames)
+            {
+                module.DefineType(name, TypeAttributes.Public).CreateType();
+            }
             return assembly;
         });
 

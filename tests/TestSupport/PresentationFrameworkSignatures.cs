@@ -1,6 +1,7 @@
 // Test-only: Mono has no PresentationFramework. The plug-in assistant contract (021 hands requests to it) names WPF's
-// Dock in SetDockParameters. When Mono asks for that assembly, an in-memory one with the bare Dock enum (its four
-// sides, as WPF numbers them) lets the contract load; nothing else of WPF is used.
+// Dock in SetDockParameters; 029's alert manager names its view (a UserControl) and the video layer's controller a
+// SizeChanged event. When Mono asks for that assembly, an in-memory one with these bare types (Dock's four sides as
+// WPF numbers them, the event's delegate) lets those signatures load; nothing else of WPF is used.
 namespace TestSupport
 {
     using System;
@@ -12,7 +13,15 @@ namespace TestSupport
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
         {
             var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
-            var dock = assembly.DefineDynamicModule("PresentationFramework").DefineEnum("System.Windows.Controls.Dock", TypeAttributes.Public, typeof(int));
+            var module = assembly.DefineDynamicModule("PresentationFramework");
+            module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public).CreateType();
+            var handler = module.DefineType("System.Windows.SizeChangedEventHandler", TypeAttributes.Public | TypeAttributes.Sealed, typeof(MulticastDelegate));
+            handler.DefineConstructor(MethodAttributes.Public | MethodAttributes.RTSpecialName | MethodAttributes.SpecialName, CallingConventions.Standard,
+                new[] { typeof(object), typeof(IntPtr) }).SetImplementationFlags(MethodImplAttributes.Runtime);
+            handler.DefineMethod("Invoke", MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.NewSlot, typeof(void),
+                new[] { typeof(object), typeof(EventArgs) }).SetImplementationFlags(MethodImplAttributes.Runtime);
+            handler.CreateType();
+            var dock = module.DefineEnum("System.Windows.Controls.Dock", TypeAttributes.Public, typeof(int));
             dock.DefineLiteral("Left", 0);
             dock.DefineLiteral("Top", 1);
             dock.DefineLiteral("Right", 2);

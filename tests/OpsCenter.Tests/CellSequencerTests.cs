@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Concurrency;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Model;
+using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.UI.Tab.TabMode;
+using NSubstitute;
+using Xunit;
+
+namespace OpsCenter.Tests
+{
+    // A sequence tab: the grid starts full, then every dwell time one cell takes the next source, until paused.
+    public class CellSequencerTests
+    {
+        static CellSequencerTests() => WpfSignatures.Resolve();
+
+        [Fact]
+        public void The_sequence_fills_the_grid_then_replaces_one_cell_per_dwell_until_paused()
+        {
+            var scheduler = new HistoricalScheduler();
+            var schedulers = Substitute.For<ISchedulerFactory>();
+            schedulers.GetUIScheduler().Returns(scheduler);
+            var tabMode = new SequenceTabModeModel { DwellTime = 10, ReplacementMethod = ReplacementMethodType.ONE_AT_A_TIME };
+            var host = new GridHost(2, "A", "B", "C");
+            var sequencer = new CellSequencer(tabMode, schedulers) { Host = host };
+
+            sequencer.StartSequence();
+            Assert.True(host.IsPlaying);
+            Assert.Equal(new[] { "A", "B" }, Names(sequencer.ActiveDataSources));
+
+            scheduler.AdvanceBy(TimeSpan.FromSeconds(9));
+            Assert.Equal(2, host.Loads.Count);
+            scheduler.AdvanceBy(TimeSpan.FromSeconds(1));
+            Assert.Equal(new[] { "C", "B" }, Names(sequencer.ActiveDataSources));
+            scheduler.AdvanceBy(TimeSpan.FromSeconds(10));
+            Assert.Equal(new[] { "C", "A" }, Names(sequencer.ActiveDataSources));
+            Assert.Equal(new[] { "0:A", "1:B", "0:C", "1:A" }, host.Loads);
+            Assert.Equal(new[] { true, false, true }, host.Sources.Select(s => s.IsActiveInSequence));
+
+            sequencer.PauseSequence();
+            scheduler.AdvanceBy(TimeSpan.FromMinutes(1));
+            Assert.False(host.IsPlaying);
+            Assert.Empty(sequencer.ActiveDataSources);
+            Assert.Equal(4, host.Loads.Count);
+            Assert.DoesNotContain(host.Sources, s => s.IsActiveInSequence);
+            sequencer.Dispose();
+        }
+
+        private static string[] Names(IEnumerable<DataSourceModel> sources) => sources.Select(s => s.Name).ToArray();
+
+        // The tab that hosts the sequence (SequenceTabModeViewModel in the program): its cells load what they are given.
+        private class GridHost : ICellSequencerHost
+        {
+            public GridHost(int cells, params string[] names)
+            {
+                CellCount = cells;
+                Sources = names.Select(n => new DataSourceModel { Name = n }).ToList();
+            }
+
+            public List<DataSourceModel> Sources { get; }
+            public List<string> Loads { get; } = new List<string>();
+            public bool IsPlaying { get; set; }
+            public DataSourceModel LastDataSourceStreamed { get; set; }
+            public IReadOnlyList<DataSourceModel> DataSourcesToSequence => Sources;
+            public int CellCount { get; }
+            public ICellSequencer CellSequencer => null;
+            public SequenceTabModeModel SequenceTabMode => null;
+
+            public Task<bool> LoadCellAsync(int layoutCellIndex, DataSourceModel dataSource, bool selectCell = false)
+            {
+                Loads.Add(layoutCellIndex + ":" + dataSource.Name);
+                return Task.FromResult(true);
+            }
+
+            public void OnSequenceStarting() { }
+            public Task CloseCell(DataSourceModel dataSource) => Task.CompletedTask;
+            public int? GetNextEmptyCellIndex(int startIndex) => null;
+            public int? IsDataSourceStreaming(DataSourceModel dataSource) => null;
+            public string GetDataSourceIdByCellIndex(int cellIndex) => null;
+            public Task CloseCell(int cellIndex) => Task.CompletedTask;
+            public void RemoveDataSourceFromSequence(DataSourceModel dataSource) { }
+        }
+    }
+}
