@@ -1,10 +1,11 @@
 // Test-only: Mono has no PresentationCore. The SDK stand-in's ISerDataSource names BitmapImage in two signatures
-// (LastSnapShot, SnapShot), as its callers in 010, 029 and 004 need, so Mono can't lay out a data source class. When
-// Mono asks for that assembly, an empty in-memory one with the bare type lets the signatures resolve; no test makes a
-// BitmapImage or calls those members. A WPF program's assembly (004) also carries PresentationCore's
-// AssemblyAssociatedContentFile attribute for each content file (Grpc.Core's native libraries): Mono reads every
-// assembly attribute when a test first reaches the program's internals (InternalsVisibleTo), so the attribute type
-// is here too, with its one constructor.
+// (LastSnapShot, SnapShot), as its callers in 010, 029 and 004 need, so Mono can't lay out a data source class; its
+// ISerClip names BitmapSource, 029's IAlert an ImageSource, and 011's cell view model holds a command typed by
+// DragEventArgs. When Mono asks for that assembly, an empty in-memory one with the bare types lets the signatures
+// resolve; no test makes one of them or calls those members. A WPF program's assembly (004) also carries
+// PresentationCore's AssemblyAssociatedContentFile attribute for each content file (Grpc.Core's native libraries):
+// Mono reads every assembly attribute when a test first reaches the program's internals (InternalsVisibleTo), so the
+// attribute type is here too, with its one constructor.
 namespace TestSupport
 {
     using System;
@@ -13,11 +14,21 @@ namespace TestSupport
 
     public static class PresentationCoreSignatures
     {
+        private static readonly string[] TypeNames =
+        {
+            "System.Windows.Media.Imaging.BitmapImage", "System.Windows.Media.Imaging.BitmapSource", "System.Windows.Media.ImageSource",
+            "System.Windows.DragEventArgs",
+        };
+
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
         {
             var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
             var module = assembly.DefineDynamicModule("PresentationCore");
-            module.DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public).CreateType();
+            foreach (string name in TypeNames)
+            {
+                module.DefineType(name, TypeAttributes.Public).CreateType();
+            }
+
             var content = module.DefineType("System.Windows.Resources.AssemblyAssociatedContentFileAttribute", TypeAttributes.Public, typeof(Attribute));
             var constructor = content.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string) }).GetILGenerator();
             constructor.Emit(OpCodes.Ldarg_0);

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media.Imaging;
+using Common.Command;
 using Functional.Option;
 using GalaSoft.MvvmLight.Command;
 using NodaTime;
@@ -17,7 +18,6 @@ using Dranetia.Phoenix.Common.Converters;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
-using Dranetia.Phoenix.Common.Ptz;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.ViewModel;
@@ -25,7 +25,6 @@ using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.DataTypes.Exceptions;
 using Dranetia.Phoenix.DataTypes.Extensions;
 using Dranetia.Phoenix.DataTypes.Streaming;
-using Dranetia.Phoenix.DataTypes.UI;
 using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.ExportPlayer.DataTypes;
 using Dranetia.Phoenix.ExportPlayer.Models;
@@ -33,16 +32,14 @@ using Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.Ptz;
 using Dranetia.Phoenix.Interfaces.Devices;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Dranetia.Phoenix.Interfaces.Streaming;
-using Dranetia.Phoenix.Models.Registry;
-using Dranetia.Phoenix.Services.Video;
 using Dranetia.Phoenix.UI.Tucson.Controls;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Core.Messages;
 using Dranetia.Phoenix.UI.Tucson.Core.Recovery;
 using Dranetia.Phoenix.UI.Tucson.Core.StreamData;
 using Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema;
-using Dranetia.Phoenix.UI.Tucson.Core.Tracking;
 using Dranetia.Phoenix.UI.Tucson.Extensions;
+using Dranetia.Phoenix.UI.ViewModel;
 using CellLayout = Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema.CellLayout;
 
 
@@ -484,7 +481,7 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
                 UpdateTimestampSubscription();
 
                 ZoomMapViewModel = new ZoomMapViewModel();
-                var snapshotter = new Snapshotter(TucsonController, preferences: null);
+                var snapshotter = new Snapshotter(TucsonController, null);
                 ZoomMapViewModel.Snapshotter = snapshotter;
 
                 CameraType = exportClip.Metadata.GetExportType();
