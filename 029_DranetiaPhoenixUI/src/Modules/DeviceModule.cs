@@ -12,6 +12,7 @@ using Dranetia.Phoenix.UI.Util;
 using System;
 using System.Collections.Generic;
 using WpfUsbHidLibrary.Devices;
+using WpfUsbHidLibrary.Devices.SpacemousePro;
 
 namespace Dranetia.Phoenix.UI.Modules
 {

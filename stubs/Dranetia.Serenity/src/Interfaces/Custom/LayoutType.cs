@@ -14,5 +14,8 @@ namespace Dranetia.Serenity.Interfaces.Custom
         Grid40x40,
         Grid50x50,
         ONE,
+        FOUR,
+        NINE,
+        SIXTEEN,
     }
 }
