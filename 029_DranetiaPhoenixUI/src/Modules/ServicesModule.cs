@@ -98,10 +98,14 @@ namespace Dranetia.Phoenix.UI.Modules
             container.RegisterType<ISchedulerFactory, SchedulerFactory>(new ContainerControlledLifetimeManager());
             container.RegisterType<ITopWindowKeyUpDownHelper, TopWindowKeyUpDownHelper>();            
             container.RegisterType<IVncConfigurationManager, VncConfigurationManager>();
+            // VncConfigurationManager checks the TightVNC service through the service control manager.
+            container.RegisterType<Common.Services.IServiceManager, Common.Services.WindowsServiceManager>();
             container.RegisterType<IHttpClientFactory, HttpClientFactory>();
             container.RegisterType<INtpClient, NtpClient>();            
             container.RegisterType<ICellDataSourceHelper, CellDataSourceHelper>();
             container.RegisterType<LogToSupportHelper, LogToSupportHelper>();
+            // The video layer's logs that LogToSupportHelper puts in the support download.
+            container.RegisterType<IDecoderLogsForSupport, DecoderLogsForSupport>();
 
             // InjectionConstructor makes Unity pick the constructor with exactly these two
             // parameter types and resolve both from the container. If that constructor's signature
