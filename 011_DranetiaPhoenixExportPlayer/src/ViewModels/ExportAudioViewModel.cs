@@ -31,7 +31,13 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
         public bool HasAudio
         {
             get => _hasAudio;
-            private set => Set(ref _hasAudio, value);
+            private set
+            {
+                if (Set(ref _hasAudio, value))
+                {
+                    ToggleMuteCommand.RaiseCanExecuteChanged();
+                }
+            }
         }
 
         public bool IsMuted => _audioPlayer.IsMuted;
