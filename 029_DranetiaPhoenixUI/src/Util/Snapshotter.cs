@@ -16,7 +16,7 @@ using Dranetia.Serenity.Interfaces.Custom;
 
 namespace Dranetia.Phoenix.UI.Util
 {
-    public class Snapshotter
+    public class Snapshotter : ISnapshotter
     {
         private const string SNAPSHOT_USER = "SNAPSHOT_USER_PLACEHOLDER";
 
@@ -40,6 +40,8 @@ namespace Dranetia.Phoenix.UI.Util
         /// has neither an image nor a path. The overlay is drawn only when both the caller and the
         /// user preference allow it.
         /// </summary>
+        public Task<BitmapSource> TakeSnapshotAsync(CancellationToken cancelTok, string captionText = "") => TakeSnapshotAsync(false, cancelTok);
+
         public async Task<BitmapSource> TakeSnapshotAsync(bool allowOverlay, CancellationToken cancelTok)
         {
             var snapInfo = await _tucsonController.TakeStreamSnapshot(cancelTok);

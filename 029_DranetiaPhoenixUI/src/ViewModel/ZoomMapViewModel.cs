@@ -132,7 +132,7 @@ namespace Dranetia.Phoenix.UI.ViewModel
             }
         }
 
-        public Snapshotter Snapshotter { get; set; }
+        public Dranetia.Phoenix.UI.Tucson.Core.ISnapshotter Snapshotter { get; set; }
 
         /// <summary>
         /// Gets or sets the crop bounds.
@@ -591,7 +591,7 @@ namespace Dranetia.Phoenix.UI.ViewModel
             {
                 // PipImage is assigned before the cancellation check, so a late image may still be
                 // shown. Only the resolution update is skipped.
-                PipImage = await Snapshotter.TakeSnapshotAsync(false, cancelTok);
+                PipImage = await Snapshotter.TakeSnapshotAsync(cancelTok);
                 cancelTok.ThrowIfCancellationRequested();
                 // The resolution comes from the image's Width and Height, which WPF reports in
                 // device-independent units.
