@@ -15,6 +15,7 @@ using Dranetia.Phoenix.ExportPlayer.DataTypes;
 using Dranetia.Phoenix.ExportPlayer.Models;
 using Dranetia.Phoenix.ExportPlayer.Services.FileParser.Parsers;
 using Dranetia.Phoenix.ExportPlayer.Services.PlaybackManager;
+using Dranetia.Phoenix.ExportPlayer.Views;
 
 namespace Dranetia.Phoenix.ExportPlayer.ViewModels
 {
@@ -81,14 +82,20 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
 
         private async Task Open()
         {
-            var files = _windowManager.ShowOpenFilesDialog("Open export", ".xml", "Export clip lists (*.xml)|*.xml");
+            var files = _windowManager.ShowOpenFilesDialog("Open export", ".zip", "Exports (*.zip;*.xml)|*.zip;*.xml");
             foreach (var file in files)
             {
-                var parser = new ClipListParser();
+                // An export archive is checked for tampering; a bare clip list has no signature to check.
+                var zip = file.EndsWith(".zip", StringComparison.OrdinalIgnoreCase) ? new ExportZipFileModel() : null;
+                IParser parser = zip ?? (IParser)new ClipListParser();
                 await parser.Open(new FileInfo(file));
                 foreach (var metadata in parser.Clips)
                 {
                     Clips.Add(new ExportClipModel(metadata));
+                }
+                if (zip != null)
+                {
+                    _windowManager.ShowDialog(new TamperValidationWindow { WindowMode = zip.TamperValidation });
                 }
             }
         }
