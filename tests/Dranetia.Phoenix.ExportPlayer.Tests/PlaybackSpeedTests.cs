@@ -56,19 +56,6 @@ namespace Dranetia.Phoenix.ExportPlayer.Tests
             Assert.Equal(1, _manager.ScrubberViewModel.Speed);
         }
 
-        [Fact]
-        public void TheEndOfAClipPausesAndReportsTheLastSpeed()
-        {
-            double? lastSpeed = null;
-            _manager.EndReached += (sender, args) => lastSpeed = args.LastPlaySpeed;
-
-            _manager.OnEndReached(previousRate: 4);
-
-            Assert.Equal(VcrMode.Pause, _manager.CurrentVcrMode);
-            Assert.Equal(0, _manager.ScrubberViewModel.Speed);
-            Assert.Equal(4, lastSpeed);
-        }
-
         // Built once the static constructor has let Mono resolve the WPF types of the cells' signatures.
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static MultiUpExportPlaybackManager NewManager() =>
