@@ -15,6 +15,13 @@ namespace Dranetia.Phoenix.UI.Tab
         public TabView()
         {
             InitializeComponent();
+
+            // The tab's save-as requests open the save-as window over this view's window (the other tab views'
+            // header bars do the same).
+            var saveAsHandler = new TabSaveAsHandler();
+            Loaded += (sender, e) => saveAsHandler.SetViewModel(DataContext as TabViewModel, Window.GetWindow(this));
+            Unloaded += (sender, e) => saveAsHandler.Reset();
+            DataContextChanged += (sender, e) => saveAsHandler.SetViewModel(DataContext as TabViewModel, Window.GetWindow(this));
         }
 
         protected override ItemsControl TabCells
