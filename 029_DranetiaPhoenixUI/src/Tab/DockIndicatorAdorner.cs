@@ -13,7 +13,7 @@ namespace Dranetia.Phoenix.UI.Tab
     public class DockIndicatorAdorner : Adorner
     {
         private const double BandWidth = 40;
-        private static readonly Brush BandBrush = new SolidColorBrush(Color.FromArgb(0x60, 0x33, 0x99, 0xFF));
+        private static readonly Brush BandBrush = CreateBandBrush();
 
         private readonly PrimeDockPosition _side = PrimeDockPosition.None;
 
@@ -25,6 +25,14 @@ namespace Dranetia.Phoenix.UI.Tab
         public DockIndicatorAdorner(UIElement adornedElement, PrimeDockPosition side) : this(adornedElement)
         {
             _side = side;
+        }
+
+        /// <summary>A frozen brush, so that windows of any thread can draw with it.</summary>
+        private static Brush CreateBandBrush()
+        {
+            var brush = new SolidColorBrush(Color.FromArgb(0x60, 0x33, 0x99, 0xFF));
+            brush.Freeze();
+            return brush;
         }
 
         protected override void OnRender(DrawingContext drawingContext)

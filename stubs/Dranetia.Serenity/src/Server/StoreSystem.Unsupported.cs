@@ -136,10 +136,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerRules> GetRulesLinksAsync() => throw Unsupported();
 
-        public Task<ISerMonitorWalls> GetMonitorWallsAsync() => throw Unsupported();
-
-        public Task<ISerMonitorWalls> GetMonitorWallsLinksAsync() => throw Unsupported();
-
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string deviceId = null, string dataSourceId = null) => throw Unsupported();
 
         public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() => throw Unsupported();
@@ -147,8 +143,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerRules> GetRulesAsync() => throw Unsupported();
 
         public Task<ISerRule> GetRuleByIdAsync(string ruleId) => throw Unsupported();
-
-        public Task<ISerMonitorWall> GetMonitorWallByIdAsync(string monitorWallId) => throw Unsupported();
 
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
 

@@ -1,0 +1,17 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the monitor walls of a system.
+namespace Dranetia.Serenity.Server
+{
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+
+    public partial class StoreSystem
+    {
+        public Task<ISerMonitorWalls> GetMonitorWallsAsync() => Task.FromResult<ISerMonitorWalls>(new StoreMonitorWalls(_store));
+
+        public Task<ISerMonitorWalls> GetMonitorWallsLinksAsync() => GetMonitorWallsAsync();
+
+        public Task<ISerMonitorWall> GetMonitorWallByIdAsync(string monitorWallId) =>
+            Task.FromResult<ISerMonitorWall>(_store.MonitorWalls().FirstOrDefault(w => w.Id == monitorWallId));
+    }
+}
