@@ -3,13 +3,16 @@ using Dranetia.Phoenix.UI.Core;
 using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Phoenix.UI.Tab.CollabTab;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Messaging;
+using Dranetia.Phoenix.UI.Messages;
 using Dranetia.Phoenix.Common.Playback;
 
 namespace Dranetia.Phoenix.UI.Playback
 {
     /// <summary>
     /// The base of the VCR controls view models (a cell's and the synchronized bar's): the jump-to popup and the
-    /// commands that jump to a time and toggle play/pause on the playback manager.
+    /// commands that jump to a time and toggle play/pause on the playback manager. A tab that loses its selected cell
+    /// closes the popup (CloseJumpToTimePopupMessage).
     /// </summary>
     public abstract class VcrControlsViewModelBase : ViewModelBase
     {
@@ -23,6 +26,7 @@ namespace Dranetia.Phoenix.UI.Playback
                 args => PlaybackManager.JumpToTime(args.DateTime.ToUniversalTime()), args => PlaybackManager != null && args != null);
             _playPauseCommand = new AsyncDelegateCommand<bool>(
                 play => play ? PlaybackManager.Play(true) : PlaybackManager.Pause(true), _ => PlaybackManager != null);
+            Messenger.Default.Register<CloseJumpToTimePopupMessage>(this, _ => CloseJumpToPopup());
         }
 
         public JumpToPopupViewModel JumpToPopupViewModel { get; }

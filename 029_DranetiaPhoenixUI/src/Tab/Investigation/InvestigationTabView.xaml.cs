@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using Dranetia.Phoenix.UI.Tab.SyncPlayback;
 
 namespace Dranetia.Phoenix.UI.Tab.Investigation
 {
@@ -12,6 +13,17 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
         public InvestigationTabView()
         {
             InitializeComponent();
+            Loaded += InvestigationTabView_Loaded;
+        }
+
+        /// <summary>Links the investigation playback bar to this tab once the view has loaded, as the retrim tab does.</summary>
+        private void InvestigationTabView_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (investigationPlaybackBar.DataContext is SyncPlaybackBarViewModelBase playbackBarViewModel && playbackBarViewModel.SyncPlaybackManager == null)
+            {
+                playbackBarViewModel.CurrentTabViewModel = DataContext as TabViewModel;
+                playbackBarViewModel.Initialize(GetHashCode());
+            }
         }
 
         protected override ItemsControl TabCells
