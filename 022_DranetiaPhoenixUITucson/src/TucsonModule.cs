@@ -15,7 +15,7 @@ namespace Dranetia.Phoenix.UI.Tucson
     /// <summary>
     /// Registers the video layer: the screens and their saved decoder configuration, the running
     /// back end (orchestrator, server, decoder factory, decoder event subscribers), the timestamp hub,
-    /// the overlay rasterizing loop, audio, the tile controller factory and the decoders' support logs. The program registers its
+    /// the overlay rasterizing loop, audio and the tile controller factory. The program registers its
     /// own window manager (IWindowManager), memory manager and, where it has one, its own monitor manager.
     /// </summary>
     public class TucsonModule : IModule
@@ -36,8 +36,6 @@ namespace Dranetia.Phoenix.UI.Tucson
             container.RegisterType<IOrchestrator, Orchestrator>(new ContainerControlledLifetimeManager());
             container.RegisterType<IAudioPlayer, AudioPlayer>();
             container.RegisterType<ITucsonControllerFactory, TucsonControllerFactory>(new ContainerControlledLifetimeManager());
-            // The decoders' logs that the client's "download logs for support" gathers (LogToSupportHelper).
-            container.RegisterType<IDecoderLogsForSupport, DecoderLogsForSupport>();
 
             // One rasterizing loop for every tile's overlays, running from the start.
             var rasterizeLoop = new TaskLoop<RasterizeTask>();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +32,9 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 
         private readonly ITucsonConfig _configuration;
         private readonly IMonitorManager _monitorManager;
-        private readonly IWindowManager _windowManager;
+        // Lazy: the program's window manager is built from services (its application life cycle, the Tucson
+        // manager) that take this factory, so it is only asked for once a controller is built.
+        private readonly Lazy<IWindowManager> _windowManager;
         private readonly MonitorConfigRepository _monitorConfigRepository;
         private readonly IDispatcher _dispatcher;
         private readonly ISchedulerFactory _schedulerFactory;
@@ -40,7 +43,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         private readonly IClock _clock;
         private readonly ConcurrentDictionary<int, ITucsonController> _controllers = new ConcurrentDictionary<int, ITucsonController>();
 
-        public TucsonControllerFactory(ITucsonConfig configuration, IMonitorManager monitorManager, IWindowManager windowManager,
+        public TucsonControllerFactory(ITucsonConfig configuration, IMonitorManager monitorManager, Lazy<IWindowManager> windowManager,
             MonitorConfigRepository monitorConfigRepository, IDispatcher dispatcher, ISchedulerFactory schedulerFactory,
             ITaskLoop<RasterizeTask> rasterizeLoop, IMemoryManager memoryManager, ITimestampProvider timestampProvider, IClock clock)
         {
@@ -82,8 +85,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                 new VideoSourceManager(),
                 new OverlaySourceManager(_schedulerFactory),
                 videoHandler,
-                new VideoUpdateManager(_monitorManager, _windowManager, videoHandler, _configuration, endPoint, id),
-                new OverlayUpdateManager(_monitorManager, _windowManager, overlayHandler, new RleRawRasterizer()),
+                new VideoUpdateManager(_monitorManager, _windowManager.Value, videoHandler, _configuration, endPoint, id),
+                new OverlayUpdateManager(_monitorManager, _windowManager.Value, overlayHandler, new RleRawRasterizer()),
                 _dispatcher,
                 _schedulerFactory,
                 _rasterizeLoop);

@@ -81,7 +81,8 @@ namespace Dranetia.Phoenix.UI.Modules
             container.RegisterType<IHelpFilesLocations, HelpFilesLocations>();
             container.RegisterType<IHelpFilesHelper, HelpFilesHelper>();
             container.RegisterType<ISendToHelper, SendToHelper>();
-            container.RegisterType<IUnityContainer>();
+            // Unity 5 holds the container itself; a type registration of IUnityContainer would hide it from every resolve.
+            container.RegisterInstance<IUnityContainer>(container);
             // From here on, ContainerControlledLifetimeManager means one instance for the
             // container's lifetime, created on first resolve and disposed with the container if it
             // is IDisposable.
@@ -206,6 +207,8 @@ namespace Dranetia.Phoenix.UI.Modules
             // The window components below are transient, so each consumer gets its own component
             // instance rather than a shared one.
             container.RegisterType<ICommonGlobalWindowManager, CommonGlobalWindowManager>();
+            // CommonGlobalWindowManager shows its dialogs and the system's file dialogs through it.
+            container.RegisterType<Common.Services.ModalDialog.IModalDialogService, Common.Services.ModalDialog.ModalDialogService>(new ContainerControlledLifetimeManager());
             container.RegisterType<IWindowComponent, WindowComponent>();
             container.RegisterType<IConfirmationDialogComponent, ConfirmationDialogComponent>();
             container.RegisterType<IWindowZIndexComponent, WindowZIndexComponent>();
