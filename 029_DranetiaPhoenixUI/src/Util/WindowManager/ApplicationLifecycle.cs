@@ -203,6 +203,9 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
             _stateInfo.PrimeView = new PrimeView();         
             _stateInfo.PrimeView.Startup();
 
+            // The input devices start once, here; ShutdownApplication shuts them down.
+            _container.Resolve<IInputDeviceManagerHost>().Initialize();
+
             DoInitialConfiguration();
 
             splashScreen.Close();
