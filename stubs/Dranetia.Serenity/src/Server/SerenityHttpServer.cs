@@ -43,7 +43,10 @@ namespace Dranetia.Serenity.Server
                     return;
                 }
 
-                using (var response = context.Response)
+                // Close, not Dispose: Mono's HttpListenerResponse.Dispose drops the connection after a keep-alive answer,
+                // and a client that sends its next request on it meanwhile gets no answer.
+                var response = context.Response;
+                try
                 {
                     var store = SerenityStore.ForHost(context.Request.Url.Host);
                     if (IsExpiredSession(context.Request))
@@ -70,6 +73,10 @@ namespace Dranetia.Serenity.Server
                     {
                         response.StatusCode = (int)HttpStatusCode.NotFound;
                     }
+                }
+                finally
+                {
+                    response.Close();
                 }
             }
         }
