@@ -35,6 +35,7 @@ using Dranetia.Phoenix.UI.Tab.Messages;
 using Dranetia.Phoenix.UI.Tab.Navigation;
 using Dranetia.Phoenix.UI.Tab.ViewModel;
 using Dranetia.Phoenix.UI.Util.Keyboard;
+using Dranetia.Phoenix.UI.Util.Keyboard.Messages;
 using Dranetia.Phoenix.UI.Util.Shutdown;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Exceptions;
@@ -290,6 +291,7 @@ namespace Dranetia.Phoenix.UI.Util
             _messenger.Register<NewWorkspaceSavingMessage>(this, SaveAsNewWorkspace);
             _messenger.Register<UserLogoffMessage>(this, UserLogoffMessageReceived);
             _messenger.Register<ActiveWorkspaceIsDirtyMessage>(this, ReceiveActiveWorkspaceIsDirtyMessage);
+            _messenger.Register<ApplicationGlobalKeyMessage>(this, ReceiveApplicationGlobalKeyMessage);
 
             // The save interval comes from application settings. The timer is only started later,
             // when the user logs in to a shared display.
@@ -303,6 +305,37 @@ namespace Dranetia.Phoenix.UI.Util
             // made through them is visible to the bindings.
             _tabsThreadSafe = new ThreadSafeListWrapper<TabDefinitionModel>(TabDefinitions);
             _workspacesThreadSafe = new ThreadSafeListWrapper<WorkspaceDefinitionModel>(WorkspaceDefinitions);
+        }
+
+        /// <summary>
+        /// Opens the workspace or tab that has the pressed shortcut: the user's own preset before a shared one, as
+        /// IsKeyboardShortcutInUse keeps each shortcut to one preset per scope.
+        /// </summary>
+        private void ReceiveApplicationGlobalKeyMessage(ApplicationGlobalKeyMessage message)
+        {
+            var shortcut = message.Args.Name;
+            foreach (var isGlobal in new[] { false, true })
+            {
+                var workspace = _workspacesThreadSafe.FirstOrDefault(w => w.KeyboardShortcut == shortcut && w.SaveAsGlobalWorkspace == isGlobal
+                                                                          && (isGlobal || w.Owner == CurrentUser?.Name));
+                var tab = _tabsThreadSafe.FirstOrDefault(t => t.KeyboardShortcut == shortcut && t.SaveAsGlobalTab == isGlobal
+                                                              && (isGlobal || t.Owner == CurrentUser?.Name));
+                if (workspace != null)
+                {
+                    OpenWorkspace(workspace.SerWorkspace);
+                }
+                else if (tab != null)
+                {
+                    OpenTab(tab, LaunchContentSourceTriggerType.KEYBOARD_SHORTCUT);
+                }
+                else
+                {
+                    continue;
+                }
+
+                message.Args.Handled = true;
+                return;
+            }
         }
 
         public Task ReloadWorkspacesAndTabsAsync()

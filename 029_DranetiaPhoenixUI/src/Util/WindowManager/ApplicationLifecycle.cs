@@ -203,8 +203,9 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
             _stateInfo.PrimeView = new PrimeView();         
             _stateInfo.PrimeView.Startup();
 
-            // The input devices start once, here; ShutdownApplication shuts them down.
+            // The input devices and global hot keys start once, here; ShutdownApplication shuts them down.
             _container.Resolve<IInputDeviceManagerHost>().Initialize();
+            _container.Resolve<IKeyboardShortcutManager>().RegisterGlobalKeys();
 
             DoInitialConfiguration();
 
