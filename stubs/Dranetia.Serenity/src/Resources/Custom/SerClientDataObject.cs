@@ -64,7 +64,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public ISerTabListFilter TabListFilter { get; set; }
 
-        public ISerPhxUserPreferences UserPreferences { get; set; }
+        public ISerPhxUserPreferences UserPreferences { get; set; } = new SerPhxUserPreferences();
 
         public ISerWorkspaceListFilter WorkspaceListFilter { get; set; }
     }
