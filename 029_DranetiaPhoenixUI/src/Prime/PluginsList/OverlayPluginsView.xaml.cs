@@ -20,5 +20,11 @@ namespace Dranetia.Phoenix.UI.Prime.PluginsList
         private void OverlayPluginsList_Unloaded(object sender, RoutedEventArgs e)
         {
         }
+
+        /// <summary>A double-click on a plug-in's name launches it in the next free cell.</summary>
+        private void PluginList_PreviewMouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            (DataContext as PluginListBaseViewModel)?.PluginsListPreviewMouseDblClkCommand.Execute(e);
+        }
     }
 }
