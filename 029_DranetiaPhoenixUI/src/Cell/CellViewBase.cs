@@ -8,6 +8,7 @@ namespace Dranetia.Phoenix.UI.Cell
     /// <summary>
     /// Base of the cell views. To its cell view model it is the parent detail: the tab window the cell shows in, the
     /// window's message token, the tab container, and the window's call-up dialog, which goes to the cell that wants it.
+    /// It is the cell's drop target.
     /// </summary>
     public class CellViewBase : UserControl, ICellParentDetail
     {
@@ -15,6 +16,12 @@ namespace Dranetia.Phoenix.UI.Cell
         {
             Loaded += OnLoaded;
             Unloaded += OnUnloaded;
+
+            // Sources, bookmarks, plug-ins and cells are dropped on the cell; its view model takes the drop.
+            AllowDrop = true;
+            DragEnter += (s, e) => (DataContext as CellViewModelBase)?.CellDragEnterCommand.Execute(e);
+            DragLeave += (s, e) => (DataContext as CellViewModelBase)?.CellDragLeaveCommand.Execute(e);
+            Drop += (s, e) => (DataContext as CellViewModelBase)?.CellDropCommand.Execute(e);
         }
 
         public Window ParentWindow => Window.GetWindow(this);

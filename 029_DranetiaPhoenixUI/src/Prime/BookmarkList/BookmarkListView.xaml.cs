@@ -1,11 +1,12 @@
 using System.Windows.Input;
+using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.View;
 
 namespace Dranetia.Phoenix.UI.Prime.BookmarkList
 {
     /// <summary>
     /// The bookmark list of mission control: the filter, the grid of bookmarks (a double-click opens the bookmark's
-    /// source at its time in the next free cell) and the delete of the selected ones (BookmarkListViewModel, by the
+    /// source at its time in the next free cell; a drag carries it to a cell) and the delete of the selected ones (BookmarkListViewModel, by the
     /// locator's naming convention).
     /// </summary>
     public partial class BookmarkListView : SeViewBase
@@ -13,6 +14,7 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
         public BookmarkListView()
         {
             InitializeComponent();
+            DragHelper.AttachDragSource(bookmarkGrid, () => ViewModel);
         }
 
         public BookmarkListViewModel ViewModel => DataContext as BookmarkListViewModel;

@@ -1,12 +1,13 @@
 using System.Windows.Controls;
 using System.Windows.Input;
+using Dranetia.Phoenix.UI.Util.DragDrop;
 using Dranetia.Phoenix.UI.View;
 
 namespace Dranetia.Phoenix.UI.Prime.SourceList
 {
     /// <summary>
     /// The camera/source list of mission control: the filter and the grid of sources, whose double-click opens the
-    /// source in the next free cell and whose selection the view model follows (SourceListViewModel, by the locator's
+    /// source in the next free cell, a drag carries the selected sources to a cell, and whose selection the view model follows (SourceListViewModel, by the locator's
     /// naming convention).
     /// </summary>
     public partial class SourceListView : SeViewBase
@@ -14,6 +15,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         public SourceListView()
         {
             InitializeComponent();
+            DragHelper.AttachDragSource(sourceGrid, () => ViewModel);
         }
 
         public SourceListViewModel ViewModel => DataContext as SourceListViewModel;
