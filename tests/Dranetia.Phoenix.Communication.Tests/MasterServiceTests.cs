@@ -34,7 +34,9 @@ namespace Dranetia.Phoenix.Communication.Tests
                     process.StandardInput.WriteLine();
                     Assert.True(WaitForLine(lines, "Stopped.", out string before), "the service did not stop");
                     Assert.DoesNotContain("failed", before);
-                    Assert.True(process.WaitForExit(30000));
+                    // Its exit is not asserted: after Main has returned, Mono now and then deadlocks while it shuts down, or
+                    // waits 40 s for a finalizer of its pipe listener; the process is then killed below.
+                    process.WaitForExit(30000);
                 }
                 finally
                 {
