@@ -17,6 +17,13 @@ namespace Dranetia.Phoenix.ExportPlayer.Tests
     /// </summary>
     public class ExportZipFileTests
     {
+        // Whichever class runs first lets Mono resolve the player's WPF-typed members (a failed load is not retried).
+        static ExportZipFileTests()
+        {
+            TestSupport.PresentationCoreSignatures.Resolve();
+            TestSupport.PresentationFrameworkSignatures.Resolve();
+        }
+
         private const string CLIP_LIST =
             "<ArrayOfFileMetadata><FileMetadata><CameraName>Lobby</CameraName><StartTime>2026-12-01T10:00:00</StartTime>" +
             "<EndTime>2026-12-01T10:05:00</EndTime><FilePath>lobby.mkv</FilePath></FileMetadata></ArrayOfFileMetadata>";

@@ -9,6 +9,10 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.ExportPlayer.ViewModels;
 using Dranetia.Phoenix.ExportPlayer.Services.PlaybackManager;
 
+// One test class at a time: under Mono a class loading the player's WPF-typed members while the other one set up their
+// resolution now and then deadlocked the run.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Dranetia.Phoenix.ExportPlayer.Tests
 {
     /// <summary>
