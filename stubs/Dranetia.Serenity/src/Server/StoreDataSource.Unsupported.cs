@@ -86,8 +86,6 @@ namespace Dranetia.Serenity.Server
 
         public string GetAudioDataSourceId() => throw Unsupported();
 
-        public Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime? startTimeUtc, DateTime? endTimeUtc, IDictionary<string, string> queryParams = null, bool edge = false) => throw Unsupported();
-
         public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(bool forceRefresh) => throw Unsupported();

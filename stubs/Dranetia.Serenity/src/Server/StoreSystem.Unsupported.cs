@@ -64,11 +64,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerSchedules> GetSchedulesLinksAsync() => throw Unsupported();
 
-        public Task<bool> AddExport(ISerNewExport serNewExport) => throw Unsupported();
-
         public Task<ISerRole> GetRoleByNameAsync(string roleName) => throw Unsupported();
-
-        public Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime startTime, DateTime endTime, string dataSourceID) => throw Unsupported();
 
         public Task<ISerConfigVxCluster> GetConfigVxClusterAsync() => throw Unsupported();
 
@@ -150,8 +146,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerRelayOutputs> GetSerRelayOutputs() => throw Unsupported();
 
         public Task<ISerAlarmInputs> GetSerAlarmInputs(bool refresh = false, Func<PageData<ISerAlarmInput>, bool> pageCallback = null, IDictionary<string, string> queryParams = null) => throw Unsupported();
-
-        public Task<SaveBookmarkResultType> AddBookmark(string dataSourceId, string name, string description, string groupId, DateTime time, DateTime? lockStart, DateTime? lockEnd) => throw Unsupported();
 
         public Task<ISerDrivers> GetSerDrivers() => throw Unsupported();
 

@@ -9,12 +9,6 @@ namespace Dranetia.Serenity.Transport
 
     public partial class SerRepository
     {
-        public Task<bool> AddExport(ISerNewExport serNewExport) => throw Unsupported();
-
-        public Task<List<ISerExport>> GetExportsAsync(bool trash = false) => throw Unsupported();
-
-        public ISerBookmarks Bookmarks { get; set; }
-
         public void ClearData() => throw Unsupported();
 
         public Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts) => throw Unsupported();
