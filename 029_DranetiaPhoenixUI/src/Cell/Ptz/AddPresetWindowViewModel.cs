@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Commands;
+using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.UI.Cell.CellContextMenu;
 using Dranetia.Phoenix.UI.Util;
@@ -27,7 +28,14 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz
             _globalWindowManager = globalWindowManager;
             _contextMenu = contextMenu;
             AddViaIndex = addViaIndex;
-            SaveCommand = new AsyncDelegateCommand(Save);
+            SaveCommand = new AsyncDelegateCommand<ICloseable>(async window =>
+            {
+                await Save();
+                if (IsSaved)
+                {
+                    window?.Close();
+                }
+            });
         }
 
         /// <summary>True to save under a preset number, false to save a named digital preset.</summary>
@@ -54,7 +62,8 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz
 
         public bool IsSaved { get; private set; }
 
-        public AsyncDelegateCommand SaveCommand { get; }
+        /// <summary>Saves the preset and closes the window it is given once the preset is saved.</summary>
+        public AsyncDelegateCommand<ICloseable> SaveCommand { get; }
 
         public async Task Save()
         {

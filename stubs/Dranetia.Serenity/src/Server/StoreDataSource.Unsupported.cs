@@ -24,8 +24,6 @@ namespace Dranetia.Serenity.Server
 
         public IList<ISerDataStorage> EmbeddedDataStorages { get; set; }
 
-        public ISerPtzController EmbeddedPtzController { get; set; }
-
         public bool HasAudio { get; set; }
 
         public bool HasClips { get; set; }
@@ -64,8 +62,6 @@ namespace Dranetia.Serenity.Server
 
         public bool IsMotionDetectionConfigurable { get; set; }
 
-        public Task<ISerPixelSearch> CreateNewPixelSearch(int rows, int columns, DateTime startTime, DateTime endTime, IEnumerable<Int32Rect> zones) => throw Unsupported();
-
         public bool IsAuthenticated { get; set; }
 
         public bool IdInconsistent { get; set; }
@@ -96,10 +92,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerMultiview> GetMultiviewAsync() => throw Unsupported();
 
-        public Task<ISerPtzController> GetPtzControllerFromCache() => throw Unsupported();
-
-        public Task<ISerPtzController> GetPtzControllerFromServer() => throw Unsupported();
-
         public Task RefreshDataInterfaces() => throw Unsupported();
 
         public Task RefreshEmbeddedDevice() => throw Unsupported();
@@ -113,10 +105,6 @@ namespace Dranetia.Serenity.Server
         public ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; set; }
 
         public Task<ISerAnalyticConfigs> GetAnalyticConfigsAsync() => Task.FromResult(EmbeddedAnalyticConfigs);
-
-        public Task EnsurePtzCapabilitiesAreAccurate() => throw Unsupported();
-
-        public Task<ISerConfigPtz> GetConfigPtzAsync() => throw Unsupported();
 
         public Task<ISerConfigSmartCompression> GetConfigSmartCompressionAsync() => throw Unsupported();
 

@@ -6,6 +6,8 @@ using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.Interfaces.Ptz;
 using Dranetia.Phoenix.Interfaces.Units;
 using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Serenity.Exceptions;
+using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;
 
@@ -21,12 +23,29 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Serenity
         readonly ISerPtzController _serenityPtzController;
         readonly ISecurityManager _securityManager;
         readonly IPresetProvider _presetProvider;
+        readonly string _dataSourceId;
 
-        public SerenityPtzAdapter(ISerPtzController serenityPtzController, ISecurityManager securityManager, IPresetProvider presetProvider)
+        public SerenityPtzAdapter(ISerPtzController serenityPtzController, ISecurityManager securityManager, IPresetProvider presetProvider, string dataSourceId = null)
         {
             _serenityPtzController = serenityPtzController;
             _securityManager = securityManager;
             _presetProvider = presetProvider;
+            _dataSourceId = dataSourceId;
+        }
+
+        /// <summary>Tells the cells whether a command to the camera worked (PtzOkMessage) or how the server refused it (PtzErrorMessage).</summary>
+        private async Task Report(Task command)
+        {
+            try
+            {
+                await command;
+                Messenger.Default.Send(new PtzOkMessage());
+            }
+            catch (SerenityException e)
+            {
+                Messenger.Default.Send(new PtzErrorMessage(_dataSourceId, e.HttpCode, e.Code, e.Message));
+                throw;
+            }
         }
 
         public ILimits Limits
@@ -64,12 +83,12 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Serenity
 
         public Task PTZ(int? vx, int? vy, int? vz, int? xOffset, int? yOffset, int? zOffset)
         {
-            return _serenityPtzController.PTZ(vx, vy, vz, xOffset, yOffset, zOffset);
+            return Report(_serenityPtzController.PTZ(vx, vy, vz, xOffset, yOffset, zOffset));
         }
 
         public Task PTZ(int? vx, int? vy, int? vz, int? xOffset, int? yOffset, int? zOffset, int? focusAbsolute, int? focusVelocity, int? irisAbsolute, int? irisVelocity)
         {
-            return _serenityPtzController.PTZ(vx, vy, vz, xOffset, yOffset, zOffset, focusAbsolute, focusVelocity, irisAbsolute, irisVelocity);
+            return Report(_serenityPtzController.PTZ(vx, vy, vz, xOffset, yOffset, zOffset, focusAbsolute, focusVelocity, irisAbsolute, irisVelocity));
         }
 
         /// <summary>
@@ -116,25 +135,25 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Serenity
             }
 
             // Y is negated because screen Y grows downward; the third argument is passed as 100.
-            return _serenityPtzController.ClickToCenter(xAbsoluteOffset, -yAbsoluteOffset, 100);
+            return Report(_serenityPtzController.ClickToCenter(xAbsoluteOffset, -yAbsoluteOffset, 100));
         }
 
         // Zoom Functions 
         public Task ZoomAbsolute(int z)
         {
-            return _serenityPtzController.ZoomAbsolute(z);
+            return Report(_serenityPtzController.ZoomAbsolute(z));
         }
 
         // Iris Functions 
         public Task Iris(int? irisAbsolute, int? irisVelocity)
         {
-            return _serenityPtzController.Iris(irisAbsolute, irisVelocity);
+            return Report(_serenityPtzController.Iris(irisAbsolute, irisVelocity));
         }
 
         // Focus Functions 
         public Task Focus(int? focusAbsolute, int? focusVelocity)
         {
-            return _serenityPtzController.Focus(focusAbsolute, focusVelocity);
+            return Report(_serenityPtzController.Focus(focusAbsolute, focusVelocity));
         }
 
 

@@ -33,7 +33,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Serenity
 
                 if (ptzController != null)
                 {
-                    ptzAdapter = new SerenityPtzAdapter(ptzController, this._securityManager, new SerenityPresetProvider(ptzController));
+                    ptzAdapter = new SerenityPtzAdapter(ptzController, this._securityManager, new SerenityPresetProvider(ptzController), this._dataSource.ID);
                 }
             }
             catch (Exception ex)
@@ -57,7 +57,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Serenity
 
                 if (ptzController != null)
                 {
-                    ptzAdapter = new SerenityPtzAdapter(ptzController, this._securityManager, new SerenityPresetProvider(ptzController));
+                    ptzAdapter = new SerenityPtzAdapter(ptzController, this._securityManager, new SerenityPresetProvider(ptzController), this._dataSource.ID);
                 }
             }
             catch (Exception ex)
@@ -79,7 +79,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Serenity
 
             if (ptzController != null)
             {
-                return new SerenityPtzAdapter(ptzController, this._securityManager, new SerenityPresetProvider(ptzController));
+                return new SerenityPtzAdapter(ptzController, this._securityManager, new SerenityPresetProvider(ptzController), this._dataSource.ID);
             }
             else
             {

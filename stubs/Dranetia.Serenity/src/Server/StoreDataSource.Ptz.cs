@@ -1,0 +1,35 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the PTZ controller and PTZ configuration of
+// a data source.
+namespace Dranetia.Serenity.Server
+{
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+
+    public partial class StoreDataSource
+    {
+        private StorePtzController _ptzController;
+
+        /// <summary>The control protocol of a camera the server steers through its encoder; null where it has no such setting.</summary>
+        public PtzControlProtocol? PtzProtocol { get; set; }
+
+        /// <summary>
+        /// The controller of a PTZ camera, of an immersive one (its presets) or of one with linked PTZ cameras (it
+        /// steers them); null for any other. It is made once and kept, with its position, presets and lock.
+        /// </summary>
+        public ISerPtzController EmbeddedPtzController =>
+            IsPTZ || HasPtzController || DeviceInfo?.IsImmersive == true || LinkedPtzInfo?.Count > 0
+                ? _ptzController ?? (_ptzController = new StorePtzController(this))
+                : null;
+
+        public Task<ISerPtzController> GetPtzControllerFromCache() => Task.FromResult(EmbeddedPtzController);
+
+        public Task<ISerPtzController> GetPtzControllerFromServer() => Task.FromResult(EmbeddedPtzController);
+
+        /// <summary>The store holds the camera itself, so what it says of PTZ is always current.</summary>
+        public Task EnsurePtzCapabilitiesAreAccurate() => Task.CompletedTask;
+
+        public Task<ISerConfigPtz> GetConfigPtzAsync() =>
+            Task.FromResult<ISerConfigPtz>(PtzProtocol.HasValue ? new StoreConfigPtz(this) { Protocol = PtzProtocol.Value } : null);
+    }
+}
