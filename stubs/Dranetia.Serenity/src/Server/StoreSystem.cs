@@ -16,28 +16,28 @@ namespace Dranetia.Serenity.Server
     /// </summary>
     public partial class StoreSystem : ISerSystem
     {
-        private readonly SerenityStore _store;
+        private readonly SerenityStore _host;
         private readonly StoreUser _user;
 
         internal StoreSystem(SerenityStore store, StoreUser user)
         {
-            _store = store;
+            _host = store;
             _user = user;
         }
 
-        public string ID => _store.Id;
+        public string ID => _host.Id;
 
         public string Name
         {
-            get => _store.Name;
-            set => _store.Name = value;
+            get => _host.Name;
+            set => _host.Name = value;
         }
 
         public string UserName => _user.Name;
 
-        public string Version => _store.Version?.ToString();
+        public string Version => _host.Version?.ToString();
 
-        public string SerBaseURI => _store.Address;
+        public string SerBaseURI => _host.Address;
 
         public Task<ISerUser> GetUserAsync() => Task.FromResult<ISerUser>(_user);
 

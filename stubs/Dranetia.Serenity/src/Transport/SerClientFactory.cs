@@ -30,6 +30,7 @@ namespace Dranetia.Serenity.Transport
             string clientId, object certificateValidator = null, bool autoRefresh = false, string callLocation = null, string[] supportedVersions = null)
         {
             var store = SerenityStore.ForHost(serverAddress);
+            store.Reach();
             if (string.IsNullOrEmpty(username) || password == null)
             {
                 throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.LEGACY_TRANSPORT_MISSING_CREDENTIALS_GIVEN);
