@@ -1,21 +1,55 @@
+using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Windows.Data;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;
+using GalaSoft.MvvmLight.Command;
 
 namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
 {
-    /// <summary>The list of saved workspaces of the screen arranger, and the one selected in it.</summary>
+    /// <summary>
+    /// The list of saved workspaces of the screen arranger, and the one selected in it: filtered by name, a
+    /// workspace opens on a double-click, and the save button saves the open windows as a new workspace.
+    /// </summary>
     public class WorkspaceListViewModel : SeViewModelBase
     {
         private WorkspaceDefinitionModel _selectedWorkspace;
+        private string _filterText;
 
-        public WorkspaceListViewModel(IWorkspaceManager workspaceManager)
+        public WorkspaceListViewModel(IWorkspaceManager workspaceManager, IGlobalWindowManager globalWindowManager)
         {
             Workspaces = workspaceManager.WorkspaceDefinitions;
+            WorkspacesView = new ListCollectionView(Workspaces)
+            {
+                Filter = w => string.IsNullOrEmpty(FilterText) ||
+                              ((WorkspaceDefinitionModel)w).Name?.IndexOf(FilterText, StringComparison.CurrentCultureIgnoreCase) >= 0
+            };
+            OpenWorkspaceCommand = new RelayCommand<WorkspaceDefinitionModel>(w => workspaceManager.OpenWorkspace(w.SerWorkspace), w => w != null);
+            // A null definition makes the edit window create a new workspace from the windows open now.
+            SaveWorkspaceCommand = new RelayCommand(() => globalWindowManager.ShowWorkspaceEditWindow(null));
         }
 
         public ObservableCollection<WorkspaceDefinitionModel> Workspaces { get; }
+
+        public ICollectionView WorkspacesView { get; }
+
+        public RelayCommand<WorkspaceDefinitionModel> OpenWorkspaceCommand { get; }
+
+        public RelayCommand SaveWorkspaceCommand { get; }
+
+        public string FilterText
+        {
+            get => _filterText;
+            set
+            {
+                if (Set(ref _filterText, value))
+                {
+                    WorkspacesView.Refresh();
+                }
+            }
+        }
 
         public WorkspaceDefinitionModel SelectedWorkspace
         {

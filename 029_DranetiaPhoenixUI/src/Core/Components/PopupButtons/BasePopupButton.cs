@@ -19,11 +19,12 @@ namespace Dranetia.Phoenix.UI.Core.Components.PopupButtons
         {
             PopupOpening?.Invoke(this, EventArgs.Empty);
             base.OnChecked(e);
-            PopupOpened?.Invoke(this, EventArgs.Empty);
+            ApplyTemplate();
+            PopupOpened?.Invoke(GetTemplateChild("PART_Popup") ?? this, EventArgs.Empty);
         }
 
         /// <summary>
-        /// Raised when the button is checked, after its popup opened.
+        /// Raised when the button is checked, after its popup opened; the sender is that popup (the template's PART_Popup).
         /// </summary>
         public event EventHandler PopupOpened;
     }
