@@ -52,5 +52,27 @@ namespace Dranetia.Phoenix.Common.Components.Panels
         {
             InvalidateArrange();
         }
+
+        /// <summary>
+        /// Keeps one equal row and one equal column for each row and column its cells reach (a cell's row, column and spans).
+        /// </summary>
+        protected override Size MeasureOverride(Size constraint)
+        {
+            int rows = 1, columns = 1;
+            foreach (UIElement child in InternalChildren)
+            {
+                rows = Math.Max(rows, GetRow(child) + GetRowSpan(child));
+                columns = Math.Max(columns, GetColumn(child) + GetColumnSpan(child));
+            }
+            while (RowDefinitions.Count != rows)
+            {
+                if (RowDefinitions.Count < rows) RowDefinitions.Add(new RowDefinition()); else RowDefinitions.RemoveAt(rows);
+            }
+            while (ColumnDefinitions.Count != columns)
+            {
+                if (ColumnDefinitions.Count < columns) ColumnDefinitions.Add(new ColumnDefinition()); else ColumnDefinitions.RemoveAt(columns);
+            }
+            return base.MeasureOverride(constraint);
+        }
     }
 }
