@@ -11,6 +11,11 @@ namespace Dranetia.Phoenix.UI.Cell
             InitializeComponent();
         }
 
+        private void OverlayPanel_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            (DataContext as VideoCellViewModelBase)?.OnCellMouseMove(e);
+        }
+
         protected override Tucson.Controls.OverlayPanel VideoOverlayPanel
         {
             get { return OverlayPanel; }

@@ -154,6 +154,7 @@ namespace Dranetia.Phoenix.UI.Cell
                 if (_dataSource != null)
                 {
                     SetPtzButtonVisibilitiesByDataSource(_dataSource);
+                    (CellContextMenuViewModel as CellContextMenu.CellContextMenuViewModel)?.Initialize(_dataSource, new CellContextMenuHelper(this));
                     DataSourceThumbnail = new DataSourceThumbnailViewModel(_dataSource);
                     // The data source view model is rebuilt only when the source ID differs.
                     // Setting the same source again keeps its existing state.

@@ -51,8 +51,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerLogs> GetSerLogs() => throw Unsupported();
 
-        public Task<ISerRelayOutputs> GetSerRelayOutputsAsync(bool arg0 = default) => throw Unsupported();
-
         public Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync() => throw Unsupported();
 
         public bool HasConfigPermission { get; set; } = true;
