@@ -87,8 +87,10 @@ namespace Dranetia.Serenity.Server
         /// <summary>The recording's image as BGRA pixels, ZonePixels to a zone; null when it holds no image.</summary>
         private async Task<byte[]> Pixels(ISerClip clip)
         {
+            // The middle of the recording: its times are written to the millisecond.
             DateTime.TryParse(clip.StartTime, null, System.Globalization.DateTimeStyles.AdjustToUniversal, out var start);
-            var frame = await clip.GetSnapShotAsync(start, _columns * ZonePixels);
+            DateTime.TryParse(clip.EndTime, null, System.Globalization.DateTimeStyles.AdjustToUniversal, out var end);
+            var frame = await clip.GetSnapShotAsync(start + TimeSpan.FromTicks((end - start).Ticks / 2), _columns * ZonePixels);
             if (frame == null)
             {
                 return null;
