@@ -19,6 +19,7 @@ namespace Dranetia.Phoenix.UI.FullScreen
         public FullScreenWindowViewModel()
         {
             GlobalKeybindingCommand = new KeyBindingCommand<InputGesture>(ExecuteGlobalKeybindingCommand);
+            GlobalKeybindingCommand.InputGestures.AddRange(GlobalKeyGestures.All);
         }
 
         /// <summary>

@@ -53,6 +53,7 @@ namespace Dranetia.Phoenix.UI.Prime
             _primeDockManager.PrimeWindowViewModel = this;
 
             GlobalKeybindingCommand = new KeyBindingCommand<InputGesture>(ExecuteGlobalKeybindingCommand);
+            GlobalKeybindingCommand.InputGestures.AddRange(GlobalKeyGestures.All);
         }
 
         public override void Cleanup()

@@ -237,6 +237,7 @@ namespace Dranetia.Phoenix.UI.Tab
             SkipSecondsCommand = new KeyBindingCommand<int>(ExecuteSkipSecondsCommand, CanExecuteVcrCommand);
             NextSourceCommand = new KeyBindingCommand(ExecuteNextSourceCommand, null);
             PreviousSourceCommand = new KeyBindingCommand(ExecutePreviousSourceCommand, null);
+            BuildShortcuts();
             ChangeTabModeCommand = new RelayCommand<Type>(ExecuteChangeTabModeCommand);
             RemoveSelfDowngradeCommand = new AsyncOneAtATimeCommand(ExecuteRemoveSelfDowngradeCommand);
             SetAspectRatioCommand = new RelayCommand<VideoAspectRatioMode>(ExecuteSetAspectRationCommand);

@@ -62,6 +62,7 @@ namespace Dranetia.Phoenix.UI.Tab
             ExitFullScreenTabModeCommand = new RelayCommand(ExecuteExitFullScreenTabModeCommand);
             ToggleFullScreenTabModeCommand = new RelayCommand(ExecuteToggleFullScreenTabModeCommand);
             GlobalKeybindingCommand = new KeyBindingCommand<InputGesture>(ExecuteGlobalKeybindingCommand);
+            GlobalKeybindingCommand.InputGestures.AddRange(GlobalKeyGestures.All);
 
             // AsyncOneAtATimeCommand is used so that a reload requested while one is still running
             // does not start a second one.
@@ -90,6 +91,7 @@ namespace Dranetia.Phoenix.UI.Tab
             if (selectedTab != null)
             {
                 UpdateRunningPlugins(selectedTab.CellViewModels);
+                UpdateHasPluginInTab().RunAsync();
             }
         }
 
