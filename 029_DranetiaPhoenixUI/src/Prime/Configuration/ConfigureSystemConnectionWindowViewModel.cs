@@ -390,6 +390,9 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
             if (e.PropertyName == nameof(ServerAddress))
             {
                 LocalhostDisallowsMulticast();
+                // Save and test need an address; MvvmLight 5's RelayCommand is told, the CommandManager does not ask it.
+                SaveSystemConnectionCommand.RaiseCanExecuteChanged();
+                TestSystemConnectionCommand.RaiseCanExecuteChanged();
             }
         }
 

@@ -155,6 +155,8 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
             {
                 _siteModelList = value;
                 NotifyPropertyChanged(nameof(SiteModelList));
+                // The import needs a loaded list; MvvmLight 5's RelayCommand is told, the CommandManager does not ask it.
+                ImportSystemsCommand.RaiseCanExecuteChanged();
             }
         }
 

@@ -319,8 +319,11 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
                 _deleteCommandEnabled = false;
             }
 
-            // Needed because the CanExecute lambdas read plain fields that raise no change event.
+            // Needed because the CanExecute lambdas read plain fields that raise no change event
+            // (MvvmLight 5's RelayCommand does not listen to the CommandManager, so each command is told).
             CommandManager.InvalidateRequerySuggested();
+            EditSystemCommand.RaiseCanExecuteChanged();
+            DeleteSystemCommand.RaiseCanExecuteChanged();
         }
         #endregion
     }
