@@ -24,8 +24,6 @@ namespace Dranetia.Serenity.Server
 
         public IList<ISerDataStorage> EmbeddedDataStorages { get; set; }
 
-        public ISerPtzController EmbeddedPtzController { get; set; }
-
         public bool HasAudio { get; set; }
 
         public bool HasClips { get; set; }
@@ -64,8 +62,6 @@ namespace Dranetia.Serenity.Server
 
         public bool IsMotionDetectionConfigurable { get; set; }
 
-        public Task<ISerPixelSearch> CreateNewPixelSearch(int rows, int columns, DateTime startTime, DateTime endTime, IEnumerable<Int32Rect> zones) => throw Unsupported();
-
         public bool IsAuthenticated { get; set; }
 
         public bool IdInconsistent { get; set; }
@@ -86,8 +82,6 @@ namespace Dranetia.Serenity.Server
 
         public string GetAudioDataSourceId() => throw Unsupported();
 
-        public Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime? startTimeUtc, DateTime? endTimeUtc, IDictionary<string, string> queryParams = null, bool edge = false) => throw Unsupported();
-
         public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(bool forceRefresh) => throw Unsupported();
@@ -95,10 +89,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerMember> GetMember() => throw Unsupported();
 
         public Task<ISerMultiview> GetMultiviewAsync() => throw Unsupported();
-
-        public Task<ISerPtzController> GetPtzControllerFromCache() => throw Unsupported();
-
-        public Task<ISerPtzController> GetPtzControllerFromServer() => throw Unsupported();
 
         public Task RefreshDataInterfaces() => throw Unsupported();
 
@@ -113,10 +103,6 @@ namespace Dranetia.Serenity.Server
         public ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; set; }
 
         public Task<ISerAnalyticConfigs> GetAnalyticConfigsAsync() => Task.FromResult(EmbeddedAnalyticConfigs);
-
-        public Task EnsurePtzCapabilitiesAreAccurate() => throw Unsupported();
-
-        public Task<ISerConfigPtz> GetConfigPtzAsync() => throw Unsupported();
 
         public Task<ISerConfigSmartCompression> GetConfigSmartCompressionAsync() => throw Unsupported();
 
