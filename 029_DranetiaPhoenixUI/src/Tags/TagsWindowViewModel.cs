@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Prime.SourceList.FolderView;
@@ -25,6 +28,25 @@ namespace Dranetia.Phoenix.UI.Tags
             GlobalWindowManager = globalWindowManager;
             FolderTagsViewModel = folderTagsViewModel;
             folderTagsViewModel?.LoadAsync().RunAsync();
+            LoadTagsAsync().RunAsync();
+        }
+
+        /// <summary>The tags (not folder tags) linked to the given sources, or all of them when no source is given.</summary>
+        public ObservableCollection<OCCTagModel> Tags { get; } = new ObservableCollection<OCCTagModel>();
+
+        private async Task LoadTagsAsync()
+        {
+            var ids = DataSources.Select(d => d.ID).ToList();
+            foreach (var system in SecurityManager.Repository.ConnectionStore.GetConnectedSystems())
+            {
+                foreach (var tag in await system.GetAllNonFolderTags())
+                {
+                    if (ids.Count == 0 || tag.LinkedResourceIds.Any(ids.Contains))
+                    {
+                        Tags.Add(new OCCTagModel(tag));
+                    }
+                }
+            }
         }
 
         public IList<ISerDataSource> DataSources { get; }

@@ -7,7 +7,7 @@ namespace Dranetia.Serenity.Interfaces
 
         string ID { get; }
 
-        string Name { get; }
+        string Name { get; set; }
 
         string Owner { get; }
 

@@ -4,12 +4,17 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Dialogs;
+using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Phoenix.UI.Tags;
+using Dranetia.Phoenix.UI.Tags.DragDrop;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Serenity.Interfaces;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using GongSolutions.Wpf.DragDrop;
 
 namespace Dranetia.Phoenix.UI.Prime.SourceList.FolderView
 {
@@ -29,7 +34,32 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList.FolderView
             _securityManager = securityManager;
             GlobalWindowManager = globalWindowManager;
             _treeViewManager = treeViewManager;
+            TreeDropHandler = new TagTreeDropHandler(this);
+            AddFolderTagCommand = new RelayCommand<object>(parent =>
+            {
+                var viewModel = new AddFolderTagDialogViewModel(_securityManager.SerUser, (parent as FolderTagTreeNodeModel)?.Tag?.ID);
+                if (GlobalWindowManager.ShowAddFolderTagDialog(viewModel))
+                {
+                    LoadAsync().RunAsync();
+                }
+            });
+            EditFolderTagCommand = new RelayCommand<object>(folder =>
+            {
+                if (GlobalWindowManager.ShowEditFolderTagDialog(new EditFolderTagDialogViewModel(((FolderTagTreeNodeModel)folder).Tag)))
+                {
+                    LoadAsync().RunAsync();
+                }
+            }, folder => (folder as FolderTagTreeNodeModel)?.Tag != null);
         }
+
+        /// <summary>Adds a folder tag under the given folder (at the top for anything else) and reloads the tree.</summary>
+        public RelayCommand<object> AddFolderTagCommand { get; }
+
+        /// <summary>Renames the given folder tag and reloads the tree.</summary>
+        public RelayCommand<object> EditFolderTagCommand { get; }
+
+        /// <summary>The drop target of the tree: moves sources and folders into, out of and between folders.</summary>
+        public IDropTarget TreeDropHandler { get; }
 
         public IGlobalWindowManager GlobalWindowManager { get; }
 
