@@ -51,6 +51,10 @@ namespace Dranetia.Phoenix.UI
         [LoaderOptimization(LoaderOptimization.MultiDomainHost)]
         protected override async void OnStartup(StartupEventArgs e)
         {
+            // Detached again in OnExit (DetachEventHandlers).
+            AppDomain.CurrentDomain.UnhandledException += OnAppDomainUnhandledException;
+            TaskScheduler.UnobservedTaskException += OnUnobservedTaskException;
+
             // The culture is set before anything reads PhoenixStrings, so the single-instance
             // dialog and every later string use the selected language.
             PhoenixStrings.Culture = new CultureSelector().SetCulture();

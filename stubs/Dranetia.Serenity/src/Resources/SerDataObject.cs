@@ -30,7 +30,12 @@ namespace Dranetia.Serenity.Resources
             set { _owner = value; }
         }
 
-        /// <summary>The client settings this data object carries as JSON.</summary>
-        public ISerClientDataObject GetClientDataObject() => Data.DeserializeSerDataObject<SerClientDataObject>();
+        /// <summary>The client settings this data object carries as JSON (none yet: empty settings); saving them writes this object.</summary>
+        public ISerClientDataObject GetClientDataObject()
+        {
+            var settings = Data.DeserializeSerDataObject<SerClientDataObject>() ?? new SerClientDataObject(null, System.Guid.TryParse(ClientType, out var clientId) ? clientId : default);
+            settings.DataObject = this;
+            return settings;
+        }
     }
 }

@@ -82,8 +82,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default) => throw Unsupported();
 
-        public Task<ISerDataSource> GetAudioDataSourceAsync() => throw Unsupported();
-
         public string GetAudioDataSourceId() => throw Unsupported();
 
         public Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime? startTimeUtc, DateTime? endTimeUtc, IDictionary<string, string> queryParams = null, bool edge = false) => throw Unsupported();
@@ -99,8 +97,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerPtzController> GetPtzControllerFromCache() => throw Unsupported();
 
         public Task<ISerPtzController> GetPtzControllerFromServer() => throw Unsupported();
-
-        public Task RefreshDataInterfaces() => throw Unsupported();
 
         public Task RefreshEmbeddedDevice() => throw Unsupported();
 

@@ -70,8 +70,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime startTime, DateTime endTime, string dataSourceID) => throw Unsupported();
 
-        public Task<ISerConfigVxCluster> GetConfigVxClusterAsync() => throw Unsupported();
-
         public Task<ISerBookmarksAutoUnlock> GetBookmarksAutoUnlockAsync() => throw Unsupported();
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(string dataStorageId = null, bool includeEdge = false, bool restrictAggregatedDevices = false) => throw Unsupported();
@@ -168,8 +166,6 @@ namespace Dranetia.Serenity.Server
         public bool CanEdit { get; set; }
 
         public Task<IList<ISerReportTemplate>> GetAvailableReportTemplatesAsync() => throw Unsupported();
-
-        public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
 

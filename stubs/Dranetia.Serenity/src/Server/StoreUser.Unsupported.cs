@@ -52,10 +52,6 @@ namespace Dranetia.Serenity.Server
 
         public Dictionary<string, SerLimit> Limits { get; set; }
 
-        public Task<ISerDataObjects> GetSerDataObjectsAsync() => throw Unsupported();
-
-        public Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create) => throw Unsupported();
-
         public Task<ISerUserAuth> GetUserAuthAsync() => throw Unsupported();
 
         public Task<bool> HasAddPrivateTagPermission() => Task.FromResult(true);

@@ -15,18 +15,12 @@ namespace Dranetia.Serenity.Transport
 
         public ISerBookmarks Bookmarks { get; set; }
 
-        public void ClearData() => throw Unsupported();
-
         public Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts) => throw Unsupported();
 
         public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
 
-        public string GetAuthToken(string systemId) => throw Unsupported();
-
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();
 
-
-        public ISerSystem GetSystem(object wrappedSystem) => throw Unsupported();
 
         public Task<bool> HasAddExportPermission(string systemId) => Task.FromResult(true);
 
