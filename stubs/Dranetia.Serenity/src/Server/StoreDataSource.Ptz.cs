@@ -13,14 +13,12 @@ namespace Dranetia.Serenity.Server
         /// <summary>The control protocol of a camera the server steers through its encoder; null where it has no such setting.</summary>
         public PtzControlProtocol? PtzProtocol { get; set; }
 
-        /// <summary>
-        /// The controller of a PTZ camera, of an immersive one (its presets) or of one with linked PTZ cameras (it
-        /// steers them); null for any other. It is made once and kept, with its position, presets and lock.
-        /// </summary>
+        /// <summary>A PTZ camera has a controller, so has an immersive one (its presets) and one with linked PTZ cameras (it steers them).</summary>
+        public bool HasPtzController => IsPTZ || DeviceInfo?.IsImmersive == true || LinkedPtzInfo?.Count > 0;
+
+        /// <summary>The data source's PTZ controller, made once and kept with its position, presets and lock; null without one.</summary>
         public ISerPtzController EmbeddedPtzController =>
-            IsPTZ || HasPtzController || DeviceInfo?.IsImmersive == true || LinkedPtzInfo?.Count > 0
-                ? _ptzController ?? (_ptzController = new StorePtzController(this))
-                : null;
+            HasPtzController ? _ptzController ?? (_ptzController = new StorePtzController(this)) : null;
 
         public Task<ISerPtzController> GetPtzControllerFromCache() => Task.FromResult(EmbeddedPtzController);
 

@@ -74,8 +74,6 @@ namespace Dranetia.Serenity.Server
 
         public Uri DeviceEndpoint { get; set; }
 
-        public bool HasPtzController { get; set; }
-
         public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default) => throw Unsupported();
 
         public Task<ISerDataSource> GetAudioDataSourceAsync() => throw Unsupported();
