@@ -78,8 +78,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default) => throw Unsupported();
 
-        public Task<ISerDataSource> GetAudioDataSourceAsync() => throw Unsupported();
-
         public string GetAudioDataSourceId() => throw Unsupported();
 
         public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
@@ -89,8 +87,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerMember> GetMember() => throw Unsupported();
 
         public Task<ISerMultiview> GetMultiviewAsync() => throw Unsupported();
-
-        public Task RefreshDataInterfaces() => throw Unsupported();
 
         public Task RefreshEmbeddedDevice() => throw Unsupported();
 
