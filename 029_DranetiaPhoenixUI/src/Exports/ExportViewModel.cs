@@ -57,6 +57,7 @@ namespace Dranetia.Phoenix.UI.Exports
 			PreviewPlaylistCommand = new RelayCommand<ExportClipModel>(ExecutePreviewPlaylistCommand, CanExecutePreviewPlaylistCommand);
 			ClipsRearrangedCommand = new RelayCommand<EventArgs>(ExecuteClipsRearrangedCommand);
 			GlobalKeybindingCommand = new KeyBindingCommand<InputGesture>(ExecuteGlobalKeybindingCommand);
+			GlobalKeybindingCommand.InputGestures.AddRange(GlobalKeyGestures.All);
 
 			_globalWindowManager = globalWindowManager;
 			_securityManager = securityManager;

@@ -38,6 +38,7 @@ namespace Dranetia.Phoenix.UI.Prime.Help
             LoadXpsDocument(filePath, defaultFilePath);
 
             GlobalKeybindingCommand = new KeyBindingCommand<InputGesture>(ExecuteGlobalKeybindingCommand);
+            GlobalKeybindingCommand.InputGestures.AddRange(GlobalKeyGestures.All);
         }
 
 
