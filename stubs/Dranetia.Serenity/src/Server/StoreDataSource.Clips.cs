@@ -26,6 +26,10 @@ namespace Dranetia.Serenity.Server
             return clip;
         }
 
+        /// <summary>The data storages the data source records to, as the run sets them (none while unset).</summary>
+        public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default) =>
+            Task.FromResult<IList<ISerDataStorage>>(EmbeddedDataStorages ?? new List<ISerDataStorage>());
+
         /// <summary>
         /// The recordings that touch the span (its ends in either order; an open end is unbounded), oldest first or as
         /// the "sort" parameter asks ("start_time-desc"). The event kinds (alarm, analytic, manual, motion) keep the

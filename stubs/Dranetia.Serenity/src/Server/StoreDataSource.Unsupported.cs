@@ -76,8 +76,6 @@ namespace Dranetia.Serenity.Server
 
         public bool HasPtzController { get; set; }
 
-        public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default) => throw Unsupported();
-
         public Task<ISerDataSource> GetAudioDataSourceAsync() => throw Unsupported();
 
         public string GetAudioDataSourceId() => throw Unsupported();
