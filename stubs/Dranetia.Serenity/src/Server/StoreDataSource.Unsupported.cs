@@ -74,8 +74,6 @@ namespace Dranetia.Serenity.Server
 
         public Uri DeviceEndpoint { get; set; }
 
-        public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default) => throw Unsupported();
-
         public string GetAudioDataSourceId() => throw Unsupported();
 
         public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
