@@ -152,7 +152,20 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
       _messenger.Register<RefreshTagsMessage>(this, RefreshTagsMessageReceived);
       _messenger.Register<SystemConnectionChangedMessage>(this, OnSystemConnectionsChanged);
       _messenger.Register<BookmarksLoadedMessage>(this, BookmarksLoadedMessageReceived);
+
+      // A day picked on the calendar filters the list to that day; clearing the pick clears the date filter.
+      Calendar.PropertyChanged += (s, e) =>
+      {
+        if (e.PropertyName == nameof(BookmarkListCalendarViewModel.SelectedDate))
+        {
+          var day = Calendar.SelectedDate;
+          DateTimeFilter = day.HasValue ? new DateTimeRangeNullable(day.Value.Date, day.Value.Date.AddDays(1).AddTicks(-1)) : null;
+        }
+      };
     }
+
+    /// <summary>The calendar above the list (its picked day is the date filter).</summary>
+    public BookmarkListCalendarViewModel Calendar { get; } = new BookmarkListCalendarViewModel();
 
     public CollectionView Bookmarks
     {
