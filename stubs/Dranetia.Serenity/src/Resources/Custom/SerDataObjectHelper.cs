@@ -27,7 +27,7 @@ namespace Dranetia.Serenity.Resources.Custom
             {
                 if (objectType.IsInterface && objectType.Assembly == typeof(SerDataObjectHelper).Assembly)
                 {
-                    var impl = objectType.Assembly.GetTypes()
+                    var impl = objectType.Assembly.GetExportedTypes()
                         .Where(t => t.IsClass && !t.IsAbstract && t.IsPublic && objectType.IsAssignableFrom(t))
                         .OrderBy(t => t.Name == objectType.Name.Substring(1) ? 0 : 1)
                         .FirstOrDefault();
