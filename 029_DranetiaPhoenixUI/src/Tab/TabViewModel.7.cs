@@ -929,6 +929,12 @@ namespace Dranetia.Phoenix.UI.Tab
                 await TabDefinition.SetExportPlaylistAsync(false);
                 await TabDefinition.SetTabModeAsync(null);
             }
+
+            // The mode's view model loads with the tab, as UnloadTabAsync unloads it (a sequence starts or resumes playing).
+            if (TabModeViewModel != null)
+            {
+                await TabModeViewModel.LoadTabModeAsync();
+            }
         }
 
         public string CustomDisplayName
