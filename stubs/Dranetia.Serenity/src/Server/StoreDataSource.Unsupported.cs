@@ -76,8 +76,6 @@ namespace Dranetia.Serenity.Server
 
         public bool HasPtzController { get; set; }
 
-        public Task<ISerDataSource> GetAudioDataSourceAsync() => throw Unsupported();
-
         public string GetAudioDataSourceId() => throw Unsupported();
 
         public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
@@ -87,8 +85,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerMember> GetMember() => throw Unsupported();
 
         public Task<ISerMultiview> GetMultiviewAsync() => throw Unsupported();
-
-        public Task RefreshDataInterfaces() => throw Unsupported();
 
         public Task RefreshEmbeddedDevice() => throw Unsupported();
 
