@@ -294,6 +294,7 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
             set
             {
                 Set(ref _selectedTab, value);
+                (EditCommand as RelayCommand)?.RaiseCanExecuteChanged();
             }
         }
 

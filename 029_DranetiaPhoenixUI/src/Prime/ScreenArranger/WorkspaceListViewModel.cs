@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Data;
+using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;
@@ -11,7 +12,8 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
 {
     /// <summary>
     /// The list of saved workspaces of the screen arranger, and the one selected in it: filtered by name, a
-    /// workspace opens on a double-click, and the save button saves the open windows as a new workspace.
+    /// workspace opens on a double-click, the list's menu edits or deletes one, and the save button saves the open
+    /// windows as a new workspace.
     /// </summary>
     public class WorkspaceListViewModel : SeViewModelBase
     {
@@ -29,6 +31,8 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
             OpenWorkspaceCommand = new RelayCommand<WorkspaceDefinitionModel>(w => workspaceManager.OpenWorkspace(w.SerWorkspace), w => w != null);
             // A null definition makes the edit window create a new workspace from the windows open now.
             SaveWorkspaceCommand = new RelayCommand(() => globalWindowManager.ShowWorkspaceEditWindow(null));
+            EditWorkspaceCommand = new RelayCommand<WorkspaceDefinitionModel>(w => globalWindowManager.ShowWorkspaceEditWindow(w), w => w != null);
+            DeleteWorkspaceCommand = new RelayCommand<WorkspaceDefinitionModel>(w => workspaceManager.DeleteWorkspaceDefinitionAndWorkspace(w).RunAsync(), w => w != null);
         }
 
         public ObservableCollection<WorkspaceDefinitionModel> Workspaces { get; }
@@ -38,6 +42,10 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
         public RelayCommand<WorkspaceDefinitionModel> OpenWorkspaceCommand { get; }
 
         public RelayCommand SaveWorkspaceCommand { get; }
+
+        public RelayCommand<WorkspaceDefinitionModel> EditWorkspaceCommand { get; }
+
+        public RelayCommand<WorkspaceDefinitionModel> DeleteWorkspaceCommand { get; }
 
         public string FilterText
         {
