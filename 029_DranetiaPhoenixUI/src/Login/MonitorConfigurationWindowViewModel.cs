@@ -771,6 +771,7 @@ namespace Dranetia.Phoenix.UI.Login
             {
                 // Cancel is disabled even when saving fails, since the finally block always runs.
                 _cancelEnabled = false;
+                CancelCommand.RaiseCanExecuteChanged();
             }
 
             // Raised after every save attempt so connection-dependent bindings refresh.
@@ -800,6 +801,8 @@ namespace Dranetia.Phoenix.UI.Login
             else if (e.PropertyName == nameof(MonitorConfig.MonitorNumber))
             {
                 _cancelEnabled = true;
+                // MvvmLight 5's RelayCommand is told; the CommandManager does not ask it again.
+                CancelCommand.RaiseCanExecuteChanged();
                 // Accept-all video requires a number; clearing the number also clears the flag.
                 AcceptAllIncomingVideoEnabled = SelectedConfig.MonitorNumber != null;
                 if (!AcceptAllIncomingVideoEnabled)
@@ -812,6 +815,7 @@ namespace Dranetia.Phoenix.UI.Login
             else if (e.PropertyName == nameof(MonitorConfig.AcceptAllIncomingVideo))
             {
                 _cancelEnabled = true;
+                CancelCommand.RaiseCanExecuteChanged();
             }
         }
 
