@@ -74,12 +74,6 @@ namespace Dranetia.Serenity.Server
 
         public Uri DeviceEndpoint { get; set; }
 
-        public bool HasPtzController { get; set; }
-
-        public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool forceRefresh = default) => throw Unsupported();
-
-        public Task<ISerDataSource> GetAudioDataSourceAsync() => throw Unsupported();
-
         public string GetAudioDataSourceId() => throw Unsupported();
 
         public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
@@ -89,8 +83,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerMember> GetMember() => throw Unsupported();
 
         public Task<ISerMultiview> GetMultiviewAsync() => throw Unsupported();
-
-        public Task RefreshDataInterfaces() => throw Unsupported();
 
         public Task RefreshEmbeddedDevice() => throw Unsupported();
 
