@@ -5,7 +5,9 @@ namespace Dranetia.Phoenix.UI.Core.Commands
     /// <summary>
     /// The application's key gestures as their receivers read them. A window's GlobalKeybindingCommand is bound to
     /// <see cref="All"/> and hands each press on as a GlobalKeybindingCommandMessage (Prime hands on Return, Alt+Return
-    /// and Home itself); the tab view binds the selected tab's own commands to the tab's gestures.
+    /// and Home itself); the tab view binds the selected tab's own commands to the tab's gestures. The keys that
+    /// TopWindowKeyUpDownHelper hands on as they go down and up (PageUp/PageDown, +/-, Ctrl(+Shift)+F/I, Alt) are not
+    /// bound: a binding would take the key before the helper; the tab's shortcut set receives them.
     /// </summary>
     public static class GlobalKeyGestures
     {
