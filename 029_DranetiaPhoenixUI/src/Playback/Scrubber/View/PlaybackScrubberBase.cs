@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shapes;
+using Dranetia.Phoenix.UI.Core.Components.TimelineControl;
 using Dranetia.Phoenix.UI.Playback.Scrubber.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
@@ -38,6 +39,7 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
         {
             DataContextChanged += (s, e) => ViewModel = e.NewValue as INotifyPropertyChanged;
             MouseLeftButtonUp += (s, e) => PlaybackScrubberV2_MouseLeftButtonUp(s, e);
+            PreviewMouseRightButtonDown += (s, e) => PlaybackScrubberV2_PreviewMouseRightButtonDown(s, e);
             SizeChanged += (s, e) => UpdateCanvasWidth();
         }
 
@@ -60,6 +62,12 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
 
             scroller.ScrollChanged += scroller_ScrollChanged;
             scroller.MouseLeave += scroller_MouseLeave;
+            if (scrubWrapper.ContextMenu != null)
+            {
+                scrubWrapper.ContextMenu.Opened += (s, e) => SetContextMenuOpen(true, s, e);
+                scrubWrapper.ContextMenu.Closed += (s, e) => SetContextMenuOpen(false, s, e);
+            }
+
             Initialize();
             UpdateCanvasWidth();
         }
@@ -188,6 +196,29 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
 
         protected virtual void PlaybackScrubberV2_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+        }
+
+        /// <summary>Keeps the time under a right click: the context menu's bookmark and quick exports take it.</summary>
+        protected virtual void PlaybackScrubberV2_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (_viewModel is IPlaybackScrubberViewModel viewModel && scrubWrapper != null)
+            {
+                viewModel.TimeOnMouseRightClickPosition = PixelToDateTime(e.GetPosition(scrubWrapper).X);
+            }
+        }
+
+        /// <summary>While the context menu is open the cell keeps its hover controls (and this scrubber) shown.</summary>
+        private void SetContextMenuOpen(bool isOpen, object sender, RoutedEventArgs e)
+        {
+            if (_viewModel is IPlaybackScrubberViewModel viewModel)
+            {
+                viewModel.IsScrubberContextMenuOpen = isOpen;
+            }
+
+            if (isOpen)
+            {
+                BookmarkContextMenu_Opened(sender, e);
+            }
         }
 
         protected virtual void scroller_MouseLeave(object sender, MouseEventArgs e)
