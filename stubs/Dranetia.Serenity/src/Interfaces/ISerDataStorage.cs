@@ -8,7 +8,7 @@ namespace Dranetia.Serenity.Interfaces
 
     public interface ISerDataStorage
     {
-        Task AddClipAsync(object dataSourceID, object iD, object start, object end);
+        Task AddClipAsync(string dataSourceID, string iD, System.DateTime start, System.DateTime end);
 
         Task<SerenityResponse> AssignDataSourceAsync(object siteDeviceId, List<string> dataSourceIDs);
 

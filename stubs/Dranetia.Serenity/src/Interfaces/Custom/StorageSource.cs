@@ -12,7 +12,7 @@ namespace Dranetia.Serenity.Interfaces.Custom
         SmartStore,
         LiveOrNearline,
         Edge,
-        Continuous,
+        Continuous = LiveOrNearline, // the recorder's continuous recording, which the investigation plays: one storage under two names
         AllClips,
         Event,
         Default,

@@ -1,0 +1,26 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a data storage a system records to (a
+// recorder's continuous storage, or the event storage that keeps clips).
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using Dranetia.Serenity.Interfaces;
+
+    /// <summary>A storage of the system; a data source records to those of its EmbeddedDataStorages.</summary>
+    public partial class StoreDataStorage : ISerDataStorage
+    {
+        private readonly SerenityStore _store;
+
+        public StoreDataStorage(SerenityStore store, string name, DataStorageType dataStorageType)
+        {
+            _store = store;
+            Name = name;
+            DataStorageType = dataStorageType;
+        }
+
+        public string ID { get; } = Guid.NewGuid().ToString();
+
+        public string Name { get; set; }
+
+        public DataStorageType DataStorageType { get; }
+    }
+}
