@@ -354,6 +354,12 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
         /// The command to be executed when the user checks or unchecks "Use SSL"
         /// </summary>
         public RelayCommand UseSSLChangedCommand { get; private set; }
+
+        /// <summary>
+        /// The command of the Allow RTSP, UDP and multicast boxes: it turns the box's flag (TCP, UDP, Multicast) of
+        /// DesiredProtocol on or off, which the boxes show.
+        /// </summary>
+        public RelayCommand<ProtocolType> ToggleProtocolCommand { get; private set; }
         #endregion Commands
 
         #region Events
@@ -379,6 +385,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
             TestSystemConnectionCommand = new RelayCommand<IHaveMaskedText>(ExecuteTestSystemConnectionCommand, CanExecuteTestSystemConnectionCommand);
             ShowHiddenOptionsCommand = new RelayCommand(ExecuteShowHiddenOptionsCommand);
             UseSSLChangedCommand = new RelayCommand(ExecuteUseSSLChangedCommand);
+            ToggleProtocolCommand = new RelayCommand<ProtocolType>(protocol => DesiredProtocol ^= protocol);
 
             // Every address change re-evaluates multicast; Cleanup removes this handler, so a view
             // model that skips Cleanup keeps it attached.
