@@ -148,6 +148,9 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
                 new RelayCommand<MouseEventArgs>(_exportClipHelper.ExecuteExportClipMouseMoveCommand);
             ExportClipMouseUpCommand =
                 new RelayCommand<MouseButtonEventArgs>(_exportClipHelper.ExecuteExportClipMouseUpCommand);
+            ExportClipDragStartCommand = new RelayCommand<DragStartedEventArgs>(_exportClipHelper.ExecuteExportClipDragStartCommand);
+            ExportClipDragDeltaCommand = new RelayCommand<DragDeltaEventArgs>(_exportClipHelper.ExecuteExportClipDragDeltaCommand);
+            ExportClipDragStopCommand = new RelayCommand<DragCompletedEventArgs>(_exportClipHelper.ExecuteExportClipDragStopCommand);
             TimelineClipsCellMouseMoveCommand =
                 new RelayCommand<MouseEventArgs>(_exportClipHelper.ExecuteTimelineClipsCellMouseMoveCommand);
             TimelineClipsCellMouseLeaveCommand =
