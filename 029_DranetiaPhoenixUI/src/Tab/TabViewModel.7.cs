@@ -928,6 +928,10 @@ namespace Dranetia.Phoenix.UI.Tab
                 // before the tab content is used.
                 await TabDefinition.SetExportPlaylistAsync(false);
                 await TabDefinition.SetTabModeAsync(null);
+
+                // The cells come back as a reload builds them from the tab (UnloadTabAsync cleared them; a sequence
+                // mode gets fresh ones there, which its sequencer fills).
+                await ReloadTabAsyncInternal();
             }
 
             // The mode's view model loads with the tab, as UnloadTabAsync unloads it (a sequence starts or resumes playing).
