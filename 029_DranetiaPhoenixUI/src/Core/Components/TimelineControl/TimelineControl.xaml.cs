@@ -5,7 +5,7 @@ using System.Windows.Controls;
 namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
 {
     /// <summary>
-    /// The investigation timeline: a grid with a row per cell of the tab. Its scroll viewers' zoom stays between
+    /// The investigation timeline: a grid with a row per cell of the tab. Its scroll viewer's zoom stays between
     /// MinDuration and MaxDuration (TimelineZoomHelper clamps to the TimelineControl it sits in).
     /// </summary>
     public partial class TimelineControl : DataGrid
