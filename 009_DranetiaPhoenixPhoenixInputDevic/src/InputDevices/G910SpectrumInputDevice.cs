@@ -1,5 +1,3 @@
-using System;
-using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.PhoenixInputDevices.Devices;
 using Dranetia.Phoenix.PhoenixInputDevices.Interfaces;
 using WpfUsbHidLibrary.Devices;
@@ -7,55 +5,12 @@ using WpfUsbHidLibrary.Devices;
 namespace Dranetia.Phoenix.PhoenixInputDevices.InputDevices
 {
   /// <summary>
-  /// The Logitech G910 Spectrum keyboard (G1 to G9) as an input device. Tells the manager when the keyboard connects and disconnects (GSeriesKeyboard15, which sets how many
-  /// G keys the shortcuts may use) and follows the input mode. Its G-key reports are read by the device library, which
-  /// this build does not hold, so the keyboard gives no key of its own here.
+  /// The Logitech G910 Spectrum keyboard (G1 to G9) as an input device (GSeriesKeyboard15).
   /// </summary>
-  public class G910SpectrumInputDevice : GSeriesInputDeviceBase, IDisposable
+  public class G910SpectrumInputDevice : GSeriesInputDeviceBase
   {
-    private IG910SpectrumKeyboard _keyboard;
-
-    public G910SpectrumInputDevice(IInputDeviceManager deviceManager, IG910SpectrumKeyboard keyboard) : base(deviceManager)
+    public G910SpectrumInputDevice(IInputDeviceManager deviceManager, IG910SpectrumKeyboard keyboard) : base(deviceManager, keyboard, "Logitech G910 Spectrum keyboard", DeviceTypeId.GSeriesKeyboard15)
     {
-      _keyboard = keyboard;
-      _keyboard.OnConnected += KeyboardOnConnected;
-      _keyboard.OnDisconnected += KeyboardOnDisconnected;
-      _keyboard.Connect();
-    }
-
-    public override void Mode(InputDeviceMode inputDeviceMode)
-    {
-      CurrentMode = inputDeviceMode;
-    }
-
-    public override void Shutdown()
-    {
-      Dispose();
-    }
-
-    public void Dispose()
-    {
-      if (_keyboard == null)
-      {
-        return;
-      }
-
-      _keyboard.OnConnected -= KeyboardOnConnected;
-      _keyboard.OnDisconnected -= KeyboardOnDisconnected;
-      (_keyboard as IDisposable)?.Dispose();
-      _keyboard = null;
-    }
-
-    private void KeyboardOnConnected()
-    {
-      Log.Info("Logitech G910 Spectrum keyboard connected.");
-      DeviceManager.Connected(DeviceTypeId.GSeriesKeyboard15);
-    }
-
-    private void KeyboardOnDisconnected()
-    {
-      Log.Info("Logitech G910 Spectrum keyboard disconnected.");
-      DeviceManager.Disconnected(DeviceTypeId.GSeriesKeyboard15);
     }
   }
 }

@@ -1,5 +1,3 @@
-using System;
-using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.PhoenixInputDevices.Devices;
 using Dranetia.Phoenix.PhoenixInputDevices.Interfaces;
@@ -8,56 +6,15 @@ using WpfUsbHidLibrary.Devices;
 namespace Dranetia.Phoenix.PhoenixInputDevices.InputDevices
 {
   /// <summary>
-  /// The joystick of the KBD5000 control desk as an input device; the scheduler factory is the one its PTZ motion is to be paced with. Follows the input mode and logs when the device connects and disconnects (the manager's
-  /// device types name the Spacemouse and the G-series keyboards only). Its reports are read by the device library,
-  /// which this build does not hold, so the device gives no input of its own here.
+  /// The joystick of the KBD5000 control desk as an input device; the scheduler factory is the one its PTZ motion is to be paced with (the manager's device types name the Spacemouse and the G-series keyboards only).
   /// </summary>
-  public class KBD5000JoystickInputDevice : InputDevice, IDisposable
+  public class KBD5000JoystickInputDevice : UsbHidInputDevice
   {
-    private IKBD5000Joystick _device;
-
     private readonly ISchedulerFactory _schedulerFactory;
 
-    public KBD5000JoystickInputDevice(IInputDeviceManager deviceManager, IKBD5000Joystick device, ISchedulerFactory schedulerFactory) : base(deviceManager)
+    public KBD5000JoystickInputDevice(IInputDeviceManager deviceManager, IKBD5000Joystick device, ISchedulerFactory schedulerFactory) : base(deviceManager, device, "KBD5000 joystick")
     {
-      _device = device;
       _schedulerFactory = schedulerFactory;
-      _device.OnConnected += DeviceOnConnected;
-      _device.OnDisconnected += DeviceOnDisconnected;
-      _device.Connect();
-    }
-
-    public override void Mode(InputDeviceMode inputDeviceMode)
-    {
-      CurrentMode = inputDeviceMode;
-    }
-
-    public override void Shutdown()
-    {
-      Dispose();
-    }
-
-    public void Dispose()
-    {
-      if (_device == null)
-      {
-        return;
-      }
-
-      _device.OnConnected -= DeviceOnConnected;
-      _device.OnDisconnected -= DeviceOnDisconnected;
-      (_device as IDisposable)?.Dispose();
-      _device = null;
-    }
-
-    private void DeviceOnConnected()
-    {
-      Log.Info("KBD5000 joystick connected.");
-    }
-
-    private void DeviceOnDisconnected()
-    {
-      Log.Info("KBD5000 joystick disconnected.");
     }
   }
 }
