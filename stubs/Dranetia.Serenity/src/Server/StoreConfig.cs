@@ -1,5 +1,5 @@
-// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a system's configuration. Only its time
-// is held (the in-memory server runs on this machine's clock); the other sections are refused.
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a system's or a device's configuration.
+// Its sections (StoreConfigSections.cs) are kept per owner in the store; the time is this machine's clock.
 namespace Dranetia.Serenity.Server
 {
     using System;
@@ -10,15 +10,25 @@ namespace Dranetia.Serenity.Server
 
     public class StoreConfig : ISerConfig
     {
-        public Task<ISerConfigTime> GetConfigTimeAsync() => Task.FromResult<ISerConfigTime>(new StoreConfigTime());
+        private readonly SerenityStore _store;
+        private readonly StoreDevice _device;
+
+        /// <summary>The configuration of the store's system, or of one of its devices.</summary>
+        public StoreConfig(SerenityStore store, StoreDevice device = null)
+        {
+            _store = store;
+            _device = device;
+        }
+
+        public Task<ISerConfigTime> GetConfigTimeAsync() => Task.FromResult<ISerConfigTime>(Section<StoreConfigTime>("time"));
 
         public bool HasTimeLink => true;
 
-        public Task<ISerConfigAuth> GetConfigAuthAsync() => throw Unsupported();
+        public Task<ISerConfigAuth> GetConfigAuthAsync() => Task.FromResult<ISerConfigAuth>(Section<StoreConfigAuth>("auth"));
 
-        public Task<ISerConfigServer> GetConfigServerAsync() => throw Unsupported();
+        public Task<ISerConfigServer> GetConfigServerAsync() => Task.FromResult<ISerConfigServer>(Section<StoreConfigServer>("server"));
 
-        public Task<ISerDbBackups> GetDbBackupsAsync() => throw Unsupported();
+        public Task<ISerDbBackups> GetDbBackupsAsync() => Task.FromResult<ISerDbBackups>(Section<StoreDbBackups>("db_backups"));
 
         public Task<System.IO.Stream> GetSettingsBackupData() => throw Unsupported();
 
@@ -34,19 +44,19 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerConfigAnalytic> GetAnalyticConfigAsync() => throw Unsupported();
 
-        public Task<ISerConfigBookmark> GetConfigBookmarkAsync() => throw Unsupported();
+        public Task<ISerConfigBookmark> GetConfigBookmarkAsync() => Task.FromResult<ISerConfigBookmark>(Section<StoreConfigBookmark>("bookmark"));
 
-        public Task<ISerConfigExport> GetConfigExportAsync() => throw Unsupported();
+        public Task<ISerConfigExport> GetConfigExportAsync() => Task.FromResult<ISerConfigExport>(Section<StoreConfigExport>("export"));
 
         public Task<ISerConfigResourceMeta> GetConfigResourceMetaAsync() => throw Unsupported();
 
-        public Task<ISerConfigSmtp> GetConfigSmtpAsync() => throw Unsupported();
+        public Task<ISerConfigSmtp> GetConfigSmtpAsync() => Task.FromResult<ISerConfigSmtp>(Section<StoreConfigSmtp>("smtp"));
 
-        public Task<ISerConfigTwilio> GetConfigTwilioAsync() => throw Unsupported();
+        public Task<ISerConfigTwilio> GetConfigTwilioAsync() => Task.FromResult<ISerConfigTwilio>(Section<StoreConfigTwilio>("twilio"));
 
-        public Task<ISerConfigVxConnection> GetConfigVxConnectionAsync() => throw Unsupported();
+        public Task<ISerConfigVxConnection> GetConfigVxConnectionAsync() => Task.FromResult<ISerConfigVxConnection>(Section<StoreConfigVxConnection>("vx_connection"));
 
-        public Task<ISerConfigLdap> GetLdapConfigAsync() => throw Unsupported();
+        public Task<ISerConfigLdap> GetLdapConfigAsync() => Task.FromResult<ISerConfigLdap>(Section<StoreConfigLdap>("ldap"));
 
         public bool HasExportLinks => false;
 
@@ -59,20 +69,6 @@ namespace Dranetia.Serenity.Server
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");
 
-        /// <summary>The server's time as read now; the stand-in's clock is not set from here.</summary>
-        private class StoreConfigTime : ISerConfigTime
-        {
-            public bool CanEdit => false;
-
-            public List<string> ExternalTimeServers { get; set; } = new List<string>();
-
-            public Task<bool> SaveAsync() => throw Unsupported();
-
-            public TimeServerSource ServerSource { get; set; } = TimeServerSource.Manual;
-
-            public DateTime Time { get; set; } = DateTime.UtcNow;
-
-            public string TimeZone { get; set; } = TimeZoneInfo.Local.Id;
-        }
+        private T Section<T>(string kind) where T : StoreConfigSection, new() => _store.ConfigSection<T>(_device?.Id ?? _store.Id, kind, _device);
     }
 }

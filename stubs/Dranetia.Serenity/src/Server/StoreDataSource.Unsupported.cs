@@ -86,8 +86,6 @@ namespace Dranetia.Serenity.Server
 
         public Task RefreshEmbeddedDevice() => throw Unsupported();
 
-        public Task<ISerConfigMotion> GetConfigMotionAsync() => throw Unsupported();
-
         public Task<ISerAnalyticConfig> GetAnalyticConfigAsync() => throw Unsupported();
 
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync() => throw Unsupported();
@@ -95,12 +93,6 @@ namespace Dranetia.Serenity.Server
         public ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; set; }
 
         public Task<ISerAnalyticConfigs> GetAnalyticConfigsAsync() => Task.FromResult(EmbeddedAnalyticConfigs);
-
-        public Task<ISerConfigSmartCompression> GetConfigSmartCompressionAsync() => throw Unsupported();
-
-        public Task<List<ISerConfigVideoEncoding>> GetConfigVideoEncodingsAsync() => throw Unsupported();
-
-        public Task<SerResourceRels> GetVideoRels() => throw Unsupported();
 
         public int? PruningThreshold { get; set; }
 

@@ -21,17 +21,7 @@ namespace Dranetia.Serenity.Server
 
         public bool IsReadonly { get; set; }
 
-        public Task<SerenityResponse> AssignDataSourceAsync(object siteDeviceId, List<string> dataSourceIDs) => throw Unsupported();
-
-        public Task<SerenityResponse> AssignDataSourcesAsync(SerNewDeviceAssignments serAssignments) => throw Unsupported();
-
-        public Task<bool> AssignDevicesAsync(List<string> deviceIds) => throw Unsupported();
-
-        public Task<IList<ISerDataSource>> GetDataSourcesAsync(string iD) => throw Unsupported();
-
         public Task<ISerDevice> GetDeviceAsync() => throw Unsupported();
-
-        public Task<bool> SaveAsync() => throw Unsupported();
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

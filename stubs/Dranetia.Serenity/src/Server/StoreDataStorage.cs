@@ -5,16 +5,19 @@ namespace Dranetia.Serenity.Server
     using System;
     using Dranetia.Serenity.Interfaces;
 
-    /// <summary>A storage of the system; a data source records to those of its EmbeddedDataStorages.</summary>
+    /// <summary>A storage the system holds; a data source records to those of its EmbeddedDataStorages.</summary>
     public partial class StoreDataStorage : ISerDataStorage
     {
         private readonly SerenityStore _store;
+        private string _savedName;
 
         public StoreDataStorage(SerenityStore store, string name, DataStorageType dataStorageType)
         {
             _store = store;
             Name = name;
             DataStorageType = dataStorageType;
+            _savedName = name;
+            store.Save(this, store.DataStorageList, null, ID, null);
         }
 
         public string ID { get; } = Guid.NewGuid().ToString();

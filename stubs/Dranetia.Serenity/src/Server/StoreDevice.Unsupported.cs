@@ -35,14 +35,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() => throw Unsupported();
 
-        public Task<IList<ISerDeviceAssignment>> GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice) => throw Unsupported();
-
-        public Task<ISerConfig> GetConfigAsync() => throw Unsupported();
-
-        public Task<ISerConfigVxStorage> GetConfigVxStorageAsync() => throw Unsupported();
-
-        public Task<ISerDataStorage> GetDataStorageAsync() => throw Unsupported();
-
         public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() => throw Unsupported();
 
         public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() => throw Unsupported();
@@ -50,8 +42,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerDiagnostic> GetSerDiagnostic() => throw Unsupported();
 
         public Task<ISerLogs> GetSerLogs() => throw Unsupported();
-
-        public Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync() => throw Unsupported();
 
         public bool HasConfigPermission { get; set; } = true;
 
@@ -75,19 +65,11 @@ namespace Dranetia.Serenity.Server
 
         public int Port { get; set; }
 
-        public Task RebootAsync() => throw Unsupported();
-
-        public Task RefreshAsync() => throw Unsupported();
-
-        public Task Replace(string newDeviceId) => throw Unsupported();
-
         public string Serial { get; set; }
 
         public string State { get; set; }
 
         public System.Collections.Generic.List<DeviceStatus> Status { get; set; } = new System.Collections.Generic.List<DeviceStatus>();
-
-        public Task<bool> UpdateSoftware(string fileId) => throw Unsupported();
 
         public string Username { get; set; }
 

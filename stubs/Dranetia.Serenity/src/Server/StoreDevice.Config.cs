@@ -1,0 +1,58 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a device's configuration, its storage
+// assignments and the maintenance the server does on it.
+namespace Dranetia.Serenity.Server
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+
+    public partial class StoreDevice
+    {
+        /// <summary>The device's assignments to data storages (the storage embedding this device itself only when asked).</summary>
+        public Task<IList<ISerDeviceAssignment>> GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice) =>
+            Task.FromResult<IList<ISerDeviceAssignment>>(Store.Assignments()
+                .Where(a => a.DeviceId == Id && (shouldIncludeEmbeddedDevice || a.EmbeddedDataStorage.EmbeddedDevice != this)).ToList<ISerDeviceAssignment>());
+
+        public Task<ISerConfig> GetConfigAsync() => Task.FromResult<ISerConfig>(new StoreConfig(Store, this));
+
+        public Task<ISerConfigVxStorage> GetConfigVxStorageAsync() =>
+            Task.FromResult<ISerConfigVxStorage>(Store.ConfigSection<StoreConfigVxStorage>(Id, "vx_storage", this));
+
+        /// <summary>The storage this device (a recorder) holds.</summary>
+        public Task<ISerDataStorage> GetDataStorageAsync() =>
+            Task.FromResult<ISerDataStorage>(Store.DataStorages().FirstOrDefault(s => s.EmbeddedDevice == this));
+
+        public Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync() =>
+            Task.FromResult<ISerConfigThermalEtd>(Store.ConfigSection<StoreConfigThermalEtd>(Id, "thermal_etd", this));
+
+        /// <summary>The device restarts: it goes offline and comes back.</summary>
+        public Task RebootAsync()
+        {
+            Store.Publish("system/device_offline", Id, null);
+            Store.Publish("system/device_online", Id, null);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>The store is the device's state; there is nothing newer to read.</summary>
+        public Task RefreshAsync() => Task.CompletedTask;
+
+        /// <summary>The new device (one the system holds) takes this one's place: this device takes its address and identity, and the new entry goes.</summary>
+        public async Task Replace(string newDeviceId)
+        {
+            var replacement = Store.Devices().FirstOrDefault(d => d.Id == newDeviceId && d != this)
+                              ?? throw new Exceptions.DeviceNotFoundException(newDeviceId);
+            Ip = replacement.Ip;
+            MacAddress = replacement.MacAddress;
+            Serial = replacement.Serial;
+            Model = replacement.Model;
+            Version = replacement.Version;
+            await replacement.DeleteAsync();
+            Store.Save(this, Store.DeviceList, "device", Id, new Dictionary<string, object> { ["ip"] = Ip, ["serial"] = Serial });
+            _savedIp = Ip;
+        }
+
+        /// <summary>Updates the device from a file the system holds; the stand-in holds no uploaded files, so none is found.</summary>
+        public Task<bool> UpdateSoftware(string fileId) => Task.FromResult(false);
+    }
+}
