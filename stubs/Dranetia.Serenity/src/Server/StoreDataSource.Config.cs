@@ -8,7 +8,7 @@ namespace Dranetia.Serenity.Server
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Resources;
 
-    public partial class StoreDataSource
+    public partial class StoreDataSource : ISerResourceBase
     {
         /// <summary>The encodings of the source's primary and secondary streams.</summary>
         public Task<List<ISerConfigVideoEncoding>> GetConfigVideoEncodingsAsync() =>

@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Server
     using Dranetia.Serenity.Utils;
 
     /// <summary>A drawing of the in-memory system: name, provider, image type, its image bytes and its markers.</summary>
-    public class StoreDrawing : ISerDrawing
+    public class StoreDrawing : ISerDrawing, ISerResourceBase
     {
         private readonly SerenityStore _store;
         private readonly List<StoreMarker> _markers = new List<StoreMarker>();
@@ -140,7 +140,9 @@ namespace Dranetia.Serenity.Server
 
         public SerResourceRef ResourceRef { get; }
 
-        public ISerResourceBase EmbeddedResource => null;
+        /// <summary>The data source or drawing the marker refers to, as the store holds it.</summary>
+        public ISerResourceBase EmbeddedResource =>
+            _store.FindDataSource(ResourceRef?.Id) as ISerResourceBase ?? _store.Drawings().FirstOrDefault(d => d.ID == ResourceRef?.Id);
 
         public Task<ISerDataSource> GetLinkedDataSource() => Task.FromResult(_store.FindDataSource(ResourceRef?.Id));
 

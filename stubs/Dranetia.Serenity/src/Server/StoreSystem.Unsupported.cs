@@ -68,8 +68,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerBookmarksAutoUnlock> GetBookmarksAutoUnlockAsync() => throw Unsupported();
 
-        public Task<IList<ISerDataStorage>> GetDataStoragesAsync(string dataStorageId = null, bool includeEdge = false, bool restrictAggregatedDevices = false) => throw Unsupported();
-
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags) => throw Unsupported();
 
         public Task<ISerMembers> GetMembersLinksAsync() => throw Unsupported();
@@ -149,8 +147,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<DateTimeOffset?> GetServerTimeAsync() => throw Unsupported();
 
-        public Task<ISerRelayOutput> GetSerRelayOutputAsync(string id, bool forceRefresh = false) => throw Unsupported();
-
         public Task<ISerAlarmInput> GetSerAlarmInputAsync(string id, bool forceRefresh = false) => throw Unsupported();
 
         public Task<ISerMonitor> GetSerMonitorAsync(string id) => throw Unsupported();
@@ -161,11 +157,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerReportTemplate>> GetAvailableReportTemplatesAsync() => throw Unsupported();
 
-        public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
-
         public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() => throw Unsupported();
-
-        public Task<ISerDiscovery> GetDiscovery() => throw Unsupported();
 
 
         public Task<ISerConfigEvent> GetEventConfig() => throw Unsupported();
@@ -183,13 +175,9 @@ namespace Dranetia.Serenity.Server
         /// <summary>The in-memory server keeps this machine's clock: no difference.</summary>
         public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime() => Task.FromResult<TimeSpan?>(TimeSpan.Zero);
 
-        public Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback) => throw Unsupported();
-
         public Task<bool> HasAdminPermission() => Task.FromResult(true);
 
         public bool HasManageFilesPermission { get; set; } = true;
-
-        public Task<bool> SaveAsync() => throw Unsupported();
 
         public Task<bool> HasAddRolePermission() => Task.FromResult(true);
 

@@ -14,8 +14,6 @@ namespace Dranetia.Serenity.Transport
 
         public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
 
-        public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();
-
 
         public Task<bool> HasAddExportPermission(string systemId) => Task.FromResult(true);
 
