@@ -567,7 +567,32 @@ namespace Draredor.ToolboxServer
         public override Task GetReportSchemas(GetReportSchemasRequest request, IServerStreamWriter<ReportSchema> responseStream, ServerCallContext context)
         {
             return Stream(request.AuthToken, responseStream, () => System.Enum.GetValues(typeof(ReportSchema.Types.Type)).Cast<ReportSchema.Types.Type>()
-                .Select(t => new ReportSchema { Type = t, Title = t.ToString(), Local = true, Format = { ReportSchema.Types.ReportFormatType.Csv } }));
+                .Select(t => new ReportSchema { Type = t, Title = t.ToString(), Local = true, Format = { ReportSchema.Types.ReportFormatType.Csv }, Field = { SchemaFields(t) } }));
+        }
+
+        // The field kinds each report covers, by the prefix of their names; a schema offers them all, selected.
+        private static readonly Dictionary<ReportSchema.Types.Type, string[]> SchemaFieldPrefixes = new Dictionary<ReportSchema.Types.Type, string[]>
+        {
+            [ReportSchema.Types.Type.Camera] = new[] { "Datasource", "CameraStream", "ConfiguredMaxRetention" },
+            [ReportSchema.Types.Type.Event] = new[] { "Event", "SituationName" },
+            [ReportSchema.Types.Type.RecordingGap] = new[] { "DatasourceId", "DatasourceName", "Gap" },
+            [ReportSchema.Types.Type.Role] = new[] { "Role", "Privilege" },
+            [ReportSchema.Types.Type.Storage] = new[] { "Datastorage" },
+            [ReportSchema.Types.Type.System] = new[] { "System" },
+            [ReportSchema.Types.Type.User] = new[] { "User", "RoleName" },
+            [ReportSchema.Types.Type.UserAction] = new[] { "UserName", "EventTime", "Property" },
+            [ReportSchema.Types.Type.CameraRoleAccess] = new[] { "DatasourceName", "RoleName", "Permission" },
+            [ReportSchema.Types.Type.Device] = new[] { "Device" },
+            [ReportSchema.Types.Type.SystemStatus] = new[] { "SystemName", "SystemNum" },
+            [ReportSchema.Types.Type.CountingLines] = new[] { "DatasourceId", "DatasourceName", "EventTime" },
+        };
+
+        private static IEnumerable<ReportField> SchemaFields(ReportSchema.Types.Type schemaType)
+        {
+            var prefixes = SchemaFieldPrefixes.TryGetValue(schemaType, out var known) ? known : new string[0];
+            return System.Enum.GetValues(typeof(ReportField.Types.Type)).Cast<ReportField.Types.Type>()
+                .Where(f => prefixes.Any(p => f.ToString().StartsWith(p, StringComparison.Ordinal)))
+                .Select(f => new ReportField { Type = f, Name = f.ToString(), Selected = true });
         }
 
         public override Task<GenerateReportResponse> GenerateReport(GenerateReportRequest request, ServerCallContext context)
