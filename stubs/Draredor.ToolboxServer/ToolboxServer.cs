@@ -570,28 +570,27 @@ namespace Draredor.ToolboxServer
                 .Select(t => new ReportSchema { Type = t, Title = t.ToString(), Local = true, Format = { ReportSchema.Types.ReportFormatType.Csv }, Field = { SchemaFields(t) } }));
         }
 
-        // The field kinds each report covers, by the prefix of their names; a schema offers them all, selected.
-        private static readonly Dictionary<ReportSchema.Types.Type, string[]> SchemaFieldPrefixes = new Dictionary<ReportSchema.Types.Type, string[]>
+        // The fields each report offers (all selected): the toolbox serves the field kinds its clients map.
+        private static readonly Dictionary<ReportSchema.Types.Type, ReportField.Types.Type[]> SchemaFieldTypes = new Dictionary<ReportSchema.Types.Type, ReportField.Types.Type[]>
         {
-            [ReportSchema.Types.Type.Camera] = new[] { "Datasource", "CameraStream", "ConfiguredMaxRetention" },
-            [ReportSchema.Types.Type.Event] = new[] { "Event", "SituationName" },
-            [ReportSchema.Types.Type.RecordingGap] = new[] { "DatasourceId", "DatasourceName", "Gap" },
-            [ReportSchema.Types.Type.Role] = new[] { "Role", "Privilege" },
-            [ReportSchema.Types.Type.Storage] = new[] { "Datastorage" },
-            [ReportSchema.Types.Type.System] = new[] { "System" },
-            [ReportSchema.Types.Type.User] = new[] { "User", "RoleName" },
-            [ReportSchema.Types.Type.UserAction] = new[] { "UserName", "EventTime", "Property" },
-            [ReportSchema.Types.Type.CameraRoleAccess] = new[] { "DatasourceName", "RoleName", "Permission" },
-            [ReportSchema.Types.Type.Device] = new[] { "Device" },
-            [ReportSchema.Types.Type.SystemStatus] = new[] { "SystemName", "SystemNum" },
-            [ReportSchema.Types.Type.CountingLines] = new[] { "DatasourceId", "DatasourceName", "EventTime" },
+            [ReportSchema.Types.Type.Camera] = new[] { ReportField.Types.Type.SystemName, ReportField.Types.Type.DeviceId, ReportField.Types.Type.DeviceVendor },
+            [ReportSchema.Types.Type.Event] = new[] { ReportField.Types.Type.SystemName, ReportField.Types.Type.SystemId },
+            [ReportSchema.Types.Type.RecordingGap] = new[] { ReportField.Types.Type.GapStart, ReportField.Types.Type.GapEnd, ReportField.Types.Type.GapReason },
+            [ReportSchema.Types.Type.Role] = new[] { ReportField.Types.Type.RoleId, ReportField.Types.Type.RoleName },
+            [ReportSchema.Types.Type.Storage] = new[] { ReportField.Types.Type.SystemName, ReportField.Types.Type.SystemId },
+            [ReportSchema.Types.Type.System] = new[] { ReportField.Types.Type.SystemName, ReportField.Types.Type.SystemId },
+            [ReportSchema.Types.Type.User] = new[] { ReportField.Types.Type.UserId, ReportField.Types.Type.UserName, ReportField.Types.Type.UserFirstName,
+                ReportField.Types.Type.UserLastName, ReportField.Types.Type.UserPhoneNumber, ReportField.Types.Type.UserNote },
+            [ReportSchema.Types.Type.UserAction] = new[] { ReportField.Types.Type.UserName },
+            [ReportSchema.Types.Type.CameraRoleAccess] = new[] { ReportField.Types.Type.RoleName },
+            [ReportSchema.Types.Type.Device] = new[] { ReportField.Types.Type.DeviceId, ReportField.Types.Type.DeviceType, ReportField.Types.Type.DeviceVendor },
+            [ReportSchema.Types.Type.SystemStatus] = new[] { ReportField.Types.Type.SystemName, ReportField.Types.Type.SystemId },
+            [ReportSchema.Types.Type.CountingLines] = new[] { ReportField.Types.Type.LineCounterInCount, ReportField.Types.Type.LineCounterOutCount },
         };
 
         private static IEnumerable<ReportField> SchemaFields(ReportSchema.Types.Type schemaType)
         {
-            var prefixes = SchemaFieldPrefixes.TryGetValue(schemaType, out var known) ? known : new string[0];
-            return System.Enum.GetValues(typeof(ReportField.Types.Type)).Cast<ReportField.Types.Type>()
-                .Where(f => prefixes.Any(p => f.ToString().StartsWith(p, StringComparison.Ordinal)))
+            return (SchemaFieldTypes.TryGetValue(schemaType, out var types) ? types : new ReportField.Types.Type[0])
                 .Select(f => new ReportField { Type = f, Name = f.ToString(), Selected = true });
         }
 

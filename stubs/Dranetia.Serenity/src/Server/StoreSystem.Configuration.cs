@@ -49,7 +49,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>The drawings that hold a valid image, page by page until the callback declines.</summary>
         public Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback)
         {
-            Paged(_store.Drawings().Where(d => d.ImageType != DrawingImageType.Invalid && d.Image != null).Cast<ISerDrawing>().ToList(), pageCallback, 100);
+            Paged(_store.Drawings().Where(d => d.ImageType != DrawingImageType.Invalid && d.Image?.Length > 0).Cast<ISerDrawing>().ToList(), pageCallback, 100);
             return Task.CompletedTask;
         }
     }

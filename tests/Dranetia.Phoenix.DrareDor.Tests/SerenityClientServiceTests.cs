@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DrareDor.Services;
+using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs.Config;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using Dranetia.Phoenix.DrareDor.Utils;
+using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Serenity.Enums;
+using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
+using NSubstitute;
+using Xunit;
+
+namespace Dranetia.Phoenix.DrareDor.Tests
+{
+    // 004's VX-site client (SerenityClientService) logged in to the SDK stand-in's in-memory system: the system tab's
+    // settings, the recording tab's storage assignments, device replacement and the maps tab's drawings.
+    public class SerenityClientServiceTests
+    {
+        static SerenityClientServiceTests() => TestSupport.PresentationCoreSignatures.Resolve();
+
+        private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
+        private readonly SerenityStore _store;
+        private readonly CustomSerenityClientService _service;
+        private readonly ISerSystem _system;
+
+        public SerenityClientServiceTests()
+        {
+            _store = SerenityStore.ForHost(_host);
+            _store.AddUser("admin", "pw");
+            var system = _system = new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(_host, "admin", "pw", 443, true, "toolbox").Result.GetSystemAsync().Result;
+            var security = Substitute.For<ISecurityManager>();
+            security.SerSystem.Returns(system);
+            security.Repository.Returns(new SerRepository());
+            _service = new CustomSerenityClientService(null, Substitute.For<IGrpcClientService>(), Substitute.For<ISiteListManager>(), Substitute.For<IDispatcher>(),
+                security, Substitute.For<IAppEnvironment>(), new Lazy<IGlobalWindowManager>(() => null), Substitute.For<IUserSession>(), Substitute.For<IFileIO>(),
+                new Lazy<ISerenityDeviceChangeService>(() => null));
+        }
+
+        [Fact]
+        public async Task SmtpSettingsAreSavedReadBackAndTestedAgainstTheMailServer()
+        {
+            var mailServer = new TcpListener(IPAddress.Loopback, 0);
+            mailServer.Start();
+            var port = ((IPEndPoint)mailServer.LocalEndpoint).Port;
+            var smtp = new DrareDorSmtpModel { Host = "127.0.0.1", Port = port, FromAddress = "vx@site", Timeout = 5 };
+            Assert.True(await _service.SetSmtpConfigAsync(smtp));
+            var saved = await _service.GetSmtpConfigAsync();
+            Assert.Equal(("127.0.0.1", port, "vx@site"), (saved.Host, saved.Port, saved.FromAddress));
+            Assert.Contains(await _system.GetRetroactiveWebSocketEvents(10), e => e.Situation_Type == "admin/config_smtp_modified");
+
+            var greeting = Task.Run(() =>
+            {
+                using (var client = mailServer.AcceptTcpClient())
+                {
+                    var ready = Encoding.ASCII.GetBytes("220 mail ready\r\n");
+                    client.GetStream().Write(ready, 0, ready.Length);
+                    client.GetStream().Read(new byte[16], 0, 16);
+                }
+            });
+            Assert.True(await _service.CheckSmtpConnectionAsync(saved, "ops@site"));
+            await greeting;
+
+            // No server listening any more: the test fails.
+            mailServer.Stop();
+            Assert.False(await _service.CheckSmtpConnectionAsync(saved, "ops@site"));
+        }
+
+        [Fact]
+        public async Task ADeviceAssignedToARecorderRecordsThereUntilItsSourcesAreUnassigned()
+        {
+            var camera = _store.AddDevice("Gate", "10.0.0.5", DeviceType.Camera);
+            var source = _store.AddDataSource("Gate cam", 1, camera);
+            var recorder = new StoreDataStorage(_store, "Recorder A", DataStorageType.RECORDER);
+
+            Assert.True(await _service.AssignDeviceToDataStorage(recorder.ID, new List<string> { camera.Id }));
+            Assert.Equal(source.ID, Assert.Single(await recorder.GetDataSourcesAsync(_store.Id)).ID);
+            Assert.False(await _service.AssignDeviceToDataStorage(recorder.ID, new List<string> { "no-such-device" }));
+
+            var response = await _service.UnassignDevicesFromDataStorage(recorder.ID, new[] { new DrareDorDataSourceModel { DataSourceID = source.ID } });
+            Assert.Empty(response.FailedDeviceIds);
+            Assert.Empty(await recorder.GetDataSourcesAsync(_store.Id));
+            Assert.Equal(new[] { "admin/device_unassigned", "admin/device_assigned" },
+                (await _system.GetRetroactiveWebSocketEvents(10)).Select(e => e.Situation_Type).Where(t => t == "admin/device_assigned" || t == "admin/device_unassigned"));
+        }
+
+        [Fact]
+        public async Task AReplacedDeviceTakesTheNewDevicesAddressAndTheNewEntryGoes()
+        {
+            var old = _store.AddDevice("Lobby", "10.0.0.7", DeviceType.Camera);
+            var replacement = _store.AddDevice("new", "10.0.0.8", DeviceType.Camera);
+
+            await _service.ReplaceDevice(old.Id, replacement.Id);
+
+            var left = Assert.Single(await _system.GetDevicesAsync());
+            Assert.Equal((old.Id, "10.0.0.8"), (left.Id, left.Ip));
+            await Assert.ThrowsAsync<Dranetia.Serenity.Exceptions.DeviceNotFoundException>(() => _service.ReplaceDevice(old.Id, replacement.Id));
+        }
+
+        [Fact]
+        public async Task TheMapsTabListsTheDrawingsThatHoldAnImage()
+        {
+            _store.AddDrawing("Floor 1", "raster", DrawingImageType.PNG, new byte[] { 1, 2, 3 });
+            _store.AddDrawing("Empty", "raster", DrawingImageType.PNG);
+
+            var drawings = await _service.GetVxMapsDrawings();
+
+            Assert.Equal("Floor 1", Assert.Single(drawings).Name);
+        }
+    }
+}
