@@ -210,7 +210,10 @@ namespace Draredor.Tests
             var info = ReadAll(_client.GetFileInfo(new GetFileInfoRequest { AuthToken = _token, Type = GetFileInfoRequest.Types.Type.Report })).Single();
             Assert.Equal((id, "Cameras", FileInfo.Types.Status.Ready), (info.Id, info.Title, info.Status));
             var csv = string.Concat(ReadAll(_client.GetFile(new GetFileRequest { AuthToken = _token, Id = id })).Select(r => r.Data.ToStringUtf8()));
-            Assert.Equal(new[] { "IP", "127.0.0.2" }, csv.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            // The schema's own fields (all selected) come first, then the one added; the unselected one is left out.
+            var lines = csv.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(("DeviceId,DeviceType,DeviceVendor,IP", 2), (lines[0], lines.Length));
+            Assert.EndsWith(",Camera,,127.0.0.2", lines[1]);
 
             var template = _client.AddReportTemplate(new AddReportTemplateRequest { AuthToken = _token, ReportSchema = schema, Schedule = new ScheduleInfo { RecurType = ScheduleInfo.Types.RecurType.Monthly, Recur = { 1, 15 } } }).Id;
             _client.UpdateReportTemplate(new UpdateReportTemplateRequest { AuthToken = _token, Id = template, Schedule = new ScheduleInfo { ExportPath = "/tmp" } });
