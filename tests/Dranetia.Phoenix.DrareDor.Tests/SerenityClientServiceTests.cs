@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Common.Interfaces;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DrareDor.Services;
@@ -42,7 +43,9 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             var security = Substitute.For<ISecurityManager>();
             security.SerSystem.Returns(system);
             security.Repository.Returns(new SerRepository());
-            _service = new CustomSerenityClientService(null, Substitute.For<IGrpcClientService>(), Substitute.For<ISiteListManager>(), Substitute.For<IDispatcher>(),
+            var sites = Substitute.For<ISiteListManager>();
+            sites.SelectedSite.Returns(new DrareDorSiteModel { SystemId = _store.Id });
+            _service = new CustomSerenityClientService(null, Substitute.For<IGrpcClientService>(), sites, Substitute.For<IDispatcher>(),
                 security, Substitute.For<IAppEnvironment>(), new Lazy<IGlobalWindowManager>(() => null), Substitute.For<IUserSession>(), Substitute.For<IFileIO>(),
                 new Lazy<ISerenityDeviceChangeService>(() => null));
         }
@@ -105,6 +108,19 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             var left = Assert.Single(await _system.GetDevicesAsync());
             Assert.Equal((old.Id, "10.0.0.8"), (left.Id, left.Ip));
             await Assert.ThrowsAsync<Dranetia.Serenity.Exceptions.DeviceNotFoundException>(() => _service.ReplaceDevice(old.Id, replacement.Id));
+        }
+
+        [Fact]
+        public async Task AnAnalyticSessionIsAddedToADevicesSourceAndListedForTheDevice()
+        {
+            var camera = _store.AddDevice("Dock", "10.0.0.9", DeviceType.Camera);
+            var source = _store.AddDataSource("Dock cam", 2, camera);
+            var other = _store.AddDataSource("Elsewhere", 3, _store.AddDevice("Yard", "10.0.0.10", DeviceType.Camera));
+
+            Assert.Equal(AddAnalyticSessionResponseType.ADDED, await _service.AddAnalyticSession(new AnalyticSessionModel { DeviceId = camera.Id, DataSourceId = source.ID }));
+            Assert.Equal(AddAnalyticSessionResponseType.FAILED, await _service.AddAnalyticSession(new AnalyticSessionModel { DeviceId = camera.Id, DataSourceId = other.ID }));
+
+            Assert.Equal(source.ID, Assert.Single(await _service.GetAnalyticSessionsAsync(camera.Id)).DataSourceId);
         }
 
         [Fact]

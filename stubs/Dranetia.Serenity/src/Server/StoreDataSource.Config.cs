@@ -30,5 +30,7 @@ namespace Dranetia.Serenity.Server
                 ResourceRef = new SerResourceRef(d.ID, "data_source"),
             }).ToList(),
         });
+    
+        public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync() => Task.FromResult(Store.AnalyticSessions(null, ID));
     }
 }

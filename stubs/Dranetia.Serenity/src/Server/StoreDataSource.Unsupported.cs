@@ -88,8 +88,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAnalyticConfig> GetAnalyticConfigAsync() => throw Unsupported();
 
-        public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync() => throw Unsupported();
-
         public ISerAnalyticConfigs EmbeddedAnalyticConfigs { get; set; }
 
         public Task<ISerAnalyticConfigs> GetAnalyticConfigsAsync() => Task.FromResult(EmbeddedAnalyticConfigs);

@@ -54,5 +54,14 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>Updates the device from a file the system holds; the stand-in holds no uploaded files, so none is found.</summary>
         public Task<bool> UpdateSoftware(string fileId) => Task.FromResult(false);
+    
+        public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string dataSourceId = default) =>
+            Task.FromResult(Store.AnalyticSessions(Id, dataSourceId));
+
+        public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() =>
+            Task.FromResult<ISerAnalyticSessions>(new StoreAnalyticSessions(Store, Id, HasManageAnalyticSessionsPermission));
+
+        public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) =>
+            Task.FromResult(Store.AnalyticSessions(Id, null).FirstOrDefault(s => ((StoreAnalyticSession)s).Id == analyticSessionId));
     }
 }

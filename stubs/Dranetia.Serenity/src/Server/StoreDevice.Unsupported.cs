@@ -29,12 +29,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerAccessPoint>> GetAccessPointsAsync() => throw Unsupported();
 
-        public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
-
-        public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string dataSourceId = default) => throw Unsupported();
-
-        public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() => throw Unsupported();
-
         public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() => throw Unsupported();
 
         public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() => throw Unsupported();

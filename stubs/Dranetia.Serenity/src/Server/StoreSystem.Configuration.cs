@@ -52,5 +52,14 @@ namespace Dranetia.Serenity.Server
             Paged(_store.Drawings().Where(d => d.ImageType != DrawingImageType.Invalid && d.Image?.Length > 0).Cast<ISerDrawing>().ToList(), pageCallback, 100);
             return Task.CompletedTask;
         }
+    
+        public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string deviceId = null, string dataSourceId = null) =>
+            Task.FromResult(_store.AnalyticSessions(deviceId, dataSourceId));
+
+        public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() =>
+            Task.FromResult<ISerAnalyticSessions>(new StoreAnalyticSessions(_store, null, HasManageAnalyticSessionsPermission));
+
+        public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) =>
+            Task.FromResult(_store.AnalyticSessions(null, null).FirstOrDefault(s => ((StoreAnalyticSession)s).Id == analyticSessionId));
     }
 }

@@ -128,15 +128,9 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerRules> GetRulesLinksAsync() => throw Unsupported();
 
-        public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string deviceId = null, string dataSourceId = null) => throw Unsupported();
-
-        public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() => throw Unsupported();
-
         public Task<ISerRules> GetRulesAsync() => throw Unsupported();
 
         public Task<ISerRule> GetRuleByIdAsync(string ruleId) => throw Unsupported();
-
-        public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
 
 
         public Task<ISerRelayOutputs> GetSerRelayOutputs() => throw Unsupported();
