@@ -9,7 +9,7 @@ namespace Dranetia.Serenity.Resources
         public SerResourceRef ResourceRef { get; set; }
 
         /// <summary>Links or unlinks the resource.</summary>
-        public Task SetLink(bool linked)
+        public virtual Task SetLink(bool linked)
         {
             Linked = linked;
             return Task.CompletedTask;

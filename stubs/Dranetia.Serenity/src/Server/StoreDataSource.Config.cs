@@ -21,10 +21,10 @@ namespace Dranetia.Serenity.Server
         public Task<ISerConfigMotion> GetConfigMotionAsync() =>
             Task.FromResult<ISerConfigMotion>(Store.ConfigSection<StoreConfigMotion>(ID, "motion", _device));
 
-        /// <summary>Each other source of the system, linked when this source is its audio.</summary>
+        /// <summary>Each other source of the system, linked when this source is its audio; linking sets it so.</summary>
         public Task<SerResourceRels> GetVideoRels() => Task.FromResult(new SerResourceRels
         {
-            Items = Store.DataSources().Where(d => d.ID != ID).Select(d => new SerResourceRel
+            Items = Store.DataSources().OfType<StoreDataSource>().Where(d => d.ID != ID).Select(d => (SerResourceRel)new VideoRel(this, d)
             {
                 Linked = d.AudioDataSource?.ID == ID,
                 ResourceRef = new SerResourceRef(d.ID, "data_source"),
@@ -32,5 +32,26 @@ namespace Dranetia.Serenity.Server
         });
     
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync() => Task.FromResult(Store.AnalyticSessions(null, ID));
+    
+        /// <summary>A video source's relation to this (audio) source: linking makes this its audio ("admin/data_source_modified").</summary>
+        private class VideoRel : SerResourceRel
+        {
+            private readonly StoreDataSource _audio;
+            private readonly StoreDataSource _video;
+
+            public VideoRel(StoreDataSource audio, StoreDataSource video)
+            {
+                _audio = audio;
+                _video = video;
+            }
+
+            public override Task SetLink(bool linked)
+            {
+                Linked = linked;
+                _video.AudioDataSource = linked ? _audio : _video.AudioDataSource?.ID == _audio.ID ? null : _video.AudioDataSource;
+                _audio.Store.Publish("admin/data_source_modified", _video.ID, new Dictionary<string, object> { ["audio_data_source_id"] = _video.AudioDataSource?.ID });
+                return Task.CompletedTask;
+            }
+        }
     }
 }
