@@ -2,7 +2,7 @@
  * Plain stand-in for the native BlowfishDLL.dll that elnoVex's Tombstone calls (it can't be had; its key is inside
  * it). blowfishEncodeHelper does not encrypt: it copies the text into the output block, zero padded, so that the
  * decoder stand-in (stubs/ElnoVexDecoder) can read the credential back. Build: cc -shared -fPIC -o libBlowfishDLL.so
- * BlowfishDLL.c (tests/elnoVex.Tests does this when a C compiler is there).
+ * BlowfishDLL.c (023's elnoVex.csproj does this at build and copies it beside every program and test that uses elnoVex).
  */
 #include <string.h>
 

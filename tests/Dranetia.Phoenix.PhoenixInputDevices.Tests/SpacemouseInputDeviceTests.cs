@@ -130,6 +130,23 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.Tests
         }
 
         [Fact]
+        public void ADeviceThatIsNotAttachedStaysNotConnected()
+        {
+            var manager = new RecordingManager();
+            var spacemouse = new SpacemousePro();
+            var device = new SpacemouseInputDevice(manager, spacemouse);
+            try
+            {
+                Assert.False(spacemouse.IsConnected);
+                Assert.DoesNotContain(manager.Calls, c => c.StartsWith("Connected"));
+            }
+            finally
+            {
+                device.Shutdown();
+            }
+        }
+
+        [Fact]
         public void ConnectingLightsOffAndRezeroesAndModesSwitchTheLed()
         {
             Assert.Equal(new[] { "Connect" }, _spacemouse.Calls);

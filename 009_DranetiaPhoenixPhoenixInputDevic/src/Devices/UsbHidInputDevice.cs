@@ -8,8 +8,7 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.Devices
     /// <summary>
     /// An input device read through the USB HID library: connects the device, logs when it connects and disconnects
     /// (and tells the manager, for a device type the manager knows), follows the input mode, and lets the device go at
-    /// shutdown. Its reports are read by the device library, which this build does not hold, so the device gives no
-    /// input of its own here.
+    /// shutdown. No part of the client reads its input reports.
     /// </summary>
     public abstract class UsbHidInputDevice : InputDevice, IDisposable
     {

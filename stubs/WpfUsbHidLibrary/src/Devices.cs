@@ -1,6 +1,10 @@
 // Plain stand-in for WpfUsbHidLibrary.Devices: the input-report event arguments and the device classes that 029
-// registers (Logitech G710, G910 Spark and Spectrum keyboards, KBD5000 keypad, jog and joystick, Spacemouse Pro).
+// registers (Logitech G710, G910 Spark and Spectrum keyboards, KBD5000 keypad, jog and joystick, Spacemouse Pro), each
+// found by its USB vendor and product id; the KBD5000's id isn't known here, so its three parts are found by the
+// product name and the usage of each HID interface (keypad: keyboard or keypad, joystick: joystick, jog: the other).
 using System;
+using System.Linq;
+using HidSharp;
 
 namespace WpfUsbHidLibrary.Devices
 {
@@ -41,26 +45,67 @@ namespace WpfUsbHidLibrary.Devices
 
     public class G710Keyboard : UsbHidDevice, IG710Keyboard
     {
+        public G710Keyboard()
+            : base(0x046D, 0xC24D)
+        {
+        }
     }
 
     public class G910SparkKeyboard : UsbHidDevice, IG910SparkKeyboard
     {
+        public G910SparkKeyboard()
+            : base(0x046D, 0xC32B)
+        {
+        }
     }
 
     public class G910SpectrumKeyboard : UsbHidDevice, IG910SpectrumKeyboard
     {
+        public G910SpectrumKeyboard()
+            : base(0x046D, 0xC335)
+        {
+        }
     }
 
-    public class KBD5000Keypad : UsbHidDevice, IKBD5000Keypad
+    public class KBD5000Keypad : KBD5000Part, IKBD5000Keypad
     {
+        protected override bool IsThisPart(uint usage) => usage == Keyboard || usage == Keypad;
     }
 
-    public class KBD5000Jog : UsbHidDevice, IKBD5000Jog
+    public class KBD5000Jog : KBD5000Part, IKBD5000Jog
     {
+        protected override bool IsThisPart(uint usage) => usage != Keyboard && usage != Keypad && usage != Joystick;
     }
 
-    public class KBD5000Joystick : UsbHidDevice, IKBD5000Joystick
+    public class KBD5000Joystick : KBD5000Part, IKBD5000Joystick
     {
+        protected override bool IsThisPart(uint usage) => usage == Joystick;
+    }
+
+    /// <summary>One HID interface of the KBD5000, told apart by its top-level usage (page and id).</summary>
+    public abstract class KBD5000Part : UsbHidDevice
+    {
+        protected const uint Joystick = 0x00010004, Keyboard = 0x00010006, Keypad = 0x00010007;
+
+        protected KBD5000Part()
+            : base(0, 0)
+        {
+        }
+
+        protected abstract bool IsThisPart(uint usage);
+
+        protected override bool IsThisDevice(HidDevice device)
+        {
+            try
+            {
+                return device.GetProductName().Contains("KBD5000")
+                    && IsThisPart(device.GetReportDescriptor().DeviceItems.First().Usages.GetAllValues().FirstOrDefault());
+            }
+            catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException || e is NotSupportedException)
+            {
+                return false;
+            }
+        }
     }
 }
 

@@ -22,6 +22,11 @@ namespace WpfUsbHidLibrary.Devices.SpacemousePro
     /// <summary>A namespace of the same name stands beside WpfUsbHidLibrary.Devices, so the class is in it.</summary>
     public class SpacemousePro : UsbHidDevice, ISpacemousePro
     {
+        public SpacemousePro()
+            : base(0x046D, 0xC62B)
+        {
+        }
+
         /// <summary>The button bits of the buttons report that the keys stand for.</summary>
         private static readonly KeyValuePair<int, Keys>[] ButtonBits =
         {
