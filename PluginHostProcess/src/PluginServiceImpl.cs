@@ -14,21 +14,23 @@ using PluginServiceBase = Dranetia.Phoenix.PluginHost.IPC.Services.PluginService
 namespace Dranetia.Phoenix.PluginHost.Process
 {
     /// <summary>
-    /// What the client asks of the plug-in (PluginModel's calls): each runs on the plug-in's WPF thread. Run shows the
-    /// plug-in's control as a child window of the client's cell window; Stop shuts the plug-in down and ends the process.
+    /// What the client asks of the plug-in (PluginModel's calls): each runs on the plug-in's WPF thread. Run creates the
+    /// plug-in (the client knows the instance by then, so its constructor's calls are answered) and shows its control as
+    /// a child window of the client's cell window; Stop shuts the plug-in down and ends the process.
     /// </summary>
     public class PluginServiceImpl : PluginServiceBase
     {
         private const int WS_CHILD = 0x40000000, WS_VISIBLE = 0x10000000;
-        private readonly PluginBase _plugin;
+        private readonly Func<PluginBase> _createPlugin;
         private readonly PluginProcessHost _host;
+        private PluginBase _plugin;
         private readonly Dispatcher _dispatcher;
         private HwndSource _window;
         private string _shownDataSource;
 
-        public PluginServiceImpl(PluginBase plugin, PluginProcessHost host, Dispatcher dispatcher)
+        public PluginServiceImpl(Func<PluginBase> createPlugin, PluginProcessHost host, Dispatcher dispatcher)
         {
-            _plugin = plugin;
+            _createPlugin = createPlugin;
             _host = host;
             _dispatcher = dispatcher;
         }
@@ -36,6 +38,7 @@ namespace Dranetia.Phoenix.PluginHost.Process
         public override Task<Response> Run(RunRequest request, ServerCallContext context) => OnPlugin(() =>
         {
             _host.System = new SystemInfo { Id = request.SystemId, Name = request.SystemName, BaseURI = request.BaseUri, AuthToken = request.AuthToken };
+            _plugin = _createPlugin();
             if (!string.IsNullOrEmpty(request.State)) (_plugin as IOCCPlugin1)?.SetPluginState(request.State);
             var parent = new IntPtr(request.WindowHandle);
             GetClientRect(parent, out var size);

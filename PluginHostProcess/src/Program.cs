@@ -10,9 +10,9 @@ namespace Dranetia.Phoenix.PluginHost.Process
 {
     /// <summary>
     /// The plug-in host process. "--describe ASSEMBLY" prints the plug-in's PLUGIN line and ends;
-    /// "--plugin ASSEMBLY --client ADDRESS:PORT --instance ID" loads the plug-in, creates Plugin(IHost) with
-    /// <see cref="PluginProcessHost"/>, serves <see cref="PluginServiceImpl"/> on 127.0.0.1 (its port is the first
-    /// output line) and runs until the client stops it.
+    /// "--plugin ASSEMBLY --client ADDRESS:PORT --instance ID" serves <see cref="PluginServiceImpl"/> on 127.0.0.1 (its
+    /// port is the first output line), creates Plugin(IHost) with <see cref="PluginProcessHost"/> at the client's Run
+    /// and runs until the client stops it.
     /// </summary>
     public static class Program
     {
@@ -24,9 +24,9 @@ namespace Dranetia.Phoenix.PluginHost.Process
             var host = describe == null
                 ? new PluginProcessHost(new Channel(Argument(args, "--client"), ChannelCredentials.Insecure), Argument(args, "--instance"))
                 : new PluginProcessHost(null, null);
-            var plugin = CreatePlugin(describe ?? Argument(args, "--plugin"), host);
             if (describe != null)
             {
+                var plugin = CreatePlugin(describe, host);
                 Console.WriteLine(PluginHostProtocol.Plugin + string.Join("\t", plugin.PluginID, plugin.GetPluginKey(), plugin.Name,
                     plugin.Version, plugin.IsOverlay, plugin.Description));
                 return 0;
@@ -35,7 +35,9 @@ namespace Dranetia.Phoenix.PluginHost.Process
             var application = new Application { ShutdownMode = ShutdownMode.OnExplicitShutdown };
             var server = new Server
             {
-                Services = { IPC.Services.PluginService.PluginService.BindService(new PluginServiceImpl(plugin, host, application.Dispatcher)) },
+                // The plug-in is created at the client's Run, when the client knows this instance and has given the system.
+                Services = { IPC.Services.PluginService.PluginService.BindService(new PluginServiceImpl(() => CreatePlugin(Argument(args, "--plugin"), host), host,
+                    application.Dispatcher)) },
                 Ports = { new ServerPort("127.0.0.1", 0, ServerCredentials.Insecure) }
             };
             server.Start();

@@ -68,7 +68,7 @@ namespace Dranetia.Phoenix.PluginHost.Host
                     var plugin = new PluginMetaData
                     {
                         ID = fields[1], Key = fields[2], Name = fields[3], Version = fields[4],
-                        Type = fields[5] == bool.TrueString ? PluginType.Overlay : PluginType.Regular,
+                        Type = fields[5] == bool.TrueString ? PluginType.Overlay : PluginType.Generic,
                         Description = fields[6], AssemblyPath = assembly
                     };
                     lock (_found) _found.Add(plugin);
