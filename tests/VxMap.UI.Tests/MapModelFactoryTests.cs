@@ -17,9 +17,9 @@ namespace VxMap.UI.Tests
         private static MapModelFactory NewFactory() => new MapModelFactory(null, null, null, null, new SettingsManager(null, null, null), null);
 
         [Fact]
-        public void ARasterDrawingOfTheServerGetsARasterModel()
+        public void AnImageDrawingThatTheRepositoryListsGetsARasterModel()
         {
-            var model = NewFactory().CreateMapModel(new Drawing("serenity", DrawingImageType.Raster));
+            var model = NewFactory().CreateMapModel(new Drawing("serenity", DrawingImageType.Png));
 
             Assert.IsType<RasterMapModel>(model);
             Assert.Equal("d1", model.ID);
@@ -28,7 +28,7 @@ namespace VxMap.UI.Tests
         [Fact]
         public void OtherImagesAndProvidersAreRefused()
         {
-            Assert.Throws<NotSupportedException>(() => NewFactory().CreateMapModel(new Drawing("serenity", DrawingImageType.Jpeg)));
+            Assert.Throws<NotSupportedException>(() => NewFactory().CreateMapModel(new Drawing("serenity", DrawingImageType.DWG)));
             Assert.Throws<NotImplementedException>(() => NewFactory().CreateMapModel(new Drawing("google", DrawingImageType.Raster)));
         }
 

@@ -57,7 +57,9 @@ namespace VxMap.UI.Models
                     return new GeodatabaseMapModel(_logger, _fileIo, drawing, _repository, _tooltipFactory, _settings, _rendererFactory);
                 }
 
-                if (drawing.ImageType == DrawingImageType.Raster || drawing.ImageType == DrawingImageType.RasterNightVision)
+                // The images the repository lists as maps (JPEG, PNG, TIFF) are raster maps.
+                if (drawing.ImageType == DrawingImageType.Raster || drawing.ImageType == DrawingImageType.RasterNightVision ||
+                    drawing.ImageType == DrawingImageType.Jpeg || drawing.ImageType == DrawingImageType.Png || drawing.ImageType == DrawingImageType.Tiff)
                 {
                     return new RasterMapModel(_logger, _fileIo, drawing, _repository, _tooltipFactory, _settings);
                 }

@@ -40,7 +40,8 @@ namespace VxMap.VxAPI.Services
 		private readonly SystemModel _systemModel;
         private readonly AuthModel _authModel;
         private readonly ISerRepository _serRepository;
-        private List<DrawingImageType> DrawingMimeTypes = new List<DrawingImageType>() {DrawingImageType.Jpeg, DrawingImageType.Png, DrawingImageType.Tiff};
+        private List<DrawingImageType> DrawingMimeTypes = new List<DrawingImageType>() {DrawingImageType.Jpeg, DrawingImageType.Png, DrawingImageType.Tiff,
+            DrawingImageType.Raster, DrawingImageType.RasterNightVision, DrawingImageType.Geodatabase};
 
         /// <summary>
         /// Runs once per process before any instance exists, so every web request made through
@@ -225,7 +226,8 @@ namespace VxMap.VxAPI.Services
         }
 
         /// <summary>
-        /// A drawing counts only if it is an esri map or a JPEG, PNG or TIFF image, unless
+        /// A drawing counts only if it is an esri map, a JPEG, PNG or TIFF image or a raster or geodatabase map (the
+        /// image types MapModelFactory opens), unless
         /// TestLock.TestLocked is set, in which case every drawing counts.
         /// </summary>
         private bool IsValidDrawing(ISerDrawing drawing)
