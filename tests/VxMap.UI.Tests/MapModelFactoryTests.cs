@@ -1,13 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
+using Common.IO;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
 using Dranetia.Serenity.Utils;
 using VxMap.Business.Models;
 using VxMap.UI.Models;
 using VxMap.UI.Services;
+using VxMap.VxAPI.Models;
+using VxMap.VxAPI.Services;
 using Xunit;
 
 namespace VxMap.UI.Tests
@@ -17,12 +25,29 @@ namespace VxMap.UI.Tests
         private static MapModelFactory NewFactory() => new MapModelFactory(null, null, null, null, new SettingsManager(null, null, null), null);
 
         [Fact]
-        public void AnImageDrawingThatTheRepositoryListsGetsARasterModel()
+        public async Task AnImageMapThatTheRepositoryListsOpensAsARasterMap()
         {
-            var model = NewFactory().CreateMapModel(new Drawing("serenity", DrawingImageType.Png));
+            var store = SerenityStore.ForHost("127.0.0.1");
+            store.AddUser("rastermaps", "pw");
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using (var server = new SerenityHttpServer("127.0.0.1", port))
+            {
+                var lobby = store.AddDrawing("Lobby", "serenity", DrawingImageType.Png, new byte[] { 1 });
+                store.AddDrawing("Plan", "serenity", DrawingImageType.DWG);
+                var auth = new AuthModel { HostBase = server.BaseUri, UserName = "rastermaps" };
+                auth.Password.AppendChar('p');
+                auth.Password.AppendChar('w');
+                var repository = new VxRepository(auth, new SerClientFactory(null, new SerenitySerializer()), new SerRepository(), null, new FileIO());
 
-            Assert.IsType<RasterMapModel>(model);
-            Assert.Equal("d1", model.ID);
+                var maps = (await repository.GetMaps()).Where(m => m.Drawing.Provider == "serenity").ToList();
+                var model = NewFactory().CreateMapModel(maps.Single().Drawing);
+
+                Assert.IsType<RasterMapModel>(model);
+                Assert.Equal(lobby.ID, model.ID);
+            }
         }
 
         [Fact]
