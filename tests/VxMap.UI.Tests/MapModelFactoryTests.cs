@@ -36,17 +36,18 @@ namespace VxMap.UI.Tests
             using (var server = new SerenityHttpServer("127.0.0.1", port))
             {
                 var lobby = store.AddDrawing("Lobby", "serenity", DrawingImageType.Png, new byte[] { 1 });
-                store.AddDrawing("Plan", "serenity", DrawingImageType.DWG);
+                var plan = store.AddDrawing("Plan", "serenity", DrawingImageType.DWG);
                 var auth = new AuthModel { HostBase = server.BaseUri, UserName = "rastermaps" };
                 auth.Password.AppendChar('p');
                 auth.Password.AppendChar('w');
                 var repository = new VxRepository(auth, new SerClientFactory(null, new SerenitySerializer()), new SerRepository(), null, new FileIO());
 
-                var maps = (await repository.GetMaps()).Where(m => m.Drawing.Provider == "serenity").ToList();
-                var model = NewFactory().CreateMapModel(maps.Single().Drawing);
+                var maps = await repository.GetMaps();
+                var model = NewFactory().CreateMapModel(maps.Single(m => m.ID == lobby.ID).Drawing);
 
                 Assert.IsType<RasterMapModel>(model);
                 Assert.Equal(lobby.ID, model.ID);
+                Assert.DoesNotContain(maps, m => m.ID == plan.ID);
             }
         }
 
