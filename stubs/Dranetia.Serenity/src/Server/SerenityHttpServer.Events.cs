@@ -107,7 +107,7 @@ namespace Dranetia.Serenity.Server
                     ? cookies.Split(';').Select(c => c.Trim().Split(new[] { '=' }, 2)).FirstOrDefault(c => c[0] == "auth_token" && c.Length == 2)?[1]
                     : null;
                 Func<StoreEvent, bool> filter = null;
-                var status = token == null || !SerClientFactory.Sessions.TryGetValue(token, out var session) || session.IsDisposed || session.Store != store
+                var status = !SerClientFactory.TryGetSession(token, store, out _)
                     ? "403 Forbidden"
                     : !path.StartsWith(NotificationsPath + "/") || !_notificationRequests.TryGetValue(path.Substring(NotificationsPath.Length + 1), out filter) ? "404 Not Found"
                     : !headers.TryGetValue("Sec-WebSocket-Key", out var key) ? "400 Bad Request"

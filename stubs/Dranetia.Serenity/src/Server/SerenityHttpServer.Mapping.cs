@@ -385,7 +385,7 @@ namespace Dranetia.Serenity.Server
             var token = request.Cookies["auth_token"]?.Value;
             if (token != null)
             {
-                return SerClientFactory.Sessions.TryGetValue(token, out var client) ? client.CachedSystem?.GetUserAsync().Result as StoreUser : null;
+                return SerClientFactory.TryGetSession(token, store, out var client) ? client.CachedSystem?.GetUserAsync().Result as StoreUser : null;
             }
 
             var name = Decode(request.Headers["X-Serenity-User"]);

@@ -22,7 +22,7 @@ namespace Dranetia.Serenity.Server
         private static bool IsExpiredSession(HttpListenerRequest request)
         {
             var token = request.Cookies["auth_token"]?.Value;
-            return token != null && (!SerClientFactory.Sessions.TryGetValue(token, out var client) || client.IsDisposed);
+            return token != null && !SerClientFactory.TryGetSession(token, SerenityStore.ForHost(request.Url.Host), out _);
         }
 
         /// <summary>Answers the REST resources this server holds; false when the path names none.</summary>

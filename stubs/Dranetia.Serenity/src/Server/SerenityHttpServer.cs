@@ -95,7 +95,7 @@ namespace Dranetia.Serenity.Server
             var token = request.Cookies["auth_token"]?.Value;
             if (token != null)
             {
-                return SerClientFactory.Sessions.TryGetValue(token, out var client) && client.Store == store && !client.IsDisposed;
+                return SerClientFactory.TryGetSession(token, store, out _);
             }
 
             var user = Decode(request.Headers["X-Serenity-User"]);

@@ -10,7 +10,7 @@ namespace Dranetia.Serenity.Server
 
     /// <summary>
     /// What one video system holds: its users, devices, data sources, events and data objects. It starts empty;
-    /// the run or the test adds what it needs. Saving or deleting a resource through a client changes the store
+    /// the run's seed file (<see cref="SeedVariable"/>) or the test adds what it needs. Saving or deleting a resource through a client changes the store
     /// and sends the matching "admin/..._added|_modified|_removed" event to every subscribed notifier.
     /// </summary>
     public partial class SerenityStore
@@ -37,12 +37,13 @@ namespace Dranetia.Serenity.Server
         /// <summary>The system at this address (scheme, port and path are ignored).</summary>
         public static SerenityStore ForHost(string address)
         {
+            LoadSeed();
             return Hosts.GetOrAdd(HostOf(address), a => new SerenityStore(a));
         }
 
         public string Address { get; }
 
-        public string Id { get; } = Guid.NewGuid().ToString();
+        public string Id { get; private set; } = Guid.NewGuid().ToString();
 
         public string Name { get; set; }
 
@@ -68,6 +69,7 @@ namespace Dranetia.Serenity.Server
         public ISerDataSource AddDataSource(string name, int? number, ISerDevice device = null)
         {
             var dataSource = new StoreDataSource(this, device as StoreDevice) { Name = name, Number = number };
+            dataSource.DataInterfaces = new List<ISerDataInterface> { new StoreDataInterface(this, dataSource, StreamOrdinal.Primary) };
             dataSource.SaveAsync();
             return dataSource;
         }

@@ -1,5 +1,5 @@
-// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a system's configuration. Only its time
-// is held (the in-memory server runs on this machine's clock); the other sections are refused.
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a system's configuration. Its time is
+// this machine's clock; it links the other sections that the store holds (SerenityStore.ConfigSections).
 namespace Dranetia.Serenity.Server
 {
     using System;
@@ -10,6 +10,13 @@ namespace Dranetia.Serenity.Server
 
     public class StoreConfig : ISerConfig
     {
+        private readonly SerenityStore _store;
+
+        internal StoreConfig(SerenityStore store)
+        {
+            _store = store;
+        }
+
         public Task<ISerConfigTime> GetConfigTimeAsync() => Task.FromResult<ISerConfigTime>(new StoreConfigTime());
 
         public bool HasTimeLink => true;
@@ -22,13 +29,13 @@ namespace Dranetia.Serenity.Server
 
         public Task<System.IO.Stream> GetSettingsBackupData() => throw Unsupported();
 
-        public bool HasAuthLink => false;
+        public bool HasAuthLink => _store.ConfigSections.Contains("auth");
 
-        public bool HasBackupSettingsLink => false;
+        public bool HasBackupSettingsLink => _store.ConfigSections.Contains("backup_settings");
 
-        public bool HasRestoreSettingsLink => false;
+        public bool HasRestoreSettingsLink => _store.ConfigSections.Contains("restore_settings");
 
-        public bool HasServerLinks => false;
+        public bool HasServerLinks => _store.ConfigSections.Contains("server");
 
         public Task<bool> RestoreSettings(System.IO.Stream arg0) => throw Unsupported();
 
@@ -48,13 +55,13 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerConfigLdap> GetLdapConfigAsync() => throw Unsupported();
 
-        public bool HasExportLinks => false;
+        public bool HasExportLinks => _store.ConfigSections.Contains("export");
 
-        public bool HasResourceMetaLink => false;
+        public bool HasResourceMetaLink => _store.ConfigSections.Contains("resource_meta");
 
-        public bool HasTwilioLinks => false;
+        public bool HasTwilioLinks => _store.ConfigSections.Contains("twilio");
 
-        public bool HasVxConnectionLinks => false;
+        public bool HasVxConnectionLinks => _store.ConfigSections.Contains("vx_connection");
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

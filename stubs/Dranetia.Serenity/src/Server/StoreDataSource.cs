@@ -25,7 +25,7 @@ namespace Dranetia.Serenity.Server
             SystemName = store.Name;
         }
 
-        public string ID { get; }
+        public string ID { get; internal set; }
 
         public string Name { get; set; }
 

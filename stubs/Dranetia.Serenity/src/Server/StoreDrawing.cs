@@ -26,7 +26,7 @@ namespace Dranetia.Serenity.Server
             LastModified = DateTime.UtcNow;
         }
 
-        public string ID { get; } = Guid.NewGuid().ToString();
+        public string ID { get; internal set; } = Guid.NewGuid().ToString();
 
         public string Name { get; set; }
 

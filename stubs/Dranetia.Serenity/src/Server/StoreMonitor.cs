@@ -22,7 +22,7 @@ namespace Dranetia.Serenity.Server
             Cells = new ISerMonitorCell[0];
         }
 
-        public string Id { get; }
+        public string Id { get; internal set; }
 
         public string DeviceId { get; }
 

@@ -5,7 +5,7 @@ namespace Dranetia.Serenity.Server
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
 
-    /// <summary>A named role; the stand-in holds no privileges behind it.</summary>
+    /// <summary>A named role and the names of the privileges behind it.</summary>
     public class StoreRole : ISerRole
     {
         public StoreRole(string name)
@@ -27,6 +27,9 @@ namespace Dranetia.Serenity.Server
         public bool IsRoleRemovable => false;
 
         public System.Collections.Generic.IList<ISerPrivilege> Privileges => null;
+
+        /// <summary>The names of the privileges the role grants (e.g. "FULLRIGHTS"), as the seed gives them.</summary>
+        public IList<string> PrivilegeNames { get; set; } = new List<string>();
 
         public IList<ISerUser> Users { get; } = new List<ISerUser>();
 

@@ -9,6 +9,6 @@ namespace Dranetia.Serenity.Server
         /// <summary>The in-memory server is one standalone system, never a cluster.</summary>
         public Task<ISerConfigVxCluster> GetConfigVxClusterAsync() => Task.FromResult<ISerConfigVxCluster>(null);
 
-        public Task<ISerConfig> GetConfigAsync() => Task.FromResult<ISerConfig>(new StoreConfig());
+        public Task<ISerConfig> GetConfigAsync() => Task.FromResult<ISerConfig>(new StoreConfig(_host));
     }
 }

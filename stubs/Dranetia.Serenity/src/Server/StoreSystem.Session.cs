@@ -19,7 +19,7 @@ namespace Dranetia.Serenity.Server
             get
             {
                 _host.Reach();
-                if (!SerClientFactory.Sessions.TryGetValue(SerAuthToken ?? string.Empty, out var session) || session.IsDisposed)
+                if (!SerClientFactory.TryGetSession(SerAuthToken, _host, out _))
                 {
                     Messenger.Default.Send(new SerenitySessionExpiredMessage { Host = _host.Address });
                     throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.Unauthorized);

@@ -42,8 +42,6 @@ namespace Dranetia.Serenity.Server
 
         public bool HasManageMapsPermission { get; set; } = true;
 
-        public bool IsLicensed { get; set; }
-
         public ISerMonitorManager MonitorManager { get; set; }
 
         public string SerAuthToken { get; set; }
@@ -53,8 +51,6 @@ namespace Dranetia.Serenity.Server
         public bool SerBaseSSL { get; set; }
 
         public bool HasClusterConfigPermission { get; set; } = true;
-
-        public bool HasDeviceLink { get; set; }
 
         public Task<ISerSchedules> GetSchedulesAsync() => throw Unsupported();
 

@@ -37,7 +37,8 @@ namespace Dranetia.Serenity.Server
 
         public string Version => _host.Version?.ToString();
 
-        public string SerBaseURI => _host.Address;
+        /// <summary>The absolute address of the system's HTTP side (no closing slash), once a server runs for it; else its host.</summary>
+        public string SerBaseURI => _host.HttpBase?.GetLeftPart(UriPartial.Authority) ?? _host.Address;
 
         public Task<ISerUser> GetUserAsync() => Task.FromResult<ISerUser>(_user);
 

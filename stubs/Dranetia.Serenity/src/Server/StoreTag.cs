@@ -20,7 +20,7 @@ namespace Dranetia.Serenity.Server
             ParentId = parentId;
         }
 
-        public string ID { get; }
+        public string ID { get; internal set; }
 
         public string Name { get; set; }
 

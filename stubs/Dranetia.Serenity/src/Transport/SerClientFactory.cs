@@ -1,8 +1,16 @@
 // Stand-in for the video server's client SDK (Dranetia.Serenity): logs in to the in-memory system at an address.
 namespace Dranetia.Serenity.Transport
 {
+    using System;
     using System.Collections.Concurrent;
+    using System.Linq;
     using System.Net;
+    using System.Net.Http;
+    using System.Net.Security;
+    using System.Security.Authentication;
+    using System.Security.Cryptography;
+    using System.Security.Cryptography.X509Certificates;
+    using System.Text;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Exceptions;
     using Dranetia.Serenity.Interfaces.Transport;
@@ -11,7 +19,8 @@ namespace Dranetia.Serenity.Transport
     /// <summary>
     /// Creates clients of the in-memory systems (<see cref="SerenityStore"/>). No network is used, so the HTTP client
     /// factory the callers hand in is kept but not needed. A login succeeds only for a user the system holds, with
-    /// that user's password; anything else is refused as the server refuses it.
+    /// that user's password; anything else is refused as the server refuses it. A session token names its user and
+    /// is signed with the system's key, so the same system in another process of the run accepts it too.
     /// </summary>
     public class SerClientFactory : ISerClientFactory
     {
@@ -31,6 +40,11 @@ namespace Dranetia.Serenity.Transport
         {
             var store = SerenityStore.ForHost(serverAddress);
             store.Reach();
+            if (store.UntrustedCertificate && serverUseSSL)
+            {
+                ValidateCertificate(store, serverPort, certificateValidator);
+            }
+
             if (string.IsNullOrEmpty(username) || password == null)
             {
                 throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.LEGACY_TRANSPORT_MISSING_CREDENTIALS_GIVEN);
@@ -39,9 +53,8 @@ namespace Dranetia.Serenity.Transport
             var user = store.CheckCredentials(username, password)
                        ?? throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.AuthBadCredentials);
 
-            var client = new SerenityClient(store, user, clientId);
+            var client = Open(store, user, clientId, Token(store, user.Name, Guid.NewGuid().ToString("N")), serverPort, serverUseSSL);
             SerCoreSupportedVersion.SerenityVersion = store.Version;
-            Sessions[client.AuthToken] = client;
             SerenityConnectionStore.Add(store.Id, client);
             return Task.FromResult<ISerenityClient>(client);
         }
@@ -53,13 +66,86 @@ namespace Dranetia.Serenity.Transport
 
         public Task<ISerenityClient> CreateClientAsync(string hostUri, string authToken, string callLocation)
         {
-            if (authToken == null || !Sessions.TryGetValue(authToken, out var client)
-                || client.Store != SerenityStore.ForHost(hostUri) || client.IsDisposed)
+            if (!TryGetSession(authToken, SerenityStore.ForHost(hostUri), out var client))
             {
                 throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.Unauthorized);
             }
 
             return Task.FromResult<ISerenityClient>(client);
+        }
+
+        /// <summary>
+        /// The live session of this token on the system (any system when none is given): one this process opened, or
+        /// one that another process of the run opened, whose token the system's signature proves.
+        /// </summary>
+        internal static bool TryGetSession(string authToken, SerenityStore store, out SerenityClient client)
+        {
+            client = null;
+            if (authToken == null)
+            {
+                return false;
+            }
+
+            if (!Sessions.TryGetValue(authToken, out client))
+            {
+                var parts = authToken.Split('.');
+                var uri = store?.HttpBase;
+                var user = parts.Length == 3 && store != null ? store.Users().FirstOrDefault(u => u.Name == FromHex(parts[0])) : null;
+                client = user != null && Token(store, user.Name, parts[1]) == authToken
+                    ? Open(store, user, null, authToken, uri?.Port ?? 0, uri?.Scheme == Uri.UriSchemeHttps)
+                    : null;
+            }
+
+            return client != null && !client.IsDisposed && (store == null || client.Store == store);
+        }
+
+        private static SerenityClient Open(SerenityStore store, StoreUser user, string clientId, string token, int port, bool ssl)
+        {
+            var client = new SerenityClient(store, user, clientId, token);
+            var system = (StoreSystem)client.CachedSystem;
+            system.SerBasePort = port;
+            system.SerBaseSSL = ssl;
+            return Sessions.GetOrAdd(token, client);
+        }
+
+        /// <summary>The user's name, a nonce and the HMAC of both (and the system's id) under the system's key.</summary>
+        private static string Token(SerenityStore store, string userName, string nonce)
+        {
+            var name = BitConverter.ToString(Encoding.UTF8.GetBytes(userName)).Replace("-", string.Empty);
+            using (var hmac = new HMACSHA256(store.TokenKey))
+            {
+                var mac = hmac.ComputeHash(Encoding.UTF8.GetBytes(store.Id + "|" + userName + "|" + nonce));
+                return name + "." + nonce + "." + BitConverter.ToString(mac).Replace("-", string.Empty);
+            }
+        }
+
+        private static string FromHex(string hex)
+        {
+            try
+            {
+                return Encoding.UTF8.GetString(Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray());
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// A system whose certificate clients don't trust: the TLS handshake hands its certificate to the caller's
+        /// validator (else to the process's ServicePointManager callback) with a chain error, and fails when none says yes.
+        /// </summary>
+        private static void ValidateCertificate(SerenityStore store, int port, object certificateValidator)
+        {
+            var request = WebRequest.Create(new Uri($"https://{store.Address}:{port}/"));
+            var validator = certificateValidator as RemoteCertificateValidationCallback ?? ServicePointManager.ServerCertificateValidationCallback;
+            if (validator == null || !validator(request, new X509Certificate(), null, SslPolicyErrors.RemoteCertificateChainErrors))
+            {
+                throw new HttpRequestException("An error occurred while sending the request.",
+                    new WebException("Could not establish trust relationship for the SSL/TLS secure channel.",
+                        new AuthenticationException("The remote certificate is invalid according to the validation procedure."),
+                        WebExceptionStatus.TrustFailure, null));
+            }
         }
     }
 }

@@ -11,14 +11,15 @@ namespace Dranetia.Serenity.Transport
     {
         private readonly StoreSystem _system;
 
-        internal SerenityClient(SerenityStore store, StoreUser user, string clientId)
+        internal SerenityClient(SerenityStore store, StoreUser user, string clientId, string authToken)
         {
             Store = store;
             ClientId = clientId;
+            AuthToken = authToken;
             _system = new StoreSystem(store, user) { SerAuthToken = AuthToken };
         }
 
-        public string AuthToken { get; } = Guid.NewGuid().ToString("N");
+        public string AuthToken { get; }
 
         public string ClientId { get; }
 

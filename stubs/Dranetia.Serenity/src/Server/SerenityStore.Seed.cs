@@ -1,0 +1,154 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): fills the in-memory systems of a run
+// from one seed file (JSON), named by the environment variable SERENITY_SEED, which every process of the run reads.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Security.Cryptography;
+    using System.Text;
+    using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Interfaces;
+    using Newtonsoft.Json.Linq;
+
+    public partial class SerenityStore
+    {
+        public const string SeedVariable = "SERENITY_SEED";
+
+        private static readonly HashSet<string> SeededFiles = new HashSet<string>(StringComparer.Ordinal);
+        private static readonly List<SerenityHttpServer> SeedServers = new List<SerenityHttpServer>();
+
+        /// <summary>The roles the system holds, each with its privileges by name.</summary>
+        public IList<StoreRole> Roles { get; } = new List<StoreRole>();
+
+        /// <summary>A physical system (an appliance) rather than a virtual one.</summary>
+        public bool Physical { get; set; }
+
+        /// <summary>The system's TLS certificate is not one the clients trust (self-signed, say).</summary>
+        public bool UntrustedCertificate { get; set; }
+
+        /// <summary>The configuration sections the system holds ("server", "auth", "backup", "export", ...).</summary>
+        public ISet<string> ConfigSections { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The key the system signs its session tokens with; a seeded system's comes from the seed.</summary>
+        internal byte[] TokenKey { get; private set; } = Guid.NewGuid().ToByteArray();
+
+        /// <summary>Loads the seed file that SERENITY_SEED names, once per process and file.</summary>
+        private static void LoadSeed()
+        {
+            var path = Environment.GetEnvironmentVariable(SeedVariable);
+            if (string.IsNullOrEmpty(path))
+            {
+                return;
+            }
+
+            lock (SeededFiles)
+            {
+                if (!SeededFiles.Add(Path.GetFullPath(path)))
+                {
+                    return;
+                }
+
+                var seed = JObject.Parse(File.ReadAllText(path));
+                foreach (JObject system in seed["systems"] ?? new JArray())
+                {
+                    Seed(system, (string)seed["tokenKey"]);
+                }
+            }
+        }
+
+        private static void Seed(JObject seed, string tokenKey)
+        {
+            var address = (string)seed["address"];
+            var port = (int?)seed["port"] ?? 443;
+            var store = Hosts.GetOrAdd(HostOf(address), a => new SerenityStore(a));
+            store.Name = (string)seed["name"] ?? address;
+            store.Id = SeedId(address, "system", store.Name);
+            store.TokenKey = Encoding.UTF8.GetBytes(tokenKey ?? store.Id);
+            store.Physical = (bool?)seed["physical"] ?? false;
+            store.UntrustedCertificate = (bool?)seed["untrustedCertificate"] ?? false;
+            store.SupportedVersions.Add(new Version((string)seed["version"] ?? "5.2"));
+            foreach (var section in Items(seed, "config"))
+            {
+                store.ConfigSections.Add((string)section);
+            }
+
+            foreach (var role in Items(seed, "roles"))
+            {
+                var storeRole = new StoreRole((string)role["name"]);
+                storeRole.PrivilegeNames = Items(role, "privileges").Select(p => (string)p).ToList();
+                store.Roles.Add(storeRole);
+            }
+
+            foreach (var user in Items(seed, "users"))
+            {
+                var roles = Items(user, "roles").Select(r => (ISerRole)store.Roles.First(s => s.Name == (string)r)).ToList();
+                new StoreUser(store, (string)user["name"], (string)user["password"]) { Id = SeedId(address, "user", (string)user["name"]), Roles = roles }.SaveAsync();
+            }
+
+            foreach (var device in Items(seed, "devices"))
+            {
+                var storeDevice = (StoreDevice)store.AddDevice((string)device["name"], (string)device["ip"],
+                    (DeviceType)Enum.Parse(typeof(DeviceType), (string)device["type"] ?? "Encoder"), (bool?)device["system"] == true ? store.Id : SeedId(address, "device", (string)device["name"]));
+                foreach (var source in Items(device, "dataSources"))
+                {
+                    var dataSource = new StoreDataSource(store, storeDevice) { Name = (string)source["name"], Number = (int?)source["number"] };
+                    dataSource.ID = SeedId(address, "data_source", dataSource.Name);
+                    dataSource.DataInterfaces = Items(source, "streams").DefaultIfEmpty("Primary")
+                        .Select(o => (ISerDataInterface)new StoreDataInterface(store, dataSource, (StreamOrdinal)Enum.Parse(typeof(StreamOrdinal), (string)o))).ToList();
+                    dataSource.SaveAsync();
+                }
+
+                foreach (var monitor in Items(device, "monitors"))
+                {
+                    new StoreMonitor(store, storeDevice.Id)
+                    {
+                        Id = SeedId(address, "monitor", (string)monitor["name"]), Name = (string)monitor["name"], Number = (int?)monitor["number"],
+                        Layout = (CellLayout)Enum.Parse(typeof(CellLayout), (string)monitor["layout"] ?? "Single"),
+                    }.SaveAsync();
+                }
+            }
+
+            foreach (var situation in Items(seed, "situations"))
+            {
+                store.AddSituation((string)situation["type"], (string)situation["name"], (bool?)situation["notify"] ?? false, (bool?)situation["ackNeeded"] ?? false);
+            }
+
+            foreach (var tag in Items(seed, "tags"))
+            {
+                var sources = Items(tag, "dataSources").Select(n => SeedId(address, "data_source", (string)n));
+                store.AddTag((string)tag["name"], (string)tag["owner"], false, null, sources).ID = SeedId(address, "tag", (string)tag["name"]);
+            }
+
+            foreach (var drawing in Items(seed, "drawings"))
+            {
+                var image = (string)drawing["image"];
+                ((StoreDrawing)store.AddDrawing((string)drawing["name"], (string)drawing["provider"],
+                    (DrawingImageType)Enum.Parse(typeof(DrawingImageType), (string)drawing["imageType"] ?? "PNG"),
+                    image == null ? null : Convert.FromBase64String(image))).ID = SeedId(address, "drawing", (string)drawing["name"]);
+            }
+
+            // The system's HTTP side, on the seed's port; where another process of the run serves it already, that one answers.
+            try
+            {
+                SeedServers.Add(new SerenityHttpServer(store.Address, port));
+            }
+            catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
+            {
+                store.HttpBase = new Uri($"http://{store.Address}:{port}/");
+            }
+        }
+
+        private static IEnumerable<JToken> Items(JToken item, string name) => item[name] as JArray ?? new JArray();
+
+        /// <summary>The same id in every process of the run: a GUID made from the system's address and the item's kind and name.</summary>
+        private static string SeedId(string address, string kind, string name)
+        {
+            using (var md5 = MD5.Create())
+            {
+                return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(address + "/" + kind + "/" + name))).ToString();
+            }
+        }
+    }
+}
