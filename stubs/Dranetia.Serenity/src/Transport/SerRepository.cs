@@ -15,6 +15,7 @@ namespace Dranetia.Serenity.Transport
         {
             ConnectionStore = new SerenityConnectionStore();
             Events = new SerEvents(ConnectionStore);
+            Tags = new SerTags(ConnectionStore);
         }
 
         public ISerenityConnectionStore ConnectionStore { get; }

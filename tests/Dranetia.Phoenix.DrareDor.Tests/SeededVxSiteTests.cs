@@ -1,0 +1,48 @@
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.DrareDor.Services;
+using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using Dranetia.Phoenix.DrareDor.Utils;
+using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Serenity.Exceptions;
+using Dranetia.Serenity.Transport;
+using NSubstitute;
+using TestSupport;
+using Xunit;
+
+namespace Dranetia.Phoenix.DrareDor.Tests
+{
+    // 004's VX-site login against the run's seeded system, which is unlicensed (004 works with it): a wrong password
+    // is refused as the server refuses it; the seeded admin signs in and the devices tab lists the seeded devices.
+    public class SeededVxSiteTests
+    {
+        static SeededVxSiteTests() => PresentationCoreSignatures.Resolve();
+
+        [Fact]
+        public async Task A_seeded_user_signs_in_to_the_unlicensed_system_and_lists_its_devices()
+        {
+            Assert.NotEqual(0, RunSeed.Port);
+            var repository = new SerRepository();
+            var security = new SecurityManager(repository);
+            var sites = Substitute.For<ISiteListManager>();
+            var service = new CustomSerenityClientService(new SerClientFactory(null, new SerenitySerializer()), null, sites, null, security, null, null,
+                new UserSession(sites, security, null), null, null);
+            var site = new DrareDorSiteModel { Address = "127.0.0.1", Port = 443, UseSsl = true, Username = "admin", Password = "guess" };
+            sites.SelectedSite.Returns(site);
+
+            var refused = await service.Authenticate(site);
+            Assert.Equal(SiteStatus.Error, refused.Status);
+            Assert.Equal(SerenityCode.AuthBadCredentials, refused.SerException.Code);
+            Assert.False(service.IsAuthenticated);
+
+            site.Password = "admin-pw";
+            var response = await service.Authenticate(site);
+            Assert.Equal(SiteStatus.Ready, response.Status);
+            Assert.Equal("Harbour", response.Name);
+            Assert.True(response.HasAccessPermission);
+            var devices = await service.GetAllDevices(site.SystemId, null, CancellationToken.None, null);
+            Assert.Equal(new[] { "Control room", "Gate encoder", "Yard camera" }, devices.Select(d => d.Name).OrderBy(n => n));
+        }
+    }
+}
