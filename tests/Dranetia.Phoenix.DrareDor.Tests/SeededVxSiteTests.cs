@@ -6,6 +6,7 @@ using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Serenity.Exceptions;
+using Dranetia.Serenity.Server;
 using Dranetia.Serenity.Transport;
 using NSubstitute;
 using TestSupport;
@@ -14,7 +15,8 @@ using Xunit;
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // 004's VX-site login against the run's seeded system, which is unlicensed (004 works with it): a wrong password
-    // is refused as the server refuses it; the seeded admin signs in and the devices tab lists the seeded devices.
+    // is refused as the server refuses it; the seeded admin signs in and the devices tab lists the seeded devices. A
+    // system whose certificate isn't trusted reaches 004's certificate warning, and the user's "disconnect" refuses it.
     public class SeededVxSiteTests
     {
         static SeededVxSiteTests() => PresentationCoreSignatures.Resolve();
@@ -43,6 +45,52 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.True(response.HasAccessPermission);
             var devices = await service.GetAllDevices(site.SystemId, null, CancellationToken.None, null);
             Assert.Equal(new[] { "Control room", "Gate encoder", "Yard camera" }, devices.Select(d => d.Name).OrderBy(n => n));
+        }
+
+        [Fact]
+        public async Task An_untrusted_certificate_asks_the_user_and_disconnecting_refuses_the_login()
+        {
+            Assert.NotEqual(0, RunSeed.Port);
+            var repository = new SerRepository();
+            var security = new SecurityManager(repository);
+            var sites = Substitute.For<ISiteListManager>();
+            var site = new DrareDorSiteModel { Address = "127.0.0.1", Port = 443, UseSsl = true, Username = "admin", Password = "admin-pw" };
+            sites.SelectedSite.Returns(site);
+            var login = new DisconnectingLoginService(Substitute.For<IGrpcClientService>(), sites, security);
+            login.AddOrUpdateCertificateCheck(site, site.Address, true);
+            var service = new CustomSerenityClientService(new SerClientFactory(null, new SerenitySerializer()), null, sites, null, security, null, null,
+                new UserSession(sites, security, null), null, null);
+            var store = SerenityStore.ForHost(site.Address);
+            store.UntrustedCertificate = true;
+            try
+            {
+                Assert.Equal(SiteStatus.Error, (await service.Authenticate(site)).Status);
+            }
+            finally
+            {
+                store.UntrustedCertificate = false;
+                login.RemoveCertificateCheck();
+            }
+
+            Assert.Equal(new[] { "127.0.0.1" }, login.Asked);
+            Assert.False(service.IsAuthenticated);
+        }
+
+        // The user's answer to 004's certificate warning dialog (a WPF window): disconnect.
+        private sealed class DisconnectingLoginService : UserLoginService
+        {
+            public DisconnectingLoginService(IGrpcClientService grpc, ISiteListManager sites, SecurityManager security)
+                : base(null, grpc, null, null, null, sites, null, security, null)
+            {
+            }
+
+            public System.Collections.Generic.List<string> Asked { get; } = new System.Collections.Generic.List<string>();
+
+            protected override bool CanProceedInsecureConnection(string serverAddress)
+            {
+                Asked.Add(serverAddress);
+                return false;
+            }
         }
     }
 }
