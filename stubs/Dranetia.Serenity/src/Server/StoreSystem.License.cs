@@ -1,7 +1,6 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): the system's licence.
 namespace Dranetia.Serenity.Server
 {
-    using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
@@ -9,9 +8,6 @@ namespace Dranetia.Serenity.Server
     public partial class StoreSystem
     {
         /// <summary>The store's licence decides, whichever session asks: only a test's own call licenses a system.</summary>
-        /// <summary>The system's own device is one the store holds under the system's id.</summary>
-        public bool HasDeviceLink => _host.Devices().Any(d => d.Id == _host.Id);
-
         public bool IsLicensed => StoreLicense.Of(_host).System_Type != SystemType.Unlicensed;
 
         public Task<ISerLicense> GetLicenseAsync() => Task.FromResult<ISerLicense>(StoreLicense.Of(_store));

@@ -40,6 +40,9 @@ namespace Dranetia.Serenity.Server
         /// <summary>The absolute address of the system's HTTP side (no closing slash), once a server runs for it; else its host.</summary>
         public string SerBaseURI => _host.HttpBase?.GetLeftPart(UriPartial.Authority) ?? _host.Address;
 
+        /// <summary>The system's own device is one the store holds under the system's id.</summary>
+        public bool HasDeviceLink => _host.Devices().Any(d => d.Id == _host.Id);
+
         public Task<ISerUser> GetUserAsync() => Task.FromResult<ISerUser>(_user);
 
         public Task<List<ISerUser>> GetUsersAsync() => Task.FromResult(_store.Users().Cast<ISerUser>().ToList());
