@@ -18,14 +18,14 @@ namespace Dranetia.Phoenix.UI.Login
             var systems = store.GetConnectedSystems();
             return SerenityConnectionStore.SavedConnections.OfType<SystemModel>().Distinct()
                 .Where(site => systems.Any(s => s.ID == site.SystemId ||
-                                                (string.Equals(s.SerBaseURI, site.Address, StringComparison.OrdinalIgnoreCase) && s.SerBasePort == site.Port)))
+                                                (string.Equals(new Uri(s.SerBaseURI).Host, site.Address, StringComparison.OrdinalIgnoreCase) && s.SerBasePort == site.Port)))
                 .ToList();
         }
 
         public static void RemoveConnection(this ISerenityConnectionStore store, SystemModel site)
         {
             var system = store.GetConnectedSystems().FirstOrDefault(s => s.ID == site.SystemId ||
-                (string.Equals(s.SerBaseURI, site.Address, StringComparison.OrdinalIgnoreCase) && s.SerBasePort == site.Port));
+                (string.Equals(new Uri(s.SerBaseURI).Host, site.Address, StringComparison.OrdinalIgnoreCase) && s.SerBasePort == site.Port));
             store.RemoveConnection(system?.ID ?? site.SystemId);
         }
     }

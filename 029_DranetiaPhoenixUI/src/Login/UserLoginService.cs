@@ -292,13 +292,13 @@ namespace Dranetia.Phoenix.UI.Login
 
             _messenger.Send(new UserLoginMessage(serSystem, serUser));
 
-            // Matches the connected site by address, ignoring case, and by port. If there is no
-            // match, no connection-changed message is sent, but TightVNC is still restarted.
+            // Matches the connected site by address (the host of the system's base URI), ignoring case, and by
+            // port. If there is no match, no connection-changed message is sent, but TightVNC is still restarted.
             var site = _repository
                 .ConnectionStore
                 .GetConnectedSites()
                 .FirstOrDefault(sys => 
-                string.Equals(sys.Address, serSystem.SerBaseURI, 
+                string.Equals(sys.Address, new Uri(serSystem.SerBaseURI).Host, 
                 StringComparison.CurrentCultureIgnoreCase) 
                 && sys.Port == serSystem.SerBasePort);
 

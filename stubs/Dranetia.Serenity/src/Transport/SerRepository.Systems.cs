@@ -19,7 +19,7 @@ namespace Dranetia.Serenity.Transport
             var address = Read("Address");
             var port = Read("Port");
             return ConnectionStore.GetConnectedSystems().FirstOrDefault(s => (id != null && s.ID == id) ||
-                (address != null && string.Equals(s.SerBaseURI, address, StringComparison.OrdinalIgnoreCase) && s.SerBasePort.ToString() == port));
+                (address != null && string.Equals(Server.SerenityStore.HostOf(s.SerBaseURI), address, StringComparison.OrdinalIgnoreCase) && s.SerBasePort.ToString() == port));
         }
 
         /// <summary>The session token of this client's login to the system (none when not connected to it).</summary>
