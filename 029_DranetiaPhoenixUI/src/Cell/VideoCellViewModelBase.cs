@@ -365,6 +365,16 @@ namespace Dranetia.Phoenix.UI.Cell
 			});
 			JoinSyncPlaybackGroupCommand = new RelayCommand<Storyboard>(ExecuteJoinSyncPlaybackGroupCommand, CanExecuteJoinSyncPlaybackGroupCommand);
 			LeaveSyncPlaybackGroupCommand = new RelayCommand<Storyboard>(ExecuteLeaveSyncPlaybackGroupCommand, CanExecuteLeaveSyncPlaybackGroupCommand);
+			// MvvmLight 5's RelayCommand is told when the cell gets its sync manager or joins or leaves the group; the
+			// CommandManager does not ask it again.
+			PropertyChanged += (s, e) =>
+			{
+				if (e.PropertyName == nameof(SyncPlaybackManager) || e.PropertyName == nameof(IsInSyncGroup))
+				{
+					JoinSyncPlaybackGroupCommand.RaiseCanExecuteChanged();
+					LeaveSyncPlaybackGroupCommand.RaiseCanExecuteChanged();
+				}
+			};
 			// The integer is a consolidation interval in milliseconds. Rapid toggles of analog PTZ
 			// settle within 200 ms; digital PTZ and lock use 500 ms.
 			ActivatePtzCommand = new ConsolidatingToggleCommand(ExecuteActivatePtzCommand, CanExecutePtzCommand, 200, base.Dispatcher);

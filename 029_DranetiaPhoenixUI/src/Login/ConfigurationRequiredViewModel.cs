@@ -8,6 +8,7 @@ using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Resources;
+using Dranetia.Phoenix.UI.Prime.Configuration;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;
 
@@ -28,6 +29,7 @@ namespace Dranetia.Phoenix.UI.Login
         public GalaSoft.MvvmLight.Command.RelayCommand ExitCommand { get; private set; }
 
         public GalaSoft.MvvmLight.Command.RelayCommand LoadConfigureFileCommand { get; private set; }
+        public GalaSoft.MvvmLight.Command.RelayCommand ShowConfigurationCommand { get; private set; }
         public GalaSoft.MvvmLight.Command.RelayCommand<DragEventArgs> DragConfigFileEnterCommand { get; private set; }
         public GalaSoft.MvvmLight.Command.RelayCommand<DragEventArgs> DragConfigFileOverCommand { get; private set; }
         public GalaSoft.MvvmLight.Command.RelayCommand<DragEventArgs> DragConfigFileLeaveCommand { get; private set; }
@@ -42,6 +44,7 @@ namespace Dranetia.Phoenix.UI.Login
 
             ExitCommand = new GalaSoft.MvvmLight.Command.RelayCommand(ExecuteExitCommand);
             LoadConfigureFileCommand = new GalaSoft.MvvmLight.Command.RelayCommand(ExecuteLoadConfigureFileCommand);
+            ShowConfigurationCommand = new GalaSoft.MvvmLight.Command.RelayCommand(ExecuteShowConfigurationCommand);
 
             DragConfigFileEnterCommand = new GalaSoft.MvvmLight.Command.RelayCommand<DragEventArgs>(ExecuteDragConfigFileEnterCommand);
             DragConfigFileOverCommand = new GalaSoft.MvvmLight.Command.RelayCommand<DragEventArgs>(ExecuteDragConfigFileOverCommand);
@@ -71,6 +74,19 @@ namespace Dranetia.Phoenix.UI.Login
                     }
                 )
             );
+        }
+
+        /// <summary>
+        /// The local administrator logs in, then configures the workstation (its systems among it), as the user menu's
+        /// workstation configuration does.
+        /// </summary>
+        private void ExecuteShowConfigurationCommand()
+        {
+            var vm = ViewModelLocator.LocateViewModel<AdminLoginWindowViewModel>();
+            if (_globalWindowManager.ShowLocalAdminLoginDialog(vm) == true)
+            {
+                _globalWindowManager.ShowConfigureWorkstationWindow(ViewModelLocator.LocateViewModel<ConfigureWorkstationWindowViewModel>());
+            }
         }
 
         private void ExecuteLoadConfigureFileCommand()

@@ -138,6 +138,8 @@ namespace Dranetia.Phoenix.UI.Login
             ConfigurationFileHelper.SaveConfiguration(newConfiguration);
 
             Messenger.Default.Send(new ConfigurationSavedMessage(this.ConfigurationModel));
+            // The log-in window shows the credentials once the workstation is configured.
+            NotifyPropertyChanged(nameof(IsConfigured));
 
             return true;
         }

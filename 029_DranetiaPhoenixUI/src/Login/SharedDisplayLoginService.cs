@@ -118,7 +118,7 @@ namespace Dranetia.Phoenix.UI.Login
 
         private void HandleUnsuccessfulLogin(ISerSystem system, Exception exception)
         {
-            Log.Warn($"Exception of type: {exception.GetType()} thrown during login.");
+            Log.Warn($"Exception of type: {exception?.GetType()} thrown during login.");
             // Only a SerenityException carries a server error code; any other exception counts as
             // a plain login failure.
             ISerError serenityError = (exception as SerenityException)?.SerenityError;

@@ -460,7 +460,7 @@ namespace Dranetia.Phoenix.UI.Tab
                 {
                     tabViewModel = _container.Resolve<InvestigationTabViewModel>(new ParameterOverride("viewModelContext", context));
                 }
-                else if (tab.TabType == TabType.MonitorWall)
+                else if (tab.TabType == TabType.MonitorWall || tab.TabType == TabType.BlankMonitorWall)
                 {
                     tabViewModel = _viewModelFactory.CreateMonitorWallTabViewModel(tab);
                 }
@@ -762,6 +762,7 @@ namespace Dranetia.Phoenix.UI.Tab
                     newTabViewModel = _container.Resolve<InvestigationTabViewModel>(new ParameterOverride("viewModelContext", context));
                     break;
                 case TabType.MonitorWall:
+                case TabType.BlankMonitorWall:
                     newTabViewModel = _viewModelFactory.CreateMonitorWallTabViewModel(newTabDefinition);
                     break;
                 case TabType.TrafficXpert:

@@ -92,12 +92,18 @@ namespace Dranetia.Phoenix.UI.Util
             return byCellCount.FirstOrDefault(layout => layout.Cells.Count >= number) ?? byCellCount.LastOrDefault();
         }
 
-        /// <summary>New tab definitions of the one-up, four-up and nine-up layouts, for the current user.</summary>
+        /// <summary>
+        /// New tab definitions of the one-up, four-up and nine-up layouts, a monitor wall tab and a TrafficXpert tab (which
+        /// the new-tab code opens in their own tab view models), for the current user.
+        /// </summary>
         public IList<TabDefinitionModel> GetNewTabDefinitionsList()
         {
             var workspaceManager = _workspaceManager.Value;
-            return new[] { OneUpLayout, FourUpLayout, NineUpLayout }
-                .Select(layout => (TabDefinitionModel)new PredefinedTabDefinitionModel(workspaceManager.CreateTab(layout), layout,
+            var tabs = new[] { OneUpLayout, FourUpLayout, NineUpLayout }.Select(layout => Tuple.Create(workspaceManager.CreateTab(layout), layout)).ToList();
+            tabs.Add(Tuple.Create(workspaceManager.CreateMonitorWallTab(), (ISerCellGridDefinition)null));
+            tabs.Add(Tuple.Create(workspaceManager.CreateTrafficXpertTab(FourUpLayout), FourUpLayout));
+            return tabs
+                .Select(tab => (TabDefinitionModel)new PredefinedTabDefinitionModel(tab.Item1, tab.Item2,
                     workspaceManager.CurrentUser, _securityManager, workspaceManager, _keyboardShortcutManager, _loginManager))
                 .ToList();
         }

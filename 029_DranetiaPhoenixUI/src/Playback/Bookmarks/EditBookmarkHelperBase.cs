@@ -509,6 +509,9 @@ namespace Dranetia.Phoenix.UI.Playback.Bookmarks
                     _watchedEditBookmark = null;
                 }
 
+                // MvvmLight 5's RelayCommand is told; the CommandManager does not ask it again.
+                _cancelBookmarkCommand.RaiseCanExecuteChanged();
+
                 if (sender is IEditBookmarkView view && view.EditBookmark != null)
                 {
                     _watchedEditBookmark = view.EditBookmark;

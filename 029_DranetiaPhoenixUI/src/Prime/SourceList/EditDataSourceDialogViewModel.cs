@@ -160,6 +160,11 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
                 {
                     _editedDataSource = value;
                     NotifyPropertyChanged();
+                    if (_editedDataSource != null)
+                    {
+                        // MvvmLight 5's RelayCommand is told of each edit; the CommandManager does not ask it again.
+                        _editedDataSource.PropertyChanged += (s, e) => SaveCommand.RaiseCanExecuteChanged();
+                    }
                 }
             }
         }

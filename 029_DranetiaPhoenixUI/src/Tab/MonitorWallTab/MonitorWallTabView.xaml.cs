@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.UI.Monitors;
 using Dranetia.Phoenix.UI.ViewModel;
+using GongSolutions.Wpf.DragDrop;
 
 namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab
 {
@@ -63,5 +64,28 @@ namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab
             }
         }
 
+        /// <summary>The drop on a monitor, as the tab's drop handling reads it.</summary>
+        private static MonitorViewerDropInfo MonitorDropInfo(object sender, DragEventArgs e)
+        {
+            return new MonitorViewerDropInfo(sender, e, null, ((MonitorViewer)sender).Monitor, null);
+        }
+
+        private void MonitorViewer_DragOver(object sender, DragEventArgs e)
+        {
+            var dropInfo = MonitorDropInfo(sender, e);
+            (DataContext as IDropTarget)?.DragOver(dropInfo);
+            e.Effects = dropInfo.Effects;
+            e.Handled = true;
+        }
+
+        private void MonitorViewer_Drop(object sender, DragEventArgs e)
+        {
+            // DragOver finds the payload's kind, which Drop acts on.
+            var dropInfo = MonitorDropInfo(sender, e);
+            var dropTarget = DataContext as IDropTarget;
+            dropTarget?.DragOver(dropInfo);
+            dropTarget?.Drop(dropInfo);
+            e.Handled = true;
+        }
     }
 }

@@ -193,6 +193,8 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
             }
 
             var dlg = new EditDataSourceDialog();
+            // The view model is set before the source, which the dialog hands to it.
+            dlg.DataContext = ViewModelLocator.LocateViewModel<EditDataSourceDialogViewModel>();
             dlg.Owner = owner;
             // The Closed handler is attached directly here, not through RegisterWindow, so the
             // dialog is never passed to the orchestrator.

@@ -82,6 +82,8 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
             AddCollectionViewGroup(_availableSavedViews, "ViewTypeGroupHeaderName");
 
             PropertyChanged += SavedViewLauncherViewModel_PropertyChanged;
+            // MvvmLight 5's RelayCommand is told; the CommandManager does not ask it again.
+            _selectedDestinations.CollectionChanged += (s, e) => RaiseLaunchAndClearCanExecuteChanged();
 
             PopulateSystemsAsync().RunAsync();
             PopulateSavedViews();
@@ -285,15 +287,14 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
         }
 
         /// <summary>
-        /// A destination is added only once, and the requery updates Launch and Clear, which depend
-        /// on this list.
+        /// A destination is added only once; the list's change re-raises Launch and Clear, which
+        /// depend on it.
         /// </summary>
         private void ExecuteDestinationSelectedCommand(ItemSelectedEventArgs e)
         {
             if (e.Item is DestinationModel destination && !SelectedDestinations.Contains(destination))
             {
                 SelectedDestinations.Add(destination);
-                CommandManager.InvalidateRequerySuggested();
             }
         }
 
@@ -560,6 +561,7 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
             if (string.Equals(e.PropertyName, "SelectedSavedView"))
             {
                 SetDestinationsStatusForAll(DestinationStatus.Unknown, true);
+                RaiseLaunchAndClearCanExecuteChanged();
             }
             else if (string.Equals(e.PropertyName, "SelectedSystem"))
             {
@@ -568,6 +570,12 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
                     PopulateDestinations().RunAsync();
                 }
             }
+        }
+
+        private void RaiseLaunchAndClearCanExecuteChanged()
+        {
+            LaunchCommand.RaiseCanExecuteChanged();
+            ClearBothListsCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
