@@ -615,7 +615,11 @@ namespace Dranetia.Phoenix.UI.Cell
         public bool IsMaximizedCellActivated
         {
             get { return _isMaximizedCellActivated; }
-            set { Set(ref _isMaximizedCellActivated, value); }
+            set
+            {
+                Set(ref _isMaximizedCellActivated, value);
+                MaximizeCellCommand?.RaiseCanExecuteChanged();
+            }
         }
 
         /// <summary>
@@ -2039,6 +2043,8 @@ namespace Dranetia.Phoenix.UI.Cell
         public virtual void CellLocationChanged(ISerCellGridDefinition newLayout)
         {
             NotifyPropertyChanged("CellDefinition");
+            // Maximize reads the tab's layout; MvvmLight 5's RelayCommand is told, the CommandManager does not ask it again.
+            MaximizeCellCommand?.RaiseCanExecuteChanged();
         }
 
         /// <summary>

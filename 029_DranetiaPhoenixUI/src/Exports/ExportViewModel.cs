@@ -103,7 +103,13 @@ namespace Dranetia.Phoenix.UI.Exports
 		public bool CanExportPlaylist
 		{
 			get { return _canExportPlaylist; }
-			set { Set(ref _canExportPlaylist, value); }
+			set
+			{
+				Set(ref _canExportPlaylist, value);
+				// Set after each change of the clips; MvvmLight 5's RelayCommand is told, the CommandManager does not ask it again.
+				ExportPlaylistCommand.RaiseCanExecuteChanged();
+				PreviewPlaylistCommand.RaiseCanExecuteChanged();
+			}
 		}
 
 		private async Task SetCanExportPlaylist()
@@ -419,6 +425,15 @@ namespace Dranetia.Phoenix.UI.Exports
 			return clips;
 		}
 
+		/// <summary>Apply waits for an edit of the clip (MvvmLight 5's RelayCommand is told).</summary>
+		private void RetrimClip_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == "IsDirty")
+			{
+				ApplyRetrimWindowCommand.RaiseCanExecuteChanged();
+			}
+		}
+
 		public ExportClipModel RetrimClip
 		{
 			get { return _retrimClip; }
@@ -426,7 +441,16 @@ namespace Dranetia.Phoenix.UI.Exports
 			{
 				if (_retrimClip != value)
 				{
+					if (_retrimClip != null)
+					{
+						_retrimClip.PropertyChanged -= RetrimClip_PropertyChanged;
+					}
 					_retrimClip = value;
+					if (_retrimClip != null)
+					{
+						_retrimClip.PropertyChanged += RetrimClip_PropertyChanged;
+					}
+					ApplyRetrimWindowCommand.RaiseCanExecuteChanged();
 
 					NotifyPropertyChanged("RetrimClip");
 				}

@@ -82,6 +82,8 @@ namespace Dranetia.Phoenix.UI.Login
             set
             {
                 Set(ref _username, value, true);
+                // MvvmLight 5's RelayCommand is told; the CommandManager does not ask it again.
+                LoginCommand?.RaiseCanExecuteChanged();
             }
         }
         public string ErrorMessage

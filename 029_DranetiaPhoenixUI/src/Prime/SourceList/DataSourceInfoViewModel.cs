@@ -945,7 +945,12 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         public IList<DataSourceModel> LinkedDataSources
         {
             get => _linkedDataSources;
-            set => Set(ref _linkedDataSources, value);
+            set
+            {
+                Set(ref _linkedDataSources, value);
+                // MvvmLight 5's RelayCommand is told; the CommandManager does not ask it again.
+                OpenLinkedDataSourcesCommand.RaiseCanExecuteChanged();
+            }
         }
     }
 }

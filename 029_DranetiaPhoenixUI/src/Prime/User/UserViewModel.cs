@@ -369,7 +369,7 @@ namespace Dranetia.Phoenix.UI.Prime.User
             }
 
             // Not awaited: the user name and _user are set later, so commands depending on _user
-            // stay disabled until it completes.
+            // stay disabled until it completes (and are re-raised then).
             LoadUserObjectAsync(notificationMessage.SerenitySystem);
             SetManageExportsPermission();
             CanManageTags = true;
@@ -387,6 +387,10 @@ namespace Dranetia.Phoenix.UI.Prime.User
                 try
                 {
                     _user = await serenitySystem.GetUserAsync();
+                    // The commands that wait for the user are told (MvvmLight 5's RelayCommand).
+                    SavedViewsCommand.RaiseCanExecuteChanged();
+                    SavedViewLauncherCommand.RaiseCanExecuteChanged();
+                    UserPreferencesCommand.RaiseCanExecuteChanged();
                     // If the fetched user is null, the dereference throws and the catch reports
                     // the name as "None".
                     UserName = _user.Name;
