@@ -10,11 +10,27 @@ namespace TestSupport
 
     public static class PresentationFrameworkSignatures
     {
+        private static readonly string[] ClassNames = { "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Window" };
+
+        private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation" };
+
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
         {
             var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
             var module = assembly.DefineDynamicModule("PresentationFramework");
             module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public).CreateType();
+            // 029's shared-display login keeps its failure dialog (a Window) in a field; its window manager's
+            // interface (which tests substitute) names these types.
+            foreach (string name in ClassNames)
+            {
+                module.DefineType(name, TypeAttributes.Public).CreateType();
+            }
+
+            foreach (string name in EnumNames)
+            {
+                module.DefineEnum(name, TypeAttributes.Public, typeof(int)).CreateType();
+            }
+
             var handler = module.DefineType("System.Windows.SizeChangedEventHandler", TypeAttributes.Public | TypeAttributes.Sealed, typeof(MulticastDelegate));
             handler.DefineConstructor(MethodAttributes.Public | MethodAttributes.RTSpecialName | MethodAttributes.SpecialName, CallingConventions.Standard,
                 new[] { typeof(object), typeof(IntPtr) }).SetImplementationFlags(MethodImplAttributes.Runtime);

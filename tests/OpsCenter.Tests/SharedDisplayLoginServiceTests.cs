@@ -1,0 +1,44 @@
+using System;
+using System.Reactive.Concurrency;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Model;
+using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DataTypes.Enum;
+using Dranetia.Phoenix.UI.Login;
+using GalaSoft.MvvmLight.Messaging;
+using NSubstitute;
+using Xunit;
+
+namespace OpsCenter.Tests
+{
+    // Job 8: the shared display logs in with its own credentials; a refusal that carries no exception (an unlicensed
+    // system) still leads to the failure dialog and a retry 30 seconds later.
+    public class SharedDisplayLoginServiceTests
+    {
+        static SharedDisplayLoginServiceTests() => WpfSignatures.Resolve();
+
+        [Fact]
+        public async Task A_refusal_without_an_exception_is_retried_after_thirty_seconds()
+        {
+            var configuration = new ConfigurationModel { SharedModeUsername = "wall", SharedModePassword = "pw" };
+            configuration.Sites.Add(new SystemConfigurationModel("Site", "site-a", 443, true, ServerConnectionBandwidth.Kbits10000));
+            var login = Substitute.For<ILoginManager>();
+            login.ConfigurationModel.Returns(configuration);
+            var scheduler = new HistoricalScheduler();
+            var schedulers = Substitute.For<ISchedulerFactory>();
+            schedulers.GetUIScheduler().Returns(scheduler);
+            var dispatcher = Substitute.For<IDispatcher>();
+            var userLogin = Substitute.For<IUserLoginService>();
+            userLogin.AttemptLogin(Arg.Any<SystemModel>(), Arg.Any<Func<bool, LoginCallbackParams, Task>>())
+                .Returns(call => call.Arg<Func<bool, LoginCallbackParams, Task>>()(false, new LoginCallbackParams(null, null, null, SystemConnectionState.Disconnected)));
+            var service = new SharedDisplayLoginService(userLogin, login, null, null, dispatcher, schedulers, new Messenger());
+
+            await service.AttemptLogin();
+            dispatcher.Received(1).Dispatch(Arg.Any<Action>());
+            await userLogin.Received(1).AttemptLogin(Arg.Is<SystemModel>(s => s.Username == "wall"), Arg.Any<Func<bool, LoginCallbackParams, Task>>());
+
+            scheduler.AdvanceBy(TimeSpan.FromSeconds(30));
+            await userLogin.Received(2).AttemptLogin(Arg.Any<SystemModel>(), Arg.Any<Func<bool, LoginCallbackParams, Task>>());
+        }
+    }
+}
