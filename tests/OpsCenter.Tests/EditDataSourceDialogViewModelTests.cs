@@ -1,0 +1,39 @@
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Phoenix.UI.Prime.SourceList;
+using Dranetia.Phoenix.UI.Util;
+using Dranetia.Serenity.Interfaces;
+using NSubstitute;
+using Xunit;
+
+namespace OpsCenter.Tests
+{
+    // Job 17: the source list's Edit opens EditDataSourceDialog on its view model; an edit enables Save (its command
+    // is told), and Save stores the name on the server and closes the dialog.
+    public class EditDataSourceDialogViewModelTests
+    {
+        static EditDataSourceDialogViewModelTests() => WpfSignatures.Resolve();
+
+        [Fact]
+        public void An_edit_enables_Save_which_stores_the_source_and_closes_the_dialog()
+        {
+            var source = Substitute.For<ISerDataSource>();
+            source.Name = "Gate";
+            source.SaveAsync().Returns(Task.FromResult(true));
+            var windows = Substitute.For<IGlobalWindowManager>();
+            var dialog = new EditDataSourceDialogViewModel(windows, Substitute.For<ISecurityManager>());
+            dialog.SourceDataSource = new OccDataSourceModel(source);
+            int raised = 0;
+            dialog.SaveCommand.CanExecuteChanged += (s, e) => raised++;
+            Assert.False(dialog.SaveCommand.CanExecute(null));
+
+            dialog.EditedDataSource.Name = "North gate";
+            Assert.True(raised > 0);
+            Assert.True(dialog.SaveCommand.CanExecute(null));
+
+            dialog.SaveCommand.Execute(null);
+            Assert.Equal("North gate", source.Name);
+            windows.Received(1).CloseWindow(dialog);
+        }
+    }
+}
