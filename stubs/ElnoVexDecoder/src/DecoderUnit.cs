@@ -1,7 +1,10 @@
 // Plain stand-in for the decoder unit that elnoVex drives (a device that can't be had). It keeps in memory what a
 // client adds, changes and removes (layers, graphics, video and audio streams, the playback group, settings), answers
-// each command from that state, and announces a started stream with a video event. Files (snapshots, system log,
-// firmware) live in the folder its FTP server serves.
+// each command from that state, and sends the events a decoder sends: a started stream's quality switch and "video
+// out" (again after play, queue or step), the time of each playing stream, "network down" while a file source is
+// gone, each immersive element request's answer. Files (system log, firmware, an enhanced unit's snapshots) live in
+// the folder its FTP server serves; the local unit (Local) writes snapshots to %TEMP%/Snapshot, where its client reads
+// them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,12 +32,17 @@ namespace ElnoVexDecoder
             public long Anchor;
             public int Rotation;
             public VideoCellChange Cell;
+            public int Client;
+            public long Since;
+            public bool Down;
+            public VideoElement Element;
         }
 
         private readonly TcpListener _listener;
         private readonly FtpServer _ftp;
         private readonly object _lock = new object();
         private readonly List<TcpClient> _clients = new List<TcpClient>();
+        private readonly Dictionary<int, Action<ResponseMsg>> _senders = new Dictionary<int, Action<ResponseMsg>>();
         private readonly Dictionary<uint, Size> _layers = new Dictionary<uint, Size>();
         private readonly Dictionary<uint, Stream_> _videos = new Dictionary<uint, Stream_>();
         private readonly Dictionary<uint, Stream_> _audio = new Dictionary<uint, Stream_>();
@@ -57,6 +65,15 @@ namespace ElnoVexDecoder
         }
 
         public string Root { get; }
+
+        /// <summary>
+        /// The local decoder (Sys on the client's own machine): it takes commands from an unlocked client, as 022's
+        /// LocalDecoder never locks it, and the window handles it is given as its layers.
+        /// </summary>
+        public bool Local { get; set; }
+
+        /// <summary>How often a playing stream's time is sent.</summary>
+        public TimeSpan TimestampInterval { get; set; } = TimeSpan.FromMilliseconds(200);
 
         public string Name { get; set; } = "decoder-stand-in";
 
@@ -92,6 +109,7 @@ namespace ElnoVexDecoder
             this._listener.Start();
             this._ftp.Start();
             new Thread(this.Accept) { IsBackground = true, Name = "decoder stand-in" }.Start();
+            new Thread(this.Tick) { IsBackground = true, Name = "decoder stand-in clock" }.Start();
         }
 
         public void Dispose()
@@ -143,18 +161,21 @@ namespace ElnoVexDecoder
         private void Serve(TcpClient client, int id)
         {
             var stream = client.GetStream();
+            lock (this._lock)
+            {
+                this._senders[id] = Send;
+            }
+
             try
             {
                 byte[] payload;
                 while ((payload = ReadFrame(stream)) != null)
                 {
                     Msg msg = Msg.ParseFrom(payload);
-                    var reply = this.Execute(msg, id, out ResponseMsg evt);
+                    var events = new List<ResponseMsg>();
+                    var reply = this.Execute(msg, id, events);
                     Send(reply.Build());
-                    if (evt != null)
-                    {
-                        Send(evt);
-                    }
+                    events.ForEach(Send);
 
                     if (msg.Cmd == CmdType.REBOOT)
                     {
@@ -169,6 +190,7 @@ namespace ElnoVexDecoder
             {
                 lock (this._lock)
                 {
+                    this._senders.Remove(id);
                     if (this._lockOwner == id)
                     {
                         this._lockOwner = 0;
@@ -181,7 +203,10 @@ namespace ElnoVexDecoder
             void Send(ResponseMsg response)
             {
                 byte[] frame = ResponseMessageSignature.Frame(response.ToByteArray());
-                stream.Write(frame, 0, frame.Length);
+                lock (stream)
+                {
+                    stream.Write(frame, 0, frame.Length);
+                }
             }
         }
 
@@ -240,16 +265,15 @@ namespace ElnoVexDecoder
         };
 
         /// <summary>
-        /// Runs one command on the unit's state; changes need the lock of the client that sends them. A started video
-        /// stream is announced to its client by a video event (<paramref name="evt"/>) after the reply.
+        /// Runs one command on the unit's state; changes need the lock of the client that sends them (but on the local
+        /// unit). The events a command causes (<paramref name="events"/>) go to the client after the reply.
         /// </summary>
-        private ResponseMsg.Builder Execute(Msg msg, int client, out ResponseMsg evt)
+        private ResponseMsg.Builder Execute(Msg msg, int client, List<ResponseMsg> events)
         {
-            evt = null;
             var r = ResponseMsg.CreateBuilder().SetMsgId(msg.MsgId).SetCmd(msg.Cmd).SetStatus((int)Status.OK);
             lock (this._lock)
             {
-                if (!NeedNoLock.Contains(msg.Cmd) && this._lockOwner != client)
+                if (!this.Local && !NeedNoLock.Contains(msg.Cmd) && this._lockOwner != client)
                 {
                     return r.SetStatus((int)Status.IMPERMISSIBLE);
                 }
@@ -314,7 +338,7 @@ namespace ElnoVexDecoder
                         this.TimeZone = msg.TimeZoneSet.Tz;
                         return r;
                     case CmdType.SNAPSHOT_GET:
-                        return r.SetName(this.WriteFile("snapshot", "screen.png", "screen snapshot"));
+                        return r.SetName(this.Snapshot("screen.png", this.ScreenWidth, this.ScreenHeight));
                     case CmdType.SYSLOG_MARK:
                         this.Log("mark " + msg.Syslogmark.Tag);
                         return r;
@@ -357,13 +381,13 @@ namespace ElnoVexDecoder
                     case CmdType.LAYER_DELETE:
                         return this._layers.Remove(msg.LayerDelete.Handle) ? r : r.SetStatus((int)Status.NOT_IN_USE);
                     case CmdType.LAYER_RAISE:
-                        return this.Known(this._layers, msg.LayerRaise.Handle, r);
+                        return this.Known(this.Layers(msg.LayerRaise.Handle), msg.LayerRaise.Handle, r);
                     case CmdType.GRAPHIC_SET:
-                        return this.Known(this._layers, msg.GraphicSet.Handle, r);
+                        return this.Known(this.Layers(msg.GraphicSet.Handle), msg.GraphicSet.Handle, r);
                     case CmdType.GRAPHIC_CLEAR:
-                        return this.Known(this._layers, msg.GraphicClear.Handle, r);
+                        return this.Known(this.Layers(msg.GraphicClear.Handle), msg.GraphicClear.Handle, r);
                     case CmdType.GRAPHIC_CLEAR_SET:
-                        return this.Known(this._layers, msg.GraphicClearSet.Handle, r);
+                        return this.Known(this.Layers(msg.GraphicClearSet.Handle), msg.GraphicClearSet.Handle, r);
                     case CmdType.VIDEO_ADD:
                     {
                         var add = msg.VideoAdd;
@@ -371,31 +395,35 @@ namespace ElnoVexDecoder
                         this._videos[handle] = new Stream_
                         {
                             Url = add.Url, Position = add.Position, Size = add.Size, Layer = add.Handle, Speed = add.Speed,
-                            Anchor = add.Anchor, Rotation = add.Rotation,
+                            Anchor = add.Anchor, Rotation = add.Rotation, Client = client, Since = Now(), Element = new VideoElement(),
                             Cell = VideoCellChange.CreateBuilder().SetPosition(add.Position).SetSize(add.Size)
                                 .SetCropPosition(Coordinates.CreateBuilder().SetX(0).SetY(0)).SetCropSize(add.Size).Build(),
                         };
+                        if (this.Local)
+                        {
+                            this.Layers(add.Handle);
+                        }
+
                         this.Log($"video {handle} added: {add.Url}");
-                        evt = ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.VIDEO_EVENT).SetHandle(handle)
-                            .SetStatus((int)(add.HasSumode && add.Sumode == StartUpMode.SECONDARY_FULL_FRAME ? VideoEvent.VEVENT_SWITCH_SECONDARY : VideoEvent.VEVENT_SWITCH_PRIMARY))
-                            .Build();
+                        events.Add(VideoEventMsg(handle, add.HasSumode && add.Sumode == StartUpMode.SECONDARY_FULL_FRAME ? VideoEvent.VEVENT_SWITCH_SECONDARY : VideoEvent.VEVENT_SWITCH_PRIMARY));
+                        this.VideoOut(handle, events);
                         return r.SetHandle(handle);
                     }
                     case CmdType.VIDEO_DELETE:
                         this._group.Remove(msg.VideoDelete.Handle);
                         return this._videos.Remove(msg.VideoDelete.Handle) ? r : r.SetStatus((int)Status.NOT_IN_USE);
                     case CmdType.VIDEO_STOP:
-                        return this.WithVideo(msg.VideoStop.Handle, r, v => v.Paused = true);
+                        return this.WithVideo(msg.VideoStop.Handle, r, Pause);
                     case CmdType.VIDEO_PAUSE:
-                        return this.WithVideo(msg.VideoPause.Handle, r, v => v.Paused = true);
+                        return this.WithVideo(msg.VideoPause.Handle, r, Pause);
                     case CmdType.VIDEO_PLAY:
-                        return this.WithVideo(msg.VideoPlay.Handle, r, v => this.Play(v, msg.VideoPlay.Playparams));
+                        return this.WithVideo(msg.VideoPlay.Handle, r, v => this.Play(v, msg.VideoPlay.Playparams, msg.VideoPlay.Handle, events));
                     case CmdType.VIDEO_QUEUE_FRAMES:
-                        return this.WithVideo(msg.VideoQueueFrames.Handle, r, v => this.Play(v, msg.VideoQueueFrames.Playparams));
+                        return this.WithVideo(msg.VideoQueueFrames.Handle, r, v => this.Play(v, msg.VideoQueueFrames.Playparams, msg.VideoQueueFrames.Handle, events));
                     case CmdType.VIDEO_STEPFORWARD:
-                        return this.WithVideo(msg.VideoStepForward.Handle, r, v => { v.Paused = true; v.Anchor = msg.VideoStepForward.Anchor; });
+                        return this.WithVideo(msg.VideoStepForward.Handle, r, v => this.Step(v, msg.VideoStepForward.Anchor, msg.VideoStepForward.Handle, events));
                     case CmdType.VIDEO_STEPBACKWARD:
-                        return this.WithVideo(msg.VideoStepBackward.Handle, r, v => { v.Paused = true; v.Anchor = msg.VideoStepBackward.Anchor; });
+                        return this.WithVideo(msg.VideoStepBackward.Handle, r, v => this.Step(v, msg.VideoStepBackward.Anchor, msg.VideoStepBackward.Handle, events));
                     case CmdType.VIDEO_ROTATE:
                         return this.WithVideo(msg.VideoRotate.Handle, r, v => v.Rotation = msg.VideoRotate.Rotation);
                     case CmdType.VIDEO_MODIFY:
@@ -415,7 +443,15 @@ namespace ElnoVexDecoder
                     case CmdType.VIDEO_OVERLAY:
                         return this.WithVideo(msg.VideoOverlay.Handle, r, v => { });
                     case CmdType.VIDEO_ELEMENT_CONTROL:
-                        return this.WithVideo(msg.VideoElementControl.Handle, r, v => { });
+                        return this.WithVideo(msg.VideoElementControl.Handle, r, v =>
+                        {
+                            // The answer is the element's data, sent as an event (message id 0) after the reply.
+                            var c = msg.VideoElementControl;
+                            byte[] answer = v.Element.Answer(c.Data.ToByteArray());
+                            events.Add(ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.VIDEO_ELEMENT_CONTROL).SetStatus((int)Status.OK)
+                                .SetVideoElementData(VideoElementControl.CreateBuilder().SetHandle(c.Handle).SetElementId(c.ElementId)
+                                    .SetLength((uint)answer.Length).SetData(ByteString.CopyFrom(answer))).Build());
+                        });
                     case CmdType.VIDEO_SET_MAX_TO_PRIMARY:
                         return this.WithVideo(msg.VideoSetMaxToPrimary.Handle, r, v => { });
                     case CmdType.VIDEO_SET_MAX_TO_SECONDARY:
@@ -446,8 +482,8 @@ namespace ElnoVexDecoder
                         return this.WithVideo(msg.GetVideoCellInfo.Handle, r, v => r.SetVideoCellChange(v.Cell));
                     case CmdType.VIDEO_SNAPSHOT:
                         return this.WithVideo(msg.VideoSnapshot.Handle, r, v => r
-                            .SetName(this.WriteFile("snapshot", $"video{msg.VideoSnapshot.Handle}.png", "snapshot of " + v.Url))
-                            .SetLongIntValue(v.Anchor));
+                            .SetName(this.Snapshot($"video{msg.VideoSnapshot.Handle}.png", v.Size.Width, v.Size.Height))
+                            .SetLongIntValue(Time(v)));
                     case CmdType.GROUP_ADD_VIDEO:
                         return this.WithVideo(msg.GroupModification.Handle, r, v => this._group.Add(msg.GroupModification.Handle));
                     case CmdType.GROUP_DELETE_VIDEO:
@@ -470,13 +506,13 @@ namespace ElnoVexDecoder
                         this._group.Clear();
                         return r;
                     case CmdType.GROUP_PLAY_VIDEO:
-                        return this.InGroup(r, v => this.Play(v, msg.GroupPlay.Playparams));
+                        return this.InGroup(r, (h, v) => this.Play(v, msg.GroupPlay.Playparams, h, events));
                     case CmdType.GROUP_PAUSE_VIDEO:
-                        return this.InGroup(r, v => v.Paused = true);
+                        return this.InGroup(r, (h, v) => Pause(v));
                     case CmdType.GROUP_STEPFORWARD_VIDEO:
-                        return this.InGroup(r, v => { v.Paused = true; v.Anchor = msg.GroupStepForward.Anchor; });
+                        return this.InGroup(r, (h, v) => this.Step(v, msg.GroupStepForward.Anchor, h, events));
                     case CmdType.GROUP_STEPBACKWARD_VIDEO:
-                        return this.InGroup(r, v => { v.Paused = true; v.Anchor = msg.GroupStepBackward.Anchor; });
+                        return this.InGroup(r, (h, v) => this.Step(v, msg.GroupStepBackward.Anchor, h, events));
                     case CmdType.AUDIO_ADD:
                         uint audio = this._nextHandle++;
                         this._audio[audio] = new Stream_ { Url = msg.AudioAdd.Url, Speed = msg.AudioAdd.Speed, Anchor = msg.AudioAdd.Anchor };
@@ -512,11 +548,120 @@ namespace ElnoVexDecoder
             .SetCPULoad(0).SetDesktopConnected(this.DesktopConnected).SetApiVersion(this.ApiVersion).SetSystemVersion(this.SystemVersion)
             .AddRangeLayerIds(this._layers.Keys).AddRangeVideoIds(this._videos.Keys).AddRangeAudioIds(this._audio.Keys).Build();
 
-        private void Play(Stream_ v, PlayParams p)
+        private static long Now() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+        /// <summary>The stream's time: live (anchor 0) is now; else the anchor asked for, moved on at the speed asked for.</summary>
+        private static long Time(Stream_ v) =>
+            v.Anchor == 0 ? Now() : v.Anchor + (v.Paused ? 0 : (long)((Now() - v.Since) * v.Speed));
+
+        private static void Pause(Stream_ v)
+        {
+            v.Anchor = Time(v);
+            v.Paused = true;
+        }
+
+        private void Play(Stream_ v, PlayParams p, uint handle, List<ResponseMsg> events)
         {
             v.Paused = false;
             v.Anchor = p.Anchor;
             v.Speed = p.Speed;
+            v.Since = Now();
+            this.VideoOut(handle, events);
+        }
+
+        private void Step(Stream_ v, long anchor, uint handle, List<ResponseMsg> events)
+        {
+            v.Paused = true;
+            v.Anchor = anchor;
+            this.VideoOut(handle, events);
+        }
+
+        /// <summary>A stream whose source is there puts out video.</summary>
+        private void VideoOut(uint handle, List<ResponseMsg> events)
+        {
+            var v = this._videos[handle];
+            v.Down = SourceMissing(v.Url);
+            events.Add(VideoEventMsg(handle, v.Down ? VideoEvent.VEVENT_NETWORKDN : VideoEvent.VEVENT_VIDEOOUT));
+        }
+
+        private static ResponseMsg VideoEventMsg(uint handle, VideoEvent e) =>
+            ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.VIDEO_EVENT).SetHandle(handle).SetStatus((int)e).Build();
+
+        /// <summary>A file source (file: URL or path) that is not (or no longer) there.</summary>
+        private static bool SourceMissing(string url)
+        {
+            string path = url != null && url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
+            return path != null && Path.IsPathRooted(path) && !File.Exists(path);
+        }
+
+        /// <summary>
+        /// Sends each playing stream's time to its client, "network down" when its file source goes and "video out" when
+        /// it is back.
+        /// </summary>
+        private void Tick()
+        {
+            while (!this._stopped)
+            {
+                Thread.Sleep(this.TimestampInterval);
+                var sends = new List<Tuple<Action<ResponseMsg>, ResponseMsg>>();
+                lock (this._lock)
+                {
+                    foreach (var pair in this._videos)
+                    {
+                        var v = pair.Value;
+                        if (!this._senders.TryGetValue(v.Client, out var send))
+                        {
+                            continue;
+                        }
+
+                        if (v.Down != SourceMissing(v.Url))
+                        {
+                            var events = new List<ResponseMsg>();
+                            this.VideoOut(pair.Key, events);
+                            sends.Add(Tuple.Create(send, events[0]));
+                        }
+
+                        if (!v.Paused && !v.Down)
+                        {
+                            sends.Add(Tuple.Create(send, ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.VIDEO_EVENT).SetHandle(pair.Key)
+                                .SetStatus((int)VideoEvent.VEVENT_TIMESTAMP).SetTimestamp(Timestamp.CreateBuilder().SetTimeInMs(Time(v))).Build()));
+                        }
+                    }
+                }
+
+                foreach (var s in sends)
+                {
+                    try
+                    {
+                        s.Item1(s.Item2);
+                    }
+                    catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+                    {
+                    }
+                }
+            }
+        }
+
+        /// <summary>The layers; the local unit takes a window handle it is given as a layer of the screen's size.</summary>
+        private Dictionary<uint, Size> Layers(uint handle)
+        {
+            if (this.Local && handle != 0 && !this._layers.ContainsKey(handle))
+            {
+                this._layers[handle] = Size.CreateBuilder().SetWidth(this.ScreenWidth).SetHeight(this.ScreenHeight).Build();
+            }
+
+            return this._layers;
+        }
+
+        /// <summary>
+        /// Writes a blank image where the client reads it: the local unit's to %TEMP%/Snapshot (its full path), an
+        /// enhanced unit's to its FTP folder (its name there).
+        /// </summary>
+        private string Snapshot(string name, int width, int height)
+        {
+            string path = this.Local ? Path.Combine(Path.GetTempPath(), "Snapshot", name) : Path.Combine(this.Root, name);
+            BlankPng.Write(path, width, height);
+            return this.Local ? path : name;
         }
 
         private ResponseMsg.Builder Known<T>(Dictionary<uint, T> map, uint handle, ResponseMsg.Builder r) =>
@@ -533,7 +678,7 @@ namespace ElnoVexDecoder
             return r;
         }
 
-        private ResponseMsg.Builder InGroup(ResponseMsg.Builder r, Action<Stream_> act)
+        private ResponseMsg.Builder InGroup(ResponseMsg.Builder r, Action<uint, Stream_> act)
         {
             if (this._group.Count == 0)
             {
@@ -542,7 +687,7 @@ namespace ElnoVexDecoder
 
             foreach (uint h in this._group)
             {
-                act(this._videos[h]);
+                act(h, this._videos[h]);
             }
 
             return r;
