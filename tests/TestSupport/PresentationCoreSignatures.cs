@@ -5,7 +5,7 @@
 // resolve; no test makes one of them or calls those members. A WPF program's assembly (004) also carries
 // PresentationCore's AssemblyAssociatedContentFile attribute for each content file (Grpc.Core's native libraries):
 // Mono reads every assembly attribute when a test first reaches the program's internals (InternalsVisibleTo), so the
-// attribute type is here too, with its one constructor.
+// attribute type is here too, with its one constructor. The video layer's immersive PTZ names a Color (a struct).
 namespace TestSupport
 {
     using System;
@@ -29,6 +29,7 @@ namespace TestSupport
                 module.DefineType(name, TypeAttributes.Public).CreateType();
             }
 
+            module.DefineType("System.Windows.Media.Color", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
             var content = module.DefineType("System.Windows.Resources.AssemblyAssociatedContentFileAttribute", TypeAttributes.Public, typeof(Attribute));
             var constructor = content.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string) }).GetILGenerator();
             constructor.Emit(OpCodes.Ldarg_0);

@@ -1,6 +1,6 @@
 // Test-only: Mono has no PresentationFramework. The plug-in assistant contract (021 hands requests to it) names WPF's
 // Dock in SetDockParameters; 029's alert manager names its view (a UserControl) and the video layer's controller a
-// SizeChanged event. When Mono asks for that assembly, an in-memory one with these bare types (Dock's four sides as
+// SizeChanged event (and its handler's arguments). When Mono asks for that assembly, an in-memory one with these bare types (Dock's four sides as
 // WPF numbers them, the event's delegate) lets those signatures load; nothing else of WPF is used.
 namespace TestSupport
 {
@@ -15,6 +15,7 @@ namespace TestSupport
             var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
             var module = assembly.DefineDynamicModule("PresentationFramework");
             module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public).CreateType();
+            module.DefineType("System.Windows.SizeChangedEventArgs", TypeAttributes.Public, typeof(EventArgs)).CreateType();
             var handler = module.DefineType("System.Windows.SizeChangedEventHandler", TypeAttributes.Public | TypeAttributes.Sealed, typeof(MulticastDelegate));
             handler.DefineConstructor(MethodAttributes.Public | MethodAttributes.RTSpecialName | MethodAttributes.SpecialName, CallingConventions.Standard,
                 new[] { typeof(object), typeof(IntPtr) }).SetImplementationFlags(MethodImplAttributes.Runtime);

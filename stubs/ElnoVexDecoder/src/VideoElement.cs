@@ -80,7 +80,7 @@ namespace ElnoVexDecoder
                         var div = CodedInputStream.CreateInstance(Bytes(input));
                         while (div.ReadTag(out uint t, out _))
                         {
-                            if (t >> 3 == 20) div.ReadDouble(ref this._dividerCenter); else div.SkipField();
+                            if (t >> 3 == 10) div.ReadDouble(ref this._dividerCenter); else div.SkipField();
                         }
 
                         // A divider pushed to an edge leaves one cell.

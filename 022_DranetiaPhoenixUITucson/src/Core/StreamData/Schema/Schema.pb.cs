@@ -88,7 +88,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema {
             "GB4gASgLMiAucGVsY28uZHJhZ29uZmx5LmFwaS5Db29yZGluYXRlcxI5Cg1k",
             "aXZpZGVyVmFsdWVzGCggASgLMiIucGVsY28uZHJhZ29uZmx5LmFwaS5EaXZp",
             "ZGVyVmFsdWVzKiUKCUNvbnN0YW50cxIYCgtJR05PUkVfWk9PTRCd////////",
-            "/wE="));
+            "//8B"));
       // Every static descriptor and accessor table is filled inside this delegate, not after the
       // build call. Any code that reads them relies on the build having invoked the assigner
       // first.
