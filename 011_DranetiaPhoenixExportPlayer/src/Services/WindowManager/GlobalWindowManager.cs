@@ -2,11 +2,13 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Services.ModalDialog;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.ExportPlayer.ViewModels;
 using Dranetia.Phoenix.ExportPlayer.Views;
 using Dranetia.Phoenix.UI.Tucson.Core;
+using Dranetia.Phoenix.UI.Tucson.Exceptions;
 
 namespace Dranetia.Phoenix.ExportPlayer.Services.WindowManager
 {
@@ -34,8 +36,16 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.WindowManager
             Application.Current.MainWindow = window;
             window.Show();
 
-            // The export player has no VNC access to give the decoder.
-            await _orchestrator.StartAsync(null);
+            // The export player has no VNC access to give the decoder. Without its local decoder the player stays open
+            // (this runs in App's async void OnStartup, where a throw would end it); its cells can't play then.
+            try
+            {
+                await _orchestrator.StartAsync(null);
+            }
+            catch (DecoderException ex)
+            {
+                Log.WarnException("The local decoder could not be started", ex);
+            }
         }
 
         /// <summary>The window's index among the application's windows, in the order they were opened.</summary>
