@@ -590,8 +590,8 @@ namespace ElnoVexDecoder
         /// <summary>A file source (file: URL or path) that is not (or no longer) there.</summary>
         private static bool SourceMissing(string url)
         {
-            string path = url != null && url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
-            return path != null && Path.IsPathRooted(path) && !File.Exists(path);
+            string path = Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.IsFile ? uri.LocalPath : url;
+            return path != null && path.IndexOfAny(Path.GetInvalidPathChars()) < 0 && Path.IsPathRooted(path) && !File.Exists(path);
         }
 
         /// <summary>
