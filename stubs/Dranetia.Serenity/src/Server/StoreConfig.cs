@@ -1,5 +1,6 @@
-// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a system's or a device's configuration.
-// Its sections (StoreConfigSections.cs) are kept per owner in the store; the time is this machine's clock.
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): a system's configuration. Its time is
+// this machine's clock; it links the other sections that the store holds (SerenityStore.ConfigSections). A system's
+// or a device's sections (StoreConfigSections.cs) are kept per owner in the store.
 namespace Dranetia.Serenity.Server
 {
     using System;
@@ -14,7 +15,7 @@ namespace Dranetia.Serenity.Server
         private readonly StoreDevice _device;
 
         /// <summary>The configuration of the store's system, or of one of its devices.</summary>
-        public StoreConfig(SerenityStore store, StoreDevice device = null)
+        internal StoreConfig(SerenityStore store, StoreDevice device = null)
         {
             _store = store;
             _device = device;
@@ -32,13 +33,13 @@ namespace Dranetia.Serenity.Server
 
         public Task<System.IO.Stream> GetSettingsBackupData() => throw Unsupported();
 
-        public bool HasAuthLink => false;
+        public bool HasAuthLink => _store.ConfigSections.Contains("auth");
 
-        public bool HasBackupSettingsLink => false;
+        public bool HasBackupSettingsLink => _store.ConfigSections.Contains("backup_settings");
 
-        public bool HasRestoreSettingsLink => false;
+        public bool HasRestoreSettingsLink => _store.ConfigSections.Contains("restore_settings");
 
-        public bool HasServerLinks => false;
+        public bool HasServerLinks => _store.ConfigSections.Contains("server");
 
         public Task<bool> RestoreSettings(System.IO.Stream arg0) => throw Unsupported();
 
@@ -58,13 +59,13 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerConfigLdap> GetLdapConfigAsync() => Task.FromResult<ISerConfigLdap>(Section<StoreConfigLdap>("ldap"));
 
-        public bool HasExportLinks => false;
+        public bool HasExportLinks => _store.ConfigSections.Contains("export");
 
-        public bool HasResourceMetaLink => false;
+        public bool HasResourceMetaLink => _store.ConfigSections.Contains("resource_meta");
 
-        public bool HasTwilioLinks => false;
+        public bool HasTwilioLinks => _store.ConfigSections.Contains("twilio");
 
-        public bool HasVxConnectionLinks => false;
+        public bool HasVxConnectionLinks => _store.ConfigSections.Contains("vx_connection");
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");
