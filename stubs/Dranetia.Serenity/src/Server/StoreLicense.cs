@@ -20,7 +20,9 @@ namespace Dranetia.Serenity.Server
             new ConditionalWeakTable<SerenityStore, StoreLicense>();
 
         /// <summary>The licence of this system.</summary>
-        public static StoreLicense Of(SerenityStore store) => Licenses.GetValue(store, s => new StoreLicense());
+        public static StoreLicense Of(SerenityStore store) => Licenses.GetValue(store, s => new StoreLicense { _store = s });
+
+        private SerenityStore _store;
 
         public SystemType System_Type { get; set; } = SystemType.Unlicensed;
 
@@ -32,7 +34,7 @@ namespace Dranetia.Serenity.Server
 
         public bool CanSetCompanyName { get; set; }
 
-        public bool HasDecommissionPermission() => false;
+        public bool HasDecommissionPermission() => _store?.ActingUserHolds(PermissionId.ManageLicense) == true;
 
         public Task<bool> SetCompanyName(string companyName)
         {

@@ -16,8 +16,8 @@ namespace Dranetia.Serenity.Server
             _store = store;
         }
 
-        /// <summary>The stand-in has no role model: every user may add monitor walls.</summary>
-        public bool HasAddMonitorWallPermission => true;
+        /// <summary>Whether the user logged in to the system may manage monitor walls.</summary>
+        public bool HasAddMonitorWallPermission => _store.ActingUserHolds(PermissionId.ManageMonitorWalls);
 
         public ISerMonitorWalls MonitorWalls => this;
 

@@ -2,10 +2,17 @@
 namespace Dranetia.Serenity.Server
 {
     using System.Collections.Generic;
+    using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Utils;
 
-    /// <summary>A named role; the stand-in holds no privileges behind it.</summary>
+    /// <summary>
+    /// A named role and the privileges it grants (settable, for the run's seed and the tests). Once a system holds it
+    /// (<see cref="SerenityStore.AddRole"/>), saving and deleting it change the store; its users are the store's users
+    /// that hold it. Editing it takes the ManageRoles permission of the user logged in to the system.
+    /// </summary>
     public class StoreRole : ISerRole
     {
         public StoreRole(string name)
@@ -14,30 +21,64 @@ namespace Dranetia.Serenity.Server
             Id = name;
         }
 
+        internal SerenityStore Store { get; set; }
+
         public string Id { get; }
 
         public string Name { get; set; }
 
-        public bool HasDeletePermission => false;
+        public bool HasDeletePermission => Store?.ActingUserHolds(PermissionId.ManageRoles) == true;
 
-        public bool HasEditPermission => false;
+        public bool HasEditPermission => Store?.ActingUserHolds(PermissionId.ManageRoles) == true;
 
         public bool Internal => false;
 
-        public bool IsRoleRemovable => false;
+        public bool IsRoleRemovable => HasDeletePermission;
 
-        public System.Collections.Generic.IList<ISerPrivilege> Privileges => null;
+        public System.Collections.Generic.IList<ISerPrivilege> Privileges { get; set; } = new List<ISerPrivilege>();
 
-        public IList<ISerUser> Users { get; } = new List<ISerUser>();
+        public IList<ISerUser> Users => Store?.Users().Where(u => u.Roles?.Contains(this) == true).Cast<ISerUser>().ToList() ?? new List<ISerUser>();
 
-        public Task<ISerPrivileges> GetPrivilegeLinksAsync() => throw StoreLicense.Unsupported();
+        public Task<ISerPrivileges> GetPrivilegeLinksAsync() => Task.FromResult<ISerPrivileges>(new StorePrivileges(this));
 
-        public Task<ISerPrivileges> GetSerPrivilegesAsync() => throw StoreLicense.Unsupported();
+        public Task<ISerPrivileges> GetSerPrivilegesAsync() => Task.FromResult<ISerPrivileges>(new StorePrivileges(this));
 
-        public Task<IList<ISerPrivilege>> GetSerPrivilegesWithResourceCountAsync() => throw StoreLicense.Unsupported();
+        public Task<IList<ISerPrivilege>> GetSerPrivilegesWithResourceCountAsync() => Task.FromResult<IList<ISerPrivilege>>(Privileges.ToList());
 
-        public Task<bool> DeleteAsync() => throw StoreLicense.Unsupported();
+        /// <summary>Removes the role from the system and from its users.</summary>
+        public Task<bool> DeleteAsync()
+        {
+            foreach (var user in Users.Cast<StoreUser>())
+            {
+                user.Roles.Remove(this);
+            }
 
-        public Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync() => throw StoreLicense.Unsupported();
+            return Task.FromResult(Store != null && Store.Delete(this, Store.RoleList, "role", Id));
+        }
+
+        public Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync() =>
+            Task.FromResult(new SerenityResponse(Store != null && Store.Save(this, Store.RoleList, "role", Id, null), null, null));
+
+        /// <summary>The privileges of a role; adding one keeps it in the role and saves the role.</summary>
+        private class StorePrivileges : ISerPrivileges
+        {
+            private readonly StoreRole _role;
+
+            internal StorePrivileges(StoreRole role)
+            {
+                _role = role;
+            }
+
+            public IList<ISerPrivilege> Privileges => _role.Privileges;
+
+            public async Task<SerenityResponse> AddPrivilege(SerNewPrivilege newPrivilege)
+            {
+                var privilege = new StorePrivilege(newPrivilege.PermissionId) { Priority = newPrivilege.Priority, Role = _role };
+                _role.Privileges.Add(privilege);
+                var response = await _role.SaveAsync();
+                response.AssociatedResource = privilege;
+                return response;
+            }
+        }
     }
 }

@@ -12,36 +12,6 @@ namespace Dranetia.Serenity.Server
     {
         public ISerBookmarkManager BookmarkManager { get; set; }
 
-        public bool CanManageTags { get; set; }
-
-        public bool HasEventsPermission { get; set; } = true;
-
-        public bool HasPlaybackPermission { get; set; } = true;
-
-        public bool HasManageUserPermission { get; set; } = true;
-
-        public Task<bool> HasManageLicensePermission() => Task.FromResult(true);
-
-        public bool HasManageDevicePermission { get; set; } = true;
-
-        public bool HasManageRulesPermission { get; set; } = true;
-
-        public bool HasManageMonitorWallsPermission { get; set; } = true;
-
-        public bool HasManageAnalyticSessionsPermission { get; set; } = true;
-
-        public bool HasManageRolesPermission { get; set; } = true;
-
-        public bool HasManageRecordingPermission { get; set; } = true;
-
-        public bool HasManageViewsPermission { get; set; } = true;
-
-        public bool HasConfigPermission { get; set; } = true;
-
-        public bool HasAggregationPermission { get; set; } = true;
-
-        public bool HasManageMapsPermission { get; set; } = true;
-
         public bool IsLicensed { get; set; }
 
         public ISerMonitorManager MonitorManager { get; set; }
@@ -51,8 +21,6 @@ namespace Dranetia.Serenity.Server
         public int SerBasePort { get; set; }
 
         public bool SerBaseSSL { get; set; }
-
-        public bool HasClusterConfigPermission { get; set; } = true;
 
         public bool HasDeviceLink { get; set; }
 
@@ -86,14 +54,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<List<ISerUser>> GetUsersByParamsAsync(IDictionary<string, string> queryParams) => throw Unsupported();
 
-        public Task<bool> HasAddClientEventPermission() => Task.FromResult(true);
-
-        public Task<bool> HasAddDevicePermission() => Task.FromResult(true);
-
-        public Task<bool> HasAddExportPermission() => Task.FromResult(true);
-
-        public bool HasManageExportsPermission() => true;
-
         public Task RefreshSituations() => throw Unsupported();
 
         public Task RefreshSourceListData() => throw Unsupported();
@@ -109,8 +69,6 @@ namespace Dranetia.Serenity.Server
         public Task<int> GetMembersCountAsync() => throw Unsupported();
 
         public Task<ISerRoles> GetRolesLinksAsync() => throw Unsupported();
-
-        public Task<bool> HasAddUserPermission() => Task.FromResult(true);
 
         public Task<ISerDevice> GetSystemDeviceAsync() => throw Unsupported();
 
@@ -157,8 +115,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAccessPoint> GetAccessPointAsync(string id = default, bool forceRefresh = default) => throw Unsupported();
 
-        public bool CanEdit { get; set; }
-
         public Task<IList<ISerReportTemplate>> GetAvailableReportTemplatesAsync() => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
@@ -185,13 +141,7 @@ namespace Dranetia.Serenity.Server
 
         public Task GetValidDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback) => throw Unsupported();
 
-        public Task<bool> HasAdminPermission() => Task.FromResult(true);
-
-        public bool HasManageFilesPermission { get; set; } = true;
-
         public Task<bool> SaveAsync() => throw Unsupported();
-
-        public Task<bool> HasAddRolePermission() => Task.FromResult(true);
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

@@ -12,7 +12,7 @@ namespace Dranetia.Serenity.Server
 
     /// <summary>
     /// The lists and look-ups answer from the store; what the store does not hold is refused (see the
-    /// other part of this class). The stand-in has no role model: a user it holds has every permission.
+    /// other part of this class). What the user may do follows the user's roles (StoreSystem.Permissions.cs).
     /// </summary>
     public partial class StoreSystem : ISerSystem
     {

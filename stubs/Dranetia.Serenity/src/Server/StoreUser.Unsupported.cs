@@ -54,16 +54,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerUserAuth> GetUserAuthAsync() => throw Unsupported();
 
-        public Task<bool> HasAddPrivateTagPermission() => Task.FromResult(true);
-
-        public Task<bool> HasAddPublicTagPermission() => Task.FromResult(true);
-
-        public bool HasChangeRolePermission() => true;
-
-        public bool HasEditPermission() => true;
-
-        public bool HasDeletePermission() => true;
-
         public bool IsFieldSupported(string propertyName) => throw Unsupported();
 
         public ISerLimit GetLimit(string propertyName) => throw Unsupported();

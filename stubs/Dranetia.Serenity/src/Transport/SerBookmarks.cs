@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Transport
     using Dranetia.Serenity.Server;
     using Dranetia.Serenity.Utils;
 
-    /// <summary>Reads and adds bookmarks on the systems in the connection store; the stand-in gives every user every permission.</summary>
+    /// <summary>Reads and adds bookmarks on the systems in the connection store; the permissions follow the user's roles on each.</summary>
     public class SerBookmarks : ISerBookmarks
     {
         private readonly ISerenityConnectionStore _connectionStore;
@@ -40,9 +40,12 @@ namespace Dranetia.Serenity.Transport
             }));
         }
 
-        public Task<bool> HasAddBookmarkPermission(bool useCache = false, string systemId = null) => Task.FromResult(true);
+        /// <summary>Whether the user of the system named (or of any connected system) may add bookmarks.</summary>
+        public Task<bool> HasAddBookmarkPermission(bool useCache = false, string systemId = null) =>
+            Task.FromResult(Systems(systemId).Any(s => s.Holds(PermissionId.ManageBookmarks)));
 
-        public Task<bool> HasLockBookmarkPermission(bool useCache = false, string systemId = null) => Task.FromResult(true);
+        public Task<bool> HasLockBookmarkPermission(bool useCache = false, string systemId = null) =>
+            Task.FromResult(Systems(systemId).Any(s => s.Holds(PermissionId.LockBookmarks)));
 
         /// <summary>Adds the bookmark on the system named (or the first connected one that holds the data source).</summary>
         public async Task<SaveBookmarkResultType> Add(string dataSourceId, string systemId, string name, string description, string groupId,

@@ -17,10 +17,6 @@ namespace Dranetia.Serenity.Transport
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();
 
 
-        public Task<bool> HasAddExportPermission(string systemId) => Task.FromResult(true);
-
-        public Task<bool> HasCollabTabPermission() => Task.FromResult(true);
-        public Task<bool> HasAddClientEventPermission(string systemId) => Task.FromResult(true);
 
         public ISerTags Tags { get; set; }
 

@@ -1,0 +1,37 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the roles one system holds, and the user
+// whose permissions its shared resources answer for.
+namespace Dranetia.Serenity.Server
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Transport;
+
+    public partial class SerenityStore
+    {
+        private readonly List<StoreRole> _roles = new List<StoreRole>();
+
+        internal List<StoreRole> RoleList => _roles;
+
+        internal List<StoreRole> Roles() => Snapshot(_roles);
+
+        /// <summary>Adds a role granting the given permissions (saved, so subscribers hear of it).</summary>
+        public StoreRole AddRole(string name, params PermissionId[] permissions)
+        {
+            var role = new StoreRole(name) { Store = this };
+            foreach (var permission in permissions)
+            {
+                role.Privileges.Add(new StorePrivilege(permission) { Role = role });
+            }
+
+            role.SaveAsync();
+            return role;
+        }
+
+        /// <summary>The user logged in to this system in this process, for whom shared resources answer permissions.</summary>
+        internal StoreUser ActingUser() =>
+            new SerenityConnectionStore().GetClient(Id)?.CachedSystem?.GetUserAsync().Result as StoreUser;
+
+        internal bool ActingUserHolds(PermissionId permission) => ActingUser()?.Holds(permission) == true;
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): what a user's roles permit.
+namespace Dranetia.Serenity.Server
+{
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Interfaces;
+
+    public partial class StoreUser
+    {
+        /// <summary>True when one of the user's roles holds a privilege of this permission, or of full rights.</summary>
+        internal bool Holds(PermissionId permission) =>
+            Roles?.Any(r => r.Privileges?.Any(p => p.PermissionId == permission || p.PermissionId == PermissionId.FULLRIGHTS) == true) == true;
+
+        public Task<bool> HasAddPrivateTagPermission() => Task.FromResult(Holds(PermissionId.ManageTags));
+
+        public Task<bool> HasAddPublicTagPermission() => Task.FromResult(Holds(PermissionId.ManageTags));
+
+        /// <summary>Whether the user logged in to the system may change this user's roles.</summary>
+        public bool HasChangeRolePermission() => Store.ActingUserHolds(PermissionId.ManageRoles);
+
+        public bool HasEditPermission() => Store.ActingUserHolds(PermissionId.ManageUsers);
+
+        public bool HasDeletePermission() => Store.ActingUserHolds(PermissionId.ManageUsers);
+    }
+}
