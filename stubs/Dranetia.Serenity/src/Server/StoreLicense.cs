@@ -3,16 +3,19 @@ namespace Dranetia.Serenity.Server
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
+    using System.Net;
     using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Enums;
+    using Dranetia.Serenity.Exceptions;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Utils;
 
     /// <summary>
     /// A system's licence: its type, its features and its Software Upgrade Plan, as the run or the test sets them.
-    /// A new system is unlicensed, with no features and no plan. Licence changes (activation, upload,
-    /// commissioning) are refused.
+    /// A new system is unlicensed, with no features and no plan. Activation and upload are refused (no licence
+    /// server); devices are commissioned only on a licensed system.
     /// </summary>
     public class StoreLicense : ISerLicense
     {
@@ -42,15 +45,43 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult(true);
         }
 
-        public Task<SerenityResponse> ActivateLicenseAsync(object count, object activationId) => throw Unsupported();
+        /// <summary>No licence server can be reached to validate an activation: refused, the licence stays as it is.</summary>
+        public Task<SerenityResponse> ActivateLicenseAsync(object count, object activationId) => Refused(SerenityCode.InvalidLicense);
 
-        public Task<SerenityResponse> AutoActivateLicenseAsync(object count, object activationId, object licenseServer) => throw Unsupported();
+        public Task<SerenityResponse> AutoActivateLicenseAsync(object count, object activationId, object licenseServer) => Refused(SerenityCode.InvalidLicense);
 
-        public Task<SerenityResponse> CommissionDevicesAsync(IList<string> idList) => throw Unsupported();
+        public Task<SerenityResponse> CommissionDevicesAsync(IList<string> idList) => Commission(idList, true);
 
-        public Task<SerenityResponse> DecommissionDevicesAsync(IList<string> idList) => throw Unsupported();
+        public Task<SerenityResponse> DecommissionDevicesAsync(IList<string> idList) => Commission(idList, false);
 
-        public Task<SerenityResponse> UploadLicenseFile(string fileName) => throw Unsupported();
+        /// <summary>A licence file can't be validated here either: refused.</summary>
+        public Task<SerenityResponse> UploadLicenseFile(string fileName) => Refused(SerenityCode.ErrorLicenseInvalidLicense);
+
+        private static Task<SerenityResponse> Refused(SerenityCode code) =>
+            Task.FromResult(new SerenityResponse(false, "The license could not be validated.", new SerenityException(HttpStatusCode.BadRequest, code)));
+
+        /// <summary>Commissions (or decommissions) the system's devices with these ids; refused while the system is unlicensed.</summary>
+        private async Task<SerenityResponse> Commission(IList<string> idList, bool commissioned)
+        {
+            if (System_Type == SystemType.Unlicensed)
+            {
+                return (await Refused(SerenityCode.LicenseRequired));
+            }
+
+            var devices = _store.Devices().Where(d => idList.Contains(d.Id)).ToList();
+            if (devices.Count != idList.Count)
+            {
+                return new SerenityResponse(false, "Device not found.", new SerenityException(HttpStatusCode.NotFound, SerenityCode.InvalidValue));
+            }
+
+            foreach (var device in devices)
+            {
+                device.Commissioned = commissioned;
+                _store.Publish("admin/device_modified", device.Id, new Dictionary<string, object> { ["commissioned"] = commissioned });
+            }
+
+            return new SerenityResponse(true, null, null);
+        }
 
         internal static NotSupportedException Unsupported([CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

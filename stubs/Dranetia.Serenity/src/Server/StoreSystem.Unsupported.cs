@@ -32,7 +32,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerSchedules> GetSchedulesLinksAsync() => throw Unsupported();
 
-        public Task<ISerRole> GetRoleByNameAsync(string roleName) => throw Unsupported();
 
         public Task<ISerBookmarksAutoUnlock> GetBookmarksAutoUnlockAsync() => throw Unsupported();
 
@@ -48,7 +47,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerMember> GetMemberByHostAsync(string hostAddress, int hostPort) => throw Unsupported();
 
-        public Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams) => throw Unsupported();
 
         public Task<IList<ISerSituation>> GetSituationsWithDataSourceIdAsync(bool forceReload = false) => throw Unsupported();
 
@@ -58,23 +56,18 @@ namespace Dranetia.Serenity.Server
 
         public Task RefreshSourceListData() => throw Unsupported();
 
-        public Task<ISerUsers> GetSerUsersAsync() => throw Unsupported();
 
         public Task<ISerNotifications> GetAllNotifications() => throw Unsupported();
 
         public Task<ISerSituations> GetSerSituationsAsync(int pageSize = 0, int pageStart = 0) => throw Unsupported();
 
-        public Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(Func<PageData<ISerUser>, bool> pageCallback) => throw Unsupported();
 
         public Task<int> GetMembersCountAsync() => throw Unsupported();
 
-        public Task<ISerRoles> GetRolesLinksAsync() => throw Unsupported();
 
         public Task<ISerDevice> GetSystemDeviceAsync() => throw Unsupported();
 
-        public Task<ISerRole> GetRoleById(string roleId) => throw Unsupported();
 
-        public Task<List<ISerRole>> GetRolesWithPrivilegesAsync(Func<PageData<ISerRole>, bool> pageCallback = null, string roleId = null) => throw Unsupported();
 
         public Task<IList<ISerDrawing>> GetAllDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null) => throw Unsupported();
 

@@ -21,5 +21,10 @@ namespace Dranetia.Serenity.Server
         public bool HasEditPermission() => Store.ActingUserHolds(PermissionId.ManageUsers);
 
         public bool HasDeletePermission() => Store.ActingUserHolds(PermissionId.ManageUsers);
+
+        /// <summary>A user's fields are read-only to whoever may not manage users.</summary>
+        public bool IsWritableFieldReadOnly(string arg0) => !HasEditPermission();
+
+        public Task<ISerUserAuth> GetUserAuthAsync() => Task.FromResult<ISerUserAuth>(new Resources.SerUserAuth(this));
     }
 }

@@ -52,15 +52,11 @@ namespace Dranetia.Serenity.Server
 
         public Dictionary<string, SerLimit> Limits { get; set; }
 
-        public Task<ISerUserAuth> GetUserAuthAsync() => throw Unsupported();
-
         public bool IsFieldSupported(string propertyName) => throw Unsupported();
 
         public ISerLimit GetLimit(string propertyName) => throw Unsupported();
 
         public T GetDefaultValue<T>(string propertyName, T fallbackValue) => throw Unsupported();
-
-        public bool IsWritableFieldReadOnly(string arg0) => throw Unsupported();
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

@@ -1,0 +1,127 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): the users and roles of the system, as the
+// user management of the configuration app reads and changes them.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Net;
+    using System.Runtime.Serialization;
+    using System.Threading.Tasks;
+    using Dranetia.Serenity.Exceptions;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+    using Dranetia.Serenity.Utils;
+
+    public partial class StoreSystem
+    {
+        public Task<ISerUsers> GetSerUsersAsync() => Task.FromResult<ISerUsers>(new StoreUsers(this));
+
+        public Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(Func<PageData<ISerUser>, bool> pageCallback) =>
+            Task.FromResult(Paged(_store.Users().Cast<ISerUser>().ToList(), pageCallback, 100).ToList());
+
+        public Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams) => Task.FromResult(_store.Roles().Cast<ISerRole>().ToList());
+
+        public Task<ISerRoles> GetRolesLinksAsync() => Task.FromResult<ISerRoles>(new StoreRoles(this));
+
+        /// <summary>The roles (only the one with this id, when one is given), paged.</summary>
+        public Task<List<ISerRole>> GetRolesWithPrivilegesAsync(Func<PageData<ISerRole>, bool> pageCallback = null, string roleId = null) =>
+            Task.FromResult(Paged(_store.Roles().Where(r => roleId == null || r.Id == roleId).Cast<ISerRole>().ToList(), pageCallback, 100).ToList());
+
+        public Task<ISerRole> GetRoleById(string roleId) => Task.FromResult<ISerRole>(_store.Roles().FirstOrDefault(r => r.Id == roleId));
+
+        public Task<ISerRole> GetRoleByNameAsync(string roleName) =>
+            Task.FromResult<ISerRole>(_store.Roles().FirstOrDefault(r => string.Equals(r.Name, roleName, StringComparison.OrdinalIgnoreCase)));
+
+        /// <summary>A name the system already holds is refused as a conflict, as the server does.</summary>
+        private static SerenityResponse Conflict(string what) =>
+            new SerenityResponse(false, what + " already exists.", new SerenityException(HttpStatusCode.Conflict, SerenityCode.Conflict));
+
+        private class StoreUsers : ISerUsers
+        {
+            private readonly StoreSystem _system;
+
+            internal StoreUsers(StoreSystem system)
+            {
+                _system = system;
+            }
+
+            public bool HasAddUserPermission => _system.Holds(PermissionId.ManageUsers);
+
+            public async Task<SerenityResponse> AddUser(SerNewUser serNewUser)
+            {
+                var store = _system._store;
+                if (store.Users().Any(u => string.Equals(u.Name, serNewUser.Name, StringComparison.OrdinalIgnoreCase)))
+                {
+                    return Conflict(serNewUser.Name);
+                }
+
+                var user = new StoreUser(store, serNewUser.Name, serNewUser.Password)
+                {
+                    FirstName = serNewUser.FirstName,
+                    LastName = serNewUser.LastName,
+                    EmployeeId = serNewUser.EmployeeId,
+                    Email = serNewUser.Email,
+                    Note = serNewUser.Notes,
+                    PhoneNumbers = serNewUser.PhoneNumbers?.OfType<SerPhoneNumber>().ToList(),
+                };
+                user.UserAccount = new StoreUserAccount(user)
+                {
+                    AllowRunAs = serNewUser.AllowRunAs,
+                    BypassLdap = serNewUser.BypassLdap,
+                    PasswordExpirationDisabled = serNewUser.PasswordExpirationDisabled,
+                    Enabled = true,
+                };
+                await user.SaveAsync();
+                serNewUser.NewUserId = user.Id;
+                return new SerenityResponse(true, null, null) { AssociatedResource = user };
+            }
+        }
+
+        private class StoreRoles : ISerRoles
+        {
+            private readonly StoreSystem _system;
+
+            internal StoreRoles(StoreSystem system)
+            {
+                _system = system;
+            }
+
+            public bool HasAddRolePermission => _system.Holds(PermissionId.ManageRoles);
+
+            public Task<SerenityResponse> AddRole(SerNewRole role)
+            {
+                var store = _system._store;
+                if (store.Roles().Any(r => string.Equals(r.Name, role.Name, StringComparison.OrdinalIgnoreCase)))
+                {
+                    return Task.FromResult(Conflict(role.Name));
+                }
+
+                return Task.FromResult(new SerenityResponse(true, null, null) { AssociatedResource = store.AddRole(role.Name) });
+            }
+
+            /// <summary>One leaf per permission, named by its server name.</summary>
+            public Task<ISerPermissionSchema> GetPermissionSchemaAsync() =>
+                Task.FromResult<ISerPermissionSchema>(new Schema(null, typeof(PermissionId).GetFields().Where(f => f.IsLiteral)
+                    .Select(f => (ISerPermissionSchema)new Schema(((EnumMemberAttribute)f.GetCustomAttributes(typeof(EnumMemberAttribute), false)[0]).Value, null))
+                    .ToList()));
+        }
+
+        private class Schema : ISerPermissionSchema
+        {
+            internal Schema(string name, IList<ISerPermissionSchema> children)
+            {
+                Name = name;
+                PermissionSchema = children ?? new List<ISerPermissionSchema>();
+            }
+
+            public bool IsGroup => PermissionSchema.Count > 0;
+
+            public string Name { get; }
+
+            public IList<ISerPermissionSchema> PermissionSchema { get; }
+
+            public List<string> Restrictions { get; } = new List<string>();
+        }
+    }
+}
