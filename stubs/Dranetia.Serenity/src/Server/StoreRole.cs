@@ -37,7 +37,8 @@ namespace Dranetia.Serenity.Server
 
         public System.Collections.Generic.IList<ISerPrivilege> Privileges { get; set; } = new List<ISerPrivilege>();
 
-        public IList<ISerUser> Users => Store?.Users().Where(u => u.Roles?.Contains(this) == true).Cast<ISerUser>().ToList() ?? new List<ISerUser>();
+        /// <summary>The users holding the role, embedded as the server embeds them: without their roles.</summary>
+        public IList<ISerUser> Users => Holders().Select(u => (ISerUser)u.Embedded()).ToList();
 
         public Task<ISerPrivileges> GetPrivilegeLinksAsync() => Task.FromResult<ISerPrivileges>(new StorePrivileges(this));
 
@@ -48,7 +49,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>Removes the role from the system and from its users.</summary>
         public Task<bool> DeleteAsync()
         {
-            foreach (var user in Users.Cast<StoreUser>())
+            foreach (var user in Holders())
             {
                 user.Roles.Remove(this);
             }
@@ -58,6 +59,8 @@ namespace Dranetia.Serenity.Server
 
         public Task<Dranetia.Serenity.Utils.SerenityResponse> SaveAsync() =>
             Task.FromResult(new SerenityResponse(Store != null && Store.Save(this, Store.RoleList, "role", Id, null), null, null));
+
+        private List<StoreUser> Holders() => Store?.Users().Where(u => u.Roles?.Contains(this) == true).ToList() ?? new List<StoreUser>();
 
         /// <summary>The privileges of a role; adding one keeps it in the role and saves the role.</summary>
         private class StorePrivileges : ISerPrivileges

@@ -25,6 +25,14 @@ namespace Dranetia.Serenity.Server
         /// <summary>A user's fields are read-only to whoever may not manage users.</summary>
         public bool IsWritableFieldReadOnly(string arg0) => !HasEditPermission();
 
+        /// <summary>A copy of the user without its roles, as a role embeds its users.</summary>
+        internal StoreUser Embedded()
+        {
+            var copy = (StoreUser)MemberwiseClone();
+            copy.Roles = null;
+            return copy;
+        }
+
         public Task<ISerUserAuth> GetUserAuthAsync() => Task.FromResult<ISerUserAuth>(new Resources.SerUserAuth(this));
     }
 }

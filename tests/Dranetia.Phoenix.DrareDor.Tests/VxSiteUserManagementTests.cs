@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Model;
+using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DrareDor.Services;
+using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs.User;
+using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using Dranetia.Phoenix.DrareDor.Utils;
+using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Serenity.Enums;
+using Dranetia.Serenity.Exceptions;
+using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
+using NSubstitute;
+using Xunit;
+
+namespace Dranetia.Phoenix.DrareDor.Tests
+{
+    // The VX-site jobs of the configuration app (users, roles, licence) through its client service, logged in to a
+    // system of the in-memory stand-in server; the app's own windows and site list are substitutes.
+    public class VxSiteUserManagementTests
+    {
+        static VxSiteUserManagementTests() => TestSupport.PresentationCoreSignatures.Resolve();
+
+        private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
+        private readonly SerenityStore _store;
+        private readonly SerClientFactory _factory = new SerClientFactory(null, new SerenitySerializer());
+        private readonly ISecurityManager _security = Substitute.For<ISecurityManager>();
+
+        public VxSiteUserManagementTests()
+        {
+            _store = SerenityStore.ForHost(_host);
+            var admin = (StoreUser)_store.AddUser("admin", "admin-pw");
+            admin.Roles = new[] { (ISerRole)_store.AddRole("Administrators", PermissionId.FULLRIGHTS) }.ToList();
+            var repository = Substitute.For<ISerRepository>();
+            repository.ConnectionStore.Returns(new SerenityConnectionStore());
+            _security.Repository.Returns(repository);
+        }
+
+        private async Task<CustomSerenityClientService> LogIn(string user, string password)
+        {
+            var client = await _factory.CreateClientAsync(_host, user, password, 443, false, "DrareDor");
+            _security.SerSystem.Returns(client.CachedSystem);
+            var dispatcher = Substitute.For<IDispatcher>();
+            dispatcher.When(d => d.Dispatch(Arg.Any<Action>(), Arg.Any<System.Windows.Threading.DispatcherPriority>())).Do(call => call.Arg<Action>()());
+            return new CustomSerenityClientService(_factory, Substitute.For<IGrpcClientService>(), Substitute.For<ISiteListManager>(),
+                dispatcher, _security, Substitute.For<IAppEnvironment>(), new Lazy<IGlobalWindowManager>(() => null),
+                Substitute.For<IUserSession>(), Substitute.For<Common.Interfaces.IFileIO>(), new Lazy<ISerenityDeviceChangeService>(() => null));
+        }
+
+        [Fact]
+        public async Task AnAddedUserIsListedWithTheRoleAssignedAndLogsInWithItsPassword()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var operators = _store.AddRole("Operators", PermissionId.Playback);
+
+            var added = await service.AddUser(new DrareDorUserModel { Name = " jane ", FirstName = "Jane", AllowRunAs = true }, "jane-pw");
+            Assert.True(added.IsSuccess);
+            Assert.True(await service.AssignRole("jane", operators.Id));
+            Assert.False((await service.AddUser(new DrareDorUserModel { Name = "JANE" }, "x")).IsSuccess);
+
+            var listed = new List<DrareDorUserModel>();
+            await service.GetUsersAsync(listed.AddRange);
+            var jane = listed.Single(u => u.Name == "jane");
+            Assert.Equal(("Jane", true, "Operators"), (jane.FirstName, jane.AllowRunAs, jane.Role));
+            Assert.NotNull(await _factory.CreateClientAsync(_host, "jane", "jane-pw", 443, false, "DrareDor"));
+
+            Assert.True(await service.RemoveRole("jane", operators.Id));
+            Assert.Null((await service.GetUserByNameAsync("jane", true)).Role);
+        }
+
+        [Fact]
+        public async Task ARoleIsAddedOnceListedAndDeleted()
+        {
+            var service = await LogIn("admin", "admin-pw");
+
+            Assert.True((await service.AddRole(new DrareDorRoleModel { Name = "Guards" })).IsSuccess);
+            var conflict = await service.AddRole(new DrareDorRoleModel { Name = "guards" });
+            Assert.Equal((false, SerenityCode.Conflict), (conflict.IsSuccess, conflict.Code));
+
+            var guards = (await service.GetRolesAsync()).Single(r => r.Name == "Guards");
+            Assert.Equal(DeleteRoleResponseType.DELETED, await service.DeleteRole(guards));
+            Assert.DoesNotContain(await service.GetRolesAsync(), r => r.Name == "Guards");
+            Assert.Equal(DeleteRoleResponseType.NOT_FOUND, await service.DeleteRole(guards));
+        }
+
+        [Fact]
+        public async Task ASitesPermissionsFollowTheRolesTheUserIsGiven()
+        {
+            _store.AddUser("jane", "jane-pw");
+            var roleManagers = _store.AddRole("Role managers", PermissionId.ManageRoles);
+            var site = new SystemModel { Address = _host, Port = 443, Username = "jane", Password = "jane-pw" };
+
+            var before = await (await LogIn("admin", "admin-pw")).Authenticate(site);
+            Assert.Equal((SiteStatus.Ready, false, false), (before.Status, before.HasManageRolesPermission, before.HasUserPermission));
+
+            Assert.True(await (await LogIn("admin", "admin-pw")).AssignRole("jane", roleManagers.Id));
+
+            var after = await (await LogIn("admin", "admin-pw")).Authenticate(site);
+            Assert.Equal((true, true, false), (after.HasManageRolesPermission, after.HasAddRolePermission, after.HasUserPermission));
+        }
+
+        [Fact]
+        public async Task ALicenceActivationIsRefusedAndDevicesAreCommissionedOnlyOnALicensedSystem()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var camera = _store.AddDevice("Lobby", "127.0.0.1", Dranetia.Serenity.Interfaces.DeviceType.Camera);
+
+            var activation = await service.ActivateLicenseAsync(new LicenseActivationModel { ActivationId = "ACT-1", Count = 4 });
+            Assert.Equal((false, SerenityCode.InvalidLicense), (activation.IsSuccess, activation.Code));
+            Assert.False((await service.UploadLicenseFile("license.bin")).IsSuccess);
+            Assert.Equal(SystemType.Unlicensed, StoreLicense.Of(_store).System_Type);
+            Assert.Equal(SerenityCode.LicenseRequired, (await service.CommissionDevices(new[] { camera.Id })).Code);
+
+            StoreLicense.Of(_store).System_Type = SystemType.Physical;
+            Assert.True((await service.CommissionDevices(new[] { camera.Id })).IsSuccess);
+            Assert.True(camera.Commissioned);
+        }
+    }
+}
