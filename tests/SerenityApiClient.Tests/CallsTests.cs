@@ -76,6 +76,25 @@ namespace SerenityApiClient.Tests
         }
 
         [Fact]
+        public async Task OnAnUnsetSystemTheUsersRightToEditTheSystemStandsInForTheAdministratorRole()
+        {
+            Version("5.2");
+            License.System_Type = SystemType.Unlicensed;
+            ((StoreUser)_store.AddUser("installer", "secret")).Roles = new[] { (ISerRole)_store.AddRole("Installers", PermissionId.Config) }.ToList();
+            ((StoreUser)_store.AddUser("viewer", "secret")).Roles = new[] { (ISerRole)_store.AddRole("Viewers", PermissionId.Playback) }.ToList();
+
+            Assert.True(await Authenticate("installer", "secret"));
+            Assert.False(await Authenticate("viewer", "secret"));
+
+            // A physical system is unset while its cluster is not Normal; once it is, the role must be "administrator".
+            License.System_Type = SystemType.Physical;
+            _store.Cluster.Status = VxConfigStatus.Yellow;
+            Assert.True(await Authenticate("installer", "secret"));
+            _store.Cluster.Status = VxConfigStatus.Normal;
+            Assert.False(await Authenticate("installer", "secret"));
+        }
+
+        [Fact]
         public async Task AnExpiredSupFailsUnlessEveryFeatureIsAnEvaluationOnFivePointTwo()
         {
             Version("5.2");

@@ -6,8 +6,9 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreSystem
     {
-        /// <summary>The in-memory server is one standalone system, never a cluster.</summary>
-        public Task<ISerConfigVxCluster> GetConfigVxClusterAsync() => Task.FromResult<ISerConfigVxCluster>(null);
+        /// <summary>A physical system has its cluster configuration; a virtual or unlicensed one has none.</summary>
+        public Task<ISerConfigVxCluster> GetConfigVxClusterAsync() =>
+            Task.FromResult<ISerConfigVxCluster>(StoreLicense.Of(_store).System_Type == Enums.SystemType.Physical ? _store.Cluster : null);
 
         public Task<ISerConfig> GetConfigAsync() => Task.FromResult<ISerConfig>(new StoreConfig());
     }

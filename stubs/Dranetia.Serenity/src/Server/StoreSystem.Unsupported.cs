@@ -39,13 +39,9 @@ namespace Dranetia.Serenity.Server
 
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags) => throw Unsupported();
 
-        public Task<ISerMembers> GetMembersLinksAsync() => throw Unsupported();
 
-        public Task<List<ISerMember>> GetMembersAsync() => throw Unsupported();
 
-        public Task<ISerMember> GetMemberByIdAsync(string memberId) => throw Unsupported();
 
-        public Task<ISerMember> GetMemberByHostAsync(string hostAddress, int hostPort) => throw Unsupported();
 
 
         public Task<IList<ISerSituation>> GetSituationsWithDataSourceIdAsync(bool forceReload = false) => throw Unsupported();
@@ -62,7 +58,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerSituations> GetSerSituationsAsync(int pageSize = 0, int pageStart = 0) => throw Unsupported();
 
 
-        public Task<int> GetMembersCountAsync() => throw Unsupported();
 
 
         public Task<ISerDevice> GetSystemDeviceAsync() => throw Unsupported();
