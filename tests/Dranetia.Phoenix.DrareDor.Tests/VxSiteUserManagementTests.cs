@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.User;
@@ -47,7 +48,9 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             _security.SerSystem.Returns(client.CachedSystem);
             var dispatcher = Substitute.For<IDispatcher>();
             dispatcher.When(d => d.Dispatch(Arg.Any<Action>(), Arg.Any<System.Windows.Threading.DispatcherPriority>())).Do(call => call.Arg<Action>()());
-            return new CustomSerenityClientService(_factory, Substitute.For<IGrpcClientService>(), Substitute.For<ISiteListManager>(),
+            var sites = Substitute.For<ISiteListManager>();
+            sites.SelectedSite.Returns(new DrareDorSiteModel { Address = _host });
+            return new CustomSerenityClientService(_factory, Substitute.For<IGrpcClientService>(), sites,
                 dispatcher, _security, Substitute.For<IAppEnvironment>(), new Lazy<IGlobalWindowManager>(() => null),
                 Substitute.For<IUserSession>(), Substitute.For<Common.Interfaces.IFileIO>(), new Lazy<ISerenityDeviceChangeService>(() => null));
         }
@@ -119,6 +122,33 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             StoreLicense.Of(_store).System_Type = SystemType.Physical;
             Assert.True((await service.CommissionDevices(new[] { camera.Id })).IsSuccess);
             Assert.True(camera.Commissioned);
+        }
+
+        [Fact]
+        public async Task ATimeTableARuleAndARecordingScheduleAreSavedAndReadBack()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var lobby = _store.AddDataSource("Lobby", 1);
+
+            var nights = new DrareDorTimeTableModel { Name = "Nights" };
+            nights.WeeklyTimeRanges.Add(new TimeRange(DayOfWeek.Monday, TimeSpan.FromHours(20), TimeSpan.FromHours(23)));
+            Assert.Equal(AddTimeTableResponseType.ADDED, await service.AddTimeTable(nights));
+            var range = (await service.GetTimeTablesAsync()).Single(t => t.Name == "Nights").WeeklyTimeRanges.Single();
+            Assert.Equal((DayOfWeek.Monday, TimeSpan.FromHours(20)), (range.Day, range.From));
+
+            var rule = new DrareDorRuleModel { Name = "Door", Enabled = true, TimeTableIds = new List<string> { nights.Id } };
+            Assert.Equal(AddRuleResponseType.ADDED, await service.AddRule(rule));
+            var saved = await service.GetRuleAsync(rule.Id);
+            Assert.Equal(("Door", true, nights.Id), (saved.Name, saved.Enabled, saved.TimeTableIds.Single()));
+            Assert.Equal(DeleteRuleResponseType.DELETED, await service.DeleteRule("Door", rule.Id));
+            Assert.Null(await service.GetRuleAsync(rule.Id));
+
+            var schedule = new DrareDorScheduleModel { Name = "Night recording" };
+            Assert.Equal(AddScheduleResponseType.ADDED, await service.AddSchedule(schedule));
+            Assert.Equal(AddScheduleResponseType.DUPLICATE, await service.AddSchedule(new DrareDorScheduleModel { Name = "night recording" }));
+            Assert.True(await service.LinkScheduleDataSources(schedule.Name, schedule.Id, new List<string> { lobby.ID }));
+            Assert.Equal(lobby.ID, (await service.GetScheduleByNameAsync(null, schedule.Id)).Sources.Single().ID);
+            Assert.Contains(await service.GetSchedulesAsync(), s => s.Id == schedule.Id);
         }
     }
 }

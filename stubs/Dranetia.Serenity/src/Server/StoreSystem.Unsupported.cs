@@ -24,13 +24,10 @@ namespace Dranetia.Serenity.Server
 
         public bool HasDeviceLink { get; set; }
 
-        public Task<ISerSchedules> GetSchedulesAsync() => throw Unsupported();
 
         public Task<ISerFile> GetFileAsync(string id) => throw Unsupported();
 
-        public Task<ISerSchedule> GetScheduleByNameAsync(string scheduleName, string scheduleId) => throw Unsupported();
 
-        public Task<ISerSchedules> GetSchedulesLinksAsync() => throw Unsupported();
 
 
         public Task<ISerBookmarksAutoUnlock> GetBookmarksAutoUnlockAsync() => throw Unsupported();
@@ -68,21 +65,15 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerNotifications> GetAllNotifications(bool includeContent = true) => throw Unsupported();
 
-        public Task<ISerTimeTables> GetTimeTablesLinksAsync() => throw Unsupported();
 
-        public Task<ISerTimeTables> GetTimeTablesAsync() => throw Unsupported();
 
-        public Task<ISerTimeTable> GetTimeTableByIdAsync(string timeTableId) => throw Unsupported();
 
-        public Task<ISerRules> GetRulesLinksAsync() => throw Unsupported();
 
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string deviceId = null, string dataSourceId = null) => throw Unsupported();
 
         public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() => throw Unsupported();
 
-        public Task<ISerRules> GetRulesAsync() => throw Unsupported();
 
-        public Task<ISerRule> GetRuleByIdAsync(string ruleId) => throw Unsupported();
 
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
 
