@@ -7,6 +7,7 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs.Reports;
 using Dranetia.Phoenix.DrareDor.Tabs.User;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
@@ -14,6 +15,7 @@ using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Primitives;
 using Dranetia.Serenity.Server;
 using Dranetia.Serenity.Transport;
 using NSubstitute;
@@ -149,6 +151,29 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.True(await service.LinkScheduleDataSources(schedule.Name, schedule.Id, new List<string> { lobby.ID }));
             Assert.Equal(lobby.ID, (await service.GetScheduleByNameAsync(null, schedule.Id)).Sources.Single().ID);
             Assert.Contains(await service.GetSchedulesAsync(), s => s.Id == schedule.Id);
+        }
+
+        [Fact]
+        public async Task AReportTemplateSavedFromASchemaGeneratesAReportOfItsFields()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            _store.AddReportSchema(SerReportType.User, "Users", SerReportFieldType.UserName, SerReportFieldType.FirstName);
+            ((StoreUser)_store.AddUser("jane", "pw")).FirstName = "Jane, Q";
+
+            var site = await service.GetReportSchemasAndTemplates();
+            var template = new ReportTemplateModel { ReportSchema = site.ReportSchemas.Single() };
+            var added = await service.AddReportTemplate(template, null, site.SerReportTemplates);
+            Assert.Equal(ReportTemplateValidationStatus.VALID, added.Status);
+            template.TemplateId = added.TemplateId;
+            Assert.Equal("Users", (await service.GetReportSchemasAndTemplates()).ReportTemplates.Single().ReportSchema.Title);
+
+            var report = await service.GenerateReport(template, "Weekly", (await service.GetAllReportFiles()).SerReports);
+            var data = new System.IO.MemoryStream();
+            Assert.True(await service.WriteReportData(report, data));
+            Assert.Equal("UserName,FirstName\r\nadmin,\r\njane,\"Jane, Q\"\r\n", System.Text.Encoding.UTF8.GetString(data.ToArray()));
+
+            Assert.True(await service.RemoveReport(report));
+            Assert.Empty((await service.GetAllReportFiles()).Reports);
         }
     }
 }

@@ -18,35 +18,15 @@ namespace Dranetia.Serenity.Server
 
         public int AutoAck { get; set; }
 
-        public Task<bool> DeleteAudioAsync() => throw Unsupported();
-
-        public Task<bool> SetAudioAsync(string audioFilePath) => throw Unsupported();
-
-        public Task<bool> LinkResource(System.Collections.Generic.IList<string> resourceIds) => throw Unsupported();
-
-        public Task<bool> UnLinkResource(System.Collections.Generic.IList<string> resourceIds) => throw Unsupported();
-
-        public Task GetResources(Func<Dranetia.Serenity.Utils.PageData<ISerDataSource>, bool> pageCallback) => throw Unsupported();
-
-        public Task<ISerNotifications> GetSerNotificationsCollection() => throw Unsupported();
-
         public bool ExpandBanner { get; set; }
 
-        public Task<SerByteArray> GetAudioAsync(object arg0 = default, bool ensureNotNew = default) => throw Unsupported();
-
-        public bool IsWritableFieldReadOnly(string arg0) => throw Unsupported();
-
         public bool Log { get; set; }
-
-        public ISerNotifications Notifications { get; set; }
 
         public string OppositeSituationType { get; set; }
 
         public bool PopupBanner { get; set; }
 
         public ServiceType ServiceType { get; set; }
-
-        public Task SetAudioAsync(ISerByteArray customAudioBinary) => throw Unsupported();
 
         public int Severity { get; set; }
 

@@ -52,7 +52,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerNotifications> GetAllNotifications() => throw Unsupported();
 
-        public Task<ISerSituations> GetSerSituationsAsync(int pageSize = 0, int pageStart = 0) => throw Unsupported();
 
 
 
@@ -78,7 +77,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
 
 
-        public Task<ISerRelayOutputs> GetSerRelayOutputs() => throw Unsupported();
 
         public Task<ISerAlarmInputs> GetSerAlarmInputs(bool refresh = false, Func<PageData<ISerAlarmInput>, bool> pageCallback = null, IDictionary<string, string> queryParams = null) => throw Unsupported();
 
@@ -94,7 +92,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAccessPoint> GetAccessPointAsync(string id = default, bool forceRefresh = default) => throw Unsupported();
 
-        public Task<IList<ISerReportTemplate>> GetAvailableReportTemplatesAsync() => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
 
@@ -103,15 +100,12 @@ namespace Dranetia.Serenity.Server
         public Task<ISerDiscovery> GetDiscovery() => throw Unsupported();
 
 
-        public Task<ISerConfigEvent> GetEventConfig() => throw Unsupported();
 
         public Task<ISerExports> GetExportsAsync() => throw Unsupported();
 
         public Task<ISerFiles> GetFilesAsync(string name) => throw Unsupported();
 
-        public Task<ISerReports> GetReportsAsync() => throw Unsupported();
 
-        public Task<ISerReportTemplates> GetReportTemplatesAsync(object arg0 = default) => throw Unsupported();
 
         public Task<ISerFiles> GetSerFilesAsync() => throw Unsupported();
 
