@@ -23,9 +23,18 @@ namespace Dranetia.Serenity.Server
             new ConditionalWeakTable<SerenityStore, StoreLicense>();
 
         /// <summary>The licence of this system.</summary>
-        public static StoreLicense Of(SerenityStore store) => Licenses.GetValue(store, s => new StoreLicense { _store = s });
+        public static StoreLicense Of(SerenityStore store)
+        {
+            var license = Licenses.GetValue(store, s => new StoreLicense { Store = s });
+            foreach (var feature in license.Features.OfType<StoreFeature>())
+            {
+                feature.License = license;
+            }
 
-        private SerenityStore _store;
+            return license;
+        }
+
+        internal SerenityStore Store { get; private set; }
 
         public SystemType System_Type { get; set; } = SystemType.Unlicensed;
 
@@ -37,7 +46,7 @@ namespace Dranetia.Serenity.Server
 
         public bool CanSetCompanyName { get; set; }
 
-        public bool HasDecommissionPermission() => _store?.ActingUserHolds(PermissionId.ManageLicense) == true;
+        public bool HasDecommissionPermission() => Store?.ActingUserHolds(PermissionId.ManageLicense) == true;
 
         public Task<bool> SetCompanyName(string companyName)
         {
@@ -68,7 +77,7 @@ namespace Dranetia.Serenity.Server
                 return (await Refused(SerenityCode.LicenseRequired));
             }
 
-            var devices = _store.Devices().Where(d => idList.Contains(d.Id)).ToList();
+            var devices = Store.Devices().Where(d => idList.Contains(d.Id)).ToList();
             if (devices.Count != idList.Count)
             {
                 return new SerenityResponse(false, "Device not found.", new SerenityException(HttpStatusCode.NotFound, SerenityCode.InvalidValue));
@@ -77,7 +86,7 @@ namespace Dranetia.Serenity.Server
             foreach (var device in devices)
             {
                 device.Commissioned = commissioned;
-                _store.Publish("admin/device_modified", device.Id, new Dictionary<string, object> { ["commissioned"] = commissioned });
+                Store.Publish("admin/device_modified", device.Id, new Dictionary<string, object> { ["commissioned"] = commissioned });
             }
 
             return new SerenityResponse(true, null, null);
@@ -90,10 +99,28 @@ namespace Dranetia.Serenity.Server
     /// <summary>A licensed feature: its activation, its name, how many it grants and until when.</summary>
     public class StoreFeature : ISerFeature
     {
-        public Task<bool> DeleteAsync() => throw StoreLicense.Unsupported();
+        /// <summary>The licence that holds the feature (set when the system hands its licence out).</summary>
+        internal StoreLicense License { get; set; }
 
+        /// <summary>Takes the feature off its licence.</summary>
+        public Task<bool> DeleteAsync()
+        {
+            var removed = License?.Features.Remove(this) == true;
+            if (removed)
+            {
+                License.Store.Publish("admin/license_modified", License.Store.Id, null);
+            }
+
+            return Task.FromResult(removed);
+        }
+
+        /// <summary>The request to take to the licence portal for a manual activation: the system, the activation and its count, as text.</summary>
         public Task<Dranetia.Serenity.Interfaces.Custom.ISerByteArray> GetManualLicenseRequestFileAsync(ISerLicense license) =>
-            throw StoreLicense.Unsupported();
+            Task.FromResult<Dranetia.Serenity.Interfaces.Custom.ISerByteArray>(new Dranetia.Serenity.Resources.Custom.SerByteArray
+            {
+                Bytes = System.Text.Encoding.UTF8.GetBytes($"system_id={(license as StoreLicense)?.Store.Id}\nactivation_id={ActivationId}\ncount={Count}\n"),
+                ContentType = "text/plain",
+            });
 
         public string Id { get; set; } = Guid.NewGuid().ToString();
 
@@ -116,7 +143,31 @@ namespace Dranetia.Serenity.Server
 
         public string GetFeatureDescription() => Name;
 
-        public Task<Dranetia.Serenity.Utils.SerenityResponse> LinkDeviceToFeature(List<string> arg0) => throw StoreLicense.Unsupported();
+        /// <summary>Licenses the system's devices with this feature, up to its count; refused on an unlicensed system.</summary>
+        public Task<Dranetia.Serenity.Utils.SerenityResponse> LinkDeviceToFeature(List<string> arg0)
+        {
+            var store = License?.Store;
+            if (store == null || License.System_Type == SystemType.Unlicensed)
+            {
+                return Task.FromResult(new SerenityResponse(false, "The system is not licensed.", new SerenityException(HttpStatusCode.Forbidden, SerenityCode.LicenseRequired)));
+            }
+
+            var devices = store.Devices().Where(d => arg0.Contains(d.Id)).ToList();
+            var holders = store.Devices().Count(d => d.LicensedFeatures.Contains(Name) || devices.Contains(d));
+            if (holders > Count)
+            {
+                return Task.FromResult(new SerenityResponse(false, "The feature's count is used up.", new SerenityException(HttpStatusCode.Conflict, SerenityCode.LicenseCountExceeded)));
+            }
+
+            foreach (var device in devices.Where(d => !d.LicensedFeatures.Contains(Name)))
+            {
+                device.LicensedFeatures.Add(Name);
+                store.Publish("admin/device_modified", device.Id, new Dictionary<string, object> { ["licensed_features"] = device.LicensedFeatures.ToList() });
+            }
+
+            Used = holders;
+            return Task.FromResult(new SerenityResponse(true, null, null));
+        }
     }
 
     public class StoreLicenseSup : ISerLicenseSup
