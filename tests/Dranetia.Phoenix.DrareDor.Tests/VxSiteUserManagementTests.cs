@@ -87,6 +87,11 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             var conflict = await service.AddRole(new DrareDorRoleModel { Name = "guards" });
             Assert.Equal((false, SerenityCode.Conflict), (conflict.IsSuccess, conflict.Code));
 
+            var schema = await service.GetAllPermissionSchemaAsync();
+            var accounts = schema.FlatPermissionList.Single(p => p.PrivilegeValue == "/usr/accounts");
+            var added = await service.AddRoleDetails(new DrareDorRoleModel { Name = "Account managers" }, new List<DrareDorPermissionSchemaModel> { accounts });
+            Assert.Equal((RoleResponseStatus.CREATED, "/usr/accounts"), (added.ResponseStatus, added.RoleDetails.PermissionsList.Single()));
+
             var guards = (await service.GetRolesAsync()).Single(r => r.Name == "Guards");
             Assert.Equal(DeleteRoleResponseType.DELETED, await service.DeleteRole(guards));
             Assert.DoesNotContain(await service.GetRolesAsync(), r => r.Name == "Guards");

@@ -116,10 +116,12 @@ namespace Dranetia.Phoenix.Common.Extensions
             return false;
         }
 
-        /// <summary>Parses an enum from its name or number, ignoring case; default when it names none.</summary>
+        /// <summary>The enum member whose EnumMember value this is, else the one it names or numbers, ignoring case; default when none.</summary>
         public static T GetEnumFromStringValue<T>(this string value) where T : struct
         {
-            return Enum.TryParse(value, true, out T result) ? result : default(T);
+            var member = typeof(T).GetFields().FirstOrDefault(f => f.GetCustomAttributes(typeof(System.Runtime.Serialization.EnumMemberAttribute), false)
+                .Any(a => ((System.Runtime.Serialization.EnumMemberAttribute)a).Value == value));
+            return member != null ? (T)member.GetValue(null) : Enum.TryParse(value, true, out T result) ? result : default(T);
         }
 
         public static string RemoveIllegalPathCharacters(this string value) =>

@@ -1,82 +1,121 @@
-// Stand-in for the video server's client SDK (Dranetia.Serenity): the permissions a role's privilege grants;
-// the EnumMember value is the name the server uses. FULLRIGHTS grants every other one. Past the two that the
-// client code names, each is named after the permission members of the SDK that it grants.
+// Stand-in for the video server's client SDK (Dranetia.Serenity): the permissions a role's privilege grants. The
+// EnumMember value is the permission's path in the server's permission schema, as the configuration app's
+// PermissionSchemaEnum names them; a privilege grants its path and the paths below it, FULLRIGHTS every one.
 namespace Dranetia.Serenity.Interfaces
 {
     using System.Runtime.Serialization;
 
     public enum PermissionId
     {
-        [EnumMember(Value = "FULLRIGHTS")]
+        [EnumMember(Value = "/internal/admin")]
         FULLRIGHTS,
 
-        [EnumMember(Value = "ManageRoles")]
+        [EnumMember(Value = "/usr/roles")]
         ManageRoles,
 
-        [EnumMember(Value = "ManageUsers")]
-        ManageUsers,
+        [EnumMember(Value = "/internal")]
+        Internal,
 
-        [EnumMember(Value = "Events")]
-        Events,
-
-        [EnumMember(Value = "AddClientEvent")]
-        AddClientEvent,
-
-        [EnumMember(Value = "Playback")]
-        Playback,
-
-        [EnumMember(Value = "ManageLicense")]
-        ManageLicense,
-
-        [EnumMember(Value = "ManageDevices")]
-        ManageDevices,
-
-        [EnumMember(Value = "ManageRules")]
-        ManageRules,
-
-        [EnumMember(Value = "ManageMonitorWalls")]
-        ManageMonitorWalls,
-
-        [EnumMember(Value = "ManageAnalyticSessions")]
-        ManageAnalyticSessions,
-
-        [EnumMember(Value = "ManageRecording")]
-        ManageRecording,
-
-        [EnumMember(Value = "ManageViews")]
-        ManageViews,
-
-        [EnumMember(Value = "Config")]
-        Config,
-
-        [EnumMember(Value = "ClusterConfig")]
-        ClusterConfig,
-
-        [EnumMember(Value = "Aggregation")]
+        [EnumMember(Value = "/internal/aggregator")]
         Aggregation,
 
-        [EnumMember(Value = "ManageMaps")]
-        ManageMaps,
+        [EnumMember(Value = "/surveil")]
+        Surveil,
 
-        [EnumMember(Value = "ManageFiles")]
-        ManageFiles,
+        [EnumMember(Value = "/surveil/video")]
+        Video,
 
-        [EnumMember(Value = "ManageTags")]
-        ManageTags,
-
-        [EnumMember(Value = "ManageExports")]
-        ManageExports,
-
-        [EnumMember(Value = "ManageBookmarks")]
+        [EnumMember(Value = "/surveil/video/marks")]
         ManageBookmarks,
 
-        [EnumMember(Value = "LockBookmarks")]
+        [EnumMember(Value = "/surveil/video/marks/locks")]
         LockBookmarks,
 
-        [EnumMember(Value = "LockPtz")]
+        [EnumMember(Value = "/surveil/video/ptz")]
+        Ptz,
+
+        [EnumMember(Value = "/surveil/video/ptz/lock")]
         LockPtz,
 
-        [EnumMember(Value = "CollabTab")]
-        CollabTab,
+        [EnumMember(Value = "/invest")]
+        Invest,
+
+        [EnumMember(Value = "/invest/clips")]
+        Playback,
+
+        [EnumMember(Value = "/invest/clips/exports")]
+        AddExport,
+
+        [EnumMember(Value = "/invest/clips/exports/manage")]
+        ManageExports,
+
+        [EnumMember(Value = "/invest/clips/exports/download")]
+        DownloadExport,
+
+        [EnumMember(Value = "/plugin")]
+        Plugin,
+
+        [EnumMember(Value = "/plugin/usemap")]
+        Maps,
+
+        [EnumMember(Value = "/plugin/usemap/view")]
+        ViewMaps,
+
+        [EnumMember(Value = "/plugin/usemap/view/config")]
+        ManageMaps,
+
+        [EnumMember(Value = "/super")]
+        Super,
+
+        [EnumMember(Value = "/super/viewworkspaces")]
+        ViewWorkspaces,
+
+        [EnumMember(Value = "/super/workspaces")]
+        ManageViews,
+
+        [EnumMember(Value = "/events")]
+        Events,
+
+        [EnumMember(Value = "/events/handle")]
+        AddClientEvent,
+
+        [EnumMember(Value = "/events/settings")]
+        ManageRules,
+
+        [EnumMember(Value = "/usr")]
+        Users,
+
+        [EnumMember(Value = "/usr/accounts")]
+        ManageUsers,
+
+        [EnumMember(Value = "/usr/accounts/assignroles")]
+        AssignRoles,
+
+        [EnumMember(Value = "/dev")]
+        Devices,
+
+        [EnumMember(Value = "/dev/settings")]
+        ManageDevices,
+
+        [EnumMember(Value = "/dev/monitorwalls")]
+        ManageMonitorWalls,
+
+        [EnumMember(Value = "/dev/tags")]
+        ManageTags,
+
+        [EnumMember(Value = "/dev/software")]
+        ManageFiles,
+
+        [EnumMember(Value = "/sys")]
+        Config,
+
+        [EnumMember(Value = "/sys/licenses")]
+        ManageLicense,
+
+        [EnumMember(Value = "/sys/recording")]
+        ManageRecording,
+
+        [EnumMember(Value = "/sys/servers")]
+        ClusterConfig,
     }
 }

@@ -18,11 +18,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>Adds a role granting the given permissions (saved, so subscribers hear of it).</summary>
         public StoreRole AddRole(string name, params PermissionId[] permissions)
         {
-            var role = new StoreRole(name) { Store = this };
-            foreach (var permission in permissions)
-            {
-                role.Privileges.Add(new StorePrivilege(permission) { Role = role });
-            }
+            var role = new StoreRole(name) { Store = this, Privileges = permissions.Select(p => (ISerPrivilege)new StorePrivilege(p)).ToList() };
 
             role.SaveAsync();
             return role;

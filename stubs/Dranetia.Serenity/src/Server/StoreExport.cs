@@ -64,7 +64,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>The archive's size in KB.</summary>
         public long Size { get; private set; }
 
-        public bool HasDownloadExportPermission => Store.ActingUserHolds(PermissionId.ManageExports);
+        public bool HasDownloadExportPermission => Store.ActingUserHolds(PermissionId.DownloadExport);
 
         public ISerExportEmbeddedResources EmbeddedResources => null;
 

@@ -15,6 +15,8 @@ namespace Dranetia.Serenity.Server
     /// </summary>
     public class StoreRole : ISerRole
     {
+        private IList<ISerPrivilege> _privileges = new List<ISerPrivilege>();
+
         public StoreRole(string name)
         {
             Name = name;
@@ -35,7 +37,19 @@ namespace Dranetia.Serenity.Server
 
         public bool IsRoleRemovable => HasDeletePermission;
 
-        public System.Collections.Generic.IList<ISerPrivilege> Privileges { get; set; } = new List<ISerPrivilege>();
+        /// <summary>The role's privileges; the role's own (<see cref="StorePrivilege"/>) are saved and deleted with it.</summary>
+        public System.Collections.Generic.IList<ISerPrivilege> Privileges
+        {
+            get => _privileges;
+            set
+            {
+                _privileges = value ?? new List<ISerPrivilege>();
+                foreach (var privilege in _privileges.OfType<StorePrivilege>())
+                {
+                    privilege.Role = this;
+                }
+            }
+        }
 
         /// <summary>The users holding the role, embedded as the server embeds them: without their roles.</summary>
         public IList<ISerUser> Users => Holders().Select(u => (ISerUser)u.Embedded()).ToList();

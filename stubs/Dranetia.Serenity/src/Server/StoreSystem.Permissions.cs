@@ -1,5 +1,6 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): what the logged-in user may do on the
-// system, as the privileges of the user's roles grant it (see PermissionId; FULLRIGHTS grants all).
+// system, as the privileges of the user's roles grant it (see PermissionId: a privilege grants its path and those
+// below it; FULLRIGHTS grants all).
 namespace Dranetia.Serenity.Server
 {
     using System.Threading.Tasks;
@@ -23,7 +24,7 @@ namespace Dranetia.Serenity.Server
 
         public bool HasManageMonitorWallsPermission => Holds(PermissionId.ManageMonitorWalls);
 
-        public bool HasManageAnalyticSessionsPermission => Holds(PermissionId.ManageAnalyticSessions);
+        public bool HasManageAnalyticSessionsPermission => Holds(PermissionId.ManageDevices);
 
         public bool HasManageRolesPermission => Holds(PermissionId.ManageRoles);
 
@@ -48,7 +49,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<bool> HasAddDevicePermission() => Task.FromResult(Holds(PermissionId.ManageDevices));
 
-        public Task<bool> HasAddExportPermission() => Task.FromResult(Holds(PermissionId.ManageExports));
+        public Task<bool> HasAddExportPermission() => Task.FromResult(Holds(PermissionId.AddExport));
 
         public bool HasManageExportsPermission() => Holds(PermissionId.ManageExports);
 

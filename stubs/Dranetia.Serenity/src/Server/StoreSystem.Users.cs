@@ -6,7 +6,6 @@ namespace Dranetia.Serenity.Server
     using System.Collections.Generic;
     using System.Linq;
     using System.Net;
-    using System.Runtime.Serialization;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Exceptions;
     using Dranetia.Serenity.Interfaces;
@@ -100,11 +99,13 @@ namespace Dranetia.Serenity.Server
                 return Task.FromResult(new SerenityResponse(true, null, null) { AssociatedResource = store.AddRole(role.Name) });
             }
 
-            /// <summary>One leaf per permission, named by its server name.</summary>
-            public Task<ISerPermissionSchema> GetPermissionSchemaAsync() =>
-                Task.FromResult<ISerPermissionSchema>(new Schema(null, typeof(PermissionId).GetFields().Where(f => f.IsLiteral)
-                    .Select(f => (ISerPermissionSchema)new Schema(((EnumMemberAttribute)f.GetCustomAttributes(typeof(EnumMemberAttribute), false)[0]).Value, null))
-                    .ToList()));
+            /// <summary>The permissions as a tree of their paths: each node named by the last part of its path.</summary>
+            public Task<ISerPermissionSchema> GetPermissionSchemaAsync() => Task.FromResult<ISerPermissionSchema>(new Schema(null, Below(string.Empty)));
+
+            private static IList<ISerPermissionSchema> Below(string path) =>
+                Enum.GetValues(typeof(PermissionId)).Cast<PermissionId>().Select(StoreUser.PathOf)
+                    .Where(p => p.StartsWith(path + "/") && p.IndexOf('/', path.Length + 1) < 0)
+                    .Select(p => (ISerPermissionSchema)new Schema(p.Substring(path.Length + 1), Below(p))).ToList();
         }
 
         private class Schema : ISerPermissionSchema

@@ -2,21 +2,26 @@
 namespace Dranetia.Serenity.Server
 {
     using System.Linq;
+    using System.Runtime.Serialization;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
 
     public partial class StoreUser
     {
-        /// <summary>True when one of the user's roles holds a privilege of this permission, or of full rights.</summary>
+        /// <summary>True when one of the user's roles holds a privilege of this permission, of one above it, or of full rights.</summary>
         internal bool Holds(PermissionId permission) =>
-            Roles?.Any(r => r.Privileges?.Any(p => p.PermissionId == permission || p.PermissionId == PermissionId.FULLRIGHTS) == true) == true;
+            Roles?.Any(r => r.Privileges?.Any(p => p.PermissionId == PermissionId.FULLRIGHTS || (PathOf(permission) + "/").StartsWith(PathOf(p.PermissionId) + "/")) == true) == true;
+
+        /// <summary>The permission's path in the server's permission schema.</summary>
+        internal static string PathOf(PermissionId permission) =>
+            typeof(PermissionId).GetField(permission.ToString()).GetCustomAttributes(typeof(EnumMemberAttribute), false).Cast<EnumMemberAttribute>().Single().Value;
 
         public Task<bool> HasAddPrivateTagPermission() => Task.FromResult(Holds(PermissionId.ManageTags));
 
         public Task<bool> HasAddPublicTagPermission() => Task.FromResult(Holds(PermissionId.ManageTags));
 
         /// <summary>Whether the user logged in to the system may change this user's roles.</summary>
-        public bool HasChangeRolePermission() => Store.ActingUserHolds(PermissionId.ManageRoles);
+        public bool HasChangeRolePermission() => Store.ActingUserHolds(PermissionId.AssignRoles);
 
         public bool HasEditPermission() => Store.ActingUserHolds(PermissionId.ManageUsers);
 

@@ -10,7 +10,7 @@ namespace Dranetia.Serenity.Transport
         public bool HasPlaybackPermission() => ConnectionStore.GetConnectedSystems().Any(s => s.HasPlaybackPermission);
 
         public System.Threading.Tasks.Task<bool> HasCollabTabPermission() =>
-            System.Threading.Tasks.Task.FromResult(ConnectionStore.GetConnectedSystems().OfType<Server.StoreSystem>().Any(s => s.Holds(PermissionId.CollabTab)));
+            System.Threading.Tasks.Task.FromResult(ConnectionStore.GetConnectedSystems().OfType<Server.StoreSystem>().Any(s => s.Holds(PermissionId.ManageViews)));
 
         /// <summary>Whether the user of the system named may add exports there.</summary>
         public System.Threading.Tasks.Task<bool> HasAddExportPermission(string systemId) =>
