@@ -24,22 +24,13 @@ namespace Dranetia.Serenity.Server
 
         public bool HasDeviceLink { get; set; }
 
-
         public Task<ISerFile> GetFileAsync(string id) => throw Unsupported();
-
-
-
 
         public Task<ISerBookmarksAutoUnlock> GetBookmarksAutoUnlockAsync() => throw Unsupported();
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(string dataStorageId = null, bool includeEdge = false, bool restrictAggregatedDevices = false) => throw Unsupported();
 
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags) => throw Unsupported();
-
-
-
-
-
 
         public Task<IList<ISerSituation>> GetSituationsWithDataSourceIdAsync(bool forceReload = false) => throw Unsupported();
 
@@ -49,33 +40,19 @@ namespace Dranetia.Serenity.Server
 
         public Task RefreshSourceListData() => throw Unsupported();
 
-
         public Task<ISerNotifications> GetAllNotifications() => throw Unsupported();
 
-
-
-
-
         public Task<ISerDevice> GetSystemDeviceAsync() => throw Unsupported();
-
-
 
         public Task<IList<ISerDrawing>> GetAllDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null) => throw Unsupported();
 
         public Task<ISerNotifications> GetAllNotifications(bool includeContent = true) => throw Unsupported();
 
-
-
-
-
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string deviceId = null, string dataSourceId = null) => throw Unsupported();
 
         public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() => throw Unsupported();
 
-
-
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
-
 
 
         public Task<ISerAlarmInputs> GetSerAlarmInputs(bool refresh = false, Func<PageData<ISerAlarmInput>, bool> pageCallback = null, IDictionary<string, string> queryParams = null) => throw Unsupported();
@@ -92,7 +69,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAccessPoint> GetAccessPointAsync(string id = default, bool forceRefresh = default) => throw Unsupported();
 
-
         public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters) => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() => throw Unsupported();
@@ -100,12 +76,9 @@ namespace Dranetia.Serenity.Server
         public Task<ISerDiscovery> GetDiscovery() => throw Unsupported();
 
 
-
         public Task<ISerExports> GetExportsAsync() => throw Unsupported();
 
         public Task<ISerFiles> GetFilesAsync(string name) => throw Unsupported();
-
-
 
         public Task<ISerFiles> GetSerFilesAsync() => throw Unsupported();
 
