@@ -23,7 +23,7 @@ namespace Dranetia.Serenity.Interfaces
         Surveil,
 
         [EnumMember(Value = "/surveil/video")]
-        Video,
+        Live,
 
         [EnumMember(Value = "/surveil/video/marks")]
         ManageBookmarks,

@@ -21,7 +21,7 @@ namespace Dranetia.Serenity.Resources
         /// <summary>Gives the user a role the system holds and saves the user; true once the user holds it.</summary>
         public async Task<bool> AddRole(string roleId)
         {
-            var role = _user.Store.Roles().FirstOrDefault(r => r.Id == roleId);
+            var role = _user.Store.RoleSnapshot().FirstOrDefault(r => r.Id == roleId);
             if (role == null)
             {
                 return false;

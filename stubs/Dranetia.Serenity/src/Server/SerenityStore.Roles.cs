@@ -9,11 +9,15 @@ namespace Dranetia.Serenity.Server
 
     public partial class SerenityStore
     {
-        private readonly List<StoreRole> _roles = new List<StoreRole>();
+        internal List<StoreRole> RoleList => (List<StoreRole>)Roles;
 
-        internal List<StoreRole> RoleList => _roles;
-
-        internal List<StoreRole> Roles() => Snapshot(_roles);
+        /// <summary>The roles the system holds, each tied to the system (a seeded role is added to <see cref="Roles"/> bare).</summary>
+        internal List<StoreRole> RoleSnapshot()
+        {
+            var roles = Snapshot(RoleList);
+            roles.ForEach(r => r.Store = this);
+            return roles;
+        }
 
         /// <summary>Adds a role granting the given permissions (saved, so subscribers hear of it).</summary>
         public StoreRole AddRole(string name, params PermissionId[] permissions)

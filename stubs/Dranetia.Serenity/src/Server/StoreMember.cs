@@ -157,9 +157,9 @@ namespace Dranetia.Serenity.Server
 
         public string ErrorMessage => null;
 
-        public Task<ISerConfigTime> GetConfigTimeAsync() => new StoreConfig().GetConfigTimeAsync();
+        public Task<ISerConfigTime> GetConfigTimeAsync() => new StoreConfig(_store).GetConfigTimeAsync();
 
-        public Task<ISerConfigLdap> GetLdapConfigAsync() => new StoreConfig().GetLdapConfigAsync();
+        public Task<ISerConfigLdap> GetLdapConfigAsync() => new StoreConfig(_store).GetLdapConfigAsync();
 
         public bool IsFieldSupported(string arg0) => GetType().GetProperty(arg0) != null;
 

@@ -146,7 +146,7 @@ namespace Dranetia.Serenity.Server
                 case SerReportType.Cameras: return store.DataSources();
                 case SerReportType.Devices: return store.Devices();
                 case SerReportType.User: return store.Users();
-                case SerReportType.Role: return store.Roles();
+                case SerReportType.Role: return store.RoleSnapshot();
                 default: return Enumerable.Empty<object>();
             }
         }

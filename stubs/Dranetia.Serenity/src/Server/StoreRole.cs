@@ -1,6 +1,7 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): a role given to a user.
 namespace Dranetia.Serenity.Server
 {
+    using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
@@ -49,6 +50,15 @@ namespace Dranetia.Serenity.Server
                     privilege.Role = this;
                 }
             }
+        }
+
+        /// <summary>The privileges by name (a PermissionId's name or schema path, e.g. "FULLRIGHTS"), as the seed gives them; unknown names grant nothing.</summary>
+        public IList<string> PrivilegeNames
+        {
+            get => Privileges.Select(p => p.PermissionId.ToString()).ToList();
+            set => Privileges = value.Select(n => Enum.GetValues(typeof(PermissionId)).Cast<PermissionId>()
+                    .Where(p => p.ToString() == n || StoreUser.PathOf(p) == n).Select(p => (ISerPrivilege)new StorePrivilege(p)).FirstOrDefault())
+                .Where(p => p != null).ToList();
         }
 
         /// <summary>The users holding the role, embedded as the server embeds them: without their roles.</summary>

@@ -6,10 +6,10 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreSystem
     {
-        /// <summary>A physical system has its cluster configuration; a virtual or unlicensed one has none.</summary>
+        /// <summary>A physical system (an appliance, or licensed as one) has its cluster configuration; another has none.</summary>
         public Task<ISerConfigVxCluster> GetConfigVxClusterAsync() =>
-            Task.FromResult<ISerConfigVxCluster>(StoreLicense.Of(_store).System_Type == Enums.SystemType.Physical ? _store.Cluster : null);
+            Task.FromResult<ISerConfigVxCluster>(_store.Physical || StoreLicense.Of(_store).System_Type == Enums.SystemType.Physical ? _store.Cluster : null);
 
-        public Task<ISerConfig> GetConfigAsync() => Task.FromResult<ISerConfig>(new StoreConfig());
+        public Task<ISerConfig> GetConfigAsync() => Task.FromResult<ISerConfig>(new StoreConfig(_host));
     }
 }

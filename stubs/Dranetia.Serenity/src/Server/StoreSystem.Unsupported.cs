@@ -12,8 +12,6 @@ namespace Dranetia.Serenity.Server
     {
         public ISerBookmarkManager BookmarkManager { get; set; }
 
-        public bool IsLicensed { get; set; }
-
         public ISerMonitorManager MonitorManager { get; set; }
 
         public string SerAuthToken { get; set; }
@@ -21,8 +19,6 @@ namespace Dranetia.Serenity.Server
         public int SerBasePort { get; set; }
 
         public bool SerBaseSSL { get; set; }
-
-        public bool HasDeviceLink { get; set; }
 
         public Task<ISerFile> GetFileAsync(string id) => throw Unsupported();
 

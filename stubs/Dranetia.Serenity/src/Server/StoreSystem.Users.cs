@@ -19,18 +19,18 @@ namespace Dranetia.Serenity.Server
         public Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(Func<PageData<ISerUser>, bool> pageCallback) =>
             Task.FromResult(Paged(_store.Users().Cast<ISerUser>().ToList(), pageCallback, 100).ToList());
 
-        public Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams) => Task.FromResult(_store.Roles().Cast<ISerRole>().ToList());
+        public Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams) => Task.FromResult(_store.RoleSnapshot().Cast<ISerRole>().ToList());
 
         public Task<ISerRoles> GetRolesLinksAsync() => Task.FromResult<ISerRoles>(new StoreRoles(this));
 
         /// <summary>The roles (only the one with this id, when one is given), paged.</summary>
         public Task<List<ISerRole>> GetRolesWithPrivilegesAsync(Func<PageData<ISerRole>, bool> pageCallback = null, string roleId = null) =>
-            Task.FromResult(Paged(_store.Roles().Where(r => roleId == null || r.Id == roleId).Cast<ISerRole>().ToList(), pageCallback, 100).ToList());
+            Task.FromResult(Paged(_store.RoleSnapshot().Where(r => roleId == null || r.Id == roleId).Cast<ISerRole>().ToList(), pageCallback, 100).ToList());
 
-        public Task<ISerRole> GetRoleById(string roleId) => Task.FromResult<ISerRole>(_store.Roles().FirstOrDefault(r => r.Id == roleId));
+        public Task<ISerRole> GetRoleById(string roleId) => Task.FromResult<ISerRole>(_store.RoleSnapshot().FirstOrDefault(r => r.Id == roleId));
 
         public Task<ISerRole> GetRoleByNameAsync(string roleName) =>
-            Task.FromResult<ISerRole>(_store.Roles().FirstOrDefault(r => string.Equals(r.Name, roleName, StringComparison.OrdinalIgnoreCase)));
+            Task.FromResult<ISerRole>(_store.RoleSnapshot().FirstOrDefault(r => string.Equals(r.Name, roleName, StringComparison.OrdinalIgnoreCase)));
 
         /// <summary>A name the system already holds is refused as a conflict, as the server does.</summary>
         private static SerenityResponse Conflict(string what) =>
@@ -91,7 +91,7 @@ namespace Dranetia.Serenity.Server
             public Task<SerenityResponse> AddRole(SerNewRole role)
             {
                 var store = _system._store;
-                if (store.Roles().Any(r => string.Equals(r.Name, role.Name, StringComparison.OrdinalIgnoreCase)))
+                if (store.RoleSnapshot().Any(r => string.Equals(r.Name, role.Name, StringComparison.OrdinalIgnoreCase)))
                 {
                     return Task.FromResult(Conflict(role.Name));
                 }
