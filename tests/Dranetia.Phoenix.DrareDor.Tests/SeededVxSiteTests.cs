@@ -17,6 +17,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     // 004's VX-site login against the run's seeded system, which is unlicensed (004 works with it): a wrong password
     // is refused as the server refuses it; the seeded admin signs in and the devices tab lists the seeded devices. A
     // system whose certificate isn't trusted reaches 004's certificate warning, and the user's "disconnect" refuses it.
+    [Collection("Stand-in sessions")]
     public class SeededVxSiteTests
     {
         static SeededVxSiteTests() => PresentationCoreSignatures.Resolve();

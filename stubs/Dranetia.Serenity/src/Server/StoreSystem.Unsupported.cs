@@ -12,36 +12,6 @@ namespace Dranetia.Serenity.Server
     {
         public ISerBookmarkManager BookmarkManager { get; set; }
 
-        public bool CanManageTags { get; set; }
-
-        public bool HasEventsPermission { get; set; } = true;
-
-        public bool HasPlaybackPermission { get; set; } = true;
-
-        public bool HasManageUserPermission { get; set; } = true;
-
-        public Task<bool> HasManageLicensePermission() => Task.FromResult(true);
-
-        public bool HasManageDevicePermission { get; set; } = true;
-
-        public bool HasManageRulesPermission { get; set; } = true;
-
-        public bool HasManageMonitorWallsPermission { get; set; } = true;
-
-        public bool HasManageAnalyticSessionsPermission { get; set; } = true;
-
-        public bool HasManageRolesPermission { get; set; } = true;
-
-        public bool HasManageRecordingPermission { get; set; } = true;
-
-        public bool HasManageViewsPermission { get; set; } = true;
-
-        public bool HasConfigPermission { get; set; } = true;
-
-        public bool HasAggregationPermission { get; set; } = true;
-
-        public bool HasManageMapsPermission { get; set; } = true;
-
         public ISerMonitorManager MonitorManager { get; set; }
 
         public string SerAuthToken { get; set; }
@@ -50,86 +20,29 @@ namespace Dranetia.Serenity.Server
 
         public bool SerBaseSSL { get; set; }
 
-        public bool HasClusterConfigPermission { get; set; } = true;
-
-        public Task<ISerSchedules> GetSchedulesAsync() => throw Unsupported();
-
         public Task<ISerFile> GetFileAsync(string id) => throw Unsupported();
-
-        public Task<ISerSchedule> GetScheduleByNameAsync(string scheduleName, string scheduleId) => throw Unsupported();
-
-        public Task<ISerSchedules> GetSchedulesLinksAsync() => throw Unsupported();
-
-        public Task<ISerRole> GetRoleByNameAsync(string roleName) => throw Unsupported();
 
         public Task<ISerBookmarksAutoUnlock> GetBookmarksAutoUnlockAsync() => throw Unsupported();
 
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags) => throw Unsupported();
 
-        public Task<ISerMembers> GetMembersLinksAsync() => throw Unsupported();
-
-        public Task<List<ISerMember>> GetMembersAsync() => throw Unsupported();
-
-        public Task<ISerMember> GetMemberByIdAsync(string memberId) => throw Unsupported();
-
-        public Task<ISerMember> GetMemberByHostAsync(string hostAddress, int hostPort) => throw Unsupported();
-
-        public Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams) => throw Unsupported();
-
         public Task<IList<ISerSituation>> GetSituationsWithDataSourceIdAsync(bool forceReload = false) => throw Unsupported();
 
         public Task<List<ISerUser>> GetUsersByParamsAsync(IDictionary<string, string> queryParams) => throw Unsupported();
-
-        public Task<bool> HasAddClientEventPermission() => Task.FromResult(true);
-
-        public Task<bool> HasAddDevicePermission() => Task.FromResult(true);
-
-        public Task<bool> HasAddExportPermission() => Task.FromResult(true);
-
-        public bool HasManageExportsPermission() => true;
 
         public Task RefreshSituations() => throw Unsupported();
 
         public Task RefreshSourceListData() => throw Unsupported();
 
-        public Task<ISerUsers> GetSerUsersAsync() => throw Unsupported();
-
         public Task<ISerNotifications> GetAllNotifications() => throw Unsupported();
 
-        public Task<ISerSituations> GetSerSituationsAsync(int pageSize = 0, int pageStart = 0) => throw Unsupported();
-
-        public Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(Func<PageData<ISerUser>, bool> pageCallback) => throw Unsupported();
-
-        public Task<int> GetMembersCountAsync() => throw Unsupported();
-
-        public Task<ISerRoles> GetRolesLinksAsync() => throw Unsupported();
-
-        public Task<bool> HasAddUserPermission() => Task.FromResult(true);
-
         public Task<ISerDevice> GetSystemDeviceAsync() => throw Unsupported();
-
-        public Task<ISerRole> GetRoleById(string roleId) => throw Unsupported();
-
-        public Task<List<ISerRole>> GetRolesWithPrivilegesAsync(Func<PageData<ISerRole>, bool> pageCallback = null, string roleId = null) => throw Unsupported();
 
         public Task<IList<ISerDrawing>> GetAllDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null) => throw Unsupported();
 
         public Task<ISerNotifications> GetAllNotifications(bool includeContent = true) => throw Unsupported();
 
-        public Task<ISerTimeTables> GetTimeTablesLinksAsync() => throw Unsupported();
 
-        public Task<ISerTimeTables> GetTimeTablesAsync() => throw Unsupported();
-
-        public Task<ISerTimeTable> GetTimeTableByIdAsync(string timeTableId) => throw Unsupported();
-
-        public Task<ISerRules> GetRulesLinksAsync() => throw Unsupported();
-
-        public Task<ISerRules> GetRulesAsync() => throw Unsupported();
-
-        public Task<ISerRule> GetRuleByIdAsync(string ruleId) => throw Unsupported();
-
-
-        public Task<ISerRelayOutputs> GetSerRelayOutputs() => throw Unsupported();
 
         public Task<ISerAlarmInputs> GetSerAlarmInputs(bool refresh = false, Func<PageData<ISerAlarmInput>, bool> pageCallback = null, IDictionary<string, string> queryParams = null) => throw Unsupported();
 
@@ -143,33 +56,19 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerAccessPoint> GetAccessPointAsync(string id = default, bool forceRefresh = default) => throw Unsupported();
 
-        public bool CanEdit { get; set; }
-
-        public Task<IList<ISerReportTemplate>> GetAvailableReportTemplatesAsync() => throw Unsupported();
 
         public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() => throw Unsupported();
 
 
-        public Task<ISerConfigEvent> GetEventConfig() => throw Unsupported();
-
         public Task<ISerExports> GetExportsAsync() => throw Unsupported();
 
         public Task<ISerFiles> GetFilesAsync(string name) => throw Unsupported();
-
-        public Task<ISerReports> GetReportsAsync() => throw Unsupported();
-
-        public Task<ISerReportTemplates> GetReportTemplatesAsync(object arg0 = default) => throw Unsupported();
 
         public Task<ISerFiles> GetSerFilesAsync() => throw Unsupported();
 
         /// <summary>The in-memory server keeps this machine's clock: no difference.</summary>
         public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime() => Task.FromResult<TimeSpan?>(TimeSpan.Zero);
 
-        public Task<bool> HasAdminPermission() => Task.FromResult(true);
-
-        public bool HasManageFilesPermission { get; set; } = true;
-
-        public Task<bool> HasAddRolePermission() => Task.FromResult(true);
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

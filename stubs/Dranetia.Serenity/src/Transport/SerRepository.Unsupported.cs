@@ -15,11 +15,6 @@ namespace Dranetia.Serenity.Transport
         public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
 
 
-        public Task<bool> HasAddExportPermission(string systemId) => Task.FromResult(true);
-
-        public Task<bool> HasCollabTabPermission() => Task.FromResult(true);
-        public Task<bool> HasAddClientEventPermission(string systemId) => Task.FromResult(true);
-
         public ISerTags Tags { get; set; }
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
