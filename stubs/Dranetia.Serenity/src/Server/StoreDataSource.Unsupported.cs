@@ -78,12 +78,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
 
-        public Task<IList<ISerDataStorage>> GetDataStoragesAsync(bool forceRefresh) => throw Unsupported();
-
-        public Task<ISerMember> GetMember() => throw Unsupported();
-
-        public Task<ISerMultiview> GetMultiviewAsync() => throw Unsupported();
-
         public Task RefreshEmbeddedDevice() => throw Unsupported();
 
         public Task<ISerConfigMotion> GetConfigMotionAsync() => throw Unsupported();

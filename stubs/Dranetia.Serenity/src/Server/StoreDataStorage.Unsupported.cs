@@ -29,8 +29,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataSource>> GetDataSourcesAsync(string iD) => throw Unsupported();
 
-        public Task<ISerDevice> GetDeviceAsync() => throw Unsupported();
-
         public Task<bool> SaveAsync() => throw Unsupported();
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>

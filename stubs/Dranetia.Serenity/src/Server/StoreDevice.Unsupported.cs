@@ -27,8 +27,6 @@ namespace Dranetia.Serenity.Server
 
         public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();
 
-        public Task<IList<ISerAccessPoint>> GetAccessPointsAsync() => throw Unsupported();
-
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) => throw Unsupported();
 
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string dataSourceId = default) => throw Unsupported();
@@ -42,8 +40,6 @@ namespace Dranetia.Serenity.Server
         public Task<ISerConfigVxStorage> GetConfigVxStorageAsync() => throw Unsupported();
 
         public Task<ISerDataStorage> GetDataStorageAsync() => throw Unsupported();
-
-        public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() => throw Unsupported();
 
         public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() => throw Unsupported();
 

@@ -19,16 +19,6 @@ namespace Dranetia.Serenity.Server
 
         public string Generator_Device_ID { get; set; }
 
-        public Task<ISerAccessPoint> GetAccessPointFromProperties() => throw Unsupported();
-
-        public string GetAccessPointIdFromProperties() => throw Unsupported();
-
-        public Task<ISerAlarmInput> GetAlarmInputFromProperties() => throw Unsupported();
-
-        public string GetAlarmInputIdFromProperties() => throw Unsupported();
-
-        public Task<IList<ISerDataSource>> GetAllAssociatedDataSources() => throw Unsupported();
-
         public Task<IList<ISerDataSource>> GetDataSourcesFromResources() => throw Unsupported();
 
         public int Severity { get; set; }

@@ -3,16 +3,19 @@
 namespace Dranetia.Serenity.Server
 {
     using System;
+    using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Exceptions;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Resources;
+    using Newtonsoft.Json;
 
     public class StoreMonitor : ModifiableResource, ISerMonitor
     {
         private CellLayout _layout;
+        private Original _saved;
 
         internal StoreMonitor(SerenityStore store, string deviceId)
         {
@@ -57,7 +60,7 @@ namespace Dranetia.Serenity.Server
             }
 
             cell.DataSourceId = dataSourceId;
-            return SaveAsync();
+            return Task.FromResult(CellModified(cell, speed, startTime));
         }
 
         internal override bool SaveToStore()
@@ -68,10 +71,56 @@ namespace Dranetia.Serenity.Server
             }
 
             LastModified = DateTime.UtcNow;
-            return Store.Save(this, Store.MonitorList, "monitor", Id, null);
+            var added = !Store.Monitors().Contains(this);
+            Store.Save(this, Store.MonitorList, null, Id, null);
+            var properties = Properties(added ? Name : _saved?.name);
+            if (!added)
+            {
+                properties["new_layout"] = Layout.ToString();
+                properties["new_name"] = Name;
+                properties["new_number"] = Number;
+                properties["mod_original"] = JsonConvert.SerializeObject(_saved);
+            }
+
+            Store.Publish(added ? "admin/monitor_added" : "admin/monitor_modified", Id, null, null, properties);
+            _saved = new Original { layout = Layout.ToString(), name = Name, number = Number?.ToString() };
+            return true;
         }
 
-        internal override bool DeleteFromStore() => Store.Delete(this, Store.MonitorList, "monitor", Id);
+        internal override bool DeleteFromStore()
+        {
+            var removed = Store.Delete(this, Store.MonitorList, null, Id);
+            if (removed)
+            {
+                Store.Publish("admin/monitor_removed", Id, null, null, Properties(Name));
+            }
+
+            return removed;
+        }
+
+        /// <summary>Tells subscribers what the cell now shows ("admin/monitor_cell_modified", index 1-based).</summary>
+        private bool CellModified(ISerMonitorCell cell, int? speed, DateTime? startTime)
+        {
+            LastModified = DateTime.UtcNow;
+            var properties = Properties(Name);
+            properties["monitor_cell_index"] = cell.Index;
+            properties["new_data_source_id"] = cell.DataSourceId;
+            if (speed.HasValue)
+            {
+                properties["new_speed"] = speed.Value;
+            }
+
+            if (startTime.HasValue)
+            {
+                properties["new_time"] = startTime.Value;
+            }
+
+            Store.Publish("admin/monitor_cell_modified", Id, null, null, properties);
+            return true;
+        }
+
+        private Dictionary<string, object> Properties(string name) =>
+            new Dictionary<string, object> { ["monitor_id"] = Id, ["monitor_name"] = name };
 
         private static int CellCount(CellLayout layout)
         {
@@ -102,7 +151,15 @@ namespace Dranetia.Serenity.Server
 
             public string DataSourceId { get; set; }
 
-            public Task<bool> SaveAsync() => _monitor.SaveAsync();
+            public Task<bool> SaveAsync() => Task.FromResult(_monitor.CellModified(this, null, null));
+        }
+
+        /// <summary>The monitor as last saved, which a modified event gives as "mod_original".</summary>
+        private class Original
+        {
+            public string layout;
+            public string name;
+            public string number;
         }
     }
 }

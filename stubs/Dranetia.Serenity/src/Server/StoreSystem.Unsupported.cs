@@ -70,8 +70,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(string dataStorageId = null, bool includeEdge = false, bool restrictAggregatedDevices = false) => throw Unsupported();
 
-        public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags) => throw Unsupported();
-
         public Task<ISerMembers> GetMembersLinksAsync() => throw Unsupported();
 
         public Task<List<ISerMember>> GetMembersAsync() => throw Unsupported();
@@ -112,8 +110,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<bool> HasAddUserPermission() => Task.FromResult(true);
 
-        public Task<ISerDevice> GetSystemDeviceAsync() => throw Unsupported();
-
         public Task<ISerRole> GetRoleById(string roleId) => throw Unsupported();
 
         public Task<List<ISerRole>> GetRolesWithPrivilegesAsync(Func<PageData<ISerRole>, bool> pageCallback = null, string roleId = null) => throw Unsupported();
@@ -143,19 +139,13 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerRelayOutputs> GetSerRelayOutputs() => throw Unsupported();
 
-        public Task<ISerAlarmInputs> GetSerAlarmInputs(bool refresh = false, Func<PageData<ISerAlarmInput>, bool> pageCallback = null, IDictionary<string, string> queryParams = null) => throw Unsupported();
-
         public Task<ISerDrivers> GetSerDrivers() => throw Unsupported();
 
         public Task<DateTimeOffset?> GetServerTimeAsync() => throw Unsupported();
 
         public Task<ISerRelayOutput> GetSerRelayOutputAsync(string id, bool forceRefresh = false) => throw Unsupported();
 
-        public Task<ISerAlarmInput> GetSerAlarmInputAsync(string id, bool forceRefresh = false) => throw Unsupported();
-
         public Task<ISerMonitor> GetSerMonitorAsync(string id) => throw Unsupported();
-
-        public Task<ISerAccessPoint> GetAccessPointAsync(string id = default, bool forceRefresh = default) => throw Unsupported();
 
         public bool CanEdit { get; set; }
 

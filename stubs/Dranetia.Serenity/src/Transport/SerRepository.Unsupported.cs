@@ -10,8 +10,6 @@ namespace Dranetia.Serenity.Transport
     public partial class SerRepository
     {
 
-        public Dranetia.Serenity.Transport.ObservableResult<ISerDataSource> GetAllDataSourcesByTagAsync(List<string> tagTexts) => throw Unsupported();
-
         public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(object arg0 = default, bool includeEdge = default, bool restrictAggregatedDevices = default) => throw Unsupported();

@@ -5,7 +5,12 @@ namespace Dranetia.Serenity.Resources.Custom
     using System;
     public class SerCell : ISerCell
     {
-        public object CleanUp() => throw new NotSupportedException(nameof(CleanUp) + " is not held by the stand-in.");
+        /// <summary>Lets go of the live collaborative playback state a cell view held; the saved settings stay.</summary>
+        public object CleanUp()
+        {
+            CollaborativePlaybackState = null;
+            return this;
+        }
 
         public ISerPlaybackState CollaborativePlaybackState { get; set; }
 

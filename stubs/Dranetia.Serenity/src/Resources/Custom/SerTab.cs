@@ -10,7 +10,8 @@ namespace Dranetia.Serenity.Resources.Custom
     {
         public uint ActiveCellIndex { get; set; }
 
-        public void ApplyVideoQualitySettingsToTab() => throw new NotSupportedException(nameof(ApplyVideoQualitySettingsToTab) + " is not held by the stand-in.");
+        /// <summary>Gives the tab the video quality that its stored settings hold, when they hold one.</summary>
+        public void ApplyVideoQualitySettingsToTab() => VideoQuality = StoredVideoQuality ?? VideoQuality;
 
         public IList<ISerCell> Cells { get; set; }
 
@@ -36,7 +37,12 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public string Name { get; set; }
 
-        public void RemoveTabSettings() => throw new NotSupportedException(nameof(RemoveTabSettings) + " is not held by the stand-in.");
+        /// <summary>Drops the stored settings and the data object of a deleted tab.</summary>
+        public void RemoveTabSettings()
+        {
+            StoredVideoQuality = null;
+            SerDataObject = null;
+        }
 
         public Guid SavedID { get; set; }
 
@@ -44,7 +50,10 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public ISerDataObject SerDataObject { get; set; }
 
-        public void StoreTabSettings() => throw new NotSupportedException(nameof(StoreTabSettings) + " is not held by the stand-in.");
+        public void StoreTabSettings() => StoredVideoQuality = VideoQuality;
+
+        /// <summary>The tab's settings as StoreTabSettings took them, saved with the tab.</summary>
+        public Dranetia.Phoenix.DataTypes.Video.VideoQuality? StoredVideoQuality { get; set; }
 
         public ISerPlaybackState SyncPlaybackState { get; set; }
 

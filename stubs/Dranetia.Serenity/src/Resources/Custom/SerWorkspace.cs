@@ -4,12 +4,13 @@ namespace Dranetia.Serenity.Resources.Custom
     using Dranetia.Serenity.Interfaces.Custom;
     using Dranetia.Serenity.Interfaces;
     using System.Collections.Generic;
+    using System.Linq;
     using System;
     public class SerWorkspace : ISerWorkspace
     {
         public Guid ActiveWindowId { get; set; }
 
-        public void ApplyStoredSettingsToTabs() => throw new NotSupportedException(nameof(ApplyStoredSettingsToTabs) + " is not held by the stand-in.");
+        public void ApplyStoredSettingsToTabs() => Tabs().ForEach(t => t.ApplyVideoQualitySettingsToTab());
 
         public object Clone() => MemberwiseClone();
 
@@ -33,13 +34,28 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public ISerWindow PrimeWindow { get; set; }
 
-        public void RemoveWorkspaceTabSettings() => throw new NotSupportedException(nameof(RemoveWorkspaceTabSettings) + " is not held by the stand-in.");
+        public void RemoveWorkspaceTabSettings()
+        {
+            TabSettingsUser = null;
+            Tabs().ForEach(t => t.RemoveTabSettings());
+        }
 
         public Guid SavedFromId { get; set; }
 
         public ISerDataObject SerDataObject { get; set; }
 
-        public void StoreWorkspaceTabSettings(string name) => throw new NotSupportedException(nameof(StoreWorkspaceTabSettings) + " is not held by the stand-in.");
+        /// <summary>Stores each tab's settings, under the user's name (none when it is null).</summary>
+        public void StoreWorkspaceTabSettings(string name)
+        {
+            TabSettingsUser = name;
+            Tabs().ForEach(t => t.StoreTabSettings());
+        }
+
+        /// <summary>The user whose name the tab settings were last stored under.</summary>
+        public string TabSettingsUser { get; set; }
+
+        private List<ISerTab> Tabs() =>
+            (Windows ?? new List<ISerWindow>()).Concat(new[] { PrimeWindow }).Where(w => w?.Tabs != null).SelectMany(w => w.Tabs).Distinct().ToList();
 
         public List<ISerWindow> Windows { get; set; }
 

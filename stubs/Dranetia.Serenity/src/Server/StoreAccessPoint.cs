@@ -1,0 +1,53 @@
+// Stand-in for the video server behind the client SDK (Dranetia.Serenity): an access point (a door or gate) of an
+// access control device, which locking and unlocking switch.
+namespace Dranetia.Serenity.Server
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Dranetia.Phoenix.Common.Model;
+    using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
+
+    public class StoreAccessPoint : ModifiableResource, ISerAccessPoint
+    {
+        private readonly StoreDevice _device;
+
+        internal StoreAccessPoint(StoreDevice device)
+        {
+            _device = device;
+            Store = device.Store;
+        }
+
+        public string ID { get; } = Guid.NewGuid().ToString();
+
+        public string Name { get; set; }
+
+        public AccessPointType AccessType { get; set; }
+
+        public DeviceState State { get; set; } = DeviceState.Online;
+
+        public List<AccessStatus> Status { get; } = new List<AccessStatus> { AccessStatus.Closed, AccessStatus.Locked };
+
+        public ISerDevice EmbeddedDevice => _device;
+
+        public Task<ISerDevice> GetDevice() => Task.FromResult<ISerDevice>(_device);
+
+        public Task<IList<SerResourceRel>> GetResourceRels() => Task.FromResult<IList<SerResourceRel>>(new List<SerResourceRel>());
+
+        /// <summary>Unlocks the door (the seconds it stays so are not counted down here).</summary>
+        public Task Unlock(int seconds) => SetLock(AccessStatus.Unlocked);
+
+        public Task Lock(int seconds) => SetLock(AccessStatus.Locked);
+
+        /// <summary>The device keeps the access point itself, so what is set on it is saved.</summary>
+        internal override bool SaveToStore() => true;
+
+        private Task SetLock(AccessStatus status)
+        {
+            Status.RemoveAll(s => s == AccessStatus.Locked || s == AccessStatus.Unlocked);
+            Status.Add(status);
+            return Task.CompletedTask;
+        }
+    }
+}
