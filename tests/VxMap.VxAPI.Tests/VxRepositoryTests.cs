@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Common.IO;
+using DataTypes.Constants;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Server;
@@ -12,6 +14,7 @@ using Dranetia.Serenity.Transport;
 using Dranetia.Phoenix.Interfaces.Devices;
 using Prism.Logging;
 using VxMap.API.Models.DataSource;
+using VxMap.VxAPI.Extensions;
 using VxMap.VxAPI.Models;
 using VxMap.VxAPI.Services;
 using Xunit;
@@ -99,6 +102,44 @@ namespace VxMap.VxAPI.Tests
                 Assert.Equal(-1, sources["Dome"].Number);
                 Assert.Equal(DataSourceType.PTZ, sources["Dome"].DataSourceType);
                 Assert.Equal(dome.ID, sources["Dome"].ID);
+            }
+        }
+
+        [Fact]
+        public async Task FindsTaggedSourcesDoorsAndAlarmInputsAndTheEventsThatNameThem()
+        {
+            var store = SerenityStore.ForHost("127.0.0.1");
+            var user = store.AddUser("maps", "pw");
+            var gate = store.AddDataSource("Gate", 41);
+            store.AddDataSource("Yard", 42);
+            var tag = "north-" + Guid.NewGuid().ToString("N");
+            await user.AddNewTag(tag, true, new[] { gate });
+            var panel = (StoreDevice)store.AddDevice("Panel", null, Dranetia.Serenity.Interfaces.DeviceType.AccessControl);
+            var door = panel.AddAccessPoint("Front door", Dranetia.Phoenix.Common.Model.AccessPointType.Door);
+            var fence = panel.AddAlarmInput("Fence", Dranetia.Phoenix.Common.Model.AlarmInputType.Intrusion);
+            using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))
+            {
+                var repository = NewRepository(server.BaseUri, "maps", "pw");
+
+                Assert.Equal(new[] { gate.ID }, (await repository.GetDataSources(new[] { tag })).Select(d => d.ID));
+
+                await (await repository.GetAccessPoint(door.ID + " ")).Unlock(60);
+                Assert.Equal(DoorIconNames.DOOR_READER_UNLOCKED, (await repository.GetAccessPoint(door.ID)).GetAccessPointMarkerIcon());
+                Assert.Equal(AlarmInputIconNames.ALARM_INPUT_INACTIVE, (await repository.GetAlarmInput(fence.Id)).GetAlarmInputMarkerIcon());
+
+                var system = await (await new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync("127.0.0.1", "maps", "pw", 443, true, "map")).GetSystemAsync();
+                await system.AddClientEvent(new SerNewEvent { SituationType = EventManager.AlarmActive, SourceDeviceID = panel.Id,
+                    Properties = new Dictionary<string, object> { ["alarm_input_id"] = fence.Id } });
+                await system.AddClientEvent(new SerNewEvent { SituationType = EventManager.AccessDoorForced, SourceDeviceID = panel.Id,
+                    Properties = new Dictionary<string, object> { ["access_point_id"] = door.ID } });
+                var events = new List<EventInfo>();
+                using (repository.EventManager.RetroactiveEvents.Subscribe(events.Add))
+                {
+                    await repository.EventManager.GetRetroactiveEvents();
+                }
+
+                Assert.Single(events, e => e.IsAlarmInput && e.AlarmInputId == fence.Id);
+                Assert.Single(events, e => e.IsAccessPoint && e.AccessPointId == door.ID);
             }
         }
 
