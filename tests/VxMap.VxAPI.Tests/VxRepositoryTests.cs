@@ -130,8 +130,6 @@ namespace VxMap.VxAPI.Tests
                 var system = await (await new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync("127.0.0.1", "maps", "pw", 443, true, "map")).GetSystemAsync();
                 await system.AddClientEvent(new SerNewEvent { SituationType = EventManager.AlarmActive, SourceDeviceID = panel.Id,
                     Properties = new Dictionary<string, object> { ["alarm_input_id"] = fence.Id } });
-                await system.AddClientEvent(new SerNewEvent { SituationType = EventManager.AccessDoorForced, SourceDeviceID = panel.Id,
-                    Properties = new Dictionary<string, object> { ["access_point_id"] = door.ID } });
                 var events = new List<EventInfo>();
                 using (repository.EventManager.RetroactiveEvents.Subscribe(events.Add))
                 {
@@ -139,6 +137,7 @@ namespace VxMap.VxAPI.Tests
                 }
 
                 Assert.Single(events, e => e.IsAlarmInput && e.AlarmInputId == fence.Id);
+                // The unlock sent the door's event.
                 Assert.Single(events, e => e.IsAccessPoint && e.AccessPointId == door.ID);
             }
         }

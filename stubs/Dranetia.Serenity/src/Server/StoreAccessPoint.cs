@@ -1,5 +1,5 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): an access point (a door or gate) of an
-// access control device, which locking and unlocking switch.
+// access control device, which locking and unlocking switch (each sends the door's event).
 namespace Dranetia.Serenity.Server
 {
     using System;
@@ -47,6 +47,8 @@ namespace Dranetia.Serenity.Server
         {
             Status.RemoveAll(s => s == AccessStatus.Locked || s == AccessStatus.Unlocked);
             Status.Add(status);
+            Store.Publish(status == AccessStatus.Locked ? "system/access_door_locked" : "system/access_door_unlocked", _device.Id, null, null,
+                new Dictionary<string, object> { [StoreEvent.AccessPointIdKey] = ID });
             return Task.CompletedTask;
         }
     }

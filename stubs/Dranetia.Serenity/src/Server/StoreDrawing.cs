@@ -147,10 +147,11 @@ namespace Dranetia.Serenity.Server
         public Task<ISerDrawing> GetLinkedDrawing() =>
             Task.FromResult<ISerDrawing>(_store.Drawings().FirstOrDefault(d => d.ID == ResourceRef?.Id));
 
-        /// <summary>The in-memory system holds no access control or alarm inputs.</summary>
-        public Task<ISerAccessPoint> GetLinkedAccessPoint() => throw new NotSupportedException("The in-memory system holds no access points.");
+        public Task<ISerAccessPoint> GetLinkedAccessPoint() =>
+            Task.FromResult(_store.Devices().SelectMany(d => d.EmbeddedAccessPoints).FirstOrDefault(a => a.ID == ResourceRef?.Id));
 
-        public Task<ISerAlarmInput> GetLinkedAlarmInput() => throw new NotSupportedException("The in-memory system holds no alarm inputs.");
+        public Task<ISerAlarmInput> GetLinkedAlarmInput() =>
+            Task.FromResult(_store.Devices().SelectMany(d => d.EmbeddedAlarmInputs).FirstOrDefault(a => a.Id == ResourceRef?.Id));
 
         public Task<bool> SaveAsync() => Task.FromResult(true);
 
