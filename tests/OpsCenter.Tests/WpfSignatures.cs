@@ -21,6 +21,10 @@ namespace OpsCenter.Tests
         {
             TestSupport.PresentationCoreSignatures.Resolve();
             TestSupport.PresentationFrameworkSignatures.Resolve();
+            // Made now, before the classes run in parallel: two threads loading classes that name WPF could else wait
+            // on each other while the bare assemblies are made.
+            System.Reflection.Assembly.Load("PresentationCore, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
+            System.Reflection.Assembly.Load("PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
             return true;
         });
 
