@@ -5,12 +5,11 @@ namespace Dranetia.Serenity.Resources.Custom
     using System;
     public class SerCell : ISerCell
     {
-        /// <summary>Lets go of the live collaborative playback state a cell view held; the saved settings stay.</summary>
-        public object CleanUp()
-        {
-            CollaborativePlaybackState = null;
-            return this;
-        }
+        /// <summary>
+        /// The stand-in's cell holds nothing of the server's to let go of, and its settings stay: the tab keeps the
+        /// cell, and a new cell view can take it over while the old view still cleans up.
+        /// </summary>
+        public object CleanUp() => this;
 
         public ISerPlaybackState CollaborativePlaybackState { get; set; }
 
