@@ -21,7 +21,6 @@ namespace Dranetia.Serenity.Server
 
         public bool IsReadonly { get; set; }
 
-        public Task<ISerDevice> GetDeviceAsync() => throw Unsupported();
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
             new NotSupportedException(member + " is not held by the stand-in server.");

@@ -27,9 +27,6 @@ namespace Dranetia.Serenity.Server
 
         public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();
 
-        public Task<IList<ISerAccessPoint>> GetAccessPointsAsync() => throw Unsupported();
-
-        public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() => throw Unsupported();
 
         public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() => throw Unsupported();
 

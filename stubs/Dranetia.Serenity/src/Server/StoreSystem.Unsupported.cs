@@ -24,7 +24,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerBookmarksAutoUnlock> GetBookmarksAutoUnlockAsync() => throw Unsupported();
 
-        public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags) => throw Unsupported();
 
         public Task<IList<ISerSituation>> GetSituationsWithDataSourceIdAsync(bool forceReload = false) => throw Unsupported();
 
@@ -36,7 +35,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerNotifications> GetAllNotifications() => throw Unsupported();
 
-        public Task<ISerDevice> GetSystemDeviceAsync() => throw Unsupported();
 
         public Task<IList<ISerDrawing>> GetAllDrawingsAsync(Func<PageData<ISerDrawing>, bool> pageCallback = null) => throw Unsupported();
 
@@ -44,17 +42,11 @@ namespace Dranetia.Serenity.Server
 
 
 
-        public Task<ISerAlarmInputs> GetSerAlarmInputs(bool refresh = false, Func<PageData<ISerAlarmInput>, bool> pageCallback = null, IDictionary<string, string> queryParams = null) => throw Unsupported();
-
         public Task<ISerDrivers> GetSerDrivers() => throw Unsupported();
 
         public Task<DateTimeOffset?> GetServerTimeAsync() => throw Unsupported();
 
-        public Task<ISerAlarmInput> GetSerAlarmInputAsync(string id, bool forceRefresh = false) => throw Unsupported();
-
         public Task<ISerMonitor> GetSerMonitorAsync(string id) => throw Unsupported();
-
-        public Task<ISerAccessPoint> GetAccessPointAsync(string id = default, bool forceRefresh = default) => throw Unsupported();
 
 
         public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() => throw Unsupported();
