@@ -630,6 +630,7 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
 
             _siteManager.Add(new DrareDorSiteModel(ViewContexts.LOCAL_NETWORK)
             {
+                Name = PhoenixStrings.LocalWorkstationText,
                 SystemId = ViewContexts.LOCAL_NETWORK.ToString(),
             });          
             _siteManager.Add(new DrareDorSiteModel(ViewContexts.SEPERATOR)

@@ -556,9 +556,24 @@ namespace Dranetia.Phoenix.DrareDor.Resources
             }
         }
 
+        /// <summary>
+        /// The selected rows as a new list on each selection change, for a view model's selection
+        /// property (a new list, so the view model sees a change).
+        /// </summary>
+        public static readonly DependencyProperty SelectedItemsListProperty =
+            DependencyProperty.Register("SelectedItemsList", typeof(IList), typeof(CustomDataGridControl),
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public IList SelectedItemsList
+        {
+            get => (IList)GetValue(SelectedItemsListProperty);
+            set => SetValue(SelectedItemsListProperty, value);
+        }
+
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
+            SelectedItemsList = SelectedItems.Cast<object>().ToList();
         }
         #region attached properties
         public static void SetHeaderFriendlyName(DependencyObject obj, string value)

@@ -52,7 +52,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                             {
                                 ChangeCaseType = ChangeCaseTypes.DEVICE,
                                 Type = ChangeTypes.Update,
-                                DeviceInfo = new DrareDorDeviceModel(_siteManager?.SelectedSite?.Id, device)
+                                DeviceInfo = new DrareDorDeviceModel(_siteManager?.SelectedSite?.SystemId, device)
                             });
                         }
                     }

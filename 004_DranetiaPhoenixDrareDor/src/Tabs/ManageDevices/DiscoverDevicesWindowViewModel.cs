@@ -10,7 +10,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
     using Common.Extensions;
     using Common.Interfaces;
     using Common.ViewModel;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using Models.Interface;
     using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.Discovery;
     using Dranetia.Phoenix.DrareDor.Tabs.VXSites;

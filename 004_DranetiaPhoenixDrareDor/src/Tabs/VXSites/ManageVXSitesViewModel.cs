@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 using System.Windows.Data;
 using System.Windows.Input;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Commands;

@@ -1,4 +1,4 @@
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Extensions.CollectionExtensions;
@@ -224,6 +224,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             // The default view is shared by every binding to this list, so sorting added here
             // applies to all of them.
             RecordersView = (CollectionView)CollectionViewSource.GetDefaultView(RecordersList);
+            // A list raises no collection change when an item is ticked: each tick updates the selection.
+            RecordersList.ForEach(item => item.PropertyChanged += (s, e) => UpdateSelectionDetail());
 
             /* sorting */
             if (RecordersView.SortDescriptions == null || RecordersView.SortDescriptions.Count == 0)
