@@ -16,7 +16,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
     using Dranetia.Phoenix.DrareDor.Services;
     using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     /// <summary>
     /// Encapsulates the view model for the update data source status window.
