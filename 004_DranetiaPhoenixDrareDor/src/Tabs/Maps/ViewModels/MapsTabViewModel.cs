@@ -98,6 +98,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
 
             // Clears the sub-icon image instead of using the "AllDrawings" sub-icon for "undefined" status sources.
             MarkerIconName.IgnoreIconState = true;
+            // The map engine is set up as the Maps tab starts, before any map loads.
+            Dranetia.Phoenix.Maps.Esri.EsriRuntimeInitializer.Initialize();
 
             Maps = new ObservableCollection<MapDrawingModel>();
             // Filtering and sorting happen on this default view, so the Maps collection itself
