@@ -46,6 +46,8 @@ namespace GongSolutions.Wpf.DragDrop
             DragInfo = dragInfo;
             VisualTarget = sender as UIElement;
             Data = dragInfo != null && e.Data.GetDataPresent(DragDrop.DataFormat) ? dragInfo.Data : e.Data;
+            if (VisualTarget != null)
+                DropPosition = e.GetPosition(VisualTarget);
             var itemsControl = sender as ItemsControl;
             if (itemsControl == null || VisualTarget == null)
                 return;
@@ -89,6 +91,8 @@ namespace GongSolutions.Wpf.DragDrop
         public UIElement VisualTargetItem { get; }
 
         public Orientation VisualTargetOrientation { get; }
+
+        public Point DropPosition { get; }
 
         public Type DropTargetAdorner { get; set; }
 

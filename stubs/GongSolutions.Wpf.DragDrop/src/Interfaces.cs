@@ -52,6 +52,9 @@ namespace GongSolutions.Wpf.DragDrop
 
         Orientation VisualTargetOrientation { get; }
 
+        /// <summary>The mouse position in the drop target.</summary>
+        Point DropPosition { get; }
+
         /// <summary>The adorner type to show over the target, e.g. one of <see cref="DropTargetAdorners"/>.</summary>
         Type DropTargetAdorner { get; set; }
 

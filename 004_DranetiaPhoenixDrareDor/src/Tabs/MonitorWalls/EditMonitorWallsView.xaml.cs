@@ -1,13 +1,14 @@
 using Dranetia.Phoenix.Common.Extensions;
 using System.Windows;
 using System.Windows.Controls;
+using GongSolutions.Wpf.DragDrop;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls
 {
     /// <summary>
     /// Interaction logic for EditMonitorWallsView.xaml
     /// </summary>
-    public partial class EditMonitorWallsView : UserControl
+    public partial class EditMonitorWallsView : UserControl, IDropTarget
     {
         /// <summary>
         /// Holds the view model across Unloaded/Loaded so switching tabs does not lose the walls
@@ -22,6 +23,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls
             Unloaded += this.EditMonitorWallsView_Unloaded;
             this.monitorWallNameTextBox.IsVisibleChanged += this.MonitorWallNameTextBox_IsVisibleChanged;
         }
+
+        /// <summary>
+        /// The wall's drop target hands a dragged monitor to the view model with the drop position
+        /// on the wall.
+        /// </summary>
+        void IDropTarget.DragOver(IDropInfo dropInfo) => (DataContext as IMonitorWallDropTarget)?.DragOver(dropInfo);
+
+        void IDropTarget.Drop(IDropInfo dropInfo) => (DataContext as IMonitorWallDropTarget)?.Drop(dropInfo, dropInfo.DropPosition);
 
         private void EditMonitorWallsView_Loaded(object sender,  RoutedEventArgs e)
         {
