@@ -8,7 +8,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config {
 	using System.Windows;
 	using System.Windows.Data;
 	using System.Windows.Forms;
-	using GalaSoft.MvvmLight.Command;
+	using GalaSoft.MvvmLight.CommandWpf;
 	using GalaSoft.MvvmLight.Messaging;
 	using GongSolutions.Wpf.DragDrop.Utilities;
 
