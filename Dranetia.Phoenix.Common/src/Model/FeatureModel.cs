@@ -58,5 +58,8 @@ namespace Dranetia.Phoenix.Common.Model
 
         /// <summary>How many more the licence allows (Count less Used); null when the server counts no use.</summary>
         public virtual int? Available { get; set; }
+
+        /// <summary>The activation the feature came with (a pending one's request is downloaded or removed by it).</summary>
+        public virtual string ActivationId { get; set; }
     }
 }

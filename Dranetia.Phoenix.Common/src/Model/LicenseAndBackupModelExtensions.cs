@@ -20,7 +20,8 @@ namespace Dranetia.Phoenix.Common.Model
                 Used = feature.Used,
                 Available = feature.Used.HasValue ? feature.Count - feature.Used : null,
                 Pending = feature.Pending,
-                IsSupFeature = feature.IsSupFeature()
+                IsSupFeature = feature.IsSupFeature(),
+                ActivationId = feature.ActivationId
             };
         }
 
