@@ -218,6 +218,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
             EnableDataSourcesCommand = new AsyncDelegateCommand(ExecuteEnableDataSourcesCommand);
             QuickSelectButtonCommand = new RelayCommand<CheckBox>(ExecuteQuickSelectButtonCommand);
             FilterDiscoverStatusCommand = new RelayCommand<HoverImageToggleButton>(ExecuteFilterDiscoverStatusCommand);
+            // The selected devices are added to the selected VX site (and assigned to a recorder) by an AddDevicesRequest.
+            AddToVxSystemCommand = new AsyncDelegateCommand(() => new AddDevicesRequest(_windowMgr, _siteManager, _deviceListManager, _clientService,
+                SelectedDevices.OfType<DrareDorDeviceModel>().ToList(), new CancellationTokenSource()).Execute());
 
             SetupCollectionViews();
 
@@ -402,6 +405,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
         public RelayCommand<DrareDorDeviceModel> ReplaceDeviceCommand { get; }
 
         public RelayCommand<HoverImageToggleButton> FilterDiscoverStatusCommand { get; }
+
+        public IAsyncCommand AddToVxSystemCommand { get; }
 
         /// <summary>
         /// Swapping the settings view model detaches the handlers from the old one and cleans it
