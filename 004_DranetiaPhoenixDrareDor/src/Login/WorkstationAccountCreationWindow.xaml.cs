@@ -9,7 +9,7 @@ using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace Dranetia.Phoenix.DrareDor.Login
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Collections;

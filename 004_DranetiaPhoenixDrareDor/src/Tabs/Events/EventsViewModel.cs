@@ -1,4 +1,4 @@
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Audio;

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Components.TagSelector;
 using Dranetia.Phoenix.Common.Extensions;

@@ -24,7 +24,7 @@ using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Utils;

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Command; 
+using GalaSoft.MvvmLight.CommandWpf; 
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Dialogs;

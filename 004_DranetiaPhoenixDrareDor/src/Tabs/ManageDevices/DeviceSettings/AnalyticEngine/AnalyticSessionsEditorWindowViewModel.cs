@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Dranetia.Phoenix.Common.Analytics;
 using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Components.TagSelector;
