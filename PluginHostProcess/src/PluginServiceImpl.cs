@@ -62,7 +62,7 @@ namespace Dranetia.Phoenix.PluginHost.Process
         public override Task<Response> Stop(Request request, ServerCallContext context) => OnPlugin(() =>
         {
             (_plugin as IOCCPluginGeneral)?.Logout();
-            _plugin.Shutdown();
+            _plugin?.Shutdown();
             _window?.Dispose();
             _dispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
         });
