@@ -27,8 +27,7 @@ namespace Dranetia.Phoenix.PluginHost.Process
             if (describe != null)
             {
                 var plugin = CreatePlugin(describe, host);
-                Console.WriteLine(PluginHostProtocol.Plugin + string.Join("\t", plugin.PluginID, plugin.GetPluginKey(), plugin.Name,
-                    plugin.Version, plugin.IsOverlay, plugin.Description));
+                Console.WriteLine(DescribeLine(plugin.PluginID, plugin.GetPluginKey(), plugin.Name, plugin.Version, plugin.IsOverlay, plugin.Description));
                 return 0;
             }
 
@@ -53,6 +52,10 @@ namespace Dranetia.Phoenix.PluginHost.Process
                 .First(t => typeof(PluginBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(new[] { typeof(IHost) }) != null);
             return (PluginBase)Activator.CreateInstance(type, host);
         }
+
+        /// <summary>The PLUGIN line that describes a plug-in (PluginDiscoveryService reads it).</summary>
+        public static string DescribeLine(string id, string key, string name, string version, bool isOverlay, string description) =>
+            PluginHostProtocol.Plugin + string.Join("\t", id, key, name, version, isOverlay, description);
 
         private static string Argument(string[] args, string name)
         {

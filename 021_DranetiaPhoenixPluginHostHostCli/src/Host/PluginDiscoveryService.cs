@@ -22,10 +22,19 @@ namespace Dranetia.Phoenix.PluginHost.Host
         private readonly ILogger _logger;
         private readonly ReplaySubject<PluginMetaData> _availablePlugins = new ReplaySubject<PluginMetaData>();
         private readonly List<PluginMetaData> _found = new List<PluginMetaData>();
+        private readonly string _baseDirectory;
+        private readonly Func<string, string> _describe;
 
-        public PluginDiscoveryService(ILogger logger)
+        public PluginDiscoveryService(ILogger logger) : this(logger, AppDomain.CurrentDomain.BaseDirectory, Describe)
+        {
+        }
+
+        /// <summary>Scans baseDirectory's Plugins folder; describe gives the host process's output for a plug-in.</summary>
+        internal PluginDiscoveryService(ILogger logger, string baseDirectory, Func<string, string> describe)
         {
             _logger = logger;
+            _baseDirectory = baseDirectory;
+            _describe = describe;
             Task.Run(() => FindPlugins());
         }
 
@@ -50,9 +59,17 @@ namespace Dranetia.Phoenix.PluginHost.Host
             });
         }
 
+        private static string Describe(string assembly)
+        {
+            var process = StartHost($"--describe \"{assembly}\"");
+            var output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+
         private void FindPlugins()
         {
-            var pluginsDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
+            var pluginsDirectory = Path.Combine(_baseDirectory, "Plugins");
             if (!Directory.Exists(pluginsDirectory)) return;
             foreach (var directory in Directory.GetDirectories(pluginsDirectory))
             {
@@ -60,9 +77,7 @@ namespace Dranetia.Phoenix.PluginHost.Host
                 if (!File.Exists(assembly)) continue;
                 try
                 {
-                    var process = StartHost($"--describe \"{assembly}\"");
-                    var line = process.StandardOutput.ReadToEnd().Split('\n').FirstOrDefault(l => l.StartsWith(PluginHostProtocol.Plugin));
-                    process.WaitForExit();
+                    var line = _describe(assembly).Split('\n').FirstOrDefault(l => l.StartsWith(PluginHostProtocol.Plugin));
                     if (line == null) continue;
                     var fields = line.TrimEnd('\r').Split('\t');
                     var plugin = new PluginMetaData
