@@ -26,6 +26,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // 004's VX-site client (SerenityClientService) logged in to the SDK stand-in's in-memory system: the system tab's
     // settings, the recording tab's storage assignments, device replacement and the maps tab's drawings.
+    [Collection("Stand-in sessions")]
     public class SerenityClientServiceTests
     {
         static SerenityClientServiceTests() => TestSupport.PresentationCoreSignatures.Resolve();

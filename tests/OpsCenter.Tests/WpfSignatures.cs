@@ -1,6 +1,10 @@
 using System;
 using System.Runtime.CompilerServices;
 
+// The tests that log in share the SDK stand-in's systems and sessions (a log-out ends every session of the process),
+// so the test classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace System.Runtime.CompilerServices
 {
     // net48 lacks the attribute; the compiler and Mono honour it.
