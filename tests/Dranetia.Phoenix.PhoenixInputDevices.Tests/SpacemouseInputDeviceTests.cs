@@ -47,7 +47,7 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.Tests
             }
         }
 
-        private class RecordingManager : IInputDeviceManager, IPlaybackModeInput, INavigationModeInput, IPtzModeInput,
+        internal class RecordingManager : IInputDeviceManager, IPlaybackModeInput, INavigationModeInput, IPtzModeInput,
             IDatePickerModeInput, IDialogEnterModeInput
         {
             private readonly List<string> _calls = new List<string>();
@@ -61,6 +61,7 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.Tests
             private Task AddTask(string call) { Add(call); return Task.CompletedTask; }
 
             public void Connected(DeviceTypeId deviceTypeId) => Add("Connected " + deviceTypeId);
+            public void LoadShortcut(int shortcutNumber, GSeriesInputDeviceBase keyboardBase) => Add("Shortcut " + shortcutNumber);
             public void Disconnected(DeviceTypeId deviceTypeId) => Add("Disconnected " + deviceTypeId);
             public void ExitFullscreenOrToggleNavigationInputMode() => Add("ExitFullscreenOrToggleNavigation");
             public void TogglePtzInputMode(bool isAltHeldDown) => Add("TogglePtz " + isAltHeldDown);

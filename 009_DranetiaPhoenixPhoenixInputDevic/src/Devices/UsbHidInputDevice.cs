@@ -8,7 +8,7 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.Devices
     /// <summary>
     /// An input device read through the USB HID library: connects the device, logs when it connects and disconnects
     /// (and tells the manager, for a device type the manager knows), follows the input mode, and lets the device go at
-    /// shutdown. No part of the client reads its input reports.
+    /// shutdown.
     /// </summary>
     public abstract class UsbHidInputDevice : InputDevice, IDisposable
     {

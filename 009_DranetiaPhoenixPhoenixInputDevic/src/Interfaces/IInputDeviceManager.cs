@@ -10,6 +10,9 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.Interfaces
 
         void Disconnected(DeviceTypeId deviceTypeId);
 
+        /// <summary>A G key of a G-series keyboard was pressed: the shortcut of its number.</summary>
+        void LoadShortcut(int shortcutNumber, GSeriesInputDeviceBase keyboardBase);
+
         /// <summary>Leaves full screen, or else switches navigation input on or off.</summary>
         void ExitFullscreenOrToggleNavigationInputMode();
 

@@ -126,6 +126,26 @@ namespace WpfUsbHidLibrary.Devices.GSeriesKeyboard
         GK9
     }
 
+    /// <summary>
+    /// The G keys of a G-series keyboard's report: report ID 3, then the pressed G keys as a little-endian bit mask
+    /// (bit 0 is G1); a report with none pressed is the release.
+    /// </summary>
+    public static class GKeyReport
+    {
+        public static GKeys PressedGKey(byte[] report)
+        {
+            if (report == null || report.Length < 2 || report[0] != 3)
+                return GKeys.None;
+            for (var key = GKeys.GK1; key <= GKeys.GK9; key++)
+            {
+                var bit = (int)key - 1;
+                if (1 + bit / 8 < report.Length && (report[1 + bit / 8] & (1 << (bit % 8))) != 0)
+                    return key;
+            }
+            return GKeys.None;
+        }
+    }
+
     /// <summary>The memory keys of the G-series keyboards.</summary>
     public enum MKeys
     {
