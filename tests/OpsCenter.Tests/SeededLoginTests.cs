@@ -5,7 +5,10 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.DataTypes.Enum;
 using Dranetia.Phoenix.Shared.Util;
+using Communication.Services;
+using Dranetia.Phoenix.Communication.Client;
 using Dranetia.Phoenix.UI.Login;
+using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Login.PostLoginChecks;
 using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Server;
@@ -32,8 +35,10 @@ namespace OpsCenter.Tests
             var login = Substitute.For<ILoginManager>();
             login.ConfigurationModel.Returns(configuration);
             var repository = new SerRepository();
-            // The services that the login's path doesn't reach (VNC, decoders, dialogs, time) are left out.
-            var service = new UserLoginService(repository, login, new SecurityManager(repository), null, null, null, null, null, null);
+            var messenger = Substitute.For<GalaSoft.MvvmLight.Messaging.IMessenger>();
+            // The services that the login's path doesn't reach (decoders, dialogs, time) are left out.
+            var service = new UserLoginService(repository, login, new SecurityManager(repository),
+                Substitute.For<IServiceClientFactory<IMaintenanceService>>(), messenger, null, null, null, null);
             var site = new SystemModel { Address = "127.0.0.1", Port = 443, UseSsl = true, Username = "operator", Password = "operator-pw" };
             var results = new List<Tuple<bool, LoginCallbackParams>>();
             Func<bool, LoginCallbackParams, Task> callback = (ok, p) =>
@@ -66,6 +71,9 @@ namespace OpsCenter.Tests
             await new PostLoginChecksRunner(new Lazy<IEnumerable<ISystemCheck>>(() => new ISystemCheck[] { new SystemNameCheck(login) }))
                 .Run(system, site.Address);
             Assert.Equal("Harbour", configuration.CurrentSite.ServerAlias);
+            // The site is matched to the connected system: its connected message starts the licence check.
+            await service.LoginToServerSucceeded(system, results[1].Item2.SerenityUser);
+            messenger.Received().Send(Arg.Is<SystemConnectionChangedMessage>(m => m.ConnectedSystem == site));
 
             Assert.Equal("operator", SecondProcess(system.SerBaseURI, system.SerAuthToken));
             var forged = system.SerAuthToken.Replace(BitConverter.ToString(System.Text.Encoding.UTF8.GetBytes("operator")).Replace("-", ""),

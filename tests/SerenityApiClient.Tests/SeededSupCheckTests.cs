@@ -30,6 +30,10 @@ namespace SerenityApiClient.Tests
                     Assert.True(await new Calls(logger).Authenticate("admin", "admin-pw", "127.0.0.1", "443"));
                     Assert.False(await new Calls(logger).CheckSUP("admin", "admin-pw", "127.0.0.1", "443"));
 
+                    // A system with a purchased (not evaluation) feature: its SUP's expiry decides.
+                    license.Features.Add(new StoreFeature { ActivationId = "A-1", Name = "Cameras", Count = 4 });
+                    license.LicenseSup = new StoreLicenseSup { Expiration = DateTime.UtcNow.AddDays(-1) };
+                    Assert.False(await new Calls(logger).CheckSUP("admin", "admin-pw", "127.0.0.1", "443"));
                     license.LicenseSup = new StoreLicenseSup { Expiration = DateTime.UtcNow.AddDays(30) };
                     Assert.True(await new Calls(logger).CheckSUP("admin", "admin-pw", "127.0.0.1", "443"));
 
@@ -41,6 +45,7 @@ namespace SerenityApiClient.Tests
             {
                 license.System_Type = SystemType.Unlicensed;
                 license.LicenseSup = null;
+                license.Features.Clear();
                 File.Delete(logFile);
             }
         }

@@ -78,7 +78,8 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
 
-        public Task RefreshEmbeddedDevice() => throw Unsupported();
+        /// <summary>The embedded device is the store's own device, always current.</summary>
+        public Task RefreshEmbeddedDevice() => Task.CompletedTask;
 
         public Task<ISerAnalyticConfig> GetAnalyticConfigAsync() => throw Unsupported();
 

@@ -32,8 +32,6 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDiagnostic> GetSerDiagnostic() => throw Unsupported();
 
-        public Task<ISerLogs> GetSerLogs() => throw Unsupported();
-
         public bool HasConfigPermission { get; set; } = true;
 
         public bool HasDeletePermission { get; set; } = true;

@@ -12,6 +12,11 @@ namespace Dranetia.Serenity.Server
         internal const string AccessPointIdKey = "access_point_id";
         internal const string AlarmInputIdKey = "alarm_input_id";
 
+        /// <summary>The device that sent the event (the resources it names are the ones its data sources give).</summary>
+        public ISerDevice EmbeddedDevice => _store.Devices().FirstOrDefault(d => d.Id == Source_Device_ID);
+
+        public Task<IList<ISerDataSource>> GetDataSourcesFromResources() => GetAllAssociatedDataSources();
+
         public string GetAccessPointIdFromProperties() =>
             Properties.TryGetValue(AccessPointIdKey, out var id) ? id as string : null;
 

@@ -15,11 +15,9 @@ namespace Dranetia.Serenity.Server
 
         public bool Audible_Notify { get; set; }
 
-        public ISerDevice EmbeddedDevice { get; set; }
 
         public string Generator_Device_ID { get; set; }
 
-        public Task<IList<ISerDataSource>> GetDataSourcesFromResources() => throw Unsupported();
 
         public int Severity { get; set; }
 

@@ -31,8 +31,8 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult(_store.Devices().Where(d => ids.Contains(d.Id)).Cast<ISerDevice>().ToList());
         }
 
-        /// <summary>The device the store holds at the system's own address; null when it holds none.</summary>
+        /// <summary>The system's own device (the one its device link names); null when the store holds none.</summary>
         public Task<ISerDevice> GetSystemDeviceAsync() =>
-            Task.FromResult<ISerDevice>(_store.Devices().FirstOrDefault(d => string.Equals(SerenityStore.HostOf(d.Ip), _store.Address, StringComparison.OrdinalIgnoreCase)));
+            Task.FromResult<ISerDevice>(_store.Devices().FirstOrDefault(d => d.Id == _store.Id));
     }
 }

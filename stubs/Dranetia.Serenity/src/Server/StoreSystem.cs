@@ -37,8 +37,11 @@ namespace Dranetia.Serenity.Server
 
         public string Version => _host.Version?.ToString();
 
-        /// <summary>The absolute address of the system's HTTP side (no closing slash), once a server runs for it; else its host.</summary>
-        public string SerBaseURI => _host.HttpBase?.GetLeftPart(UriPartial.Authority) ?? _host.Address;
+        /// <summary>
+        /// The absolute address of the system's HTTP side (no closing slash), once a server runs for it; else the
+        /// address of its host as the client reached it.
+        /// </summary>
+        public string SerBaseURI => _host.HttpBase?.GetLeftPart(UriPartial.Authority) ?? (SerBaseSSL ? "https://" : "http://") + _host.Address;
 
         /// <summary>The system's own device is one the store holds under the system's id.</summary>
         public bool HasDeviceLink => _host.Devices().Any(d => d.Id == _host.Id);
