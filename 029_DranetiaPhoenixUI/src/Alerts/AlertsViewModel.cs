@@ -14,6 +14,7 @@ using Dranetia.Phoenix.Common;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Resources;
+using Dranetia.Phoenix.UI.Prime.PluginsList;
 using Dranetia.Phoenix.UI.ViewModel;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util;
@@ -42,13 +43,15 @@ namespace Dranetia.Phoenix.UI.Alerts
         private AutoExpandAlertModel _autoExpandAlert;
         private bool _isAcknowledgeAllInProgress;
 
-        public AlertsViewModel(IAlertsManager alertsManager, IGlobalWindowManager globalWindowManager, IWorkspaceManager workspaceManager)
+        public AlertsViewModel(IAlertsManager alertsManager, IGlobalWindowManager globalWindowManager, IWorkspaceManager workspaceManager, AvailablePluginList pluginList)
         {
             _alertsManager = alertsManager;
             _globalWindowManager = globalWindowManager;
             _workspaceManager = workspaceManager;
 
             _alertsManager.AlertsProcessed += AlertsProcessed;
+            // Discovery adds the plug-ins as it finds them, also after this view model is made.
+            pluginList.AvailablePlugins.CollectionChanged += (s, e) => NotifyPropertyChanged(nameof(IsEventViewerPluginAvailable));
 
             SnoozeCommand = new RelayCommand<object[]>(ExecuteSnoozeCommand);
             SuppressCommand = new RelayCommand<IAlert>(ExecuteSuppressCommand);

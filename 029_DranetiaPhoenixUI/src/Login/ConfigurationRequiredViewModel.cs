@@ -82,10 +82,19 @@ namespace Dranetia.Phoenix.UI.Login
         /// </summary>
         private void ExecuteShowConfigurationCommand()
         {
+            ShowConfiguration(null);
+        }
+
+        /// <summary>A loaded file's message goes to the configuration's edit view model, which exists only once the window's view model is made.</summary>
+        private void ShowConfiguration(LoadConfigurationModelMessage loadedConfiguration)
+        {
             var vm = ViewModelLocator.LocateViewModel<AdminLoginWindowViewModel>();
             if (_globalWindowManager.ShowLocalAdminLoginDialog(vm) == true)
             {
-                _globalWindowManager.ShowConfigureWorkstationWindow(ViewModelLocator.LocateViewModel<ConfigureWorkstationWindowViewModel>());
+                var configureWorkstationViewModel = ViewModelLocator.LocateViewModel<ConfigureWorkstationWindowViewModel>();
+                if (loadedConfiguration != null)
+                    GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(loadedConfiguration);
+                _globalWindowManager.ShowConfigureWorkstationWindow(configureWorkstationViewModel);
             }
         }
 
@@ -103,6 +112,7 @@ namespace Dranetia.Phoenix.UI.Login
 
         private void LoadConfigFile(string filename)
         {
+            LoadConfigurationModelMessage message = null;
             using (var reader = new XmlTextReader(filename))
             {
                 // Leaving the resolver null stops the reader from fetching external DTDs or
@@ -115,11 +125,7 @@ namespace Dranetia.Phoenix.UI.Login
                     // with a different root throws SerializationException and shows the
                     // invalid-file dialog.
                     var loadConfigurationModel = (LoadConfigurationModel)deserializer.ReadObject(reader, true);
-                    var message = new LoadConfigurationModelMessage(loadConfigurationModel);
-                    // Loading is handed off by message, so whoever handles
-                    // LoadConfigurationModelMessage does the apply; this view model keeps no copy
-                    // of the model.
-                    GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(message);
+                    message = new LoadConfigurationModelMessage(loadConfigurationModel);
                 }
                 catch (SerializationException ex)
                 {
@@ -132,6 +138,10 @@ namespace Dranetia.Phoenix.UI.Login
                     );
                 }
             }
+            // Loading is handed off by message to the workstation configuration, opened after the
+            // admin log in (the file closed); this view model keeps no copy of the model.
+            if (message != null)
+                ShowConfiguration(message);
         }
 
         #region Drag and Drop Config XML file Commands

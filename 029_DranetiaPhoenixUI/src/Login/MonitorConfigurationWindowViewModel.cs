@@ -97,6 +97,9 @@ namespace Dranetia.Phoenix.UI.Login
                 {
                     NotifyPropertyChanged("AllMonitorsConnected");
                     NotifyPropertyChanged("AtLeastOneDecoderConnectedAndMirageDriverNotInstalled");
+                    // Reboot and Restore defaults need a connected tombstone decoder; MvvmLight 5's RelayCommand is told.
+                    _dispatcher.Dispatch(RebootCommand.RaiseCanExecuteChanged);
+                    _dispatcher.Dispatch(RestoreDefaultsCommand.RaiseCanExecuteChanged);
                 };
                 config.PropertyChanged += config_PropertyChanged;
                 if (factory.IsDecoderConnected(config.MonitorId))

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using Unity;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.UI.Tab;
+using Dranetia.Phoenix.UI.Tab.MonitorWallTab;
 using Dranetia.Phoenix.UI.ViewModel;
 
 namespace Dranetia.Phoenix.UI.Monitors
@@ -59,6 +60,14 @@ namespace Dranetia.Phoenix.UI.Monitors
             }
             _monitorWallManager = ViewModelLocator.Container.Resolve<IMonitorWallManager>();
             _monitorWallManager.Register(this);
+        }
+
+        private void LayoutsList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (layoutsList.SelectedItem is TabDefinitionModel layout)
+            {
+                LayoutSelectedCommand?.Execute(new ChangeMonitorLayoutModel { Monitor = Monitor, TabDefinition = layout });
+            }
         }
 
         private void MonitorViewer_Unloaded(object sender, RoutedEventArgs e)

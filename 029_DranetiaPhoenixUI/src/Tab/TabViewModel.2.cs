@@ -630,6 +630,8 @@ namespace Dranetia.Phoenix.UI.Tab
                 {
                     // Is considered dirty until it is saved. During saving it is not dirty
                     NotifyPropertyChanged(nameof(SaveStatusString));
+                    // Save is refused while saving; MvvmLight 5's RelayCommand is told.
+                    TabSaveCommand?.RaiseCanExecuteChanged();
                 }
             }
         }

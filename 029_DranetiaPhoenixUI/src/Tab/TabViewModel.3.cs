@@ -151,6 +151,8 @@ namespace Dranetia.Phoenix.UI.Tab
                 if (Set(ref _isDirty, value))
                 {
                     NotifyPropertyChanged("DisplayName");
+                    // Save reads IsDirty; MvvmLight 5's RelayCommand is told, the CommandManager does not ask it again.
+                    TabSaveCommand?.RaiseCanExecuteChanged();
                 }
             }
         }

@@ -190,7 +190,22 @@ namespace Dranetia.Phoenix.UI.Tab
         public TabContainerViewModelBase TabCVM
         {
             get => _tabCVM;
-            set => Set(ref _tabCVM, value);
+            set
+            {
+                if (_tabCVM != null)
+                    _tabCVM.PropertyChanged -= TabCVM_PropertyChanged;
+                Set(ref _tabCVM, value);
+                if (_tabCVM != null)
+                    _tabCVM.PropertyChanged += TabCVM_PropertyChanged;
+                // Set after the window shows; Full screen reads the selected tab and MvvmLight 5's RelayCommand is told.
+                EnterFullScreenTabModeCommand.RaiseCanExecuteChanged();
+            }
+        }
+
+        private void TabCVM_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(TabContainerViewModelBase.SelectedTabViewModel))
+                EnterFullScreenTabModeCommand.RaiseCanExecuteChanged();
         }
 
         public ICollectionView RunningPlugins

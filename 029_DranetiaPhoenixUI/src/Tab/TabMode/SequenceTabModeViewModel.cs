@@ -283,6 +283,7 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
             base.OnTabModeChanged(oldTabMode, newTabMode);
             if (_cellSequencer != null)
                 _cellSequencer.TabMode = SequenceTabMode;
+            ObserveDataSources();
             this.NotifyPropertyChanged(nameof(SequenceTabMode));
         }
 
@@ -293,7 +294,14 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
         public bool IsEditMode
         {
             get => _isEditMode;
-            set => Set(ref _isEditMode, value);
+            set
+            {
+                if (Set(ref _isEditMode, value))
+                {
+                    RaiseSequenceCommandsCanExecuteChanged();
+                    DeleteDataSourcesCommand?.RaiseCanExecuteChanged();
+                }
+            }
         }
 
         public bool IsPlaying
@@ -302,8 +310,33 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
             set
             {
                 if (Set(ref _isPlaying, value))
+                {
                     IsPlayingChanged();
+                    RaiseSequenceCommandsCanExecuteChanged();
+                }
             }
+        }
+
+        /// <summary>Start and Pause read IsPlaying, IsEditMode and the source list; MvvmLight 5's RelayCommand is told, the CommandManager does not ask it again.</summary>
+        private void RaiseSequenceCommandsCanExecuteChanged()
+        {
+            StartSequenceCommand?.RaiseCanExecuteChanged();
+            PauseSequenceCommand?.RaiseCanExecuteChanged();
+        }
+
+        private void ObserveDataSources()
+        {
+            if (_observedDataSources != null)
+                _observedDataSources.CollectionChanged -= DataSources_CollectionChanged;
+            _observedDataSources = SequenceTabMode?.DataSources;
+            if (_observedDataSources != null)
+                _observedDataSources.CollectionChanged += DataSources_CollectionChanged;
+            RaiseSequenceCommandsCanExecuteChanged();
+        }
+
+        private void DataSources_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            RaiseSequenceCommandsCanExecuteChanged();
         }
 
         protected virtual void IsPlayingChanged()
@@ -443,6 +476,8 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
 
         protected override void OnTabModePropertyChanged(string propertyName)
         {
+            if (propertyName == nameof(SequenceTabModeModel.DataSources))
+                ObserveDataSources();
             if (PersistedSequenceTabMode != null)
             {
                 CheckIsDirty();
@@ -777,6 +812,7 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
         private bool _isEditMode;
         private SequenceTabModeModel _beforeEditTabMode;
         private bool _isPlaying;
+        private System.Collections.Specialized.INotifyCollectionChanged _observedDataSources;
         private bool? _wasPlaying;
         private bool? _isLoaded;
         private readonly ICellSequencer _cellSequencer;
