@@ -47,8 +47,6 @@ namespace TestSupport
             // 011's cell view model keeps a value converter of the common library in a static field.
             assembly.GetDynamicModule("PresentationFramework").DefineType("System.Windows.Data.IValueConverter",
                 TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
-            // 029's workspace manager names windows in its signatures.
-            module.DefineType("System.Windows.Window", TypeAttributes.Public).CreateType();
             // 029's event manager hands work to the application's dispatcher (Application.Current, none here).
             var application = module.DefineType("System.Windows.Application", TypeAttributes.Public);
             var current = application.DefineMethod("get_Current", MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.SpecialName, application, Type.EmptyTypes);
