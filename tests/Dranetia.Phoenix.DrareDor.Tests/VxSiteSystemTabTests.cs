@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Components;
+using Dranetia.Phoenix.Common.Model;
+using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DrareDor.Services;
+using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using Dranetia.Phoenix.DrareDor.Utils;
+using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Serenity.Enums;
+using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
+using NSubstitute;
+using Xunit;
+
+namespace Dranetia.Phoenix.DrareDor.Tests
+{
+    // The monitor walls tab (job 36) and the system tab's database backups (39) and LDAP directory (38) through 004's
+    // client service, logged in to a system of the SDK stand-in.
+    [Collection("Stand-in sessions")]
+    public class VxSiteSystemTabTests
+    {
+        static VxSiteSystemTabTests() => TestSupport.PresentationCoreSignatures.Resolve();
+
+        private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
+        private readonly SerenityStore _store;
+        private readonly SerClientFactory _factory = new SerClientFactory(null, new SerenitySerializer());
+        private ISerSystem _system;
+
+        public VxSiteSystemTabTests()
+        {
+            _store = SerenityStore.ForHost(_host);
+            var admin = (StoreUser)_store.AddUser("admin", "admin-pw");
+            admin.Roles = new[] { (ISerRole)_store.AddRole("Administrators", PermissionId.FULLRIGHTS) }.ToList();
+        }
+
+        private async Task<CustomSerenityClientService> LogIn(string user, string password)
+        {
+            var client = await _factory.CreateClientAsync(_host, user, password, 443, false, "DrareDor");
+            var security = Substitute.For<ISecurityManager>();
+            security.SerSystem.Returns(_system = client.CachedSystem);
+            security.Repository.Returns(new SerRepository());
+            var sites = Substitute.For<ISiteListManager>();
+            sites.SelectedSite.Returns(new DrareDorSiteModel { Address = _host, SystemId = _store.Id });
+            return new CustomSerenityClientService(_factory, Substitute.For<IGrpcClientService>(), sites, Substitute.For<IDispatcher>(),
+                security, Substitute.For<IAppEnvironment>(), new Lazy<IGlobalWindowManager>(() => null), Substitute.For<IUserSession>(),
+                Substitute.For<Common.Interfaces.IFileIO>(), new Lazy<ISerenityDeviceChangeService>(() => null));
+        }
+
+        [Fact]
+        public async Task AMonitorWallIsAddedWithAMonitorPlacedOnItListedAndDeleted()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var monitor = ((ISerSystemInternal)_system).AddMonitor(_store.AddDevice("Desk", "127.0.0.1", Dranetia.Serenity.Interfaces.DeviceType.Any).Id, 1, "Left", CellLayout.Single);
+
+            var wall = new MonitorWallModel { Name = "Control room" };
+            Assert.Equal(AddMonitorWallResponseType.ADDED, await service.AddMonitorWall(wall));
+            wall.Positions.Add(new MonitorPositionModel(new MonitorModel { Id = monitor.Id }) { Left = 160 });
+            Assert.True(await service.EditMonitorWall(wall));
+
+            var listed = Assert.Single(await service.GetMonitorWallsAsync());
+            var position = Assert.Single(listed.Positions);
+            Assert.Equal(("Control room", "Left", 160), (listed.Name, position.Monitor.Name, position.Left));
+            Assert.Equal(DeleteMonitorWallResponseType.DELETED, await service.DeleteMonitorWall(wall.Name, wall.Id));
+            Assert.Equal(DeleteMonitorWallResponseType.NOT_FOUND, await service.DeleteMonitorWall(wall.Name, wall.Id));
+
+            // A user whose roles don't let them manage monitor walls adds none.
+            _store.AddUser("jane", "jane-pw");
+            Assert.Equal(AddMonitorWallResponseType.FAILED, await (await LogIn("jane", "jane-pw")).AddMonitorWall(new MonitorWallModel { Name = "Lobby" }));
+        }
+
+        [Fact]
+        public async Task ABackupIsMadeInTheTestedLocationListedAndDeleted()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "backups-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                var settings = await service.GetDbBackupsAsync();
+                settings.Path = Path.Combine(folder, "missing");
+                Assert.False(await service.CheckDbBackupStorageLocationAsync(settings, null));
+                Assert.False(await service.ExecuteUnscheduledBackup());
+
+                settings.Path = folder;
+                Assert.True(await service.CheckDbBackupStorageLocationAsync(settings, null));
+                Assert.True(await service.UpdateDbBackups(settings, new SimpleMaskedText("share-pw")));
+                Assert.True(await service.ExecuteUnscheduledBackup());
+
+                var backup = Assert.Single((await service.GetDbBackupsAsync()).Backups);
+                Assert.Single(Directory.GetFiles(folder));
+                Assert.Equal(DeleteDbBackupResponseType.DELETED, await service.DeleteDbBackup(backup));
+                Assert.Empty(Directory.GetFiles(folder));
+                Assert.Empty((await service.GetDbBackupsAsync()).Backups);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public async Task LdapSettingsAreSavedReadBackAndTestedAgainstTheDirectoryServer()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var directory = new TcpListener(IPAddress.Loopback, 0);
+            directory.Start();
+            var port = ((IPEndPoint)directory.LocalEndpoint).Port;
+
+            Assert.True((await service.SetLdapConfigAsync(new LdapModel { ServerName = "127.0.0.1", ServerPort = port, BaseDn = "dc=site", Enabled = true })).IsSuccess);
+            var saved = await service.GetLdapConfigAsync();
+            Assert.Equal(("127.0.0.1", port, "dc=site", true), (saved.ServerName, saved.ServerPort, saved.BaseDn, saved.Enabled));
+            Assert.True((await service.CheckLdapConnectionAsync(saved, "admin", "admin-pw")).IsSuccess);
+
+            // No directory server listening any more: the test fails.
+            directory.Stop();
+            Assert.False((await service.CheckLdapConnectionAsync(saved, "admin", "admin-pw")).IsSuccess);
+        }
+    }
+}
