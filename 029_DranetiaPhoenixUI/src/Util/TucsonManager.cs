@@ -191,8 +191,7 @@ namespace Dranetia.Phoenix.UI.Util
                 // Convert exception to friendly text
                 DecoderExceptionToFriendlyMessageConverter converter = new DecoderExceptionToFriendlyMessageConverter();
                 // Only DecoderExceptions become user-facing lines. Other inner exceptions are
-                // logged and left out of the dialog. Exceptions other than AggregateException are
-                // not caught here.
+                // logged and left out of the dialog.
                 foreach (Exception innerException in e.InnerExceptions)
                 {
                     // To add a new message type that should be display to the user, convert the exception
@@ -211,6 +210,13 @@ namespace Dranetia.Phoenix.UI.Util
                         messages.AppendLine(message);
                     }
                 }
+            }
+            catch (DecoderException e)
+            {
+                // The local decoder is added first and alone, so its failure comes bare, not in an
+                // AggregateException. Without it the client still starts (this runs in App's async
+                // void OnStartup, where a throw would end it); its video can't play then.
+                Log.WarnException("The local decoder could not be started", e);
             }
             finally
             {
