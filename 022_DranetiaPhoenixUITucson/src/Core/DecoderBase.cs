@@ -1746,7 +1746,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                 // A missing time becomes the Unix epoch.
                 var time = Instant.FromUnixTimeMilliseconds(response.Time.ValueOrDefault);
                 var ipAddress = IPAddress.Parse(IP);
-                result = new SnapshotInfo(path, time, ipAddress, UsesFtps);
+                result = new SnapshotInfo(path, time, ipAddress, UsesFtps) { SnapshotUser = "phoenix", SnapshotPassword = (this as Decoder)?.GetFtpPassword() };
 
                 Logger.Debug($"{nameof(VideoSnapshot)} for {GetIDString(videoId)} completed with {response.Result} and took {responseTimer.Elapsed}");
             }
