@@ -93,7 +93,11 @@ namespace Dranetia.Serenity.Server
                     (DeviceType)Enum.Parse(typeof(DeviceType), (string)device["type"] ?? "Encoder"), (bool?)device["system"] == true ? store.Id : SeedId(address, "device", (string)device["name"]));
                 foreach (var source in Items(device, "dataSources"))
                 {
-                    var dataSource = new StoreDataSource(store, storeDevice) { Name = (string)source["name"], Number = (int?)source["number"] };
+                    var dataSource = new StoreDataSource(store, storeDevice)
+                    {
+                        Name = (string)source["name"], Number = (int?)source["number"],
+                        DataSourceType = (DataSourceType)Enum.Parse(typeof(DataSourceType), (string)source["type"] ?? "Video"),
+                    };
                     dataSource.ID = SeedId(address, "data_source", dataSource.Name);
                     dataSource.DataInterfaces = Items(source, "streams").DefaultIfEmpty("Primary")
                         .Select(o => (ISerDataInterface)new StoreDataInterface(store, dataSource, (StreamOrdinal)Enum.Parse(typeof(StreamOrdinal), (string)o))).ToList();

@@ -43,7 +43,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<bool> RestoreSettings(System.IO.Stream arg0) => throw Unsupported();
 
-        public Task<ISerConfigAnalytic> GetAnalyticConfigAsync() => throw Unsupported();
+        public Task<ISerConfigAnalytic> GetAnalyticConfigAsync() => Task.FromResult<ISerConfigAnalytic>(Section<StoreConfigAnalytic>("analytic"));
 
         public Task<ISerConfigBookmark> GetConfigBookmarkAsync() => Task.FromResult<ISerConfigBookmark>(Section<StoreConfigBookmark>("bookmark"));
 

@@ -70,7 +70,7 @@ namespace Dranetia.Serenity.Server
     {
         private TimeSpan _offset;
 
-        public bool CanEdit => true;
+        public bool CanEdit => Store?.ActingUserHolds(PermissionId.Config) == true;
 
         public List<string> ExternalTimeServers { get; set; } = new List<string>();
 
@@ -407,6 +407,21 @@ namespace Dranetia.Serenity.Server
         public string XCast { get; set; }
 
         public new async Task<SerenityResponse> SaveAsync() => new SerenityResponse(await base.SaveAsync(), null, null);
+    }
+
+    public class StoreConfigAnalytic : StoreConfigSection, ISerConfigAnalytic
+    {
+        public int? XResolution { get; set; }
+    }
+
+    /// <summary>A device's diagnostics: its loads and the retention of its recordings, as the store holds them.</summary>
+    public class StoreDiagnostic : StoreConfigSection, ISerDiagnostic, ISerDiagnosticRetention
+    {
+        public IList<ISerDiagnosticLoad> DiagnosticLoad { get; set; } = new List<ISerDiagnosticLoad>();
+
+        public ISerDiagnosticRetention DiagnosticRetention => this;
+
+        public double Retention { get; set; }
     }
 
     public class StoreConfigThermalEtd : StoreConfigSection, ISerConfigThermalEtd

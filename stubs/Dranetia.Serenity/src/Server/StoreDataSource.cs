@@ -39,7 +39,7 @@ namespace Dranetia.Serenity.Server
 
         public ISerDevice EmbeddedDevice => _device;
 
-        public DataSourceType DataSourceType => DataSourceType.Video;
+        public DataSourceType DataSourceType { get; set; } = DataSourceType.Video;
 
         /// <summary>Kept as a plain object, so that the type loads where WPF does not (tests under Mono).</summary>
         public BitmapImage LastSnapShot

@@ -52,9 +52,24 @@ namespace Dranetia.Serenity.Server
             _savedIp = Ip;
         }
 
-        /// <summary>Updates the device from a file the system holds; the stand-in holds no uploaded files, so none is found.</summary>
-        public Task<bool> UpdateSoftware(string fileId) => Task.FromResult(false);
-    
+        /// <summary>Updates the device from a file the system holds and tells subscribers; refused for a file it does not hold.</summary>
+        public Task<bool> UpdateSoftware(string fileId)
+        {
+            var held = Store.Files().Any(f => f.Id == fileId);
+            if (held)
+            {
+                Store.Publish("admin/device_modified", Id, null);
+            }
+
+            return Task.FromResult(held);
+        }
+
+        public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() =>
+            Task.FromResult<ISerConfigAnalytic>(Store.ConfigSection<StoreConfigAnalytic>(Id, "analytic", this));
+
+        /// <summary>The device's load and retention as the store holds them (none recorded: no loads, no retention).</summary>
+        public Task<ISerDiagnostic> GetSerDiagnostic() => Task.FromResult<ISerDiagnostic>(Store.ConfigSection<StoreDiagnostic>(Id, "diagnostic", this));
+
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string dataSourceId = default) =>
             Task.FromResult(Store.AnalyticSessions(Id, dataSourceId));
 

@@ -28,19 +28,15 @@ namespace Dranetia.Serenity.Server
         public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();
 
 
-        public Task<ISerConfigAnalytic> GetSerAnalyticConfigAsync() => throw Unsupported();
+        public bool HasConfigPermission => Store.ActingUserHolds(PermissionId.ManageDevices);
 
-        public Task<ISerDiagnostic> GetSerDiagnostic() => throw Unsupported();
+        public bool HasDeletePermission => Store.ActingUserHolds(PermissionId.Devices);
 
-        public bool HasConfigPermission { get; set; } = true;
+        public bool HasManageAnalyticSessionsPermission => Store.ActingUserHolds(PermissionId.ManageDevices);
 
-        public bool HasDeletePermission { get; set; } = true;
+        public bool HasRebootPermission => Store.ActingUserHolds(PermissionId.ManageDevices);
 
-        public bool HasManageAnalyticSessionsPermission { get; set; } = true;
-
-        public bool HasRebootPermission { get; set; } = true;
-
-        public bool HasSoftwareUpdatePermission { get; set; } = true;
+        public bool HasSoftwareUpdatePermission => Store.ActingUserHolds(PermissionId.ManageFiles);
 
         public string Hostname { get; set; }
 

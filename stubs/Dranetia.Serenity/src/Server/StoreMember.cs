@@ -116,7 +116,7 @@ namespace Dranetia.Serenity.Server
     }
 
     /// <summary>
-    /// The cluster configuration of a physical system: its one node (the system itself), its mode and addresses as
+    /// The cluster configuration of a physical system: its nodes (the system itself first), its mode and addresses as
     /// saved. Its status is the store's (<see cref="Status"/>, Normal unless set).
     /// </summary>
     public class StoreCluster : ISerConfigVxCluster
@@ -126,7 +126,7 @@ namespace Dranetia.Serenity.Server
         internal StoreCluster(SerenityStore store)
         {
             _store = store;
-            Nodes = new List<ISerVxNode> { new Node(store.Address, this) };
+            Nodes = new List<ISerVxNode> { new Node(store.Address, "core", this) };
         }
 
         public ClusterAvailabilityMode? AvailabilityMode { get; set; }
@@ -169,14 +169,36 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult(new SerenityResponse(true, null, null));
         }
 
-        /// <summary>
-        /// The client reads the answer as its own ConfigResponse (Dranetia.Phoenix.Common), which the SDK stand-in can't
-        /// reference (Common references it): changing the cluster's nodes is not held.
-        /// </summary>
-        public Task<dynamic> SetNewConfig(ClusterAvailabilityMode availabilityMode, IList<string> hosts, IList<string> vxDbNodes, string mgTranscast, string vxCoreVIP, string vxMediaGatewayVIP) =>
-            throw StoreLicense.Unsupported();
+        /// <summary>Keeps the mode and the addresses, adds the hosts and database nodes not held yet, and tells subscribers.</summary>
+        public Task<dynamic> SetNewConfig(ClusterAvailabilityMode availabilityMode, IList<string> hosts, IList<string> vxDbNodes, string mgTranscast, string vxCoreVIP, string vxMediaGatewayVIP)
+        {
+            AvailabilityMode = availabilityMode;
+            MgTranscast = mgTranscast;
+            VxCoreVIP = vxCoreVIP;
+            VxMediaGatewayVIP = vxMediaGatewayVIP;
+            return AddNewNodes(hosts, vxDbNodes);
+        }
 
-        public Task<dynamic> AddNewNodes(IList<string> nodes, IList<string> vxdb) => throw StoreLicense.Unsupported();
+        /// <summary>
+        /// Adds the cores and database nodes not held yet and tells subscribers. The client reads the answer as its own
+        /// ConfigResponse (Dranetia.Phoenix.Common), which the SDK stand-in can't reference (Common references it): it is
+        /// made by that type's name.
+        /// </summary>
+        public Task<dynamic> AddNewNodes(IList<string> nodes, IList<string> vxdb)
+        {
+            foreach (var node in (nodes ?? new string[0]).Select(h => new Node(h, "core", this)).Concat((vxdb ?? new string[0]).Select(h => new Node(h, "vxdb", this))))
+            {
+                if (!Nodes.Any(n => n.Host == node.Host))
+                {
+                    Nodes.Add(node);
+                }
+            }
+
+            _store.Publish("admin/cluster_modified", _store.Id, null);
+            var response = Activator.CreateInstance(Type.GetType("Dranetia.Phoenix.Common.Model.ConfigResponse, Dranetia.Phoenix.Common", true));
+            response.GetType().GetProperty("IsSuccess").SetValue(response, true);
+            return Task.FromResult<dynamic>(response);
+        }
 
         /// <summary>A network path is valid when it is a folder this machine reaches.</summary>
         public Task<bool> ValidateNetworkStoragePath(string path, string username, string password) => Task.FromResult(System.IO.Directory.Exists(path));
@@ -185,9 +207,10 @@ namespace Dranetia.Serenity.Server
         {
             private readonly StoreCluster _cluster;
 
-            internal Node(string host, StoreCluster cluster)
+            internal Node(string host, string nodeType, StoreCluster cluster)
             {
                 Host = host;
+                NodeType = nodeType;
                 _cluster = cluster;
             }
 
@@ -195,7 +218,7 @@ namespace Dranetia.Serenity.Server
 
             public VxConfigStatus Status => _cluster.Status;
 
-            public string NodeType => "core";
+            public string NodeType { get; }
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): the system's own settings, its data
-// storages, discovery, relays, data sources found by field, and its valid drawings, from the store.
+// storages, discovery, relays, data sources found by field or with analytic configurations, and its valid drawings, from the store.
 namespace Dranetia.Serenity.Server
 {
     using System;
@@ -35,6 +35,10 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerRelayOutput> GetSerRelayOutputAsync(string id, bool forceRefresh = false) =>
             Task.FromResult(_store.Devices().SelectMany(d => d.EmbeddedRelayOutputs).FirstOrDefault(r => r.Id == id));
+
+        /// <summary>The data sources that hold analytic configurations.</summary>
+        public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() =>
+            Task.FromResult<IList<ISerDataSource>>(_store.DataSources().Where(d => d.EmbeddedAnalyticConfigs?.AnalyticConfigs?.Count > 0).ToList());
 
         /// <summary>The data sources matching the "id", "device_id" and "type" fields given; other fields (embeds) select nothing.</summary>
         public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters)

@@ -32,7 +32,16 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult(true);
         }
 
+        /// <summary>The exports' settings: protected while the export configuration holds a password.</summary>
+        public Task<ISerExports> GetExportsAsync() =>
+            Task.FromResult<ISerExports>(new ExportSettings { ProtectEnabled = !string.IsNullOrEmpty(_store.ConfigSection<StoreConfigExport>(_store.Id, "export", null).Protect) });
+
         /// <summary>The exports the system holds, those in the trash or the others.</summary>
         internal IEnumerable<ISerExport> Exports(bool trash) => _store.Exports().Where(e => e.Trashed == trash);
+
+        private class ExportSettings : ISerExports
+        {
+            public bool ProtectEnabled { get; set; }
+        }
     }
 }

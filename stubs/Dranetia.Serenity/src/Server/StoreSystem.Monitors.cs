@@ -3,12 +3,15 @@ namespace Dranetia.Serenity.Server
 {
     using System.Collections.Generic;
     using System.Linq;
+    using System.Threading.Tasks;
     using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
 
     public partial class StoreSystem : ISerSystemInternal
     {
         public IList<ISerMonitor> Monitors => _store.Monitors().Cast<ISerMonitor>().ToList();
+
+        public Task<ISerMonitor> GetSerMonitorAsync(string id) => Task.FromResult<ISerMonitor>(_store.Monitors().FirstOrDefault(m => m.Id == id));
 
         public ISerMonitor AddMonitor(string deviceId, int? number, string name, CellLayout layout)
         {

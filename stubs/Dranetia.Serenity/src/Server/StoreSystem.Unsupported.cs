@@ -20,8 +20,6 @@ namespace Dranetia.Serenity.Server
 
         public bool SerBaseSSL { get; set; }
 
-        public Task<ISerFile> GetFileAsync(string id) => throw Unsupported();
-
         public Task<ISerBookmarksAutoUnlock> GetBookmarksAutoUnlockAsync() => throw Unsupported();
 
 
@@ -46,17 +44,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<DateTimeOffset?> GetServerTimeAsync() => throw Unsupported();
 
-        public Task<ISerMonitor> GetSerMonitorAsync(string id) => throw Unsupported();
 
-
-        public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() => throw Unsupported();
-
-
-        public Task<ISerExports> GetExportsAsync() => throw Unsupported();
-
-        public Task<ISerFiles> GetFilesAsync(string name) => throw Unsupported();
-
-        public Task<ISerFiles> GetSerFilesAsync() => throw Unsupported();
 
         /// <summary>The in-memory server keeps this machine's clock: no difference.</summary>
         public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime() => Task.FromResult<TimeSpan?>(TimeSpan.Zero);

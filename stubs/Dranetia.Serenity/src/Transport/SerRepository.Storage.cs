@@ -18,5 +18,7 @@ namespace Dranetia.Serenity.Transport
 
             return storages;
         }
+
+        public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool arg0, bool arg1) => GetDataStoragesAsync(null, arg0, arg1);
     }
 }

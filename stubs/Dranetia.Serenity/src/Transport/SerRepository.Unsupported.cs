@@ -10,9 +10,6 @@ namespace Dranetia.Serenity.Transport
     public partial class SerRepository
     {
 
-        public Task<IList<ISerDataStorage>> GetAllDataStoragesAsync(bool arg0, bool arg1) => throw Unsupported();
-
-
         public ISerTags Tags { get; set; }
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>
