@@ -39,7 +39,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         public SerenityClientServiceTests()
         {
             _store = SerenityStore.ForHost(_host);
-            _store.AddUser("admin", "pw");
+            ((StoreUser)_store.AddUser("admin", "pw")).Roles = new List<ISerRole> { _store.AddRole("Administrators", PermissionId.FULLRIGHTS) };
             var system = _system = new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(_host, "admin", "pw", 443, true, "toolbox").Result.GetSystemAsync().Result;
             var security = Substitute.For<ISecurityManager>();
             security.SerSystem.Returns(system);
