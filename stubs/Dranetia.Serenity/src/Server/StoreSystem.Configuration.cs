@@ -1,5 +1,6 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): the system's own settings, its data
-// storages, discovery, relays, data sources found by field or with analytic configurations, and its valid drawings, from the store.
+// storages, discovery, relays, data sources found by field or with analytic configurations, and its valid drawings,
+// from the store.
 namespace Dranetia.Serenity.Server
 {
     using System;
