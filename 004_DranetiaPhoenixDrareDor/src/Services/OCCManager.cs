@@ -65,15 +65,15 @@ namespace Dranetia.Phoenix.DrareDor.Services
             {
                 try
                 {
-                    _dispatcher.Dispatch(() =>
+                    _dispatcher.Invoke(() =>
                     {
                         NotifyOfMessage(msg);
                     });
                 }
                 finally
                 {
-                    // Runs once the dispatch call returns, so a pending request is cleared only
-                    // after it was handed on to the UI thread.
+                    // Runs once the UI thread has handled the message (the handlers read the request), so a
+                    // pending request is cleared only after it was used.
                     OpenDeviceRequest = null;
                 }
             }

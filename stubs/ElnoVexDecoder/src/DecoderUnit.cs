@@ -655,12 +655,18 @@ namespace ElnoVexDecoder
 
         /// <summary>
         /// Writes a blank image where the client reads it: the local unit's to %TEMP%/Snapshot (its full path), an
-        /// enhanced unit's to its FTP folder (its name there).
+        /// enhanced unit's to its FTP folder (its name there); the client reads a unit on a loopback address as a local
+        /// one, from %TEMP%/Snapshot, so such a unit writes it there too.
         /// </summary>
         private string Snapshot(string name, int width, int height)
         {
             string path = this.Local ? Path.Combine(Path.GetTempPath(), "Snapshot", name) : Path.Combine(this.Root, name);
             BlankPng.Write(path, width, height);
+            if (!this.Local && IPAddress.IsLoopback(this.CommandEndPoint.Address))
+            {
+                BlankPng.Write(Path.Combine(Path.GetTempPath(), "Snapshot", name), width, height);
+            }
+
             return this.Local ? path : name;
         }
 

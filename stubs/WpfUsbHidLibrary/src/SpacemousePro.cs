@@ -42,9 +42,14 @@ namespace WpfUsbHidLibrary.Devices.SpacemousePro
 
         public void LedOff() => IsLedOn = false;
 
-        /// <summary>Takes the knob's present position as rest; with no device there is nothing to send.</summary>
+        /// <summary>The last axes read from each motion report, and the ones taken as rest (subtracted from each report).</summary>
+        private readonly int[,] _last = new int[2, 3], _rest = new int[2, 3];
+
+        /// <summary>Takes the knob's present position as rest.</summary>
         public void Rezero()
         {
+            lock (_rest)
+                Array.Copy(_last, _rest, _last.Length);
         }
 
         public SpacemouseData ProcessData(byte[] data)
@@ -75,8 +80,16 @@ namespace WpfUsbHidLibrary.Devices.SpacemousePro
             return result;
         }
 
-        private static int Axis(byte[] data, int index) =>
-            data.Length >= 3 + 2 * index ? BitConverter.ToInt16(data, 1 + 2 * index) : 0;
+        private int Axis(byte[] data, int index)
+        {
+            var report = data[0] == (byte)ReportType.Translation ? 0 : 1;
+            var value = data.Length >= 3 + 2 * index ? BitConverter.ToInt16(data, 1 + 2 * index) : 0;
+            lock (_rest)
+            {
+                _last[report, index] = value;
+                return value - _rest[report, index];
+            }
+        }
     }
 
     public enum ReportType : byte

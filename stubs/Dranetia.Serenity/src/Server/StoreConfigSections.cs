@@ -239,14 +239,14 @@ namespace Dranetia.Serenity.Server
 
         public BookmarkRetentionPolicy RetentionPolicy { get; set; }
 
-        public bool CheckEditLinkAvailability() => Store != null;
+        public bool CheckEditLinkAvailability() => Store?.ActingUserHolds(PermissionId.Config) == true;
 
         public bool IsDeleteAfterRecordingAvailable() => Store != null;
     }
 
     public class StoreConfigExport : StoreConfigSection, ISerConfigExport
     {
-        public bool CanEdit => Store != null;
+        public bool CanEdit => Store?.ActingUserHolds(PermissionId.Config) == true;
 
         public bool ForceProtect { get; set; }
 
@@ -450,7 +450,7 @@ namespace Dranetia.Serenity.Server
 
     public class StoreConfigSmartCompression : StoreConfigSection, ISerConfigSmartCompression
     {
-        public bool CanEdit => Store != null;
+        public bool CanEdit => Store?.ActingUserHolds(PermissionId.Config) == true;
 
         public SmartCompressionLevel Level { get; set; } = SmartCompressionLevel.Off;
 

@@ -19,7 +19,7 @@ namespace Dranetia.Serenity.Server
             Items = items;
         }
 
-        public bool HasManageViewsPermission => true;
+        public bool HasManageViewsPermission => _store.ActingUserHolds(Dranetia.Serenity.Interfaces.PermissionId.ManageViews);
 
         public Task<bool> AddDataObjectAsync(SerNewDataObjectRequest request)
         {

@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreDataStorage
     {
-        public bool CanEdit { get; set; }
+        public bool CanEdit => _store.ActingUserHolds(PermissionId.Config);
 
         public ISerDevice EmbeddedDevice { get; set; }
 

@@ -44,7 +44,8 @@ namespace Dranetia.Serenity.Server
 
         public string Company_Name { get; set; }
 
-        public bool CanSetCompanyName { get; set; }
+        /// <summary>A company name is set once, while the licence holds none.</summary>
+        public bool CanSetCompanyName => string.IsNullOrWhiteSpace(Company_Name);
 
         public bool HasDecommissionPermission() => Store?.ActingUserHolds(PermissionId.ManageLicense) == true;
 
