@@ -7,8 +7,10 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.Shared.Util;
@@ -21,8 +23,9 @@ using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
-    // The monitor walls tab (job 36) and the system tab's database backups (39) and LDAP directory (38) through 004's
-    // client service, logged in to a system of the SDK stand-in.
+    // The monitor walls tab (job 36), the system tab's general settings (37), database backups (39) and LDAP directory
+    // (38), and a rule's trigger and response (27, 28) through 004's client service, logged in to a system of the SDK
+    // stand-in.
     [Collection("Stand-in sessions")]
     public class VxSiteSystemTabTests
     {
@@ -120,6 +123,49 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             // No directory server listening any more: the test fails.
             directory.Stop();
             Assert.False((await service.CheckLdapConnectionAsync(saved, "admin", "admin-pw")).IsSuccess);
+        }
+
+        [Fact]
+        public async Task GeneralSettingsAreSavedAndReadBack()
+        {
+            // What ManageSystemViewModel's Save sends for a changed name, time server and bookmark settings.
+            var service = await LogIn("admin", "admin-pw");
+            Assert.True(await service.UpdateSystemName("Harbour"));
+            var time = await service.GetConfigTimeAsync();
+            time.NTPServerName = "ntp.harbour";
+            Assert.True(await service.UpdateConfigTime(time));
+            var bookmark = await service.GetConfigBookmarkAsync();
+            (bookmark.IsAutoUnlockEnabled, bookmark.AutoUnlockDays, bookmark.RetentionDays) = (false, 12, 40);
+            Assert.True(await service.UpdateConfigBookmark(bookmark));
+
+            service = await LogIn("admin", "admin-pw");
+            Assert.Equal(("Harbour", "ntp.harbour"), (_system.Name, (await service.GetConfigTimeAsync()).NTPServerName));
+            var saved = await service.GetConfigBookmarkAsync();
+            // Auto unlock switched off is stored as 0 days and shown as the default again.
+            Assert.Equal((false, ConfigBookmarkModel.AUTO_UNLOCK_DEFAULT, 40), (saved.IsAutoUnlockEnabled, saved.AutoUnlockDays, saved.RetentionDays));
+        }
+
+        [Fact]
+        public async Task ARuleIsSavedWithATriggerAndAResponseAndReadBack()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            _store.AddSituation("test/door_forced", "Door forced", true, false);
+            var lobby = _store.AddDataSource("Lobby", 1);
+            var rule = new DrareDorRuleModel { Name = "Door", Enabled = true };
+            Assert.Equal(AddRuleResponseType.ADDED, await service.AddRule(rule));
+
+            // The trigger window's choice and the response window's PTZ preset on a chosen camera, then the tab's Save.
+            var trigger = new RuleTriggerModel { SituationType = "test/door_forced" };
+            trigger.ResourceRefs.Add(new ResourceRefModel(lobby.ID, ResourceRefModel.TYPE_DATASOURCE, lobby.ID));
+            rule.Triggers.Add(trigger);
+            rule.Responses.Add(new RuleResponseCustomScriptModel { CategoryType = CategoryType.PtzPresetPattern, ResponseType = RuleResponseType.GoToPreset, SourceTargetType = SourceTargetType.SelectedCamera, DataSourceID = lobby.ID });
+            Assert.True(await service.EditRule(rule, rule.Name));
+
+            var saved = await service.GetRuleAsync(rule.Id, true);
+            var savedTrigger = Assert.Single(saved.Triggers);
+            Assert.Equal(("test/door_forced", lobby.ID), (savedTrigger.SituationType, Assert.Single(savedTrigger.ResourceRefs).Id));
+            var response = Assert.IsType<RuleResponseCustomScriptModel>(Assert.Single(saved.Responses));
+            Assert.Equal((RuleResponseType.GoToPreset, lobby.ID), (response.ResponseType, response.DataSourceID));
         }
     }
 }
