@@ -299,7 +299,7 @@ namespace Dranetia.Phoenix.UI.Cell
 
 		public RelayCommand<System.Windows.Input.MouseEventArgs> MouseLeaveOncamStorageBtnCommand { get; private set; }
 
-		public RelayCommand<object> ExportCommand { get; set; }
+		public GalaSoft.MvvmLight.CommandWpf.RelayCommand<object> ExportCommand { get; set; }
 
 		public bool IsCreated { get; set; }
 

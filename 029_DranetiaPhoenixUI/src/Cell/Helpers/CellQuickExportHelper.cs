@@ -30,7 +30,7 @@ namespace Dranetia.Phoenix.UI.Cell.Helpers
             _globalWindowManager = globalWindowManager;
             _securityManager = securityManager;
             VideoCellViewModel = videoCellViewModel;
-            VideoCellViewModel.ExportCommand = new RelayCommand<object>(ExecuteQuickExportCommand, CanExecuteQuickExportCommand);
+            VideoCellViewModel.ExportCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand<object>(ExecuteQuickExportCommand, CanExecuteQuickExportCommand);
         }
 
         internal void ExecuteQuickExportCommand(object parameter)
