@@ -9,6 +9,7 @@ namespace Dranetia.Serenity.Server
     using System.Text;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Transport;
+    using Newtonsoft.Json.Linq;
 
     /// <summary>
     /// Answers for the in-memory system at the address each request names. A request must carry a session's
@@ -59,8 +60,8 @@ namespace Dranetia.Serenity.Server
                     }
                     else if (context.Request.HttpMethod == "GET" && context.Request.Url.AbsolutePath.TrimEnd('/') == "/system/versions")
                     {
-                        var versions = string.Join(",", store.SupportedVersions.Select(v => $"\"{v.ToString(2)}\""));
-                        var body = Encoding.UTF8.GetBytes($"{{\"versions\":[{versions}]}}");
+                        var versions = new JObject { ["current_version"] = store.Version?.ToString(2), ["supported_versions"] = new JArray(store.SupportedVersions.Select(v => v.ToString(2))) };
+                        var body = Encoding.UTF8.GetBytes(versions.ToString(Newtonsoft.Json.Formatting.None));
                         response.ContentType = "application/json";
                         response.OutputStream.Write(body, 0, body.Length);
                     }

@@ -8,6 +8,7 @@ namespace Dranetia.Serenity.Server
     using System.Linq;
     using System.Security.Cryptography;
     using System.Text;
+    using Dranetia.Phoenix.Common.Model;
     using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
     using Newtonsoft.Json.Linq;
@@ -68,7 +69,11 @@ namespace Dranetia.Serenity.Server
             store.TokenKey = Encoding.UTF8.GetBytes(tokenKey ?? store.Id);
             store.Physical = (bool?)seed["physical"] ?? false;
             store.UntrustedCertificate = (bool?)seed["untrustedCertificate"] ?? false;
-            store.SupportedVersions.Add(new Version((string)seed["version"] ?? "5.2"));
+            foreach (var version in Items(seed, "versions").DefaultIfEmpty("5.2"))
+            {
+                store.SupportedVersions.Add(new Version((string)version));
+            }
+
             foreach (var section in Items(seed, "config"))
             {
                 store.ConfigSections.Add((string)section);
@@ -91,17 +96,31 @@ namespace Dranetia.Serenity.Server
             {
                 var storeDevice = (StoreDevice)store.AddDevice((string)device["name"], (string)device["ip"],
                     (DeviceType)Enum.Parse(typeof(DeviceType), (string)device["type"] ?? "Encoder"), (bool?)device["system"] == true ? store.Id : SeedId(address, "device", (string)device["name"]));
-                foreach (var source in Items(device, "dataSources"))
+                foreach (var (source, position) in Items(device, "dataSources").Select((s, i) => (s, i)))
                 {
                     var dataSource = new StoreDataSource(store, storeDevice)
                     {
-                        Name = (string)source["name"], Number = (int?)source["number"],
+                        Name = (string)source["name"], Number = (int?)source["number"], Index = (int?)source["index"] ?? position,
                         DataSourceType = (DataSourceType)Enum.Parse(typeof(DataSourceType), (string)source["type"] ?? "Video"),
                     };
                     dataSource.ID = SeedId(address, "data_source", dataSource.Name);
                     dataSource.DataInterfaces = Items(source, "streams").DefaultIfEmpty("Primary")
                         .Select(o => (ISerDataInterface)new StoreDataInterface(store, dataSource, (StreamOrdinal)Enum.Parse(typeof(StreamOrdinal), (string)o))).ToList();
                     dataSource.SaveAsync();
+                    if ((int?)source["recordedHours"] is int hours)
+                    {
+                        dataSource.Record(DateTime.UtcNow.AddHours(-hours)).Frame = BlankImage();
+                    }
+                }
+
+                foreach (var accessPoint in Items(device, "accessPoints"))
+                {
+                    ((StoreAccessPoint)storeDevice.AddAccessPoint((string)accessPoint, AccessPointType.Door)).ID = SeedId(address, "access_point", (string)accessPoint);
+                }
+
+                foreach (var alarmInput in Items(device, "alarmInputs"))
+                {
+                    ((StoreAlarmInput)storeDevice.AddAlarmInput((string)alarmInput, AlarmInputType.Alarm)).Id = SeedId(address, "alarm_input", (string)alarmInput);
                 }
 
                 foreach (var monitor in Items(device, "monitors"))
@@ -141,6 +160,17 @@ namespace Dranetia.Serenity.Server
             catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
             {
                 store.HttpBase = new Uri($"http://{store.Address}:{port}/");
+            }
+        }
+
+        /// <summary>A recorded frame where the recorder gives no picture: a real PNG image, all blank.</summary>
+        private static byte[] BlankImage()
+        {
+            using (var bitmap = new System.Drawing.Bitmap(320, 240))
+            using (var png = new MemoryStream())
+            {
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                return png.ToArray();
             }
         }
 

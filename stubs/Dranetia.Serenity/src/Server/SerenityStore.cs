@@ -68,7 +68,7 @@ namespace Dranetia.Serenity.Server
 
         public ISerDataSource AddDataSource(string name, int? number, ISerDevice device = null)
         {
-            var dataSource = new StoreDataSource(this, device as StoreDevice) { Name = name, Number = number };
+            var dataSource = new StoreDataSource(this, device as StoreDevice) { Name = name, Number = number, Index = device == null ? (int?)null : DataSources().Count(d => d.DeviceId == device.Id) };
             dataSource.DataInterfaces = new List<ISerDataInterface> { new StoreDataInterface(this, dataSource, StreamOrdinal.Primary) };
             dataSource.SaveAsync();
             return dataSource;

@@ -19,7 +19,7 @@ namespace Dranetia.Serenity.Server
             Store = device.Store;
         }
 
-        public string ID { get; } = Guid.NewGuid().ToString();
+        public string ID { get; internal set; } = Guid.NewGuid().ToString();
 
         public string Name { get; set; }
 

@@ -9,7 +9,9 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreDataSource
     {
-        public Task<ISerMember> GetMember() => Task.FromResult(Member);
+        /// <summary>Its member, else the store's member whose system holds the source (none while the store holds no members).</summary>
+        public Task<ISerMember> GetMember() =>
+            Task.FromResult(Member ?? Store.Members().FirstOrDefault(m => SerenityStore.ForHost(m.Host).DataSources().Any(d => d.ID == ID)));
 
         public Task<IList<ISerDataStorage>> GetDataStoragesAsync(bool forceRefresh) =>
             Task.FromResult<IList<ISerDataStorage>>(EmbeddedDataStorages?.ToList() ?? new List<ISerDataStorage>());
