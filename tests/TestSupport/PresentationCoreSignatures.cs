@@ -2,7 +2,8 @@
 // (LastSnapShot, SnapShot), as its callers in 010, 029 and 004 need, so Mono can't lay out a data source class; its
 // ISerClip names BitmapSource, 029's IAlert an ImageSource, and 011's cell view model holds a command typed by
 // DragEventArgs. When Mono asks for that assembly, an empty in-memory one with the bare types lets the signatures
-// resolve; no test makes one of them or calls those members. A WPF program's assembly (004) also carries
+// resolve. A BitmapImage's decoding members (which the stand-in's recorded frames call) do nothing here, so a frame
+// is an image that holds no pixels; no test calls the other members. A WPF program's assembly (004) also carries
 // PresentationCore's AssemblyAssociatedContentFile attribute for each content file (Grpc.Core's native libraries):
 // Mono reads every assembly attribute when a test first reaches the program's internals (InternalsVisibleTo), so the
 // attribute type is here too, with its one constructor. The video layer's immersive PTZ names a Color (a struct).
@@ -16,7 +17,6 @@ namespace TestSupport
     {
         private static readonly string[] TypeNames =
         {
-            "System.Windows.Media.Imaging.BitmapImage", "System.Windows.Media.Imaging.BitmapSource", "System.Windows.Media.ImageSource",
             "System.Windows.DragEventArgs",
         };
 
@@ -28,6 +28,18 @@ namespace TestSupport
             {
                 module.DefineType(name, TypeAttributes.Public).CreateType();
             }
+
+            var bitmapSource = module.DefineType("System.Windows.Media.Imaging.BitmapSource", TypeAttributes.Public,
+                module.DefineType("System.Windows.Media.ImageSource", TypeAttributes.Public).CreateType()).CreateType();
+            var cacheOption = module.DefineEnum("System.Windows.Media.Imaging.BitmapCacheOption", TypeAttributes.Public, typeof(int)).CreateType();
+            var bitmapImage = module.DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public, bitmapSource);
+            foreach (var (name, parameters) in new[] { ("BeginInit", Type.EmptyTypes), ("EndInit", Type.EmptyTypes), ("set_CacheOption", new[] { cacheOption }),
+                ("set_DecodePixelWidth", new[] { typeof(int) }), ("set_StreamSource", new[] { typeof(System.IO.Stream) }) })
+            {
+                bitmapImage.DefineMethod(name, MethodAttributes.Public, null, parameters).GetILGenerator().Emit(OpCodes.Ret);
+            }
+
+            bitmapImage.CreateType();
 
             module.DefineType("System.Windows.Media.Color", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
             var content = module.DefineType("System.Windows.Resources.AssemblyAssociatedContentFileAttribute", TypeAttributes.Public, typeof(Attribute));

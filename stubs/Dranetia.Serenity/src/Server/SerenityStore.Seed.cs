@@ -109,7 +109,9 @@ namespace Dranetia.Serenity.Server
                     dataSource.SaveAsync();
                     if ((int?)source["recordedHours"] is int hours)
                     {
-                        dataSource.Record(DateTime.UtcNow.AddHours(-hours)).Frame = BlankImage();
+                        // From N hours before the run's start (to the second, as the clips list states it), recording on.
+                        var start = DateTime.UtcNow.AddHours(-hours);
+                        dataSource.Record(start.AddTicks(-(start.Ticks % TimeSpan.TicksPerSecond))).Frame = BlankImage();
                     }
                 }
 
