@@ -56,7 +56,7 @@ namespace VxMap.UI.Tests
             }
         }
 
-        private class NullLogger : Common.Logging.ILogger
+        internal class NullLogger : Common.Logging.ILogger
         {
             public void Log(string msg, string path = "", string memberName = "", int lineNumber = 0) { }
             public void Log(Exception e, string path = "", string memberName = "", int lineNumber = 0) { }
