@@ -1,5 +1,12 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Dranetia.Phoenix.EventViewer.Managers;
 using Dranetia.Phoenix.EventViewer.Utilities;
+using Dranetia.Serenity.Resources;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
 using PluginLogger;
 using Xunit;
 
@@ -9,8 +16,8 @@ namespace Dranetia.Phoenix.EventViewer.Tests
     {
         private readonly CommunicationManager _manager = new CommunicationManager(new PluginLog("EventViewer"));
 
-        private static PluginState State(int beginSeverity = 1, int endSeverity = 10, bool acknowledged = true) =>
-            new PluginState(null, null, acknowledged, true, true, true, beginSeverity, endSeverity, false, null, null, null,
+        private static PluginState State(int beginSeverity = 1, int endSeverity = 10, bool acknowledged = true, DateTime? start = null, DateTime? end = null) =>
+            new PluginState(start, end, acknowledged, true, true, true, beginSeverity, endSeverity, false, null, null, null,
                 new SerSortType(SerSortType.SORT_BY_SEVERITY), new SerSortDirection(SerSortDirection.SORT_ASCENDING), true, "");
 
         [Fact]
@@ -35,6 +42,34 @@ namespace Dranetia.Phoenix.EventViewer.Tests
             Assert.Equal("100", query["start"]);
             Assert.Contains("(severity lte '8')and(severity gte '4')", query["q"]);
             Assert.DoesNotContain("'acked'", query["q"]);
+        }
+
+        // The date range as MainViewModel.DateTimeRangeFilter stores it (UTC) goes into the query that GetEvents hands
+        // the system's event manager: only the events logged inside the range come back.
+        [Fact]
+        public async Task DateRange_KeepsOnlyTheEventsInsideIt()
+        {
+            string host = "events-" + Guid.NewGuid().ToString("N");
+            SerenityStore.ForHost(host).AddUser("operator", "pw");
+            var system = await (await new SerClientFactory(null, new SerenitySerializer())
+                .CreateClientAsync(host, "operator", "pw", 443, true, "client")).GetSystemAsync();
+            async Task Log(string situation)
+            {
+                Thread.Sleep(20);
+                await system.AddClientEvent(new SerNewEvent { SituationType = situation });
+                Thread.Sleep(20);
+            }
+
+            await Log("client/before");
+            var start = DateTime.Now;
+            await Log("client/inside");
+            var end = DateTime.Now;
+            await Log("client/after");
+
+            var events = await system.EventManager.GetEventsAsync(_manager.GetEventQueryParams(
+                State(start: start.ToUniversalTime(), end: end.ToUniversalTime()), true));
+
+            Assert.Equal(new[] { "client/inside" }, events.Select(e => e.Situation_Type));
         }
     }
 }
