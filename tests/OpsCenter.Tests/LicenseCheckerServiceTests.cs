@@ -34,8 +34,10 @@ namespace OpsCenter.Tests
         public async Task A_SUP_ending_within_the_window_warns_when_the_site_connects_and_one_far_off_does_not()
         {
             _ = RunSeed.Port;
+            // A port of its own: the stand-in keeps every site signed in to, and 029 matches a login to the first site
+            // of its address and port (SeededLoginTests signs in on 443).
             var configuration = new ConfigurationModel();
-            configuration.Sites.Add(new SystemConfigurationModel("Site", "127.0.0.1", 443, true, ServerConnectionBandwidth.Kbits10000));
+            configuration.Sites.Add(new SystemConfigurationModel("Site", "127.0.0.1", 8443, true, ServerConnectionBandwidth.Kbits10000));
             var login = Substitute.For<ILoginManager>();
             login.ConfigurationModel.Returns(configuration);
             var repository = new SerRepository();
@@ -46,7 +48,7 @@ namespace OpsCenter.Tests
             var checker = new LicenseCheckerService(security, Messenger.Default, ui, login, dispatcher, Substitute.For<IWorkspaceManager>());
             var service = new UserLoginService(repository, login, security,
                 Substitute.For<IServiceClientFactory<IMaintenanceService>>(), Messenger.Default, null, null, null, null);
-            var site = new SystemModel { Address = "127.0.0.1", Port = 443, UseSsl = true, Username = "operator", Password = "operator-pw" };
+            var site = new SystemModel { Address = "127.0.0.1", Port = 8443, UseSsl = true, Username = "operator", Password = "operator-pw" };
             var license = StoreLicense.Of(SerenityStore.ForHost("127.0.0.1"));
             license.System_Type = SystemType.Virtual;
             license.LicenseSup = new StoreLicenseSup { Expiration = DateTime.UtcNow.AddDays(10) };
@@ -73,6 +75,7 @@ namespace OpsCenter.Tests
             {
                 license.System_Type = SystemType.Unlicensed;
                 license.LicenseSup = null;
+                await service.AttemptLogout(site);
                 Messenger.Default.Send<UserLogoffMessage, LicenseCheckerService>(new UserLogoffMessage());
                 Messenger.Default.Unregister(checker);
                 Messenger.Default.Unregister(service);

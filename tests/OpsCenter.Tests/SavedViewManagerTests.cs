@@ -38,8 +38,10 @@ namespace OpsCenter.Tests
         public async Task A_launched_tab_reports_the_destinations_accepted_reply()
         {
             _ = RunSeed.Port;
+            // A port of its own: the stand-in keeps every site signed in to, and 029 matches a login to the first site
+            // of its address and port (SeededLoginTests signs in on 443).
             var configuration = new ConfigurationModel();
-            configuration.Sites.Add(new SystemConfigurationModel("Site", "127.0.0.1", 443, true, ServerConnectionBandwidth.Kbits10000));
+            configuration.Sites.Add(new SystemConfigurationModel("Site", "127.0.0.1", 8443, true, ServerConnectionBandwidth.Kbits10000));
             var login = Substitute.For<ILoginManager>();
             login.ConfigurationModel.Returns(configuration);
             login.GetWorkstationId().Returns("ws-1");
@@ -47,7 +49,7 @@ namespace OpsCenter.Tests
             var security = new SecurityManager(repository);
             var service = new UserLoginService(repository, login, security,
                 Substitute.For<IServiceClientFactory<IMaintenanceService>>(), Substitute.For<IMessenger>(), null, null, null, null);
-            var site = new SystemModel { Address = "127.0.0.1", Port = 443, UseSsl = true, Username = "operator", Password = "operator-pw" };
+            var site = new SystemModel { Address = "127.0.0.1", Port = 8443, UseSsl = true, Username = "operator", Password = "operator-pw" };
             var license = StoreLicense.Of(SerenityStore.ForHost("127.0.0.1"));
             license.System_Type = SystemType.Virtual;
             LoginCallbackParams signedIn = null;
@@ -95,6 +97,7 @@ namespace OpsCenter.Tests
             Assert.True(manager.HandleClientPushAckEvent(evnt));
             status.Received(1).HandleReplyStatus(requestId, LaunchReplyStatus.Accepted, "ws-2", null);
             status.DidNotReceive().HandleReplyStatus(Arg.Any<Guid>(), LaunchReplyStatus.Failed, Arg.Any<string>(), Arg.Any<string>());
+            await service.AttemptLogout(site);
         }
     }
 }
