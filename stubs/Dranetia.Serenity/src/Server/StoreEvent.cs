@@ -112,7 +112,9 @@ namespace Dranetia.Serenity.Server
 
         public bool TryGetRequestId(out Guid requestId)
         {
-            requestId = Properties.TryGetValue(Resources.Custom.SerNewClientPushEvent.RequestIdKey, out var value) && value is Guid id ? id : Guid.Empty;
+            // A push carries its id as a Guid; an ack (SerNewClientPushAckEvent) as its text.
+            Properties.TryGetValue(Resources.Custom.SerNewClientPushEvent.RequestIdKey, out var value);
+            requestId = value is Guid id ? id : Guid.TryParse(value as string, out var parsed) ? parsed : Guid.Empty;
             return requestId != Guid.Empty;
         }
     }
