@@ -4,7 +4,7 @@ using Dranetia.Phoenix.Common.ViewModel;
 
 namespace Dranetia.Phoenix.Common.Model
 {
-    /// <summary>The recording settings of a storage (recorder).</summary>
+    /// <summary>The recording settings of a storage (recorder); an edit of a setting marks it modified.</summary>
     public class ConfigVxStorageModel : SeObservableObject
     {
         private string _dataStorageId;
@@ -41,7 +41,7 @@ namespace Dranetia.Phoenix.Common.Model
         public virtual string RecorderName
         {
             get => _recorderName;
-            set => Set(ref _recorderName, value);
+            set => IsModified |= Set(ref _recorderName, value);
         }
 
         public virtual bool IsRecorderNameEditable
@@ -65,61 +65,61 @@ namespace Dranetia.Phoenix.Common.Model
         public virtual bool IsFailoverEnabled
         {
             get => _isFailoverEnabled;
-            set => Set(ref _isFailoverEnabled, value);
+            set => IsModified |= Set(ref _isFailoverEnabled, value);
         }
 
         public virtual bool IsGapFillerEnabled
         {
             get => _isGapFillerEnabled;
-            set => Set(ref _isGapFillerEnabled, value);
+            set => IsModified |= Set(ref _isGapFillerEnabled, value);
         }
 
         public virtual int GapFillerAttempts
         {
             get => _gapFillerAttempts;
-            set => Set(ref _gapFillerAttempts, value);
+            set => IsModified |= Set(ref _gapFillerAttempts, value);
         }
 
         public virtual int GapFillerDownloads
         {
             get => _gapFillerDownloads;
-            set => Set(ref _gapFillerDownloads, value);
+            set => IsModified |= Set(ref _gapFillerDownloads, value);
         }
 
         public virtual int? GapFillerInterval
         {
             get => _gapFillerInterval;
-            set => Set(ref _gapFillerInterval, value);
+            set => IsModified |= Set(ref _gapFillerInterval, value);
         }
 
         public virtual int MaxOutboundBitrate
         {
             get => _maxOutboundBitrate;
-            set => Set(ref _maxOutboundBitrate, value);
+            set => IsModified |= Set(ref _maxOutboundBitrate, value);
         }
 
         public virtual int? PruningThreshold
         {
             get => _pruningThreshold;
-            set => Set(ref _pruningThreshold, value);
+            set => IsModified |= Set(ref _pruningThreshold, value);
         }
 
         public virtual int RetentionLimit
         {
             get => _retentionLimit;
-            set => Set(ref _retentionLimit, value);
+            set => IsModified |= Set(ref _retentionLimit, value);
         }
 
         public virtual VideoStreamSourceType VideoStreamSource
         {
             get => _videoStreamSource;
-            set => Set(ref _videoStreamSource, value);
+            set => IsModified |= Set(ref _videoStreamSource, value);
         }
 
         public virtual VideoStreamSourceType VideoStreamSource2
         {
             get => _videoStreamSource2;
-            set => Set(ref _videoStreamSource2, value);
+            set => IsModified |= Set(ref _videoStreamSource2, value);
         }
 
         public virtual List<VideoStreamSourceType> VideoStreamSourceSupportedTypes
@@ -131,7 +131,7 @@ namespace Dranetia.Phoenix.Common.Model
         public virtual XCastType XCast
         {
             get => _xCast;
-            set => Set(ref _xCast, value);
+            set => IsModified |= Set(ref _xCast, value);
         }
     }
 }

@@ -1886,10 +1886,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                     _configVxStorageModel.DataStorageId = dataStorageModel.ID;
                     _configVxStorageModel.RecorderName = dataStorageModel.Name;
                     _configVxStorageModel.IsRecorderNameEditable = await _serClient.CheckRenameDataStorageAvailablityAsync(_configVxStorageModel.DataStorageId);
+                    _configVxStorageModel.IsFailoverEnabled = dataStorageModel.Failover;
                     // Setting the local fields above may mark the model modified, so the flag is
                     // reset last. Save and Cancel then only act on edits the operator made.
                     _configVxStorageModel.IsModified = false;
-                    _configVxStorageModel.IsFailoverEnabled = dataStorageModel.Failover;
                     _configVxStoragePropertyObserver = new PropertyObserver<ConfigVxStorageModel>(ConfigVxStorage)
                         .RegisterHandler(x => x.VideoStreamSource, x =>
                         {
