@@ -158,7 +158,8 @@ new Message
 
         private static Instant Take(BlockingCollection<Instant> times, Instant notBefore)
         {
-            while (times.TryTake(out var time, TimeSpan.FromSeconds(5)))
+            var deadline = DateTime.UtcNow.AddSeconds(30);
+            while (DateTime.UtcNow < deadline && times.TryTake(out var time, TimeSpan.FromSeconds(5)))
             {
                 if (time >= notBefore)
                 {
