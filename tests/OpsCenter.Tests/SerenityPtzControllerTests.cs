@@ -1,0 +1,53 @@
+using System;
+using System.Reactive.Concurrency;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Phoenix.UI.Cell.Ptz.Components;
+using Dranetia.Phoenix.UI.Cell.Ptz.Serenity;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
+using NodaTime;
+using NSubstitute;
+using Xunit;
+
+namespace OpsCenter.Tests
+{
+    // A cell's PTZ controller of a Serenity camera, built as the cell's PTZ helper builds it: a preset saved where the
+    // camera points, the camera turned away, and the controller's Go to preset turns it back.
+    public class SerenityPtzControllerTests
+    {
+        static SerenityPtzControllerTests() => WpfSignatures.Resolve();
+
+        [Fact]
+        public async Task Going_to_a_saved_preset_turns_the_camera_back()
+        {
+            string host = "ptz-" + Guid.NewGuid().ToString("N");
+            var store = SerenityStore.ForHost(host);
+            store.AddUser("operator", "pw");
+            var camera = (StoreDataSource)store.AddDataSource("Dome", 1);
+            camera.IsPTZ = true;
+            await (await new SerClientFactory(null, new SerenitySerializer())
+                .CreateClientAsync(host, "operator", "pw", 443, true, "client")).GetSystemAsync();
+            var security = Substitute.For<ISecurityManager>();
+            var schedulers = Substitute.For<ISchedulerFactory>();
+            var cell = Guid.NewGuid();
+            var provider = new SerenityPtzAdapterProvider(camera, security);
+            var controller = new SerenityPtzController(cell, security, schedulers, provider, new PanTiltComponent(provider, cell),
+                new FocusComponent(provider, cell), new IrisComponent(provider, cell),
+                new LockComponent(provider, cell, Substitute.For<IScheduler>(), Substitute.For<IClock>()),
+                new SerenityJoystickComponent(provider, cell), new SerenityZoomComponent(provider, cell, schedulers),
+                new CenterComponent(provider, cell), new PresetsAndPatternsComponent(provider));
+            var head = await camera.GetPtzControllerFromCache();
+            Assert.True(await controller.Initialize(head));
+
+            Assert.True(await controller.PresetsAndPatterns.AddPreset(1));
+            await head.PTZ(xOffset: 3000, yOffset: -500);
+            Assert.Equal(3000, head.x);
+
+            await controller.GoToPreset(1);
+            Assert.Equal(0, head.x);
+            Assert.Equal(0, head.y);
+        }
+    }
+}
