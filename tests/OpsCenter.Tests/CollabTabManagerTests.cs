@@ -46,7 +46,15 @@ namespace OpsCenter.Tests
             messenger.Register<CollabTabChangedMessage>(this, m => received = m);
 
             manager.NotifyTabChanged(changed);
-            var push = (await system.GetRetroactiveClientPushWebSocketEvents(10, DateTime.UtcNow.AddMinutes(-1))).Single();
+            // The publisher sends the push on its own (PublishCore runs asynchronously): wait for the server to hold it.
+            var pushes = await system.GetRetroactiveClientPushWebSocketEvents(10, DateTime.UtcNow.AddMinutes(-1));
+            for (var tries = 0; pushes.Count == 0 && tries < 50; tries++)
+            {
+                await Task.Delay(100);
+                pushes = await system.GetRetroactiveClientPushWebSocketEvents(10, DateTime.UtcNow.AddMinutes(-1));
+            }
+
+            var push = pushes.Single();
 
             Assert.True(await manager.HandleClientPushEvent(push));
             Assert.Equal(changed.TabInstanceId, received.OriginatorTabId);
