@@ -6,7 +6,8 @@
 // is an image that holds no pixels; no test calls the other members. A WPF program's assembly (004) also carries
 // PresentationCore's AssemblyAssociatedContentFile attribute for each content file (Grpc.Core's native libraries):
 // Mono reads every assembly attribute when a test first reaches the program's internals (InternalsVisibleTo), so the
-// attribute type is here too, with its one constructor. The video layer's immersive PTZ names a Color (a struct).
+// attribute type is here too, with its one constructor. The video layer's immersive PTZ names a Color (a struct), 011's
+// PTZ the mouse events' arguments.
 namespace TestSupport
 {
     using System;
@@ -18,6 +19,7 @@ namespace TestSupport
         private static readonly string[] TypeNames =
         {
             "System.Windows.DragEventArgs",
+            "System.Windows.Input.MouseEventArgs", "System.Windows.Input.MouseButtonEventArgs", "System.Windows.Input.MouseWheelEventArgs",
         };
 
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>

@@ -870,13 +870,8 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
             if (VxdOverlayPanel is OverlayPanel element)
             {
                 // The overlay panel is a UI element, so the crop is reset to the full frame
-                // (0,0,1,1) on its own dispatcher, blocking until done.
-                element.Dispatcher.Invoke(() =>
-                {
-                    var cropBounds = new Rect(0, 0, 1, 1);
-                    element.CropBounds = cropBounds;
-                    return cropBounds;
-                });
+                // (0,0,1,1) on its own dispatcher, blocking until done (the Delegate overload, which Mono has too).
+                element.Dispatcher.Invoke((Delegate)(Action)(() => element.CropBounds = new Rect(0, 0, 1, 1)));
             }
 
             // Resets the zoom map to the full frame at zoom 1 and stops its snapshot timer before

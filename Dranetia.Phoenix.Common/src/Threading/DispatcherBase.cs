@@ -65,7 +65,7 @@ namespace Dranetia.Phoenix.Common.Threading
             }
             else
             {
-                UnderlyingDispatcher.Invoke(action, priority);
+                UnderlyingDispatcher.Invoke(priority, action);
             }
         }
 
