@@ -65,7 +65,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Tests
 
         // 011's ExportClipFileInfo.cs:13 hands the decoder the clip's bare path (Uri.OriginalString), which 022's
         // DecoderBase.cs:413 refuses as no rtsp/http/file URI; it passes with the clip's file URI (AbsoluteUri) there.
-        [Fact(Skip = "011 ExportClipFileInfo.cs:13: a clip's VideoUri is its bare path, which DecoderBase.cs:413 refuses")]
+        [Fact]
         public Task Four_clips_of_a_clip_list_play_in_sync_on_the_local_decoder() => PlayFourClips();
 
         [MethodImpl(MethodImplOptions.NoInlining)]

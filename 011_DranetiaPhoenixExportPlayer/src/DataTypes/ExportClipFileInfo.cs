@@ -10,7 +10,8 @@ namespace Dranetia.Phoenix.ExportPlayer.DataTypes
         public ExportClipFileInfo(FileMetadata metadata)
         {
             Metadata = metadata;
-            VideoUri = new Uri(metadata.FilePath);
+            // The decoder takes a file:// address (022 hands it the URI's original text), not a bare path.
+            VideoUri = new Uri(new Uri(metadata.FilePath).AbsoluteUri);
         }
 
         public FileMetadata Metadata { get; }
