@@ -84,7 +84,7 @@ namespace OpsCenter.Tests
             Assert.Equal(requestId, pushed);
             var ack = new SerNewClientPushAckEvent(new SerLaunchReply { RequestId = requestId.ToString(), Destination = destination, Status = LaunchReplyStatus.Accepted },
                 "ws-2", "operator", requestId, DateTime.Now, SerLaunchViews.ClientId);
-            // The ack's own properties; the stand-in's event reads its request id only as a Guid, and an ack carries it as text.
+            // The ack as 029's event manager hands it on: an event with the ack's own properties and its request id.
             var evnt = Substitute.For<ISerEvent>();
             evnt.Situation_Type.Returns(ack.SituationType);
             evnt.Properties.Returns(ack.Properties.ToDictionary(p => p.Key, p => p.Value));

@@ -44,7 +44,7 @@ namespace Dranetia.Phoenix.UI.Exports
 
         #region commands
 
-        public RelayCommand<object> StartExportCommand { get; private set; }
+        public GalaSoft.MvvmLight.CommandWpf.RelayCommand<object> StartExportCommand { get; private set; }
         public RelayCommand<Window> CancelStartExportCommand { get; private set; }
         public RelayCommand<Window> ExportStartedViewArchivesCommand { get; private set; }
         public RelayCommand<Window> ExportStartedCloseDialogCommand { get; private set; }
@@ -66,7 +66,7 @@ namespace Dranetia.Phoenix.UI.Exports
             _globalWindowManager = globalWindowManager;
             _name = initialName;
 
-            StartExportCommand = new RelayCommand<object>(ExecuteStartExportCommand, CanExecuteStartExportCommand);
+            StartExportCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand<object>(ExecuteStartExportCommand, CanExecuteStartExportCommand);
             CancelStartExportCommand = new RelayCommand<Window>(ExecuteCancelStartExportCommand);
             ExportStartedViewArchivesCommand = new RelayCommand<Window>(ExecuteExportStartedViewArchivesCommand);
             ExportStartedCloseDialogCommand = new RelayCommand<Window>(ExecuteExportStartedCloseDialogCommand);
