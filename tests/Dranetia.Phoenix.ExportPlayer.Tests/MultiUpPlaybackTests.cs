@@ -110,12 +110,17 @@ namespace Dranetia.Phoenix.ExportPlayer.Tests
             }
 
             Assert.Equal(4, _local.VideoCount);
-            // The manager starts at 1x: play/pause pauses every cell, then plays them all from the scrubber's position.
-            await player.PlaybackManager.PlayPauseCommand.ExecuteAsync();
-            await player.PlaybackManager.PlayPauseCommand.ExecuteAsync();
+            // The manager starts at 1x: play/pause pauses every cell (their times hold), then plays them all from the
+            // scrubber's position (their times move on together).
             var cells = player.Cells;
+            await player.PlaybackManager.PlayPauseCommand.ExecuteAsync();
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            var paused = cells.Select(cell => cell.Timestamp).ToList();
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            Assert.Equal(paused, cells.Select(cell => cell.Timestamp));
+            await player.PlaybackManager.PlayPauseCommand.ExecuteAsync();
             await Task.Delay(TimeSpan.FromSeconds(2));
-            Assert.All(cells, cell => Assert.True(cell.IsFileLoaded && cell.Timestamp > Start, cell.Timestamp.ToString("o")));
+            Assert.All(cells, cell => Assert.True(cell.IsFileLoaded && cell.Timestamp > paused.Max() + TimeSpan.FromSeconds(1), cell.Timestamp.ToString("o")));
             var times = cells.Select(cell => cell.Timestamp).ToList();
             Assert.True(times.Max() - times.Min() < TimeSpan.FromSeconds(1), string.Join(", ", times.Select(t => t.ToString("o"))));
         }

@@ -419,7 +419,12 @@ namespace ElnoVexDecoder
                     case CmdType.VIDEO_PLAY:
                         return this.WithVideo(msg.VideoPlay.Handle, r, v => this.Play(v, msg.VideoPlay.Playparams, msg.VideoPlay.Handle, events));
                     case CmdType.VIDEO_QUEUE_FRAMES:
-                        return this.WithVideo(msg.VideoQueueFrames.Handle, r, v => this.Play(v, msg.VideoQueueFrames.Playparams, msg.VideoQueueFrames.Handle, events));
+                        // Queued frames show the anchor and wait there for a play, which resumes at the queued speed.
+                        return this.WithVideo(msg.VideoQueueFrames.Handle, r, v =>
+                        {
+                            this.Play(v, msg.VideoQueueFrames.Playparams, msg.VideoQueueFrames.Handle, events);
+                            v.Paused = true;
+                        });
                     case CmdType.VIDEO_STEPFORWARD:
                         return this.WithVideo(msg.VideoStepForward.Handle, r, v => this.Step(v, msg.VideoStepForward.Anchor, msg.VideoStepForward.Handle, events));
                     case CmdType.VIDEO_STEPBACKWARD:
