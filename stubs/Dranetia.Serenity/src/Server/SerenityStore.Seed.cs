@@ -11,6 +11,7 @@ namespace Dranetia.Serenity.Server
     using Dranetia.Phoenix.Common.Model;
     using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Primitives;
     using Newtonsoft.Json.Linq;
 
     public partial class SerenityStore
@@ -125,6 +126,11 @@ namespace Dranetia.Serenity.Server
                     ((StoreAlarmInput)storeDevice.AddAlarmInput((string)alarmInput, AlarmInputType.Alarm)).Id = SeedId(address, "alarm_input", (string)alarmInput);
                 }
 
+                foreach (var relay in Items(device, "relays"))
+                {
+                    ((StoreRelayOutput)storeDevice.AddRelayOutput((string)relay)).Id = SeedId(address, "relay_output", (string)relay);
+                }
+
                 foreach (var monitor in Items(device, "monitors"))
                 {
                     new StoreMonitor(store, storeDevice.Id)
@@ -133,6 +139,18 @@ namespace Dranetia.Serenity.Server
                         Layout = (CellLayout)Enum.Parse(typeof(CellLayout), (string)monitor["layout"] ?? "Single"),
                     }.SaveAsync();
                 }
+            }
+
+            foreach (var storage in Items(seed, "storages"))
+            {
+                new StoreDataStorage(store, (string)storage["name"], (DataStorageType)Enum.Parse(typeof(DataStorageType), (string)storage["type"] ?? "RECORDER"),
+                    SeedId(address, "data_storage", (string)storage["name"])) { EmbeddedDevice = store.Devices().FirstOrDefault(d => d.Name == (string)storage["device"]) };
+            }
+
+            foreach (var schema in Items(seed, "reportSchemas"))
+            {
+                store.AddReportSchema((SerReportType)Enum.Parse(typeof(SerReportType), (string)schema["type"]), (string)schema["name"],
+                    Items(schema, "fields").Select(f => (SerReportFieldType)Enum.Parse(typeof(SerReportFieldType), (string)f)).ToArray());
             }
 
             foreach (var situation in Items(seed, "situations"))

@@ -11,16 +11,17 @@ namespace Dranetia.Serenity.Server
         private readonly SerenityStore _store;
         private string _savedName;
 
-        public StoreDataStorage(SerenityStore store, string name, DataStorageType dataStorageType)
+        public StoreDataStorage(SerenityStore store, string name, DataStorageType dataStorageType, string id = null)
         {
             _store = store;
+            ID = id ?? ID;
             Name = name;
             DataStorageType = dataStorageType;
             _savedName = name;
             store.Save(this, store.DataStorageList, null, ID, null);
         }
 
-        public string ID { get; } = Guid.NewGuid().ToString();
+        public string ID { get; private set; } = Guid.NewGuid().ToString();
 
         public string Name { get; set; }
 

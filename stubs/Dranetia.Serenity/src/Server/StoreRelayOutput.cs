@@ -18,7 +18,7 @@ namespace Dranetia.Serenity.Server
             Store = device.Store;
         }
 
-        public string Id { get; } = Guid.NewGuid().ToString();
+        public string Id { get; internal set; } = Guid.NewGuid().ToString();
 
         public string Name { get; set; }
 
