@@ -15,8 +15,8 @@ using Xunit;
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // 004's VX-site login against the run's seeded system, which is unlicensed (004 works with it): a wrong password
-    // is refused as the server refuses it; the seeded admin signs in and the devices tab lists the seeded devices. A
-    // system whose certificate isn't trusted reaches 004's certificate warning, and the user's "disconnect" refuses it.
+    // is refused as the server refuses it; the seeded admin signs in and the devices tab lists the seeded devices, and a
+    // device is assigned to the seeded recorder. A system whose certificate isn't trusted reaches 004's certificate warning, and the user's "disconnect" refuses it.
     [Collection("Stand-in sessions")]
     public class SeededVxSiteTests
     {
@@ -46,6 +46,28 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.True(response.HasAccessPermission);
             var devices = await service.GetAllDevices(site.SystemId, null, CancellationToken.None, null);
             Assert.Equal(new[] { "Control room", "Gate door controller", "Gate encoder", "Harbour server", "Yard camera" }, devices.Select(d => d.Name).OrderBy(n => n));
+        }
+
+        [Fact]
+        public async Task The_seeded_recorder_is_listed_and_a_device_is_assigned_to_it()
+        {
+            Assert.NotEqual(0, RunSeed.Port);
+            var repository = new SerRepository();
+            var security = new SecurityManager(repository);
+            var sites = Substitute.For<ISiteListManager>();
+            var service = new CustomSerenityClientService(new SerClientFactory(null, new SerenitySerializer()), null, sites, null, security, null, null,
+                new UserSession(sites, security, null), null, null);
+            var site = new DrareDorSiteModel { Address = "127.0.0.1", Port = 443, UseSsl = true, Username = "admin", Password = "admin-pw" };
+            sites.SelectedSite.Returns(site);
+            Assert.Equal(SiteStatus.Ready, (await service.Authenticate(site)).Status);
+
+            // The recorder assignment window's list and its save (RecorderAssignmentWindowViewModel).
+            var recorder = Assert.Single(await service.GetAllDataStorages(false, false));
+            Assert.Equal(("Harbour recorder", "Harbour server"), (recorder.Name, recorder.HostDevice.Name));
+            var yard = (await service.GetAllDevices(site.SystemId, null, CancellationToken.None, null)).Single(d => d.Name == "Yard camera");
+            Assert.True(await service.AssignDeviceToDataStorage(recorder.StorageId, new System.Collections.Generic.List<string> { yard.ID }));
+            var storage = Assert.Single(await repository.GetDataStoragesAsync(recorder.StorageId));
+            Assert.Equal("Yard", Assert.Single(await storage.GetDataSourcesAsync(site.SystemId)).Name);
         }
 
         [Fact]
