@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Model;
+using Dranetia.Phoenix.Common.Resources;
+using Dranetia.Phoenix.DrareDor.Messages;
+using Dranetia.Phoenix.DrareDor.Services;
+using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using Dranetia.Phoenix.Shared.Util;
+using NSubstitute;
+using Xunit;
+
+namespace Dranetia.Phoenix.DrareDor.Tests
+{
+    // The devices tab's local-network jobs (discovery 16, credentials 17, generic device 19, data sources 20) through
+    // the site client the tab holds (CustomSerenityClientService, signed in to no VX site, so it hands the calls to
+    // the toolbox client) against the toolbox stand-in.
+    public partial class GrpcClientServiceTests
+    {
+        private readonly ISiteListManager _sites = Substitute.For<ISiteListManager>();
+        // Mono can't proxy the window manager (its WPF members): none of these paths opens a window.
+        private readonly Lazy<IGlobalWindowManager> _windows = new Lazy<IGlobalWindowManager>(() => null);
+
+        private CustomSerenityClientService SiteClient(IGrpcClientService grpc)
+        {
+            var security = Substitute.For<ISecurityManager>();
+            security.SerSystem.Returns((Dranetia.Serenity.Interfaces.ISerSystem)null);
+            return new CustomSerenityClientService(null, grpc, _sites, null, security, null, null, null, null, null);
+        }
+
+        private string AddCamera(string host) =>
+            new Draredor.DrareDorService.DrareDorServiceClient(new Grpc.Core.Channel("127.0.0.1", _server.Ports.Single().BoundPort,
+                new Grpc.Core.SslCredentials(System.IO.File.ReadAllText("ca.crt"))))
+                .AddDevice(new Draredor.AddDeviceRequest { AuthToken = _login.AuthToken, Host = host, Username = "cam", Password = "pw" }).Id;
+
+        [Fact]
+        public async Task TheDevicesTabsQuickDiscoveryCountsTheDevicesTheToolboxFinds()
+        {
+            _login.AuthToken = await _client.Login("admin", "secret");
+            AddCamera("10.1.1.1");
+            AddCamera("10.1.1.2");
+            var remote = Substitute.For<IRemoteDiscoveryService>();
+            remote.ConnectingTask.Returns(Task.CompletedTask);
+            var list = new DeviceListManager(_windows, _sites, new Lazy<IRemoteDiscoveryService>(() => remote));
+
+            var request = await list.CreateDeviceDiscoveryRequest(SiteClient(_client), false, null);
+            await request.Execute();
+
+            Assert.Equal(2, request.DevicesFoundCount);
+            // Neither camera is authorized yet.
+            Assert.Equal(string.Format(PhoenixStrings.DevicesDiscoveredStatus, 2, 2), request.DeviceDiscoveryStatus);
+            Assert.False(request.IsDiscoveringDevices);
+        }
+
+        [Fact]
+        public async Task NewDeviceCredentialsAreKeptAndAppliedToTheOtherDevicesOfTheSite()
+        {
+            _login.AuthToken = await _client.Login("admin", "secret");
+            var first = AddCamera("10.1.1.1");
+            var second = AddCamera("10.1.1.2");
+            var site = SiteClient(_client);
+
+            var result = Assert.Single(await site.UpdateDeviceCredentials(new[] { new DeviceCredentialsModel { DeviceID = first, Username = "root" } }, "new-pw"));
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, result.Response);
+            Assert.True(site.ApplyDeviceCredentialsToSite(first));
+
+            var copied = site.GetDeviceCredentials(second);
+            Assert.Equal(("root", "new-pw"), (copied.Username, copied.Password));
+            // A device the toolbox doesn't hold: the call fails and nothing is read.
+            Assert.False(site.ApplyDeviceCredentialsToSite("gone"));
+            Assert.Null(site.GetDeviceCredentials("gone"));
+        }
+
+        [Fact]
+        public async Task AGenericDeviceIsAddedWithItsPasswordAndASecondAddIsADuplicate()
+        {
+            _login.AuthToken = await _client.Login("admin", "secret");
+            var form = new CreateGenericDeviceWindowViewModel { Name = "Gate RTSP", Username = "viewer", Password = new NetworkCredential("", "rtsp-pw").SecurePassword };
+            form.Uris[0].Uri = "rtsp://10.2.2.2:554/stream1";
+            form.FinishCommand.Execute(null);
+
+            // What AddGenericDevicesRequest hands the site client once the dialog closes with OK.
+            Assert.Equal(AddDeviceResponseType.ADDED, Assert.Single(await SiteClient(_client).AddGenericDevices(form.Result.Devices)));
+            Assert.Equal(AddDeviceResponseType.DUPLICATE, Assert.Single(await SiteClient(_client).AddGenericDevices(form.Result.Devices)));
+            var devices = new List<DrareDorDeviceModel>();
+            await _client.GetAllDevices(null, null, CancellationToken.None, devices.AddRange);
+            _uiQueue.ForEach(run => run());
+            var device = Assert.Single(devices);
+            Assert.Equal(("Gate RTSP", "rtsp://10.2.2.2:554/stream1"), (device.Name, Assert.Single(device.DataSources).DeviceEndpoint.ToString()));
+            var credentials = _client.GetDeviceCredentials(device.DeviceID);
+            Assert.Equal(("viewer", "rtsp-pw"), (credentials.Username, credentials.Password));
+        }
+
+        [Fact]
+        public async Task DisablingADataSourceReachesTheToolboxAndTheDevicesTabsList()
+        {
+            _login.AuthToken = await _client.Login("admin", "secret");
+            var list = Substitute.For<IDeviceListManager>();
+            var grpc = new GrpcClientService(new Lazy<IUserLoginService>(() => _login), null, new AppEnvironment(System.IO.Path.Combine(_folder, "app2.json")), list, null);
+            grpc.Start("127.0.0.1:" + _server.Ports.Single().BoundPort);
+            await SiteClient(grpc).AddGenericDevices(new[] { new GenericDevice { Name = "Dock", Uris = { new Uri("rtsp://10.3.3.3/a") } } });
+            var devices = new List<DrareDorDeviceModel>();
+            await _client.GetAllDevices(null, null, CancellationToken.None, devices.AddRange);
+            _uiQueue.ForEach(run => run());
+            var source = devices.Single().DataSources.Single();
+            Assert.True(source.Enabled);
+
+            // The enable data sources window saves its edited copies.
+            var edited = source.Copy();
+            edited.Enabled = false;
+            var gone = source.Copy();
+            gone.DataSourceID = "gone";
+            var failed = await grpc.UpdateDataSourcesStatus(new[] { edited, gone });
+
+            Assert.Equal(new[] { gone.DisplayName }, failed);
+            list.Received(1).DataSourceStatusChanged(source.ParentDeviceID, source.DataSourceID, false);
+            Assert.False((await grpc.RefreshDevices(new[] { source.ParentDeviceID }, CancellationToken.None)).Single().DataSources.Single().Enabled);
+        }
+    }
+}
