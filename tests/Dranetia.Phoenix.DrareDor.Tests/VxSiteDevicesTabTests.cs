@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DrareDor.Services;
+using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using Dranetia.Phoenix.DrareDor.Utils;
+using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
+using NSubstitute;
+using Xunit;
+
+namespace Dranetia.Phoenix.DrareDor.Tests
+{
+    // The devices tab's VX-site jobs through 004's site client, logged in to a system of the SDK stand-in: removing
+    // devices (job 18, the delete option "VX system") and an audio source's video associations (job 20).
+    [Collection("Stand-in sessions")]
+    public class VxSiteDevicesTabTests
+    {
+        static VxSiteDevicesTabTests() => TestSupport.PresentationCoreSignatures.Resolve();
+
+        private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
+        private readonly SerenityStore _store;
+
+        public VxSiteDevicesTabTests()
+        {
+            _store = SerenityStore.ForHost(_host);
+            var admin = (StoreUser)_store.AddUser("admin", "admin-pw");
+            admin.Roles = new[] { (ISerRole)_store.AddRole("Administrators", PermissionId.FULLRIGHTS) }.ToList();
+        }
+
+        private async Task<CustomSerenityClientService> LogIn()
+        {
+            var factory = new SerClientFactory(null, new SerenitySerializer());
+            var client = await factory.CreateClientAsync(_host, "admin", "admin-pw", 443, false, "DrareDor");
+            var security = Substitute.For<ISecurityManager>();
+            security.SerSystem.Returns(client.CachedSystem);
+            security.Repository.Returns(new SerRepository());
+            var sites = Substitute.For<ISiteListManager>();
+            sites.SelectedSite.Returns(new DrareDorSiteModel { Address = _host, SystemId = _store.Id });
+            return new CustomSerenityClientService(factory, Substitute.For<IGrpcClientService>(), sites, Substitute.For<IDispatcher>(),
+                security, Substitute.For<IAppEnvironment>(), new Lazy<IGlobalWindowManager>(() => null), Substitute.For<IUserSession>(),
+                Substitute.For<Common.Interfaces.IFileIO>(), new Lazy<ISerenityDeviceChangeService>(() => null));
+        }
+
+        [Fact]
+        public async Task DevicesRemovedFromTheVxSiteAreGoneAndOneTheSiteDoesNotHoldFails()
+        {
+            _store.AddDevice("Gate camera", "127.0.0.1", DeviceType.Camera);
+            _store.AddDevice("Yard camera", "127.0.0.1", DeviceType.Camera);
+            var service = await LogIn();
+
+            var gate = (await service.GetAllDevices(_store.Id, null, CancellationToken.None, null)).Single(d => d.Name == "Gate camera");
+            var unknown = new DrareDorDeviceModel { DeviceID = "not-on-site", SiteId = _store.Id };
+            var failed = await service.DeleteDevices(new[] { gate, unknown }, DeviceDeleteOptions.VX_SYSTEM);
+
+            Assert.Equal(new[] { "not-on-site" }, failed);
+            Assert.Equal(new[] { "Yard camera" }, (await service.GetAllDevices(_store.Id, null, CancellationToken.None, null)).Select(d => d.Name));
+        }
+
+        [Fact]
+        public async Task AnAudioSourceIsAssociatedWithTheCameraTheDialogLinks()
+        {
+            var audio = _store.AddDataSource("Gate microphone", 1);
+            var gate = _store.AddDataSource("Gate camera", 2);
+            _store.AddDataSource("Yard camera", 3);
+            var service = await LogIn();
+
+            // As the video associations dialog saves: a selected camera not yet linked is linked.
+            var rel = (await service.GetVideoRels(audio.ID)).Items.Single(r => r.ResourceRef.Id == gate.ID);
+            Assert.False(rel.Linked);
+            await rel.SetLink(true);
+
+            var linked = (await service.GetVideoRels(audio.ID)).Items.Where(r => r.Linked).Select(r => r.ResourceRef.Id);
+            Assert.Equal(new[] { gate.ID }, linked);
+            // A source the site doesn't hold has no associations.
+            Assert.Empty((await service.GetVideoRels("gone")).Items);
+        }
+    }
+}
