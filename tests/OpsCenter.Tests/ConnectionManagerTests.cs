@@ -45,6 +45,8 @@ namespace OpsCenter.Tests
             }
             finally
             {
+                // Back online: the other tests' pushes go to every connected system of the process.
+                store.Offline = false;
                 manager.StopListeningForSerenityExceptions();
                 Messenger.Default.Unregister(recipient);
             }
