@@ -669,7 +669,9 @@ namespace ElnoVexDecoder
             BlankPng.Write(path, width, height);
             if (!this.Local && IPAddress.IsLoopback(this.CommandEndPoint.Address))
             {
-                BlankPng.Write(Path.Combine(Path.GetTempPath(), "Snapshot", name), width, height);
+                string local = Path.Combine(Path.GetTempPath(), "Snapshot", name);
+                Directory.CreateDirectory(Path.GetDirectoryName(local));
+                File.Copy(path, local, true);
             }
 
             return this.Local ? path : name;

@@ -17,7 +17,7 @@ namespace Dranetia.Serenity.Server
         /// </summary>
         public Task AddClipAsync(string dataSourceID, string iD, DateTime start, DateTime end)
         {
-            var dataSource = _store.DataSources().OfType<StoreDataSource>().FirstOrDefault(d => d.ID == dataSourceID);
+            var dataSource = _store.FindDataSource(dataSourceID) as StoreDataSource;
             var storages = dataSource?.EmbeddedDataStorages ?? new List<ISerDataStorage>();
             var recorded = storages.Contains(this) && storages.Any(s => s.ID == iD)
                            && dataSource.GetClipsAsync(ClipType.Normal, start, end).Result.Count > 0;

@@ -92,7 +92,7 @@ namespace Dranetia.Serenity.Server
                 for (var i = 0; i < ExportClips.Count; i++)
                 {
                     var clip = ExportClips[i];
-                    var dataSource = Store.DataSources().OfType<StoreDataSource>().FirstOrDefault(d => d.ID == clip.DataSourceId);
+                    var dataSource = Store.FindDataSource(clip.DataSourceId) as StoreDataSource;
                     var recordings = dataSource?.GetClipsAsync(ClipType.Recorded, clip.StartTime, clip.EndTime).Result.Cast<StoreClip>().ToList();
                     if (recordings == null || recordings.Count == 0)
                     {

@@ -32,7 +32,10 @@ namespace Dranetia.Serenity.Server
         }
 
         /// <summary>The system's own device (the one its device link names); null when the store holds none.</summary>
-        public Task<ISerDevice> GetSystemDeviceAsync() =>
-            Task.FromResult<ISerDevice>(_store.Devices().FirstOrDefault(d => d.Id == _store.Id));
+        public Task<ISerDevice> GetSystemDeviceAsync()
+        {
+            var store = _store;
+            return Task.FromResult<ISerDevice>(store.Devices().FirstOrDefault(d => d.Id == store.Id));
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace Dranetia.Serenity.Server
         /// </summary>
         public Task<SaveBookmarkResultType> AddBookmark(string dataSourceId, string name, string description, string groupId, DateTime time, DateTime? lockStart, DateTime? lockEnd)
         {
-            if (!_store.DataSources().Any(d => d.ID == dataSourceId))
+            if (_store.FindDataSource(dataSourceId) == null)
             {
                 return Task.FromResult(SaveBookmarkResultType.InvalidBookmark);
             }

@@ -11,7 +11,7 @@ namespace Dranetia.Serenity.Server
     {
         /// <summary>The recordings of the data source in the span; none when the system holds no such data source.</summary>
         public Task<IList<ISerClip>> GetClipsAsync(ClipType type, DateTime startTime, DateTime endTime, string dataSourceID) =>
-            _store.DataSources().OfType<StoreDataSource>().FirstOrDefault(d => d.ID == dataSourceID)?.GetClipsAsync(type, startTime, endTime)
+            (_store.FindDataSource(dataSourceID) as StoreDataSource)?.GetClipsAsync(type, startTime, endTime)
             ?? Task.FromResult<IList<ISerClip>>(new List<ISerClip>());
     }
 }
