@@ -92,9 +92,9 @@ namespace Dranetia.Phoenix.DrareDor.Modules
             // Lazy<ISerenityDeviceChangeService> dependency receives this one object.
             container.RegisterInstance(defaultSerenityDeviceChangeService);
 
-            // A concrete type registered without a lifetime manager, so each resolve builds a new
-            // ReportTemplateMigrationService.
-            container.RegisterType<ReportTemplateMigrationService>();
+            // One ReportTemplateMigrationService, kept by the container for the app's lifetime: the messenger holds its
+            // site-change handler only weakly.
+            container.RegisterType<ReportTemplateMigrationService>(new ContainerControlledLifetimeManager());
         }
     }
 }

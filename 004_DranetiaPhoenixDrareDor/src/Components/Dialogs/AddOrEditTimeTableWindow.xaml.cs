@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Dialogs;
 
@@ -16,6 +18,8 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
             // Loads the XAML layout, which holds the name box, the time table, the date range
             // check box and the two date pickers.
             this.InitializeComponent();
+            // The table changes its cells in place, which a binding doesn't see: each clicked cell writes them back.
+            timeTable.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, e) => timeTable.GetBindingExpression(TimeTable.SelectedCellsProperty)?.UpdateSource()));
         }
         #endregion Constructors and Destructors
     }

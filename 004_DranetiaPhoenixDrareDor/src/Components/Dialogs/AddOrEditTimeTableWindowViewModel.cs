@@ -325,6 +325,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
             if (obj?.SelectedCells?.Count > 0)
             {
                 obj.SelectedCells.Clear();
+                CurrentTimeTable.WeeklyTimeRanges = new System.Collections.Generic.List<TimeRange>();
             }
         }
 

@@ -590,7 +590,29 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             set
             {
                 Set(ref _selectedTimeRange, value);
+                NotifyTimeRangeEnds();
             }
+        }
+
+        /// <summary>
+        /// The custom range's start and end as the view's range picker sets them; each makes a new <see cref="SelectedTimeRange"/>.
+        /// </summary>
+        public DateTime? SelectedTimeRangeStart
+        {
+            get { return SelectedTimeRange?.Start; }
+            set { SelectedTimeRange = new DateTimeRangeNullable(value, SelectedTimeRange?.End); }
+        }
+
+        public DateTime? SelectedTimeRangeEnd
+        {
+            get { return SelectedTimeRange?.End; }
+            set { SelectedTimeRange = new DateTimeRangeNullable(SelectedTimeRange?.Start, value); }
+        }
+
+        private void NotifyTimeRangeEnds()
+        {
+            NotifyPropertyChanged(nameof(SelectedTimeRangeStart));
+            NotifyPropertyChanged(nameof(SelectedTimeRangeEnd));
         }
 
         /// <summary>
@@ -941,6 +963,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             //reset cached time range for the new unsaved report template
             _selectedTimeRange = new DateTimeRangeNullable(null, null);
             NotifyPropertyChanged(nameof(SelectedTimeRange));
+            NotifyTimeRangeEnds();
             // The state is set after RefreshSelection, because selecting a template resets the
             // state to SAVED_TEMPLATE.
             SelectedTemplateState = SelectedReportTemplateState.NEW_TEMPLATE;
@@ -2048,6 +2071,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                 DateTime? startTime = (SelectedReportTemplate?.ReportSchema?.StartTime ?? DateTime.Now).Subtract(SelectedReportTemplate?.ReportSchema?.Duration ?? TimeSpan.Zero);
                 _selectedTimeRange = new DateTimeRangeNullable(startTime, SelectedReportTemplate?.ReportSchema?.StartTime ?? DateTime.Now);
                 this.NotifyPropertyChanged(nameof(SelectedTimeRange));
+                NotifyTimeRangeEnds();
             }
         }
 
