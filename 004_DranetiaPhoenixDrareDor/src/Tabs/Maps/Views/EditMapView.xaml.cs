@@ -11,6 +11,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
             // The default drag cursors are forced while dragging from the data source grid.
             this.dataSourceGrid.GiveFeedback += DataSourceGrid_GiveFeedback;
             this.dataSourceGrid.PreviewMouseMove += DataSourceGrid_PreviewMouseMove;
+            // Maps, doors (access points) and alarm inputs are dragged onto the map the same way.
+            foreach (var list in new[] { this.mapsList, this.otherDevicesList })
+            {
+                list.GiveFeedback += DataSourceGrid_GiveFeedback;
+                list.PreviewMouseMove += DataSourceGrid_PreviewMouseMove;
+            }
         }
 
         /// <summary>
@@ -18,10 +24,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
         /// </summary>
         private void DataSourceGrid_PreviewMouseMove(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            var item = this.dataSourceGrid.SelectedItem;
+            var source = (System.Windows.Controls.Primitives.Selector)sender;
+            var item = source.SelectedItem;
             if (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed && item != null)
             {
-                DragDrop.DoDragDrop(this.dataSourceGrid, new DataObject(item.GetType(), item), DragDropEffects.Copy);
+                DragDrop.DoDragDrop(source, new DataObject(item.GetType(), item), DragDropEffects.Copy);
             }
         }
 
