@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Draredor;
@@ -15,6 +16,7 @@ using Dranetia.Serenity.Interfaces;
 using GalaSoft.MvvmLight.Messaging;
 using Grpc.Core;
 using NSubstitute;
+using Unity;
 using Xunit;
 using ReportType = Dranetia.Phoenix.DrareDor.Tabs.Reports.ReportType;
 
@@ -69,5 +71,32 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             await migration.MigrateAsync("site-1", CancellationToken.None);
             await site.Received(1).AddReportTemplate(Arg.Any<ReportTemplateModel>(), Arg.Any<string>(), Arg.Any<ISerReportTemplates>());
         }
+
+        // The start resolves the service from the container built by the app's module and keeps no reference to it
+        // (App.RunApplication); the messenger holds it only weakly, yet a site chosen after a collection still migrates.
+        [Fact]
+        public async Task TheMigrationServiceResolvedAtStartStillMigratesAfterACollection()
+        {
+            var site = Substitute.For<ISerenityClientService>();
+            var messenger = new Messenger();
+            var container = new UnityContainer();
+            new Modules.Primary().RegisterTypes(container);
+            container.RegisterInstance<IGrpcClientService>(_client).RegisterInstance(site).RegisterInstance(Substitute.For<IFileIO>())
+                .RegisterInstance<IMessenger>(messenger);
+            Task.Run(() => ResolveAndDrop(container)).Wait();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+
+            messenger.Send(new SelectedSiteChangedMessage { SelectedSite = new DrareDorSiteModel { SystemId = "site-1" }, IsVxSystemSelected = true });
+            for (var wait = Stopwatch.StartNew(); !site.ReceivedCalls().Any() && wait.Elapsed < TimeSpan.FromSeconds(10);)
+            {
+                await Task.Delay(20);
+            }
+            site.Received(1).GetSerSystem(Arg.Any<CancellationTokenSource>());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ResolveAndDrop(IUnityContainer container) => container.Resolve<ReportTemplateMigrationService>();
     }
 }
