@@ -1,8 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Model;
@@ -10,6 +12,7 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs.Config;
 using Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
@@ -166,6 +169,26 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(("test/door_forced", lobby.ID), (savedTrigger.SituationType, Assert.Single(savedTrigger.ResourceRefs).Id));
             var response = Assert.IsType<RuleResponseCustomScriptModel>(Assert.Single(saved.Responses));
             Assert.Equal((RuleResponseType.GoToPreset, lobby.ID), (response.ResponseType, response.DataSourceID));
+        }
+
+        // The server certificate (job 40): the system tab's Load reads the certificate into the details it shows.
+        [Fact]
+        public void TheServerCertificateIsLoadedIntoItsDetails()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var openssl = Process.Start(new ProcessStartInfo("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {file}.key -outform DER -out {file} " +
+                "-days 2 -subj /CN=vx-core/O=Harbour/OU=Security") { UseShellExecute = false, RedirectStandardError = true });
+            openssl.StandardError.ReadToEnd();
+            openssl.WaitForExit();
+            var certificate = new X509Certificate2(File.ReadAllBytes(file));
+            File.Delete(file);
+            File.Delete(file + ".key");
+
+            var details = new CertDetailsViewModel(certificate);
+            Assert.True(details.LoadCertificate());
+            Assert.Equal(("vx-core", "Harbour", "Security", "vx-core"), (details.IssuedTo.CommonName, details.IssuedTo.Organization,
+                details.IssuedTo.OrganizationalUnit, details.Issuer.CommonName));
+            Assert.Equal((certificate.Thumbprint, certificate.NotAfter), (details.Thumbprint, details.ExpiresOn));
         }
     }
 }
