@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -7,8 +8,10 @@ using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Components;
+using Dranetia.Phoenix.Common.Components.TimeTableControl;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DrareDor.Extensions;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
@@ -189,6 +192,20 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(("vx-core", "Harbour", "Security", "vx-core"), (details.IssuedTo.CommonName, details.IssuedTo.Organization,
                 details.IssuedTo.OrganizationalUnit, details.Issuer.CommonName));
             Assert.Equal((certificate.Thumbprint, certificate.NotAfter), (details.Thumbprint, details.ExpiresOn));
+        }
+
+        // A time table (job 25): the table's cells, one read back from the schedule (Selected) and one clicked (a quarter),
+        // written back as its ranges and added to the site, which keeps them merged.
+        [Fact]
+        public async Task ATimeTablesCellsAreSavedAsItsRanges()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var cells = new List<TimeTableCellModel> { new TimeTableCellModel("Monday", 540, TimeTableUnit.Selected), new TimeTableCellModel("Monday", 555, TimeTableUnit.Quarter) };
+            var table = new DrareDorTimeTableModel { Name = "Mornings", WeeklyTimeRanges = cells.ToTimeRangeList() };
+            Assert.Equal(AddTimeTableResponseType.ADDED, await service.AddTimeTable(table));
+
+            var range = Assert.Single((await service.GetTimeTableAsync(table.Id)).WeeklyTimeRanges);
+            Assert.Equal((DayOfWeek.Monday, TimeSpan.FromHours(9), TimeSpan.FromMinutes(570)), (range.Day, range.From, range.To));
         }
     }
 }

@@ -96,7 +96,7 @@ namespace Dranetia.Phoenix.DrareDor.Extensions
 
         /// <summary>
         /// Same rule as the DateTime overload, on minutes: 1425 plus an hour gives 1485, past
-        /// midnight, and is not wrapped.
+        /// midnight, and is not wrapped. A Selected cell (a quarter-hour slot read back from a schedule) is a quarter.
         /// </summary>
         private static int AddTimeTableUnit(int minutes, TimeTableUnit unit)
         {
@@ -104,7 +104,7 @@ namespace Dranetia.Phoenix.DrareDor.Extensions
             {
                 minutes += 60;
             }
-            else if (unit == TimeTableUnit.Quarter)
+            else if (unit == TimeTableUnit.Quarter || unit == TimeTableUnit.Selected)
             {
                 minutes += 15;
             }
