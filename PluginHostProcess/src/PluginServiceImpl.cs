@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using Grpc.Core;
@@ -16,16 +17,17 @@ namespace Dranetia.Phoenix.PluginHost.Process
     /// <summary>
     /// What the client asks of the plug-in (PluginModel's calls): each runs on the plug-in's WPF thread. Run creates the
     /// plug-in (the client knows the instance by then, so its constructor's calls are answered) and shows its control as
-    /// a child window of the client's cell window; Stop shuts the plug-in down and ends the process.
+    /// a borderless child window of the client's cell window (the plug-ins look up their Window); Stop shuts the
+    /// plug-in down and ends the process.
     /// </summary>
     public class PluginServiceImpl : PluginServiceBase
     {
-        private const int WS_CHILD = 0x40000000, WS_VISIBLE = 0x10000000;
+        private const int WS_CHILD = 0x40000000, GWL_STYLE = -16;
         private readonly Func<PluginBase> _createPlugin;
         private readonly PluginProcessHost _host;
         private PluginBase _plugin;
         private readonly Dispatcher _dispatcher;
-        private HwndSource _window;
+        private Window _window;
         private string _shownDataSource;
 
         public PluginServiceImpl(Func<PluginBase> createPlugin, PluginProcessHost host, Dispatcher dispatcher)
@@ -42,12 +44,12 @@ namespace Dranetia.Phoenix.PluginHost.Process
             if (!string.IsNullOrEmpty(request.State)) (_plugin as IOCCPlugin1)?.SetPluginState(request.State);
             var parent = new IntPtr(request.WindowHandle);
             GetClientRect(parent, out var size);
-            _window = new HwndSource(new HwndSourceParameters(_plugin.Name, size.Right, size.Bottom)
-            {
-                ParentWindow = parent,
-                WindowStyle = WS_CHILD | WS_VISIBLE
-            })
-            { RootVisual = _plugin.CreateControl() };
+            _window = new Window { Title = _plugin.Name, WindowStyle = WindowStyle.None, ResizeMode = ResizeMode.NoResize, ShowInTaskbar = false, Content = _plugin.CreateControl() };
+            var handle = new WindowInteropHelper(_window).EnsureHandle();
+            SetWindowLong(handle, GWL_STYLE, WS_CHILD);
+            SetParent(handle, parent);
+            _window.Show();
+            MoveWindow(handle, 0, 0, size.Right, size.Bottom, true);
             if (_plugin is IOCCPluginGeneral general && general.RequiresCredentials && !string.IsNullOrEmpty(request.Credentials))
             {
                 general.Login(request.Credentials);
@@ -63,7 +65,7 @@ namespace Dranetia.Phoenix.PluginHost.Process
         {
             (_plugin as IOCCPluginGeneral)?.Logout();
             _plugin?.Shutdown();
-            _window?.Dispose();
+            _window?.Close();
             _dispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
         });
 
@@ -71,8 +73,9 @@ namespace Dranetia.Phoenix.PluginHost.Process
         {
             var parent = new IntPtr(request.WindowHandle);
             GetClientRect(parent, out var size);
-            SetParent(_window.Handle, parent);
-            MoveWindow(_window.Handle, 0, 0, size.Right, size.Bottom, true);
+            var handle = new WindowInteropHelper(_window).Handle;
+            SetParent(handle, parent);
+            MoveWindow(handle, 0, 0, size.Right, size.Bottom, true);
         });
 
         /// <summary>An overlay plug-in hears when its cell's video starts, pauses or goes, and else of its time.</summary>
@@ -136,6 +139,9 @@ namespace Dranetia.Phoenix.PluginHost.Process
 
         [DllImport("user32.dll")]
         private static extern bool GetClientRect(IntPtr window, out Rect rect);
+
+        [DllImport("user32.dll")]
+        private static extern int SetWindowLong(IntPtr window, int index, int value);
 
         [DllImport("user32.dll")]
         private static extern IntPtr SetParent(IntPtr child, IntPtr parent);

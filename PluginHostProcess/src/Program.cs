@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using Grpc.Core;
+using Dranetia.Phoenix.Common.Themes;
 using Dranetia.Phoenix.PluginHost.IPC.Services;
 using Dranetia.Phoenix.PluginHostInterfaces;
 
@@ -32,6 +33,8 @@ namespace Dranetia.Phoenix.PluginHost.Process
             }
 
             var application = new Application { ShutdownMode = ShutdownMode.OnExplicitShutdown };
+            // The client's shared dictionaries, as the plug-ins had them in the client (e.g. the drag window's border style).
+            ThemeHelper.ImportGlobalResourceDictionaries(application.Resources);
             var server = new Server
             {
                 // The plug-in is created at the client's Run, when the client knows this instance and has given the system.
