@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reactive.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Interfaces.Log;
 using Dranetia.Phoenix.Interfaces.Plugins;
@@ -59,6 +60,25 @@ namespace Dranetia.Phoenix.PluginHost.Host.ClientCommunication.Tests
             Assert.Equal(PluginType.Overlay, found.Type);
             Assert.Equal("Over", service.FoundPlugins.Single().Name);
             logger.Received(1).Exception(Arg.Is<string>(m => m.Contains("Failing")), Arg.Any<Exception>());
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public async Task ACellRestoredBeforeDiscoveryHasEndedGetsItsPlugInOnceItIsDescribed()
+        {
+            var root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "Plugins", "Map"));
+            File.WriteAllText(Path.Combine(root, "Plugins", "Map", "Map.dll"), string.Empty);
+            var described = new ManualResetEventSlim();
+            var factory = new PluginFactory(Substitute.For<ILogger>(), null,
+                new PluginDiscoveryService(Substitute.For<ILogger>(), root, a => described.Wait(TimeSpan.FromSeconds(30)) ? Describe(a) : null), null);
+
+            var get = Task.Run(() => factory.Get("0", "key"));
+            await Task.Delay(200);
+            Assert.False(get.IsCompleted);
+            described.Set();
+
+            Assert.Equal("Map", (await get).Value.Name);
             Directory.Delete(root, true);
         }
     }

@@ -35,10 +35,12 @@ namespace Dranetia.Phoenix.PluginHost.Host
             _logger = logger;
             _baseDirectory = baseDirectory;
             _describe = describe;
-            Task.Run(() => FindPlugins());
+            Discovered = Task.Run(() => FindPlugins());
         }
 
         public IObservable<PluginMetaData> AvailablePlugins => _availablePlugins;
+
+        public Task Discovered { get; }
 
         public IList<PluginMetaData> FoundPlugins
         {

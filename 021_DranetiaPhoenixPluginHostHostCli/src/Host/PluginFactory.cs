@@ -58,6 +58,8 @@ namespace Dranetia.Phoenix.PluginHost.Host
 
         public Option<PluginMetaData> Get(string id, string key)
         {
+            // A cell of a saved workspace may ask before discovery has ended.
+            _discoveryService.Discovered.Wait();
             var plugin = _discoveryService.FoundPlugins.FirstOrDefault(p => p.ID == id && p.Key == key);
             return plugin == null ? Option<PluginMetaData>.None : plugin;
         }

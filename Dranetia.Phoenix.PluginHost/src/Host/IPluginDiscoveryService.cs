@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Dranetia.Phoenix.PluginHost.Host
 {
@@ -11,5 +12,8 @@ namespace Dranetia.Phoenix.PluginHost.Host
 
         /// <summary>The plug-ins found so far.</summary>
         IList<PluginMetaData> FoundPlugins { get; }
+
+        /// <summary>Ends when every installed plug-in has been described.</summary>
+        Task Discovered { get; }
     }
 }
