@@ -22,6 +22,7 @@ namespace VxMap.Business.Models
     /// </summary>
     public class RasterMapModel : MapModel
     {
+        private const string RedBorder = "_red_border";
         private readonly ISerDrawing _drawing;
         private readonly VxRepository _repository;
         private object _image;
@@ -127,9 +128,12 @@ namespace VxMap.Business.Models
 
         public override Task UpdateVxResource(string vxResourceId, string iconName)
         {
+            // The alarm manager marks an alarm by a "_red_border" icon name; a raster marker shows it by its alarm image.
+            var blink = iconName.EndsWith(RedBorder);
             foreach (var placement in Markers.Where(m => m.VxResourceId == vxResourceId))
             {
-                placement.IconName = iconName;
+                placement.BlinkAlarm = blink;
+                placement.IconName = blink ? iconName.Substring(0, iconName.Length - RedBorder.Length) : iconName;
             }
 
             return Task.CompletedTask;
