@@ -12,7 +12,8 @@ using Xunit;
 namespace OpsCenter.Tests
 {
     // Jobs 27, 29: the new-tab gallery offers the grid layouts, a monitor wall tab and a TrafficXpert tab, made by the
-    // workspace manager, with the tab types that the new-tab code opens in their own tab view models.
+    // workspace manager, with the tab types that the new-tab code opens in their own tab view models; the monitor tabs
+    // after them are the layouts the monitor wall sends.
     public class NewTabGalleryTests
     {
         static NewTabGalleryTests() => WpfSignatures.Resolve();
@@ -29,9 +30,12 @@ namespace OpsCenter.Tests
 
             var gallery = layouts.GetNewTabDefinitionsList();
 
-            Assert.Equal(new[] { TabType.Standard, TabType.Standard, TabType.Standard, TabType.BlankMonitorWall, TabType.TrafficXpert },
+            Assert.Equal(new[] { TabType.Standard, TabType.Standard, TabType.Standard, TabType.BlankMonitorWall, TabType.TrafficXpert,
+                    TabType.MonitorTab, TabType.MonitorTab, TabType.MonitorTab, TabType.MonitorTab },
                 gallery.Select(t => t.TabType).ToArray());
-            Assert.Equal(layouts.FourUpLayout, gallery.Last().Layout);
+            Assert.Equal(layouts.FourUpLayout, gallery[4].Layout);
+            // The grids are shown by their layout's name, the monitor wall and TrafficXpert rows by their own.
+            Assert.All(gallery.Skip(3).Take(2), t => Assert.False(string.IsNullOrEmpty(t.Name)));
             workspace.Received(1).CreateTrafficXpertTab(layouts.FourUpLayout);
         }
     }

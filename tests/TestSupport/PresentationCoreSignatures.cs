@@ -7,7 +7,7 @@
 // PresentationCore's AssemblyAssociatedContentFile attribute for each content file (Grpc.Core's native libraries):
 // Mono reads every assembly attribute when a test first reaches the program's internals (InternalsVisibleTo), so the
 // attribute type is here too, with its one constructor. The video layer's immersive PTZ names a Color (a struct), 011's
-// PTZ the mouse events' arguments.
+// PTZ the mouse events' arguments, the drag and drop stand-in's drop information a UIElement and the drop's effects.
 namespace TestSupport
 {
     using System;
@@ -18,7 +18,7 @@ namespace TestSupport
     {
         private static readonly string[] TypeNames =
         {
-            "System.Windows.DragEventArgs",
+            "System.Windows.DragEventArgs", "System.Windows.UIElement",
             "System.Windows.Input.MouseEventArgs", "System.Windows.Input.MouseButtonEventArgs", "System.Windows.Input.MouseWheelEventArgs",
         };
 
@@ -43,6 +43,7 @@ namespace TestSupport
 
             bitmapImage.CreateType();
 
+            module.DefineEnum("System.Windows.DragDropEffects", TypeAttributes.Public, typeof(int)).CreateType();
             module.DefineType("System.Windows.Media.Color", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
             var content = module.DefineType("System.Windows.Resources.AssemblyAssociatedContentFileAttribute", TypeAttributes.Public, typeof(Attribute));
             var constructor = content.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string) }).GetILGenerator();

@@ -1,6 +1,6 @@
 // Test-only: Mono has no PresentationFramework. The plug-in assistant contract (021 hands requests to it) names WPF's
 // Dock in SetDockParameters; 029's alert manager names its view (a UserControl) and the video layer's controller a
-// SizeChanged event (and its handler's arguments), 011's cell view model the video layer's overlay panel (a Grid). When Mono asks for that assembly, an in-memory one with these bare types (Dock's four sides as
+// SizeChanged event (and its handler's arguments), the drag and drop stand-in's drop information an Orientation, 011's cell view model the video layer's overlay panel (a Grid). When Mono asks for that assembly, an in-memory one with these bare types (Dock's four sides as
 // WPF numbers them, the event's delegate) lets those signatures load; nothing else of WPF is used.
 namespace TestSupport
 {
@@ -12,7 +12,7 @@ namespace TestSupport
     {
         private static readonly string[] ClassNames = { "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Window", "System.Windows.Controls.Grid" };
 
-        private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation" };
+        private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation", "System.Windows.Controls.Orientation" };
 
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
         {

@@ -345,7 +345,7 @@ namespace Dranetia.Phoenix.UI.Exports
 		{
 			// Next and previous are offered only in preview mode, only while no clip change is
 			// still in progress, and only for the clip currently shown. IsChangingClips is set
-			// true here and is presumably reset by RetrimTabViewModel once the switch completes.
+			// true here and reset by RetrimTabViewModel once the switch completes.
 			if (RetrimTabViewModel != null && RetrimTabViewModel.RetrimMode == ExportRetrimMode.PREVIEW && !RetrimTabViewModel.IsChangingClips && ExportClipModel.IsEquivalent(currentClip, RetrimClip))
 			{
 				return (GetNextRetrimClip() != null);
@@ -431,6 +431,16 @@ namespace Dranetia.Phoenix.UI.Exports
 			if (e.PropertyName == "IsDirty")
 			{
 				ApplyRetrimWindowCommand.RaiseCanExecuteChanged();
+			}
+		}
+
+		/// <summary>Next and Previous wait for the clip change to end and follow the preview mode (MvvmLight 5's RelayCommand is told).</summary>
+		private void RetrimTabViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == "IsChangingClips" || e.PropertyName == "RetrimMode")
+			{
+				NextRetrimClipCommand.RaiseCanExecuteChanged();
+				PreviousRetrimClipCommand.RaiseCanExecuteChanged();
 			}
 		}
 
@@ -602,7 +612,15 @@ namespace Dranetia.Phoenix.UI.Exports
 			{
 				if (_retrimTabViewModel != value)
 				{
+					if (_retrimTabViewModel != null)
+					{
+						_retrimTabViewModel.PropertyChanged -= RetrimTabViewModel_PropertyChanged;
+					}
 					_retrimTabViewModel = value;
+					if (_retrimTabViewModel != null)
+					{
+						_retrimTabViewModel.PropertyChanged += RetrimTabViewModel_PropertyChanged;
+					}
 
 					NotifyPropertyChanged("RetrimTabViewModel");
 				}

@@ -143,9 +143,11 @@ namespace Dranetia.Phoenix.UI.Login
                         site.SystemId = serenitySystem.ID;
 
                         // An unlicensed system still gets its SystemId set above and is reported
-                        // back as Disconnected with the system attached, but without a user.
+                        // back as Disconnected with the system attached, but without a user; its
+                        // session is dropped, as DisconnectSystem does.
                         if (serenitySystem.IsLicensed == false)
                         {
+                            _repository.ConnectionStore.RemoveConnection(serenitySystem.ID);
                             await callback(success, new LoginCallbackParams(serenitySystem, null, null, SystemConnectionState.Disconnected));
                             return;
                         }

@@ -269,7 +269,9 @@ namespace Dranetia.Phoenix.UI.Tab
             {
                 if (_newTabMenuLayouts == null)
                 {
-                    NewTabMenuLayouts = new ObservableCollection<TabDefinitionModel>(_layoutManager.GetNewTabDefinitionsList());
+                    // The monitor tabs of the list are the layouts the monitor wall sends to a monitor, not new tabs.
+                    NewTabMenuLayouts = new ObservableCollection<TabDefinitionModel>(_layoutManager.GetNewTabDefinitionsList()
+                        .Where(tab => tab.TabType != TabType.MonitorTab));
                 }
 
                 return _newTabMenuLayouts;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Tab;
@@ -94,14 +95,23 @@ namespace Dranetia.Phoenix.UI.Util
 
         /// <summary>
         /// New tab definitions of the one-up, four-up and nine-up layouts, a monitor wall tab and a TrafficXpert tab (which
-        /// the new-tab code opens in their own tab view models), for the current user.
+        /// the new-tab code opens in their own tab view models, named as the gallery shows them), for the current user;
+        /// then a monitor tab of each predefined layout, the layouts that the monitor wall sends to a monitor.
         /// </summary>
         public IList<TabDefinitionModel> GetNewTabDefinitionsList()
         {
             var workspaceManager = _workspaceManager.Value;
             var tabs = new[] { OneUpLayout, FourUpLayout, NineUpLayout }.Select(layout => Tuple.Create(workspaceManager.CreateTab(layout), layout)).ToList();
             tabs.Add(Tuple.Create(workspaceManager.CreateMonitorWallTab(), (ISerCellGridDefinition)null));
+            tabs.Last().Item1.Name = PhoenixStrings.MonitorWallLabel;
             tabs.Add(Tuple.Create(workspaceManager.CreateTrafficXpertTab(FourUpLayout), FourUpLayout));
+            tabs.Last().Item1.Name = TabType.TrafficXpert.ToString();
+            foreach (var layout in PredefinedLayouts)
+            {
+                tabs.Add(Tuple.Create(workspaceManager.CreateTab(layout), layout));
+                tabs.Last().Item1.TabType = TabType.MonitorTab;
+            }
+
             return tabs
                 .Select(tab => (TabDefinitionModel)new PredefinedTabDefinitionModel(tab.Item1, tab.Item2,
                     workspaceManager.CurrentUser, _securityManager, workspaceManager, _keyboardShortcutManager, _loginManager))

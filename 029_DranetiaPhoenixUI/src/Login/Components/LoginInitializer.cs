@@ -88,7 +88,7 @@ namespace Dranetia.Phoenix.UI.Login.Components
                     if (system != null)
                     {
                         // An unlicensed system still stores the system and user below, yet the
-                        // call then reports failure.
+                        // call then reports failure and its session is dropped.
                         if (!system.IsLicensed)
                         {
                             errorMessage = PhoenixStrings.LoginFailedLicenseRequiredMessage;
@@ -108,6 +108,10 @@ namespace Dranetia.Phoenix.UI.Login.Components
                         // The connection is recorded whenever a system is returned, before the
                         // error check below.
                         _securityManager.Repository?.ConnectionStore?.AddConnection(systemModel);
+                        if (!system.IsLicensed)
+                        {
+                            _securityManager.Repository?.ConnectionStore?.RemoveConnection(system.ID);
+                        }
 
                     }
                     else

@@ -52,9 +52,25 @@ namespace Dranetia.Phoenix.UI.Playback.Bookmarks
             {
                 if (Set(ref _timeRange, value))
                 {
+                    RaisePropertyChanged(nameof(Start));
+                    RaisePropertyChanged(nameof(End));
                     RaisePropertyChanged(nameof(IsDirty));
                 }
             }
+        }
+
+        /// <summary>The start of the locked span as the edit view's range picker sets it.</summary>
+        public DateTime Start
+        {
+            get => TimeRange?.Start ?? default(DateTime);
+            set => TimeRange = new DateTimeRangeNullable(value, TimeRange?.End);
+        }
+
+        /// <summary>The end of the locked span as the edit view's range picker sets it.</summary>
+        public DateTime End
+        {
+            get => TimeRange?.End ?? default(DateTime);
+            set => TimeRange = new DateTimeRangeNullable(TimeRange?.Start, value);
         }
 
         public bool IsDirty => IsLocked != WasLocked || (IsLocked && !Equals(TimeRange, _storedTimeRange));

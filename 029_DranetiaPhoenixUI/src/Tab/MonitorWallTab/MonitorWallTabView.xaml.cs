@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.UI.Monitors;
 using Dranetia.Phoenix.UI.ViewModel;
 using GongSolutions.Wpf.DragDrop;
@@ -64,10 +65,11 @@ namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab
             }
         }
 
-        /// <summary>The drop on a monitor, as the tab's drop handling reads it.</summary>
+        /// <summary>The drop on a monitor, as the tab's drop handling reads it: on one of its cells when over a cell.</summary>
         private static MonitorViewerDropInfo MonitorDropInfo(object sender, DragEventArgs e)
         {
-            return new MonitorViewerDropInfo(sender, e, null, ((MonitorViewer)sender).Monitor, null);
+            return new MonitorViewerDropInfo(sender, e, null, ((MonitorViewer)sender).Monitor,
+                (e.OriginalSource as FrameworkElement)?.DataContext as MonitorCellModel);
         }
 
         private void MonitorViewer_DragOver(object sender, DragEventArgs e)

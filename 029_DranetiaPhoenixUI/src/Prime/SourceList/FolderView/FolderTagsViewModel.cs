@@ -35,6 +35,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList.FolderView
             GlobalWindowManager = globalWindowManager;
             _treeViewManager = treeViewManager;
             TreeDropHandler = new TagTreeDropHandler(this);
+            ListDropHandler = new DataSourceListDropHandler(this);
             AddFolderTagCommand = new RelayCommand<object>(parent =>
             {
                 var viewModel = new AddFolderTagDialogViewModel(_securityManager.SerUser, (parent as FolderTagTreeNodeModel)?.Tag?.ID);
@@ -60,6 +61,9 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList.FolderView
 
         /// <summary>The drop target of the tree: moves sources and folders into, out of and between folders.</summary>
         public IDropTarget TreeDropHandler { get; }
+
+        /// <summary>The drop target of the source list: a source dragged out of a folder leaves that folder.</summary>
+        public IDropTarget ListDropHandler { get; }
 
         public IGlobalWindowManager GlobalWindowManager { get; }
 

@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Communication.Services;
+using Dranetia.Phoenix.Common.Model;
+using Dranetia.Phoenix.Communication.Client;
+using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Phoenix.UI.Login;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
+using NSubstitute;
+using Xunit;
+
+namespace OpsCenter.Tests
+{
+    // The licence stays in force: a system refused for its licence keeps no session, so a later session (the local
+    // administrator's, or another site's) doesn't list its sources as the source list loads them.
+    public class LicenceRefusalTests
+    {
+        static LicenceRefusalTests() => WpfSignatures.Resolve();
+
+        [Fact]
+        public async Task A_system_refused_for_its_licence_leaves_no_session_for_a_later_source_list()
+        {
+            string host = "unlicensed-" + Guid.NewGuid().ToString("N");
+            var store = SerenityStore.ForHost(host);
+            store.AddUser("operator", "pw");
+            var camera = store.AddDataSource("Gate", 12);
+            var login = Substitute.For<ILoginManager>();
+            login.ConfigurationModel.Returns(new ConfigurationModel());
+            var repository = new SerRepository();
+            var service = new UserLoginService(repository, login, new SecurityManager(repository),
+                Substitute.For<IServiceClientFactory<IMaintenanceService>>(), Substitute.For<GalaSoft.MvvmLight.Messaging.IMessenger>(), null, null, null, null);
+            var site = new SystemModel { Address = host, Port = 443, UseSsl = true, Username = "operator", Password = "pw" };
+            LoginCallbackParams refused = null;
+
+            await service.AttemptLogin(site, (ok, p) =>
+            {
+                refused = p;
+                return Task.CompletedTask;
+            });
+
+            Assert.False(refused.SerenitySystem.IsLicensed);
+            Assert.DoesNotContain(repository.ConnectionStore.GetConnectedSystems(), s => s.ID == refused.SerenitySystem.ID);
+            Assert.DoesNotContain(await new SerRepository().GetAllDataSourcesAsync(), d => d.ID == camera.ID);
+        }
+    }
+}
