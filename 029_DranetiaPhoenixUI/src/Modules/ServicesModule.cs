@@ -122,7 +122,9 @@ namespace Dranetia.Phoenix.UI.Modules
             container.RegisterType<IRegistryUtils, RegistryUtils>(new ContainerControlledLifetimeManager());
             container.RegisterType<INtpHelper, NtpHelper>(new ContainerControlledLifetimeManager());
             container.RegisterType<IVersionInformationProvider, VersionInformationProvider>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IPrimeDockManager, PrimeDockManager>(new ContainerControlledLifetimeManager());
+            // One dock manager, whether asked for by its interface or (ExportViewModel) by its class.
+            container.RegisterType<PrimeDockManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IPrimeDockManager, PrimeDockManager>();
             container.RegisterType<IGlobalWindowManager, GlobalWindowManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<ISerenityConnectionStore, SerenityConnectionStore>(new ContainerControlledLifetimeManager());
             container.RegisterType<ISerRepository, SerRepository>(new ContainerControlledLifetimeManager());
