@@ -222,6 +222,11 @@ namespace Dranetia.Phoenix.UI.Login.Components
                 var client = await LoginWithProvidedCredentials(username, password, _loginManager.ConfigurationModel);
 
                 var system = await client.GetSystemAsync(true);
+                // The check keeps no session of a system refused for its licence.
+                if (system?.IsLicensed == false)
+                {
+                    _securityManager.Repository?.ConnectionStore?.RemoveConnection(system.ID);
+                }
 
                 return system;
             }
