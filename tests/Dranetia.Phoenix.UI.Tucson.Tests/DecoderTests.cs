@@ -112,6 +112,33 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
         }
 
         [Fact]
+        public async Task The_updater_finds_the_shipped_firmware_folder_and_offers_no_update()
+        {
+            await _decoder.Connect().TimeoutAfter(TimeSpan.FromSeconds(20));
+            await _decoder.Lock();
+            _decoder.FirmwareVersion = new TombstoneVersion((await _decoder.GetStatus()).SysVersion);
+
+            // As DecoderFactory.AddTombstone runs it for every enhanced decoder, with the folder the build puts beside the program.
+            await new DecoderUpdater().Execute(_decoder).TimeoutAfter(TimeSpan.FromSeconds(20));
+            Assert.Null(_unit.InstalledPackage);
+        }
+
+        [Fact]
+        public async Task A_firmware_install_ends_when_the_decoder_reports_it_complete()
+        {
+            await _decoder.Connect().TimeoutAfter(TimeSpan.FromSeconds(20));
+            await _decoder.Lock();
+            // The package where DecoderUpdater uploads it: a folder of its name in the decoder's FTP folder.
+            const string package = "tombstone_3.1.0.0.tgz";
+            Directory.CreateDirectory(Path.Combine(_unit.Root, "tombstone_3.1.0.0"));
+            File.WriteAllText(Path.Combine(_unit.Root, "tombstone_3.1.0.0", package), "package");
+
+            await _decoder.FileInstall(package).TimeoutAfter(TimeSpan.FromSeconds(20));
+            await _decoder.InstallValidate();
+            Assert.Equal(package, _unit.InstalledPackage);
+        }
+
+        [Fact]
         public async Task A_command_the_decoder_refuses_throws()
         {
             // Without Connect the decoder refuses every command.

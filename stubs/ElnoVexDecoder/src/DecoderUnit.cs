@@ -2,7 +2,7 @@
 // client adds, changes and removes (layers, graphics, video and audio streams, the playback group, settings), answers
 // each command from that state, and sends the events a decoder sends: a started stream's quality switch and "video
 // out" (again after play, queue or step), the time of each playing stream, "network down" while a file source is
-// gone, each immersive element request's answer. Files (system log, firmware, an enhanced unit's snapshots) live in
+// gone, each immersive element request's answer, a package install's completion. Files (system log, firmware, an enhanced unit's snapshots) live in
 // the folder its FTP server serves; the local unit (Local) writes snapshots to %TEMP%/Snapshot, where its client reads
 // them.
 using System;
@@ -53,7 +53,6 @@ namespace ElnoVexDecoder
         private int _nextClient;
         private uint _nextHandle = 1;
         private string _downloaded;
-        private string _installed;
         private volatile bool _stopped;
 
         public DecoderUnit(IPEndPoint commandEndPoint, IPEndPoint ftpEndPoint, string root)
@@ -91,6 +90,9 @@ namespace ElnoVexDecoder
         public string TimeZone { get; private set; } = "UTC";
 
         public bool DesktopConnected { get; private set; }
+
+        /// <summary>The firmware package last installed (it runs from the next restart).</summary>
+        public string InstalledPackage { get; private set; }
 
         /// <summary>The FTP password the client set, decoded; until then the FTP server takes no login.</summary>
         public string FtpPassword { get; private set; }
@@ -315,6 +317,14 @@ namespace ElnoVexDecoder
 
                         return r;
                     case CmdType.REBOOT:
+                        // An installed package runs from the restart: its version is the name's text after the first
+                        // underscore (up to the next), as the client reads a package's version.
+                        var installed = Path.GetFileNameWithoutExtension(this.InstalledPackage ?? "").Split('_');
+                        if (installed.Length > 1)
+                        {
+                            this.SystemVersion = installed[1];
+                        }
+
                         this._videos.Clear();
                         this._audio.Clear();
                         this._layers.Clear();
@@ -353,16 +363,21 @@ namespace ElnoVexDecoder
                         this._downloaded = msg.FileDownload.FilePath;
                         return r;
                     case CmdType.FILE_INSTALL:
-                        if (this._downloaded == null || this._downloaded != msg.FileInstall.FileName)
+                        // A package downloaded over the command port, or uploaded to the FTP folder (the client's updater
+                        // puts <name>.tgz in a folder of that name); its install-complete event follows the reply.
+                        string package = msg.FileInstall.FileName;
+                        if (package != this._downloaded && !Directory.EnumerateFiles(this.Root, Path.GetFileName(package ?? ""), SearchOption.AllDirectories).Any())
                         {
                             return r.SetStatus((int)Status.NOT_READY);
                         }
 
-                        this._installed = this._downloaded;
-                        this.Log("installed " + this._installed);
+                        this.InstalledPackage = package;
+                        this.Log("installed " + this.InstalledPackage);
+                        events.Add(ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.EVENT).SetStatus((int)Event.EVENT_INSTALL_COMPLETE)
+                            .SetName(package).Build());
                         return r;
                     case CmdType.INSTALL_VALIDATE:
-                        return r.SetStatus((int)(this._installed != null ? Status.OK : Status.NOT_READY));
+                        return r.SetStatus((int)(this.InstalledPackage != null ? Status.OK : Status.NOT_READY));
                     case CmdType.DESKTOP_CONNECT:
                         this.DesktopConnected = true;
                         return r;

@@ -1,6 +1,6 @@
 // Plain stand-in for the FTP server of the decoder unit: one folder, the user "phoenix" with the password the client
-// set over the command port, passive-mode transfers of whole files, listings, folders. Enough for firmware upload,
-// system-log and snapshot download.
+// set over the command port, passive- and active-mode (PORT) transfers of whole files, listings, folders. Enough for
+// firmware upload, system-log and snapshot download.
 using System;
 using System.IO;
 using System.Linq;
@@ -65,6 +65,7 @@ namespace ElnoVexDecoder
                 string user = null, cwd = "/";
                 bool loggedIn = false;
                 TcpListener passive = null;
+                IPEndPoint active = null;
                 writer.WriteLine("220 decoder stand-in FTP");
                 try
                 {
@@ -123,6 +124,32 @@ namespace ElnoVexDecoder
                                 string ip = string.Join(",", this.EndPoint.Address.GetAddressBytes());
                                 writer.WriteLine($"227 Entering Passive Mode ({ip},{port >> 8},{port & 0xFF}).");
                                 break;
+                            case "PORT":
+                                // h1,h2,h3,h4,p1,p2: the client's address and port for the next transfer's data connection.
+                                var port6 = arg.Split(',');
+                                if (port6.Length != 6 || !port6.All(b => byte.TryParse(b, out _)))
+                                {
+                                    writer.WriteLine("501 Bad address.");
+                                    break;
+                                }
+
+                                var bytes = port6.Select(byte.Parse).ToArray();
+                                active = new IPEndPoint(new IPAddress(bytes.Take(4).ToArray()), bytes[4] << 8 | bytes[5]);
+                                writer.WriteLine("200 PORT OK.");
+                                break;
+                            case "RMD":
+                                string removed = this.Local(Combine(cwd, arg));
+                                if (Directory.Exists(removed) && removed != this._root)
+                                {
+                                    Directory.Delete(removed, true);
+                                    writer.WriteLine("250 Removed.");
+                                }
+                                else
+                                {
+                                    writer.WriteLine("550 No such folder.");
+                                }
+
+                                break;
                             case "SIZE":
                                 string sized = this.Local(Combine(cwd, arg));
                                 writer.WriteLine(File.Exists(sized) ? $"213 {new FileInfo(sized).Length}" : "550 No such file.");
@@ -154,13 +181,14 @@ namespace ElnoVexDecoder
                                 }
 
                                 var names = Directory.GetFileSystemEntries(listed).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal);
-                                this.Transfer(writer, passive, data =>
+                                this.Transfer(writer, passive, active, data =>
                                 {
                                     var text = string.Concat(names.Select(n => n + "\r\n"));
                                     var bytes = Encoding.UTF8.GetBytes(text);
                                     data.Write(bytes, 0, bytes.Length);
                                 });
                                 passive = null;
+                                active = null;
                                 break;
                             case "RETR":
                                 string source = this.Local(Combine(cwd, arg));
@@ -170,7 +198,7 @@ namespace ElnoVexDecoder
                                     break;
                                 }
 
-                                this.Transfer(writer, passive, data =>
+                                this.Transfer(writer, passive, active, data =>
                                 {
                                     using (var file = File.OpenRead(source))
                                     {
@@ -178,11 +206,12 @@ namespace ElnoVexDecoder
                                     }
                                 });
                                 passive = null;
+                                active = null;
                                 break;
                             case "STOR":
                                 string target = this.Local(Combine(cwd, arg));
                                 Directory.CreateDirectory(Path.GetDirectoryName(target));
-                                this.Transfer(writer, passive, data =>
+                                this.Transfer(writer, passive, active, data =>
                                 {
                                     using (var file = File.Create(target))
                                     {
@@ -190,6 +219,7 @@ namespace ElnoVexDecoder
                                     }
                                 });
                                 passive = null;
+                                active = null;
                                 break;
                             case "QUIT":
                                 writer.WriteLine("221 Bye.");
@@ -210,21 +240,26 @@ namespace ElnoVexDecoder
             }
         }
 
-        private void Transfer(StreamWriter writer, TcpListener passive, Action<Stream> copy)
+        private void Transfer(StreamWriter writer, TcpListener passive, IPEndPoint active, Action<Stream> copy)
         {
-            if (passive == null)
+            if (passive == null && active == null)
             {
-                writer.WriteLine("425 Use PASV first.");
+                writer.WriteLine("425 Use PASV or PORT first.");
                 return;
             }
 
             writer.WriteLine("150 Opening data connection.");
-            using (var data = passive.AcceptTcpClient())
+            using (var data = passive != null ? passive.AcceptTcpClient() : new TcpClient())
             {
+                if (passive == null)
+                {
+                    data.Connect(active);
+                }
+
                 copy(data.GetStream());
             }
 
-            passive.Stop();
+            passive?.Stop();
             writer.WriteLine("226 Transfer complete.");
         }
 
