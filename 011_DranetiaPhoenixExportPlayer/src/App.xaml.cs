@@ -7,7 +7,6 @@ using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.Common.Windows;
 using Dranetia.Phoenix.ExportPlayer.Services;
 using Dranetia.Phoenix.ExportPlayer.Services.WindowManager;
-using Dranetia.Phoenix.UI.Tucson;
 using Dranetia.Phoenix.UI.Tucson.Core;
 
 namespace Dranetia.Phoenix.ExportPlayer
@@ -24,8 +23,9 @@ namespace Dranetia.Phoenix.ExportPlayer
         {
             base.OnStartup(e);
 
+            var bootstrapper = new Bootstrapper(_container);
             new CommonServicesModule().RegisterTypes(_container);
-            new TucsonModule().RegisterTypes(_container);
+            bootstrapper.RegisterVideoLayer();
             _container.RegisterType<IModalDialogService, ModalDialogService>(new ContainerControlledLifetimeManager());
             _container.RegisterType<IMemoryManager, ExportMemoryManager>(new ContainerControlledLifetimeManager());
             _container.RegisterType<GlobalWindowManager>(new ContainerControlledLifetimeManager());
@@ -33,7 +33,6 @@ namespace Dranetia.Phoenix.ExportPlayer
             _container.RegisterFactory<ICommonGlobalWindowManager>(c => c.Resolve<GlobalWindowManager>());
             _container.RegisterFactory<IWindowManager>(c => c.Resolve<GlobalWindowManager>());
 
-            var bootstrapper = new Bootstrapper(_container);
             bootstrapper.ConfigureServiceLocator();
             await bootstrapper.StartApplicationAsync();
         }

@@ -2,9 +2,12 @@ using System;
 using System.Threading.Tasks;
 using Unity;
 using Unity.Extension;
+using Unity.Lifetime;
 using CommonServiceLocator;
 using Dranetia.Phoenix.Common.Infrastructure;
 using Dranetia.Phoenix.ExportPlayer.Services.WindowManager;
+using Dranetia.Phoenix.UI.Tucson;
+using Dranetia.Phoenix.UI.Tucson.Core;
 
 namespace Dranetia.Phoenix.ExportPlayer
 {
@@ -42,6 +45,16 @@ namespace Dranetia.Phoenix.ExportPlayer
 			// Replaces the process-wide provider; call this before any code reads
 			// ServiceLocator.Current, or that code will not see this container.
 			ServiceLocator.SetLocatorProvider(slProvider);
+		}
+
+		/// <summary>
+		/// Registers the video layer for the player: the local decoder only, with its export controller
+		/// (NoEnhancedDecoderFactory), so the enhanced decoders of the shared monitor configuration stay with the client.
+		/// </summary>
+		public void RegisterVideoLayer()
+		{
+			new TucsonModule().RegisterTypes(_container);
+			_container.RegisterType<IDecoderFactory, NoEnhancedDecoderFactory>(new ContainerControlledLifetimeManager());
 		}
 
 		/// <summary>

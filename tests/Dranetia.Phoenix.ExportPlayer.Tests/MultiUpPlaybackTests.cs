@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Infrastructure;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DataTypes.Streaming;
@@ -23,6 +24,7 @@ using Dranetia.Phoenix.UI.Tucson.Transport;
 using Dranetia.Serenity.Interfaces;
 using ElnoVexDecoder;
 using NodaTime;
+using Unity;
 using Xunit;
 using Monitor = Dranetia.Phoenix.UI.Tucson.Core.Configuration.Monitor;
 
@@ -71,6 +73,26 @@ namespace Dranetia.Phoenix.ExportPlayer.Tests
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task PlayFourClips()
         {
+            var player = await LoadClips(4);
+            Assert.Equal(4, _local.VideoCount);
+            // The manager starts at 1x: play/pause pauses every cell (their times hold), then plays them all from the
+            // scrubber's position (their times move on together).
+            var cells = player.Cells;
+            await player.PlaybackManager.PlayPauseCommand.ExecuteAsync();
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            var paused = cells.Select(cell => cell.Timestamp).ToList();
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            Assert.Equal(paused, cells.Select(cell => cell.Timestamp));
+            await player.PlaybackManager.PlayPauseCommand.ExecuteAsync();
+            await Task.Delay(TimeSpan.FromSeconds(2));
+            Assert.All(cells, cell => Assert.True(cell.IsFileLoaded && cell.Timestamp > paused.Max() + TimeSpan.FromSeconds(1), cell.Timestamp.ToString("o")));
+            var times = cells.Select(cell => cell.Timestamp).ToList();
+            Assert.True(times.Max() - times.Min() < TimeSpan.FromSeconds(1), string.Join(", ", times.Select(t => t.ToString("o"))));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<ExportPlayerViewModel> LoadClips(int count)
+        {
             // An export archive as the client downloads it: the clip files and their clip list.
             string archive = Path.Combine(_folder, "export.zip");
             using (var zip = ZipFile.Open(archive, ZipArchiveMode.Create))
@@ -102,27 +124,51 @@ namespace Dranetia.Phoenix.ExportPlayer.Tests
                 player.Clips.Add(new ExportClipModel(metadata));
             }
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < count; i++)
             {
                 player.CellSelectedCommand.Execute(player.Cells[i]);
                 await player.LoadIntoSelectedCell(player.Clips[i]);
                 await factory.Place(i).TimeoutAfter(TimeSpan.FromSeconds(20));
             }
 
-            Assert.Equal(4, _local.VideoCount);
-            // The manager starts at 1x: play/pause pauses every cell (their times hold), then plays them all from the
-            // scrubber's position (their times move on together).
-            var cells = player.Cells;
-            await player.PlaybackManager.PlayPauseCommand.ExecuteAsync();
-            await Task.Delay(TimeSpan.FromSeconds(1));
-            var paused = cells.Select(cell => cell.Timestamp).ToList();
-            await Task.Delay(TimeSpan.FromSeconds(1));
-            Assert.Equal(paused, cells.Select(cell => cell.Timestamp));
-            await player.PlaybackManager.PlayPauseCommand.ExecuteAsync();
-            await Task.Delay(TimeSpan.FromSeconds(2));
-            Assert.All(cells, cell => Assert.True(cell.IsFileLoaded && cell.Timestamp > paused.Max() + TimeSpan.FromSeconds(1), cell.Timestamp.ToString("o")));
-            var times = cells.Select(cell => cell.Timestamp).ToList();
-            Assert.True(times.Max() - times.Min() < TimeSpan.FromSeconds(1), string.Join(", ", times.Select(t => t.ToString("o"))));
+            return player;
+        }
+
+        [Fact]
+        public Task The_players_start_adds_its_local_decoder_with_the_export_controller_and_no_enhanced_decoder() => StartPlayer();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task StartPlayer()
+        {
+            // The container as App.OnStartup fills it, then the start that GlobalWindowManager runs.
+            Dranetia.Phoenix.UI.Tucson.Properties.Settings.Default["SysPort"] = _local.CommandEndPoint.Port;
+            var container = new UnityContainer();
+            new CommonServicesModule().RegisterTypes(container);
+            new Bootstrapper(container).RegisterVideoLayer();
+            _decoders = Assert.IsType<NoEnhancedDecoderFactory>(container.Resolve<IDecoderFactory>());
+
+            await container.Resolve<IOrchestrator>().StartAsync(null).TimeoutAfter(TimeSpan.FromSeconds(20));
+            var config = container.Resolve<ITucsonConfig>();
+            Assert.NotNull(config.LocalDecoder);
+            Assert.IsType<ExportDecoder>(config.ExportDecoder);
+            Assert.Empty(config.Decoders);
+        }
+
+        [Fact]
+        public Task A_cells_ptz_toggle_is_asked_again_when_a_clip_is_loaded() => TogglePtz();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task TogglePtz()
+        {
+            var player = await LoadClips(1);
+            var cell = player.Cells[0];
+            // The toggle button's enabled state follows CanExecuteChanged: loading a clip into the cell raises it.
+            int raised = 0;
+            cell.ToggleDigitalPtzModeCommand.CanExecuteChanged += (sender, args) => raised++;
+            await player.LoadIntoSelectedCell(player.Clips[0]);
+
+            Assert.True(raised > 0);
+            Assert.True(cell.ToggleDigitalPtzModeCommand.CanExecute(null));
         }
 
         private static void Add(ZipArchive zip, string name, string text)

@@ -54,6 +54,14 @@ namespace TestSupport
             current.GetILGenerator().Emit(OpCodes.Ret);
             application.DefineProperty("Current", PropertyAttributes.None, application, Type.EmptyTypes).SetGetMethod(current);
             application.CreateType();
+            // 011's assembly carries ThemeInfo, which Mono reads when a test reaches the player's internals.
+            var location = module.DefineEnum("System.Windows.ResourceDictionaryLocation", TypeAttributes.Public, typeof(int)).CreateType();
+            var themeInfo = module.DefineType("System.Windows.ThemeInfoAttribute", TypeAttributes.Public, typeof(Attribute));
+            var themeConstructor = themeInfo.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { location, location }).GetILGenerator();
+            themeConstructor.Emit(OpCodes.Ldarg_0);
+            themeConstructor.Emit(OpCodes.Call, typeof(Attribute).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null));
+            themeConstructor.Emit(OpCodes.Ret);
+            themeInfo.CreateType();
             return assembly;
         });
 

@@ -399,6 +399,14 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
         /// <param name="e"></param>
         private void ExportCellViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            // The PTZ toggle is allowed only inside the recording of a loaded clip: it is asked again
+            // (on the UI thread, where its button listens) when a clip is loaded and when the play time
+            // enters or leaves the recording.
+            if (e.PropertyName.Equals(nameof(IsExistingRecording)) || e.PropertyName.Equals(nameof(IsFileLoaded)))
+            {
+                _dispatcher.Dispatch(ToggleDigitalPtzModeCommand.RaiseCanExecuteChanged);
+            }
+
             // Leaving the recording ends digital PTZ; the exit is dispatched because
             // IsExistingRecording is set from the gap-check thread while exiting touches UI
             // objects.
