@@ -16,6 +16,7 @@ using Dranetia.Phoenix.UI.Tucson.Controls;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Core.Configuration;
 using Dranetia.Phoenix.UI.Tucson.Core.Immersive;
+using Dranetia.Phoenix.UI.Tucson.Core.JpegPull;
 using Dranetia.Phoenix.UI.Tucson.Core.Messages;
 using Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema;
 using Dranetia.Phoenix.UI.Tucson.Transport;
@@ -168,6 +169,37 @@ new Message
             }
 
             throw new TimeoutException("no stream time since " + notBefore);
+        }
+
+        // Needs the SDK stand-in's MJPEG data interface and session (issue [standin-answers]); unskip with that merge.
+        [Fact(Skip = "needs the SDK stand-in's MJPEG data session")]
+        public async Task A_source_pulled_as_jpeg_plays_from_an_mjpeg_data_session_that_ends_with_the_tile() => await PullJpeg();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task PullJpeg()
+        {
+            // A source of the video server whose MJPEG interface the cell chose (the site's protocol allows no RTSP).
+            var source = Dranetia.Serenity.Server.SerenityStore.ForHost("jpeg-pull.test").AddDataSource("Lobby", 1);
+            var mjpeg = source.DataInterfaces.First(i => i.Protocol == Dranetia.Serenity.Interfaces.StreamProtocol.Mjpeg);
+            Properties.Settings.Default["SysPort"] = _local.CommandEndPoint.Port;
+            _factory = new DecoderFactory(_config, new MonitorManager(new Screens()), new VideoEventSubscriberFactory(_timestamps, new SchedulerFactory()),
+                new CallersThread());
+            await _factory.AddLocalDecoder().TimeoutAfter(TimeSpan.FromSeconds(20));
+
+            // As TucsonControllerFactory.Create builds the tile's handler for that interface.
+            var controller = new JpegPullController(mjpeg);
+            _handler = new JpegPullVideoHandler(controller, SystemClock.Instance, VideoConfiguration.Default, new TaskLoop<JpegPlayTask>(), _config,
+                new JpegPullMessageReceiver(_receiver, controller, false), new JpegPullVideoEndPoint(new Uri(mjpeg.EndPoint), controller), null);
+            await Place(Primary).TimeoutAfter(TimeSpan.FromSeconds(20));
+            await _handler.Play(new PlayParameter(1.0, SystemClock.Instance.GetCurrentInstant() - Duration.FromHours(1))).TimeoutAfter(TimeSpan.FromSeconds(20));
+
+            Assert.Equal(1, _local.VideoCount);
+            Assert.True(await _receiver.Outs.Task.TimeoutAfter(TimeSpan.FromSeconds(10)));
+            var session = Assert.Single(await source.GetDataSessionsAsync());
+            Assert.False(session.IsLive);
+
+            await _handler.Delete().TimeoutAfter(TimeSpan.FromSeconds(20));
+            Assert.Empty(await source.GetDataSessionsAsync());
         }
 
         [Fact]

@@ -12,6 +12,7 @@ using Dranetia.Phoenix.DataTypes.Video;
 using Dranetia.Phoenix.UI.Tucson.Controls;
 using Dranetia.Phoenix.UI.Tucson.Core.Configuration;
 using Dranetia.Phoenix.UI.Tucson.Core.DecoderTasks;
+using Dranetia.Phoenix.UI.Tucson.Core.JpegPull;
 using Dranetia.Phoenix.UI.Tucson.Core.Messages;
 using Dranetia.Phoenix.UI.Tucson.Rasterizer;
 using Dranetia.Phoenix.UI.Tucson.SourceManagers;
@@ -64,8 +65,12 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         public Task<ITucsonController> Create(ICreationMonitor<IElement> elementCreationMonitor, IReadOnlyList<ISerDataInterface> dataInterfaces,
             PlayParameter playParameter, IReceiveStreamMessages container, IAudioPlayer audioPlayer, VideoConfiguration configuration)
         {
-            var endPoint = new VideoEndPoint(dataInterfaces?.ElementAtOrDefault(0)?.EndPoint?.ToString(),
-                dataInterfaces?.ElementAtOrDefault(1)?.EndPoint?.ToString());
+            var primary = dataInterfaces?.ElementAtOrDefault(0);
+            // A source the site pulls as JPEG (its MJPEG interface, chosen where the site's protocol allows no RTSP
+            // stream) plays from the video server's MJPEG data session.
+            var endPoint = primary?.Protocol == StreamProtocol.Mjpeg
+                ? new JpegPullVideoEndPoint(new Uri(primary.EndPoint), new JpegPullController(primary))
+                : new VideoEndPoint(primary?.EndPoint?.ToString(), dataInterfaces?.ElementAtOrDefault(1)?.EndPoint?.ToString());
             return Task.FromResult(Build(elementCreationMonitor, endPoint, playParameter, container, audioPlayer, configuration));
         }
 
@@ -79,7 +84,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             PlayParameter playParameter, IReceiveStreamMessages container, IAudioPlayer audioPlayer, VideoConfiguration configuration)
         {
             var id = Interlocked.Increment(ref _lastId);
-            var videoHandler = new VideoHandler(_configuration, playParameter, _clock, configuration ?? VideoConfiguration.Default, container, endPoint);
+            var videoHandler = endPoint is JpegPullVideoEndPoint jpegPull
+                ? new JpegPullVideoHandler(jpegPull.JpegPullController, _clock, configuration ?? VideoConfiguration.Default, new TaskLoop<JpegPlayTask>(),
+                    _configuration, new JpegPullMessageReceiver(container, jpegPull.JpegPullController, false), endPoint, playParameter)
+                : new VideoHandler(_configuration, playParameter, _clock, configuration ?? VideoConfiguration.Default, container, endPoint);
             var overlayHandler = new OverlayHandler(_configuration);
             var sourceRouter = new SourceRouter(
                 new VideoSourceManager(),
