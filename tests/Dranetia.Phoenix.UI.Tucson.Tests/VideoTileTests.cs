@@ -187,7 +187,7 @@ new Message
             await _factory.AddLocalDecoder().TimeoutAfter(TimeSpan.FromSeconds(20));
 
             // As TucsonControllerFactory.Create builds the tile's handler for that interface.
-            var controller = new JpegPullController(mjpeg);
+            var controller = new JpegPullController(mjpeg, null);
             _handler = new JpegPullVideoHandler(controller, SystemClock.Instance, VideoConfiguration.Default, new TaskLoop<JpegPlayTask>(), _config,
                 new JpegPullMessageReceiver(_receiver, controller, false), new JpegPullVideoEndPoint(new Uri(mjpeg.EndPoint), controller), null);
             await Place(Primary).TimeoutAfter(TimeSpan.FromSeconds(20));

@@ -69,7 +69,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             // A source the site pulls as JPEG (its MJPEG interface, chosen where the site's protocol allows no RTSP
             // stream) plays from the video server's MJPEG data session.
             var endPoint = primary?.Protocol == StreamProtocol.Mjpeg
-                ? new JpegPullVideoEndPoint(new Uri(primary.EndPoint), new JpegPullController(primary))
+                ? new JpegPullVideoEndPoint(new Uri(primary.EndPoint), new JpegPullController(primary, playParameter))
                 : new VideoEndPoint(primary?.EndPoint?.ToString(), dataInterfaces?.ElementAtOrDefault(1)?.EndPoint?.ToString());
             return Task.FromResult(Build(elementCreationMonitor, endPoint, playParameter, container, audioPlayer, configuration));
         }

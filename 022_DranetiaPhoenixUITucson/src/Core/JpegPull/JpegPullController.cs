@@ -12,8 +12,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.JpegPull
 {
     /// <summary>
     /// Pulls a source as JPEG frames over the video server's MJPEG data session on the source's MJPEG interface: the
-    /// session is made when the first play or pull address asks for it and follows each play request (live, or a time
-    /// and speed); the decoder pulls the frames from the interface's address.
+    /// session is made when the first play or pull address asks for it, at the tile's play request, and follows each
+    /// later one (live, or a time and speed); the decoder pulls the frames from the interface's address.
     /// </summary>
     public class JpegPullController : IJpegPullController
     {
@@ -22,9 +22,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.JpegPull
         private ISerDataSession _session;
         private PlayParameter _lastPlay;
 
-        public JpegPullController(ISerDataInterface dataInterface)
+        public JpegPullController(ISerDataInterface dataInterface, PlayParameter playParameter)
         {
             _dataInterface = dataInterface;
+            _lastPlay = playParameter?.Copy();
         }
 
         private async Task<ISerDataSession> GetSession()
@@ -32,12 +33,23 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.JpegPull
             await _sessionLock.WaitAsync().ConfigureAwait(false);
             try
             {
-                // The pictures are made at the interface's width, with its overlays.
-                return _session ?? (_session = await _dataInterface.CreateMjpegDataSession(new SerNewMjpegDataSession
+                if (_session == null)
                 {
-                    XResolution = (int)(_dataInterface.XResolution ?? 0),
-                    Overlays = _dataInterface.Overlays?.ToList(),
-                }).ConfigureAwait(false));
+                    // The pictures are made at the interface's width, with its overlays.
+                    var session = await _dataInterface.CreateMjpegDataSession(new SerNewMjpegDataSession
+                    {
+                        XResolution = (int)(_dataInterface.XResolution ?? 0),
+                        Overlays = _dataInterface.Overlays?.ToList(),
+                    }).ConfigureAwait(false);
+                    if (_lastPlay != null)
+                    {
+                        await Follow(session, _lastPlay).ConfigureAwait(false);
+                    }
+
+                    _session = session;
+                }
+
+                return _session;
             }
             finally
             {
@@ -48,7 +60,11 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.JpegPull
         public async Task Play(PlayParameter param)
         {
             _lastPlay = param.Copy();
-            var session = await GetSession().ConfigureAwait(false);
+            await Follow(await GetSession().ConfigureAwait(false), param).ConfigureAwait(false);
+        }
+
+        private static async Task Follow(ISerDataSession session, PlayParameter param)
+        {
             if (param.IsLive())
             {
                 await session.GoLiveAsync().ConfigureAwait(false);
@@ -94,10 +110,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.JpegPull
         {
             Log.Warn($"JPEG pull failed ({jpegMessage.Reason}): starting a new session.");
             await StopSession().ConfigureAwait(false);
-            if (_lastPlay != null)
-            {
-                await Play(_lastPlay).ConfigureAwait(false);
-            }
+            await GetSession().ConfigureAwait(false);
         }
 
         public void Dispose()
