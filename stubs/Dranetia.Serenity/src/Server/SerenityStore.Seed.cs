@@ -75,6 +75,14 @@ namespace Dranetia.Serenity.Server
                 store.SupportedVersions.Add(new Version((string)version));
             }
 
+            if ((double?)seed["clockOffsetMinutes"] is double clockOffset)
+            {
+                // The server's clock runs that far ahead of this machine's (behind when negative).
+                var time = store.ConfigSection<StoreConfigTime>(store.Id, "time", null);
+                time.Time = DateTime.UtcNow.AddMinutes(clockOffset);
+                store.SaveConfigSection(time);
+            }
+
             foreach (var section in Items(seed, "config"))
             {
                 store.ConfigSections.Add((string)section);
@@ -90,13 +98,18 @@ namespace Dranetia.Serenity.Server
             foreach (var user in Items(seed, "users"))
             {
                 var roles = Items(user, "roles").Select(r => (ISerRole)store.Roles.First(s => s.Name == (string)r)).ToList();
-                new StoreUser(store, (string)user["name"], (string)user["password"]) { Id = SeedId(address, "user", (string)user["name"]), Roles = roles }.SaveAsync();
+                new StoreUser(store, (string)user["name"], (string)user["password"])
+                {
+                    Id = SeedId(address, "user", (string)user["name"]), Roles = roles,
+                    PasswordExpiration = (bool?)user["passwordExpired"] == true ? DateTime.UtcNow : DateTime.MaxValue,
+                }.SaveAsync();
             }
 
             foreach (var device in Items(seed, "devices"))
             {
                 var storeDevice = (StoreDevice)store.AddDevice((string)device["name"], (string)device["ip"],
                     (DeviceType)Enum.Parse(typeof(DeviceType), (string)device["type"] ?? "Encoder"), (bool?)device["system"] == true ? store.Id : SeedId(address, "device", (string)device["name"]));
+                storeDevice.State = (string)device["state"] ?? storeDevice.State;
                 foreach (var (source, position) in Items(device, "dataSources").Select((s, i) => (s, i)))
                 {
                     var dataSource = new StoreDataSource(store, storeDevice)
@@ -107,7 +120,7 @@ namespace Dranetia.Serenity.Server
                     dataSource.ID = SeedId(address, "data_source", dataSource.Name);
                     dataSource.DataInterfaces = Items(source, "streams").DefaultIfEmpty("Primary")
                         .Select(o => (ISerDataInterface)new StoreDataInterface(store, dataSource, (StreamOrdinal)Enum.Parse(typeof(StreamOrdinal), (string)o))).ToList();
-                    dataSource.SaveAsync();
+                    dataSource.SaveToStore();
                     if ((int?)source["recordedHours"] is int hours)
                     {
                         // From N hours before the run's start (to the second, as the clips list states it), recording on.

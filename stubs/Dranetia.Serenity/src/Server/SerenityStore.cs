@@ -61,8 +61,9 @@ namespace Dranetia.Serenity.Server
 
         public ISerDevice AddDevice(string name, string ip, DeviceType type, string id = null)
         {
-            var device = new StoreDevice(this, id) { Name = name, Ip = ip, DeviceType = type };
-            device.SaveAsync();
+            // A device the server adds is one it reached: online until it goes offline.
+            var device = new StoreDevice(this, id) { Name = name, Ip = ip, DeviceType = type, State = "Online" };
+            device.SaveToStore();
             return device;
         }
 
@@ -70,7 +71,7 @@ namespace Dranetia.Serenity.Server
         {
             var dataSource = new StoreDataSource(this, device as StoreDevice) { Name = name, Number = number, Index = device == null ? (int?)null : DataSources().Count(d => d.DeviceId == device.Id) };
             dataSource.DataInterfaces = new List<ISerDataInterface> { new StoreDataInterface(this, dataSource, StreamOrdinal.Primary) };
-            dataSource.SaveAsync();
+            dataSource.SaveToStore();
             return dataSource;
         }
 

@@ -48,6 +48,8 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDataSource> GetDataSourceAsync() => Task.FromResult(EmbeddedDataSource);
 
+        internal override PermissionId? EditPermission => PermissionId.ManageBookmarks;
+
         internal override bool SaveToStore()
         {
             var added = !Store.Bookmarks().Contains(this);

@@ -31,7 +31,8 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDbBackups> GetDbBackupsAsync() => Task.FromResult<ISerDbBackups>(Section<StoreDbBackups>("db_backups"));
 
-        public Task<System.IO.Stream> GetSettingsBackupData() => throw Unsupported();
+        /// <summary>The settings the store keeps for the system or device: its configuration sections as saved.</summary>
+        public Task<System.IO.Stream> GetSettingsBackupData() => Task.FromResult(_store.BackupSettings(_device?.Id ?? _store.Id));
 
         public bool HasAuthLink => _store.ConfigSections.Contains("auth");
 
@@ -41,7 +42,8 @@ namespace Dranetia.Serenity.Server
 
         public bool HasServerLinks => _store.ConfigSections.Contains("server");
 
-        public Task<bool> RestoreSettings(System.IO.Stream arg0) => throw Unsupported();
+        /// <summary>Saves back the sections of a backup; false for a stream that is not one.</summary>
+        public Task<bool> RestoreSettings(System.IO.Stream arg0) => Task.FromResult(_store.RestoreSettings(_device?.Id ?? _store.Id, _device, arg0));
 
         public Task<ISerConfigAnalytic> GetAnalyticConfigAsync() => Task.FromResult<ISerConfigAnalytic>(Section<StoreConfigAnalytic>("analytic"));
 
@@ -49,7 +51,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerConfigExport> GetConfigExportAsync() => Task.FromResult<ISerConfigExport>(Section<StoreConfigExport>("export"));
 
-        public Task<ISerConfigResourceMeta> GetConfigResourceMetaAsync() => throw Unsupported();
+        public Task<ISerConfigResourceMeta> GetConfigResourceMetaAsync() => Task.FromResult<ISerConfigResourceMeta>(Section<StoreConfigResourceMeta>("resource_meta"));
 
         public Task<ISerConfigSmtp> GetConfigSmtpAsync() => Task.FromResult<ISerConfigSmtp>(Section<StoreConfigSmtp>("smtp"));
 

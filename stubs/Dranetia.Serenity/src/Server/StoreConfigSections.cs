@@ -131,17 +131,60 @@ namespace Dranetia.Serenity.Server
 
         public int RtspPort { get; set; } = 554;
 
-        public bool HasCertLink => false;
+        /// <summary>The export and the revert are offered while the system holds an installed certificate.</summary>
+        public bool HasCertLink => HasSetCertLink && Store.Certificate != null;
 
-        public bool HasResetCertLink => false;
+        public bool HasResetCertLink => HasCertLink;
 
-        public bool HasSetCertLink => false;
+        /// <summary>A system that holds the "certificate" section (the seed's config) takes a certificate.</summary>
+        public bool HasSetCertLink => Store?.ConfigSections.Contains("certificate") == true;
 
-        public Task<Interfaces.Custom.ISerByteArray> GetCertificate(string password) => throw new NotSupportedException("The stand-in server holds no certificate.");
+        /// <summary>The installed certificate with its private key, as a PKCS#12 file under the password given.</summary>
+        public Task<Interfaces.Custom.ISerByteArray> GetCertificate(string password)
+        {
+            var certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(Store.Certificate, Store.CertificatePassword,
+                System.Security.Cryptography.X509Certificates.X509KeyStorageFlags.Exportable);
+            return Task.FromResult<Interfaces.Custom.ISerByteArray>(
+                new CertificateFile(certificate.Export(System.Security.Cryptography.X509Certificates.X509ContentType.Pfx, password)));
+        }
 
-        public Task<bool> InstallCertificate(SerNewCert arg0, System.Net.Http.MultipartFormDataContent arg1) => throw new NotSupportedException("The stand-in server holds no certificate.");
+        /// <summary>Installs the PKCS#12 file of the form's "file" part when the "password" part opens it and it holds a private key.</summary>
+        public Task<bool> InstallCertificate(SerNewCert arg0, System.Net.Http.MultipartFormDataContent arg1)
+        {
+            var parts = (arg1 ?? Enumerable.Empty<System.Net.Http.HttpContent>()).ToDictionary(p => p.Headers.ContentDisposition?.Name?.Trim('"') ?? string.Empty);
+            if (!parts.TryGetValue("file", out var file) || !parts.TryGetValue("password", out var passwordPart))
+            {
+                return Task.FromResult(false);
+            }
 
-        public Task<bool> ResetCertificate() => throw new NotSupportedException("The stand-in server holds no certificate.");
+            var bytes = file.ReadAsByteArrayAsync().Result;
+            var password = passwordPart.ReadAsStringAsync().Result;
+            try
+            {
+                if (!new System.Security.Cryptography.X509Certificates.X509Certificate2(bytes, password).HasPrivateKey)
+                {
+                    return Task.FromResult(false);
+                }
+            }
+            catch (System.Security.Cryptography.CryptographicException)
+            {
+                return Task.FromResult(false);
+            }
+
+            Store.Certificate = bytes;
+            Store.CertificatePassword = password;
+            Store.Publish("admin/config_server_modified", OwnerId, null);
+            return Task.FromResult(true);
+        }
+
+        /// <summary>Drops the installed certificate: the system goes back to its own.</summary>
+        public Task<bool> ResetCertificate()
+        {
+            Store.Certificate = null;
+            Store.CertificatePassword = null;
+            Store.Publish("admin/config_server_modified", OwnerId, null);
+            return Task.FromResult(true);
+        }
 
         public T GetDefaultValue<T>(string fieldName, T defaultValue) => defaultValue;
 
@@ -152,6 +195,23 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>The in-memory server takes its saved ports at once.</summary>
         public Task<SerenityResponse> RestartServer() => Task.FromResult(new SerenityResponse(true, null, null));
+    }
+
+    /// <summary>A file the server hands out whole.</summary>
+    internal class CertificateFile : Interfaces.Custom.ISerByteArray
+    {
+        internal CertificateFile(byte[] bytes) => Bytes = bytes;
+
+        public byte[] Bytes { get; }
+
+        public string ContentType => "application/x-pkcs12";
+    }
+
+    public class StoreConfigResourceMeta : StoreConfigSection, ISerConfigResourceMeta
+    {
+        public bool CanEdit => Store?.ActingUserHolds(PermissionId.Config) == true;
+
+        public bool PriorFieldValuesVisible { get; set; }
     }
 
     public class StoreDbBackups : StoreConfigSection, ISerDbBackups

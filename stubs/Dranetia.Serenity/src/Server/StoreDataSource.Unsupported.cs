@@ -38,11 +38,7 @@ namespace Dranetia.Serenity.Server
 
         public bool IsAlarmActive { get; set; }
 
-        public bool IsOnline { get; set; }
-
         public bool IsPTZ { get; set; }
-
-        public bool Live { get; set; }
 
         public ISerMember Member { get; set; }
 
@@ -51,8 +47,6 @@ namespace Dranetia.Serenity.Server
         public bool Recording { get; set; }
 
         public int? RetentionLimit { get; set; }
-
-        public string State { get; set; }
 
         public bool SupportsEdgeStorage { get; set; }
 

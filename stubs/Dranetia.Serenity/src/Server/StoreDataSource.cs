@@ -53,6 +53,10 @@ namespace Dranetia.Serenity.Server
 
         public Task<ISerDevice> GetDevice() => Task.FromResult<ISerDevice>(_device);
 
+        internal override PermissionId? EditPermission => PermissionId.ManageDevices;
+
+        internal override PermissionId? DeletePermission => PermissionId.Devices;
+
         internal override bool SaveToStore()
         {
             var changes = Changes();

@@ -29,7 +29,9 @@ namespace Dranetia.Serenity.Server
         /// <summary>The device restarts: it goes offline and comes back.</summary>
         public Task RebootAsync()
         {
+            State = "Offline";
             Store.Publish("system/device_offline", Id, null);
+            State = "Online";
             Store.Publish("system/device_online", Id, null);
             return Task.CompletedTask;
         }

@@ -45,6 +45,10 @@ namespace Dranetia.Serenity.Server
         /// <summary>The data sources the store holds for this device.</summary>
         public IList<ISerDataSource> EmbeddedDataSources => Store.DataSources().Where(d => d.DeviceId == Id).Cast<ISerDataSource>().ToList();
 
+        internal override PermissionId? EditPermission => PermissionId.ManageDevices;
+
+        internal override PermissionId? DeletePermission => PermissionId.Devices;
+
         internal override bool SaveToStore()
         {
             var changes = new Dictionary<string, object>();

@@ -46,8 +46,9 @@ namespace Dranetia.Serenity.Server
 
 
 
-        /// <summary>The in-memory server keeps this machine's clock: no difference.</summary>
-        public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime() => Task.FromResult<TimeSpan?>(TimeSpan.Zero);
+        /// <summary>The server's clock (its time section, as last saved) less this machine's.</summary>
+        public Task<TimeSpan?> GetServerTimeDifferenceFromWorkstationTime() =>
+            Task.FromResult<TimeSpan?>(_store.ConfigSection<StoreConfigTime>(_store.Id, "time", null).Time - DateTime.UtcNow);
 
 
         private static NotSupportedException Unsupported([System.Runtime.CompilerServices.CallerMemberName] string member = null) =>

@@ -28,7 +28,8 @@ namespace Dranetia.Serenity.Server
 
         public string Note { get; set; }
 
-        public DateTime PasswordExpiration { get; set; }
+        /// <summary>When the password expires (MaxValue: never); a login after it is refused until the password is changed.</summary>
+        public DateTime PasswordExpiration { get; set; } = DateTime.MaxValue;
 
         public string PhoneNumber { get; set; }
 

@@ -27,7 +27,8 @@ namespace Dranetia.Serenity.Server
 
         internal string Password { get; private set; }
 
-        public bool CanChangePassword() => true;
+        /// <summary>The logged-in user may change its own password, and another's when it may manage users.</summary>
+        public bool CanChangePassword() => Store.ActingUser()?.Id == Id || Store.ActingUserHolds(PermissionId.ManageUsers);
 
         /// <summary>Changes the password when the current one is given right; else the server refuses.</summary>
         public Task ChangePassword(string currentPassword, string newPassword)
@@ -38,6 +39,7 @@ namespace Dranetia.Serenity.Server
             }
 
             Password = newPassword;
+            PasswordExpiration = DateTime.MaxValue;
             Store.Publish("admin/user_new_password", Id, null, Name);
             return Task.CompletedTask;
         }
@@ -45,6 +47,7 @@ namespace Dranetia.Serenity.Server
         public Task<SerenityResponse> ChangePassword(string newPassword, bool changePassword)
         {
             Password = newPassword;
+            PasswordExpiration = DateTime.MaxValue;
             Store.Publish("admin/user_new_password", Id, null, Name);
             return Task.FromResult(new SerenityResponse(true, null, null));
         }

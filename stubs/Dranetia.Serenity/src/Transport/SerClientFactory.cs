@@ -40,7 +40,7 @@ namespace Dranetia.Serenity.Transport
         {
             var store = SerenityStore.ForHost(serverAddress);
             store.Reach();
-            if (store.UntrustedCertificate && serverUseSSL)
+            if (serverUseSSL && (store.UntrustedCertificate || store.Certificate != null))
             {
                 ValidateCertificate(store, serverPort, certificateValidator);
             }
@@ -52,6 +52,16 @@ namespace Dranetia.Serenity.Transport
 
             var user = store.CheckCredentials(username, password)
                        ?? throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.AuthBadCredentials);
+            if (user.PasswordExpiration <= DateTime.UtcNow)
+            {
+                // Refused until the password is changed, which the error offers (with the current password).
+                var expired = new SerenityException(HttpStatusCode.Forbidden, SerenityCode.WrongCredentials, "The password has expired.");
+                expired.SerenityError.CanChangePassword = true;
+                expired.SerenityError.PasswordChanger = (name, current, newPassword) =>
+                    (store.CheckCredentials(name, current) ?? throw new SerenityException(HttpStatusCode.Forbidden, SerenityCode.WrongCredentials))
+                    .ChangePassword(current, newPassword);
+                throw expired;
+            }
 
             var client = Open(store, user, clientId, Token(store, user.Name, Guid.NewGuid().ToString("N")), serverPort, serverUseSSL);
             SerCoreSupportedVersion.SerenityVersion = store.Version;
@@ -132,14 +142,17 @@ namespace Dranetia.Serenity.Transport
         }
 
         /// <summary>
-        /// A system whose certificate clients don't trust: the TLS handshake hands its certificate to the caller's
-        /// validator (else to the process's ServicePointManager callback) with a chain error, and fails when none says yes.
+        /// The TLS handshake hands the system's certificate (the installed one, when it holds one) to the caller's
+        /// validator (else to the process's ServicePointManager callback); one clients don't trust comes with a chain
+        /// error and fails when none says yes.
         /// </summary>
         private static void ValidateCertificate(SerenityStore store, int port, object certificateValidator)
         {
             var request = WebRequest.Create(new Uri($"https://{store.Address}:{port}/"));
             var validator = certificateValidator as RemoteCertificateValidationCallback ?? ServicePointManager.ServerCertificateValidationCallback;
-            if (validator == null || !validator(request, new X509Certificate(), null, SslPolicyErrors.RemoteCertificateChainErrors))
+            var certificate = store.Certificate == null ? new X509Certificate() : new X509Certificate2(store.Certificate, store.CertificatePassword);
+            var errors = store.UntrustedCertificate ? SslPolicyErrors.RemoteCertificateChainErrors : SslPolicyErrors.None;
+            if (validator == null ? errors != SslPolicyErrors.None : !validator(request, certificate, null, errors))
             {
                 throw new HttpRequestException("An error occurred while sending the request.",
                     new WebException("Could not establish trust relationship for the SSL/TLS secure channel.",
