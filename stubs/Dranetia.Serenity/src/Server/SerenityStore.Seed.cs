@@ -118,8 +118,11 @@ namespace Dranetia.Serenity.Server
                         DataSourceType = (DataSourceType)Enum.Parse(typeof(DataSourceType), (string)source["type"] ?? "Video"),
                     };
                     dataSource.ID = SeedId(address, "data_source", dataSource.Name);
-                    dataSource.DataInterfaces = Items(source, "streams").DefaultIfEmpty("Primary")
-                        .Select(o => (ISerDataInterface)new StoreDataInterface(store, dataSource, (StreamOrdinal)Enum.Parse(typeof(StreamOrdinal), (string)o))).ToList();
+                    // A stream is its ordinal (RTSP) or its ordinal and protocol, e.g. "Secondary Mjpeg"; a live camera's picture is blank.
+                    dataSource.DataInterfaces = Items(source, "streams").DefaultIfEmpty("Primary").Select(o => ((string)o).Split(' '))
+                        .Select(o => (ISerDataInterface)new StoreDataInterface(store, dataSource, (StreamOrdinal)Enum.Parse(typeof(StreamOrdinal), o[0]),
+                            o.Length > 1 ? (StreamProtocol)Enum.Parse(typeof(StreamProtocol), o[1]) : StreamProtocol.Rtsp)).ToList();
+                    dataSource.SnapshotImage = BlankImage();
                     dataSource.SaveToStore();
                     if ((int?)source["recordedHours"] is int hours)
                     {

@@ -1,5 +1,6 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): a stream a data source offers (its data
-// interface): an RTSP endpoint on the system that names the system, the source and the stream.
+// interface): an RTSP endpoint (else an HTTP one, for a picture protocol) on the system that names the system, the
+// source and the stream; its MJPEG data sessions give the source's pictures.
 namespace Dranetia.Serenity.Server
 {
     using System;
@@ -15,18 +16,21 @@ namespace Dranetia.Serenity.Server
         private readonly SerenityStore _store;
         private readonly StoreDataSource _dataSource;
 
-        internal StoreDataInterface(SerenityStore store, StoreDataSource dataSource, StreamOrdinal ordinal)
+        internal StoreDataInterface(SerenityStore store, StoreDataSource dataSource, StreamOrdinal ordinal, StreamProtocol protocol = StreamProtocol.Rtsp)
         {
             _store = store;
             _dataSource = dataSource;
             Ordinal = ordinal;
+            Protocol = protocol;
             XResolution = ordinal == StreamOrdinal.Primary ? 1920 : ordinal == StreamOrdinal.Secondary ? 704 : 352;
             YResolution = ordinal == StreamOrdinal.Primary ? 1080 : ordinal == StreamOrdinal.Secondary ? 480 : 240;
         }
 
-        public string EndPoint => $"rtsp://{_store.Address}/{_store.Id}/{_dataSource.ID}/{Ordinal.ToString().ToLowerInvariant()}";
+        public string EndPoint => (Protocol == StreamProtocol.Rtsp ? "rtsp" : "http") +
+                                  $"://{_store.Address}/{_store.Id}/{_dataSource.ID}/{Ordinal.ToString().ToLowerInvariant()}" +
+                                  (Protocol == StreamProtocol.Rtsp ? string.Empty : "/" + Protocol.ToString().ToLowerInvariant());
 
-        public StreamProtocol Protocol => StreamProtocol.Rtsp;
+        public StreamProtocol Protocol { get; }
 
         public StreamOrdinal Ordinal { get; }
 
@@ -49,7 +53,7 @@ namespace Dranetia.Serenity.Server
         public bool IsSIFResolution() => XResolution == 352;
 
         public Task<ISerDataSession> CreateMjpegDataSession(SerNewMjpegDataSession newDataSession) =>
-            throw new NotSupportedException(nameof(CreateMjpegDataSession) + " is not held by the stand-in server.");
+            Task.FromResult<ISerDataSession>(new StoreDataSession(_dataSource, newDataSession));
 
         public override string ToString() => EndPoint;
     }
