@@ -37,7 +37,8 @@ namespace Dranetia.Serenity.Tests
         {
             var host = NewHost();
             var store = SerenityStore.ForHost(host);
-            store.AddUser("admin", "pw");
+            // Changing and deleting a device takes the user's roles' /dev permission.
+            ((StoreUser)store.AddUser("admin", "pw")).Roles = new List<ISerRole> { store.AddRole("devices", PermissionId.Devices) };
             store.AddDevice("Gate encoder", "192.0.2.10", DeviceType.Encoder);
             var system = await (await new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(host, "admin", "pw", 443, true, "client")).GetSystemAsync();
             var received = new List<ISerEvent>();
