@@ -27,7 +27,7 @@ namespace OpsCenter.Tests
     {
         static SeededSourceListTests() => WpfSignatures.Resolve();
 
-        private static async Task<UserLoginService> SignIn(SerRepository repository, IDispatcher dispatcher)
+        private static async Task<(UserLoginService Service, SystemModel Site)> SignIn(SerRepository repository, IDispatcher dispatcher)
         {
             Assert.NotEqual(0, RunSeed.Port);
             var configuration = new ConfigurationModel();
@@ -53,16 +53,17 @@ namespace OpsCenter.Tests
             }
 
             Assert.True(signedIn);
-            return service;
+            return (service, site);
         }
 
         [Fact]
         public async Task The_source_list_keeps_the_seeded_cameras_with_their_device_type()
         {
             var repository = new SerRepository();
-            await SignIn(repository, null);
-
+            var (service, site) = await SignIn(repository, null);
             var listed = (await repository.GetAllDataSourcesAsync()).Where(d => d.ShouldAddDataSourceToSourceList()).ToList();
+            await service.AttemptLogout(site);
+
             Assert.Equal(new[] { "Gate", "Quay", "Yard" }, listed.Select(d => d.Name).OrderBy(n => n));
             Assert.All(listed, d => Assert.True(d.IsOnline));
             Assert.Equal(StreamingDeviceType.FixedEncoder, listed.Single(d => d.Name == "Gate").DeviceInfo.DeviceType);
@@ -77,7 +78,7 @@ namespace OpsCenter.Tests
             new Bootstrapper(container).ConfigureServiceLocator();
             var dispatcher = Substitute.For<IDispatcher>();
             var repository = new SerRepository();
-            var service = await SignIn(repository, dispatcher);
+            var (service, site) = await SignIn(repository, dispatcher);
 
             await service.CheckTimeOnSystemsAsync();
             dispatcher.DidNotReceive().Dispatch(Arg.Any<Action>());
@@ -95,6 +96,7 @@ namespace OpsCenter.Tests
             {
                 time.Time = DateTime.UtcNow;
                 await time.SaveAsync();
+                await service.AttemptLogout(site);
             }
 
             dispatcher.Received(1).Dispatch(Arg.Any<Action>());
