@@ -11,6 +11,7 @@ using Dranetia.Phoenix.DrareDor.Components.Dialogs;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.Settings;
+using Dranetia.Phoenix.DrareDor.Tabs.Config;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
@@ -25,7 +26,7 @@ using Xunit;
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // 004 on the run's seeded system: a VX device's settings editor (its settings, backup and restore), the server
-    // certificate (install, export, revert) and a login refused for an expired password, changed in 004's dialog.
+    // certificate (install, load, export, revert) and a login refused for an expired password, changed in 004's dialog.
     [Collection("Stand-in sessions")]
     public class SeededVxSiteSettingsTests
     {
@@ -74,9 +75,14 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         }
 
         [Fact]
-        public async Task An_installed_certificate_is_exported_under_a_new_password_and_reverted()
+        public async Task An_installed_certificate_is_loaded_at_the_next_login_exported_under_a_new_password_and_reverted()
         {
-            var (service, _) = await SignIn("admin", "admin-pw");
+            var (service, site) = await SignIn("admin", "admin-pw");
+            var security = new SecurityManager(new SerRepository());
+            var sites = Substitute.For<ISiteListManager>();
+            sites.SelectedSite.Returns(site);
+            // 004's login service takes the certificate that a login's TLS handshake shows.
+            new UserLoginService(null, Substitute.For<IGrpcClientService>(), null, null, null, sites, null, security, null);
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pfx");
             File.WriteAllBytes(file, Convert.FromBase64String(Pfx));
             try
@@ -84,6 +90,10 @@ namespace Dranetia.Phoenix.DrareDor.Tests
                 Assert.False(await service.InstallCertificate(file, "wrong"));
                 Assert.Null(await service.GetCertificate("new"));
                 Assert.True(await service.InstallCertificate(file, "pw"));
+                Assert.Equal(SiteStatus.Ready, (await service.Authenticate(site)).Status);
+                var details = new CertDetailsViewModel(security.ServerCertificate);
+                Assert.True(details.LoadCertificate());
+                Assert.Equal(new X509Certificate2(Convert.FromBase64String(Pfx), "pw").Thumbprint, details.Thumbprint);
                 var exported = new X509Certificate2(await service.GetCertificate("new"), "new");
                 Assert.Equal("CN=Harbour", exported.Subject);
                 Assert.True(exported.HasPrivateKey);
