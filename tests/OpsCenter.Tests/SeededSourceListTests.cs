@@ -47,6 +47,8 @@ namespace OpsCenter.Tests
             // The operator's roles hold no /dev/settings: the list's Edit item (CanEdit) stays hidden.
             Assert.All(listed, d => Assert.False(d.CanEdit));
             Assert.Equal(StreamingDeviceType.FixedEncoder, listed.Single(d => d.Name == "Gate").DeviceInfo.DeviceType);
+            // The device web page (Open camera configuration) opens the device's address.
+            Assert.Equal("192.0.2.10", listed.Single(d => d.Name == "Gate").IP);
             Assert.Equal(StreamingDeviceType.Video, listed.Single(d => d.Name == "Yard").DeviceInfo.DeviceType);
         }
 

@@ -10,6 +10,7 @@ namespace Dranetia.Serenity.Server
         private IStreamingDeviceInfo _deviceInfo;
         private string _state;
         private bool? _live;
+        private string _ip;
 
         /// <summary>As set, else the kind of its device: a PTZ source is optical, an encoder's input a fixed encoder.</summary>
         public IStreamingDeviceInfo DeviceInfo
@@ -23,6 +24,13 @@ namespace Dranetia.Serenity.Server
         {
             get => _state ?? _device?.State;
             set => _state = value;
+        }
+
+        /// <summary>As set, else its device's address (029's device web page opens it).</summary>
+        public string IP
+        {
+            get => _ip ?? _device?.Ip;
+            set => _ip = value;
         }
 
         public bool IsOnline => string.Equals(State, "Online", System.StringComparison.OrdinalIgnoreCase);

@@ -30,8 +30,6 @@ namespace Dranetia.Serenity.Server
 
         public int? Index { get; set; }
 
-        public string IP { get; set; }
-
         public string Encoding { get; set; }
 
         public bool IsAggregated { get; set; }
