@@ -30,19 +30,13 @@ namespace Dranetia.Serenity.Server
 
         public int? Index { get; set; }
 
-        public string IP { get; set; }
-
         public string Encoding { get; set; }
 
         public bool IsAggregated { get; set; }
 
         public bool IsAlarmActive { get; set; }
 
-        public bool IsOnline { get; set; }
-
         public bool IsPTZ { get; set; }
-
-        public bool Live { get; set; }
 
         public ISerMember Member { get; set; }
 
@@ -51,8 +45,6 @@ namespace Dranetia.Serenity.Server
         public bool Recording { get; set; }
 
         public int? RetentionLimit { get; set; }
-
-        public string State { get; set; }
 
         public bool SupportsEdgeStorage { get; set; }
 
