@@ -49,6 +49,20 @@ namespace Dranetia.Phoenix.EventViewer
         public VidThumb()
         {
             InitializeComponent();
+            DataContextChanged += VidThumb_DataContextChanged;
+        }
+
+        /// <summary>
+        /// A new item while open (another event selected with the details showing) restarts the
+        /// clips on the new item's frames.
+        /// </summary>
+        private void VidThumb_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (IsOpen)
+            {
+                _showingClips = false;
+                StartClips();
+            }
         }
 
         /// <summary>
@@ -81,9 +95,9 @@ namespace Dranetia.Phoenix.EventViewer
                     // Reinitialize the timer, if we need to.
                     if (_dispatcherTimer != null)
                     {
-                        // StopClips is queued with BeginInvoke, so it runs after this method
-                        // finishes and may null the new timer and clear _showingClips set below.
-                        StopClips();
+                        // Stopped here and now, not through the queued StopClips, which would run
+                        // after this method and stop the new timer instead.
+                        _dispatcherTimer.Stop();
                     }
 
                     _showingClips = true; // Started showing clips
