@@ -13,6 +13,10 @@ namespace Dranetia.Phoenix.UI.Cell
         public PluginCellView()
         {
             InitializeComponent();
+
+            // The plug-in's window is sized to this cell's window only when placed there, so a
+            // layout change, full screen or client resize places it again at the new size.
+            localWindow.SizeChanged += (sender, e) => ChangeSourceVisibility(true);
         }
 
         private PluginCellViewModel ViewModel
