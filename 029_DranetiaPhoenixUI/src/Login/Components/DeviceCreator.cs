@@ -132,8 +132,14 @@ namespace Dranetia.Phoenix.UI.Login.Components
                 if (client != null)
                 {
                     // Replaces the current system connection with the one for the shared-mode
-                    // user.
-                    _securityManager.SerSystem = await client.GetSystemAsync(true);
+                    // user; a system refused for its licence keeps no session and deletes nothing.
+                    var system = await client.GetSystemAsync(true);
+                    if (system?.IsLicensed == false)
+                    {
+                        _securityManager.Repository?.ConnectionStore?.RemoveConnection(system.ID);
+                        return;
+                    }
+                    _securityManager.SerSystem = system;
                 }
                 if (!await UserCanPerformDeviceChange(model))
                 {

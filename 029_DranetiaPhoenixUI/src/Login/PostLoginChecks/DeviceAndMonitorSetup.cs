@@ -241,6 +241,12 @@ namespace Dranetia.Phoenix.UI.Login.PostLoginChecks
                 // session is not replaced.
                 ISerClient serClient = await loginInitializer.LoginWithProvidedCredentials(username, password, model);
                 ISerSystem system = await serClient.GetSystemAsync(true);
+                // A system refused for its licence keeps no session and gives no system.
+                if (system?.IsLicensed == false)
+                {
+                    _securityManager.Repository?.ConnectionStore?.RemoveConnection(system.ID);
+                    return null;
+                }
                 if (await system.HasAddDevicePermission())
                 {
                     return system;
