@@ -22,7 +22,7 @@ namespace Dranetia.Phoenix.UI.Monitors
                 Number = monitor.Number;
                 Layout = monitor.Layout.ToString();
                 Cells = (monitor.Cells ?? new ISerMonitorCell[0])
-                    .Select(c => new Common.Model.MonitorCellModel { MonitorId = monitor.Id, Index = c.Index, DataSourceId = c.DataSourceId })
+                    .Select(c => new Common.Model.MonitorCellModel { MonitorId = monitor.Id, Index = c.Index - 1, DataSourceId = c.DataSourceId }) // 1 based -> 0 based
                     .ToList();
             }
         }
