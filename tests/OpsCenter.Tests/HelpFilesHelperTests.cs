@@ -34,7 +34,7 @@ namespace OpsCenter.Tests
                 Directory.CreateDirectory(Path.Combine(folder, "HelpFiles"));
                 File.WriteAllText(Path.Combine(folder, "HelpFiles/OpCenterClient.en-US.xps"), "");
                 helper.ShowHelpMenuHelp();
-                windows.Received(1).ShowDocumentViewerWindow(Path.Combine(folder, "HelpFiles/OpCenterClient.fr-FR.xps"),
+                windows.Received(1).ShowDocumentViewerWindow(Path.Combine(folder, "HelpFiles/OpCenterClient.en-US.xps"),
                     Path.Combine(folder, "HelpFiles/OpCenterClient.en-US.xps"));
             }
             finally

@@ -77,6 +77,7 @@ namespace Dranetia.Phoenix.UI.Prime.User
                     Log.DebugFormat1("Cannot find help file {0}", fullHelpFilePathDefault);
                     return;
                 }
+                fullHelpFilePath = fullHelpFilePathDefault;
             }
 
             // Show the document viewer window
