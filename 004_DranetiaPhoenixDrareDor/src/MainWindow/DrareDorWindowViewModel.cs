@@ -466,7 +466,16 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
         private async Task<DrareDorSiteModel> ValidateAndMonitorSiteSelection(DrareDorSiteModel siteModel)
         {
             var selectedSite = siteModel;
-            await _loginInitializer.LoginAndInitialize(siteModel);
+            // The local network is the toolbox server's, already logged in to: it has no VX login, and a VX session
+            // ends so the site client serves it from the toolbox.
+            if (siteModel?.ViewContextType == ViewContexts.LOCAL_NETWORK)
+            {
+                await _serClient.Logout();
+            }
+            else
+            {
+                await _loginInitializer.LoginAndInitialize(siteModel);
+            }
             if (siteModel?.IsCommand == true)
             {
                 siteModel.SystemRequest?.Execute();

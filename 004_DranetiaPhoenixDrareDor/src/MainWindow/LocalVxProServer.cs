@@ -142,7 +142,7 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
                         Log.Error("Add VX System failed", ex);
                     }
                 }
-                else if (res.Status == SiteStatus.Error && res.SerException?.SerenityError?.Code == SerenityCode.Unauthorized)
+                else if (res.Status == SiteStatus.Error && res.SerException?.SerenityError?.Code == SerenityCode.AuthBadCredentials)
                 {
                     // The rejected default password is cleared so the credentials window does not
                     // prefill it.

@@ -50,7 +50,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
         public List<string> SelectedAccessPointIds { get; set; }
         public string SelectedRecorderId { get => _state.SelectedRecorderId; set => _state.SelectedRecorderId = value; }
         public List<string> SelectedSituationsType { get => _state.SelectedSituationsType; set => _state.SelectedSituationsType = value; }
-        public Dictionary<string, int> BitwiseDeviceFilters { get => _state.BitwiseDeviceFilters; set => _state.BitwiseDeviceFilters = value; }
+        public Dictionary<string, int> BitwiseDeviceFilters { get => _state.BitwiseDeviceFilters ?? (_state.BitwiseDeviceFilters = new Dictionary<string, int>()); set => _state.BitwiseDeviceFilters = value; }
         public DeviceTabDisplayType TypeToDisplay { get => _state.TypeToDisplay; set => _state.TypeToDisplay = value; }
 
         public bool IsConfigured { get => _state.IsConfigured; set => _state.IsConfigured = value; }
@@ -95,7 +95,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             get => _state.SnoozedWarningMessageKeys ?? (_state.SnoozedWarningMessageKeys = new ConcurrentDictionary<string, DateTime>());
             set => _state.SnoozedWarningMessageKeys = value;
         }
-        public List<string> DisabledExpirationWarnings { get => _state.DisabledExpirationWarnings; set => _state.DisabledExpirationWarnings = value; }
+        public List<string> DisabledExpirationWarnings { get => _state.DisabledExpirationWarnings ?? (_state.DisabledExpirationWarnings = new List<string>()); set => _state.DisabledExpirationWarnings = value; }
 
         public void Save()
         {

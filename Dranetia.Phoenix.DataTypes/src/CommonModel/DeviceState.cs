@@ -12,13 +12,16 @@ namespace Dranetia.Phoenix.Common.Model
         Online,
         Offline,
         Connected,
-        Authentication,
-        Authorizing,
+        // One state under each pair of names: a device waiting for its credentials is Authorizing (the name the
+        // models give it), and Available/Unavailable are Online/Offline. The other values keep their numbers, which
+        // the device-state filter saves as bits.
+        Authorizing = 9,
+        Authentication = Authorizing,
         NotCommissioned,
         ALL_DEVICE_STATES,
-        Unavailable,
-        Available,
-        Any,
+        Unavailable = Offline,
+        Available = Online,
+        Any = 14,
         NotSpecified,
         InService,
         Active,

@@ -240,6 +240,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
                 // Replaces the running status text with the summary, whichever way the request
                 // ended.
                 DeviceDiscoveryStatus = DiscoverySummary.Summary;
+                _globalWindowManager.ShowDiscoverSummaryWindow(DiscoverySummary);
             }
         }
 

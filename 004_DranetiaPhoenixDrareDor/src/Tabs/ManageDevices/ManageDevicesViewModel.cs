@@ -668,6 +668,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
             }
 
             _discoveryPropertyObserver = new PropertyObserver<DeviceDiscoveryRequest>(DeviceDiscoveryRequest);
+            // The request's count (local progress, or a system's discovery updates) reaches the banner.
+            _discoveryPropertyObserver.RegisterHandler(ddr => ddr.DevicesFoundCount, ddr => DevicesFoundCount = ddr.DevicesFoundCount);
             _discoveryPropertyObserver.RegisterHandler(ddr => ddr.IsDiscoveringDevices, async ddr =>
             {
                 if (ddr.IsDiscoveringDevices)
