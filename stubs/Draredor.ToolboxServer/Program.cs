@@ -1,5 +1,6 @@
 // Stand-in for the local toolbox server: starts ToolboxServer on 127.0.0.1 at the port given, until Enter or Ctrl+C.
 //   mono Draredor.ToolboxServer.exe --port 31457 --user NAME --password PASS [--driver TYPE]... [--cert crt --key key]
+//   [--seed FILE] (devices and their settings, see ToolboxServer.Seed)
 // Without --cert/--key it serves plain HTTP/2; with them TLS, as 004's client (SslCredentials) expects.
 using System;
 using System.Collections.Generic;
@@ -30,11 +31,13 @@ namespace Draredor.ToolboxServer
             }
             if (user == null || password == null)
             {
-                Console.Error.WriteLine("usage: Draredor.ToolboxServer --user NAME --password PASS [--port N] [--driver TYPE]... [--cert FILE --key FILE]");
+                Console.Error.WriteLine("usage: Draredor.ToolboxServer --user NAME --password PASS [--port N] [--driver TYPE]... [--cert FILE --key FILE] [--seed FILE]");
                 return 2;
             }
 
-            var server = new ToolboxServer(user, password, drivers).Start(port, credentials);
+            var toolbox = new ToolboxServer(user, password, drivers);
+            if (options.TryGetValue("--seed", out var seed)) toolbox.Seed(File.ReadAllText(seed));
+            var server = toolbox.Start(port, credentials);
             foreach (var bound in server.Ports) Console.WriteLine($"Toolbox stand-in listening on {bound.Host}:{bound.BoundPort}");
             var stop = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };

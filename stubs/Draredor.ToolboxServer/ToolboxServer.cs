@@ -24,6 +24,9 @@ namespace Draredor.ToolboxServer
         private readonly Dictionary<string, Md> _mds = new Dictionary<string, Md>();
         private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
         private readonly Dictionary<string, GetDeviceCredentialsResponse> _credentials = new Dictionary<string, GetDeviceCredentialsResponse>();
+        // A device's own account (what the camera accepts), when the seed names one; a device without one takes the
+        // first credentials it is given.
+        private readonly Dictionary<string, GetDeviceCredentialsResponse> _accounts = new Dictionary<string, GetDeviceCredentialsResponse>();
         private readonly Dictionary<string, List<ConfigSetting>> _settings = new Dictionary<string, List<ConfigSetting>>();
         private readonly Dictionary<string, FileInfo> _files = new Dictionary<string, FileInfo>();
         private readonly Dictionary<string, ByteString> _fileData = new Dictionary<string, ByteString>();
@@ -291,6 +294,9 @@ namespace Draredor.ToolboxServer
             device.LocallyDiscovered = true;
             device.DateAdded = DateTime.UtcNow.ToString("o");
             device.State = Device.Types.State.Online;
+            // Nothing has checked the credentials yet: the device waits for an authentication (UpdateDevice).
+            device.Authorized = false;
+            device.Status.Add(Device.Types.Status.Unauthenticated);
             _devices[device.Id] = device;
             _credentials[device.Id] = new GetDeviceCredentialsResponse { Username = username, Password = password };
             Publish(Change.Types.Type.Add, new Change { Device = device.Clone() });
@@ -338,6 +344,7 @@ namespace Draredor.ToolboxServer
                 Authorize(request.AuthToken);
                 var device = Find(_devices, request.Id, "device");
                 var credentials = _credentials[device.Id];
+                if (request.Password != null) Authenticate(device, request.Username ?? credentials.Username, request.Password, request.NewPassword);
                 if (request.Name != null) device.Name = request.Name;
                 if (request.Username != null) device.Username = credentials.Username = request.Username;
                 if (request.Password != null) credentials.Password = request.Password;
@@ -349,6 +356,37 @@ namespace Draredor.ToolboxServer
                 Publish(Change.Types.Type.Update, new Change { Device = device.Clone() });
                 return Task.FromResult(new UpdateDeviceResponse());
             }
+        }
+
+        /// <summary>
+        /// Checks credentials against the device's account: a device that needs its first user (USER_REQUIRED) takes
+        /// them as that user, one whose password expired (AUTH_EXPIRED) takes the new password when the current one is
+        /// right. Good credentials authorize it; wrong ones leave it unauthenticated and are refused (PermissionDenied).
+        /// </summary>
+        private void Authenticate(Device device, string username, string password, string newPassword)
+        {
+            bool userRequired = device.Status.Contains(Device.Types.Status.UserRequired);
+            bool expired = device.Status.Contains(Device.Types.Status.AuthExpired);
+            if (userRequired || !_accounts.TryGetValue(device.Id, out var account))
+            {
+                _accounts[device.Id] = new GetDeviceCredentialsResponse { Username = username ?? string.Empty, Password = newPassword ?? password };
+            }
+            else if (account.Username != (username ?? string.Empty) || account.Password != password || (expired && newPassword == null))
+            {
+                device.Authorized = false;
+                device.Status.Clear();
+                device.Status.Add(expired ? Device.Types.Status.AuthExpired : Device.Types.Status.Unauthenticated);
+                Publish(Change.Types.Type.Update, new Change { Device = device.Clone() });
+                throw new RpcException(new Status(StatusCode.PermissionDenied, "The device refused the credentials"));
+            }
+            else if (newPassword != null)
+            {
+                account.Password = newPassword;
+            }
+            device.Authorized = true;
+            device.Status.Clear();
+            // A device of a VX site is authorized there only once the credentials are applied to the site.
+            if (device.SiteId.Length > 0 && device.SiteAuthorized == null) device.SiteAuthorized = false;
         }
 
         public override Task<GetDeviceCredentialsResponse> GetDeviceCredentials(GetDeviceCredentialsRequest request, ServerCallContext context)
@@ -371,8 +409,11 @@ namespace Draredor.ToolboxServer
                 {
                     other.Username = credentials.Username;
                     _credentials[other.Id] = credentials.Clone();
+                    other.SiteAuthorized = device.Authorized == true;
                     Publish(Change.Types.Type.Update, new Change { Device = other.Clone() });
                 }
+                device.SiteAuthorized = device.Authorized == true;
+                Publish(Change.Types.Type.Update, new Change { Device = device.Clone() });
                 return Task.FromResult(new ApplyDeviceCredentialsToSiteResponse());
             }
         }
@@ -479,6 +520,41 @@ namespace Draredor.ToolboxServer
                     return;
                 }
                 throw new RpcException(new Status(StatusCode.NotFound, "No such point"));
+            }
+        }
+
+        // ---- seed ----
+
+        /// <summary>
+        /// Fills the server from a seed (JSON): {"devices": [{"device": {a Device in protobuf JSON}, "username": ...,
+        /// "password": ..., "settings": [ConfigSetting, ...]}]}. A device is held as found on the local network; with
+        /// "username"/"password" it has that account (else it takes the first credentials given), and it waits for an
+        /// authentication unless its "status" says it needs its first user (USER_REQUIRED) or a new password (AUTH_EXPIRED).
+        /// </summary>
+        public void Seed(string json)
+        {
+            var seed = JsonParser.Default.Parse<Struct>(json);
+            if (!seed.Fields.TryGetValue("devices", out var devices)) return;
+            lock (_lock)
+            {
+                foreach (var entry in devices.ListValue.Values.Select(v => v.StructValue))
+                {
+                    string Text(string key) => entry.Fields.TryGetValue(key, out var value) ? value.StringValue : null;
+                    var device = entry.Fields.TryGetValue("device", out var d) ? JsonParser.Default.Parse<Device>(JsonFormatter.Default.Format(d)) : new Device();
+                    if (device.Id.Length == 0) device.Id = NewId();
+                    if (device.State == Device.Types.State.UnknownState) device.State = Device.Types.State.Online;
+                    device.LocallyDiscovered = true;
+                    device.Authorized = false;
+                    if (device.Status.Count == 0) device.Status.Add(Device.Types.Status.Unauthenticated);
+                    device.Username = Text("username") ?? string.Empty;
+                    _devices[device.Id] = device;
+                    _credentials[device.Id] = new GetDeviceCredentialsResponse { Username = device.Username };
+                    if (Text("password") != null) _accounts[device.Id] = new GetDeviceCredentialsResponse { Username = device.Username, Password = Text("password") };
+                    if (entry.Fields.TryGetValue("settings", out var settings))
+                    {
+                        AddSettings(device.Id, settings.ListValue.Values.Select(v => JsonParser.Default.Parse<ConfigSetting>(JsonFormatter.Default.Format(v))));
+                    }
+                }
             }
         }
 

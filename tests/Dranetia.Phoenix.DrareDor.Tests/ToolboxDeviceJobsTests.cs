@@ -24,8 +24,9 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     public partial class GrpcClientServiceTests
     {
         private readonly ISiteListManager _sites = Substitute.For<ISiteListManager>();
-        // Mono can't proxy the window manager (its WPF members): none of these paths opens a window.
-        private readonly Lazy<IGlobalWindowManager> _windows = new Lazy<IGlobalWindowManager>(() => null);
+        // The window manager's WPF signatures load against the test's PresentationCore/Framework stand-ins.
+        private readonly IGlobalWindowManager _windowManager = Substitute.For<IGlobalWindowManager>();
+        private Lazy<IGlobalWindowManager> _windows => new Lazy<IGlobalWindowManager>(() => _windowManager);
 
         private CustomSerenityClientService SiteClient(IGrpcClientService grpc)
         {
@@ -56,6 +57,36 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             // Neither camera is authorized yet.
             Assert.Equal(string.Format(PhoenixStrings.DevicesDiscoveredStatus, 2, 2), request.DeviceDiscoveryStatus);
             Assert.False(request.IsDiscoveringDevices);
+            // The discovery ends with its summary shown.
+            _windowManager.Received(1).ShowDiscoverSummaryWindow(request.DiscoverySummary);
+        }
+
+        [Fact]
+        public async Task SeededCamerasAreAuthorizedOnlyByTheirOwnAccountOrMadeToTakeTheirFirstUserOrNewPassword()
+        {
+            _toolbox.Seed(System.IO.File.ReadAllText(System.IO.Path.Combine(_oldFolder, "seed.example.json")));
+            _login.AuthToken = await _client.Login("admin", "secret");
+            var devices = new List<DrareDorDeviceModel>();
+            await _client.GetAllDevices(null, null, CancellationToken.None, devices.AddRange);
+            _uiQueue.ForEach(run => run());
+            DrareDorDeviceModel Device(string name) => devices.Single(d => d.Name == name);
+            Assert.True(Device("Yard camera").IsCreateUserRequired);
+            Assert.True(Device("Dock camera").IsAuthExpired);
+            Assert.Equal(30, _client.GetConfig(Device("Gate camera").DeviceID).Single().Values[Device("Gate camera").DeviceID].Value);
+            var site = SiteClient(_client);
+            AuthenticateDeviceResponseType Authenticate(string name, string user, string password, string newPassword = null) =>
+                site.UpdateDeviceCredentials(new[] { new DeviceCredentialsModel { DeviceID = Device(name).DeviceID, Username = user } }, password, newPassword).Result.Single().Response;
+
+            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Gate camera", "root", "wrong"));
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Gate camera", "root", "gate-pw"));
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Yard camera", "admin", "yard-pw"));
+            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Dock camera", "root", "dock-pw"));
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock camera", "root", "dock-pw", "dock-pw2"));
+            // The new password is the account's now; the first user made on the yard camera is its account.
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock camera", "root", "dock-pw2"));
+            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Yard camera", "admin", "other"));
+            var refreshed = await _client.RefreshDevices(new[] { Device("Gate camera").DeviceID, Device("Dock camera").DeviceID }, CancellationToken.None);
+            Assert.All(refreshed, d => Assert.True(d.Authorized));
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace TestSupport
     {
         private static readonly string[] TypeNames =
         {
-            "System.Windows.DragEventArgs",
+            "System.Windows.DragEventArgs", "System.Windows.RoutedEventArgs",
             "System.Windows.Input.MouseEventArgs", "System.Windows.Input.MouseButtonEventArgs", "System.Windows.Input.MouseWheelEventArgs",
         };
 

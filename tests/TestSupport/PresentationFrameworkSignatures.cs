@@ -10,7 +10,7 @@ namespace TestSupport
 
     public static class PresentationFrameworkSignatures
     {
-        private static readonly string[] ClassNames = { "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Window", "System.Windows.Controls.Grid" };
+        private static readonly string[] ClassNames = { "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Window", "System.Windows.Controls.Grid", "Microsoft.Win32.CommonDialog" };
 
         private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation" };
 
@@ -47,10 +47,13 @@ namespace TestSupport
             // 011's cell view model keeps a value converter of the common library in a static field.
             assembly.GetDynamicModule("PresentationFramework").DefineType("System.Windows.Data.IValueConverter",
                 TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
-            // 029's event manager hands work to the application's dispatcher (Application.Current, none here).
-            var application = module.DefineType("System.Windows.Application", TypeAttributes.Public);
+            // 029's event manager hands work to the application's dispatcher (Application.Current, none here unless a
+            // test sets the static field "current": 004's start-up registers the application's dispatcher).
+            var application = module.DefineType("System.Windows.Application", TypeAttributes.Public,
+                Type.GetType("System.Windows.Threading.DispatcherObject, WindowsBase, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true));
+            var field = application.DefineField("current", application, FieldAttributes.Public | FieldAttributes.Static);
             var current = application.DefineMethod("get_Current", MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.SpecialName, application, Type.EmptyTypes);
-            current.GetILGenerator().Emit(OpCodes.Ldnull);
+            current.GetILGenerator().Emit(OpCodes.Ldsfld, field);
             current.GetILGenerator().Emit(OpCodes.Ret);
             application.DefineProperty("Current", PropertyAttributes.None, application, Type.EmptyTypes).SetGetMethod(current);
             application.CreateType();

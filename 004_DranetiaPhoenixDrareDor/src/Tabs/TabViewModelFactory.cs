@@ -272,8 +272,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs
 
         public CommandTypeViewModel NewCommandTypeViewModel(DeviceSettingModel deviceSettingModel, int selectedDeviceCount)
         {
-            // Create the ViewModel
-            return new CommandTypeViewModel(_windowMgr, _grpcClient, deviceSettingModel, selectedDeviceCount);
+            // The site client runs a command where the device's settings came from: a VX site's handlers
+            // (SettingsProcessor, e.g. the maintenance reboot) while signed in to one, the toolbox otherwise.
+            return new CommandTypeViewModel(_windowMgr, _serClient, deviceSettingModel, selectedDeviceCount);
         }
 
         /// <summary>
