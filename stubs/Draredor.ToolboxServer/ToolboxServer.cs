@@ -2,7 +2,8 @@
 // the local network), which is not part of this repository. It keeps in memory what its clients give it (the
 // account, local config, sites, MDs, devices and their credentials, settings, files, report templates, analytic
 // rules and PTZ presets) and answers from that. It reaches no camera and no network: discovery streams the devices
-// it already knows, a snapshot is a blank image.
+// it already knows, a snapshot is a blank image. A watched VX site (MonitorSite) is read through the SDK (the
+// video-server stand-in in a run).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,9 @@ using System.Text;
 using System.Threading.Tasks;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
+using Dranetia.Serenity.Exceptions;
+using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Transport;
 using Grpc.Core;
 
 namespace Draredor.ToolboxServer
@@ -23,6 +27,8 @@ namespace Draredor.ToolboxServer
         private readonly Dictionary<string, Site> _sites = new Dictionary<string, Site>();
         private readonly Dictionary<string, Md> _mds = new Dictionary<string, Md>();
         private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
+        // The sources of the watched VX sites (MonitorSite), by id.
+        private readonly Dictionary<string, ISerDataSource> _siteSources = new Dictionary<string, ISerDataSource>();
         private readonly Dictionary<string, GetDeviceCredentialsResponse> _credentials = new Dictionary<string, GetDeviceCredentialsResponse>();
         // A device's own account (what the camera accepts), when the seed names one; a device without one takes the
         // first credentials it is given.
@@ -164,14 +170,61 @@ namespace Draredor.ToolboxServer
             return Stream(request.AuthToken, responseStream, () => _sites.Values.Select(s => s.Clone()));
         }
 
+        /// <summary>
+        /// Watches a VX site: signed in with the site's credentials (through the SDK, the video-server stand-in in a
+        /// run), the toolbox holds the site's devices and their sources under their ids there, as the site's. A device
+        /// it already holds keeps its credentials and authorization; a source's enabled state set here reaches the site.
+        /// </summary>
         public override Task<MonitorSiteResponse> MonitorSite(MonitorSiteRequest request, ServerCallContext context)
         {
+            Site site;
             lock (_lock)
             {
                 Authorize(request.AuthToken);
-                Find(_sites, request.Id, "site");
-                return Task.FromResult(new MonitorSiteResponse());
+                site = Find(_sites, request.Id, "site").Clone();
             }
+            List<ISerDevice> siteDevices;
+            try
+            {
+                var client = new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(site.Host, site.Username, site.Password, site.Port, false, "DrareDor toolbox").Result;
+                siteDevices = client.CachedSystem.GetDevicesAsync().Result;
+            }
+            catch (AggregateException e) when (e.InnerException is SerenityException)
+            {
+                throw new RpcException(new Status(StatusCode.PermissionDenied, "The site refused the toolbox: " + e.InnerException.Message));
+            }
+            var mirrored = siteDevices.Select(d => new
+            {
+                Device = new Device
+                {
+                    Id = d.Id, SiteDeviceId = d.Id, SiteId = site.Id, Name = d.Name ?? string.Empty, Ip = d.Ip ?? string.Empty,
+                    Type = System.Enum.TryParse(d.DeviceType.ToString(), true, out Device.Types.Type type) ? type : Device.Types.Type.Unknown,
+                    State = Device.Types.State.Online, Commissioned = d.Commissioned,
+                    SiteState = string.Equals(d.State, "online", StringComparison.OrdinalIgnoreCase) ? Device.Types.State.Online : Device.Types.State.Offline,
+                },
+                Sources = d.GetDataSourcesAsync().Result,
+            }).ToList();
+            lock (_lock)
+            {
+                foreach (var item in mirrored)
+                {
+                    var device = item.Device;
+                    device.Source.AddRange(item.Sources.Select(s => new DataSource
+                    {
+                        Id = s.ID, Name = s.Name ?? string.Empty, Number = s.Number ?? 0, Ip = device.Ip, Type = DataSource.Types.Type.Video, Enabled = s.Enabled
+                    }));
+                    foreach (var source in item.Sources) _siteSources[source.ID] = source;
+                    bool known = _devices.TryGetValue(device.Id, out var held);
+                    device.Authorized = held?.Authorized ?? false;
+                    device.SiteAuthorized = held?.SiteAuthorized;
+                    device.Status.AddRange(held?.Status ?? (IEnumerable<Device.Types.Status>)new[] { Device.Types.Status.Unauthenticated });
+                    device.Username = held?.Username ?? string.Empty;
+                    if (!known) _credentials[device.Id] = new GetDeviceCredentialsResponse();
+                    _devices[device.Id] = device;
+                    Publish(known ? Change.Types.Type.Update : Change.Types.Type.Add, new Change { Device = device.Clone() });
+                }
+            }
+            return Task.FromResult(new MonitorSiteResponse());
         }
 
         public override Task<RemoveSiteResponse> RemoveSite(RemoveSiteRequest request, ServerCallContext context)
@@ -458,6 +511,7 @@ namespace Draredor.ToolboxServer
             UpdatePoint(request.AuthToken, d => d.Source.FirstOrDefault(s => s.Id == request.Id), s =>
             {
                 if (request.Enabled != null) s.Enabled = request.Enabled;
+                if (request.Enabled != null && _siteSources.TryGetValue(s.Id, out var siteSource)) siteSource.Enabled = request.Enabled.Value;
                 if (request.Name != null) s.Name = request.Name;
                 if (request.Number != null) s.Number = request.Number;
             });

@@ -20,7 +20,9 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // The devices tab's local-network jobs (discovery 16, credentials 17, generic device 19, data sources 20) through
     // the site client the tab holds (CustomSerenityClientService, signed in to no VX site, so it hands the calls to
-    // the toolbox client) against the toolbox stand-in.
+    // the toolbox client) against the toolbox stand-in. A watched VX site signs the toolbox in to the SDK stand-in, so
+    // the class runs with the others that hold its sessions.
+    [Collection("Stand-in sessions")]
     public partial class GrpcClientServiceTests
     {
         private readonly ISiteListManager _sites = Substitute.For<ISiteListManager>();
@@ -59,6 +61,35 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.False(request.IsDiscoveringDevices);
             // The discovery ends with its summary shown.
             _windowManager.Received(1).ShowDiscoverSummaryWindow(request.DiscoverySummary);
+        }
+
+        [Fact]
+        public async Task AWatchedVxSitesCamerasAreHeldAsItsOwnAndASourceDisabledThroughTheToolboxIsDisabledOnTheSite()
+        {
+            var host = "site-" + Guid.NewGuid().ToString("N");
+            var store = Dranetia.Serenity.Server.SerenityStore.ForHost(host);
+            store.AddUser("admin", "admin-pw");
+            var camera = store.AddDevice("Gate camera", "127.0.0.1", Dranetia.Serenity.Interfaces.DeviceType.Camera);
+            var source = store.AddDataSource("Gate camera", 1, camera);
+            _login.AuthToken = await _client.Login("admin", "secret");
+            var site = new DrareDorSiteModel { Id = store.Id, SystemId = store.Id, Name = "Harbour", Address = host, Port = 443, Username = "admin", Password = "admin-pw" };
+            await _client.AddSites(site);
+
+            // As the main window does once it signs in to the site with device permission.
+            await _client.MonitorSite(site);
+            var devices = new List<DrareDorDeviceModel>();
+            await _client.GetAllDevices(store.Id, null, CancellationToken.None, devices.AddRange);
+            _uiQueue.ForEach(run => run());
+            var mirrored = Assert.Single(devices);
+            Assert.Equal((camera.Id, store.Id, false), (mirrored.DeviceID, mirrored.SiteId, mirrored.LocallyDiscovered));
+
+            // The enable data sources window saves through the toolbox, which the site follows.
+            var edited = Assert.Single(mirrored.DataSources).Copy();
+            edited.Enabled = false;
+            var grpc = new GrpcClientService(new Lazy<IUserLoginService>(() => _login), null, new AppEnvironment(System.IO.Path.Combine(_folder, "app3.json")), Substitute.For<IDeviceListManager>(), null);
+            grpc.Start("127.0.0.1:" + _server.Ports.Single().BoundPort);
+            Assert.Empty(await grpc.UpdateDataSourcesStatus(new[] { edited }));
+            Assert.False(source.Enabled);
         }
 
         [Fact]
