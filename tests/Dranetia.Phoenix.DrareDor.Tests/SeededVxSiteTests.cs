@@ -20,7 +20,33 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     [Collection("Stand-in sessions")]
     public class SeededVxSiteTests
     {
-        static SeededVxSiteTests() => PresentationCoreSignatures.Resolve();
+        static SeededVxSiteTests()
+        {
+            PresentationCoreSignatures.Resolve();
+            PresentationFrameworkSignatures.Resolve();
+        }
+
+        [Fact]
+        public async Task The_local_VX_Pro_server_refusing_the_default_password_asks_the_user_for_the_credentials()
+        {
+            Assert.NotEqual(0, RunSeed.Port);
+            var security = new SecurityManager(new SerRepository());
+            var sites = Substitute.For<ISiteListManager>();
+            var service = new CustomSerenityClientService(new SerClientFactory(null, new SerenitySerializer()), null, sites, null, security, null, null,
+                new UserSession(sites, security, null), null, null);
+            var windows = Substitute.For<Services.WindowManager.IGlobalWindowManager>();
+            windows.ShowAddNewVxSiteWindow(Arg.Any<DrareDorSiteModel>()).Returns(AddSiteResponseType.CANCEL);
+            var server = Substitute.For<Common.Services.IServiceManager>();
+            server.CheckIsRunning(null, default).ReturnsForAnyArgs(true);
+            var environment = new AppEnvironment(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"), "app.xml"));
+
+            // Job 10: the seeded system on this machine keeps another admin password than the default.
+            Assert.False(await new MainWindow.LocalVxProServer(windows, server, service, service, environment).Configure());
+
+            windows.Received(1).ShowAddNewVxSiteWindow(Arg.Is<DrareDorSiteModel>(s => s.Address == "127.0.0.1" && s.Username == "admin" && s.Password == string.Empty));
+            // The user cancelled: the next start does not ask again.
+            Assert.True(environment.IsConfigured);
+        }
 
         [Fact]
         public async Task A_seeded_user_signs_in_to_the_unlicensed_system_and_lists_its_devices()
