@@ -1,12 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Draredor;
 using Dranetia.Phoenix.Common.Audio;
 using Dranetia.Phoenix.Common.Infrastructure;
 using Dranetia.Phoenix.Common.Services.ModalDialog;
 using Dranetia.Phoenix.DrareDor.MainWindow;
+using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Modules;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs;
+using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using NSubstitute;
 using Unity;
 using Xunit;
@@ -20,8 +27,9 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     // everything the main window's view model is built from and reads the state its devices tab reads first.
     public partial class GrpcClientServiceTests
     {
-        [Fact]
-        public void TheStartUpContainerResolvesTheMainWindowsPartsAndHandsTheDevicesTabItsFilters()
+        private readonly IGlobalWindowManager _startWindows = Substitute.For<IGlobalWindowManager>();
+
+        private void InStartUpContainer(Action<UnityContainer> test)
         {
             // The application object whose dispatcher the Phoenix module registers.
             var application = Type.GetType("System.Windows.Application, PresentationFramework", true);
@@ -34,10 +42,22 @@ namespace Dranetia.Phoenix.DrareDor.Tests
                     .RegisterModule<Primary>()
                     .RegisterModule<Modules.Phoenix>()
                     .ConfigureServiceLocator();
-                container.RegisterInstance(Substitute.For<IGlobalWindowManager>());
+                container.RegisterInstance(_startWindows);
                 container.RegisterInstance(Substitute.For<IModalDialogService>());
                 container.RegisterInstance(Substitute.For<IMediaPlayer>());
+                test(container);
+            }
+            finally
+            {
+                application.GetField("current").SetValue(null, null);
+            }
+        }
 
+        [Fact]
+        public void TheStartUpContainerResolvesTheMainWindowsPartsAndHandsTheDevicesTabItsFilters()
+        {
+            InStartUpContainer(container =>
+            {
                 var parts = typeof(DrareDorWindowViewModel).GetConstructors().Single().GetParameters().Select(p => container.Resolve(p.ParameterType));
                 Assert.DoesNotContain(null, parts.ToList());
                 Assert.IsType<AppEnvironment>(container.Resolve<IAppEnvironment>());
@@ -45,11 +65,43 @@ namespace Dranetia.Phoenix.DrareDor.Tests
                 var environment = container.Resolve<IAppEnvironment>();
                 Assert.NotNull(environment.BitwiseDeviceFilters);
                 Assert.NotNull(environment.DisabledExpirationWarnings);
-            }
-            finally
+            });
+        }
+
+        [Fact]
+        public void AVxDevicesCommandButtonRunsOnTheSitesHandlersWhileSignedInToIt()
+        {
+            Assert.NotEqual(0, TestSupport.RunSeed.Port);
+            InStartUpContainer(container =>
             {
-                application.GetField("current").SetValue(null, null);
-            }
+                var toolbox = Substitute.For<IGrpcClientService>();
+                container.RegisterInstance(toolbox);
+                var site = container.Resolve<ISerenityClientService>();
+                var harbour = new DrareDorSiteModel { Address = "127.0.0.1", Port = 443, UseSsl = true, Username = "admin", Password = "admin-pw" };
+                // As the main window selects the site, then signs in to it.
+                container.Resolve<ISiteListManager>().SetSelection(harbour, false);
+                Assert.Equal(SiteStatus.Ready, site.Authenticate(harbour).Result.Status);
+                try
+                {
+                    var camera = site.GetAllDevices(harbour.SystemId, null, CancellationToken.None, null).Result.Single(d => d.Name == "Yard camera");
+                    // The maintenance group's reboot, as the site's handler (MaintenanceSettingsHandler) offers it.
+                    var reboot = GrpcClientService.ToDeviceSettingModel(camera.ID, new ConfigSetting
+                    {
+                        Id = "Maintenance|reboot", HostId = camera.ID, Name = "Reboot",
+                        Schema = new ConfigSchema { Type = ConfigSchema.Types.Type.Command, AccessType = ConfigSchema.Types.AccessType.ReadWrite },
+                    });
+                    reboot.Values[camera.ID].ConfigItem = camera;
+
+                    container.Resolve<ITabViewModelFactory>().NewCommandTypeViewModel(reboot, 1).DeviceCommand.ExecuteAsync().Wait();
+
+                    toolbox.DidNotReceiveWithAnyArgs().SetConfig((IList<DeviceSettingValueModel>)null);
+                    _startWindows.DidNotReceiveWithAnyArgs().ShowErrorDialog(null, null);
+                }
+                finally
+                {
+                    site.Logout().Wait();
+                }
+            });
         }
     }
 }
