@@ -8,13 +8,13 @@ namespace Dranetia.Phoenix.Common.Model
         None,
         UNKNOWN,
         Unknown,
-        Ok,
-        Online,
+        // One state under each pair of names: Ok, Available and Unavailable are Online and Offline, and a device
+        // waiting for its credentials is Authorizing (the names the models give). The other values keep their
+        // numbers, which the device-state filter saves as bits.
+        Online = 5,
+        Ok = Online,
         Offline,
         Connected,
-        // One state under each pair of names: a device waiting for its credentials is Authorizing (the name the
-        // models give it), and Available/Unavailable are Online/Offline. The other values keep their numbers, which
-        // the device-state filter saves as bits.
         Authorizing = 9,
         Authentication = Authorizing,
         NotCommissioned,
