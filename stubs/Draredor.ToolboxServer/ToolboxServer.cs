@@ -12,7 +12,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
-using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Transport;
 using Grpc.Core;
@@ -172,8 +171,9 @@ namespace Draredor.ToolboxServer
 
         /// <summary>
         /// Watches a VX site: signed in with the site's credentials (through the SDK, the video-server stand-in in a
-        /// run), the toolbox holds the site's devices and their sources under their ids there, as the site's. A device
-        /// it already holds keeps its credentials and authorization; a source's enabled state set here reaches the site.
+        /// run), the toolbox holds the site's devices and their sources under their ids there, as the site's, and the
+        /// site shows online (offline when it can't be read). A device it already holds keeps its credentials and
+        /// authorization; a source's enabled state set here reaches the site.
         /// </summary>
         public override Task<MonitorSiteResponse> MonitorSite(MonitorSiteRequest request, ServerCallContext context)
         {
@@ -189,10 +189,14 @@ namespace Draredor.ToolboxServer
                 var client = new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(site.Host, site.Username, site.Password, site.Port, false, "DrareDor toolbox").Result;
                 siteDevices = client.CachedSystem.GetDevicesAsync().Result;
             }
-            catch (AggregateException e) when (e.InnerException is SerenityException)
+            catch (Exception e)
             {
-                throw new RpcException(new Status(StatusCode.PermissionDenied, "The site refused the toolbox: " + e.InnerException.Message));
+                // The site is watched all the same: it shows offline (unreachable, or it refused the credentials).
+                Console.Error.WriteLine("Site " + site.Host + " can't be read: " + (e.InnerException ?? e).Message);
+                SetSiteState(request.Id, Site.Types.State.Offline);
+                return Task.FromResult(new MonitorSiteResponse());
             }
+            SetSiteState(request.Id, Site.Types.State.Online);
             var mirrored = siteDevices.Select(d => new
             {
                 Device = new Device
@@ -225,6 +229,18 @@ namespace Draredor.ToolboxServer
                 }
             }
             return Task.FromResult(new MonitorSiteResponse());
+        }
+
+        private void SetSiteState(string siteId, Site.Types.State state)
+        {
+            lock (_lock)
+            {
+                if (_sites.TryGetValue(siteId, out var site) && site.State != state)
+                {
+                    site.State = state;
+                    Publish(Change.Types.Type.Update, new Change { Site = site.Clone() });
+                }
+            }
         }
 
         public override Task<RemoveSiteResponse> RemoveSite(RemoveSiteRequest request, ServerCallContext context)
