@@ -173,7 +173,7 @@ namespace Draredor.ToolboxServer
         /// Watches a VX site: signed in with the site's credentials (through the SDK, the video-server stand-in in a
         /// run), the toolbox holds the site's devices and their sources under their ids there, as the site's, and the
         /// site shows online (offline when it can't be read). A device it already holds keeps its credentials and
-        /// authorization; a source's enabled state set here reaches the site.
+        /// authorization; a source's enabled state or name set here reaches the site.
         /// </summary>
         public override Task<MonitorSiteResponse> MonitorSite(MonitorSiteRequest request, ServerCallContext context)
         {
@@ -527,7 +527,11 @@ namespace Draredor.ToolboxServer
             UpdatePoint(request.AuthToken, d => d.Source.FirstOrDefault(s => s.Id == request.Id), s =>
             {
                 if (request.Enabled != null) s.Enabled = request.Enabled;
-                if (request.Enabled != null && _siteSources.TryGetValue(s.Id, out var siteSource)) siteSource.Enabled = request.Enabled.Value;
+                if (_siteSources.TryGetValue(s.Id, out var siteSource))
+                {
+                    if (request.Enabled != null) siteSource.Enabled = request.Enabled.Value;
+                    if (request.Name != null) siteSource.Name = request.Name;
+                }
                 if (request.Name != null) s.Name = request.Name;
                 if (request.Number != null) s.Number = request.Number;
             });
