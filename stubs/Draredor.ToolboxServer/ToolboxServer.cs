@@ -173,7 +173,8 @@ namespace Draredor.ToolboxServer
         /// Watches a VX site: signed in with the site's credentials (through the SDK, the video-server stand-in in a
         /// run), the toolbox holds the site's devices and their sources under their ids there, as the site's, and the
         /// site shows online (offline when it can't be read). A device it already holds keeps its credentials and
-        /// authorization; a source's enabled state or name set here reaches the site.
+        /// authorization, and a camera found locally at a site device's address is linked to it; a source's enabled
+        /// state or name set here reaches the site.
         /// </summary>
         public override Task<MonitorSiteResponse> MonitorSite(MonitorSiteRequest request, ServerCallContext context)
         {
@@ -226,6 +227,17 @@ namespace Draredor.ToolboxServer
                     if (!known) _credentials[device.Id] = new GetDeviceCredentialsResponse();
                     _devices[device.Id] = device;
                     Publish(known ? Change.Types.Type.Update : Change.Types.Type.Add, new Change { Device = device.Clone() });
+                    // A camera found on the local network at the site device's address is that device: it is linked to
+                    // the site, which has its credentials only once they are applied to the site.
+                    foreach (var local in _devices.Values.Where(d => d.LocallyDiscovered && d.Ip == device.Ip && d.SiteId != site.Id).ToList())
+                    {
+                        local.SiteId = site.Id;
+                        local.SiteDeviceId = device.Id;
+                        local.SiteState = device.SiteState;
+                        local.Commissioned = device.Commissioned;
+                        local.SiteAuthorized = false;
+                        Publish(Change.Types.Type.Update, new Change { Device = local.Clone() });
+                    }
                 }
             }
             return Task.FromResult(new MonitorSiteResponse());

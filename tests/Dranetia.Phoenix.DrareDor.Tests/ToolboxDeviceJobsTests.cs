@@ -64,7 +64,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         }
 
         [Fact]
-        public async Task AWatchedVxSitesCamerasAreHeldAsItsOwnAndASourceDisabledThroughTheToolboxIsDisabledOnTheSite()
+        public async Task AWatchedVxSiteIsMirroredItsLocalCameraLinkedAndASourceDisabledThroughTheToolboxIsDisabledThere()
         {
             var host = "site-" + Guid.NewGuid().ToString("N");
             var store = Dranetia.Serenity.Server.SerenityStore.ForHost(host);
@@ -72,6 +72,9 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             var camera = store.AddDevice("Gate camera", "127.0.0.1", Dranetia.Serenity.Interfaces.DeviceType.Camera);
             var source = store.AddDataSource("Gate camera", 1, camera);
             _login.AuthToken = await _client.Login("admin", "secret");
+            // The same camera, found and authenticated on the local network.
+            var local = AddCamera("127.0.0.1");
+            await SiteClient(_client).UpdateDeviceCredentials(new[] { new DeviceCredentialsModel { DeviceID = local, Username = "cam" } }, "pw");
             var site = new DrareDorSiteModel { Id = store.Id, SystemId = store.Id, Name = "Harbour", Address = host, Port = 443, Username = "admin", Password = "admin-pw" };
             await _client.AddSites(site);
 
@@ -82,6 +85,11 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             _uiQueue.ForEach(run => run());
             var mirrored = Assert.Single(devices);
             Assert.Equal((camera.Id, store.Id, false), (mirrored.DeviceID, mirrored.SiteId, mirrored.LocallyDiscovered));
+            // The local camera is linked to the site, which lacks its credentials until they are applied to it.
+            var linked = (await _client.RefreshDevices(new[] { local }, CancellationToken.None)).Single();
+            Assert.Equal((store.Id, true, false), (linked.SiteId, linked.Authorized, linked.SiteAuthorized));
+            Assert.True(SiteClient(_client).ApplyDeviceCredentialsToSite(local));
+            Assert.True((await _client.RefreshDevices(new[] { local }, CancellationToken.None)).Single().SiteAuthorized);
 
             // The enable data sources window saves through the toolbox, which the site follows.
             var edited = Assert.Single(mirrored.DataSources).Copy();
