@@ -2,7 +2,8 @@
 // the local network), which is not part of this repository. It keeps in memory what its clients give it (the
 // account, local config, sites, MDs, devices and their credentials, settings, files, report templates, analytic
 // rules and PTZ presets) and answers from that. It reaches no camera and no network: discovery streams the devices
-// it already knows, a snapshot is a blank image.
+// it already knows, a snapshot is a blank image. A watched VX site (MonitorSite) is read through the SDK (the
+// video-server stand-in in a run).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,8 @@ using System.Text;
 using System.Threading.Tasks;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
+using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Transport;
 using Grpc.Core;
 
 namespace Draredor.ToolboxServer
@@ -23,7 +26,12 @@ namespace Draredor.ToolboxServer
         private readonly Dictionary<string, Site> _sites = new Dictionary<string, Site>();
         private readonly Dictionary<string, Md> _mds = new Dictionary<string, Md>();
         private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
+        // The sources of the watched VX sites (MonitorSite), by id.
+        private readonly Dictionary<string, ISerDataSource> _siteSources = new Dictionary<string, ISerDataSource>();
         private readonly Dictionary<string, GetDeviceCredentialsResponse> _credentials = new Dictionary<string, GetDeviceCredentialsResponse>();
+        // A device's own account (what the camera accepts), when the seed names one; a device without one takes the
+        // first credentials it is given.
+        private readonly Dictionary<string, GetDeviceCredentialsResponse> _accounts = new Dictionary<string, GetDeviceCredentialsResponse>();
         private readonly Dictionary<string, List<ConfigSetting>> _settings = new Dictionary<string, List<ConfigSetting>>();
         private readonly Dictionary<string, FileInfo> _files = new Dictionary<string, FileInfo>();
         private readonly Dictionary<string, ByteString> _fileData = new Dictionary<string, ByteString>();
@@ -161,13 +169,89 @@ namespace Draredor.ToolboxServer
             return Stream(request.AuthToken, responseStream, () => _sites.Values.Select(s => s.Clone()));
         }
 
+        /// <summary>
+        /// Watches a VX site: signed in with the site's credentials (through the SDK, the video-server stand-in in a
+        /// run), the toolbox holds the site's devices and their sources under their ids there, as the site's, and the
+        /// site shows online (offline when it can't be read). A device it already holds keeps its credentials and
+        /// authorization, and a camera found locally at a site device's address is linked to it; a source's enabled
+        /// state or name set here reaches the site.
+        /// </summary>
         public override Task<MonitorSiteResponse> MonitorSite(MonitorSiteRequest request, ServerCallContext context)
         {
+            Site site;
             lock (_lock)
             {
                 Authorize(request.AuthToken);
-                Find(_sites, request.Id, "site");
+                site = Find(_sites, request.Id, "site").Clone();
+            }
+            List<ISerDevice> siteDevices;
+            try
+            {
+                var client = new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(site.Host, site.Username, site.Password, site.Port, false, "DrareDor toolbox").Result;
+                siteDevices = client.CachedSystem.GetDevicesAsync().Result;
+            }
+            catch (Exception e)
+            {
+                // The site is watched all the same: it shows offline (unreachable, or it refused the credentials).
+                Console.Error.WriteLine("Site " + site.Host + " can't be read: " + (e.InnerException ?? e).Message);
+                SetSiteState(request.Id, Site.Types.State.Offline);
                 return Task.FromResult(new MonitorSiteResponse());
+            }
+            SetSiteState(request.Id, Site.Types.State.Online);
+            var mirrored = siteDevices.Select(d => new
+            {
+                Device = new Device
+                {
+                    Id = d.Id, SiteDeviceId = d.Id, SiteId = site.Id, Name = d.Name ?? string.Empty, Ip = d.Ip ?? string.Empty,
+                    Type = System.Enum.TryParse(d.DeviceType.ToString(), true, out Device.Types.Type type) ? type : Device.Types.Type.Unknown,
+                    State = Device.Types.State.Online, Commissioned = d.Commissioned,
+                    SiteState = string.Equals(d.State, "online", StringComparison.OrdinalIgnoreCase) ? Device.Types.State.Online : Device.Types.State.Offline,
+                },
+                Sources = d.GetDataSourcesAsync().Result,
+            }).ToList();
+            lock (_lock)
+            {
+                foreach (var item in mirrored)
+                {
+                    var device = item.Device;
+                    device.Source.AddRange(item.Sources.Select(s => new DataSource
+                    {
+                        Id = s.ID, Name = s.Name ?? string.Empty, Number = s.Number ?? 0, Ip = device.Ip, Type = DataSource.Types.Type.Video, Enabled = s.Enabled
+                    }));
+                    foreach (var source in item.Sources) _siteSources[source.ID] = source;
+                    bool known = _devices.TryGetValue(device.Id, out var held);
+                    device.Authorized = held?.Authorized ?? false;
+                    device.SiteAuthorized = held?.SiteAuthorized;
+                    device.Status.AddRange(held?.Status ?? (IEnumerable<Device.Types.Status>)new[] { Device.Types.Status.Unauthenticated });
+                    device.Username = held?.Username ?? string.Empty;
+                    if (!known) _credentials[device.Id] = new GetDeviceCredentialsResponse();
+                    _devices[device.Id] = device;
+                    Publish(known ? Change.Types.Type.Update : Change.Types.Type.Add, new Change { Device = device.Clone() });
+                    // A camera found on the local network at the site device's address is that device: it is linked to
+                    // the site, which has its credentials only once they are applied to the site.
+                    foreach (var local in _devices.Values.Where(d => d.LocallyDiscovered && d.Ip == device.Ip && d.SiteId != site.Id).ToList())
+                    {
+                        local.SiteId = site.Id;
+                        local.SiteDeviceId = device.Id;
+                        local.SiteState = device.SiteState;
+                        local.Commissioned = device.Commissioned;
+                        local.SiteAuthorized = false;
+                        Publish(Change.Types.Type.Update, new Change { Device = local.Clone() });
+                    }
+                }
+            }
+            return Task.FromResult(new MonitorSiteResponse());
+        }
+
+        private void SetSiteState(string siteId, Site.Types.State state)
+        {
+            lock (_lock)
+            {
+                if (_sites.TryGetValue(siteId, out var site) && site.State != state)
+                {
+                    site.State = state;
+                    Publish(Change.Types.Type.Update, new Change { Site = site.Clone() });
+                }
             }
         }
 
@@ -291,6 +375,9 @@ namespace Draredor.ToolboxServer
             device.LocallyDiscovered = true;
             device.DateAdded = DateTime.UtcNow.ToString("o");
             device.State = Device.Types.State.Online;
+            // Nothing has checked the credentials yet: the device waits for an authentication (UpdateDevice).
+            device.Authorized = false;
+            device.Status.Add(Device.Types.Status.Unauthenticated);
             _devices[device.Id] = device;
             _credentials[device.Id] = new GetDeviceCredentialsResponse { Username = username, Password = password };
             Publish(Change.Types.Type.Add, new Change { Device = device.Clone() });
@@ -338,6 +425,7 @@ namespace Draredor.ToolboxServer
                 Authorize(request.AuthToken);
                 var device = Find(_devices, request.Id, "device");
                 var credentials = _credentials[device.Id];
+                if (request.Password != null) Authenticate(device, request.Username ?? credentials.Username, request.Password, request.NewPassword);
                 if (request.Name != null) device.Name = request.Name;
                 if (request.Username != null) device.Username = credentials.Username = request.Username;
                 if (request.Password != null) credentials.Password = request.Password;
@@ -349,6 +437,37 @@ namespace Draredor.ToolboxServer
                 Publish(Change.Types.Type.Update, new Change { Device = device.Clone() });
                 return Task.FromResult(new UpdateDeviceResponse());
             }
+        }
+
+        /// <summary>
+        /// Checks credentials against the device's account: a device that needs its first user (USER_REQUIRED) takes
+        /// them as that user, one whose password expired (AUTH_EXPIRED) takes the new password when the current one is
+        /// right. Good credentials authorize it; wrong ones leave it unauthenticated and are refused (PermissionDenied).
+        /// </summary>
+        private void Authenticate(Device device, string username, string password, string newPassword)
+        {
+            bool userRequired = device.Status.Contains(Device.Types.Status.UserRequired);
+            bool expired = device.Status.Contains(Device.Types.Status.AuthExpired);
+            if (userRequired || !_accounts.TryGetValue(device.Id, out var account))
+            {
+                _accounts[device.Id] = new GetDeviceCredentialsResponse { Username = username ?? string.Empty, Password = newPassword ?? password };
+            }
+            else if (account.Username != (username ?? string.Empty) || account.Password != password || (expired && newPassword == null))
+            {
+                device.Authorized = false;
+                device.Status.Clear();
+                device.Status.Add(expired ? Device.Types.Status.AuthExpired : Device.Types.Status.Unauthenticated);
+                Publish(Change.Types.Type.Update, new Change { Device = device.Clone() });
+                throw new RpcException(new Status(StatusCode.PermissionDenied, "The device refused the credentials"));
+            }
+            else if (newPassword != null)
+            {
+                account.Password = newPassword;
+            }
+            device.Authorized = true;
+            device.Status.Clear();
+            // A device of a VX site is authorized there only once the credentials are applied to the site.
+            if (device.SiteId.Length > 0 && device.SiteAuthorized == null) device.SiteAuthorized = false;
         }
 
         public override Task<GetDeviceCredentialsResponse> GetDeviceCredentials(GetDeviceCredentialsRequest request, ServerCallContext context)
@@ -371,8 +490,11 @@ namespace Draredor.ToolboxServer
                 {
                     other.Username = credentials.Username;
                     _credentials[other.Id] = credentials.Clone();
+                    other.SiteAuthorized = device.Authorized == true;
                     Publish(Change.Types.Type.Update, new Change { Device = other.Clone() });
                 }
+                device.SiteAuthorized = device.Authorized == true;
+                Publish(Change.Types.Type.Update, new Change { Device = device.Clone() });
                 return Task.FromResult(new ApplyDeviceCredentialsToSiteResponse());
             }
         }
@@ -417,6 +539,11 @@ namespace Draredor.ToolboxServer
             UpdatePoint(request.AuthToken, d => d.Source.FirstOrDefault(s => s.Id == request.Id), s =>
             {
                 if (request.Enabled != null) s.Enabled = request.Enabled;
+                if (_siteSources.TryGetValue(s.Id, out var siteSource))
+                {
+                    if (request.Enabled != null) siteSource.Enabled = request.Enabled.Value;
+                    if (request.Name != null) siteSource.Name = request.Name;
+                }
                 if (request.Name != null) s.Name = request.Name;
                 if (request.Number != null) s.Number = request.Number;
             });
@@ -479,6 +606,41 @@ namespace Draredor.ToolboxServer
                     return;
                 }
                 throw new RpcException(new Status(StatusCode.NotFound, "No such point"));
+            }
+        }
+
+        // ---- seed ----
+
+        /// <summary>
+        /// Fills the server from a seed (JSON): {"devices": [{"device": {a Device in protobuf JSON}, "username": ...,
+        /// "password": ..., "settings": [ConfigSetting, ...]}]}. A device is held as found on the local network; with
+        /// "username"/"password" it has that account (else it takes the first credentials given), and it waits for an
+        /// authentication unless its "status" says it needs its first user (USER_REQUIRED) or a new password (AUTH_EXPIRED).
+        /// </summary>
+        public void Seed(string json)
+        {
+            var seed = JsonParser.Default.Parse<Struct>(json);
+            if (!seed.Fields.TryGetValue("devices", out var devices)) return;
+            lock (_lock)
+            {
+                foreach (var entry in devices.ListValue.Values.Select(v => v.StructValue))
+                {
+                    string Text(string key) => entry.Fields.TryGetValue(key, out var value) ? value.StringValue : null;
+                    var device = entry.Fields.TryGetValue("device", out var d) ? JsonParser.Default.Parse<Device>(JsonFormatter.Default.Format(d)) : new Device();
+                    if (device.Id.Length == 0) device.Id = NewId();
+                    if (device.State == Device.Types.State.UnknownState) device.State = Device.Types.State.Online;
+                    device.LocallyDiscovered = true;
+                    device.Authorized = false;
+                    if (device.Status.Count == 0) device.Status.Add(Device.Types.Status.Unauthenticated);
+                    device.Username = Text("username") ?? string.Empty;
+                    _devices[device.Id] = device;
+                    _credentials[device.Id] = new GetDeviceCredentialsResponse { Username = device.Username };
+                    if (Text("password") != null) _accounts[device.Id] = new GetDeviceCredentialsResponse { Username = device.Username, Password = Text("password") };
+                    if (entry.Fields.TryGetValue("settings", out var settings))
+                    {
+                        AddSettings(device.Id, settings.ListValue.Values.Select(v => JsonParser.Default.Parse<ConfigSetting>(JsonFormatter.Default.Format(v))));
+                    }
+                }
             }
         }
 

@@ -20,12 +20,15 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // The devices tab's local-network jobs (discovery 16, credentials 17, generic device 19, data sources 20) through
     // the site client the tab holds (CustomSerenityClientService, signed in to no VX site, so it hands the calls to
-    // the toolbox client) against the toolbox stand-in.
+    // the toolbox client) against the toolbox stand-in. A watched VX site signs the toolbox in to the SDK stand-in, so
+    // the class runs with the others that hold its sessions.
+    [Collection("Stand-in sessions")]
     public partial class GrpcClientServiceTests
     {
         private readonly ISiteListManager _sites = Substitute.For<ISiteListManager>();
-        // Mono can't proxy the window manager (its WPF members): none of these paths opens a window.
-        private readonly Lazy<IGlobalWindowManager> _windows = new Lazy<IGlobalWindowManager>(() => null);
+        // The window manager's WPF signatures load against the test's PresentationCore/Framework stand-ins.
+        private readonly IGlobalWindowManager _windowManager = Substitute.For<IGlobalWindowManager>();
+        private Lazy<IGlobalWindowManager> _windows => new Lazy<IGlobalWindowManager>(() => _windowManager);
 
         private CustomSerenityClientService SiteClient(IGrpcClientService grpc)
         {
@@ -56,6 +59,73 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             // Neither camera is authorized yet.
             Assert.Equal(string.Format(PhoenixStrings.DevicesDiscoveredStatus, 2, 2), request.DeviceDiscoveryStatus);
             Assert.False(request.IsDiscoveringDevices);
+            // The discovery ends with its summary shown.
+            _windowManager.Received(1).ShowDiscoverSummaryWindow(request.DiscoverySummary);
+        }
+
+        [Fact]
+        public async Task AWatchedVxSiteIsMirroredItsLocalCameraLinkedAndASourceDisabledThroughTheToolboxIsDisabledThere()
+        {
+            var host = "site-" + Guid.NewGuid().ToString("N");
+            var store = Dranetia.Serenity.Server.SerenityStore.ForHost(host);
+            store.AddUser("admin", "admin-pw");
+            var camera = store.AddDevice("Gate camera", "127.0.0.1", Dranetia.Serenity.Interfaces.DeviceType.Camera);
+            var source = store.AddDataSource("Gate camera", 1, camera);
+            _login.AuthToken = await _client.Login("admin", "secret");
+            // The same camera, found and authenticated on the local network.
+            var local = AddCamera("127.0.0.1");
+            await SiteClient(_client).UpdateDeviceCredentials(new[] { new DeviceCredentialsModel { DeviceID = local, Username = "cam" } }, "pw");
+            var site = new DrareDorSiteModel { Id = store.Id, SystemId = store.Id, Name = "Harbour", Address = host, Port = 443, Username = "admin", Password = "admin-pw" };
+            await _client.AddSites(site);
+
+            // As the main window does once it signs in to the site with device permission.
+            await _client.MonitorSite(site);
+            var devices = new List<DrareDorDeviceModel>();
+            await _client.GetAllDevices(store.Id, null, CancellationToken.None, devices.AddRange);
+            _uiQueue.ForEach(run => run());
+            var mirrored = Assert.Single(devices);
+            Assert.Equal((camera.Id, store.Id, false), (mirrored.DeviceID, mirrored.SiteId, mirrored.LocallyDiscovered));
+            // The local camera is linked to the site, which lacks its credentials until they are applied to it.
+            var linked = (await _client.RefreshDevices(new[] { local }, CancellationToken.None)).Single();
+            Assert.Equal((store.Id, true, false), (linked.SiteId, linked.Authorized, linked.SiteAuthorized));
+            Assert.True(SiteClient(_client).ApplyDeviceCredentialsToSite(local));
+            Assert.True((await _client.RefreshDevices(new[] { local }, CancellationToken.None)).Single().SiteAuthorized);
+
+            // The enable data sources window saves through the toolbox, which the site follows.
+            var edited = Assert.Single(mirrored.DataSources).Copy();
+            edited.Enabled = false;
+            var grpc = new GrpcClientService(new Lazy<IUserLoginService>(() => _login), null, new AppEnvironment(System.IO.Path.Combine(_folder, "app3.json")), Substitute.For<IDeviceListManager>(), null);
+            grpc.Start("127.0.0.1:" + _server.Ports.Single().BoundPort);
+            Assert.Empty(await grpc.UpdateDataSourcesStatus(new[] { edited }));
+            Assert.False(source.Enabled);
+        }
+
+        [Fact]
+        public async Task SeededCamerasAreAuthorizedOnlyByTheirOwnAccountOrMadeToTakeTheirFirstUserOrNewPassword()
+        {
+            _toolbox.Seed(System.IO.File.ReadAllText(System.IO.Path.Combine(_oldFolder, "seed.example.json")));
+            _login.AuthToken = await _client.Login("admin", "secret");
+            var devices = new List<DrareDorDeviceModel>();
+            await _client.GetAllDevices(null, null, CancellationToken.None, devices.AddRange);
+            _uiQueue.ForEach(run => run());
+            DrareDorDeviceModel Device(string name) => devices.Single(d => d.Name == name);
+            Assert.True(Device("Yard camera").IsCreateUserRequired);
+            Assert.True(Device("Dock camera").IsAuthExpired);
+            Assert.Equal(30, _client.GetConfig(Device("Gate camera").DeviceID).Single().Values[Device("Gate camera").DeviceID].Value);
+            var site = SiteClient(_client);
+            AuthenticateDeviceResponseType Authenticate(string name, string user, string password, string newPassword = null) =>
+                site.UpdateDeviceCredentials(new[] { new DeviceCredentialsModel { DeviceID = Device(name).DeviceID, Username = user } }, password, newPassword).Result.Single().Response;
+
+            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Gate camera", "root", "wrong"));
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Gate camera", "root", "gate-pw"));
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Yard camera", "admin", "yard-pw"));
+            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Dock camera", "root", "dock-pw"));
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock camera", "root", "dock-pw", "dock-pw2"));
+            // The new password is the account's now; the first user made on the yard camera is its account.
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock camera", "root", "dock-pw2"));
+            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Yard camera", "admin", "other"));
+            var refreshed = await _client.RefreshDevices(new[] { Device("Gate camera").DeviceID, Device("Dock camera").DeviceID }, CancellationToken.None);
+            Assert.All(refreshed, d => Assert.True(d.Authorized));
         }
 
         [Fact]
