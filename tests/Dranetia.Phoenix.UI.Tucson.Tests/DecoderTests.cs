@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using System.Windows;
+using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.UI.Tucson.Core;
@@ -136,6 +138,48 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
             await _decoder.FileInstall(package).TimeoutAfter(TimeSpan.FromSeconds(20));
             await _decoder.InstallValidate();
             Assert.Equal(package, _unit.InstalledPackage);
+        }
+
+        [BlowfishFact]
+        public async Task A_firmware_update_installs_the_package_of_the_firmware_folder_reboots_and_ends_with_its_version()
+        {
+            // The updater reaches a decoder's FTP server on the FTP port (21) of the decoder's address; the stand-in serves
+            // plain FTP, as a unit of API version 2 is reached (version 3 takes FTPS).
+            var address = IPAddress.Parse("127.0.0.4");
+            var unit = new DecoderUnit(new IPEndPoint(address, 0), new IPEndPoint(address, 21), _unit.Root + ".update") { ApiVersion = "2:5" };
+            unit.Start();
+            var monitor = new Monitor(4, 4, new Point(0, 0), 1920, 1080);
+            var config = new MonitorConfig(monitor) { ConnectionOption = ConnectionOption.Decoder, DecoderId = address.ToString() };
+            var logger = new LoggerUtil(new LoggingConfig());
+            var decoder = new Decoder(config, monitor, _api.AddTombstone(unit.CommandEndPoint, logger), SystemClock.Instance, address.ToString(),
+                new DecoderLogger(address.ToString()), new Spinner());
+            new VideoEventSubscriberFactory(new TimestampProvider(), new SchedulerFactory()).Create(decoder);
+            decoder.StartTaskLoop();
+
+            // A newer package and its checksum in the folder beside the program, for this test only.
+            string folder = Path.Combine(CommonDirectories.AppDirectory, "TombstoneFirmware");
+            var files = new[] { "tombstone_3.1.0.0.tgz", "tombstone_3.1.0.0.md5" }.Select(name => Path.Combine(folder, name)).ToList();
+            try
+            {
+                // As DecoderFactory.AddTombstone sets the decoder up and runs the updater.
+                await decoder.Connect().TimeoutAfter(TimeSpan.FromSeconds(20));
+                await decoder.Lock();
+                decoder.FirmwareVersion = new TombstoneVersion((await decoder.GetStatus()).SysVersion);
+                Assert.True(await decoder.TryUpdateFtpPassword());
+                Directory.CreateDirectory(folder);
+                files.ForEach(file => File.WriteAllText(file, "package"));
+                await new DecoderUpdater().Execute(decoder).TimeoutAfter(TimeSpan.FromSeconds(60));
+
+                Assert.Equal("tombstone_3.1.0.0.tgz", unit.InstalledPackage);
+                Assert.Equal(0, decoder.FirmwareVersion.CompareTo(new TombstoneVersion("3.1.0.0")));
+            }
+            finally
+            {
+                files.ForEach(File.Delete);
+                decoder.Dispose();
+                unit.Dispose();
+                Directory.Delete(unit.Root, true);
+            }
         }
 
         [Fact]

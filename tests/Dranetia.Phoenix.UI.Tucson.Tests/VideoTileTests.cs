@@ -12,6 +12,7 @@ using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DataTypes.Streaming;
 using Dranetia.Phoenix.DataTypes.Video;
+using Dranetia.Phoenix.Interfaces.Devices;
 using Dranetia.Phoenix.UI.Tucson.Controls;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Core.Configuration;
@@ -171,16 +172,24 @@ new Message
             throw new TimeoutException("no stream time since " + notBefore);
         }
 
-        // Needs the SDK stand-in's MJPEG data interface and session (issue [standin-answers]); unskip with that merge.
-        [Fact(Skip = "needs the SDK stand-in's MJPEG data session")]
+        [Fact]
         public async Task A_source_pulled_as_jpeg_plays_from_an_mjpeg_data_session_that_ends_with_the_tile() => await PullJpeg();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task PullJpeg()
         {
-            // A source of the video server whose MJPEG interface the cell chose (the site's protocol allows no RTSP).
-            var source = Dranetia.Serenity.Server.SerenityStore.ForHost("jpeg-pull.test").AddDataSource("Lobby", 1);
-            var mjpeg = source.DataInterfaces.First(i => i.Protocol == Dranetia.Serenity.Interfaces.StreamProtocol.Mjpeg);
+            // The run's seeded camera whose only stream is MJPEG (so the cell chose that interface: the site's protocol
+            // finds no RTSP stream), recording for the last two hours, and the signed-in session's token that the cell's
+            // video configuration hands on.
+            Assert.NotEqual(0, TestSupport.RunSeed.Port);
+            var client = await new Dranetia.Serenity.Transport.SerClientFactory(null, null)
+                .CreateClientAsync("127.0.0.1", "operator", "operator-pw", TestSupport.RunSeed.Port, false, "tile");
+            var system = await client.GetSystemAsync();
+            var source = (await system.GetAllDataSourcesAsync()).Single(d => d.Name == "Yard");
+            ((Dranetia.Serenity.Server.StoreDataSource)source).Record(DateTime.UtcNow.AddHours(-2)).Frame =
+                ((Dranetia.Serenity.Server.StoreDataSource)source).SnapshotImage;
+            var mjpeg = Assert.Single(source.DataInterfaces);
+            var configuration = new VideoConfiguration(PipelineType.None, VideoQuality.Full, authentication: system.SerAuthToken);
             Properties.Settings.Default["SysPort"] = _local.CommandEndPoint.Port;
             _factory = new DecoderFactory(_config, new MonitorManager(new Screens()), new VideoEventSubscriberFactory(_timestamps, new SchedulerFactory()),
                 new CallersThread());
@@ -188,13 +197,14 @@ new Message
 
             // As TucsonControllerFactory.Create builds the tile's handler for that interface.
             var controller = new JpegPullController(mjpeg, null);
-            _handler = new JpegPullVideoHandler(controller, SystemClock.Instance, VideoConfiguration.Default, new TaskLoop<JpegPlayTask>(), _config,
+            _handler = new JpegPullVideoHandler(controller, SystemClock.Instance, configuration, new TaskLoop<JpegPlayTask>(), _config,
                 new JpegPullMessageReceiver(_receiver, controller, false), new JpegPullVideoEndPoint(new Uri(mjpeg.EndPoint), controller), null);
             await Place(Primary).TimeoutAfter(TimeSpan.FromSeconds(20));
-            await _handler.Play(new PlayParameter(1.0, SystemClock.Instance.GetCurrentInstant() - Duration.FromHours(1))).TimeoutAfter(TimeSpan.FromSeconds(20));
-
-            Assert.Equal(1, _local.VideoCount);
             Assert.True(await _receiver.Outs.Task.TimeoutAfter(TimeSpan.FromSeconds(10)));
+
+            // Played back from an hour ago: the session follows.
+            await _handler.Play(new PlayParameter(1.0, SystemClock.Instance.GetCurrentInstant() - Duration.FromHours(1))).TimeoutAfter(TimeSpan.FromSeconds(20));
+            Assert.Equal(1, _local.VideoCount);
             var session = Assert.Single(await source.GetDataSessionsAsync());
             Assert.False(session.IsLive);
 

@@ -2,7 +2,9 @@
 // client adds, changes and removes (layers, graphics, video and audio streams, the playback group, settings), answers
 // each command from that state, and sends the events a decoder sends: a started stream's quality switch and "video
 // out" (again after play, queue or step), the time of each playing stream, "network down" while a file source is
-// gone, each immersive element request's answer, a package install's completion. Files (system log, firmware, an enhanced unit's snapshots) live in
+// gone, an HTTP error while a JPEG-pull source (http: URL) gives no JPEG picture (it pulls one each tick, with the
+// stream's authentication as the auth_token cookie), each immersive element request's answer, a package install's
+// completion; it restarts a moment after a reboot. Files (system log, firmware, an enhanced unit's snapshots) live in
 // the folder its FTP server serves; the local unit (Local) writes snapshots to %TEMP%/Snapshot, where its client reads
 // them.
 using System;
@@ -36,7 +38,12 @@ namespace ElnoVexDecoder
             public long Since;
             public bool Down;
             public VideoElement Element;
+            public string Auth;
+            public HttpStatusCode Pulled;
         }
+
+        /// <summary>How long after its answer to a reboot the unit restarts.</summary>
+        private static readonly TimeSpan RestartDelay = TimeSpan.FromSeconds(1);
 
         private readonly TcpListener _listener;
         private readonly FtpServer _ftp;
@@ -122,6 +129,25 @@ namespace ElnoVexDecoder
             this.DropClients();
         }
 
+        /// <summary>
+        /// A moment after its answer to a reboot (the requests its client sends meanwhile are answered), the unit restarts:
+        /// its streams, layers and lock are gone and it drops every client, which connects again.
+        /// </summary>
+        private void Restart()
+        {
+            Thread.Sleep(RestartDelay);
+            lock (this._lock)
+            {
+                this._videos.Clear();
+                this._audio.Clear();
+                this._layers.Clear();
+                this._group.Clear();
+                this._lockOwner = 0;
+            }
+
+            this.DropClients();
+        }
+
         /// <summary>Drops every client connection, as a unit that restarts does.</summary>
         public void DropClients()
         {
@@ -181,7 +207,7 @@ namespace ElnoVexDecoder
 
                     if (msg.Cmd == CmdType.REBOOT)
                     {
-                        this.DropClients();
+                        new Thread(this.Restart) { IsBackground = true }.Start();
                     }
                 }
             }
@@ -325,11 +351,6 @@ namespace ElnoVexDecoder
                             this.SystemVersion = installed[1];
                         }
 
-                        this._videos.Clear();
-                        this._audio.Clear();
-                        this._layers.Clear();
-                        this._group.Clear();
-                        this._lockOwner = 0;
                         return r;
                     case CmdType.STATUS_GET:
                         return r.SetTsstatus(this.BuildStatus(client));
@@ -411,6 +432,7 @@ namespace ElnoVexDecoder
                         {
                             Url = add.Url, Position = add.Position, Size = add.Size, Layer = add.Handle, Speed = add.Speed,
                             Anchor = add.Anchor, Rotation = add.Rotation, Client = client, Since = Now(), Element = new VideoElement(),
+                            Auth = add.HasEncryptedAuth ? Decode(add.EncryptedAuth) : null,
                             Cell = VideoCellChange.CreateBuilder().SetPosition(add.Position).SetSize(add.Size)
                                 .SetCropPosition(Coordinates.CreateBuilder().SetX(0).SetY(0)).SetCropSize(add.Size).Build(),
                         };
@@ -600,14 +622,54 @@ namespace ElnoVexDecoder
         private void VideoOut(uint handle, List<ResponseMsg> events)
         {
             var v = this._videos[handle];
-            v.Down = SourceMissing(v.Url);
-            events.Add(VideoEventMsg(handle, v.Down ? VideoEvent.VEVENT_NETWORKDN : VideoEvent.VEVENT_VIDEOOUT));
+            v.Down = SourceMissing(v);
+            events.Add(v.Down && IsPull(v.Url)
+                ? ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.TSVXDERROR).SetHandle(handle).SetStatus((int)VxdError.VXDERR_HTTP)
+                    .SetErrorInfo(ErrorInfo.CreateBuilder().SetErrorCode((uint)v.Pulled).SetRequestMessage("GET " + v.Url).SetResponseMessage(v.Pulled.ToString())).Build()
+                : VideoEventMsg(handle, v.Down ? VideoEvent.VEVENT_NETWORKDN : VideoEvent.VEVENT_VIDEOOUT));
         }
 
         private static ResponseMsg VideoEventMsg(uint handle, VideoEvent e) =>
             ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.VIDEO_EVENT).SetHandle(handle).SetStatus((int)e).Build();
 
-        /// <summary>A file source (file: URL or path) that is not (or no longer) there.</summary>
+        private static bool IsPull(string url) => url?.StartsWith("http", StringComparison.OrdinalIgnoreCase) == true;
+
+        /// <summary>A file source (file: URL or path) that is not (or no longer) there; a JPEG-pull source whose pull gives no JPEG.</summary>
+        private static bool SourceMissing(Stream_ v)
+        {
+            return IsPull(v.Url) ? !PullFrame(v) : SourceMissing(v.Url);
+        }
+
+        /// <summary>GETs one picture from the stream's URL; its answer's status is kept for an error.</summary>
+        private static bool PullFrame(Stream_ v)
+        {
+            try
+            {
+                var request = (HttpWebRequest)WebRequest.Create(v.Url);
+                request.Timeout = 2000;
+                request.CookieContainer = new CookieContainer();
+                if (!string.IsNullOrEmpty(v.Auth))
+                {
+                    request.CookieContainer.Add(request.RequestUri, new Cookie("auth_token", v.Auth));
+                }
+
+                using (var response = (HttpWebResponse)request.GetResponse())
+                using (var body = new MemoryStream())
+                {
+                    response.GetResponseStream().CopyTo(body);
+                    byte[] picture = body.ToArray();
+                    v.Pulled = response.StatusCode;
+                    // A JPEG picture starts with the start-of-image marker.
+                    return picture.Length > 2 && picture[0] == 0xFF && picture[1] == 0xD8;
+                }
+            }
+            catch (WebException e)
+            {
+                v.Pulled = (e.Response as HttpWebResponse)?.StatusCode ?? HttpStatusCode.ServiceUnavailable;
+                return false;
+            }
+        }
+
         private static bool SourceMissing(string url)
         {
             string path = Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.IsFile ? uri.LocalPath : url;
@@ -634,7 +696,8 @@ namespace ElnoVexDecoder
                             continue;
                         }
 
-                        if (v.Down != SourceMissing(v.Url))
+                        // A paused JPEG-pull stream pulls no pictures.
+                        if (!(v.Paused && IsPull(v.Url)) && v.Down != SourceMissing(v))
                         {
                             var events = new List<ResponseMsg>();
                             this.VideoOut(pair.Key, events);
@@ -733,7 +796,10 @@ namespace ElnoVexDecoder
 
         private string FtpPath(string path) => Path.Combine(this.Root, (path ?? "").TrimStart('/'));
 
-        /// <summary>Reads a password as the Blowfish stand-in (stubs/BlowfishDLL) encodes it: the text, zero padded.</summary>
-        private static string Decode(ByteString encoded) => Encoding.ASCII.GetString(encoded.ToByteArray()).TrimEnd('\0');
+        /// <summary>
+        /// Reads a password or token as the client encodes it with the Blowfish stand-in (stubs/BlowfishDLL): the text in
+        /// slices of 8 characters, each zero padded to its block.
+        /// </summary>
+        private static string Decode(ByteString encoded) => Encoding.ASCII.GetString(encoded.ToByteArray()).Replace("\0", string.Empty);
     }
 }

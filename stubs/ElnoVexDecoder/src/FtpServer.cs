@@ -249,7 +249,8 @@ namespace ElnoVexDecoder
             }
 
             writer.WriteLine("150 Opening data connection.");
-            using (var data = passive != null ? passive.AcceptTcpClient() : new TcpClient())
+            // An active-mode data connection comes from the server's own address, where the client checks it comes from.
+            using (var data = passive != null ? passive.AcceptTcpClient() : new TcpClient(new IPEndPoint(this.EndPoint.Address, 0)))
             {
                 if (passive == null)
                 {

@@ -1,6 +1,6 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): the plain HTTP part of the server that
-// clients call without the SDK (GET /system/versions, GET /drawings/{id}/image), listening on the address the caller
-// gives (127.0.0.1 in tests).
+// clients call without the SDK (GET /system/versions, GET /drawings/{id}/image, a picture stream's JPEG pull),
+// listening on the address the caller gives (127.0.0.1 in tests).
 namespace Dranetia.Serenity.Server
 {
     using System;
@@ -69,6 +69,11 @@ namespace Dranetia.Serenity.Server
                     {
                         response.ContentType = ImageContentTypeOf(store, context.Request.Url.AbsolutePath);
                         response.OutputStream.Write(image, 0, image.Length);
+                    }
+                    else if (context.Request.HttpMethod == "GET" && StoreDataInterface.PullFrame(store, context.Request.Url.AbsolutePath) is byte[] frame)
+                    {
+                        response.ContentType = "image/jpeg";
+                        response.OutputStream.Write(frame, 0, frame.Length);
                     }
                     else if (!ServeResource(context, store) && !ServeNotificationRequest(context, store))
                     {

@@ -27,6 +27,8 @@ namespace Dranetia.Serenity.Server
             _request = request ?? new SerNewMjpegDataSession();
         }
 
+        internal bool IsDeleted => _deleted;
+
         /// <summary>Live while no time is set.</summary>
         public bool IsLive => Time == null;
 

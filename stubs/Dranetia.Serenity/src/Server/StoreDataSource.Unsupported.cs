@@ -68,8 +68,6 @@ namespace Dranetia.Serenity.Server
 
         public string GetAudioDataSourceId() => throw Unsupported();
 
-        public Task<IList<ISerDataSession>> GetDataSessionsAsync() => throw Unsupported();
-
         /// <summary>The embedded device is the store's own device, always current.</summary>
         public Task RefreshEmbeddedDevice() => Task.CompletedTask;
 
