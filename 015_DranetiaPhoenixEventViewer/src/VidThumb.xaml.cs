@@ -53,11 +53,16 @@ namespace Dranetia.Phoenix.EventViewer
         }
 
         /// <summary>
-        /// A new item while open (another event selected with the details showing) restarts the
-        /// clips on the new item's frames.
+        /// A new item drops the old item's timer and frame and shows the spinner; while open
+        /// (another event selected with the details showing) it restarts the clips on the new
+        /// item's frames.
         /// </summary>
         private void VidThumb_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            _dispatcherTimer?.Stop();
+            _dispatcherTimer = null;
+            VidImage.Source = null;
+            VidProgress.Visibility = Visibility.Visible;
             if (IsOpen)
             {
                 _showingClips = false;
@@ -80,9 +85,11 @@ namespace Dranetia.Phoenix.EventViewer
 
                 if (dataSource != null)
                 {
-                    // The await hands control back to the dispatcher, so IsOpen may turn false
-                    // before the frames arrive; the tick handler catches that and stops.
-                    _frameList = await dataSource.GetDataSourceFrames(_timeBetweenFrames, _evenNumberOfFrames);
+                    // The await hands control back to the dispatcher, so the panel may close or
+                    // another item be selected before the frames arrive; those frames are dropped.
+                    var frames = await dataSource.GetDataSourceFrames(_timeBetweenFrames, _evenNumberOfFrames);
+                    if (DataContext != dataSource || !IsOpen) return;
+                    _frameList = frames;
                 }
 
                 if (dataSource != null && _frameList != null && _frameList.Count > 0)
