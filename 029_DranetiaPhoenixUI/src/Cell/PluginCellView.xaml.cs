@@ -1,7 +1,9 @@
+using System;
 using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
+using System.Windows.Threading;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.UI.Tucson.Controls;
@@ -15,8 +17,12 @@ namespace Dranetia.Phoenix.UI.Cell
             InitializeComponent();
 
             // The plug-in's window is sized to this cell's window only when placed there, so a
-            // layout change, full screen or client resize places it again at the new size.
-            localWindow.SizeChanged += (sender, e) => ChangeSourceVisibility(true);
+            // layout change, full screen or client resize places it again at the new size. Placed
+            // once layout has moved the cell's window, and only when that window exists.
+            localWindow.SizeChanged += (sender, e) => Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
+            {
+                if (localWindow.WindowHandle != 0) ChangeSourceVisibility(true);
+            }));
         }
 
         private PluginCellViewModel ViewModel
