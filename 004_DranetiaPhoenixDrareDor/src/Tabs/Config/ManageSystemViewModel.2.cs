@@ -295,6 +295,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                     CoreVIP = string.Empty;
                 }
                 NotifyPropertyChanged(() => HasMultipleNodes);
+                // The modified check reads this flag, so a toggle re-runs it for Save.
+                ExecuteClusterModifiedCommand();
             }
         }
 
@@ -316,6 +318,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                     MediaGatewayVIP = string.Empty;
                 }
                 NotifyPropertyChanged(() => HasMultipleNodes);
+                ExecuteMediaGatewayModifiedCommand();
             }
         }
 
