@@ -1,11 +1,15 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.ButtonTemplate;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.Shared.Util;
@@ -18,11 +22,16 @@ using Xunit;
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // The devices tab's VX-site jobs through 004's site client, logged in to a system of the SDK stand-in: removing
-    // devices (job 18, the delete option "VX system") and an audio source's video associations (job 20).
+    // devices (job 18, the delete option "VX system"), an audio source's video associations (job 20) and a device's
+    // settings backup and restore on their buttons (job 21).
     [Collection("Stand-in sessions")]
     public class VxSiteDevicesTabTests
     {
-        static VxSiteDevicesTabTests() => TestSupport.PresentationCoreSignatures.Resolve();
+        static VxSiteDevicesTabTests()
+        {
+            TestSupport.PresentationCoreSignatures.Resolve();
+            TestSupport.PresentationFrameworkSignatures.Resolve();
+        }
 
         private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
         private readonly SerenityStore _store;
@@ -80,6 +89,46 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(new[] { gate.ID }, linked);
             // A source the site doesn't hold has no associations.
             Assert.Empty((await service.GetVideoRels("gone")).Items);
+        }
+
+        [Fact]
+        public async Task TheSettingsBackupButtonSavesTheDevicesBackupAndTheRestoreButtonPutsItBack()
+        {
+            _store.ConfigSections.Add("backup_settings");
+            _store.ConfigSections.Add("restore_settings");
+            var camera = (StoreDevice)_store.AddDevice("Gate camera", "127.0.0.1", DeviceType.Camera);
+            camera.State = "Online";
+            var thermal = await camera.GetSerThermalEtdConfigAsync();
+            thermal.Timeout = 42;
+            await thermal.SaveAsync();
+            var service = await LogIn();
+            var gate = (await service.GetAllDevices(_store.Id, null, CancellationToken.None, null)).Single(d => d.Name == "Gate camera");
+            var settings = (await service.GetConfigAsync(gate)).SelectMany(s => s is DeviceSettingGroupModel g ? g.ChildSettings : new[] { s }).ToList();
+            // The settings loader (ConfigLoadRequest) hands each value its device.
+            settings.ForEach(s => s.Values.Values.ToList().ForEach(v => v.ConfigItem = gate));
+            var windows = Substitute.For<IGlobalWindowManager>();
+            var file = Path.GetTempFileName();
+            windows.ShowSaveFileDialog(null, null, null, null).ReturnsForAnyArgs(file);
+            windows.ShowOpenFileDialog(null, null, null, null).ReturnsForAnyArgs(file);
+
+            // Each as its button in the settings list runs it (ButtonTemplateDataContextConverter's view model).
+            void Press(string id)
+            {
+                var button = new ButtonTemplateViewModelBase(settings.Single(s => s.Id == id), true, windows, service, new ICanConfig[] { gate });
+                button.ButtonCommand.Execute(null);
+                Assert.True(SpinWait.SpinUntil(() => !button.IsExecutingCommand, 10000));
+            }
+
+            Press("Backup|backup");
+            Assert.Equal(new StreamReader(await (await camera.GetConfigAsync()).GetSettingsBackupData()).ReadToEnd(), File.ReadAllText(file));
+            thermal.Timeout = 7;
+            await thermal.SaveAsync();
+            Press("Backup|restore");
+
+            Assert.Equal(42, (await camera.GetSerThermalEtdConfigAsync()).Timeout);
+            windows.DidNotReceiveWithAnyArgs().ShowErrorDialog(null, null);
+            windows.DidNotReceiveWithAnyArgs().ShowCommandErrorDialog(null, null, null);
+            File.Delete(file);
         }
     }
 }

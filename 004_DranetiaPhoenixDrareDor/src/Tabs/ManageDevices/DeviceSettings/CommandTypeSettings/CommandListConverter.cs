@@ -1,4 +1,5 @@
 using Dranetia.Phoenix.DrareDor.Models;
+using Dranetia.Phoenix.DrareDor.Services.Settings;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups;
 using System;
 using System.Collections.Generic;
@@ -54,8 +55,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.CommandTyp
                 }
             }
             // Keeps only settings whose value count matches ExpectedValueCount, so partly loaded
-            // settings show no button.
-            return valueNames.Where(c => c.Values != null && c.Values.Count == c.ExpectedValueCount).ToList();
+            // settings show no button. The settings backup and restore move a file: they run on
+            // their buttons in the settings list (ButtonTemplateViewModelBase), not here.
+            return valueNames.Where(c => c.Values != null && c.Values.Count == c.ExpectedValueCount
+                && c.Id?.StartsWith($"{SettingType.Backup}|") != true).ToList();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
