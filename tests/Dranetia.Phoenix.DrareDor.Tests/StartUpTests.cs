@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using Draredor;
 using Dranetia.Phoenix.Common.Audio;
 using Dranetia.Phoenix.Common.Infrastructure;
+using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Services.ModalDialog;
 using Dranetia.Phoenix.DrareDor.MainWindow;
 using Dranetia.Phoenix.DrareDor.Models;
@@ -13,6 +15,7 @@ using Dranetia.Phoenix.DrareDor.Modules;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.Filter;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using NSubstitute;
 using Unity;
@@ -66,6 +69,16 @@ namespace Dranetia.Phoenix.DrareDor.Tests
                 Assert.NotNull(environment.BitwiseDeviceFilters);
                 Assert.NotNull(environment.DisabledExpirationWarnings);
             });
+        }
+
+        [Fact]
+        public void TheDeviceFiltersStatusListShowsEachStateOnce()
+        {
+            // The list reads no state of the view model, whose observers Mono can't make.
+            var filter = (FilterDeviceViewModel)FormatterServices.GetUninitializedObject(typeof(FilterDeviceViewModel));
+            var states = filter.AvailableStatus.Cast<KeyValuePair<Enum, string>>().Select(s => s.Key).ToList();
+            Assert.Equal(states.Distinct(), states);
+            Assert.Contains(DeviceState.Online, states);
         }
 
         [Fact]

@@ -29,10 +29,11 @@ namespace Dranetia.Phoenix.Common.Extensions
             return field?.GetCustomAttribute<DescriptionAttribute>()?.Description;
         }
 
-        /// <summary>Value and text of every value of the enum type (or of the given ones), for a combo box.</summary>
+        /// <summary>Value and text of every value of the enum type (or of the given ones), for a combo box; a value
+        /// with several names (an alias) is listed once.</summary>
         public static IList GetLocalizedDescriptionList(this Type enumType, IEnumerable<Enum> values = null)
         {
-            IEnumerable<Enum> chosen = values ?? Enum.GetValues(enumType).Cast<Enum>();
+            IEnumerable<Enum> chosen = values ?? Enum.GetValues(enumType).Cast<Enum>().Distinct();
             return chosen.Select(v => new KeyValuePair<Enum, string>(v, v.GetLocalizedDescription() ?? v.ToString())).ToList();
         }
     }
