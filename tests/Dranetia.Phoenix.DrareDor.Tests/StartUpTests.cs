@@ -17,6 +17,7 @@ using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.Filter;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using Dranetia.Phoenix.Shared.Util;
 using NSubstitute;
 using Unity;
 using Xunit;
@@ -105,10 +106,15 @@ namespace Dranetia.Phoenix.DrareDor.Tests
                     });
                     reboot.Values[camera.ID].ConfigItem = camera;
 
+                    var before = DateTime.UtcNow;
                     container.Resolve<ITabViewModelFactory>().NewCommandTypeViewModel(reboot, 1).DeviceCommand.ExecuteAsync().Wait();
 
                     toolbox.DidNotReceiveWithAnyArgs().SetConfig((IList<DeviceSettingValueModel>)null);
                     _startWindows.DidNotReceiveWithAnyArgs().ShowErrorDialog(null, null);
+                    // The site's camera restarted: it went offline and came back, as the site's events tell.
+                    var events = container.Resolve<ISecurityManager>().SerSystem.GetRetroactiveWebSocketEvents(10, before).Result;
+                    Assert.Equal(new[] { "system/device_online", "system/device_offline" },
+                        events.Where(e => e.Source_Device_ID == camera.ID).Select(e => e.Situation_Type));
                 }
                 finally
                 {
