@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using Draredor;
 using Dranetia.Phoenix.Common.Audio;
 using Dranetia.Phoenix.Common.Infrastructure;
+using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Services.ModalDialog;
 using Dranetia.Phoenix.DrareDor.MainWindow;
 using Dranetia.Phoenix.DrareDor.Models;
@@ -13,7 +15,9 @@ using Dranetia.Phoenix.DrareDor.Modules;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.Filter;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
+using Dranetia.Phoenix.Shared.Util;
 using NSubstitute;
 using Unity;
 using Xunit;
@@ -69,6 +73,16 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         }
 
         [Fact]
+        public void TheDeviceFiltersStatusListShowsEachStateOnce()
+        {
+            // The list reads no state of the view model, whose observers Mono can't make.
+            var filter = (FilterDeviceViewModel)FormatterServices.GetUninitializedObject(typeof(FilterDeviceViewModel));
+            var states = filter.AvailableStatus.Cast<KeyValuePair<Enum, string>>().Select(s => s.Key).ToList();
+            Assert.Equal(states.Distinct(), states);
+            Assert.Contains(DeviceState.Online, states);
+        }
+
+        [Fact]
         public void AVxDevicesCommandButtonRunsOnTheSitesHandlersWhileSignedInToIt()
         {
             Assert.NotEqual(0, TestSupport.RunSeed.Port);
@@ -92,10 +106,15 @@ namespace Dranetia.Phoenix.DrareDor.Tests
                     });
                     reboot.Values[camera.ID].ConfigItem = camera;
 
+                    var before = DateTime.UtcNow;
                     container.Resolve<ITabViewModelFactory>().NewCommandTypeViewModel(reboot, 1).DeviceCommand.ExecuteAsync().Wait();
 
                     toolbox.DidNotReceiveWithAnyArgs().SetConfig((IList<DeviceSettingValueModel>)null);
                     _startWindows.DidNotReceiveWithAnyArgs().ShowErrorDialog(null, null);
+                    // The site's camera restarted: it went offline and came back, as the site's events tell.
+                    var events = container.Resolve<ISecurityManager>().SerSystem.GetRetroactiveWebSocketEvents(10, before).Result;
+                    Assert.Equal(new[] { "system/device_online", "system/device_offline" },
+                        events.Where(e => e.Source_Device_ID == camera.ID).Select(e => e.Situation_Type));
                 }
                 finally
                 {
