@@ -141,12 +141,12 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
         }
 
         [BlowfishFact]
-        public async Task A_firmware_update_installs_the_package_of_the_firmware_folder_reboots_and_ends_with_its_version()
+        public async Task A_firmware_update_installs_the_package_reboots_and_the_decoder_stays_locked_for_this_station()
         {
-            // The updater reaches a decoder's FTP server on the FTP port (21) of the decoder's address; the stand-in serves
-            // plain FTP, as a unit of API version 2 is reached (version 3 takes FTPS).
+            // The stand-in with its program's defaults, on the decoder port AddDecoder uses; the updater reaches its FTP
+            // server on port 21 of the decoder's address.
             var address = IPAddress.Parse("127.0.0.4");
-            var unit = new DecoderUnit(new IPEndPoint(address, 0), new IPEndPoint(address, 21), _unit.Root + ".update") { ApiVersion = "2:5" };
+            var unit = new DecoderUnit(new IPEndPoint(address, 43241), new IPEndPoint(address, 21), _unit.Root + ".update");
             unit.Start();
             var monitor = new Monitor(4, 4, new Point(0, 0), 1920, 1080);
             var config = new MonitorConfig(monitor) { ConnectionOption = ConnectionOption.Decoder, DecoderId = address.ToString() };
@@ -161,7 +161,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
             var files = new[] { "tombstone_3.1.0.0.tgz", "tombstone_3.1.0.0.md5" }.Select(name => Path.Combine(folder, name)).ToList();
             try
             {
-                // As DecoderFactory.AddTombstone sets the decoder up and runs the updater.
+                // DecoderFactory.AddDecoder's steps for an enhanced decoder (its spinner needs WPF's resources, so they run here).
                 await decoder.Connect().TimeoutAfter(TimeSpan.FromSeconds(20));
                 await decoder.Lock();
                 decoder.FirmwareVersion = new TombstoneVersion((await decoder.GetStatus()).SysVersion);
@@ -169,9 +169,20 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
                 Directory.CreateDirectory(folder);
                 files.ForEach(file => File.WriteAllText(file, "package"));
                 await new DecoderUpdater().Execute(decoder).TimeoutAfter(TimeSpan.FromSeconds(60));
-
                 Assert.Equal("tombstone_3.1.0.0.tgz", unit.InstalledPackage);
                 Assert.Equal(0, decoder.FirmwareVersion.CompareTo(new TombstoneVersion("3.1.0.0")));
+
+                // The unit restarts and the decoder connects again; the rest of the set-up needs the lock.
+                await Task.Delay(TimeSpan.FromSeconds(2));
+                for (var deadline = DateTime.UtcNow.AddSeconds(20); !decoder.IsConnected && DateTime.UtcNow < deadline;)
+                {
+                    await Task.Delay(100);
+                }
+
+                await decoder.RemoveAllVideoAndGraphics(await decoder.GetStatus());
+                await decoder.DesktopConnect("vnc-password");
+                await decoder.UploadSpinnerGraphics();
+                Assert.True(unit.DesktopConnected);
             }
             finally
             {

@@ -60,7 +60,7 @@ namespace elnoVex.Tests
         public void Lock_accepts_the_units_version_and_changes_need_it()
         {
             Assert.Equal(Status.SUCCESS, this._decoder.Lock());
-            Assert.True(this._decoder.UsesFtps);
+            Assert.False(this._decoder.UsesFtps);
             Assert.Equal(Status.SUCCESS, this._decoder.Unlock());
 
             uint layer = 0;

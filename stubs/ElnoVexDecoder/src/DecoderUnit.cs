@@ -56,7 +56,8 @@ namespace ElnoVexDecoder
         private readonly HashSet<uint> _exports = new HashSet<uint>();
         private readonly SortedSet<uint> _group = new SortedSet<uint>();
         private readonly List<string> _syslog = new List<string>();
-        private int _lockOwner;
+        /// <summary>The station that holds the lock, known by its address (its client's lock sends nothing else).</summary>
+        private IPAddress _lockOwner;
         private int _nextClient;
         private uint _nextHandle = 1;
         private string _downloaded;
@@ -85,8 +86,8 @@ namespace ElnoVexDecoder
 
         public string SystemVersion { get; set; } = "3.0.0.0";
 
-        /// <summary>The API version the unit reports on lock, "major:minor".</summary>
-        public string ApiVersion { get; set; } = "3:0";
+        /// <summary>The API version the unit reports on lock, "major:minor": 2 (plain FTP) by default, as its FTP server has no TLS.</summary>
+        public string ApiVersion { get; set; } = "2:5";
 
         public int ScreenWidth { get; set; } = 1920;
 
@@ -131,7 +132,8 @@ namespace ElnoVexDecoder
 
         /// <summary>
         /// A moment after its answer to a reboot (the requests its client sends meanwhile are answered), the unit restarts:
-        /// its streams, layers and lock are gone and it drops every client, which connects again.
+        /// its streams and layers are gone and it drops every client, which connects again; the lock stays with its station,
+        /// whose client restores its streams on connecting again without locking again.
         /// </summary>
         private void Restart()
         {
@@ -142,7 +144,6 @@ namespace ElnoVexDecoder
                 this._audio.Clear();
                 this._layers.Clear();
                 this._group.Clear();
-                this._lockOwner = 0;
             }
 
             this.DropClients();
@@ -189,6 +190,7 @@ namespace ElnoVexDecoder
         private void Serve(TcpClient client, int id)
         {
             var stream = client.GetStream();
+            var station = ((IPEndPoint)client.Client.RemoteEndPoint).Address;
             lock (this._lock)
             {
                 this._senders[id] = Send;
@@ -201,7 +203,7 @@ namespace ElnoVexDecoder
                 {
                     Msg msg = Msg.ParseFrom(payload);
                     var events = new List<ResponseMsg>();
-                    var reply = this.Execute(msg, id, events);
+                    var reply = this.Execute(msg, id, station, events);
                     Send(reply.Build());
                     events.ForEach(Send);
 
@@ -219,10 +221,6 @@ namespace ElnoVexDecoder
                 lock (this._lock)
                 {
                     this._senders.Remove(id);
-                    if (this._lockOwner == id)
-                    {
-                        this._lockOwner = 0;
-                    }
                 }
 
                 client.Close();
@@ -293,15 +291,15 @@ namespace ElnoVexDecoder
         };
 
         /// <summary>
-        /// Runs one command on the unit's state; changes need the lock of the client that sends them (but on the local
+        /// Runs one command on the unit's state; changes need the lock of the station that sends them (but on the local
         /// unit). The events a command causes (<paramref name="events"/>) go to the client after the reply.
         /// </summary>
-        private ResponseMsg.Builder Execute(Msg msg, int client, List<ResponseMsg> events)
+        private ResponseMsg.Builder Execute(Msg msg, int client, IPAddress station, List<ResponseMsg> events)
         {
             var r = ResponseMsg.CreateBuilder().SetMsgId(msg.MsgId).SetCmd(msg.Cmd).SetStatus((int)Status.OK);
             lock (this._lock)
             {
-                if (!this.Local && !NeedNoLock.Contains(msg.Cmd) && this._lockOwner != client)
+                if (!this.Local && !NeedNoLock.Contains(msg.Cmd) && !station.Equals(this._lockOwner))
                 {
                     return r.SetStatus((int)Status.IMPERMISSIBLE);
                 }
@@ -309,23 +307,23 @@ namespace ElnoVexDecoder
                 switch (msg.Cmd)
                 {
                     case CmdType.LOCK:
-                        if (this._lockOwner != 0 && this._lockOwner != client)
+                        if (this._lockOwner != null && !station.Equals(this._lockOwner))
                         {
                             return r.SetStatus((int)Status.IN_USE);
                         }
 
-                        this._lockOwner = client;
+                        this._lockOwner = station;
                         return r.SetValue(this.ApiVersion);
                     case CmdType.UNLOCK:
-                        if (this._lockOwner != client)
+                        if (!station.Equals(this._lockOwner))
                         {
                             return r.SetStatus((int)Status.NOT_IN_USE);
                         }
 
-                        this._lockOwner = 0;
+                        this._lockOwner = null;
                         return r;
                     case CmdType.FORCE_UNLOCK:
-                        this._lockOwner = 0;
+                        this._lockOwner = null;
                         return r;
                     case CmdType.KEEP_ALIVE:
                         return r;
@@ -584,7 +582,7 @@ namespace ElnoVexDecoder
         }
 
         private TSStatus BuildStatus(int client) => TSStatus.CreateBuilder()
-            .SetLockStatus(this._lockOwner != 0).SetLockOwner(this._lockOwner == 0 ? "" : $"client {this._lockOwner}")
+            .SetLockStatus(this._lockOwner != null).SetLockOwner(this._lockOwner?.ToString() ?? "")
             .SetConfigurationStatus(this._videos.Count + this._layers.Count == 0 ? "empty" : "configured")
             .SetLayerCount(this._layers.Count).SetVideoStreamCount(this._videos.Count).SetAudioStreamCount(this._audio.Count)
             .SetCPULoad(0).SetDesktopConnected(this.DesktopConnected).SetApiVersion(this.ApiVersion).SetSystemVersion(this.SystemVersion)

@@ -27,7 +27,7 @@ namespace ElnoVexDecoder
             }
 
             using (var unit = new DecoderUnit(new IPEndPoint(address, int.Parse(settings["CommandPort"] ?? "43241")),
-                new IPEndPoint(address, int.Parse(settings["FtpPort"] ?? "21")), root) { Local = bool.Parse(settings["Local"] ?? "true") })
+                new IPEndPoint(address, int.Parse(settings["FtpPort"] ?? "21")), root) { Local = bool.Parse(settings["Local"] ?? "true"), ApiVersion = settings["ApiVersion"] ?? "2:5" })
             {
                 unit.Start();
                 Console.WriteLine($"Decoder stand-in ({(unit.Local ? "local" : "enhanced")}): commands on {unit.CommandEndPoint}, FTP on {unit.FtpEndPoint}, files in {root}. Enter ends it.");
