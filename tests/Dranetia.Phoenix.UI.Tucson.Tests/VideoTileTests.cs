@@ -17,7 +17,6 @@ using Dranetia.Phoenix.UI.Tucson.Controls;
 using Dranetia.Phoenix.UI.Tucson.Core;
 using Dranetia.Phoenix.UI.Tucson.Core.Configuration;
 using Dranetia.Phoenix.UI.Tucson.Core.Immersive;
-using Dranetia.Phoenix.UI.Tucson.Core.JpegPull;
 using Dranetia.Phoenix.UI.Tucson.Core.Messages;
 using Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema;
 using Dranetia.Phoenix.UI.Tucson.Transport;
@@ -178,9 +177,8 @@ new Message
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task PullJpeg()
         {
-            // The run's seeded camera whose only stream is MJPEG (so the cell chose that interface: the site's protocol
-            // finds no RTSP stream), recording for the last two hours, and the signed-in session's token that the cell's
-            // video configuration hands on.
+            // The run's seeded camera whose only stream is MJPEG, recording for the last two hours, and the signed-in
+            // session's token that the cell's video configuration hands on.
             Assert.NotEqual(0, TestSupport.RunSeed.Port);
             var client = await new Dranetia.Serenity.Transport.SerClientFactory(null, null)
                 .CreateClientAsync("127.0.0.1", "operator", "operator-pw", TestSupport.RunSeed.Port, false, "tile");
@@ -188,17 +186,22 @@ new Message
             var source = (await system.GetAllDataSourcesAsync()).Single(d => d.Name == "Yard");
             ((Dranetia.Serenity.Server.StoreDataSource)source).Record(DateTime.UtcNow.AddHours(-2)).Frame =
                 ((Dranetia.Serenity.Server.StoreDataSource)source).SnapshotImage;
-            var mjpeg = Assert.Single(source.DataInterfaces);
+            // As 029's CellDataSourceHelper chooses the cell's interface when the site's protocol finds no RTSP stream.
+            var mjpeg = source.DataInterfaces.First(i => i.Protocol == Dranetia.Serenity.Interfaces.StreamProtocol.Mjpeg);
             var configuration = new VideoConfiguration(PipelineType.None, VideoQuality.Full, authentication: system.SerAuthToken);
             Properties.Settings.Default["SysPort"] = _local.CommandEndPoint.Port;
             _factory = new DecoderFactory(_config, new MonitorManager(new Screens()), new VideoEventSubscriberFactory(_timestamps, new SchedulerFactory()),
                 new CallersThread());
             await _factory.AddLocalDecoder().TimeoutAfter(TimeSpan.FromSeconds(20));
 
-            // As TucsonControllerFactory.Create builds the tile's handler for that interface.
-            var controller = new JpegPullController(mjpeg, null);
-            _handler = new JpegPullVideoHandler(controller, SystemClock.Instance, configuration, new TaskLoop<JpegPlayTask>(), _config,
-                new JpegPullMessageReceiver(_receiver, controller, false), new JpegPullVideoEndPoint(new Uri(mjpeg.EndPoint), controller), null);
+            // The cell's tile as TucsonControllerFactory.Create builds it for that interface (the window manager, asked only
+            // about WPF windows, is never built here); its placement goes to the tile's handler as VideoUpdateManager sends it.
+            var monitors = new MonitorManager(new Screens());
+            var tile = await new TucsonControllerFactory(_config, monitors, new Lazy<IWindowManager>(() => null),
+                new MonitorConfigRepository(monitors, new Dranetia.Phoenix.Common.Disk.FileIO(), new FileSerializer()), new CallersThread(),
+                new SchedulerFactory(), new TaskLoop<Core.DecoderTasks.RasterizeTask>(), new Memory(), _timestamps, SystemClock.Instance)
+                .Create(new NoElement(), new[] { mjpeg }, null, _receiver, null, configuration);
+            _handler = (VideoHandler)typeof(TucsonController).GetField("_videoHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tile);
             await Place(Primary).TimeoutAfter(TimeSpan.FromSeconds(20));
             Assert.True(await _receiver.Outs.Task.TimeoutAfter(TimeSpan.FromSeconds(10)));
 
