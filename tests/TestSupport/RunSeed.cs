@@ -25,6 +25,12 @@ namespace TestSupport
             File.WriteAllText(seed, File.ReadAllText(Path.Combine(folder.FullName, "stubs/Dranetia.Serenity/seed.example.json"))
                 .Replace("\"port\": 48443", "\"port\": " + port));
             Environment.SetEnvironmentVariable("SERENITY_SEED", seed);
+            // The run ends with the test process: neither its seed nor the state its processes kept is left behind.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+            {
+                File.Delete(seed);
+                File.Delete(Path.ChangeExtension(seed, ".state.json"));
+            };
             return port;
         });
 

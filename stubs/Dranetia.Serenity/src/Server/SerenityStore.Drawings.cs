@@ -13,6 +13,7 @@ namespace Dranetia.Serenity.Server
         private readonly List<StoreDrawing> _drawings = new List<StoreDrawing>();
 
         /// <summary>Where this system's HTTP side listens, once a <see cref="SerenityHttpServer"/> runs for it.</summary>
+        [field: NonSerialized]
         public Uri HttpBase { get; internal set; }
 
         /// <summary>A drawing whose image (or geodatabase) is the given bytes; provider "esri" marks a world map.</summary>

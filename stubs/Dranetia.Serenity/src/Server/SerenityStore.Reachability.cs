@@ -9,6 +9,7 @@ namespace Dranetia.Serenity.Server
     public partial class SerenityStore
     {
         /// <summary>True while the system is down or cut off from the network: no request of a client reaches it.</summary>
+        [field: NonSerialized]
         public bool Offline { get; set; }
 
         /// <summary>
@@ -17,6 +18,7 @@ namespace Dranetia.Serenity.Server
         /// </summary>
         internal void Reach()
         {
+            SyncState();
             if (Offline)
             {
                 var uri = new Uri("https://" + Address + "/");

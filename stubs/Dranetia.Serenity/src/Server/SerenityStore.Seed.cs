@@ -4,6 +4,7 @@ namespace Dranetia.Serenity.Server
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.Security.Cryptography;
@@ -53,14 +54,17 @@ namespace Dranetia.Serenity.Server
                 }
 
                 var seed = JObject.Parse(File.ReadAllText(path));
+                var stores = new List<SerenityStore>();
                 foreach (JObject system in seed["systems"] ?? new JArray())
                 {
-                    Seed(system, (string)seed["tokenKey"]);
+                    stores.Add(Seed(system, (string)seed["tokenKey"]));
                 }
+
+                OpenState(path, stores);
             }
         }
 
-        private static void Seed(JObject seed, string tokenKey)
+        private static SerenityStore Seed(JObject seed, string tokenKey)
         {
             var address = (string)seed["address"];
             var port = (int?)seed["port"] ?? 443;
@@ -158,6 +162,22 @@ namespace Dranetia.Serenity.Server
                 store.AddSituation((string)situation["type"], (string)situation["name"], (bool?)situation["notify"] ?? false, (bool?)situation["ackNeeded"] ?? false);
             }
 
+            // Events: each of a situation, from a data source or device (by name), at a time (an ISO time in UTC, or
+            // minutes before the run's start), in a state (else the one its situation gives); listed in time order.
+            var runStart = DateTime.UtcNow;
+            var events = Items(seed, "events").Select(e => (e, time: e["time"]?.Type == JTokenType.String
+                ? DateTime.Parse((string)e["time"], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal)
+                : runStart.AddMinutes(-((double?)e["time"] ?? 0))));
+            foreach (var (item, time) in events.OrderBy(e => e.time).ToList())
+            {
+                var dataSource = store.DataSources().FirstOrDefault(d => d.Name == (string)item["source"]);
+                var properties = dataSource == null ? null : new Dictionary<string, object> { [StoreEvent.DataSourceIdKey] = dataSource.ID };
+                var evt = store.Publish((string)item["situation"], dataSource?.DeviceId ?? store.Devices().FirstOrDefault(d => d.Name == (string)item["source"])?.Id,
+                    null, null, properties);
+                evt.Time = time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
+                evt.Ack_State = (string)item["state"] ?? evt.Ack_State;
+            }
+
             foreach (var tag in Items(seed, "tags"))
             {
                 var sources = Items(tag, "dataSources").Select(n => SeedId(address, "data_source", (string)n));
@@ -172,6 +192,12 @@ namespace Dranetia.Serenity.Server
                     image == null ? null : Convert.FromBase64String(image))).ID = SeedId(address, "drawing", (string)drawing["name"]);
             }
 
+            // Each event that seeding recorded has the same id in every process of the run.
+            foreach (var (evt, position) in store.Events().Select((e, i) => (e, i)))
+            {
+                evt.ID = SeedId(address, "event", position.ToString(CultureInfo.InvariantCulture));
+            }
+
             // The system's HTTP side, on the seed's port; where another process of the run serves it already, that one answers.
             try
             {
@@ -181,6 +207,8 @@ namespace Dranetia.Serenity.Server
             {
                 store.HttpBase = new Uri($"http://{store.Address}:{port}/");
             }
+
+            return store;
         }
 
         /// <summary>A recorded frame where the recorder gives no picture: a real PNG image, all blank.</summary>

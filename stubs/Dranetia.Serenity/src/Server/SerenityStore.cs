@@ -26,6 +26,7 @@ namespace Dranetia.Serenity.Server
         private readonly List<StoreSituation> _situations = new List<StoreSituation>();
         private readonly List<StoreTag> _tags = new List<StoreTag>();
         private readonly List<SerDataObject> _dataObjects = new List<SerDataObject>();
+        [NonSerialized]
         private readonly List<StoreEventNotifier> _notifiers = new List<StoreEventNotifier>();
 
         private SerenityStore(string address)
@@ -158,6 +159,8 @@ namespace Dranetia.Serenity.Server
                     _notifiers.Add(notifier);
                 }
             }
+
+            WatchState();
         }
 
         /// <summary>Records an event and hands it to every subscribed notifier.</summary>
@@ -165,10 +168,21 @@ namespace Dranetia.Serenity.Server
             string userName = null, IEnumerable<KeyValuePair<string, object>> properties = null)
         {
             var evt = new StoreEvent(this, situationType, sourceId, userName, changes, properties);
-            List<StoreEventNotifier> notifiers;
             lock (_lock)
             {
                 _events.Add(evt);
+            }
+
+            Deliver(evt);
+            return evt;
+        }
+
+        /// <summary>Hands an event (new, or the changed state of one held) to every subscribed notifier.</summary>
+        internal void Deliver(StoreEvent evt)
+        {
+            List<StoreEventNotifier> notifiers;
+            lock (_lock)
+            {
                 notifiers = _notifiers.ToList();
             }
 
@@ -177,7 +191,7 @@ namespace Dranetia.Serenity.Server
                 notifier.Deliver(evt);
             }
 
-            return evt;
+            StateChanged();
         }
 
         /// <summary>Stores a resource that is new, or reports the fields that changed on one it holds.</summary>
@@ -198,6 +212,7 @@ namespace Dranetia.Serenity.Server
                 Publish("admin/" + kind + (added ? "_added" : "_modified"), id, added ? null : changes);
             }
 
+            StateChanged();
             return true;
         }
 
@@ -214,6 +229,7 @@ namespace Dranetia.Serenity.Server
                 Publish("admin/" + kind + "_removed", id, null);
             }
 
+            StateChanged();
             return removed;
         }
 

@@ -15,6 +15,9 @@ namespace Dranetia.Serenity.Server
         internal const string DataSourceIdKey = "data_source_id";
 
         private readonly SerenityStore _store;
+        private string _ackState;
+        private string _stateBeforeSilence;
+        private DateTime _silencedUntil;
 
         internal StoreEvent(SerenityStore store, string situationType, string sourceId, string userName,
             IDictionary<string, object> changes, IEnumerable<KeyValuePair<string, object>> properties)
@@ -41,7 +44,7 @@ namespace Dranetia.Serenity.Server
             Ack_State = store.Situations().Any(s => s.SituationType == situationType && s.AckNeeded) ? "ack_needed" : "no_ack_needed";
         }
 
-        public string ID { get; }
+        public string ID { get; internal set; }
 
         public string Situation_Type { get; }
 
@@ -51,11 +54,16 @@ namespace Dranetia.Serenity.Server
 
         public string SystemId { get; }
 
-        public string Time { get; }
+        public string Time { get; internal set; }
 
         public IDictionary<string, object> Properties { get; }
 
-        public string Ack_State { get; private set; }
+        /// <summary>The acknowledgement state; a silence past its end gives back the state it replaced.</summary>
+        public string Ack_State
+        {
+            get => _ackState == "silenced" && DateTime.UtcNow >= _silencedUntil ? _stateBeforeSilence : _ackState;
+            internal set => _ackState = value;
+        }
 
         public string Ack_Time { get; private set; }
 
@@ -74,7 +82,24 @@ namespace Dranetia.Serenity.Server
 
         public Task<EventPostResult> AcknowledgeAsync() => Task.FromResult(Mark("acked"));
 
-        public Task<EventPostResult> SilenceAsync(int seconds) => Task.FromResult(Mark("silenced"));
+        /// <summary>Silences the event for the seconds given (kept in <see cref="Wakeup"/>); 0 lifts the silence.</summary>
+        public Task<EventPostResult> SilenceAsync(int seconds)
+        {
+            var held = Held();
+            lock (held)
+            {
+                if (seconds > 0 && held.Ack_State != "silenced")
+                {
+                    held._stateBeforeSilence = held.Ack_State;
+                }
+
+                held.Ack_State = seconds > 0 ? "silenced" : held.Ack_State == "silenced" ? held._stateBeforeSilence : held.Ack_State;
+                held._silencedUntil = DateTime.UtcNow.AddSeconds(seconds);
+                held.Wakeup = seconds;
+            }
+
+            return Task.FromResult(held.Changed());
+        }
 
         public Task<ISerDevice> GetSourceDeviceAsync()
         {
@@ -83,9 +108,21 @@ namespace Dranetia.Serenity.Server
 
         private EventPostResult Mark(string ackState)
         {
-            Ack_State = ackState;
-            Ack_Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
-            return new EventPostResult(true, this);
+            var held = Held();
+            held.Ack_State = ackState;
+            held.Ack_Client_Id = Ack_Client_Id;
+            held.Ack_Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
+            return held.Changed();
+        }
+
+        /// <summary>The event as the system holds it (a client may hold a copy the server answered with).</summary>
+        private StoreEvent Held() => _store.Events().Find(e => e.ID == ID) ?? this;
+
+        /// <summary>Tells subscribers of the changed event and answers a copy of it, as the server's response is.</summary>
+        private EventPostResult Changed()
+        {
+            _store.Deliver((StoreEvent)MemberwiseClone());
+            return new EventPostResult(true, (StoreEvent)MemberwiseClone());
         }
 
         public Task<ISerSituation> GetSituationAsync() =>

@@ -66,7 +66,9 @@ namespace Dranetia.Serenity.Server
 
         public bool HasDownloadExportPermission => Store.ActingUserHolds(PermissionId.DownloadExport);
 
-        public ISerExportEmbeddedResources EmbeddedResources => null;
+        /// <summary>What the server embeds with the export: its owner as the system holds that user.</summary>
+        public ISerExportEmbeddedResources EmbeddedResources =>
+            new ExportResources(Store.Users().FirstOrDefault(u => string.Equals(u.Name, Owner, StringComparison.OrdinalIgnoreCase)));
 
         internal bool Trashed { get; private set; }
 
@@ -197,5 +199,15 @@ namespace Dranetia.Serenity.Server
         }
 
         public override string ToString() => $"[Export \"{Name}\" {Status}]";
+
+        private class ExportResources : ISerExportEmbeddedResources
+        {
+            public ExportResources(ISerUser user)
+            {
+                User = user;
+            }
+
+            public ISerUser User { get; }
+        }
     }
 }

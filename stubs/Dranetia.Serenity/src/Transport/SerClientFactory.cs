@@ -71,6 +71,8 @@ namespace Dranetia.Serenity.Transport
                 throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.Unauthorized);
             }
 
+            SerCoreSupportedVersion.SerenityVersion = client.Store.Version;
+            SerenityConnectionStore.Add(client.Store.Id, client);
             return Task.FromResult<ISerenityClient>(client);
         }
 

@@ -68,10 +68,22 @@ namespace Dranetia.Serenity.Transport
 
         public Task<bool> AddClientEvent2(string systemId, ISerNewEvent newEvent) => AddClientEvent(systemId, newEvent);
 
-        /// <summary>The stand-in server has no bulk acknowledge, so each event is acknowledged on its own.</summary>
-        public Task<bool> CanAcknowledgeAll() => Task.FromResult(false);
+        public Task<bool> CanAcknowledgeAll() => Task.FromResult(true);
 
-        public Task<bool> AcknowledgeAll() => throw new NotSupportedException("AcknowledgeAll is not held by the stand-in server.");
+        /// <summary>Acknowledges every event of the connected systems that waits for it (silenced ones too).</summary>
+        public async Task<bool> AcknowledgeAll()
+        {
+            var acknowledged = true;
+            foreach (var system in _connectionStore.GetConnectedSystems())
+            {
+                foreach (var waiting in (await system.GetRetroactiveWebSocketEvents(int.MaxValue)).Where(e => e.Ack_State == "ack_needed" || e.Ack_State == "silenced"))
+                {
+                    acknowledged &= (await waiting.AcknowledgeAsync()).Success;
+                }
+            }
+
+            return acknowledged;
+        }
 
         public async Task<ISerSituation> GetSituationByType(string systemId, string situationType, string sourceDeviceId = null)
         {

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Transport;
+using Xunit;
+
+// The tests that name a run's seed (SERENITY_SEED, one per process) don't run beside the others.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Dranetia.Serenity.Tests
+{
+    // One run, several processes: each process of the run (here an application domain of its own, whose statics are
+    // its own as a process's are) holds the seeded system, and what one writes the others and the next start read.
+    public class RunStateTests
+    {
+        static RunStateTests() => TestSupport.PresentationCoreSignatures.Resolve();
+
+        [Fact]
+        public async Task An_event_acknowledged_in_one_process_is_seen_by_a_running_one_and_by_the_next_start()
+        {
+            using (var run = new Run("127.0.0.21"))
+            {
+                var running = run.NewProcess();
+                Assert.Equal("ack_needed", running.Listen("127.0.0.21"));
+
+                var system = await (await new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync("127.0.0.21", "admin", "admin-pw", 443, true, "client")).GetSystemAsync();
+                var seeded = (await system.GetRetroactiveWebSocketEvents(10)).Single(e => e.Situation_Type == "system/alarm_active");
+                Assert.True((await seeded.AcknowledgeAsync()).Success);
+
+                Assert.Equal("acked", running.AckState("127.0.0.21"));
+                Assert.Equal("acked", running.Received(TimeSpan.FromSeconds(5)));
+                Assert.Equal("acked", run.NewProcess().AckState("127.0.0.21"));
+            }
+        }
+
+        /// <summary>A run of its own: a seed on a free port of this machine, and at the end neither seed nor state is left.</summary>
+        internal sealed class Run : IDisposable
+        {
+            private readonly string _seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
+
+            public Run(string address)
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                File.WriteAllText(_seed, @"{ ""systems"": [ { ""name"": ""Run"", ""address"": """ + address + @""", ""port"": " + port + @",
+                  ""users"": [ { ""name"": ""admin"", ""password"": ""admin-pw"" } ],
+                  ""devices"": [ { ""name"": ""Gate encoder"", ""ip"": ""192.0.2.10"", ""type"": ""Encoder"", ""dataSources"": [ { ""name"": ""Gate"" } ] } ],
+                  ""situations"": [ { ""type"": ""system/alarm_active"", ""name"": ""Alarm"", ""notify"": true, ""ackNeeded"": true } ],
+                  ""events"": [ { ""situation"": ""system/alarm_active"", ""source"": ""Gate"", ""time"": 5 } ] } ] }");
+                Environment.SetEnvironmentVariable("SERENITY_SEED", _seed);
+            }
+
+            public string StatePath => Path.ChangeExtension(_seed, ".state.json");
+
+            /// <summary>Another process of the run, started now.</summary>
+            public RunProcess NewProcess()
+            {
+                var domain = AppDomain.CreateDomain("run process " + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
+                return (RunProcess)domain.CreateInstanceAndUnwrap(typeof(RunProcess).Assembly.FullName, typeof(RunProcess).FullName);
+            }
+
+            public void Dispose()
+            {
+                Environment.SetEnvironmentVariable("SERENITY_SEED", null);
+                File.Delete(_seed);
+                File.Delete(StatePath);
+            }
+        }
+
+        /// <summary>What a process of the run does through the SDK, called from the test's process.</summary>
+        internal sealed class RunProcess : MarshalByRefObject
+        {
+            private readonly List<string> _received = new List<string>();
+
+            static RunProcess() => TestSupport.PresentationCoreSignatures.Resolve();
+
+            private static ISerSystem Login(string address) =>
+                new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(address, "admin", "admin-pw", 443, true, "other").Result.GetSystemAsync().Result;
+
+            /// <summary>Subscribes to the system's events; answers the seeded event's state.</summary>
+            public string Listen(string address)
+            {
+                var system = Login(address);
+                var notifier = system.GetSerEventNotifierAsync(true).Result;
+                notifier.OnEventReceived += (s, e) =>
+                {
+                    lock (_received)
+                    {
+                        _received.Add(e.Ack_State);
+                    }
+                };
+                notifier.SubscribeForNotifications();
+                return AckState(address);
+            }
+
+            public string AckState(string address) =>
+                Login(address).GetRetroactiveWebSocketEvents(10).Result.Single(e => e.Situation_Type == "system/alarm_active").Ack_State;
+
+            /// <summary>The state of the first event that reached the subscriber, waiting at most the time given.</summary>
+            public string Received(TimeSpan wait)
+            {
+                for (var end = DateTime.UtcNow + wait; DateTime.UtcNow < end; Thread.Sleep(50))
+                {
+                    lock (_received)
+                    {
+                        if (_received.Count > 0)
+                        {
+                            return _received[0];
+                        }
+                    }
+                }
+
+                return null;
+            }
+        }
+    }
+}
