@@ -18,12 +18,14 @@ namespace Dranetia.Serenity.Server
     public sealed partial class SerenityHttpServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
+        private readonly Uri _replacedBase;
 
         public SerenityHttpServer(string address, int port)
         {
             BaseUri = new Uri($"http://{address}:{port}/");
             _listener.Prefixes.Add(BaseUri.AbsoluteUri);
             _listener.Start();
+            _replacedBase = SerenityStore.ForHost(address).HttpBase;
             SerenityStore.ForHost(address).HttpBase = BaseUri;
             Task.Run(Serve);
         }
@@ -121,6 +123,13 @@ namespace Dranetia.Serenity.Server
             _listener.Stop();
             _listener.Close();
             _eventListener?.Stop();
+
+            // The system's HTTP side is again the one this server stood in for (the run's, on the seed's port).
+            var store = SerenityStore.ForHost(BaseUri.Host);
+            if (store.HttpBase == BaseUri)
+            {
+                store.HttpBase = _replacedBase;
+            }
         }
     }
 }
