@@ -14,6 +14,8 @@ namespace Dranetia.Phoenix.EventViewer.Tests
 {
     public class EventQueryTests
     {
+        static EventQueryTests() => TestSupport.PresentationCoreSignatures.Resolve();
+
         private readonly CommunicationManager _manager = new CommunicationManager(new PluginLog("EventViewer"));
 
         private static PluginState State(int beginSeverity = 1, int endSeverity = 10, bool acknowledged = true, DateTime? start = null, DateTime? end = null) =>
@@ -42,6 +44,22 @@ namespace Dranetia.Phoenix.EventViewer.Tests
             Assert.Equal("100", query["start"]);
             Assert.Contains("(severity lte '8')and(severity gte '4')", query["q"]);
             Assert.DoesNotContain("'acked'", query["q"]);
+        }
+
+        // The run's seed holds events (example seed: the Yard's alarm acknowledged, the Gate's waiting): 015's query
+        // lists them, each with its source and state as the list shows them.
+        [Fact]
+        public async Task SeededEvents_AreListedWithTheirSourceAndState()
+        {
+            Assert.NotEqual(0, TestSupport.RunSeed.Port);
+            var system = await (await new SerClientFactory(null, new SerenitySerializer())
+                .CreateClientAsync("127.0.0.1", "admin", "admin-pw", 443, true, "client")).GetSystemAsync();
+
+            var events = await system.EventManager.GetEventsAsync(_manager.GetEventQueryParams(State(), true));
+
+            var listed = events.Where(e => e.Situation_Type == "system/alarm_active").Select(e => new SerEventDevice(e, system, true, true, null)).ToList();
+            Assert.Contains(listed, e => e.EventSourceForDisplay == "Yard camera" && e.Status == "Acknowledged" && e.IsDragable);
+            Assert.Contains(listed, e => e.EventSourceForDisplay == "Gate encoder" && e.Status == "Needs Attention" && e.IsDragable);
         }
 
         // The date range as MainViewModel.DateTimeRangeFilter stores it (UTC) goes into the query that GetEvents hands

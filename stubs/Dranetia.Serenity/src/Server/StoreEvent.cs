@@ -111,6 +111,7 @@ namespace Dranetia.Serenity.Server
             var held = Held();
             held.Ack_State = ackState;
             held.Ack_Client_Id = Ack_Client_Id;
+            held.Ack_User = _store.ActingUser()?.Name ?? held.Ack_User;
             held.Ack_Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
             return held.Changed();
         }
