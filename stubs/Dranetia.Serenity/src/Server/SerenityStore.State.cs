@@ -57,7 +57,20 @@ namespace Dranetia.Serenity.Server
         {
             if (_state != null && _stateWatch == null)
             {
-                _stateWatch = new Timer(_ => SyncState(), null, 1000, 1000);
+                _stateWatch = new Timer(_ => Watch(), null, 1000, 1000);
+            }
+        }
+
+        private void Watch()
+        {
+            try
+            {
+                SyncState();
+            }
+            catch (Exception e)
+            {
+                // A subscriber's failure on this timer's thread would end the process.
+                Trace.TraceWarning("An event of the run's state was not handed on: {0}", e);
             }
         }
 
