@@ -10,7 +10,12 @@ namespace TestSupport
 
     public static class PresentationFrameworkSignatures
     {
-        private static readonly string[] ClassNames = { "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Window", "System.Windows.Controls.Grid" };
+        private static readonly string[] ClassNames =
+        {
+            "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Window", "System.Windows.Controls.Grid",
+            // The alerts view's named parts (a substitute of 029's alerts manager interface lays the view out).
+            "System.Windows.Controls.TextBlock", "System.Windows.Controls.ListBox",
+        };
 
         private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation" };
 

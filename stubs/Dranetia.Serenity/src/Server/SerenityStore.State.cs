@@ -24,13 +24,13 @@ namespace Dranetia.Serenity.Server
         [NonSerialized]
         private StateFile _state;
 
-        [NonSerialized]
-        private Timer _stateWatch;
-
         /// <summary>The state file of a seed: beside it, "NAME.state.json" for the seed "NAME.json".</summary>
         internal static string StatePathOf(string seedPath) => Path.ChangeExtension(Path.GetFullPath(seedPath), ".state.json");
 
-        /// <summary>The seed's systems are filled: from now on they read and write the run's state file.</summary>
+        /// <summary>
+        /// The seed's systems are filled: from now on the run's state file is written on each change and read again on
+        /// each request, and every second what another process wrote is read and what changed here besides is written.
+        /// </summary>
         private static void OpenState(string seedPath, IEnumerable<SerenityStore> stores)
         {
             var file = new StateFile(StatePathOf(seedPath), stores.ToList());
@@ -44,6 +44,8 @@ namespace Dranetia.Serenity.Server
             {
                 store._state = file;
             }
+
+            file.Watch();
         }
 
         /// <summary>Something changed in this system: the run's state file gets it.</summary>
@@ -51,28 +53,6 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>Takes in what another process of the run wrote since this one last looked.</summary>
         private void SyncState() => _state?.Read(false);
-
-        /// <summary>While clients listen to the system's events, the events of the run's other processes reach them too.</summary>
-        private void WatchState()
-        {
-            if (_state != null && _stateWatch == null)
-            {
-                _stateWatch = new Timer(_ => Watch(), null, 1000, 1000);
-            }
-        }
-
-        private void Watch()
-        {
-            try
-            {
-                SyncState();
-            }
-            catch (Exception e)
-            {
-                // A subscriber's failure on this timer's thread would end the process.
-                Trace.TraceWarning("An event of the run's state was not handed on: {0}", e);
-            }
-        }
 
         /// <summary>
         /// The state file of one seed, for all its systems: { "stamp": the writer's mark, "systems": { address: graph } }.
@@ -85,6 +65,7 @@ namespace Dranetia.Serenity.Server
             private string _stamp;
             private DateTime _seenTime;
             private long _seenLength = -1;
+            private Timer _watch;
 
             public StateFile(string path, List<SerenityStore> stores)
             {
@@ -95,6 +76,24 @@ namespace Dranetia.Serenity.Server
             public string Path { get; }
 
             public List<SerenityStore> Stores { get; }
+
+            /// <summary>Every second: what another process wrote is read, what changed here (by any path) is written.</summary>
+            public void Watch()
+            {
+                _watch = new Timer(_ =>
+                {
+                    try
+                    {
+                        Read(false);
+                        Write();
+                    }
+                    catch (Exception e)
+                    {
+                        // A subscriber's failure on this timer's thread would end the process.
+                        Trace.TraceWarning("The run's state file {0} was not watched: {1}", Path, e);
+                    }
+                }, null, 1000, 1000);
+            }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Write()

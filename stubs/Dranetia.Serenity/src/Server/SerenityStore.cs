@@ -159,8 +159,6 @@ namespace Dranetia.Serenity.Server
                     _notifiers.Add(notifier);
                 }
             }
-
-            WatchState();
         }
 
         /// <summary>Records an event and hands it to every subscribed notifier.</summary>
