@@ -56,7 +56,7 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>
         /// The state file of one seed, for all its systems: { "stamp": the writer's mark, "systems": { address: graph } }.
-        /// A process writes under an exclusive lock of the file and reads it again only when the file has changed since.
+        /// A process writes it whole and reads it again only when the file has changed since it last wrote or read it.
         /// </summary>
         private sealed class StateFile
         {
@@ -95,7 +95,6 @@ namespace Dranetia.Serenity.Server
                 }, null, 1000, 1000);
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             public void Write()
             {
                 try
@@ -117,11 +116,17 @@ namespace Dranetia.Serenity.Server
                             return;
                         }
 
+                        // Written whole beside the file and renamed over it, so no process reads half of it.
                         var stamp = Guid.NewGuid().ToString("N");
-                        using (var stream = Open(FileMode.Create, FileAccess.Write, FileShare.None))
-                        using (var writer = new StreamWriter(stream))
+                        var written = Path + "." + stamp;
+                        File.WriteAllText(written, new JObject { ["stamp"] = stamp, ["systems"] = systems }.ToString(Formatting.None));
+                        if (File.Exists(Path))
                         {
-                            writer.Write(new JObject { ["stamp"] = stamp, ["systems"] = systems }.ToString(Formatting.None));
+                            File.Replace(written, Path, null);
+                        }
+                        else
+                        {
+                            File.Move(written, Path);
                         }
 
                         _written = text;
@@ -189,7 +194,7 @@ namespace Dranetia.Serenity.Server
                 // What another process recorded or changed reaches this process's subscribers as it reached its own.
                 foreach (var item in first ? Enumerable.Empty<KeyValuePair<SerenityStore, StoreEvent>>() : changed)
                 {
-                    item.Key.Deliver(item.Value);
+                    item.Key.Deliver(item.Value, false);
                 }
             }
 
@@ -209,7 +214,7 @@ namespace Dranetia.Serenity.Server
                     {
                         return new FileStream(Path, mode, access, share);
                     }
-                    catch (IOException) when (attempt < 100 && (mode != FileMode.Open || File.Exists(Path)))
+                    catch (IOException) when (attempt < 100 && File.Exists(Path))
                     {
                         Thread.Sleep(20);
                     }

@@ -176,7 +176,7 @@ namespace Dranetia.Serenity.Server
         }
 
         /// <summary>Hands an event (new, or the changed state of one held) to every subscribed notifier.</summary>
-        internal void Deliver(StoreEvent evt)
+        internal void Deliver(StoreEvent evt, bool changedHere = true)
         {
             List<StoreEventNotifier> notifiers;
             lock (_lock)
@@ -189,7 +189,10 @@ namespace Dranetia.Serenity.Server
                 notifier.Deliver(evt);
             }
 
-            StateChanged();
+            if (changedHere)
+            {
+                StateChanged();
+            }
         }
 
         /// <summary>Stores a resource that is new, or reports the fields that changed on one it holds.</summary>
