@@ -52,6 +52,11 @@ namespace TestSupport
             // 011's cell view model keeps a value converter of the common library in a static field.
             assembly.GetDynamicModule("PresentationFramework").DefineType("System.Windows.Data.IValueConverter",
                 TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
+            // The alerts list view connects the events of its templates' parts (IStyleConnector.Connect).
+            var styleConnector = module.DefineType("System.Windows.Markup.IStyleConnector", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
+            styleConnector.DefineMethod("Connect", MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.NewSlot | MethodAttributes.HideBySig,
+                typeof(void), new[] { typeof(int), typeof(object) });
+            styleConnector.CreateType();
             // 029's event manager hands work to the application's dispatcher (Application.Current, none here).
             var application = module.DefineType("System.Windows.Application", TypeAttributes.Public);
             var current = application.DefineMethod("get_Current", MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.SpecialName, application, Type.EmptyTypes);
