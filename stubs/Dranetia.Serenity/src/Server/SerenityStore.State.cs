@@ -511,13 +511,13 @@ namespace Dranetia.Serenity.Server
                 return fields;
             }
 
-            /// <summary>What only this process holds: a lock, a handler, a thread, a session, a listener.</summary>
+            /// <summary>What only this process holds: a lock, a handler, a thread, a session, a listener, a stream, an image.</summary>
             private static bool IsOfProcess(object value)
             {
                 var type = value?.GetType();
                 return type != null && (type == typeof(object) || value is Delegate || value is Transport.SerenityClient || value is StoreSystem
                                         || value is StoreEventNotifier || value is SerenityHttpServer
-                                        || ProcessNamespaces.Any(n => (type.Namespace ?? string.Empty).StartsWith(n, StringComparison.Ordinal)));
+                                        || (!type.IsValueType && ProcessNamespaces.Any(n => (type.Namespace ?? string.Empty).StartsWith(n, StringComparison.Ordinal))));
             }
 
             private static bool IsPlain(Type type) =>
