@@ -19,6 +19,7 @@ namespace Dranetia.Serenity.Server
 
     public partial class SerenityStore
     {
+        /// <summary>Each seed's state file (and its watch) for the life of the process.</summary>
         private static readonly Dictionary<string, StateFile> StateFiles = new Dictionary<string, StateFile>(StringComparer.Ordinal);
 
         [NonSerialized]
@@ -248,6 +249,7 @@ namespace Dranetia.Serenity.Server
 
             public JObject Write(SerenityStore store) => (JObject)Write(store, typeof(SerenityStore), "store", true);
 
+            /// <summary>Keys the objects the system holds (as its own graph names them), then fills them from the file's graph.</summary>
             public void Read(JObject graph)
             {
                 Write(_target);
