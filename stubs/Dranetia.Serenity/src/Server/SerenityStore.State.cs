@@ -34,7 +34,7 @@ namespace Dranetia.Serenity.Server
         /// </summary>
         private static void OpenState(string seedPath, IEnumerable<SerenityStore> stores)
         {
-            var file = new StateFile(StatePathOf(seedPath), stores.ToList());
+            var file = new StateFile(Path.GetFullPath(seedPath), stores.ToList());
             lock (StateFiles)
             {
                 StateFiles[file.Path] = file;
@@ -68,11 +68,14 @@ namespace Dranetia.Serenity.Server
             private long _seenLength = -1;
             private Timer _watch;
 
-            public StateFile(string path, List<SerenityStore> stores)
+            public StateFile(string seedPath, List<SerenityStore> stores)
             {
-                Path = path;
+                SeedPath = seedPath;
+                Path = StatePathOf(seedPath);
                 Stores = stores;
             }
+
+            public string SeedPath { get; }
 
             public string Path { get; }
 
@@ -85,8 +88,7 @@ namespace Dranetia.Serenity.Server
                 {
                     try
                     {
-                        Read(false);
-                        Write();
+                        Write(false);
                     }
                     catch (Exception e)
                     {
@@ -96,12 +98,27 @@ namespace Dranetia.Serenity.Server
                 }, null, 1000, 1000);
             }
 
-            public void Write()
+            /// <summary>
+            /// Writes the systems if they differ from the file as last written or read. A change made here is written at
+            /// once; otherwise (the watch) what another process wrote is read first, and nothing is written over a file
+            /// that changed meanwhile.
+            /// </summary>
+            public void Write(bool changedHere = true)
             {
+                if (!changedHere)
+                {
+                    Read(false);
+                }
+
                 try
                 {
                     lock (_sync)
                     {
+                        if (!changedHere && Changed())
+                        {
+                            return;
+                        }
+
                         var systems = new JObject();
                         foreach (var store in Stores)
                         {
@@ -111,8 +128,9 @@ namespace Dranetia.Serenity.Server
                             }
                         }
 
+                        // A run whose seed is gone has ended: nothing is kept for it any more.
                         var text = systems.ToString(Formatting.None);
-                        if (text == _written)
+                        if (text == _written || !File.Exists(SeedPath))
                         {
                             return;
                         }
@@ -120,14 +138,21 @@ namespace Dranetia.Serenity.Server
                         // Written whole beside the file and renamed over it, so no process reads half of it.
                         var stamp = Guid.NewGuid().ToString("N");
                         var written = Path + "." + stamp;
-                        File.WriteAllText(written, new JObject { ["stamp"] = stamp, ["systems"] = systems }.ToString(Formatting.None));
-                        if (File.Exists(Path))
+                        try
                         {
-                            File.Replace(written, Path, null);
+                            File.WriteAllText(written, new JObject { ["stamp"] = stamp, ["systems"] = systems }.ToString(Formatting.None));
+                            if (File.Exists(Path))
+                            {
+                                File.Replace(written, Path, null);
+                            }
+                            else
+                            {
+                                File.Move(written, Path);
+                            }
                         }
-                        else
+                        finally
                         {
-                            File.Move(written, Path);
+                            File.Delete(written);
                         }
 
                         _written = text;
@@ -150,8 +175,7 @@ namespace Dranetia.Serenity.Server
                 {
                     lock (_sync)
                     {
-                        var info = new FileInfo(Path);
-                        if (!info.Exists || (info.LastWriteTimeUtc == _seenTime && info.Length == _seenLength))
+                        if (!Changed())
                         {
                             return;
                         }
@@ -197,6 +221,13 @@ namespace Dranetia.Serenity.Server
                 {
                     item.Key.Deliver(item.Value, false);
                 }
+            }
+
+            /// <summary>The file exists and is not as this process last wrote or read it.</summary>
+            private bool Changed()
+            {
+                var info = new FileInfo(Path);
+                return info.Exists && (info.LastWriteTimeUtc != _seenTime || info.Length != _seenLength);
             }
 
             private void See()
