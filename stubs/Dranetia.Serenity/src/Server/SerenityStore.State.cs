@@ -57,7 +57,8 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>
         /// The state file of one seed, for all its systems: { "stamp": the writer's mark, "systems": { address: graph } }.
-        /// A process writes it whole and reads it again only when the file has changed since it last wrote or read it.
+        /// A process writes it whole, one process at a time, and reads it again only when the file has changed since it
+        /// last wrote or read it.
         /// </summary>
         private sealed class StateFile
         {
@@ -113,6 +114,7 @@ namespace Dranetia.Serenity.Server
                 try
                 {
                     lock (_sync)
+                    using (LockFile())
                     {
                         if (!changedHere && Changed())
                         {
@@ -220,6 +222,31 @@ namespace Dranetia.Serenity.Server
                 foreach (var item in first ? Enumerable.Empty<KeyValuePair<SerenityStore, StoreEvent>>() : changed)
                 {
                     item.Key.Deliver(item.Value, false);
+                }
+            }
+
+            /// <summary>
+            /// The run's writers take turns: each holds the lock file beside the state file while it writes (made only
+            /// if none is there, so it holds across processes; one left by a process that ended holding it is taken over).
+            /// </summary>
+            private IDisposable LockFile()
+            {
+                var path = Path + ".lock";
+                for (var attempt = 0; ; attempt++)
+                {
+                    try
+                    {
+                        return new FileStream(path, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
+                    }
+                    catch (IOException) when (attempt < 500)
+                    {
+                        if (DateTime.UtcNow - File.GetLastWriteTimeUtc(path) > TimeSpan.FromSeconds(10))
+                        {
+                            File.Delete(path);
+                        }
+
+                        Thread.Sleep(10);
+                    }
                 }
             }
 
