@@ -10,7 +10,12 @@ namespace TestSupport
 
     public static class PresentationFrameworkSignatures
     {
-        private static readonly string[] ClassNames = { "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Window", "System.Windows.Controls.Grid", "Microsoft.Win32.CommonDialog" };
+        private static readonly string[] ClassNames =
+        {
+            "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Window", "System.Windows.Controls.Grid", "Microsoft.Win32.CommonDialog",
+            // The alerts view's named parts (a substitute of 029's alerts manager interface lays the view out).
+            "System.Windows.Controls.TextBlock", "System.Windows.Controls.ListBox",
+        };
 
         private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation", "System.Windows.Controls.Orientation" };
 
@@ -47,6 +52,11 @@ namespace TestSupport
             // 011's cell view model keeps a value converter of the common library in a static field.
             assembly.GetDynamicModule("PresentationFramework").DefineType("System.Windows.Data.IValueConverter",
                 TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
+            // The alerts list view connects the events of its templates' parts (IStyleConnector.Connect).
+            var styleConnector = module.DefineType("System.Windows.Markup.IStyleConnector", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
+            styleConnector.DefineMethod("Connect", MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.NewSlot | MethodAttributes.HideBySig,
+                typeof(void), new[] { typeof(int), typeof(object) });
+            styleConnector.CreateType();
             // 029's event manager hands work to the application's dispatcher (Application.Current, none here unless a
             // test sets the static field "current": 004's start-up registers the application's dispatcher).
             var application = module.DefineType("System.Windows.Application", TypeAttributes.Public,
