@@ -87,8 +87,8 @@ namespace Dranetia.Phoenix.DrareDor
                    // The views find their view models (ViewModelMarkup, ViewModelLocator) through the service locator.
                    .ConfigureServiceLocator();
 
-            // Resolved only for the side effects of its construction; the instance itself is not
-            // kept.
+            // Resolved for the side effects of its construction; the container keeps the instance (Primary registers
+            // it as a singleton), so its messenger registration lives as long as the app.
             viewModelContainer.Resolve<ReportTemplateMigrationService>();
 
             var userLoginService = viewModelContainer.Resolve<IUserLoginService>();
