@@ -21,7 +21,7 @@ using Xunit;
 namespace OpsCenter.Tests
 {
     // Job 29: the monitor wall offers the layout manager's monitor layouts, and the one a monitor viewer's list picks is
-    // sent to that remote monitor.
+    // sent to that remote monitor, which then shows that layout's cells.
     public class MonitorLayoutTests
     {
         static MonitorLayoutTests() => WpfSignatures.Resolve();
@@ -35,7 +35,7 @@ namespace OpsCenter.Tests
             ISerSystem system = await (await new SerClientFactory(null, new SerenitySerializer())
                 .CreateClientAsync(host, "operator", "pw", 443, true, "client")).GetSystemAsync();
             var workstation = store.AddDevice("Desk 5", null, DeviceType.Viewer);
-            var serMonitor = ((ISerSystemInternal)system).AddMonitor(workstation.Id, new Random().Next(10000, 99999), "Right", CellLayout.Layout2x2);
+            var serMonitor = ((ISerSystemInternal)system).AddMonitor(workstation.Id, new Random().Next(10000, 99999), "Right", CellLayout.Single);
             var security = Substitute.For<ISecurityManager>();
             security.Repository.Returns(new SerRepository());
             var workspace = Substitute.For<IWorkspaceManager>();
@@ -46,15 +46,18 @@ namespace OpsCenter.Tests
                 Substitute.For<IKeyboardShortcutManager>(), Substitute.For<ILoginManager>());
             var wall = new MonitorWallManager(security, layouts, Substitute.For<IDispatcher>(), Substitute.For<IMessenger>(),
                 Substitute.For<ILocalMonitorService>());
-            var oneUp = layouts.GetNewTabDefinitionsList().Single(t => t.TabType == TabType.MonitorTab && t.Layout == layouts.OneUpLayout);
+            var fourUp = layouts.GetNewTabDefinitionsList().Single(t => t.TabType == TabType.MonitorTab && t.Layout == layouts.FourUpLayout);
 
             await wall.LayoutSelectedCommand.ExecuteAsync(new ChangeMonitorLayoutModel
             {
                 Monitor = new MonitorModel(serMonitor) { SystemId = system.ID },
-                TabDefinition = oneUp,
+                TabDefinition = fourUp,
             });
 
-            Assert.Equal(CellLayout.Single, (await security.Repository.Monitors.GetMonitorByIdAsync(system.ID, serMonitor.Id)).Layout);
+            var monitor = new MonitorModel(await security.Repository.Monitors.GetMonitorByIdAsync(system.ID, serMonitor.Id));
+            wall.PopulateCellLayouts(monitor);
+            Assert.Equal(4, monitor.Cells.Count);
+            Assert.Equal(new[] { "0,0", "0,1", "1,0", "1,1" }, monitor.Cells.Select(c => $"{c.CellLayout?.Row},{c.CellLayout?.Column}"));
         }
     }
 }

@@ -14,5 +14,11 @@ namespace Dranetia.Serenity.Enums
         FocusRegionOfInterest,
         Dynamic,
         Quadruple,
+
+        // The grid layouts by the IDs of the client's layout definitions (LayoutType), as a monitor names its layout.
+        ONE,
+        FOUR,
+        NINE,
+        SIXTEEN,
     }
 }

@@ -12,8 +12,10 @@ namespace Dranetia.Serenity.Enums
         public static CellLayout ToCellLayout(this string layout) =>
             Enum.TryParse(layout, true, out CellLayout value) ? value : CellLayout.Single;
 
-        /// <summary>The layout type of the same name (<see cref="Interfaces.Custom.LayoutType.OneUp"/> for an unknown one).</summary>
+        /// <summary>The layout type of the same name, the 2x2 and 3x3 grids' as their IDs (<see cref="Interfaces.Custom.LayoutType.OneUp"/>
+        /// for an unknown one).</summary>
         public static Interfaces.Custom.LayoutType ToLayoutType(this CellLayout layout) =>
-            Interfaces.Custom.EnumExtensions.ToLayoutType(layout.ToString());
+            Interfaces.Custom.EnumExtensions.ToLayoutType(layout == CellLayout.Layout2x2 ? nameof(CellLayout.FOUR)
+                : layout == CellLayout.Quad3X3 ? nameof(CellLayout.NINE) : layout.ToString());
     }
 }

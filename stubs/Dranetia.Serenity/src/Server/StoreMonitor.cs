@@ -129,9 +129,13 @@ namespace Dranetia.Serenity.Server
                 case CellLayout.Layout2x2:
                 case CellLayout.Quad:
                 case CellLayout.Quadruple:
+                case CellLayout.FOUR:
                     return 4;
                 case CellLayout.Quad3X3:
+                case CellLayout.NINE:
                     return 9;
+                case CellLayout.SIXTEEN:
+                    return 16;
                 default:
                     return 1;
             }
