@@ -70,6 +70,7 @@ namespace Dranetia.Serenity.Server
             store.TokenKey = Encoding.UTF8.GetBytes(tokenKey ?? store.Id);
             store.Physical = (bool?)seed["physical"] ?? false;
             store.UntrustedCertificate = (bool?)seed["untrustedCertificate"] ?? false;
+            store.SmsServiceAddress = (string)seed["smsServiceAddress"];
             foreach (var version in Items(seed, "versions").DefaultIfEmpty("5.2"))
             {
                 store.SupportedVersions.Add(new Version((string)version));
