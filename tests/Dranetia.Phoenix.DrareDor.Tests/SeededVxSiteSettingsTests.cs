@@ -17,7 +17,9 @@ using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.Shared.Util;
+using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Server;
 using Dranetia.Serenity.Transport;
 using NSubstitute;
 using TestSupport;
@@ -140,6 +142,19 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             var box = Substitute.For<IHaveMaskedText>();
             box.MaskedText.Returns(text);
             return box;
+        }
+
+        // Job 43: a connection token the cloud issued (the seed's cloudTokens) connects the site to its organization,
+        // which the VxElevate tab shows; a token it didn't issue is refused.
+        [Fact]
+        public async Task A_cloud_connection_token_connects_the_site_to_the_organization_that_issued_it()
+        {
+            var (service, _) = await SignIn("admin", "admin-pw");
+            var token = SerenityStore.ForHost("127.0.0.1").CloudTokens.Single();
+            Assert.False(await service.VxConnectionConfigConnectAsync(new string('x', token.Key.Length)));
+            Assert.True(await service.VxConnectionConfigConnectAsync(token.Key));
+            var config = await service.GetVxConnectionConfigAsync();
+            Assert.Equal((ConnectionStatus.Connected, token.Value), (config.Status, config.ConnectedOrganizationName));
         }
 
         private static DeviceSettingValueModel Value(ICanConfig device, string settingId, object value) =>

@@ -16,6 +16,9 @@ namespace Dranetia.Serenity.Server
         /// <summary>The SMS provider's service (host:port) the system sends through; none unless the run or test sets it.</summary>
         public string SmsServiceAddress { get; set; }
 
+        /// <summary>The connection tokens the cloud service issued, each with the organization that issued it.</summary>
+        public Dictionary<string, string> CloudTokens { get; set; } = new Dictionary<string, string>();
+
         /// <summary>The installed TLS certificate (a PKCS#12 file) and its password; none: the system's own.</summary>
         public byte[] Certificate { get; set; }
 

@@ -71,6 +71,7 @@ namespace Dranetia.Serenity.Server
             store.Physical = (bool?)seed["physical"] ?? false;
             store.UntrustedCertificate = (bool?)seed["untrustedCertificate"] ?? false;
             store.SmsServiceAddress = (string)seed["smsServiceAddress"];
+            store.CloudTokens = seed["cloudTokens"]?.ToObject<Dictionary<string, string>>() ?? store.CloudTokens;
             foreach (var version in Items(seed, "versions").DefaultIfEmpty("5.2"))
             {
                 store.SupportedVersions.Add(new Version((string)version));

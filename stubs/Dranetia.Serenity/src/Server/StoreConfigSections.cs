@@ -415,27 +415,49 @@ namespace Dranetia.Serenity.Server
 
         public ConnectionStatusReason? StatusReason { get; private set; }
 
-        /// <summary>The cloud service can't be reached from the stand-in: the connection is refused as unavailable.</summary>
+        /// <summary>The cloud organization the system is connected to; none when not connected.</summary>
+        public string OrganizationName { get; private set; }
+
+        /// <summary>Connects the system to the cloud organization that issued the token (SerenityStore.CloudTokens, the
+        /// seed's cloudTokens); a token the cloud didn't issue is denied.</summary>
         public async Task<bool> Connect(string token)
         {
-            StatusReason = ConnectionStatusReason.Unavailable;
-            await SaveAsync();
-            return false;
+            if (token == null || !Store.CloudTokens.TryGetValue(token, out var organization))
+            {
+                StatusReason = ConnectionStatusReason.Denied;
+                await SaveAsync();
+                return false;
+            }
+
+            OrganizationName = organization;
+            await Set(ConnectionStatus.Connected);
+            return true;
         }
 
         public Task Disable() => Set(ConnectionStatus.Disabled);
 
-        public Task Disconnect() => Set(ConnectionStatus.Enabled);
+        public Task Disconnect()
+        {
+            OrganizationName = null;
+            return Set(ConnectionStatus.Enabled);
+        }
 
-        public Task Enable() => Set(ConnectionStatus.Enabled);
+        /// <summary>Enabled again, a connection made before is connected again.</summary>
+        public Task Enable() => Set(OrganizationName != null ? ConnectionStatus.Connected : ConnectionStatus.Enabled);
 
-        public Task<ISerOrganization> GetConnectedOrganization() => Task.FromResult<ISerOrganization>(null);
+        public Task<ISerOrganization> GetConnectedOrganization() =>
+            Task.FromResult<ISerOrganization>(OrganizationName == null ? null : new Organization { Name = OrganizationName });
 
         private Task Set(ConnectionStatus status)
         {
             Status = status;
             StatusReason = null;
             return SaveAsync();
+        }
+
+        private class Organization : ISerOrganization
+        {
+            public string Name { get; set; }
         }
     }
 
