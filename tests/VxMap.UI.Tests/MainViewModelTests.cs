@@ -23,14 +23,14 @@ namespace VxMap.UI.Tests
         [Fact]
         public async Task TheSavedMapIsChosenAtStartAndOpensThroughTheMapChangedCommand()
         {
-            var store = SerenityStore.ForHost("127.0.0.1");
+            var store = SerenityStore.ForHost("localhost");
             store.AddUser("samemap", "pw");
             if (!store.SupportedVersions.Contains(new Version(5, 0))) store.SupportedVersions.Add(new Version(5, 0));
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            using (var server = new SerenityHttpServer("127.0.0.1", port))
+            using (var server = new SerenityHttpServer("localhost", port))
             {
                 store.AddDrawing("Atrium", "serenity", DrawingImageType.Jpeg, new byte[] { 1 });
                 var lobby = store.AddDrawing("Lobby", "serenity", DrawingImageType.Png, new byte[] { 2 });

@@ -27,13 +27,13 @@ namespace VxMap.UI.Tests
         [Fact]
         public async Task AnImageMapThatTheRepositoryListsOpensAsARasterMap()
         {
-            var store = SerenityStore.ForHost("127.0.0.1");
+            var store = SerenityStore.ForHost("localhost");
             store.AddUser("rastermaps", "pw");
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            using (var server = new SerenityHttpServer("127.0.0.1", port))
+            using (var server = new SerenityHttpServer("localhost", port))
             {
                 var lobby = store.AddDrawing("Lobby", "serenity", DrawingImageType.Png, new byte[] { 1 });
                 var plan = store.AddDrawing("Plan", "serenity", DrawingImageType.DWG);
