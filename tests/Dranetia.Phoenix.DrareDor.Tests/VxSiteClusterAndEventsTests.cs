@@ -107,8 +107,12 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         internal static void AddUser(SerenityStore store, string name, PermissionId permission) =>
             ((StoreUser)store.AddUser(name, name + "-pw")).Roles = new List<ISerRole> { store.AddRole(name + "s", permission) };
 
-        internal static ISerSystem LogIn(string host, string name) =>
-            new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(host, name, name + "-pw", 443, true, "toolbox").Result.GetSystemAsync().Result;
+        internal static ISerSystem LogIn(string host, string name)
+        {
+            // The user before signs out first, as 004's logout does (UserSession.Logout).
+            new SerenityConnectionStore().RemoveConnection(SerenityStore.ForHost(host).Id);
+            return new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(host, name, name + "-pw", 443, true, "toolbox").Result.GetSystemAsync().Result;
+        }
     }
 
     // A device's firmware update as the device settings editor sends it. Mono fails reaching the app's internals

@@ -51,6 +51,8 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 
         private async Task<CustomSerenityClientService> LogIn(string user, string password)
         {
+            // The user before signs out first, as 004's logout does (UserSession.Logout).
+            new SerenityConnectionStore().RemoveConnection(SerenityStore.ForHost(_host).Id);
             var client = await _factory.CreateClientAsync(_host, user, password, 443, false, "DrareDor");
             var security = Substitute.For<ISecurityManager>();
             security.SerSystem.Returns(_system = client.CachedSystem);

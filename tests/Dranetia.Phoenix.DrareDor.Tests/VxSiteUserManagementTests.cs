@@ -56,7 +56,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             sites.SelectedSite.Returns(new DrareDorSiteModel { Address = _host });
             return new CustomSerenityClientService(_factory, Substitute.For<IGrpcClientService>(), sites,
                 dispatcher, _security, Substitute.For<IAppEnvironment>(), new Lazy<IGlobalWindowManager>(() => null),
-                Substitute.For<IUserSession>(), Substitute.For<Common.Interfaces.IFileIO>(), new Lazy<ISerenityDeviceChangeService>(() => null));
+                new UserSession(sites, _security, null), Substitute.For<Common.Interfaces.IFileIO>(), new Lazy<ISerenityDeviceChangeService>(() => null));
         }
 
         [Fact]

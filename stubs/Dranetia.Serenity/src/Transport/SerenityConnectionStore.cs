@@ -9,7 +9,8 @@ namespace Dranetia.Serenity.Transport
 
     /// <summary>
     /// The sessions this process holds, one per system: every login through <see cref="SerClientFactory"/> puts its
-    /// session here (a new login to the same system replaces the old one), so every store instance sees them.
+    /// session here unless the system already has a live one (a second login, e.g. a connection test or another user's
+    /// check, leaves the live session in place), so every store instance sees them.
     /// </summary>
     public class SerenityConnectionStore : ISerenityConnectionStore
     {
@@ -17,7 +18,7 @@ namespace Dranetia.Serenity.Transport
 
         internal static void Add(string systemId, ISerenityClient client)
         {
-            _clients[systemId] = client;
+            _clients.AddOrUpdate(systemId, client, (id, live) => live.CachedSystem == null ? client : live);
         }
 
         public IList<ISerSystem> GetConnectedSystems() => _clients.Values.Select(c => c.CachedSystem).Where(s => s != null).ToList();
