@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Interfaces.Transport;
 using Dranetia.Serenity.Transport;
 using Grpc.Core;
 
@@ -26,8 +27,9 @@ namespace Draredor.ToolboxServer
         private readonly Dictionary<string, Site> _sites = new Dictionary<string, Site>();
         private readonly Dictionary<string, Md> _mds = new Dictionary<string, Md>();
         private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
-        // The sources of the watched VX sites (MonitorSite), by id.
+        // The sources of the watched VX sites (MonitorSite), by id, and the SDK session each site is watched through.
         private readonly Dictionary<string, ISerDataSource> _siteSources = new Dictionary<string, ISerDataSource>();
+        private readonly Dictionary<string, ISerenityClient> _siteClients = new Dictionary<string, ISerenityClient>();
         private readonly Dictionary<string, GetDeviceCredentialsResponse> _credentials = new Dictionary<string, GetDeviceCredentialsResponse>();
         // A device's own account (what the camera accepts), when the seed names one; a device without one takes the
         // first credentials it is given.
@@ -188,6 +190,11 @@ namespace Draredor.ToolboxServer
             try
             {
                 var client = new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(site.Host, site.Username, site.Password, site.Port, false, "DrareDor toolbox").Result;
+                lock (_lock)
+                {
+                    if (_siteClients.TryGetValue(site.Id, out var watched)) watched.Dispose();
+                    _siteClients[site.Id] = client;
+                }
                 siteDevices = client.CachedSystem.GetDevicesAsync().Result;
             }
             catch (Exception e)
@@ -262,6 +269,9 @@ namespace Draredor.ToolboxServer
                 Authorize(request.AuthToken);
                 var site = Find(_sites, request.Id, "site");
                 _sites.Remove(request.Id);
+                // The site is no longer watched: its session ends.
+                if (_siteClients.TryGetValue(request.Id, out var client)) client.Dispose();
+                _siteClients.Remove(request.Id);
                 Publish(Change.Types.Type.Delete, new Change { Site = site });
                 return Task.FromResult(new RemoveSiteResponse());
             }
@@ -543,6 +553,8 @@ namespace Draredor.ToolboxServer
                 {
                     if (request.Enabled != null) siteSource.Enabled = request.Enabled.Value;
                     if (request.Name != null) siteSource.Name = request.Name;
+                    // Saved through the site's SDK session, so every process of the run reads it.
+                    siteSource.SaveAsync().Wait();
                 }
                 if (request.Name != null) s.Name = request.Name;
                 if (request.Number != null) s.Number = request.Number;

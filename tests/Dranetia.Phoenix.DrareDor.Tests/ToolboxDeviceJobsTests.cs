@@ -64,13 +64,22 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         }
 
         [Fact]
-        public async Task AWatchedVxSiteIsMirroredItsLocalCameraLinkedAndASourceDisabledThroughTheToolboxIsDisabledThere()
+        public async Task AWatchedVxSiteIsMirroredItsLocalCameraLinkedAndASourceEnabledThroughTheToolboxIsEnabledThere()
         {
-            var host = "site-" + Guid.NewGuid().ToString("N");
-            var store = Dranetia.Serenity.Server.SerenityStore.ForHost(host);
-            store.AddUser("admin", "admin-pw");
-            var camera = store.AddDevice("Gate camera", "127.0.0.1", Dranetia.Serenity.Interfaces.DeviceType.Camera);
-            var source = store.AddDataSource("Gate camera", 1, camera);
+            // The site is the system of a run of its own (on a free port of this machine), whose state 004's process reads.
+            var host = "127.0.0.31";
+            var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var seed = System.IO.Path.Combine(_folder, "site.json");
+            System.IO.File.WriteAllText(seed, @"{ ""systems"": [ { ""name"": ""Harbour"", ""address"": """ + host + @""", ""port"": " + port + @",
+              ""roles"": [ { ""name"": ""administrator"", ""privileges"": [ ""FULLRIGHTS"" ] } ],
+              ""users"": [ { ""name"": ""admin"", ""password"": ""admin-pw"", ""roles"": [ ""administrator"" ] } ],
+              ""devices"": [ { ""name"": ""Gate camera"", ""ip"": ""127.0.0.1"", ""type"": ""Camera"", ""dataSources"": [ { ""name"": ""Gate camera"", ""number"": 1 } ] } ] } ] }");
+            var store = RunProcess.InRun(seed, () => Dranetia.Serenity.Server.SerenityStore.ForHost(host));
+            var camera = (await (await new Dranetia.Serenity.Transport.SerClientFactory(null, new Dranetia.Serenity.Transport.SerenitySerializer())
+                .CreateClientAsync(host, "admin", "admin-pw", 443, false, "DrareDor")).CachedSystem.GetDevicesAsync()).Single();
             _login.AuthToken = await _client.Login("admin", "secret");
             // The same camera, found and authenticated on the local network.
             var local = AddCamera("127.0.0.1");
@@ -93,11 +102,42 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 
             // The enable data sources window saves through the toolbox, which the site follows.
             var edited = Assert.Single(mirrored.DataSources).Copy();
-            edited.Enabled = false;
+            Assert.False(edited.Enabled);
+            edited.Enabled = true;
             var grpc = new GrpcClientService(new Lazy<IUserLoginService>(() => _login), null, new AppEnvironment(System.IO.Path.Combine(_folder, "app3.json")), Substitute.For<IDeviceListManager>(), null);
             grpc.Start("127.0.0.1:" + _server.Ports.Single().BoundPort);
             Assert.Empty(await grpc.UpdateDataSourcesStatus(new[] { edited }));
-            Assert.False(source.Enabled);
+            // 004's own process, signed in to the site through the SDK, reads the source enabled.
+            var process = (RunProcess)AppDomain.CreateDomain("004", null, AppDomain.CurrentDomain.SetupInformation).CreateInstanceAndUnwrap(typeof(RunProcess).Assembly.FullName, typeof(RunProcess).FullName);
+            Assert.True(RunProcess.InRun(seed, () => process.SourceEnabled(host, edited.DataSourceID)));
+        }
+
+        /// <summary>Another process of a run (an application domain: its statics are its own, as a process's are).</summary>
+        private sealed class RunProcess : MarshalByRefObject
+        {
+            static RunProcess() => TestSupport.PresentationCoreSignatures.Resolve();
+
+            /// <summary>Runs the call with the run's seed named, as a process of that run starts.</summary>
+            public static T InRun<T>(string seed, Func<T> call)
+            {
+                var before = Environment.GetEnvironmentVariable(Dranetia.Serenity.Server.SerenityStore.SeedVariable);
+                Environment.SetEnvironmentVariable(Dranetia.Serenity.Server.SerenityStore.SeedVariable, seed);
+                try
+                {
+                    return call();
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable(Dranetia.Serenity.Server.SerenityStore.SeedVariable, before);
+                }
+            }
+
+            public bool SourceEnabled(string host, string sourceId)
+            {
+                var client = new Dranetia.Serenity.Transport.SerClientFactory(null, new Dranetia.Serenity.Transport.SerenitySerializer())
+                    .CreateClientAsync(host, "admin", "admin-pw", 443, false, "DrareDor").Result;
+                return client.CachedSystem.GetDevicesAsync().Result.SelectMany(d => d.GetDataSourcesAsync().Result).Single(s => s.ID == sourceId).Enabled;
+            }
         }
 
         [Fact]
