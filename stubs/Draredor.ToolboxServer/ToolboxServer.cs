@@ -189,10 +189,14 @@ namespace Draredor.ToolboxServer
             List<ISerDevice> siteDevices;
             try
             {
-                var client = new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(site.Host, site.Username, site.Password, site.Port, false, "DrareDor toolbox").Result;
+                // Watched anew: the session before ends first, so the new one is the site's live session.
                 lock (_lock)
                 {
                     if (_siteClients.TryGetValue(site.Id, out var watched)) watched.Dispose();
+                }
+                var client = new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(site.Host, site.Username, site.Password, site.Port, false, "DrareDor toolbox").Result;
+                lock (_lock)
+                {
                     _siteClients[site.Id] = client;
                 }
                 siteDevices = client.CachedSystem.GetDevicesAsync().Result;
