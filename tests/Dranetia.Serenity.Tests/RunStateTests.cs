@@ -39,6 +39,26 @@ namespace Dranetia.Serenity.Tests
             }
         }
 
+        [Fact]
+        public async Task An_acknowledgement_in_one_process_survives_a_silence_another_makes_through_an_event_it_held_from_before()
+        {
+            using (var run = new Run("127.0.0.22"))
+            {
+                var other = run.NewProcess();
+                other.Hold("127.0.0.22", "system/input_active");
+
+                var system = await (await new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync("127.0.0.22", "admin", "admin-pw", 443, true, "client")).GetSystemAsync();
+                var gate = (await system.GetRetroactiveWebSocketEvents(10)).Single(e => e.Situation_Type == "system/alarm_active");
+                Assert.True((await gate.AcknowledgeAsync()).Success);
+                Thread.Sleep(100);
+                Assert.True(other.SilenceHeld(60));
+
+                Assert.Equal("acked silenced", new RunProcess().AckStates("127.0.0.22"));
+                Assert.Equal("acked silenced", other.AckStates("127.0.0.22"));
+                Assert.Equal("acked silenced", run.NewProcess().AckStates("127.0.0.22"));
+            }
+        }
+
         /// <summary>A run of its own: a seed on a free port of this machine, and at the end neither seed nor state is left.</summary>
         internal sealed class Run : IDisposable
         {
@@ -52,9 +72,11 @@ namespace Dranetia.Serenity.Tests
                 listener.Stop();
                 File.WriteAllText(_seed, @"{ ""systems"": [ { ""name"": ""Run"", ""address"": """ + address + @""", ""port"": " + port + @",
                   ""users"": [ { ""name"": ""admin"", ""password"": ""admin-pw"" } ],
-                  ""devices"": [ { ""name"": ""Gate encoder"", ""ip"": ""192.0.2.10"", ""type"": ""Encoder"", ""dataSources"": [ { ""name"": ""Gate"" } ] } ],
-                  ""situations"": [ { ""type"": ""system/alarm_active"", ""name"": ""Alarm"", ""notify"": true, ""ackNeeded"": true } ],
-                  ""events"": [ { ""situation"": ""system/alarm_active"", ""source"": ""Gate"", ""time"": 5 } ] } ] }");
+                  ""devices"": [ { ""name"": ""Gate encoder"", ""ip"": ""192.0.2.10"", ""type"": ""Encoder"", ""dataSources"": [ { ""name"": ""Gate"" }, { ""name"": ""Yard"" } ] } ],
+                  ""situations"": [ { ""type"": ""system/alarm_active"", ""name"": ""Alarm"", ""notify"": true, ""ackNeeded"": true },
+                                    { ""type"": ""system/input_active"", ""name"": ""Input"", ""notify"": true, ""ackNeeded"": true } ],
+                  ""events"": [ { ""situation"": ""system/alarm_active"", ""source"": ""Gate"", ""time"": 5 },
+                                { ""situation"": ""system/input_active"", ""source"": ""Yard"", ""time"": 4 } ] } ] }");
                 Environment.SetEnvironmentVariable("SERENITY_SEED", _seed);
             }
 
@@ -79,6 +101,7 @@ namespace Dranetia.Serenity.Tests
         internal sealed class RunProcess : MarshalByRefObject
         {
             private readonly List<string> _received = new List<string>();
+            private ISerEvent _held;
 
             static RunProcess() => TestSupport.PresentationCoreSignatures.Resolve();
 
@@ -103,6 +126,16 @@ namespace Dranetia.Serenity.Tests
 
             public string AckState(string address) =>
                 Login(address).GetRetroactiveWebSocketEvents(10).Result.Single(e => e.Situation_Type == "system/alarm_active").Ack_State;
+
+            /// <summary>The states of the seeded events, in the order of their situations.</summary>
+            public string AckStates(string address) => string.Join(" ", Login(address).GetRetroactiveWebSocketEvents(10).Result
+                .Where(e => e.Situation_Type == "system/alarm_active" || e.Situation_Type == "system/input_active").OrderBy(e => e.Situation_Type).Select(e => e.Ack_State));
+
+            /// <summary>Keeps the event of the situation given, as a client holds what it was answered.</summary>
+            public void Hold(string address, string situationType) =>
+                _held = Login(address).GetRetroactiveWebSocketEvents(10).Result.Single(e => e.Situation_Type == situationType);
+
+            public bool SilenceHeld(int seconds) => _held.SilenceAsync(seconds).Result.Success;
 
             /// <summary>The state of the first event that reached the subscriber, waiting at most the time given.</summary>
             public string Received(TimeSpan wait)

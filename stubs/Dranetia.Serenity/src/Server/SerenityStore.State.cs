@@ -55,6 +55,9 @@ namespace Dranetia.Serenity.Server
         /// <summary>Takes in what another process of the run wrote since this one last looked.</summary>
         private void SyncState() => _state?.Read(false);
 
+        /// <summary>A change made here: made on the latest state of the run and written before another process writes.</summary>
+        internal T Change<T>(Func<T> change) => _state == null ? change() : _state.Change(change);
+
         /// <summary>
         /// The state file of one seed, for all its systems: { "stamp": the writer's mark, "systems": { address: graph } }.
         /// A process writes it whole, one process at a time, and reads it again only when the file has changed since it
@@ -68,6 +71,7 @@ namespace Dranetia.Serenity.Server
             private DateTime _seenTime;
             private long _seenLength = -1;
             private Timer _watch;
+            private FileStream _lockFile;
 
             public StateFile(string seedPath, List<SerenityStore> stores)
             {
@@ -97,6 +101,21 @@ namespace Dranetia.Serenity.Server
                         Trace.TraceWarning("The run's state file {0} was not watched: {1}", Path, e);
                     }
                 }, null, 1000, 1000);
+            }
+
+            /// <summary>
+            /// Holds the lock file while what another process wrote is read (in place), the change is made and written.
+            /// </summary>
+            public T Change<T>(Func<T> change)
+            {
+                lock (_sync)
+                using (LockFile())
+                {
+                    Read(false);
+                    var result = change();
+                    Write();
+                    return result;
+                }
             }
 
             /// <summary>
@@ -228,15 +247,21 @@ namespace Dranetia.Serenity.Server
             /// <summary>
             /// The run's writers take turns: each holds the lock file beside the state file while it writes (made only
             /// if none is there, so it holds across processes; one left by a process that ended holding it is taken over).
+            /// Called under the sync lock: a lock file this process holds already (a write within a change) is held on.
             /// </summary>
             private IDisposable LockFile()
             {
+                if (_lockFile?.CanWrite == true)
+                {
+                    return null;
+                }
+
                 var path = Path + ".lock";
                 for (var attempt = 0; ; attempt++)
                 {
                     try
                     {
-                        return new FileStream(path, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
+                        return _lockFile = new FileStream(path, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
                     }
                     catch (IOException) when (attempt < 500)
                     {

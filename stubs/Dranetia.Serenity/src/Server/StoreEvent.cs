@@ -83,7 +83,7 @@ namespace Dranetia.Serenity.Server
         public Task<EventPostResult> AcknowledgeAsync() => Task.FromResult(Mark("acked"));
 
         /// <summary>Silences the event for the seconds given (kept in <see cref="Wakeup"/>); 0 lifts the silence.</summary>
-        public Task<EventPostResult> SilenceAsync(int seconds)
+        public Task<EventPostResult> SilenceAsync(int seconds) => Task.FromResult(_store.Change(() =>
         {
             var held = Held();
             lock (held)
@@ -98,23 +98,23 @@ namespace Dranetia.Serenity.Server
                 held.Wakeup = seconds;
             }
 
-            return Task.FromResult(held.Changed());
-        }
+            return held;
+        }).Changed());
 
         public Task<ISerDevice> GetSourceDeviceAsync()
         {
             return Task.FromResult<ISerDevice>(_store.Devices().FirstOrDefault(d => d.Id == Source_Device_ID));
         }
 
-        private EventPostResult Mark(string ackState)
+        private EventPostResult Mark(string ackState) => _store.Change(() =>
         {
             var held = Held();
             held.Ack_State = ackState;
             held.Ack_Client_Id = Ack_Client_Id;
             held.Ack_User = _store.ActingUser()?.Name ?? held.Ack_User;
             held.Ack_Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
-            return held.Changed();
-        }
+            return held;
+        }).Changed();
 
         /// <summary>The event as the system holds it (a client may hold a copy the server answered with).</summary>
         private StoreEvent Held() => _store.Events().Find(e => e.ID == ID) ?? this;
