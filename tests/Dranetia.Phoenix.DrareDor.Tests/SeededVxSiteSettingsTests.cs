@@ -21,6 +21,7 @@ using Dranetia.Serenity.Enums;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Server;
 using Dranetia.Serenity.Transport;
+using Draredor;
 using NSubstitute;
 using TestSupport;
 using Xunit;
@@ -44,7 +45,8 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             var sites = Substitute.For<ISiteListManager>();
             var service = new CustomSerenityClientService(new SerClientFactory(null, new SerenitySerializer()), null, sites, null, security, null, null,
                 new UserSession(sites, security, null), null, null);
-            var site = new DrareDorSiteModel { Address = "127.0.0.1", Port = 443, UseSsl = true, Username = user, Password = password };
+            // The site as 004 builds it from the toolbox's list (which holds no SSL flag).
+            var site = new DrareDorSiteModel(new Site { Host = "127.0.0.1", Port = 443, Username = user, Password = password });
             sites.SelectedSite.Returns(site);
             Assert.Equal(SiteStatus.Ready, (await service.Authenticate(site)).Status);
             return (service, site);
