@@ -52,8 +52,6 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult(new SerenityResponse(true, null, null));
         }
 
-        internal override PermissionId? EditPermission => PermissionId.ManageUsers;
-
         internal override bool SaveToStore() => Store.Save(this, Store.UserList, "user", Id, null);
 
         internal override bool DeleteFromStore() => Store.Delete(this, Store.UserList, "user", Id);
