@@ -213,6 +213,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
 
       DateAdded = device.Discovered;
       LocallyDiscovered = false;
+      // A device of the site's feed is added to that site (enabling its sources and replacing it need that).
+      IsAdded = true;
       SiteId = siteId;
       // This feed has a single state, so the toolbox state and the site state are the same. Any
       // state text other than "Online" maps to Authorizing, not Offline.
