@@ -998,6 +998,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
         case Serenity.Interfaces.DeviceType.Control: return DeviceType.Control;
         case Serenity.Interfaces.DeviceType.NetworkPlayer: return DeviceType.NetworkPlayer;
         case Serenity.Interfaces.DeviceType.CloudFound: return DeviceType.CloudFound;
+        case Serenity.Interfaces.DeviceType.IpCamera: return DeviceType.IpCamera;
+        case Serenity.Interfaces.DeviceType.IP: return DeviceType.IP;
+        case Serenity.Interfaces.DeviceType.ANALOG: return DeviceType.ANALOG;
+        case Serenity.Interfaces.DeviceType.SPECIAL_IP: return DeviceType.SPECIAL_IP;
         case Serenity.Interfaces.DeviceType.Unknown:
         default: return DeviceType.Unknown;
       }
