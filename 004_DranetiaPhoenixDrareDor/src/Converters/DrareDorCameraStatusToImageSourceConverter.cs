@@ -238,9 +238,12 @@ namespace Dranetia.Phoenix.DrareDor.Converters
             string[] correctKeyArray;
             if (!isAudioDevice)
             {
-                // This indexer throws KeyNotFoundException for a device type missing from
-                // DEVICE_ICON_KEYS, and that exception escapes Convert.
-                correctKeyArray = DEVICE_ICON_KEYS[deviceType];
+                // A device type missing from DEVICE_ICON_KEYS (e.g. a VX site's encoder) shows the
+                // unknown device's icons.
+                if (!DEVICE_ICON_KEYS.TryGetValue(deviceType, out correctKeyArray))
+                {
+                    correctKeyArray = DEVICE_ICON_KEYS[DeviceType.Unknown];
+                }
             }
             else
             {
