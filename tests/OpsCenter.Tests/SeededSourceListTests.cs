@@ -42,7 +42,7 @@ namespace OpsCenter.Tests
             await SignIn();
             var listed = (await repository.GetAllDataSourcesAsync()).Where(d => d.ShouldAddDataSourceToSourceList()).ToList();
 
-            Assert.Equal(new[] { "Gate", "Quay", "Yard" }, listed.Select(d => d.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "Dock", "Gate", "Quay", "Yard" }, listed.Select(d => d.Name).OrderBy(n => n));
             Assert.All(listed, d => Assert.True(d.IsOnline));
             // The operator's roles hold no /dev/settings: the list's Edit item (CanEdit) stays hidden.
             Assert.All(listed, d => Assert.False(d.CanEdit));
