@@ -71,7 +71,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal("Harbour", response.Name);
             Assert.True(response.HasAccessPermission);
             var devices = await service.GetAllDevices(site.SystemId, null, CancellationToken.None, null);
-            Assert.Equal(new[] { "Control room", "Gate door controller", "Gate encoder", "Harbour server", "Yard camera" }, devices.Select(d => d.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "Control room", "Dock camera", "Gate door controller", "Gate encoder", "Harbour server", "Yard camera" }, devices.Select(d => d.Name).OrderBy(n => n));
         }
 
         [Fact]
