@@ -59,6 +59,24 @@ namespace Dranetia.Serenity.Tests
             }
         }
 
+        [Fact]
+        public void Saves_two_processes_make_within_a_second_both_reach_the_next_start()
+        {
+            using (var run = new Run("127.0.0.23"))
+            {
+                var one = run.NewProcess();
+                var other = run.NewProcess();
+                one.HoldResource("127.0.0.23", "Gate encoder");
+                other.HoldResource("127.0.0.23", "Yard");
+
+                Assert.True(one.RenameHeld("Dock encoder"));
+                Assert.True(other.RenameHeld("Dock"));
+
+                Assert.Equal("Dock encoder: Gate Dock", run.NewProcess().Names("127.0.0.23"));
+                Assert.Equal("Dock encoder: Gate Dock", other.Names("127.0.0.23"));
+            }
+        }
+
         /// <summary>A run of its own: a seed on a free port of this machine, and at the end neither seed nor state is left.</summary>
         internal sealed class Run : IDisposable
         {
@@ -71,7 +89,8 @@ namespace Dranetia.Serenity.Tests
                 var port = ((IPEndPoint)listener.LocalEndpoint).Port;
                 listener.Stop();
                 File.WriteAllText(_seed, @"{ ""systems"": [ { ""name"": ""Run"", ""address"": """ + address + @""", ""port"": " + port + @",
-                  ""users"": [ { ""name"": ""admin"", ""password"": ""admin-pw"" } ],
+                  ""roles"": [ { ""name"": ""administrator"", ""privileges"": [ ""FULLRIGHTS"" ] } ],
+                  ""users"": [ { ""name"": ""admin"", ""password"": ""admin-pw"", ""roles"": [ ""administrator"" ] } ],
                   ""devices"": [ { ""name"": ""Gate encoder"", ""ip"": ""192.0.2.10"", ""type"": ""Encoder"", ""dataSources"": [ { ""name"": ""Gate"" }, { ""name"": ""Yard"" } ] } ],
                   ""situations"": [ { ""type"": ""system/alarm_active"", ""name"": ""Alarm"", ""notify"": true, ""ackNeeded"": true },
                                     { ""type"": ""system/input_active"", ""name"": ""Input"", ""notify"": true, ""ackNeeded"": true } ],
@@ -102,6 +121,7 @@ namespace Dranetia.Serenity.Tests
         {
             private readonly List<string> _received = new List<string>();
             private ISerEvent _held;
+            private object _resource;
 
             static RunProcess() => TestSupport.PresentationCoreSignatures.Resolve();
 
@@ -136,6 +156,35 @@ namespace Dranetia.Serenity.Tests
                 _held = Login(address).GetRetroactiveWebSocketEvents(10).Result.Single(e => e.Situation_Type == situationType);
 
             public bool SilenceHeld(int seconds) => _held.SilenceAsync(seconds).Result.Success;
+
+            /// <summary>Keeps the seeded device, or its data source, of the name given, as a client holds what it was answered.</summary>
+            public void HoldResource(string address, string name)
+            {
+                var device = Login(address).GetDevicesAsync().Result.Single();
+                _resource = device.Name == name ? (object)device : device.GetDataSourcesAsync().Result.Single(d => d.Name == name);
+            }
+
+            /// <summary>Renames the resource held and saves it.</summary>
+            public bool RenameHeld(string name)
+            {
+                if (_resource is ISerDevice device)
+                {
+                    device.Name = name;
+                }
+                else
+                {
+                    ((ISerDataSource)_resource).Name = name;
+                }
+
+                return ((IModifiableResource)_resource).SaveAsync().Result;
+            }
+
+            /// <summary>The seeded device's name and its data sources' names.</summary>
+            public string Names(string address)
+            {
+                var device = Login(address).GetDevicesAsync().Result.Single();
+                return device.Name + ": " + string.Join(" ", device.GetDataSourcesAsync().Result.Select(d => d.Name));
+            }
 
             /// <summary>The state of the first event that reached the subscriber, waiting at most the time given.</summary>
             public string Received(TimeSpan wait)

@@ -49,14 +49,14 @@ namespace Dranetia.Serenity.Server
             file.Watch();
         }
 
-        /// <summary>Something changed in this system: the run's state file gets it.</summary>
-        private void StateChanged() => _state?.Write();
-
         /// <summary>Takes in what another process of the run wrote since this one last looked.</summary>
         private void SyncState() => _state?.Read(false);
 
-        /// <summary>A change made here: made on the latest state of the run and written before another process writes.</summary>
-        internal T Change<T>(Func<T> change) => _state == null ? change() : _state.Change(change);
+        /// <summary>
+        /// A change made here: made on the latest state of the run and written before another process writes. The item
+        /// given (a resource being saved) keeps its own state across the read of what another process wrote.
+        /// </summary>
+        internal T Change<T>(Func<T> change, object item = null) => _state == null ? change() : _state.Change(change, this, item);
 
         /// <summary>
         /// The state file of one seed, for all its systems: { "stamp": the writer's mark, "systems": { address: graph } }.
@@ -104,24 +104,47 @@ namespace Dranetia.Serenity.Server
             }
 
             /// <summary>
-            /// Holds the lock file while what another process wrote is read (in place), the change is made and written.
+            /// Holds the lock file while what another process wrote is read (in place; the item keeps its own state), the
+            /// change is made and written. What the read brought reaches subscribers once the lock is let go.
             /// </summary>
-            public T Change<T>(Func<T> change)
+            public T Change<T>(Func<T> change, SerenityStore store, object item)
             {
+                T result;
+                var read = new List<KeyValuePair<SerenityStore, StoreEvent>>();
                 lock (_sync)
                 using (LockFile())
                 {
-                    Read(false);
-                    var result = change();
+                    StateGraph kept = null;
+                    JObject own = null;
+                    if (item != null && Changed())
+                    {
+                        lock (store._lock)
+                        {
+                            own = (kept = new StateGraph(store)).Own(item);
+                        }
+                    }
+
+                    Read(false, read);
+                    if (own != null)
+                    {
+                        lock (store._lock)
+                        {
+                            kept.Refill(item, own);
+                        }
+                    }
+
+                    result = change();
                     Write();
-                    return result;
                 }
+
+                read.ForEach(e => e.Key.Deliver(e.Value));
+                return result;
             }
 
             /// <summary>
-            /// Writes the systems if they differ from the file as last written or read. A change made here is written at
-            /// once; otherwise (the watch) what another process wrote is read first, and nothing is written over a file
-            /// that changed meanwhile.
+            /// Writes the systems if they differ from the file as last written or read. A change made here (within
+            /// <see cref="Change{T}"/>, which read the file first) is written at once; otherwise (the watch) what another
+            /// process wrote is read first, and nothing is written over a file that changed meanwhile.
             /// </summary>
             public void Write(bool changedHere = true)
             {
@@ -188,10 +211,13 @@ namespace Dranetia.Serenity.Server
                 }
             }
 
-            /// <summary>Reads the file if another process wrote it since (at the start: if it exists) into the systems.</summary>
-            public void Read(bool first)
+            /// <summary>
+            /// Reads the file if another process wrote it since (at the start: if it exists) into the systems. The events
+            /// it brought go to the list given (to be told later), else to subscribers now.
+            /// </summary>
+            public void Read(bool first, List<KeyValuePair<SerenityStore, StoreEvent>> later = null)
             {
-                var changed = new List<KeyValuePair<SerenityStore, StoreEvent>>();
+                var changed = later ?? new List<KeyValuePair<SerenityStore, StoreEvent>>();
                 try
                 {
                     lock (_sync)
@@ -238,9 +264,9 @@ namespace Dranetia.Serenity.Server
                 }
 
                 // What another process recorded or changed reaches this process's subscribers as it reached its own.
-                foreach (var item in first ? Enumerable.Empty<KeyValuePair<SerenityStore, StoreEvent>>() : changed)
+                foreach (var item in first || later != null ? Enumerable.Empty<KeyValuePair<SerenityStore, StoreEvent>>() : changed)
                 {
-                    item.Key.Deliver(item.Value, false);
+                    item.Key.Deliver(item.Value);
                 }
             }
 
@@ -340,7 +366,33 @@ namespace Dranetia.Serenity.Server
                 Fill(_target, graph);
             }
 
+            /// <summary>
+            /// Keys the objects the system holds and answers the item's own JSON: its fields, and each other resource it
+            /// reaches as a reference to it, so that filling the item again changes no other resource.
+            /// </summary>
+            public JObject Own(object item)
+            {
+                var graph = Write(_target);
+                var own = _keys.TryGetValue(item, out var key) ? graph.Descendants().OfType<JObject>().FirstOrDefault(o => (string)o["$key"] == key) : null;
+                foreach (var other in own?.Descendants().OfType<JObject>().Where(o => IsResourceKey((string)o["$key"])).ToList() ?? new List<JObject>())
+                {
+                    other.Replace(new JObject { ["$ref"] = other["$key"] });
+                }
+
+                return own;
+            }
+
+            /// <summary>Fills the item again from its own JSON, with the objects it held when that was written.</summary>
+            public void Refill(object item, JObject own)
+            {
+                _read[StoreKey(_target)] = _target;
+                Fill(item, own);
+            }
+
             private static string StoreKey(SerenityStore store) => "store:" + store.Address;
+
+            private bool IsResourceKey(string key) =>
+                key != null && _objects.TryGetValue(key, out var value) && IdOf(value) is string id && key == value.GetType().FullName + ":" + id;
 
             private JToken Write(object value, Type declared, string place, bool root = false)
             {

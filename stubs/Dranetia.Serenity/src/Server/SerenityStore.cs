@@ -130,11 +130,7 @@ namespace Dranetia.Serenity.Server
 
             tag.LinksSaved();
 
-            lock (_lock)
-            {
-                _tags.Add(tag);
-            }
-
+            Save(tag, _tags, null, tag.ID, null);
             Publish("system/tag_added", tag.ID, null, owner);
             return tag;
         }
@@ -162,22 +158,27 @@ namespace Dranetia.Serenity.Server
             }
         }
 
-        /// <summary>Records an event and hands it to every subscribed notifier.</summary>
+        /// <summary>Records an event (on the run's latest state, see <see cref="Change{T}"/>) and hands it to every subscribed notifier.</summary>
         internal StoreEvent Publish(string situationType, string sourceId, IDictionary<string, object> changes,
             string userName = null, IEnumerable<KeyValuePair<string, object>> properties = null)
         {
             var evt = new StoreEvent(this, situationType, sourceId, userName, changes, properties);
-            lock (_lock)
+            Change(() =>
             {
-                _events.Add(evt);
-            }
+                lock (_lock)
+                {
+                    _events.Add(evt);
+                }
+
+                return evt;
+            });
 
             Deliver(evt);
             return evt;
         }
 
         /// <summary>Hands an event (new, or the changed state of one held) to every subscribed notifier.</summary>
-        internal void Deliver(StoreEvent evt, bool changedHere = true)
+        internal void Deliver(StoreEvent evt)
         {
             List<StoreEventNotifier> notifiers;
             lock (_lock)
@@ -189,49 +190,52 @@ namespace Dranetia.Serenity.Server
             {
                 notifier.Deliver(evt);
             }
-
-            if (changedHere)
-            {
-                StateChanged();
-            }
         }
 
-        /// <summary>Stores a resource that is new, or reports the fields that changed on one it holds.</summary>
+        /// <summary>
+        /// Stores a resource that is new, or reports the fields that changed on one it holds; on the run's latest state,
+        /// where the resource keeps its own.
+        /// </summary>
         internal bool Save<T>(T item, List<T> list, string kind, string id, IDictionary<string, object> changes)
         {
-            bool added;
-            lock (_lock)
+            var added = Change(() =>
             {
-                added = !list.Contains(item);
-                if (added)
+                lock (_lock)
                 {
-                    list.Add(item);
+                    var isNew = !list.Contains(item);
+                    if (isNew)
+                    {
+                        list.Add(item);
+                    }
+
+                    return isNew;
                 }
-            }
+            }, item);
 
             if (kind != null && (added || changes == null || changes.Count > 0))
             {
                 Publish("admin/" + kind + (added ? "_added" : "_modified"), id, added ? null : changes);
             }
 
-            StateChanged();
             return true;
         }
 
+        /// <summary>Removes a resource from the run's latest state (false if it is gone already).</summary>
         internal bool Delete<T>(T item, List<T> list, string kind, string id)
         {
-            bool removed;
-            lock (_lock)
+            var removed = Change(() =>
             {
-                removed = list.Remove(item);
-            }
+                lock (_lock)
+                {
+                    return list.Remove(item);
+                }
+            });
 
             if (removed && kind != null)
             {
                 Publish("admin/" + kind + "_removed", id, null);
             }
 
-            StateChanged();
             return removed;
         }
 
