@@ -7,7 +7,7 @@
 // PresentationCore's AssemblyAssociatedContentFile attribute for each content file (Grpc.Core's native libraries):
 // Mono reads every assembly attribute when a test first reaches the program's internals (InternalsVisibleTo), so the
 // attribute type is here too, with its one constructor. The video layer's immersive PTZ names a Color (a struct), 011's
-// PTZ the mouse events' arguments, the drag and drop stand-in's drop information a UIElement and the drop's effects.
+// PTZ the mouse events' arguments, the drag and drop stand-in's drop information a UIElement (a window's base) and the drop's effects.
 namespace TestSupport
 {
     using System;
@@ -18,7 +18,7 @@ namespace TestSupport
     {
         private static readonly string[] TypeNames =
         {
-            "System.Windows.DragEventArgs", "System.Windows.UIElement", "System.Windows.RoutedEventArgs",
+            "System.Windows.DragEventArgs", "System.Windows.RoutedEventArgs",
             "System.Windows.Input.MouseEventArgs", "System.Windows.Input.MouseButtonEventArgs", "System.Windows.Input.MouseWheelEventArgs",
         };
 
@@ -30,6 +30,13 @@ namespace TestSupport
             {
                 module.DefineType(name, TypeAttributes.Public).CreateType();
             }
+
+            // A window's visibility, which 029's device creator reads of the dialog's owner (PresentationFramework's).
+            var uiElement = module.DefineType("System.Windows.UIElement", TypeAttributes.Public);
+            var isVisible = uiElement.DefineMethod("get_IsVisible", MethodAttributes.Public | MethodAttributes.SpecialName, typeof(bool), Type.EmptyTypes).GetILGenerator();
+            isVisible.Emit(OpCodes.Ldc_I4_0);
+            isVisible.Emit(OpCodes.Ret);
+            uiElement.CreateType();
 
             var bitmapSource = module.DefineType("System.Windows.Media.Imaging.BitmapSource", TypeAttributes.Public,
                 module.DefineType("System.Windows.Media.ImageSource", TypeAttributes.Public).CreateType()).CreateType();

@@ -1,6 +1,6 @@
 // Test-only: Mono has no PresentationFramework. The plug-in assistant contract (021 hands requests to it) names WPF's
 // Dock in SetDockParameters; 029's alert manager names its view (a UserControl) and the video layer's controller a
-// SizeChanged event (and its handler's arguments), the drag and drop stand-in's drop information an Orientation, 011's cell view model the video layer's overlay panel (a Grid). When Mono asks for that assembly, an in-memory one with these bare types (Dock's four sides as
+// SizeChanged event (and its handler's arguments), the drag and drop stand-in's drop information an Orientation, 011's cell view model the video layer's overlay panel (a Grid), 029's device creator its shared-mode login dialog (a Window, see below). When Mono asks for that assembly, an in-memory one with these bare types (Dock's four sides as
 // WPF numbers them, the event's delegate) lets those signatures load; nothing else of WPF is used.
 namespace TestSupport
 {
@@ -12,7 +12,7 @@ namespace TestSupport
     {
         private static readonly string[] ClassNames =
         {
-            "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Window", "System.Windows.Controls.Grid", "Microsoft.Win32.CommonDialog",
+            "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Controls.Grid", "Microsoft.Win32.CommonDialog",
             // The alerts view's named parts (a substitute of 029's alerts manager interface lays the view out).
             "System.Windows.Controls.TextBlock", "System.Windows.Controls.ListBox",
         };
@@ -24,6 +24,27 @@ namespace TestSupport
             var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
             var module = assembly.DefineDynamicModule("PresentationFramework");
             module.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public).CreateType();
+            // 029's device creator asks for a shared-mode login in a dialog (a window of the common library, padded by a
+            // Thickness, with a text box and buttons) while the signed-in user may not add devices: the method names
+            // what it sets on the dialog, which a test whose user may add devices never runs.
+            module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
+            var frameworkElement = module.DefineType("System.Windows.FrameworkElement", TypeAttributes.Public,
+                Type.GetType("System.Windows.UIElement, PresentationCore, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true));
+            Setter(frameworkElement, "set_DataContext", typeof(object));
+            var window = module.DefineType("System.Windows.Window", TypeAttributes.Public, frameworkElement.CreateType());
+            Setter(window, "set_Owner", window);
+            Setter(window, "set_Topmost", typeof(bool));
+            var showDialog = window.DefineMethod("ShowDialog", MethodAttributes.Public, typeof(bool?), Type.EmptyTypes).GetILGenerator();
+            showDialog.Emit(OpCodes.Ldc_I4_0);
+            showDialog.Emit(OpCodes.Newobj, typeof(bool?).GetConstructor(new[] { typeof(bool) }));
+            showDialog.Emit(OpCodes.Ret);
+            window.CreateType();
+            var windows = module.DefineType("System.Windows.WindowCollection", TypeAttributes.Public).CreateType();
+            foreach (string name in new[] { "TextBox", "Button", "TabControl", "TabItem" })
+            {
+                module.DefineType("System.Windows.Controls." + name, TypeAttributes.Public).CreateType();
+            }
+
             // 029's shared-display login keeps its failure dialog (a Window) in a field; its window manager's
             // interface (which tests substitute) and its workspace manager name these types.
             foreach (string name in ClassNames)
@@ -66,6 +87,9 @@ namespace TestSupport
             current.GetILGenerator().Emit(OpCodes.Ldsfld, field);
             current.GetILGenerator().Emit(OpCodes.Ret);
             application.DefineProperty("Current", PropertyAttributes.None, application, Type.EmptyTypes).SetGetMethod(current);
+            var getWindows = application.DefineMethod("get_Windows", MethodAttributes.Public | MethodAttributes.SpecialName, windows, Type.EmptyTypes).GetILGenerator();
+            getWindows.Emit(OpCodes.Newobj, windows.GetConstructor(Type.EmptyTypes));
+            getWindows.Emit(OpCodes.Ret);
             application.CreateType();
             // 011's assembly carries ThemeInfo, which Mono reads when a test reaches the player's internals.
             var location = module.DefineEnum("System.Windows.ResourceDictionaryLocation", TypeAttributes.Public, typeof(int)).CreateType();
@@ -78,8 +102,14 @@ namespace TestSupport
             return assembly;
         });
 
+        /// <summary>A setter that keeps nothing.</summary>
+        private static void Setter(TypeBuilder type, string name, Type value) =>
+            type.DefineMethod(name, MethodAttributes.Public | MethodAttributes.SpecialName, null, new[] { value }).GetILGenerator().Emit(OpCodes.Ret);
+
         public static void Resolve()
         {
+            // A window is a UIElement of PresentationCore.
+            PresentationCoreSignatures.Resolve();
             AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => args.Name.StartsWith("PresentationFramework,") ? Assembly.Value : null;
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): the roles one system holds, and the user
-// whose permissions its shared resources answer for.
+// whose permissions the store's own resource objects answer for.
 namespace Dranetia.Serenity.Server
 {
     using System.Collections.Generic;
@@ -28,9 +28,11 @@ namespace Dranetia.Serenity.Server
             return role;
         }
 
-        /// <summary>The user logged in to this system in this process, for whom shared resources answer permissions.</summary>
-        internal StoreUser ActingUser() =>
-            new SerenityConnectionStore().GetClient(Id)?.CachedSystem?.GetUserAsync().Result as StoreUser;
+        /// <summary>
+        /// The user of the session this process registered for this system, for whom the store's own resource objects answer
+        /// permissions; another session is handed copies that answer for its own user (ModifiableResource.Holder).
+        /// </summary>
+        internal StoreUser ActingUser() => (new SerenityConnectionStore().GetClient(Id)?.CachedSystem as StoreSystem)?.User;
 
         internal bool ActingUserHolds(PermissionId permission) => ActingUser()?.Holds(permission) == true;
     }

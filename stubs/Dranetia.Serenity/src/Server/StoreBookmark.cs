@@ -44,7 +44,7 @@ namespace Dranetia.Serenity.Server
 
         public ISerBookmarkLock Lock { get; }
 
-        public ISerDataSource EmbeddedDataSource => Store.DataSources().FirstOrDefault(d => d.ID == DataSourceID);
+        public ISerDataSource EmbeddedDataSource => Store.DataSources().FirstOrDefault(d => d.ID == DataSourceID)?.HandedTo(Holder);
 
         public Task<ISerDataSource> GetDataSourceAsync() => Task.FromResult(EmbeddedDataSource);
 

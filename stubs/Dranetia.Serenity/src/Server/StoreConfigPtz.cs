@@ -22,7 +22,7 @@ namespace Dranetia.Serenity.Server
         {
             _dataSource.PtzProtocol = Protocol;
             _dataSource.IsPTZ = Protocol != PtzControlProtocol.Disabled;
-            return _dataSource.SaveToStore();
+            return _dataSource.SaveOwn();
         }
     }
 }

@@ -114,7 +114,7 @@ namespace Dranetia.Serenity.Server
             {
                 Device.Username = arg0.Name;
                 Device.Password = arg0.Password;
-                ok = Device.SaveToStore();
+                ok = Device.SaveOwn();
             }
 
             return Task.FromResult(new ConfigAuthResponse { IsSuccess = ok, Message = ok ? null : "The account was not set." });

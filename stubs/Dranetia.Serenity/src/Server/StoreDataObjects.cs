@@ -11,15 +11,17 @@ namespace Dranetia.Serenity.Server
     {
         private readonly SerenityStore _store;
         private readonly string _owner;
+        private readonly StoreUser _user;
 
-        public StoreDataObjects(SerenityStore store, string owner, List<SerDataObject> items)
+        public StoreDataObjects(SerenityStore store, string owner, StoreUser user, List<SerDataObject> items)
         {
             _store = store;
             _owner = owner;
+            _user = user;
             Items = items;
         }
 
-        public bool HasManageViewsPermission => _store.ActingUserHolds(Dranetia.Serenity.Interfaces.PermissionId.ManageViews);
+        public bool HasManageViewsPermission => _user?.Holds(Dranetia.Serenity.Interfaces.PermissionId.ManageViews) == true;
 
         public Task<bool> AddDataObjectAsync(SerNewDataObjectRequest request)
         {
@@ -32,7 +34,7 @@ namespace Dranetia.Serenity.Server
                 Store = _store,
             };
             dataObject.SaveAsync();
-            Items.Add(dataObject);
+            Items.Add(dataObject.HandedTo(_user));
             return Task.FromResult(true);
         }
     }

@@ -24,7 +24,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>Each other source of the system, linked when this source is its audio; linking sets it so.</summary>
         public Task<SerResourceRels> GetVideoRels() => Task.FromResult(new SerResourceRels
         {
-            Items = Store.DataSources().OfType<StoreDataSource>().Where(d => d.ID != ID).Select(d => (SerResourceRel)new VideoRel(this, d)
+            Items = Store.DataSources().OfType<StoreDataSource>().Where(d => d.ID != ID).Select(d => (SerResourceRel)new VideoRel((StoreDataSource)(Origin ?? this), d)
             {
                 Linked = d.AudioDataSource?.ID == ID,
                 ResourceRef = new SerResourceRef(d.ID, "data_source"),

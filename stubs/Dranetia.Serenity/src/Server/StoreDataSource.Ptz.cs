@@ -16,9 +16,9 @@ namespace Dranetia.Serenity.Server
         /// <summary>A PTZ camera has a controller, so has an immersive one (its presets) and one with linked PTZ cameras (it steers them).</summary>
         public bool HasPtzController => IsPTZ || DeviceInfo?.IsImmersive == true || LinkedPtzInfo?.Count > 0;
 
-        /// <summary>The data source's PTZ controller, made once and kept with its position, presets and lock; null without one.</summary>
+        /// <summary>The data source's PTZ controller, made once and kept with its position, presets and lock (a copy's is the store's own data source's); null without one.</summary>
         public ISerPtzController EmbeddedPtzController =>
-            HasPtzController ? _ptzController ?? (_ptzController = new StorePtzController(this)) : null;
+            Origin is StoreDataSource own ? own.EmbeddedPtzController : HasPtzController ? _ptzController ?? (_ptzController = new StorePtzController(this)) : null;
 
         public Task<ISerPtzController> GetPtzControllerFromCache() => Task.FromResult(EmbeddedPtzController);
 

@@ -37,7 +37,7 @@ namespace Dranetia.Serenity.Server
 
         public string DeviceId => _device?.Id;
 
-        public ISerDevice EmbeddedDevice => _device;
+        public ISerDevice EmbeddedDevice => _device.HandedTo(Holder);
 
         public DataSourceType DataSourceType { get; set; } = DataSourceType.Video;
 
@@ -51,7 +51,7 @@ namespace Dranetia.Serenity.Server
         public Task<IList<ISerTag>> GetTags() =>
             Task.FromResult<IList<ISerTag>>(Store.Tags().Where(t => t.ResourceIds.Contains(ID)).Cast<ISerTag>().ToList());
 
-        public Task<ISerDevice> GetDevice() => Task.FromResult<ISerDevice>(_device);
+        public Task<ISerDevice> GetDevice() => Task.FromResult<ISerDevice>(_device.HandedTo(Holder));
 
         internal override PermissionId? EditPermission => PermissionId.ManageDevices;
 

@@ -6,13 +6,14 @@ namespace Dranetia.Serenity.Server
     using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
 
     public partial class StoreDevice
     {
         /// <summary>The device's assignments to data storages (the storage embedding this device itself only when asked).</summary>
         public Task<IList<ISerDeviceAssignment>> GetAssignmentsAsync(bool shouldIncludeEmbeddedDevice) =>
             Task.FromResult<IList<ISerDeviceAssignment>>(Store.Assignments()
-                .Where(a => a.DeviceId == Id && (shouldIncludeEmbeddedDevice || a.EmbeddedDataStorage.EmbeddedDevice != this)).ToList<ISerDeviceAssignment>());
+                .Where(a => a.DeviceId == Id && (shouldIncludeEmbeddedDevice || a.EmbeddedDataStorage.EmbeddedDevice != (Origin ?? this))).ToList<ISerDeviceAssignment>());
 
         public Task<ISerConfig> GetConfigAsync() => Task.FromResult<ISerConfig>(new StoreConfig(Store, this));
 
@@ -21,7 +22,7 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>The storage this device (a recorder) holds.</summary>
         public Task<ISerDataStorage> GetDataStorageAsync() =>
-            Task.FromResult<ISerDataStorage>(Store.DataStorages().FirstOrDefault(s => s.EmbeddedDevice == this));
+            Task.FromResult<ISerDataStorage>(Store.DataStorages().FirstOrDefault(s => s.EmbeddedDevice == (Origin ?? this)));
 
         public Task<ISerConfigThermalEtd> GetSerThermalEtdConfigAsync() =>
             Task.FromResult<ISerConfigThermalEtd>(Store.ConfigSection<StoreConfigThermalEtd>(Id, "thermal_etd", this));
@@ -42,7 +43,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>The new device (one the system holds) takes this one's place: this device takes its address and identity, and the new entry goes.</summary>
         public async Task Replace(string newDeviceId)
         {
-            var replacement = Store.Devices().FirstOrDefault(d => d.Id == newDeviceId && d != this)
+            var replacement = Store.Devices().FirstOrDefault(d => d.Id == newDeviceId && d != (Origin ?? this))?.HandedTo(Holder)
                               ?? throw new Exceptions.DeviceNotFoundException(newDeviceId);
             Ip = replacement.Ip;
             MacAddress = replacement.MacAddress;
@@ -50,8 +51,8 @@ namespace Dranetia.Serenity.Server
             Model = replacement.Model;
             Version = replacement.Version;
             await replacement.DeleteAsync();
-            Store.Save(this, Store.DeviceList, "device", Id, new Dictionary<string, object> { ["ip"] = Ip, ["serial"] = Serial });
             _savedIp = Ip;
+            Store.Save((StoreDevice)Own(), Store.DeviceList, "device", Id, new Dictionary<string, object> { ["ip"] = Ip, ["serial"] = Serial });
         }
 
         /// <summary>Updates the device from a file the system holds and tells subscribers; refused for a file it does not hold.</summary>

@@ -28,15 +28,15 @@ namespace Dranetia.Serenity.Server
         public System.Collections.Generic.IList<ISerRelayOutput> EmbeddedRelayOutputs { get; set; } = new List<ISerRelayOutput>();
 
 
-        public bool HasConfigPermission => Store.ActingUserHolds(PermissionId.ManageDevices);
+        public bool HasConfigPermission => ActingUserHolds(PermissionId.ManageDevices);
 
-        public bool HasDeletePermission => Store.ActingUserHolds(PermissionId.Devices);
+        public bool HasDeletePermission => ActingUserHolds(PermissionId.Devices);
 
-        public bool HasManageAnalyticSessionsPermission => Store.ActingUserHolds(PermissionId.ManageDevices);
+        public bool HasManageAnalyticSessionsPermission => ActingUserHolds(PermissionId.ManageDevices);
 
-        public bool HasRebootPermission => Store.ActingUserHolds(PermissionId.ManageDevices);
+        public bool HasRebootPermission => ActingUserHolds(PermissionId.ManageDevices);
 
-        public bool HasSoftwareUpdatePermission => Store.ActingUserHolds(PermissionId.ManageFiles);
+        public bool HasSoftwareUpdatePermission => ActingUserHolds(PermissionId.ManageFiles);
 
         public string Hostname { get; set; }
 

@@ -32,7 +32,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<IList<ISerDataSource>> GetDataSourcesAsync(Dictionary<string, string> queryParams = null)
         {
-            IList<ISerDataSource> list = Store.DataSources().Where(d => d.DeviceId == Id).Cast<ISerDataSource>().ToList();
+            IList<ISerDataSource> list = Store.DataSources().Where(d => d.DeviceId == Id).Select(d => d.HandedTo(Holder)).ToList();
             return Task.FromResult(list);
         }
 
@@ -40,10 +40,10 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>The monitors of this device (the one with that id only, when one is given).</summary>
         public Task<List<ISerMonitor>> GetMonitorsAsync(string monitorId = null, bool forceRefresh = false) =>
-            Task.FromResult(Store.Monitors().Where(m => m.DeviceId == Id && (monitorId == null || m.Id == monitorId)).Cast<ISerMonitor>().ToList());
+            Task.FromResult(Store.Monitors().Where(m => m.DeviceId == Id && (monitorId == null || m.Id == monitorId)).Select(m => m.HandedTo(Holder)).Cast<ISerMonitor>().ToList());
 
         /// <summary>The data sources the store holds for this device.</summary>
-        public IList<ISerDataSource> EmbeddedDataSources => Store.DataSources().Where(d => d.DeviceId == Id).Cast<ISerDataSource>().ToList();
+        public IList<ISerDataSource> EmbeddedDataSources => Store.DataSources().Where(d => d.DeviceId == Id).Select(d => d.HandedTo(Holder)).ToList();
 
         internal override PermissionId? EditPermission => PermissionId.ManageDevices;
 

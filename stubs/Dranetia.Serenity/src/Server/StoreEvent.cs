@@ -19,6 +19,9 @@ namespace Dranetia.Serenity.Server
         private string _stateBeforeSilence;
         private DateTime _silencedUntil;
 
+        /// <summary>The user of a session other than the registered one a copy was handed to, who acknowledges through it.</summary>
+        private StoreUser _holder;
+
         internal StoreEvent(SerenityStore store, string situationType, string sourceId, string userName,
             IDictionary<string, object> changes, IEnumerable<KeyValuePair<string, object>> properties)
         {
@@ -111,10 +114,23 @@ namespace Dranetia.Serenity.Server
             var held = Held();
             held.Ack_State = ackState;
             held.Ack_Client_Id = Ack_Client_Id;
-            held.Ack_User = _store.ActingUser()?.Name ?? held.Ack_User;
+            held.Ack_User = (_holder ?? _store.ActingUser())?.Name ?? held.Ack_User;
             held.Ack_Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
             return held;
         }).Changed();
+
+        /// <summary>The event as a session of this user gets it: itself for the registered session's user (or none), else a copy.</summary>
+        internal StoreEvent HandedTo(StoreUser user)
+        {
+            if (user == null || user.Id == _store.ActingUser()?.Id)
+            {
+                return this;
+            }
+
+            var copy = (StoreEvent)MemberwiseClone();
+            copy._holder = user;
+            return copy;
+        }
 
         /// <summary>The event as the system holds it (a client may hold a copy the server answered with).</summary>
         private StoreEvent Held() => _store.Events().Find(e => e.ID == ID) ?? this;

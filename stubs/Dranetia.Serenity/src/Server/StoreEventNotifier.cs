@@ -8,11 +8,14 @@ namespace Dranetia.Serenity.Server
     {
         private readonly SerenityStore _store;
         private readonly Func<ISerEvent, bool> _filter;
+        private readonly StoreUser _user;
 
-        public StoreEventNotifier(SerenityStore store, Func<ISerEvent, bool> filter)
+        /// <summary>A notifier of the events the filter passes, handed as a session of the user gets them (when one is given).</summary>
+        public StoreEventNotifier(SerenityStore store, Func<ISerEvent, bool> filter, StoreUser user = null)
         {
             _store = store;
             _filter = filter;
+            _user = user;
         }
 
         public event EventHandler<ISerEvent> OnEventReceived;
@@ -23,7 +26,7 @@ namespace Dranetia.Serenity.Server
         {
             if (_filter(evt))
             {
-                OnEventReceived?.Invoke(this, evt);
+                OnEventReceived?.Invoke(this, evt.HandedTo(_user));
             }
         }
     }

@@ -64,7 +64,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>The archive's size in KB.</summary>
         public long Size { get; private set; }
 
-        public bool HasDownloadExportPermission => Store.ActingUserHolds(PermissionId.DownloadExport);
+        public bool HasDownloadExportPermission => ActingUserHolds(PermissionId.DownloadExport);
 
         /// <summary>What the server embeds with the export: its owner as the system holds that user.</summary>
         public ISerExportEmbeddedResources EmbeddedResources =>

@@ -53,13 +53,15 @@ namespace Dranetia.Serenity.Server
     public class StoreMembers : ISerMembers
     {
         private readonly SerenityStore _store;
+        private readonly StoreUser _user;
 
-        internal StoreMembers(SerenityStore store)
+        internal StoreMembers(SerenityStore store, StoreUser user)
         {
             _store = store;
+            _user = user;
         }
 
-        public bool HasAddMemberPermission => _store.ActingUserHolds(PermissionId.ClusterConfig);
+        public bool HasAddMemberPermission => _user.Holds(PermissionId.ClusterConfig);
 
         public ISerNewMember GetSerNewMember() => new NewMember();
 

@@ -37,18 +37,18 @@ namespace Dranetia.Serenity.Server
 
         public ISerMonitorCell[] Cells { get; private set; }
 
-        /// <summary>Setting the layout makes its cells anew, empty.</summary>
+        /// <summary>Setting the layout makes its cells anew, empty (cells of the store's own monitor, on a copy too).</summary>
         public CellLayout Layout
         {
             get => _layout;
             set
             {
                 _layout = value;
-                Cells = Enumerable.Range(1, CellCount(value)).Select(i => (ISerMonitorCell)new Cell(this, i)).ToArray();
+                Cells = Enumerable.Range(1, CellCount(value)).Select(i => (ISerMonitorCell)new Cell((StoreMonitor)(Origin ?? this), i)).ToArray();
             }
         }
 
-        public Task<ISerDevice> GetDeviceAsync() => Task.FromResult<ISerDevice>(Store.Devices().FirstOrDefault(d => d.Id == DeviceId));
+        public Task<ISerDevice> GetDeviceAsync() => Task.FromResult<ISerDevice>(Store.Devices().FirstOrDefault(d => d.Id == DeviceId)?.HandedTo(Holder));
 
         /// <summary>Shows the data source in the cell (1-based); the monitor keeps which source each cell shows.</summary>
         public Task<bool> LoadDataSourceAsync(int cellIndex, string dataSourceId, int? speed, DateTime? startTime)

@@ -4,20 +4,24 @@ namespace Dranetia.Serenity.Server
 {
     using System.Collections;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
 
     public class StoreMonitorWalls : ISerMonitorWalls
     {
         private readonly SerenityStore _store;
+        private readonly StoreUser _user;
 
-        internal StoreMonitorWalls(SerenityStore store)
+        internal StoreMonitorWalls(SerenityStore store, StoreUser user)
         {
             _store = store;
+            _user = user;
         }
 
-        /// <summary>Whether the user logged in to the system may manage monitor walls.</summary>
-        public bool HasAddMonitorWallPermission => _store.ActingUserHolds(PermissionId.ManageMonitorWalls);
+        /// <summary>Whether the session's user may manage monitor walls.</summary>
+        public bool HasAddMonitorWallPermission => _user.Holds(PermissionId.ManageMonitorWalls);
 
         public ISerMonitorWalls MonitorWalls => this;
 
@@ -30,7 +34,7 @@ namespace Dranetia.Serenity.Server
             return wall != null && wall.Store == _store && (await wall.SaveAsync()).IsSuccess ? wall.Id : null;
         }
 
-        public IEnumerator<ISerMonitorWall> GetEnumerator() => ((IEnumerable<ISerMonitorWall>)_store.MonitorWalls()).GetEnumerator();
+        public IEnumerator<ISerMonitorWall> GetEnumerator() => _store.MonitorWalls().Select(w => w.HandedTo(_user)).Cast<ISerMonitorWall>().GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

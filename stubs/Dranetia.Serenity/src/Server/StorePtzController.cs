@@ -60,7 +60,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>The patterns (tours) the camera runs; running one pans the camera slowly until it is halted.</summary>
         public IList<SerPtzPreset> Patterns { get; } = new List<SerPtzPreset>();
 
-        public bool CanLock => _dataSource.Store.ActingUserHolds(PermissionId.LockPtz);
+        public bool CanLock => _dataSource.ActingUserHolds(PermissionId.LockPtz);
 
         public bool IsClickToCenterAvailable => true;
 

@@ -53,17 +53,19 @@ namespace Dranetia.Serenity.Server
         }
     }
 
-    /// <summary>The system's rules; adding one takes the ManageRules permission of the user logged in.</summary>
+    /// <summary>The system's rules; adding one takes the ManageRules permission of the session's user.</summary>
     public class StoreRules : ISerRules
     {
         private readonly SerenityStore _store;
+        private readonly StoreUser _user;
 
-        internal StoreRules(SerenityStore store)
+        internal StoreRules(SerenityStore store, StoreUser user)
         {
             _store = store;
+            _user = user;
         }
 
-        public bool HasAddRulePermission => _store.ActingUserHolds(PermissionId.ManageRules);
+        public bool HasAddRulePermission => _user.Holds(PermissionId.ManageRules);
 
         public List<ISerRule> Rules => _store.Rules().Cast<ISerRule>().ToList();
 

@@ -106,19 +106,21 @@ namespace Dranetia.Serenity.Server
         public async Task<bool> DeleteAsync() => _schedule.Triggers.Remove(this) && (await _schedule.SaveAsync()).IsSuccess;
     }
 
-    /// <summary>The system's schedules; adding one takes the ManageRecording permission of the user logged in.</summary>
+    /// <summary>The system's schedules; adding one takes the ManageRecording permission of the session's user.</summary>
     public class StoreSchedules : ISerSchedules
     {
         private readonly SerenityStore _store;
+        private readonly StoreUser _user;
         private readonly List<StoreSchedule> _schedules;
 
-        internal StoreSchedules(SerenityStore store, IEnumerable<StoreSchedule> schedules)
+        internal StoreSchedules(SerenityStore store, StoreUser user, IEnumerable<StoreSchedule> schedules)
         {
             _store = store;
+            _user = user;
             _schedules = schedules.ToList();
         }
 
-        public bool HasAddSchedulePermission => _store.ActingUserHolds(PermissionId.ManageRecording);
+        public bool HasAddSchedulePermission => _user.Holds(PermissionId.ManageRecording);
 
         public bool HasCreateSchedulePermission => HasAddSchedulePermission;
 
@@ -126,7 +128,7 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>The schedules of this name.</summary>
         public Task<ISerSchedules> GetSchedules(object name) =>
-            Task.FromResult<ISerSchedules>(new StoreSchedules(_store, _schedules.Where(s => string.Equals(s.Name, name as string, StringComparison.OrdinalIgnoreCase))));
+            Task.FromResult<ISerSchedules>(new StoreSchedules(_store, _user, _schedules.Where(s => string.Equals(s.Name, name as string, StringComparison.OrdinalIgnoreCase))));
 
         /// <summary>Adds a schedule; one that is always on records all the time (a trigger with no time table or event).</summary>
         public async Task<ISerSchedule> CreateNewSchedule(string name = default, bool alwaysOn = default, bool arg2 = default)
@@ -177,17 +179,19 @@ namespace Dranetia.Serenity.Server
         }
     }
 
-    /// <summary>The system's time tables; adding one takes the ManageRules permission of the user logged in.</summary>
+    /// <summary>The system's time tables; adding one takes the ManageRules permission of the session's user.</summary>
     public class StoreTimeTables : ISerTimeTables
     {
         private readonly SerenityStore _store;
+        private readonly StoreUser _user;
 
-        internal StoreTimeTables(SerenityStore store)
+        internal StoreTimeTables(SerenityStore store, StoreUser user)
         {
             _store = store;
+            _user = user;
         }
 
-        public bool HasAddTimeTablePermission => _store.ActingUserHolds(PermissionId.ManageRules);
+        public bool HasAddTimeTablePermission => _user.Holds(PermissionId.ManageRules);
 
         public List<ISerTimeTable> TimeTables => _store.TimeTables().Cast<ISerTimeTable>().ToList();
 

@@ -21,7 +21,7 @@ namespace Dranetia.Serenity.Server
         public ISerNotifications Notifications { get; set; } = new StoreNotifications();
 
         /// <summary>A situation's fields are read-only to whoever may not manage events.</summary>
-        public bool IsWritableFieldReadOnly(string arg0) => !Store.ActingUserHolds(PermissionId.Events);
+        public bool IsWritableFieldReadOnly(string arg0) => !ActingUserHolds(PermissionId.Events);
 
         /// <summary>The notifications of the situation; a new one is kept once it is saved.</summary>
         public Task<ISerNotifications> GetSerNotificationsCollection() =>

@@ -7,6 +7,7 @@ namespace Dranetia.Serenity.Server
     using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
     using Dranetia.Serenity.Utils;
 
     public partial class StoreSystem
@@ -28,14 +29,14 @@ namespace Dranetia.Serenity.Server
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags)
         {
             var ids = new HashSet<string>(Tags(t => tags.Contains(t.Name) || tags.Contains(t.ID)).SelectMany(t => t.LinkedResourceIds));
-            return Task.FromResult(_store.Devices().Where(d => ids.Contains(d.Id)).Cast<ISerDevice>().ToList());
+            return Task.FromResult(_store.Devices().Where(d => ids.Contains(d.Id)).Select(d => d.HandedTo(_user)).Cast<ISerDevice>().ToList());
         }
 
         /// <summary>The system's own device (the one its device link names); null when the store holds none.</summary>
         public Task<ISerDevice> GetSystemDeviceAsync()
         {
             var store = _store;
-            return Task.FromResult<ISerDevice>(store.Devices().FirstOrDefault(d => d.Id == store.Id));
+            return Task.FromResult<ISerDevice>(store.Devices().FirstOrDefault(d => d.Id == store.Id)?.HandedTo(_user));
         }
     }
 }

@@ -6,6 +6,7 @@ namespace Dranetia.Serenity.Server
     using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
     using Dranetia.Serenity.Utils;
 
     public partial class StoreSystem
@@ -31,11 +32,11 @@ namespace Dranetia.Serenity.Server
                 bookmarkLock.Saved();
             }
 
-            bookmark.SaveAsync();
+            bookmark.HandedTo(_user).SaveAsync();
             return Task.FromResult(SaveBookmarkResultType.Success);
         }
 
         /// <summary>The bookmarks the system holds, oldest first.</summary>
-        internal IList<ISerBookmark> Bookmarks() => _store.Bookmarks().Cast<ISerBookmark>().ToList();
+        internal IList<ISerBookmark> Bookmarks() => _store.Bookmarks().Select(b => b.HandedTo(_user)).Cast<ISerBookmark>().ToList();
     }
 }

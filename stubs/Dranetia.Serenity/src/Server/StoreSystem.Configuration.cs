@@ -9,6 +9,7 @@ namespace Dranetia.Serenity.Server
     using System.Threading.Tasks;
     using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
     using Dranetia.Serenity.Utils;
 
     public partial class StoreSystem
@@ -39,7 +40,7 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>The data sources that hold analytic configurations.</summary>
         public Task<IList<ISerDataSource>> GetDataSourcesWithAnalyticConfigsAsync() =>
-            Task.FromResult<IList<ISerDataSource>>(_store.DataSources().Where(d => d.EmbeddedAnalyticConfigs?.AnalyticConfigs?.Count > 0).ToList());
+            Task.FromResult<IList<ISerDataSource>>(_store.DataSources().Where(d => d.EmbeddedAnalyticConfigs?.AnalyticConfigs?.Count > 0).Select(d => d.HandedTo(_user)).ToList());
 
         /// <summary>The data sources matching the "id", "device_id" and "type" fields given; other fields (embeds) select nothing.</summary>
         public Task<IList<ISerDataSource>> GetDataSourcesByParams(Dictionary<string, string> parameters)
@@ -48,7 +49,7 @@ namespace Dranetia.Serenity.Server
             return Task.FromResult<IList<ISerDataSource>>(_store.DataSources()
                 .Where(d => (Field("id") == null || d.ID == Field("id")) && (Field("device_id") == null || d.DeviceId == Field("device_id"))
                             && (Field("type") == null || string.Equals(d.DataSourceType.ToString(), Field("type"), StringComparison.OrdinalIgnoreCase)))
-                .ToList());
+                .Select(d => d.HandedTo(_user)).ToList());
         }
 
         /// <summary>The drawings that hold a valid image, page by page until the callback declines.</summary>

@@ -48,7 +48,7 @@ namespace Dranetia.Serenity.Server
 
                 events = events.Skip(int.TryParse(Param("start"), out var start) ? start : 0);
                 if (int.TryParse(Param("count"), out var count)) events = events.Take(count);
-                return Task.FromResult(Paged(events.Cast<ISerEvent>().ToList(), pageCallback, pageSize));
+                return Task.FromResult(Paged(events.Select(e => e.HandedTo(_system._user)).Cast<ISerEvent>().ToList(), pageCallback, pageSize));
             }
 
             /// <summary>One clause of the query text, e.g. "(ack_state eq 'acked','silenced')" or "(severity lte '8')".</summary>

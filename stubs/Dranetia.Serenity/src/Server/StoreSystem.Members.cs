@@ -8,7 +8,7 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreSystem
     {
-        public Task<ISerMembers> GetMembersLinksAsync() => Task.FromResult<ISerMembers>(new StoreMembers(_store));
+        public Task<ISerMembers> GetMembersLinksAsync() => Task.FromResult<ISerMembers>(new StoreMembers(_store, _user));
 
         public Task<List<ISerMember>> GetMembersAsync() => Task.FromResult(_store.Members().Cast<ISerMember>().ToList());
 

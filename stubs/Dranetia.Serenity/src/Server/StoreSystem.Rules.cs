@@ -8,13 +8,13 @@ namespace Dranetia.Serenity.Server
 
     public partial class StoreSystem
     {
-        public Task<ISerRules> GetRulesAsync() => Task.FromResult<ISerRules>(new StoreRules(_store));
+        public Task<ISerRules> GetRulesAsync() => Task.FromResult<ISerRules>(new StoreRules(_store, _user));
 
         public Task<ISerRules> GetRulesLinksAsync() => GetRulesAsync();
 
         public Task<ISerRule> GetRuleByIdAsync(string ruleId) => Task.FromResult<ISerRule>(_store.Rules().FirstOrDefault(r => r.Id == ruleId));
 
-        public Task<ISerSchedules> GetSchedulesAsync() => Task.FromResult<ISerSchedules>(new StoreSchedules(_store, _store.Schedules()));
+        public Task<ISerSchedules> GetSchedulesAsync() => Task.FromResult<ISerSchedules>(new StoreSchedules(_store, _user, _store.Schedules()));
 
         public Task<ISerSchedules> GetSchedulesLinksAsync() => GetSchedulesAsync();
 
@@ -22,7 +22,7 @@ namespace Dranetia.Serenity.Server
         public Task<ISerSchedule> GetScheduleByNameAsync(string scheduleName, string scheduleId) =>
             Task.FromResult<ISerSchedule>(_store.Schedules().FirstOrDefault(s => scheduleId != null ? s.Id == scheduleId : string.Equals(s.Name, scheduleName, StringComparison.OrdinalIgnoreCase)));
 
-        public Task<ISerTimeTables> GetTimeTablesAsync() => Task.FromResult<ISerTimeTables>(new StoreTimeTables(_store));
+        public Task<ISerTimeTables> GetTimeTablesAsync() => Task.FromResult<ISerTimeTables>(new StoreTimeTables(_store, _user));
 
         public Task<ISerTimeTables> GetTimeTablesLinksAsync() => GetTimeTablesAsync();
 

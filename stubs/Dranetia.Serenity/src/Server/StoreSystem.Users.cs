@@ -17,7 +17,7 @@ namespace Dranetia.Serenity.Server
         public Task<ISerUsers> GetSerUsersAsync() => Task.FromResult<ISerUsers>(new StoreUsers(this));
 
         public Task<List<ISerUser>> GetUsersWithUserAccountandRolesEmbeddedAsync(Func<PageData<ISerUser>, bool> pageCallback) =>
-            Task.FromResult(Paged(_store.Users().Cast<ISerUser>().ToList(), pageCallback, 100).ToList());
+            Task.FromResult(Paged(_store.Users().Select(u => u.HandedTo(_user)).Cast<ISerUser>().ToList(), pageCallback, 100).ToList());
 
         public Task<List<ISerRole>> GetRolesAsync(IDictionary<string, string> queryParams) => Task.FromResult(_store.RoleSnapshot().Cast<ISerRole>().ToList());
 

@@ -35,6 +35,9 @@ namespace Dranetia.Serenity.Server
 
         public string UserName => _user.Name;
 
+        /// <summary>The store's own object of the session's user.</summary>
+        internal StoreUser User => _user;
+
         public string Version => _host.Version?.ToString();
 
         /// <summary>
@@ -46,15 +49,15 @@ namespace Dranetia.Serenity.Server
         /// <summary>The system's own device is one the store holds under the system's id.</summary>
         public bool HasDeviceLink => _host.Devices().Any(d => d.Id == _host.Id);
 
-        public Task<ISerUser> GetUserAsync() => Task.FromResult<ISerUser>(_user);
+        public Task<ISerUser> GetUserAsync() => Task.FromResult<ISerUser>(_user.HandedTo(_user));
 
-        public Task<List<ISerUser>> GetUsersAsync() => Task.FromResult(_store.Users().Cast<ISerUser>().ToList());
+        public Task<List<ISerUser>> GetUsersAsync() => Task.FromResult(_store.Users().Select(u => u.HandedTo(_user)).Cast<ISerUser>().ToList());
 
         public Task<ISerUser> GetUsersByIdAsync(string userId) =>
-            Task.FromResult<ISerUser>(_store.Users().FirstOrDefault(u => u.Id == userId));
+            Task.FromResult<ISerUser>(_store.Users().FirstOrDefault(u => u.Id == userId)?.HandedTo(_user));
 
         public Task<ISerUser> GetUsersByNameAsync(string userName, bool includeRoleDetails = false) =>
-            Task.FromResult<ISerUser>(_store.Users().FirstOrDefault(u => string.Equals(u.Name, userName, StringComparison.OrdinalIgnoreCase)));
+            Task.FromResult<ISerUser>(_store.Users().FirstOrDefault(u => string.Equals(u.Name, userName, StringComparison.OrdinalIgnoreCase))?.HandedTo(_user));
 
         public Task<IList<ISerDataSource>> GetAllDataSourcesAsync(Func<PageData<ISerDataSource>, bool> pageCallback = null) =>
             GetAllDataSourcesAsync(null, false, null, pageCallback);
@@ -62,7 +65,7 @@ namespace Dranetia.Serenity.Server
         public Task<IList<ISerDataSource>> GetAllDataSourcesAsync(string dataSourceId = null, bool embedStorageDetails = false, IList<string> tags = null,
             Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string dataSourceType = null, bool embedDeviceDetails = false, bool embedDeviceProperties = false)
         {
-            var all = _store.DataSources().Where(d => dataSourceId == null || d.ID == dataSourceId).Cast<ISerDataSource>().ToList();
+            var all = _store.DataSources().Where(d => dataSourceId == null || d.ID == dataSourceId).Select(d => d.HandedTo(_user)).ToList();
             return Task.FromResult(Paged(all, pageCallback, pageSize));
         }
 
@@ -70,7 +73,7 @@ namespace Dranetia.Serenity.Server
             Func<PageData<ISerDataSource>, bool> pageCallback = null)
         {
             var numbers = new HashSet<int>(dataSourceNumbers);
-            var found = _store.DataSources().Where(d => d.Number.HasValue && numbers.Contains(d.Number.Value)).ToList();
+            var found = _store.DataSources().Where(d => d.Number.HasValue && numbers.Contains(d.Number.Value)).Select(d => d.HandedTo(_user)).ToList();
             return Task.FromResult<IEnumerable<ISerDataSource>>(Paged(found, pageCallback, 100));
         }
 
@@ -94,7 +97,7 @@ namespace Dranetia.Serenity.Server
             Task.FromResult(Tags(t => t.ResourceIds.Contains(datasource.ID)).ToList());
 
         public Task<ISerDataSource> GetDataSourceAsync(string id) =>
-            Task.FromResult<ISerDataSource>(_store.DataSources().FirstOrDefault(d => d.ID == id));
+            Task.FromResult(_store.DataSources().FirstOrDefault(d => d.ID == id)?.HandedTo(_user));
 
         public Task<int> GetDataSourcesCountAsync(IDictionary<string, string> queryParams, bool includeAggregatedSources = false) =>
             Task.FromResult(_store.DataSources().Count);
@@ -142,8 +145,8 @@ namespace Dranetia.Serenity.Server
         {
             var items = _store.DataObjects()
                 .Where(o => (clientType == null || o.ClientType == clientType) && (o.Owner == null || o.Owner == _user.Name))
-                .ToList();
-            var dataObjects = new StoreDataObjects(_store, _user.Name, items);
+                .Select(o => o.HandedTo(_user)).ToList();
+            var dataObjects = new StoreDataObjects(_store, _user.Name, _user, items);
             if (create && items.Count == 0)
             {
                 dataObjects.AddDataObjectAsync(new SerNewDataObjectRequest(clientType, null));
@@ -156,7 +159,7 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>A notifier of this system's events; with allEvents false, the events of other users' client pushes are left out.</summary>
         public Task<ISerEventNotifier> GetSerEventNotifierAsync(bool userNotifications, bool allEvents) =>
-            Task.FromResult<ISerEventNotifier>(new StoreEventNotifier(_store, e => allEvents || !e.IsClientPushEvent() || e.Source_User_Name != _user.Name));
+            Task.FromResult<ISerEventNotifier>(new StoreEventNotifier(_store, e => allEvents || !e.IsClientPushEvent() || e.Source_User_Name != _user.Name, _user));
 
         public Task<bool> AddClientEvent(ISerNewEvent newEvent)
         {
@@ -167,10 +170,10 @@ namespace Dranetia.Serenity.Server
         public Task<bool> AddClientEvent2(ISerNewEvent newEvent) => AddClientEvent(newEvent);
 
         public Task<IList<ISerEvent>> GetRetroactiveWebSocketEvents(int maxEvents, DateTime? searchStartTime = null) =>
-            Task.FromResult(Latest(_store.Events(), maxEvents, searchStartTime));
+            Task.FromResult(Latest(_store.Events().Select(e => e.HandedTo(_user)), maxEvents, searchStartTime));
 
         public Task<IList<ISerEvent>> GetRetroactiveClientPushWebSocketEvents(int maxEvents, DateTime searchStartTime) =>
-            Task.FromResult(Latest(_store.Events().Where(e => e.IsClientPushEvent()), maxEvents, searchStartTime));
+            Task.FromResult(Latest(_store.Events().Where(e => e.IsClientPushEvent()).Select(e => e.HandedTo(_user)), maxEvents, searchStartTime));
 
         public void Dispose()
         {
@@ -206,12 +209,12 @@ namespace Dranetia.Serenity.Server
         }
 
         private IList<ISerTag> Tags(Func<StoreTag, bool> filter) =>
-            _store.Tags().Where(t => t.VisibleTo(_user.Name) && filter(t)).Cast<ISerTag>().ToList();
+            _store.Tags().Where(t => t.VisibleTo(_user.Name) && filter(t)).Select(t => t.HandedTo(_user)).Cast<ISerTag>().ToList();
 
         private IList<ISerSituation> Situations(string situationType) =>
-            _store.Situations().Where(s => situationType == null || s.SituationType == situationType).Cast<ISerSituation>().ToList();
+            _store.Situations().Where(s => situationType == null || s.SituationType == situationType).Select(s => s.HandedTo(_user)).Cast<ISerSituation>().ToList();
 
         private IEnumerable<ISerDevice> Devices(string deviceId, DeviceType? typeFilter) =>
-            _store.Devices().Where(d => (deviceId == null || d.Id == deviceId) && (typeFilter == null || d.DeviceType == typeFilter));
+            _store.Devices().Where(d => (deviceId == null || d.Id == deviceId) && (typeFilter == null || d.DeviceType == typeFilter)).Select(d => d.HandedTo(_user));
     }
 }

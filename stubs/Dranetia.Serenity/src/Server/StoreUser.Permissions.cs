@@ -20,12 +20,12 @@ namespace Dranetia.Serenity.Server
 
         public Task<bool> HasAddPublicTagPermission() => Task.FromResult(Holds(PermissionId.ManageTags));
 
-        /// <summary>Whether the user logged in to the system may change this user's roles.</summary>
-        public bool HasChangeRolePermission() => Store.ActingUserHolds(PermissionId.AssignRoles);
+        /// <summary>Whether the user this handle answers for may change this user's roles.</summary>
+        public bool HasChangeRolePermission() => ActingUserHolds(PermissionId.AssignRoles);
 
-        public bool HasEditPermission() => Store.ActingUserHolds(PermissionId.ManageUsers);
+        public bool HasEditPermission() => ActingUserHolds(PermissionId.ManageUsers);
 
-        public bool HasDeletePermission() => Store.ActingUserHolds(PermissionId.ManageUsers);
+        public bool HasDeletePermission() => ActingUserHolds(PermissionId.ManageUsers);
 
         /// <summary>A user's fields are read-only to whoever may not manage users.</summary>
         public bool IsWritableFieldReadOnly(string arg0) => !HasEditPermission();

@@ -27,8 +27,8 @@ namespace Dranetia.Serenity.Server
 
         internal string Password { get; private set; }
 
-        /// <summary>The logged-in user may change its own password, and another's when it may manage users.</summary>
-        public bool CanChangePassword() => Store.ActingUser()?.Id == Id || Store.ActingUserHolds(PermissionId.ManageUsers);
+        /// <summary>The user this handle answers for may change its own password, and another's when it may manage users.</summary>
+        public bool CanChangePassword() => ActingUser()?.Id == Id || ActingUserHolds(PermissionId.ManageUsers);
 
         /// <summary>Changes the password when the current one is given right; else the server refuses.</summary>
         public Task ChangePassword(string currentPassword, string newPassword)
