@@ -106,7 +106,7 @@ namespace Dranetia.Serenity.Server
                 var roles = Items(user, "roles").Select(r => (ISerRole)store.Roles.First(s => s.Name == (string)r)).ToList();
                 new StoreUser(store, (string)user["name"], (string)user["password"])
                 {
-                    Id = SeedId(address, "user", (string)user["name"]), Roles = roles,
+                    Id = SeedId(address, "user", (string)user["name"]), Roles = roles, FriendlyName = (string)user["friendlyName"],
                     PasswordExpiration = (bool?)user["passwordExpired"] == true ? DateTime.UtcNow : DateTime.MaxValue,
                 }.SaveAsync();
             }

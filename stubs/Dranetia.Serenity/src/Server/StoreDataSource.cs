@@ -49,7 +49,7 @@ namespace Dranetia.Serenity.Server
         }
 
         public Task<IList<ISerTag>> GetTags() =>
-            Task.FromResult<IList<ISerTag>>(Store.Tags().Where(t => t.ResourceIds.Contains(ID)).Cast<ISerTag>().ToList());
+            Task.FromResult<IList<ISerTag>>(Store.Tags().Where(t => t.ResourceIds.Contains(ID)).Select(t => (ISerTag)t.HandedTo(Holder)).ToList());
 
         public Task<ISerDevice> GetDevice() => Task.FromResult<ISerDevice>(_device.HandedTo(Holder));
 

@@ -102,7 +102,7 @@ namespace Dranetia.Serenity.Server
             }
 
             return held;
-        }).Changed());
+        }).Changed(_holder));
 
         public Task<ISerDevice> GetSourceDeviceAsync()
         {
@@ -117,7 +117,7 @@ namespace Dranetia.Serenity.Server
             held.Ack_User = (_holder ?? _store.ActingUser())?.Name ?? held.Ack_User;
             held.Ack_Time = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture);
             return held;
-        }).Changed();
+        }).Changed(_holder);
 
         /// <summary>The event as a session of this user gets it: itself for the registered session's user (or none), else a copy.</summary>
         internal StoreEvent HandedTo(StoreUser user)
@@ -135,11 +135,13 @@ namespace Dranetia.Serenity.Server
         /// <summary>The event as the system holds it (a client may hold a copy the server answered with).</summary>
         private StoreEvent Held() => _store.Events().Find(e => e.ID == ID) ?? this;
 
-        /// <summary>Tells subscribers of the changed event and answers a copy of it, as the server's response is.</summary>
-        private EventPostResult Changed()
+        /// <summary>Tells subscribers of the changed event and answers a copy of it, as the server's response is, for the asking session's user.</summary>
+        private EventPostResult Changed(StoreUser holder)
         {
             _store.Deliver((StoreEvent)MemberwiseClone());
-            return new EventPostResult(true, (StoreEvent)MemberwiseClone());
+            var answer = (StoreEvent)MemberwiseClone();
+            answer._holder = holder;
+            return new EventPostResult(true, answer);
         }
 
         public Task<ISerSituation> GetSituationAsync() =>
