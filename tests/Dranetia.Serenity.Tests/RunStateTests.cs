@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using Dranetia.Serenity.Exceptions;
 using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Transport;
 using Xunit;
@@ -77,6 +78,23 @@ namespace Dranetia.Serenity.Tests
             }
         }
 
+        [Fact]
+        public void A_password_changed_right_after_another_process_wrote_opens_the_next_start()
+        {
+            using (var run = new Run("127.0.0.24"))
+            {
+                var one = run.NewProcess();
+                var other = run.NewProcess();
+                one.HoldUser("127.0.0.24");
+                other.HoldResource("127.0.0.24", "Yard");
+
+                Assert.True(other.RenameHeld("Dock"));
+                one.ChangeHeldPassword("admin-pw", "new-pw");
+
+                Assert.True(run.NewProcess().LogsIn("127.0.0.24", "new-pw"));
+            }
+        }
+
         /// <summary>A run of its own: a seed on a free port of this machine, and at the end neither seed nor state is left.</summary>
         internal sealed class Run : IDisposable
         {
@@ -125,8 +143,8 @@ namespace Dranetia.Serenity.Tests
 
             static RunProcess() => TestSupport.PresentationCoreSignatures.Resolve();
 
-            private static ISerSystem Login(string address) =>
-                new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(address, "admin", "admin-pw", 443, true, "other").Result.GetSystemAsync().Result;
+            private static ISerSystem Login(string address, string password = "admin-pw") =>
+                new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync(address, "admin", password, 443, true, "other").Result.GetSystemAsync().Result;
 
             /// <summary>Subscribes to the system's events; answers the seeded event's state.</summary>
             public string Listen(string address)
@@ -162,6 +180,23 @@ namespace Dranetia.Serenity.Tests
             {
                 var device = Login(address).GetDevicesAsync().Result.Single();
                 _resource = device.Name == name ? (object)device : device.GetDataSourcesAsync().Result.Single(d => d.Name == name);
+            }
+
+            /// <summary>Keeps the logged-in user, as a client holds what it was answered.</summary>
+            public void HoldUser(string address) => _resource = Login(address).GetUserAsync().Result;
+
+            public void ChangeHeldPassword(string currentPassword, string newPassword) => ((ISerUser)_resource).ChangePassword(currentPassword, newPassword).Wait();
+
+            public bool LogsIn(string address, string password)
+            {
+                try
+                {
+                    return Login(address, password) != null;
+                }
+                catch (SerenityException)
+                {
+                    return false;
+                }
             }
 
             /// <summary>Renames the resource held and saves it.</summary>

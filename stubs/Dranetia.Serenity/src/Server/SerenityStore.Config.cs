@@ -89,10 +89,13 @@ namespace Dranetia.Serenity.Server
         /// <summary>Keeps a copy of the section and tells subscribers ("admin/config_KIND_modified").</summary>
         internal void SaveConfigSection(StoreConfigSection section)
         {
-            lock (_lock)
+            Change(() =>
             {
-                _configSections[section.OwnerId + "/" + section.Kind] = section.Copy();
-            }
+                lock (_lock)
+                {
+                    return _configSections[section.OwnerId + "/" + section.Kind] = section.Copy();
+                }
+            });
 
             Publish("admin/config_" + section.Kind + "_modified", section.OwnerId, null);
         }

@@ -45,8 +45,13 @@ namespace Dranetia.Serenity.Server
 
         private Task SetLock(AccessStatus status)
         {
-            Status.RemoveAll(s => s == AccessStatus.Locked || s == AccessStatus.Unlocked);
-            Status.Add(status);
+            Store.Change(() =>
+            {
+                Status.RemoveAll(s => s == AccessStatus.Locked || s == AccessStatus.Unlocked);
+                Status.Add(status);
+                return status;
+            });
+
             Store.Publish(status == AccessStatus.Locked ? "system/access_door_locked" : "system/access_door_unlocked", _device.Id, null, null,
                 new Dictionary<string, object> { [StoreEvent.AccessPointIdKey] = ID });
             return Task.CompletedTask;

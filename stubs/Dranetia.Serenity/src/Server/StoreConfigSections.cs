@@ -171,8 +171,12 @@ namespace Dranetia.Serenity.Server
                 return Task.FromResult(false);
             }
 
-            Store.Certificate = bytes;
-            Store.CertificatePassword = password;
+            Store.Change(() =>
+            {
+                Store.Certificate = bytes;
+                return Store.CertificatePassword = password;
+            });
+
             Store.Publish("admin/config_server_modified", OwnerId, null);
             return Task.FromResult(true);
         }
@@ -180,8 +184,12 @@ namespace Dranetia.Serenity.Server
         /// <summary>Drops the installed certificate: the system goes back to its own.</summary>
         public Task<bool> ResetCertificate()
         {
-            Store.Certificate = null;
-            Store.CertificatePassword = null;
+            Store.Change(() =>
+            {
+                Store.Certificate = null;
+                return Store.CertificatePassword = null;
+            });
+
             Store.Publish("admin/config_server_modified", OwnerId, null);
             return Task.FromResult(true);
         }

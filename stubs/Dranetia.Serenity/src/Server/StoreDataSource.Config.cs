@@ -48,7 +48,7 @@ namespace Dranetia.Serenity.Server
             public override Task SetLink(bool linked)
             {
                 Linked = linked;
-                _video.AudioDataSource = linked ? _audio : _video.AudioDataSource?.ID == _audio.ID ? null : _video.AudioDataSource;
+                _audio.Store.Change(() => _video.AudioDataSource = linked ? _audio : _video.AudioDataSource?.ID == _audio.ID ? null : _video.AudioDataSource);
                 _audio.Store.Publish("admin/data_source_modified", _video.ID, new Dictionary<string, object> { ["audio_data_source_id"] = _video.AudioDataSource?.ID });
                 return Task.CompletedTask;
             }

@@ -30,9 +30,10 @@ namespace Dranetia.Serenity.Server
         /// <summary>The device restarts: it goes offline and comes back.</summary>
         public Task RebootAsync()
         {
-            State = "Offline";
+            var own = (StoreDevice)(Origin ?? this);
+            Store.Change(() => own.State = State = "Offline");
             Store.Publish("system/device_offline", Id, null);
-            State = "Online";
+            Store.Change(() => own.State = State = "Online");
             Store.Publish("system/device_online", Id, null);
             return Task.CompletedTask;
         }

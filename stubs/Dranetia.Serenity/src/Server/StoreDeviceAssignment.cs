@@ -36,20 +36,24 @@ namespace Dranetia.Serenity.Server
         /// </summary>
         public Task<bool> SaveAsync()
         {
-            foreach (var source in _store.DataSources().OfType<StoreDataSource>().Where(d => d.DeviceId == DeviceId))
+            _store.Change(() =>
             {
-                var storages = source.EmbeddedDataStorages ?? new List<ISerDataStorage>();
-                if (DataSourceIds.Contains(source.ID) && !storages.Contains(EmbeddedDataStorage))
+                foreach (var source in _store.DataSources().OfType<StoreDataSource>().Where(d => d.DeviceId == DeviceId))
                 {
-                    source.EmbeddedDataStorages = storages.Concat(new[] { EmbeddedDataStorage }).ToList();
+                    var storages = source.EmbeddedDataStorages ?? new List<ISerDataStorage>();
+                    if (DataSourceIds.Contains(source.ID) && !storages.Contains(EmbeddedDataStorage))
+                    {
+                        source.EmbeddedDataStorages = storages.Concat(new[] { EmbeddedDataStorage }).ToList();
+                    }
+                    else if (!DataSourceIds.Contains(source.ID) && _saved.Contains(source.ID))
+                    {
+                        source.EmbeddedDataStorages = storages.Where(s => s != EmbeddedDataStorage).ToList();
+                    }
                 }
-                else if (!DataSourceIds.Contains(source.ID) && _saved.Contains(source.ID))
-                {
-                    source.EmbeddedDataStorages = storages.Where(s => s != EmbeddedDataStorage).ToList();
-                }
-            }
 
-            _saved = DataSourceIds.ToList();
+                return _saved = DataSourceIds.ToList();
+            }, this);
+
             if (DataSourceIds.Count == 0)
             {
                 _store.Delete(this, _store.AssignmentList, null, Id);

@@ -86,7 +86,7 @@ namespace Dranetia.Serenity.Server
 
             foreach (var device in devices)
             {
-                device.Commissioned = commissioned;
+                Store.Change(() => device.Commissioned = commissioned);
                 Store.Publish("admin/device_modified", device.Id, new Dictionary<string, object> { ["commissioned"] = commissioned });
             }
 
@@ -162,7 +162,7 @@ namespace Dranetia.Serenity.Server
 
             foreach (var device in devices.Where(d => !d.LicensedFeatures.Contains(Name)))
             {
-                device.LicensedFeatures.Add(Name);
+                store.Change(() => { device.LicensedFeatures.Add(Name); return true; });
                 store.Publish("admin/device_modified", device.Id, new Dictionary<string, object> { ["licensed_features"] = device.LicensedFeatures.ToList() });
             }
 

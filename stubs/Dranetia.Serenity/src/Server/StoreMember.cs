@@ -174,10 +174,14 @@ namespace Dranetia.Serenity.Server
         /// <summary>Keeps the mode and the addresses, adds the hosts and database nodes not held yet, and tells subscribers.</summary>
         public Task<dynamic> SetNewConfig(ClusterAvailabilityMode availabilityMode, IList<string> hosts, IList<string> vxDbNodes, string mgTranscast, string vxCoreVIP, string vxMediaGatewayVIP)
         {
-            AvailabilityMode = availabilityMode;
-            MgTranscast = mgTranscast;
-            VxCoreVIP = vxCoreVIP;
-            VxMediaGatewayVIP = vxMediaGatewayVIP;
+            _store.Change(() =>
+            {
+                AvailabilityMode = availabilityMode;
+                MgTranscast = mgTranscast;
+                VxCoreVIP = vxCoreVIP;
+                return VxMediaGatewayVIP = vxMediaGatewayVIP;
+            });
+
             return AddNewNodes(hosts, vxDbNodes);
         }
 
@@ -188,13 +192,18 @@ namespace Dranetia.Serenity.Server
         /// </summary>
         public Task<dynamic> AddNewNodes(IList<string> nodes, IList<string> vxdb)
         {
-            foreach (var node in (nodes ?? new string[0]).Select(h => new Node(h, "core", this)).Concat((vxdb ?? new string[0]).Select(h => new Node(h, "vxdb", this))))
+            _store.Change(() =>
             {
-                if (!Nodes.Any(n => n.Host == node.Host))
+                foreach (var node in (nodes ?? new string[0]).Select(h => new Node(h, "core", this)).Concat((vxdb ?? new string[0]).Select(h => new Node(h, "vxdb", this))))
                 {
-                    Nodes.Add(node);
+                    if (!Nodes.Any(n => n.Host == node.Host))
+                    {
+                        Nodes.Add(node);
+                    }
                 }
-            }
+
+                return Nodes.Count;
+            });
 
             _store.Publish("admin/cluster_modified", _store.Id, null);
             var response = Activator.CreateInstance(Type.GetType("Dranetia.Phoenix.Common.Model.ConfigResponse, Dranetia.Phoenix.Common", true));

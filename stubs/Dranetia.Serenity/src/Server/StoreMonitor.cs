@@ -98,10 +98,19 @@ namespace Dranetia.Serenity.Server
             return removed;
         }
 
-        /// <summary>Tells subscribers what the cell now shows ("admin/monitor_cell_modified", index 1-based).</summary>
+        /// <summary>
+        /// Keeps what the cell now shows on the run's latest state, the monitor (the store's own and this handle) modified now,
+        /// and tells subscribers ("admin/monitor_cell_modified", index 1-based).
+        /// </summary>
         private bool CellModified(ISerMonitorCell cell, int? speed, DateTime? startTime)
         {
-            LastModified = DateTime.UtcNow;
+            var shown = cell.DataSourceId;
+            Store.Change(() =>
+            {
+                cell.DataSourceId = shown;
+                return ((StoreMonitor)(Origin ?? this)).LastModified = LastModified = DateTime.UtcNow;
+            });
+
             var properties = Properties(Name);
             properties["monitor_cell_index"] = cell.Index;
             properties["new_data_source_id"] = cell.DataSourceId;

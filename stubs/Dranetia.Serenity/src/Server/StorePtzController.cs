@@ -177,12 +177,15 @@ namespace Dranetia.Serenity.Server
         public async Task SetPtzLock(SerPtzLockState lockState)
         {
             var user = (await GetPtzUser())?.Name;
-            lock (_sync)
+            _dataSource.Store.Change(() =>
             {
-                RefuseWhenLockedByOther(user);
-                _lockOwner = lockState.Lock ? user : null;
-                _lockExpires = lockState.Lock && lockState.ExpireSeconds.HasValue ? DateTime.UtcNow.AddSeconds(lockState.ExpireSeconds.Value) : (DateTime?)null;
-            }
+                lock (_sync)
+                {
+                    RefuseWhenLockedByOther(user);
+                    _lockOwner = lockState.Lock ? user : null;
+                    return _lockExpires = lockState.Lock && lockState.ExpireSeconds.HasValue ? DateTime.UtcNow.AddSeconds(lockState.ExpireSeconds.Value) : (DateTime?)null;
+                }
+            });
 
             _dataSource.Store.Publish(lockState.Lock ? "system/ptz_lock" : "system/ptz_unlock", _dataSource.ID, null, user);
         }

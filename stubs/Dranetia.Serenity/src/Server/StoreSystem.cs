@@ -30,7 +30,7 @@ namespace Dranetia.Serenity.Server
         public string Name
         {
             get => _host.Name;
-            set => _host.Name = value;
+            set => _host.Change(() => _host.Name = value);
         }
 
         public string UserName => _user.Name;

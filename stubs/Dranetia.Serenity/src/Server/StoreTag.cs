@@ -52,7 +52,7 @@ namespace Dranetia.Serenity.Server
             Store.Publish("system/tag_modified", ID, null);
             PublishLinks(ResourceIds.Except(_savedResourceIds), "system/tag_linked");
             PublishLinks(_savedResourceIds.Except(ResourceIds), "system/tag_unlinked");
-            _savedResourceIds = new HashSet<string>(ResourceIds);
+            Store.Change(() => _savedResourceIds = new HashSet<string>(ResourceIds));
             return true;
         }
 

@@ -38,18 +38,27 @@ namespace Dranetia.Serenity.Server
                 throw new SerenityException(HttpStatusCode.Unauthorized, SerenityCode.WrongCredentials);
             }
 
-            Password = newPassword;
-            PasswordExpiration = DateTime.MaxValue;
-            Store.Publish("admin/user_new_password", Id, null, Name);
+            SetPassword(newPassword);
             return Task.CompletedTask;
         }
 
         public Task<SerenityResponse> ChangePassword(string newPassword, bool changePassword)
         {
-            Password = newPassword;
-            PasswordExpiration = DateTime.MaxValue;
-            Store.Publish("admin/user_new_password", Id, null, Name);
+            SetPassword(newPassword);
             return Task.FromResult(new SerenityResponse(true, null, null));
+        }
+
+        /// <summary>Sets the password, unexpired, on the store's own user (on the run's latest state) and on this handle; tells subscribers.</summary>
+        private void SetPassword(string password)
+        {
+            var own = (StoreUser)(Origin ?? this);
+            Store.Change(() =>
+            {
+                own.PasswordExpiration = PasswordExpiration = DateTime.MaxValue;
+                return own.Password = Password = password;
+            });
+
+            Store.Publish("admin/user_new_password", Id, null, Name);
         }
 
         internal override bool SaveToStore() => Store.Save(this, Store.UserList, "user", Id, null);
