@@ -95,12 +95,15 @@ namespace Dranetia.Serenity.Server
 
         public string EndTime { get; set; }
 
-        /// <summary>Takes the lock as set; sends bookmark_lock_enabled, _disabled or _modified when it changed.</summary>
+        /// <summary>
+        /// Takes the lock as set (kept across the read of what another process wrote, with its bookmark); sends
+        /// bookmark_lock_enabled, _disabled or _modified when it changed.
+        /// </summary>
         public Task<bool> SaveAsync()
         {
             var situationType = Enabled != _savedEnabled ? (Enabled ? "system/bookmark_lock_enabled" : "system/bookmark_lock_disabled")
                 : StartTime != _savedStart || EndTime != _savedEnd ? "system/bookmark_lock_modified" : null;
-            Saved();
+            _bookmark.Store.Change(() => { Saved(); return true; }, _bookmark);
             if (situationType != null)
             {
                 _bookmark.Publish(situationType);

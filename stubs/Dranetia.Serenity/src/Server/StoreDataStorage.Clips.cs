@@ -23,7 +23,7 @@ namespace Dranetia.Serenity.Server
                            && dataSource.GetClipsAsync(ClipType.Normal, start, end).Result.Count > 0;
             if (recorded)
             {
-                dataSource.Record(start, end, "manual");
+                _store.Change(() => dataSource.Record(start, end, "manual"));
             }
 
             _store.Publish(recorded ? "system/clip_added" : "system/clip_failed", dataSourceID, null,

@@ -38,31 +38,42 @@ namespace Dranetia.Serenity.Server
 
         private async Task Run(List<SerDeviceSearch> hosts)
         {
-            Initiated = DateTime.UtcNow;
-            IsDiscovering = true;
-            NumDiscovered = NumInitialized = NumInitializationErrors = 0;
+            _store.Change(() =>
+            {
+                Initiated = DateTime.UtcNow;
+                IsDiscovering = true;
+                return NumDiscovered = NumInitialized = NumInitializationErrors = 0;
+            });
+
             _store.Publish("system/discovery_started", _store.Id, null);
             var probes = hosts.SelectMany(h => Addresses(h).Select(a => new { Search = h, Address = a })).ToList();
             var found = (await Task.WhenAll(probes.Select(p => Task.Run(() =>
                 StoreConfigSection.Reaches(p.Address, p.Search.Port > 0 ? p.Search.Port : 80, 2000, stream => true) ? p : null)))).Where(p => p != null).ToList();
-            NumDiscovered = found.Count;
-            IsDiscovering = false;
+            _store.Change(() =>
+            {
+                NumDiscovered = found.Count;
+                return IsDiscovering = false;
+            });
+
             _store.Publish("system/discovery_completed", _store.Id, null);
 
-            IsInitializing = true;
+            _store.Change(() => IsInitializing = true);
             _store.Publish("system/discovery_initialization_started", _store.Id, null);
             foreach (var p in found.Where(p => _store.Devices().All(d => d.Ip != p.Address)))
             {
                 var device = (StoreDevice)_store.AddDevice(p.Address, p.Address, DeviceType.Camera);
-                device.Port = p.Search.Port;
-                device.Username = p.Search.Username;
-                device.Password = p.Search.Password;
-                device.DriverType = p.Search.DriverType;
-                device.Discovered = DateTime.UtcNow;
-                NumInitialized++;
+                _store.Change(() =>
+                {
+                    device.Port = p.Search.Port;
+                    device.Username = p.Search.Username;
+                    device.Password = p.Search.Password;
+                    device.DriverType = p.Search.DriverType;
+                    device.Discovered = DateTime.UtcNow;
+                    return NumInitialized++;
+                });
             }
 
-            IsInitializing = false;
+            _store.Change(() => IsInitializing = false);
             _store.Publish("system/discovery_initialization_completed", _store.Id, null);
         }
 

@@ -165,8 +165,10 @@ namespace Dranetia.Serenity.Server
 
         public bool IsFieldSupported(string arg0) => GetType().GetProperty(arg0) != null;
 
+        /// <summary>Keeps the configuration as set here (across the read of what another process wrote) and tells subscribers.</summary>
         public Task<SerenityResponse> SaveConfigAsync()
         {
+            _store.Change(() => this, this);
             _store.Publish("admin/cluster_modified", _store.Id, null);
             return Task.FromResult(new SerenityResponse(true, null, null));
         }

@@ -83,7 +83,7 @@ namespace Dranetia.Serenity.Server
             }
 
             Store.Publish(added ? "admin/monitor_added" : "admin/monitor_modified", Id, null, null, properties);
-            _saved = new Original { layout = Layout.ToString(), name = Name, number = Number?.ToString() };
+            Store.Change(() => _saved = new Original { layout = Layout.ToString(), name = Name, number = Number?.ToString() });
             return true;
         }
 
