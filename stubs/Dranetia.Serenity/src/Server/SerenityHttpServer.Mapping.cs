@@ -183,7 +183,8 @@ namespace Dranetia.Serenity.Server
                     Write(response, DrawingJson(drawing));
                     return true;
                 case "PATCH":
-                    drawing.Name = (string)ReadJson(context)["name"] ?? drawing.Name;
+                    var name = (string)ReadJson(context)["name"];
+                    store.Change(() => drawing.Name = name ?? drawing.Name);
                     change = "modified";
                     break;
                 case "DELETE":
@@ -195,7 +196,8 @@ namespace Dranetia.Serenity.Server
                     change = "image_modified";
                     break;
                 case "heob PUT":
-                    drawing.Heob = ReadUpload(context, out _);
+                    var heob = ReadUpload(context, out _);
+                    store.Change(() => drawing.Heob = heob);
                     break;
                 case "heob GET":
                     if (drawing.Heob == null)
@@ -221,13 +223,17 @@ namespace Dranetia.Serenity.Server
                     return true;
                 case "lock POST":
                 case "lock DELETE":
-                    if (drawing.LockOwner != null && !string.Equals(drawing.LockOwner, owner, StringComparison.OrdinalIgnoreCase))
+                    if (!store.Change(() =>
+                        {
+                            var free = drawing.LockOwner == null || string.Equals(drawing.LockOwner, owner, StringComparison.OrdinalIgnoreCase);
+                            drawing.LockOwner = free ? (method == "POST" ? owner : null) : drawing.LockOwner;
+                            return free;
+                        }))
                     {
                         response.StatusCode = (int)HttpStatusCode.Conflict;
                         return true;
                     }
 
-                    drawing.LockOwner = method == "POST" ? owner : null;
                     break;
                 case "markers POST":
                     var body = ReadJson(context);
@@ -268,9 +274,12 @@ namespace Dranetia.Serenity.Server
                     return true;
                 case "PATCH":
                     var body = ReadJson(context);
-                    marker.X = (double?)body["x"] ?? marker.X;
-                    marker.Y = (double?)body["y"] ?? marker.Y;
-                    marker.Direction = (int?)(double?)body["direction"] ?? marker.Direction;
+                    store.Change(() =>
+                    {
+                        marker.X = (double?)body["x"] ?? marker.X;
+                        marker.Y = (double?)body["y"] ?? marker.Y;
+                        return marker.Direction = (int?)(double?)body["direction"] ?? marker.Direction;
+                    });
                     break;
                 case "DELETE":
                     marker.DeleteAsync();

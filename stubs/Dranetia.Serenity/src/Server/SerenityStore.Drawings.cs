@@ -20,12 +20,15 @@ namespace Dranetia.Serenity.Server
         public ISerDrawing AddDrawing(string name, string provider, DrawingImageType imageType, byte[] image = null)
         {
             var drawing = new StoreDrawing(this, name, provider, imageType, image ?? new byte[0]);
-            lock (_lock)
+            return Change(() =>
             {
-                _drawings.Add(drawing);
-            }
+                lock (_lock)
+                {
+                    _drawings.Add(drawing);
+                }
 
-            return drawing;
+                return drawing;
+            });
         }
 
         internal List<StoreDrawing> Drawings()
@@ -36,13 +39,13 @@ namespace Dranetia.Serenity.Server
             }
         }
 
-        internal bool RemoveDrawing(StoreDrawing drawing)
+        internal bool RemoveDrawing(StoreDrawing drawing) => Change(() =>
         {
             lock (_lock)
             {
                 return _drawings.Remove(drawing);
             }
-        }
+        });
 
         internal ISerDataSource FindDataSource(string id)
         {

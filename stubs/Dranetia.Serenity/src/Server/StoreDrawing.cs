@@ -46,13 +46,16 @@ namespace Dranetia.Serenity.Server
         public Task<ISerMarker> AddMarker(SerNewMarker newMarker)
         {
             var marker = new StoreMarker(_store, this, newMarker);
-            lock (_markers)
+            return Task.FromResult<ISerMarker>(_store.Change(() =>
             {
-                _markers.Add(marker);
-            }
+                lock (_markers)
+                {
+                    _markers.Add(marker);
+                }
 
-            LastModified = DateTime.UtcNow;
-            return Task.FromResult<ISerMarker>(marker);
+                LastModified = DateTime.UtcNow;
+                return marker;
+            }));
         }
 
         /// <summary>The markers as one page; a callback that answers false stops after it.</summary>
@@ -70,9 +73,7 @@ namespace Dranetia.Serenity.Server
 
         public Task<SerenityResponse> SetImage(string filePath = null, DrawingImageType imageType = default)
         {
-            Image = System.IO.File.ReadAllBytes(filePath);
-            ImageType = imageType;
-            LastModified = DateTime.UtcNow;
+            SetImage(System.IO.File.ReadAllBytes(filePath), imageType);
             return Task.FromResult(new SerenityResponse(true, null, null));
         }
 
@@ -82,13 +83,13 @@ namespace Dranetia.Serenity.Server
 
         public Task<bool> DeleteAsync() => Task.FromResult(_store.RemoveDrawing(this));
 
-        internal void Remove(StoreMarker marker)
+        internal bool Remove(StoreMarker marker) => _store.Change(() =>
         {
             lock (_markers)
             {
-                _markers.Remove(marker);
+                return _markers.Remove(marker);
             }
-        }
+        });
 
         /// <summary>The background data (heob) uploaded with a DWG drawing; null while none is.</summary>
         internal byte[] Heob { get; set; }
@@ -96,12 +97,12 @@ namespace Dranetia.Serenity.Server
         /// <summary>Who holds the edit lock ("name@domain"); null while nobody does.</summary>
         internal string LockOwner { get; set; }
 
-        internal void SetImage(byte[] image, DrawingImageType imageType)
+        internal DateTime? SetImage(byte[] image, DrawingImageType imageType) => _store.Change(() =>
         {
             Image = image;
             ImageType = imageType;
-            LastModified = DateTime.UtcNow;
-        }
+            return LastModified = DateTime.UtcNow;
+        });
 
         /// <summary>Writes the drawing's image bytes to the file.</summary>
         public Task DownloadImage(string filePath)
