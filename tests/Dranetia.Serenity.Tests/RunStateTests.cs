@@ -79,6 +79,23 @@ namespace Dranetia.Serenity.Tests
         }
 
         [Fact]
+        public void Fields_two_processes_save_of_one_resource_within_a_second_both_reach_the_next_start()
+        {
+            using (var run = new Run("127.0.0.25"))
+            {
+                var one = run.NewProcess();
+                var other = run.NewProcess();
+                one.HoldResource("127.0.0.25", "Gate");
+                other.HoldResource("127.0.0.25", "Gate");
+
+                Assert.True(other.NumberHeld(42));
+                Assert.True(one.RenameHeld("Dock"));
+
+                Assert.Equal("Gate encoder: Dock42 Yard", run.NewProcess().Names("127.0.0.25"));
+            }
+        }
+
+        [Fact]
         public void A_password_changed_right_after_another_process_wrote_opens_the_next_start()
         {
             using (var run = new Run("127.0.0.24"))
@@ -214,11 +231,18 @@ namespace Dranetia.Serenity.Tests
                 return ((IModifiableResource)_resource).SaveAsync().Result;
             }
 
-            /// <summary>The seeded device's name and its data sources' names.</summary>
+            /// <summary>Numbers the data source held and saves it.</summary>
+            public bool NumberHeld(int number)
+            {
+                ((ISerDataSource)_resource).Number = number;
+                return ((IModifiableResource)_resource).SaveAsync().Result;
+            }
+
+            /// <summary>The seeded device's name and its data sources' names (each with its number, if it has one).</summary>
             public string Names(string address)
             {
                 var device = Login(address).GetDevicesAsync().Result.Single();
-                return device.Name + ": " + string.Join(" ", device.GetDataSourcesAsync().Result.Select(d => d.Name));
+                return device.Name + ": " + string.Join(" ", device.GetDataSourcesAsync().Result.Select(d => d.Name + d.Number));
             }
 
             /// <summary>The state of the first event that reached the subscriber, waiting at most the time given.</summary>

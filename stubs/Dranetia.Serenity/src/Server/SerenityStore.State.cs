@@ -31,6 +31,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>
         /// The seed's systems are filled: from now on the run's state file is written on each change and read again on
         /// each request, and every second what another process wrote is read and what changed here besides is written.
+        /// The state as seeded is written at once if there is none yet: a save then knows the fields it changed.
         /// </summary>
         private static void OpenState(string seedPath, IEnumerable<SerenityStore> stores)
         {
@@ -46,15 +47,16 @@ namespace Dranetia.Serenity.Server
                 store._state = file;
             }
 
+            file.Write(false);
             file.Watch();
         }
 
         /// <summary>Takes in what another process of the run wrote since this one last looked.</summary>
-        private void SyncState() => _state?.Read(false);
+        internal void SyncState() => _state?.Read(false);
 
         /// <summary>
         /// A change made here: made on the latest state of the run and written before another process writes. The item
-        /// given (a resource being saved) keeps its own state across the read of what another process wrote.
+        /// given (a resource being saved) keeps the fields changed here across the read of what another process wrote.
         /// </summary>
         internal T Change<T>(Func<T> change, object item = null) => _state == null ? change() : _state.Change(change, this, item);
 
@@ -104,8 +106,9 @@ namespace Dranetia.Serenity.Server
             }
 
             /// <summary>
-            /// Holds the lock file while what another process wrote is read (in place; the item keeps its own state), the
-            /// change is made and written. What the read brought reaches subscribers once the lock is let go.
+            /// Holds the lock file while what another process wrote is read (in place; the item keeps the fields this
+            /// process changed since it last wrote or read the file), the change is made and written. What the read
+            /// brought reaches subscribers once the lock is let go.
             /// </summary>
             public T Change<T>(Func<T> change, SerenityStore store, object item)
             {
@@ -120,7 +123,8 @@ namespace Dranetia.Serenity.Server
                     {
                         lock (store._lock)
                         {
-                            own = (kept = new StateGraph(store)).Own(item);
+                            var last = _written == null ? null : JObject.Load(new JsonTextReader(new StringReader(_written)) { DateParseHandling = DateParseHandling.None });
+                            own = (kept = new StateGraph(store)).Own(item, last?[store.Address] as JObject);
                         }
                     }
 
@@ -228,7 +232,7 @@ namespace Dranetia.Serenity.Server
                         }
 
                         JObject file;
-                        using (var stream = Open(FileMode.Open, FileAccess.Read, FileShare.Read))
+                        using (var stream = Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
                         using (var reader = new JsonTextReader(new StreamReader(stream)) { DateParseHandling = DateParseHandling.None })
                         {
                             file = JObject.Load(reader);
@@ -272,7 +276,8 @@ namespace Dranetia.Serenity.Server
 
             /// <summary>
             /// The run's writers take turns: each holds the lock file beside the state file while it writes (made only
-            /// if none is there, so it holds across processes; one left by a process that ended holding it is taken over).
+            /// if none is there, so it holds across processes; one left by a process that ended holding it is taken over
+            /// once 10 s old, and a writer waits longer than that for it).
             /// Called under the sync lock: a lock file this process holds already (a write within a change) is held on.
             /// </summary>
             private IDisposable LockFile()
@@ -289,7 +294,7 @@ namespace Dranetia.Serenity.Server
                     {
                         return _lockFile = new FileStream(path, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
                     }
-                    catch (IOException) when (attempt < 500)
+                    catch (IOException) when (attempt < 1500)
                     {
                         if (DateTime.UtcNow - File.GetLastWriteTimeUtc(path) > TimeSpan.FromSeconds(10))
                         {
@@ -367,16 +372,19 @@ namespace Dranetia.Serenity.Server
             }
 
             /// <summary>
-            /// Keys the objects the system holds and answers the item's own JSON: its fields, and each other resource it
-            /// reaches as a reference to it, so that filling the item again changes no other resource.
+            /// Keys the objects the system holds and answers the item's own JSON: the fields that differ from the item in
+            /// the graph given (as this process last wrote or read it), each other resource it reaches as a reference to
+            /// it, so that filling the item again changes no other resource and no field another process changed.
             /// </summary>
-            public JObject Own(object item)
+            public JObject Own(object item, JObject last)
             {
                 var graph = Write(_target);
-                var own = _keys.TryGetValue(item, out var key) ? graph.Descendants().OfType<JObject>().FirstOrDefault(o => (string)o["$key"] == key) : null;
-                foreach (var other in own?.Descendants().OfType<JObject>().Where(o => IsResourceKey((string)o["$key"])).ToList() ?? new List<JObject>())
+                var key = _keys.TryGetValue(item, out var known) ? known : null;
+                var own = Find(graph, key);
+                var was = Find(last, key);
+                foreach (var same in own?.Properties().Where(p => JToken.DeepEquals(p.Value, was?[p.Name])).ToList() ?? new List<JProperty>())
                 {
-                    other.Replace(new JObject { ["$ref"] = other["$key"] });
+                    same.Remove();
                 }
 
                 return own;
@@ -387,6 +395,18 @@ namespace Dranetia.Serenity.Server
             {
                 _read[StoreKey(_target)] = _target;
                 Fill(item, own);
+            }
+
+            /// <summary>The object of the key within a graph, each other resource it reaches as a reference to it.</summary>
+            private JObject Find(JObject graph, string key)
+            {
+                var found = key == null ? null : graph?.Descendants().OfType<JObject>().FirstOrDefault(o => (string)o["$key"] == key);
+                foreach (var other in found?.Descendants().OfType<JObject>().Where(o => IsResourceKey((string)o["$key"])).ToList() ?? new List<JObject>())
+                {
+                    other.Replace(new JObject { ["$ref"] = other["$key"] });
+                }
+
+                return found;
             }
 
             private static string StoreKey(SerenityStore store) => "store:" + store.Address;

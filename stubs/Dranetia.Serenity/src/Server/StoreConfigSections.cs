@@ -32,7 +32,7 @@ namespace Dranetia.Serenity.Server
             Store = store;
             OwnerId = ownerId;
             Kind = kind;
-            Device = device;
+            Device = (StoreDevice)(device?.Origin ?? device);
         }
 
         internal virtual StoreConfigSection Copy() => (StoreConfigSection)MemberwiseClone();

@@ -13,6 +13,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>This user's own data objects of the client type (all types when null); with create, an empty one is added when there is none.</summary>
         public Task<ISerDataObjects> GetSerDataObjectsAsync(string clientType, bool create)
         {
+            Store.SyncState();
             var items = Store.DataObjects().Where(o => (clientType == null || o.ClientType == clientType) && o.Owner == Name).Select(o => o.HandedTo(Holder)).ToList();
             var dataObjects = new StoreDataObjects(Store, Name, ActingUser(), items);
             if (create && items.Count == 0)
