@@ -159,6 +159,40 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal((ConnectionStatus.Connected, token.Value), (config.Status, config.ConnectedOrganizationName));
         }
 
+        // What 004's pages read to offer editing a monitor wall, an analytic session, a door, a camera's PTZ setting and a
+        // recording schedule's trigger: the admin's session may, the operator's (Live, Playback, Events) may not.
+        [Fact]
+        public async Task The_seeded_operator_may_not_edit_the_walls_analytic_sessions_doors_ptz_settings_and_schedules_the_admin_may()
+        {
+            var (admin, _) = await SignIn("admin", "admin-pw");
+            var system = admin.GetSerSystem(new CancellationTokenSource());
+            var dock = (await system.GetAllDataSourcesAsync()).Single(d => d.Name == "Dock");
+            ((StoreDataSource)dock).PtzProtocol = PtzControlProtocol.Disabled;
+            var wall = new Common.Model.MonitorWallModel { Name = "Rights" };
+            var session = new Common.Analytics.AnalyticSessionModel { DeviceId = dock.DeviceId, DataSourceId = dock.ID };
+            Assert.Equal(AddMonitorWallResponseType.ADDED, await admin.AddMonitorWall(wall));
+            Assert.Equal(AddAnalyticSessionResponseType.ADDED, await admin.AddAnalyticSession(session));
+            var scheduleId = (await (await system.GetSchedulesAsync()).CreateNewSchedule("Rights", true)).Id;
+
+            async Task<bool[]> Rights(CustomSerenityClientService service)
+            {
+                var serSystem = service.GetSerSystem(new CancellationTokenSource());
+                var doors = (await serSystem.GetDevicesAsync()).Single(d => d.Name == "Gate door controller");
+                return new[]
+                {
+                    (await service.GetMonitorWallByIdAsync(wall.Id)).CanEdit,
+                    (await service.GetAnalyticSessionByIdAsync(session.Id)).CanEdit,
+                    (await doors.GetAccessPointsAsync()).Single().CanEdit,
+                    (await (await serSystem.GetDataSourceAsync(dock.ID)).GetConfigPtzAsync()).CanEdit,
+                    (await serSystem.GetSchedulesAsync()).Schedules.Single(s => s.Id == scheduleId).ScheduleTriggers.Single().CanDelete,
+                };
+            }
+
+            var adminRights = await Rights(admin);
+            var operatorRights = await Rights((await SignIn("operator", "operator-pw")).Service);
+            Assert.Equal(new[] { true, true, true, true, true, false, false, false, false, false }, adminRights.Concat(operatorRights));
+        }
+
         private static DeviceSettingValueModel Value(ICanConfig device, string settingId, object value) =>
             new DeviceSettingValueModel(device.ID, settingId, value, null) { ConfigItem = device };
     }

@@ -18,12 +18,14 @@ using Dranetia.Serenity.Transport;
 using NSubstitute;
 using TestSupport;
 using Xunit;
+using SerDeviceType = Dranetia.Serenity.Interfaces.DeviceType;
 
 namespace OpsCenter.Tests
 {
     // A workstation leaving shared display, with an operator logged in: 029's DeviceCreator signs in the shared-mode
     // user (admin) in a second session and deletes the workstation's device as that user, while the operator's own
-    // handle of the device still answers for the operator.
+    // handle of the device still answers for the operator. A workstation configured for shared display replaces the device
+    // of the other mode on its address.
     public class SharedModeDeviceTests
     {
         static SharedModeDeviceTests() => WpfSignatures.Resolve();
@@ -66,6 +68,40 @@ namespace OpsCenter.Tests
                 Assert.Equal("admin", security.SerSystem.UserName);
                 Assert.DoesNotContain(await operatorLogin.SerenitySystem.GetDevicesAsync(), d => d.Id == workstationId);
                 Assert.False(((IModifiableResource)operatorsDevice).CanDelete);
+            }
+            finally
+            {
+                license.System_Type = SystemType.Unlicensed;
+            }
+        }
+
+        [Fact]
+        public async Task Configuring_shared_display_replaces_the_single_site_device_on_the_workstations_address_instead_of_adding_a_second()
+        {
+            _ = RunSeed.Port;
+            var store = SerenityStore.ForHost("127.0.0.1");
+            var ip = new Dranetia.Phoenix.Common.Networking.NetworkInformation().GetIP("127.0.0.1");
+            store.AddDevice("Desk", ip, SerDeviceType.MonitorAndUiDeviceSingleSite, "desk-" + Guid.NewGuid().ToString("N"));
+            var workstationId = "desk-" + Guid.NewGuid().ToString("N");
+            var model = new ConfigurationModel { WorkstationName = "Desk" };
+            model.Sites.Add(new SystemConfigurationModel("Site", "127.0.0.1", 8443, true, ServerConnectionBandwidth.Kbits10000));
+            var login = Substitute.For<ILoginManager>();
+            login.GetWorkstationId().Returns(workstationId);
+            var security = new SecurityManager(new SerRepository());
+            var windows = Substitute.For<IGlobalWindowManager>();
+            var initializer = new LoginInitializer(security, windows, new SerClientFactory(null, new SerenitySerializer()), login, Substitute.For<ISchedulerFactory>());
+            var license = StoreLicense.Of(store);
+            license.System_Type = SystemType.Virtual;
+            try
+            {
+                Assert.True(await initializer.LoginAndInitializeSecurityManager("admin", "admin-pw", model));
+
+                Assert.True(await new DeviceCreator(workstationId, windows, security, initializer, Substitute.For<IVersionInformationProvider>())
+                    .CreateOrUpdateDevice(model, false, SerDeviceType.MonitorAndUiDeviceSharedDisplay));
+
+                var atAddress = (await security.SerSystem.GetDevicesAsync()).Where(d => d.Ip == ip
+                    && (d.DeviceType == SerDeviceType.MonitorAndUiDeviceSingleSite || d.DeviceType == SerDeviceType.MonitorAndUiDeviceSharedDisplay));
+                Assert.Equal(workstationId, Assert.Single(atAddress).Id);
             }
             finally
             {

@@ -40,6 +40,8 @@ namespace Dranetia.Serenity.Server
 
         public Task Lock(int seconds) => SetLock(AccessStatus.Locked);
 
+        internal override PermissionId? EditPermission => PermissionId.ManageDevices;
+
         /// <summary>The device keeps the access point itself, so what is set on it is saved.</summary>
         internal override bool SaveToStore() => true;
 

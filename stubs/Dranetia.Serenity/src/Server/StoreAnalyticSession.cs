@@ -35,6 +35,8 @@ namespace Dranetia.Serenity.Server
 
         public new async Task<SerenityResponse> SaveAsync() => new SerenityResponse(await base.SaveAsync(), null, null);
 
+        internal override PermissionId? EditPermission => PermissionId.ManageDevices;
+
         internal override bool SaveToStore() => Store.Save(this, Store.AnalyticSessionList, "analytic_session", Id, null);
 
         internal override bool DeleteFromStore() => Store.Delete(this, Store.AnalyticSessionList, "analytic_session", Id);

@@ -18,6 +18,8 @@ namespace Dranetia.Serenity.Server
 
         public PtzControlProtocol Protocol { get; set; }
 
+        internal override PermissionId? EditPermission => PermissionId.ManageDevices;
+
         internal override bool SaveToStore()
         {
             _dataSource.PtzProtocol = Protocol;

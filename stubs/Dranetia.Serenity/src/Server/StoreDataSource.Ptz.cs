@@ -5,6 +5,7 @@ namespace Dranetia.Serenity.Server
     using System.Threading.Tasks;
     using Dranetia.Serenity.Enums;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
 
     public partial class StoreDataSource
     {
@@ -28,6 +29,6 @@ namespace Dranetia.Serenity.Server
         public Task EnsurePtzCapabilitiesAreAccurate() => Task.CompletedTask;
 
         public Task<ISerConfigPtz> GetConfigPtzAsync() =>
-            Task.FromResult<ISerConfigPtz>(PtzProtocol.HasValue ? new StoreConfigPtz(this) { Protocol = PtzProtocol.Value } : null);
+            Task.FromResult<ISerConfigPtz>(PtzProtocol.HasValue ? new StoreConfigPtz(this) { Protocol = PtzProtocol.Value }.HandedTo(Holder) : null);
     }
 }

@@ -7,6 +7,7 @@ namespace Dranetia.Serenity.Server
     using System.Threading.Tasks;
     using Dranetia.Phoenix.Common.Model;
     using Dranetia.Serenity.Interfaces;
+    using Dranetia.Serenity.Resources;
 
     public partial class StoreDevice
     {
@@ -27,7 +28,7 @@ namespace Dranetia.Serenity.Server
         }
 
         public Task<IList<ISerAccessPoint>> GetAccessPointsAsync() =>
-            Task.FromResult<IList<ISerAccessPoint>>(EmbeddedAccessPoints.ToList());
+            Task.FromResult<IList<ISerAccessPoint>>(EmbeddedAccessPoints.Select(a => a.HandedTo(Holder)).ToList());
 
         public Task<ISerAlarmInputs> GetSerAlarmInputsAsync() =>
             Task.FromResult<ISerAlarmInputs>(new StoreAlarmInputs { Alarms = EmbeddedAlarmInputs.ToList() });

@@ -46,6 +46,8 @@ namespace Dranetia.Serenity.Server
             return new SerenityResponse(saved, saved ? null : "The monitor wall belongs to no system.", null);
         }
 
+        internal override PermissionId? EditPermission => PermissionId.ManageMonitorWalls;
+
         internal override bool SaveToStore() => Store.Save(this, Store.MonitorWallList, "monitor_wall", Id, null);
 
         internal override bool DeleteFromStore() => Store.Delete(this, Store.MonitorWallList, "monitor_wall", Id);

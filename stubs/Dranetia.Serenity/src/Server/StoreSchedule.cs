@@ -54,9 +54,12 @@ namespace Dranetia.Serenity.Server
             return Saved();
         }
 
-        public Task<SerenityResponse> SaveAsync() => Task.FromResult(new SerenityResponse(_store.Save(this, _store.ScheduleList, "schedule", Id, null), null, null));
+        public Task<SerenityResponse> SaveAsync() => Task.FromResult(new SerenityResponse(CanChange && _store.Save(this, _store.ScheduleList, "schedule", Id, null), null, null));
 
-        public Task<bool> DeleteAsync() => Task.FromResult(_store.Delete(this, _store.ScheduleList, "schedule", Id));
+        public Task<bool> DeleteAsync() => Task.FromResult(CanChange && _store.Delete(this, _store.ScheduleList, "schedule", Id));
+
+        /// <summary>Saving or deleting a schedule (or a trigger of it) takes the ManageRecording permission of the user the store answers for.</summary>
+        internal bool CanChange => _store.ActingUserHolds(PermissionId.ManageRecording);
 
         private async Task<bool> Saved() => (await SaveAsync()).IsSuccess;
     }
@@ -75,7 +78,7 @@ namespace Dranetia.Serenity.Server
 
         public string Action => _schedule.Action;
 
-        public bool CanDelete => _schedule.Triggers.Contains(this);
+        public bool CanDelete => _schedule.Triggers.Contains(this) && _schedule.CanChange;
 
         public object DailyEndTime { get; set; }
 
@@ -103,7 +106,7 @@ namespace Dranetia.Serenity.Server
 
         public string TimeTableId { get; set; }
 
-        public async Task<bool> DeleteAsync() => _schedule.Triggers.Remove(this) && (await _schedule.SaveAsync()).IsSuccess;
+        public async Task<bool> DeleteAsync() => CanDelete && _schedule.Triggers.Remove(this) && (await _schedule.SaveAsync()).IsSuccess;
     }
 
     /// <summary>The system's schedules; adding one takes the ManageRecording permission of the session's user.</summary>

@@ -23,7 +23,7 @@ namespace Dranetia.Serenity.Server
             Task.FromResult(_store.Devices().SelectMany(d => d.EmbeddedAlarmInputs).FirstOrDefault(a => a.Id == id));
 
         public Task<ISerAccessPoint> GetAccessPointAsync(string id = default, bool forceRefresh = default) =>
-            Task.FromResult(_store.Devices().SelectMany(d => d.EmbeddedAccessPoints).FirstOrDefault(a => a.ID == id));
+            Task.FromResult(_store.Devices().SelectMany(d => d.EmbeddedAccessPoints).FirstOrDefault(a => a.ID == id)?.HandedTo(_user));
 
         /// <summary>The devices that any of the tags (named by name or id) the user sees links.</summary>
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags)

@@ -66,6 +66,6 @@ namespace Dranetia.Serenity.Server
             Task.FromResult<ISerAnalyticSessions>(new StoreAnalyticSessions(_store, null, HasManageAnalyticSessionsPermission));
 
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) =>
-            Task.FromResult(_store.AnalyticSessions(null, null).FirstOrDefault(s => ((StoreAnalyticSession)s).Id == analyticSessionId));
+            Task.FromResult(_store.AnalyticSessions(null, null).FirstOrDefault(s => ((StoreAnalyticSession)s).Id == analyticSessionId)?.HandedTo(_user));
     }
 }

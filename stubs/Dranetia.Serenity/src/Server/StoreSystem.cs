@@ -4,7 +4,9 @@ namespace Dranetia.Serenity.Server
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Net;
     using System.Threading.Tasks;
+    using Dranetia.Serenity.Exceptions;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Resources;
     using Dranetia.Serenity.Resources.Requests;
@@ -16,6 +18,10 @@ namespace Dranetia.Serenity.Server
     /// </summary>
     public partial class StoreSystem : ISerSystem
     {
+        /// <summary>The device types of operator workstations and monitors, the client's own (single site, shared display) among them.</summary>
+        private static readonly DeviceType[] UiAndMonitorTypes =
+            { DeviceType.VxUiClient, DeviceType.Monitor, DeviceType.MonitorAndUiDeviceSingleSite, DeviceType.MonitorAndUiDeviceSharedDisplay };
+
         private readonly SerenityStore _host;
         private readonly StoreUser _user;
 
@@ -119,8 +125,14 @@ namespace Dranetia.Serenity.Server
             Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null) =>
             GetAllDevicesAsync(deviceID, typeFilter, embedDataSources, pageCallback, pageSize);
 
+        /// <summary>Adds the device; an id the system already holds is refused (DeviceAlreadyExits).</summary>
         public Task<SerenityResponse> AddDevice(ISerNewDevice newDevice)
         {
+            if (newDevice.Id != null && _store.Devices().Any(d => d.Id == newDevice.Id))
+            {
+                throw new SerenityException(HttpStatusCode.Conflict, SerenityCode.DeviceAlreadyExits);
+            }
+
             var device = _store.AddDevice(newDevice.Name, newDevice.Ip ?? newDevice.Host, newDevice.DeviceType, newDevice.Id);
             newDevice.Id = device.Id;
             return Task.FromResult(new SerenityResponse(true, null, null));
@@ -130,13 +142,13 @@ namespace Dranetia.Serenity.Server
         public Task<IList<ISerDevice>> GetUIAndMonitorDevicesAsync(string workstationIp = null, bool ignoreSystemID = false)
         {
             IList<ISerDevice> devices = Devices(null, null)
-                .Where(d => (d.DeviceType == DeviceType.VxUiClient || d.DeviceType == DeviceType.Monitor) && (workstationIp == null || d.Ip == workstationIp))
+                .Where(d => UiAndMonitorTypes.Contains(d.DeviceType) && (workstationIp == null || d.Ip == workstationIp))
                 .ToList();
             return Task.FromResult(devices);
         }
 
         public Task<bool> DoesUIOrMonitorDeviceAlreadyExist(string workstationName) =>
-            Task.FromResult(Devices(null, null).Any(d => (d.DeviceType == DeviceType.VxUiClient || d.DeviceType == DeviceType.Monitor)
+            Task.FromResult(Devices(null, null).Any(d => UiAndMonitorTypes.Contains(d.DeviceType)
                                                       && string.Equals(d.Name, workstationName, StringComparison.OrdinalIgnoreCase)));
 
         public Task<ISerDataObjects> GetSerDataObjectsAsync() => GetSerDataObjectsAsync(null, false);
