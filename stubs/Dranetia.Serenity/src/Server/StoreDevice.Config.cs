@@ -75,12 +75,12 @@ namespace Dranetia.Serenity.Server
         public Task<ISerDiagnostic> GetSerDiagnostic() => Task.FromResult<ISerDiagnostic>(Store.ConfigSection<StoreDiagnostic>(Id, "diagnostic", this));
 
         public Task<List<ISerAnalyticSession>> GetAnalyticSessionsAsync(string dataSourceId = default) =>
-            Task.FromResult(Store.AnalyticSessions(Id, dataSourceId));
+            Task.FromResult(Store.AnalyticSessions(Id, dataSourceId).Select(s => s.HandedTo(Holder)).ToList());
 
         public Task<ISerAnalyticSessions> GetAnalyticSessionsLinksAsync() =>
             Task.FromResult<ISerAnalyticSessions>(new StoreAnalyticSessions(Store, Id, HasManageAnalyticSessionsPermission));
 
         public Task<ISerAnalyticSession> GetAnalyticSessionByIdAsync(string analyticSessionId) =>
-            Task.FromResult(Store.AnalyticSessions(Id, null).FirstOrDefault(s => ((StoreAnalyticSession)s).Id == analyticSessionId));
+            Task.FromResult(Store.AnalyticSessions(Id, null).FirstOrDefault(s => ((StoreAnalyticSession)s).Id == analyticSessionId).HandedTo(Holder));
     }
 }
