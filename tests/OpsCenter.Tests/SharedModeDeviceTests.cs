@@ -34,11 +34,11 @@ namespace OpsCenter.Tests
         public async Task The_shared_mode_user_deletes_the_workstation_device_that_the_logged_in_operator_may_not()
         {
             _ = RunSeed.Port;
-            // Its own port, so that the site it logs in with is not the one another test of this process matches by address and port.
             var store = SerenityStore.ForHost("127.0.0.1");
             var workstationId = "desk-" + Guid.NewGuid().ToString("N");
             store.AddDevice("Desk", "192.0.2.50", Dranetia.Serenity.Interfaces.DeviceType.VxUiClient, workstationId);
             var model = new ConfigurationModel { SharedModeUsername = "admin", SharedModePassword = "admin-pw" };
+            // Its own port, so that the site it logs in with is not the one another test of this process matches by address and port.
             model.Sites.Add(new SystemConfigurationModel("Site", "127.0.0.1", 8443, true, ServerConnectionBandwidth.Kbits10000));
             var login = Substitute.For<ILoginManager>();
             login.ConfigurationModel.Returns(model);
