@@ -24,9 +24,6 @@ namespace OpsCenter.Tests
         {
             Assert.NotEqual(0, RunSeed.Port);
             var system = await (await new SerClientFactory(null, new SerenitySerializer()).CreateClientAsync("127.0.0.1", "operator", "operator-pw", 443, true, "client")).GetSystemAsync();
-            var user = (StoreUser)await system.GetUserAsync();
-            user.FriendlyName = "Olivia Operator";
-            Assert.True(await user.SaveAsync());
             var quay = (await system.GetAllDataSourcesAsync()).Single(d => d.Name == "Quay");
             var name = "Quay " + Guid.NewGuid().ToString("N");
             Assert.True(await system.AddExport(new SerNewExport
@@ -37,7 +34,8 @@ namespace OpsCenter.Tests
 
             var export = (await new SecurityManager(new SerRepository()).Repository.GetExportsAsync()).Single(e => e.Name == name);
 
-            Assert.Equal("Olivia Operator", new ExportedDataSetModel(export).OwnerFriendlyName);
+            // The seed names the operator "Harbour Operator" (its friendlyName).
+            Assert.Equal("Harbour Operator", new ExportedDataSetModel(export).OwnerFriendlyName);
         }
     }
 }

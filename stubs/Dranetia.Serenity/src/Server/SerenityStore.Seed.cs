@@ -108,7 +108,7 @@ namespace Dranetia.Serenity.Server
                 {
                     Id = SeedId(address, "user", (string)user["name"]), Roles = roles, FriendlyName = (string)user["friendlyName"],
                     PasswordExpiration = (bool?)user["passwordExpired"] == true ? DateTime.UtcNow : DateTime.MaxValue,
-                }.SaveAsync();
+                }.SaveToStore();
             }
 
             foreach (var device in Items(seed, "devices"))

@@ -56,7 +56,7 @@ namespace Dranetia.Serenity.Server
         public ISerUser AddUser(string name, string password)
         {
             var user = new StoreUser(this, name, password);
-            user.SaveAsync();
+            user.SaveToStore();
             return user;
         }
 

@@ -67,6 +67,16 @@ namespace Dranetia.Serenity.Server
             return Store.Save(this, Store.DeviceList, "device", Id, changes);
         }
 
-        internal override bool DeleteFromStore() => Store.Delete(this, Store.DeviceList, "device", Id);
+        /// <summary>Removes the device and, with it, its monitors.</summary>
+        internal override bool DeleteFromStore()
+        {
+            var removed = Store.Delete(this, Store.DeviceList, "device", Id);
+            foreach (var monitor in removed ? Store.Monitors().Where(m => m.DeviceId == Id).ToList() : new List<StoreMonitor>())
+            {
+                monitor.DeleteFromStore();
+            }
+
+            return removed;
+        }
     }
 }

@@ -71,7 +71,11 @@ namespace Dranetia.Serenity.Server
                     PasswordExpirationDisabled = serNewUser.PasswordExpirationDisabled,
                     Enabled = true,
                 };
-                await user.SaveAsync();
+                if (!await user.SaveAsync())
+                {
+                    return new SerenityResponse(false, "Adding users is not permitted.", new SerenityException(HttpStatusCode.Forbidden, SerenityCode.Forbidden));
+                }
+
                 serNewUser.NewUserId = user.Id;
                 return new SerenityResponse(true, null, null) { AssociatedResource = user };
             }

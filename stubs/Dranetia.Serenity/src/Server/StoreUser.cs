@@ -61,6 +61,8 @@ namespace Dranetia.Serenity.Server
             Store.Publish("admin/user_new_password", Id, null, Name);
         }
 
+        internal override PermissionId? EditPermission => PermissionId.ManageUsers;
+
         internal override bool SaveToStore() => Store.Save(this, Store.UserList, "user", Id, null);
 
         internal override bool DeleteFromStore() => Store.Delete(this, Store.UserList, "user", Id);
