@@ -1,6 +1,7 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): a system's configuration. Its time is
-// this machine's clock; it links the other sections that the store holds (SerenityStore.ConfigSections). A system's
-// or a device's sections (StoreConfigSections.cs) are kept per owner in the store.
+// this machine's clock, moved by a saved manual time or the seed's clockOffsetMinutes; it links the other sections
+// that the store holds (SerenityStore.ConfigSections). A system's or a device's sections (StoreConfigSections.cs) are
+// kept per owner in the store.
 namespace Dranetia.Serenity.Server
 {
     using System;

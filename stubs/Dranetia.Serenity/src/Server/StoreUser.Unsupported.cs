@@ -1,5 +1,6 @@
 // Stand-in for the video server behind the client SDK (Dranetia.Serenity): the members of ISerUser that the
-// in-memory server does not hold. Properties keep what is set; calls are refused, no answer is made up.
+// in-memory server does not hold, beside those it answers (their comments say from what). Properties keep what is set;
+// calls are refused, no answer is made up.
 namespace Dranetia.Serenity.Server
 {
     using System;
