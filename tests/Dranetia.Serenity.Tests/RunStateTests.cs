@@ -96,6 +96,25 @@ namespace Dranetia.Serenity.Tests
         }
 
         [Fact]
+        public void An_edit_not_saved_yet_outlasts_a_request_that_reads_another_process_s_save()
+        {
+            using (var run = new Run("127.0.0.26"))
+            {
+                var one = run.NewProcess();
+                var other = run.NewProcess();
+                one.HoldResource("127.0.0.26", "Gate");
+                other.HoldResource("127.0.0.26", "Gate");
+
+                one.RenameHeld("Dock", false);
+                Assert.True(other.NumberHeld(42));
+                one.Names("127.0.0.26");
+                Assert.True(one.SaveHeld());
+
+                Assert.Equal("Gate encoder: Dock42 Yard", run.NewProcess().Names("127.0.0.26"));
+            }
+        }
+
+        [Fact]
         public void A_password_changed_right_after_another_process_wrote_opens_the_next_start()
         {
             using (var run = new Run("127.0.0.24"))
@@ -216,8 +235,8 @@ namespace Dranetia.Serenity.Tests
                 }
             }
 
-            /// <summary>Renames the resource held and saves it.</summary>
-            public bool RenameHeld(string name)
+            /// <summary>Renames the resource held and saves it (unless told not to).</summary>
+            public bool RenameHeld(string name, bool save = true)
             {
                 if (_resource is ISerDevice device)
                 {
@@ -228,8 +247,10 @@ namespace Dranetia.Serenity.Tests
                     ((ISerDataSource)_resource).Name = name;
                 }
 
-                return ((IModifiableResource)_resource).SaveAsync().Result;
+                return !save || SaveHeld();
             }
+
+            public bool SaveHeld() => ((IModifiableResource)_resource).SaveAsync().Result;
 
             /// <summary>Numbers the data source held and saves it.</summary>
             public bool NumberHeld(int number)

@@ -231,6 +231,10 @@ namespace Dranetia.Serenity.Server
                             return;
                         }
 
+                        // The file as it stands before it is read: one replaced meanwhile is read again next time.
+                        var seen = new FileInfo(Path);
+                        var seenTime = seen.LastWriteTimeUtc;
+                        var seenLength = seen.Length;
                         JObject file;
                         using (var stream = Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
                         using (var reader = new JsonTextReader(new StreamReader(stream)) { DateParseHandling = DateParseHandling.None })
@@ -238,12 +242,14 @@ namespace Dranetia.Serenity.Server
                             file = JObject.Load(reader);
                         }
 
-                        See();
+                        _seenTime = seenTime;
+                        _seenLength = seenLength;
                         if ((string)file["stamp"] == _stamp && !first)
                         {
                             return;
                         }
 
+                        var last = first || _written == null ? null : JObject.Load(new JsonTextReader(new StringReader(_written)) { DateParseHandling = DateParseHandling.None });
                         foreach (var store in Stores)
                         {
                             if (file["systems"]?[store.Address] is JObject graph)
@@ -251,7 +257,7 @@ namespace Dranetia.Serenity.Server
                                 lock (store._lock)
                                 {
                                     var before = store._events.ToDictionary(e => e.ID, e => e.Ack_State);
-                                    new StateGraph(store).Read(graph);
+                                    new StateGraph(store).Read(graph, last?[store.Address] as JObject);
                                     changed.AddRange(store._events.Where(e => !before.TryGetValue(e.ID, out var state) || state != e.Ack_State)
                                         .Select(e => new KeyValuePair<SerenityStore, StoreEvent>(store, e)));
                                 }
@@ -296,7 +302,8 @@ namespace Dranetia.Serenity.Server
                     }
                     catch (IOException) when (attempt < 1500)
                     {
-                        if (DateTime.UtcNow - File.GetLastWriteTimeUtc(path) > TimeSpan.FromSeconds(10))
+                        var held = new FileInfo(path);
+                        if (held.Exists && DateTime.UtcNow - held.LastWriteTimeUtc > TimeSpan.FromSeconds(10))
                         {
                             File.Delete(path);
                         }
@@ -354,6 +361,7 @@ namespace Dranetia.Serenity.Server
             private readonly Dictionary<object, string> _keys = new Dictionary<object, string>(new IdentityComparer());
             private readonly Dictionary<string, object> _objects = new Dictionary<string, object>(StringComparer.Ordinal);
             private readonly Dictionary<string, object> _read = new Dictionary<string, object>(StringComparer.Ordinal);
+            private readonly Dictionary<string, JObject> _last = new Dictionary<string, JObject>(StringComparer.Ordinal);
 
             /// <summary>A graph to write (no target), or to read into the target system.</summary>
             public StateGraph(SerenityStore target)
@@ -363,9 +371,18 @@ namespace Dranetia.Serenity.Server
 
             public JObject Write(SerenityStore store) => (JObject)Write(store, typeof(SerenityStore), "store", true);
 
-            /// <summary>Keys the objects the system holds (as its own graph names them), then fills them from the file's graph.</summary>
-            public void Read(JObject graph)
+            /// <summary>
+            /// Keys the objects the system holds (as its own graph names them), then fills them from the file's graph: with
+            /// the graph as this process last wrote or read it given, only the fields the file changed since (what this
+            /// process changed meanwhile and another did not stays).
+            /// </summary>
+            public void Read(JObject graph, JObject last = null)
             {
+                foreach (var seen in last?.Descendants().OfType<JObject>().Where(o => o["$key"] != null) ?? Enumerable.Empty<JObject>())
+                {
+                    _last[(string)seen["$key"]] = seen;
+                }
+
                 Write(_target);
                 _read[StoreKey(_target)] = _target;
                 Fill(_target, graph);
@@ -567,9 +584,12 @@ namespace Dranetia.Serenity.Server
 
             private void Fill(object instance, JObject json)
             {
+                // Only an object this process holds keeps its own fields; one made here takes all of them.
+                var before = json["$key"] is JToken key && _last.TryGetValue((string)key, out var seen)
+                    && _objects.TryGetValue((string)key, out var held) && ReferenceEquals(held, instance) ? seen : null;
                 foreach (var field in Fields(instance.GetType()))
                 {
-                    if (json.TryGetValue(field.Key, out var token))
+                    if (json.TryGetValue(field.Key, out var token) && !(before != null && JToken.DeepEquals(token, before[field.Key])))
                     {
                         var value = Read(token, field.Value.FieldType, field.Value.GetValue(instance));
                         if (value != Keep && (value == null || field.Value.FieldType.IsInstanceOfType(value)))
