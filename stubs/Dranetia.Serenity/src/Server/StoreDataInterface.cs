@@ -60,11 +60,16 @@ namespace Dranetia.Serenity.Server
         public Task<ISerDataSession> CreateMjpegDataSession(SerNewMjpegDataSession newDataSession)
         {
             var session = new StoreDataSession(_dataSource, newDataSession);
-            lock (_sessions)
+            _store.Change(() =>
             {
-                _sessions.RemoveAll(s => s.IsDeleted);
-                _sessions.Add(session);
-            }
+                lock (_sessions)
+                {
+                    _sessions.RemoveAll(s => s.IsDeleted);
+                    _sessions.Add(session);
+                }
+
+                return session;
+            });
 
             return Task.FromResult<ISerDataSession>(session);
         }

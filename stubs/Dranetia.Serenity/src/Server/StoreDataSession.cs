@@ -27,6 +27,9 @@ namespace Dranetia.Serenity.Server
             _request = request ?? new SerNewMjpegDataSession();
         }
 
+        /// <summary>Keys the session in the run's state, so that the sessions of other processes on the stream are kept apart.</summary>
+        internal string Id { get; } = Guid.NewGuid().ToString();
+
         internal bool IsDeleted => _deleted;
 
         /// <summary>Live while no time is set.</summary>
@@ -39,13 +42,13 @@ namespace Dranetia.Serenity.Server
 
         public Task<bool> DeleteAsync()
         {
-            _deleted = true;
+            _dataSource.Store.Change(() => _deleted = true);
             return Task.FromResult(true);
         }
 
         public Task GoLiveAsync()
         {
-            Time = null;
+            _dataSource.Store.Change(() => Time = null);
             return Task.CompletedTask;
         }
 
@@ -62,10 +65,10 @@ namespace Dranetia.Serenity.Server
             return Task.CompletedTask;
         }
 
-        /// <summary>Takes the time and speed set; a deleted session is gone.</summary>
+        /// <summary>Takes the time and speed set (kept across the read of what another process wrote); a deleted session is gone.</summary>
         public Task<SerenityResponse> SaveAsync()
         {
-            _movedAt = DateTime.UtcNow;
+            _dataSource.Store.Change(() => _movedAt = DateTime.UtcNow, this);
             return Task.FromResult(new SerenityResponse(!_deleted, _deleted ? "The data session was deleted." : null, null));
         }
 

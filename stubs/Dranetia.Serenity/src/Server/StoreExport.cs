@@ -85,7 +85,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>Makes the archive; the export's status tells how far it got.</summary>
         internal void Run()
         {
-            Status = ExportStatus.Exporting;
+            Store.Change(() => Status = ExportStatus.Exporting);
             var files = new List<KeyValuePair<string, byte[]>>();
             var clipList = new MemoryStream();
             using (var writer = XmlWriter.Create(clipList, new XmlWriterSettings { Indent = true, Encoding = new UTF8Encoding(false) }))
@@ -98,7 +98,7 @@ namespace Dranetia.Serenity.Server
                     var recordings = dataSource?.GetClipsAsync(ClipType.Recorded, clip.StartTime, clip.EndTime).Result.Cast<StoreClip>().ToList();
                     if (recordings == null || recordings.Count == 0)
                     {
-                        Status = ExportStatus.Failed;
+                        Store.Change(() => Status = ExportStatus.Failed);
                         return;
                     }
 
@@ -115,7 +115,7 @@ namespace Dranetia.Serenity.Server
                         writer.WriteEndElement();
                     }
 
-                    PercentComplete = 100f * (i + 1) / ExportClips.Count;
+                    Store.Change(() => PercentComplete = 100f * (i + 1) / ExportClips.Count);
                 }
 
                 writer.WriteEndElement();
@@ -128,6 +128,7 @@ namespace Dranetia.Serenity.Server
                 files.Add(new KeyValuePair<string, byte[]>(SignatureEntry, Encoding.UTF8.GetBytes(signature)));
             }
 
+            byte[] archive;
             using (var stream = new MemoryStream())
             {
                 using (var zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
@@ -141,13 +142,17 @@ namespace Dranetia.Serenity.Server
                     }
                 }
 
-                _archive = stream.ToArray();
+                archive = stream.ToArray();
             }
 
-            Size = (_archive.Length + 1023) / 1024;
-            Remaining = 0;
-            Completed = DateTime.UtcNow;
-            Status = ExportStatus.Completed;
+            Store.Change(() =>
+            {
+                _archive = archive;
+                Size = (archive.Length + 1023) / 1024;
+                Remaining = 0;
+                Completed = DateTime.UtcNow;
+                return Status = ExportStatus.Completed;
+            });
         }
 
         /// <summary>Writes the archive to the file on a worker thread, reporting the bytes written; a cancel stops it.</summary>
@@ -187,7 +192,7 @@ namespace Dranetia.Serenity.Server
             });
         }
 
-        private bool Move(bool toTrash)
+        private bool Move(bool toTrash) => Store.Change(() =>
         {
             if (!Store.Exports().Contains(this))
             {
@@ -196,7 +201,7 @@ namespace Dranetia.Serenity.Server
 
             Trashed = toTrash;
             return true;
-        }
+        });
 
         public override string ToString() => $"[Export \"{Name}\" {Status}]";
 

@@ -32,13 +32,13 @@ namespace Dranetia.Serenity.Server
 
         public Task ActivateRelayAsync()
         {
-            State = RelayState.Active;
+            Store.Change(() => State = RelayState.Active);
             return Task.CompletedTask;
         }
 
         public Task DeactivateRelayAsync()
         {
-            State = RelayState.Inactive;
+            Store.Change(() => State = RelayState.Inactive);
             return Task.CompletedTask;
         }
 
