@@ -18,11 +18,11 @@ namespace Dranetia.Serenity.Resources
         /// <summary>The roles the user holds.</summary>
         public List<string> RoleIds => _user.Roles?.Select(r => r.Id).ToList() ?? new List<string>();
 
-        /// <summary>Gives the user a role the system holds and saves the user; true once the user holds it.</summary>
+        /// <summary>Gives the user a role the system holds and saves the user; true once the user holds it (a user that may not be changed is left as it is).</summary>
         public async Task<bool> AddRole(string roleId)
         {
             var role = _user.Store.RoleSnapshot().FirstOrDefault(r => r.Id == roleId);
-            if (role == null)
+            if (role == null || !_user.CanEdit)
             {
                 return false;
             }
@@ -36,10 +36,10 @@ namespace Dranetia.Serenity.Resources
             return await _user.SaveAsync();
         }
 
-        /// <summary>Takes the role from the user; false when the user did not hold it.</summary>
+        /// <summary>Takes the role from the user; false when the user did not hold it (or may not be changed: nothing changes).</summary>
         public async Task<bool> RemoveRole(string roleId)
         {
-            var removed = _user.Roles?.RemoveAll(r => r.Id == roleId) > 0;
+            var removed = _user.CanEdit && _user.Roles?.RemoveAll(r => r.Id == roleId) > 0;
             return removed && await _user.SaveAsync();
         }
     }

@@ -88,14 +88,14 @@ namespace Dranetia.Serenity.Server
 
             public List<SerenityStore> Stores { get; }
 
-            /// <summary>Every second: what another process wrote is read, what changed here (by any path) is written.</summary>
+            /// <summary>Every second: what another process wrote is read (what changed here is written by the change, not by the watch).</summary>
             public void Watch()
             {
                 _watch = new Timer(_ =>
                 {
                     try
                     {
-                        Write(false);
+                        Read(false);
                     }
                     catch (Exception e)
                     {
@@ -112,37 +112,42 @@ namespace Dranetia.Serenity.Server
             /// </summary>
             public T Change<T>(Func<T> change, SerenityStore store, object item)
             {
-                T result;
                 var read = new List<KeyValuePair<SerenityStore, StoreEvent>>();
-                lock (_sync)
-                using (LockFile())
+                try
                 {
-                    StateGraph kept = null;
-                    JObject own = null;
-                    if (item != null && Changed())
+                    lock (_sync)
+                    using (LockFile())
                     {
-                        lock (store._lock)
+                        StateGraph kept = null;
+                        JObject own = null;
+                        if (item != null && Changed())
                         {
-                            var last = _written == null ? null : JObject.Load(new JsonTextReader(new StringReader(_written)) { DateParseHandling = DateParseHandling.None });
-                            own = (kept = new StateGraph(store)).Own(item, last?[store.Address] as JObject);
+                            lock (store._lock)
+                            {
+                                var last = _written == null ? null : JObject.Load(new JsonTextReader(new StringReader(_written)) { DateParseHandling = DateParseHandling.None });
+                                own = (kept = new StateGraph(store)).Own(item, last?[store.Address] as JObject);
+                            }
                         }
-                    }
 
-                    Read(false, read);
-                    if (own != null)
-                    {
-                        lock (store._lock)
+                        Read(false, read);
+                        if (own != null)
                         {
-                            kept.Refill(item, own);
+                            lock (store._lock)
+                            {
+                                kept.Refill(item, own);
+                            }
                         }
-                    }
 
-                    result = change();
-                    Write();
+                        var result = change();
+                        Write();
+                        return result;
+                    }
                 }
-
-                read.ForEach(e => e.Key.Deliver(e.Value));
-                return result;
+                finally
+                {
+                    // What the read brought is told once the lock is let go, even when the change was refused.
+                    read.ForEach(e => e.Key.Deliver(e.Value));
+                }
             }
 
             /// <summary>

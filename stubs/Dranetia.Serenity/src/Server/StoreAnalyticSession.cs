@@ -57,7 +57,7 @@ namespace Dranetia.Serenity.Server
 
         public bool HasAddAnalyticSessionPermission { get; }
 
-        /// <summary>The new session's id; null when the data source is not one of the system's (or the device's).</summary>
+        /// <summary>The new session's id; null when the data source is not one of the system's (or the device's), or the save is refused.</summary>
         public async Task<string> CreateNewAnalyticSession(SerNewAnalyticSession newSession)
         {
             if (!_store.DataSources().Any(d => d.ID == newSession?.DataSourceId && (_deviceId == null || d.DeviceId == _deviceId)))
@@ -66,8 +66,7 @@ namespace Dranetia.Serenity.Server
             }
 
             var session = new StoreAnalyticSession(_store, newSession);
-            await session.SaveAsync();
-            return session.Id;
+            return await session.SaveAsync() ? session.Id : null;
         }
     }
 

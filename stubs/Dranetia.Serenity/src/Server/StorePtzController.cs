@@ -211,17 +211,20 @@ namespace Dranetia.Serenity.Server
         private async Task Command(Action command, bool instant)
         {
             var user = (await GetPtzUser())?.Name;
-            bool started, stopped;
-            lock (_sync)
+            bool started = false, stopped = false;
+            _dataSource.Store.Change(() =>
             {
-                RefuseWhenLockedByOther(user);
-                Advance();
-                var wasMoving = _moving;
-                command();
-                _moving = _velocity.Any(v => v != 0);
-                started = (instant || _moving) && !wasMoving;
-                stopped = (instant || wasMoving) && !_moving;
-            }
+                lock (_sync)
+                {
+                    RefuseWhenLockedByOther(user);
+                    Advance();
+                    var wasMoving = _moving;
+                    command();
+                    _moving = _velocity.Any(v => v != 0);
+                    started = (instant || _moving) && !wasMoving;
+                    return stopped = (instant || wasMoving) && !_moving;
+                }
+            });
 
             if (started)
             {
@@ -237,27 +240,33 @@ namespace Dranetia.Serenity.Server
         private async Task<bool> Add(SerPtzPreset preset)
         {
             var user = (await GetPtzUser())?.Name;
-            lock (_sync)
+            return _dataSource.Store.Change(() =>
             {
-                RefuseWhenLockedByOther(user);
-                Advance();
-                var id = preset.Id ?? (_presets.Select(p => int.TryParse(p.Given.Id, out var n) ? n : 0).DefaultIfEmpty(0).Max() + 1).ToString();
-                _presets.RemoveAll(p => p.Given.Id == id);
-                var given = new SerPtzPreset { Id = id, Name = preset.Name ?? id, Description = preset.Description, X = preset.X, Y = preset.Y, Z = preset.Z };
-                _presets.Add(new PresetEntry { Given = given, At = (double[])_position.Clone() });
-                return true;
-            }
+                lock (_sync)
+                {
+                    RefuseWhenLockedByOther(user);
+                    Advance();
+                    var id = preset.Id ?? (_presets.Select(p => int.TryParse(p.Given.Id, out var n) ? n : 0).DefaultIfEmpty(0).Max() + 1).ToString();
+                    _presets.RemoveAll(p => p.Given.Id == id);
+                    var given = new SerPtzPreset { Id = id, Name = preset.Name ?? id, Description = preset.Description, X = preset.X, Y = preset.Y, Z = preset.Z };
+                    _presets.Add(new PresetEntry { Given = given, At = (double[])_position.Clone() });
+                    return true;
+                }
+            });
         }
 
         private async Task<bool> Changed(Func<bool> change)
         {
             var user = (await GetPtzUser())?.Name;
-            lock (_sync)
+            return _dataSource.Store.Change(() =>
             {
-                RefuseWhenLockedByOther(user);
-                Advance();
-                return change();
-            }
+                lock (_sync)
+                {
+                    RefuseWhenLockedByOther(user);
+                    Advance();
+                    return change();
+                }
+            });
         }
 
         private Task<bool> Changed(Action change) => Changed(() => { change(); return true; });
