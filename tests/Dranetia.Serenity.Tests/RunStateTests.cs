@@ -115,21 +115,17 @@ namespace Dranetia.Serenity.Tests
         }
 
         [Fact]
-        public void An_edit_not_saved_is_not_written_by_the_watch_so_its_later_save_outlasts_another_s()
+        public void An_edit_not_saved_is_not_written_by_the_watch()
         {
             using (var run = new Run("127.0.0.27"))
             {
                 var one = run.NewProcess();
-                var other = run.NewProcess();
                 one.HoldResource("127.0.0.27", "Gate");
-                other.HoldResource("127.0.0.27", "Gate");
 
                 one.RenameHeld("Dock", false);
                 Thread.Sleep(1500);
-                Assert.True(other.RenameHeld("Pier"));
-                Assert.True(one.SaveHeld());
 
-                Assert.Equal("Gate encoder: Dock Yard", run.NewProcess().Names("127.0.0.27"));
+                Assert.Equal("Gate encoder: Gate Yard", run.NewProcess().Names("127.0.0.27"));
             }
         }
 

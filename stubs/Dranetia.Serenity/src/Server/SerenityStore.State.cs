@@ -30,7 +30,7 @@ namespace Dranetia.Serenity.Server
 
         /// <summary>
         /// The seed's systems are filled: from now on the run's state file is written on each change and read again on
-        /// each request, and every second what another process wrote is read and what changed here besides is written.
+        /// each request, and every second what another process wrote is read (a change here is written by the change itself).
         /// The state as seeded is written at once if there is none yet: a save then knows the fields it changed.
         /// </summary>
         private static void OpenState(string seedPath, IEnumerable<SerenityStore> stores)
@@ -152,8 +152,8 @@ namespace Dranetia.Serenity.Server
 
             /// <summary>
             /// Writes the systems if they differ from the file as last written or read. A change made here (within
-            /// <see cref="Change{T}"/>, which read the file first) is written at once; otherwise (the watch) what another
-            /// process wrote is read first, and nothing is written over a file that changed meanwhile.
+            /// <see cref="Change{T}"/>, which read the file first) is written at once; otherwise (the state a process
+            /// starts with) what another process wrote is read first, and nothing is written over a file that changed meanwhile.
             /// </summary>
             public void Write(bool changedHere = true)
             {

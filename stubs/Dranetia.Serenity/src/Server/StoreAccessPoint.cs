@@ -43,7 +43,7 @@ namespace Dranetia.Serenity.Server
         internal override PermissionId? EditPermission => PermissionId.ManageDevices;
 
         /// <summary>The device keeps the access point itself, so what is set on it is saved.</summary>
-        internal override bool SaveToStore() => true;
+        internal override bool SaveToStore() => Store.Change(() => true, this);
 
         private Task SetLock(AccessStatus status)
         {

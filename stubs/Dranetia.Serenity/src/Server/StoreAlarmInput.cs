@@ -35,7 +35,7 @@ namespace Dranetia.Serenity.Server
         public Task<ISerDevice> GetDeviceAsync() => Task.FromResult<ISerDevice>(_device);
 
         /// <summary>The device keeps the alarm input itself, so what is set on it is saved.</summary>
-        internal override bool SaveToStore() => true;
+        internal override bool SaveToStore() => Store.Change(() => true, this);
     }
 
     public class StoreAlarmInputs : ISerAlarmInputs

@@ -79,7 +79,7 @@ namespace Dranetia.Serenity.Server
 
         public Task Refresh() => Task.CompletedTask;
 
-        public Task<bool> SaveAsync() => Task.FromResult(true);
+        public Task<bool> SaveAsync() => Task.FromResult(_store.Change(() => true, this));
 
         public Task<bool> DeleteAsync() => Task.FromResult(_store.RemoveDrawing(this));
 
@@ -156,7 +156,7 @@ namespace Dranetia.Serenity.Server
         public Task<ISerAlarmInput> GetLinkedAlarmInput() =>
             Task.FromResult(_store.Devices().SelectMany(d => d.EmbeddedAlarmInputs).FirstOrDefault(a => a.Id == ResourceRef?.Id));
 
-        public Task<bool> SaveAsync() => Task.FromResult(true);
+        public Task<bool> SaveAsync() => Task.FromResult(_store.Change(() => true, this));
 
         public Task<bool> DeleteAsync()
         {

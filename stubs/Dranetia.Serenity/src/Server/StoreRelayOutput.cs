@@ -43,6 +43,6 @@ namespace Dranetia.Serenity.Server
         }
 
         /// <summary>The device keeps the relay itself, so what is set on it is saved.</summary>
-        internal override bool SaveToStore() => true;
+        internal override bool SaveToStore() => Store.Change(() => true, this);
     }
 }

@@ -18,14 +18,20 @@ namespace Dranetia.Serenity.Server
         private readonly List<string> _resourceIds = new List<string>();
         private SerByteArray _audio;
 
-        public ISerNotifications Notifications { get; set; } = new StoreNotifications();
+        private ISerNotifications _notifications;
+
+        public ISerNotifications Notifications
+        {
+            get => _notifications ?? (_notifications = new StoreNotifications(this));
+            set => _notifications = value;
+        }
 
         /// <summary>A situation's fields are read-only to whoever may not manage events.</summary>
         public bool IsWritableFieldReadOnly(string arg0) => !ActingUserHolds(PermissionId.Events);
 
         /// <summary>The notifications of the situation; a new one is kept once it is saved.</summary>
         public Task<ISerNotifications> GetSerNotificationsCollection() =>
-            Task.FromResult(Notifications ?? (Notifications = new StoreNotifications()));
+            Task.FromResult(Notifications);
 
         public Task GetResources(Func<PageData<ISerDataSource>, bool> pageCallback)
         {
@@ -78,6 +84,12 @@ namespace Dranetia.Serenity.Server
         private class StoreNotifications : ISerNotifications
         {
             private readonly List<ISerNotification> _items = new List<ISerNotification>();
+            private readonly StoreSituation _situation;
+
+            internal StoreNotifications(StoreSituation situation)
+            {
+                _situation = situation;
+            }
 
             public Task<ISerNotification> CreateNotification() => Task.FromResult<ISerNotification>(new Notification(this));
 
@@ -100,13 +112,19 @@ namespace Dranetia.Serenity.Server
 
                 public List<string> UserIds { get; set; } = new List<string>();
 
+                /// <summary>Keeps the notification (new: added to the situation's), on the run's latest state with its own fields.</summary>
                 public Task<SerenityResponse> SaveAsync()
                 {
-                    if (!_owner._items.Contains(this))
+                    Func<bool> keep = () =>
                     {
-                        _owner._items.Add(this);
-                    }
+                        if (!_owner._items.Contains(this))
+                        {
+                            _owner._items.Add(this);
+                        }
 
+                        return true;
+                    };
+                    _ = _owner._situation.Store == null ? keep() : _owner._situation.Store.Change(keep, this);
                     return Task.FromResult(new SerenityResponse(true, null, null));
                 }
             }
