@@ -130,6 +130,17 @@ namespace Dranetia.Serenity.Tests
         }
 
         [Fact]
+        public void Event_settings_saved_in_one_process_reach_the_next_start()
+        {
+            using (var run = new Run("127.0.0.28"))
+            {
+                run.NewProcess().SaveMaxEvents("127.0.0.28", 500);
+
+                Assert.Equal(500, run.NewProcess().MaxEvents("127.0.0.28"));
+            }
+        }
+
+        [Fact]
         public void A_password_changed_right_after_another_process_wrote_opens_the_next_start()
         {
             using (var run = new Run("127.0.0.24"))
@@ -232,6 +243,15 @@ namespace Dranetia.Serenity.Tests
                 var device = Login(address).GetDevicesAsync().Result.Single();
                 _resource = device.Name == name ? (object)device : device.GetDataSourcesAsync().Result.Single(d => d.Name == name);
             }
+
+            public void SaveMaxEvents(string address, int maxEvents)
+            {
+                var settings = Login(address).GetEventConfig().Result;
+                settings.MaxEvents = maxEvents;
+                settings.SaveAsync().Wait();
+            }
+
+            public int? MaxEvents(string address) => Login(address).GetEventConfig().Result.MaxEvents;
 
             /// <summary>Keeps the logged-in user, as a client holds what it was answered.</summary>
             public void HoldUser(string address) => _resource = Login(address).GetUserAsync().Result;

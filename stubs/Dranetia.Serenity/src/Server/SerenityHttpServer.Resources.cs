@@ -9,7 +9,6 @@ namespace Dranetia.Serenity.Server
     using System.IO;
     using System.Linq;
     using System.Net;
-    using System.Runtime.CompilerServices;
     using System.Text;
     using Dranetia.Serenity.Transport;
     using Newtonsoft.Json;
@@ -17,8 +16,6 @@ namespace Dranetia.Serenity.Server
 
     public sealed partial class SerenityHttpServer
     {
-        private static readonly ConditionalWeakTable<SerenityStore, List<string>> DrawingOrder = new ConditionalWeakTable<SerenityStore, List<string>>();
-
         private static bool IsExpiredSession(HttpListenerRequest request)
         {
             var token = request.Cookies["auth_token"]?.Value;
@@ -51,7 +48,7 @@ namespace Dranetia.Serenity.Server
                 return false;
             }
 
-            var order = DrawingOrder.GetOrCreateValue(store);
+            var order = store.DrawingOrder;
             if (method == "PATCH")
             {
                 string body;
@@ -65,11 +62,15 @@ namespace Dranetia.Serenity.Server
                     context.Response.StatusCode = (int)HttpStatusCode.BadRequest;
                     return true;
                 }
-                lock (order)
+                store.Change(() =>
                 {
-                    order.Clear();
-                    order.AddRange(index);
-                }
+                    lock (order)
+                    {
+                        order.Clear();
+                        order.AddRange(index);
+                        return true;
+                    }
+                });
                 context.Response.StatusCode = (int)HttpStatusCode.NoContent;
                 return true;
             }

@@ -12,6 +12,9 @@ namespace Dranetia.Serenity.Server
     {
         private readonly List<StoreDrawing> _drawings = new List<StoreDrawing>();
 
+        /// <summary>The drawings' ids in the order a client last gave (PATCH /drawings).</summary>
+        internal List<string> DrawingOrder { get; } = new List<string>();
+
         /// <summary>Where this system's HTTP side listens, once a <see cref="SerenityHttpServer"/> runs for it.</summary>
         [field: NonSerialized]
         public Uri HttpBase { get; internal set; }

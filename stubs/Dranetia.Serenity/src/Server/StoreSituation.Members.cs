@@ -22,7 +22,7 @@ namespace Dranetia.Serenity.Server
 
         public ISerNotifications Notifications
         {
-            get => _notifications ?? (_notifications = new StoreNotifications(this));
+            get => _notifications ?? (Origin as StoreSituation)?.Notifications ?? (_notifications = new StoreNotifications(this));
             set => _notifications = value;
         }
 

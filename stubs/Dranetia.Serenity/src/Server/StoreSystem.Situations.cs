@@ -4,20 +4,27 @@ namespace Dranetia.Serenity.Server
 {
     using System.Linq;
     using System.Net;
-    using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Exceptions;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Resources;
 
+    public partial class SerenityStore
+    {
+        /// <summary>The system's event settings, once a client asked for them.</summary>
+        internal ISerConfigEvent EventConfig { get; set; }
+    }
+
     public partial class StoreSystem
     {
-        private static readonly ConditionalWeakTable<SerenityStore, EventConfig> EventConfigs = new ConditionalWeakTable<SerenityStore, EventConfig>();
-
         public Task<ISerSituations> GetSerSituationsAsync(int pageSize = 0, int pageStart = 0) => Task.FromResult<ISerSituations>(new SituationLinks(this));
 
-        /// <summary>The system's event settings, kept for the system.</summary>
-        public Task<ISerConfigEvent> GetEventConfig() => Task.FromResult<ISerConfigEvent>(EventConfigs.GetValue(_store, s => new EventConfig(s)));
+        /// <summary>The system's event settings, kept by the system.</summary>
+        public Task<ISerConfigEvent> GetEventConfig()
+        {
+            var store = _store;
+            return Task.FromResult(store.EventConfig ?? (store.EventConfig = new EventConfig(store)));
+        }
 
         /// <summary>The relay outputs of every device of the system.</summary>
         public Task<ISerRelayOutputs> GetSerRelayOutputs() =>
@@ -69,8 +76,10 @@ namespace Dranetia.Serenity.Server
 
             public bool? WindowsEventLogging { get; set; }
 
+            /// <summary>Keeps the settings on the run's latest state and tells subscribers.</summary>
             public Task<bool> SaveAsync()
             {
+                _store.Change(() => true, this);
                 _store.Publish("admin/config_event_modified", _store.Id, null);
                 return Task.FromResult(true);
             }
