@@ -81,6 +81,11 @@ namespace Dranetia.Serenity.Server
                 store.SupportedVersions.Add(new Version((string)version));
             }
 
+            if (seed["eventConfig"] is JObject eventConfig)
+            {
+                store.EventConfig = StoreSystem.SeededEventConfig(store, eventConfig);
+            }
+
             if ((double?)seed["clockOffsetMinutes"] is double clockOffset)
             {
                 // The server's clock runs that far ahead of this machine's (behind when negative).

@@ -8,6 +8,7 @@ namespace Dranetia.Serenity.Server
     using Dranetia.Serenity.Exceptions;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Resources;
+    using Newtonsoft.Json.Linq;
 
     public partial class SerenityStore
     {
@@ -25,6 +26,15 @@ namespace Dranetia.Serenity.Server
             var store = _store;
             return Task.FromResult(store.EventConfig ?? (store.EventConfig = new EventConfig(store)));
         }
+
+        /// <summary>The event settings a seed gives the system ("eventConfig").</summary>
+        internal static ISerConfigEvent SeededEventConfig(SerenityStore store, JObject seed) => new EventConfig(store)
+        {
+            MaxEvents = (int?)seed["maxEvents"],
+            AggregatedEventLimit = (int?)seed["aggregatedEventLimit"],
+            LocalEventLimit = (int?)seed["localEventLimit"],
+            WindowsEventLogging = (bool?)seed["windowsEventLogging"],
+        };
 
         /// <summary>The relay outputs of every device of the system.</summary>
         public Task<ISerRelayOutputs> GetSerRelayOutputs() =>
