@@ -50,7 +50,7 @@ namespace Dranetia.Serenity.Resources
         internal ModifiableResource CopyFor(StoreUser user)
         {
             var own = Origin ?? this;
-            if (user == null || user.Id == Store?.ActingUser()?.Id)
+            if (Store == null ? user == null : Store.HandsOwnTo(user))
             {
                 return own;
             }

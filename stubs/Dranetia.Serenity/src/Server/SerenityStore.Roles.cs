@@ -35,5 +35,8 @@ namespace Dranetia.Serenity.Server
         internal StoreUser ActingUser() => (new SerenityConnectionStore().GetClient(Id)?.CachedSystem as StoreSystem)?.User;
 
         internal bool ActingUserHolds(PermissionId permission) => ActingUser()?.Holds(permission) == true;
+
+        /// <summary>A session of this user (or none) is handed the store's own objects: it is the registered session's.</summary>
+        internal bool HandsOwnTo(StoreUser user) => user == null || user.Id == ActingUser()?.Id;
     }
 }

@@ -119,17 +119,17 @@ namespace Dranetia.Serenity.Server
                     using (LockFile())
                     {
                         StateGraph kept = null;
-                        JObject own = null;
+                        JObject own = null, last = null;
                         if (item != null && Changed())
                         {
                             lock (store._lock)
                             {
-                                var last = _written == null ? null : JObject.Load(new JsonTextReader(new StringReader(_written)) { DateParseHandling = DateParseHandling.None });
+                                last = LastSeen();
                                 own = (kept = new StateGraph(store)).Own(item, last?[store.Address] as JObject);
                             }
                         }
 
-                        Read(false, read);
+                        Read(false, read, last);
                         if (own != null)
                         {
                             lock (store._lock)
@@ -222,9 +222,10 @@ namespace Dranetia.Serenity.Server
 
             /// <summary>
             /// Reads the file if another process wrote it since (at the start: if it exists) into the systems. The events
-            /// it brought go to the list given (to be told later), else to subscribers now.
+            /// it brought go to the list given (to be told later), else to subscribers now. The systems as last seen are
+            /// parsed here unless the caller has them.
             /// </summary>
-            public void Read(bool first, List<KeyValuePair<SerenityStore, StoreEvent>> later = null)
+            public void Read(bool first, List<KeyValuePair<SerenityStore, StoreEvent>> later = null, JObject last = null)
             {
                 var changed = later ?? new List<KeyValuePair<SerenityStore, StoreEvent>>();
                 try
@@ -242,9 +243,9 @@ namespace Dranetia.Serenity.Server
                         var seenLength = seen.Length;
                         JObject file;
                         using (var stream = Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-                        using (var reader = new JsonTextReader(new StreamReader(stream)) { DateParseHandling = DateParseHandling.None })
+                        using (var reader = new StreamReader(stream))
                         {
-                            file = JObject.Load(reader);
+                            file = Load(reader);
                         }
 
                         _seenTime = seenTime;
@@ -254,7 +255,7 @@ namespace Dranetia.Serenity.Server
                             return;
                         }
 
-                        var last = first || _written == null ? null : JObject.Load(new JsonTextReader(new StringReader(_written)) { DateParseHandling = DateParseHandling.None });
+                        last = first ? null : last ?? LastSeen();
                         foreach (var store in Stores)
                         {
                             if (file["systems"]?[store.Address] is JObject graph)
@@ -317,6 +318,12 @@ namespace Dranetia.Serenity.Server
                     }
                 }
             }
+
+            /// <summary>The systems as this process last wrote or read them (null before either).</summary>
+            private JObject LastSeen() => _written == null ? null : Load(new StringReader(_written));
+
+            /// <summary>JSON as the state is written: dates stay text.</summary>
+            private static JObject Load(TextReader text) => JObject.Load(new JsonTextReader(text) { DateParseHandling = DateParseHandling.None });
 
             /// <summary>The file exists and is not as this process last wrote or read it.</summary>
             private bool Changed()

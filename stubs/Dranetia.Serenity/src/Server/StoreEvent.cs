@@ -122,7 +122,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>The event as a session of this user gets it: itself for the registered session's user (or none), else a copy.</summary>
         internal StoreEvent HandedTo(StoreUser user)
         {
-            if (user == null || user.Id == _store.ActingUser()?.Id)
+            if (_store.HandsOwnTo(user))
             {
                 return this;
             }

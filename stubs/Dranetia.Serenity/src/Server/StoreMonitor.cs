@@ -72,7 +72,6 @@ namespace Dranetia.Serenity.Server
 
             LastModified = DateTime.UtcNow;
             var added = !Store.Monitors().Contains(this);
-            Store.Save(this, Store.MonitorList, null, Id, null);
             var properties = Properties(added ? Name : _saved?.name);
             if (!added)
             {
@@ -82,8 +81,10 @@ namespace Dranetia.Serenity.Server
                 properties["mod_original"] = JsonConvert.SerializeObject(_saved);
             }
 
+            // Saved with the monitor: the next save tells what it was.
+            _saved = new Original { layout = Layout.ToString(), name = Name, number = Number?.ToString() };
+            Store.Save(this, Store.MonitorList, null, Id, null);
             Store.Publish(added ? "admin/monitor_added" : "admin/monitor_modified", Id, null, null, properties);
-            Store.Change(() => _saved = new Original { layout = Layout.ToString(), name = Name, number = Number?.ToString() });
             return true;
         }
 

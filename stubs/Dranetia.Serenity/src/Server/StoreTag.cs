@@ -44,15 +44,18 @@ namespace Dranetia.Serenity.Server
 
         internal override bool SaveToStore()
         {
+            // The links are taken as saved with the tag: the next save tells what changed since.
+            var linked = ResourceIds.Except(_savedResourceIds).ToList();
+            var unlinked = _savedResourceIds.Except(ResourceIds).ToList();
+            _savedResourceIds = new HashSet<string>(ResourceIds);
             if (!Store.Save(this, Store.TagList, null, ID, null))
             {
                 return false;
             }
 
             Store.Publish("system/tag_modified", ID, null);
-            PublishLinks(ResourceIds.Except(_savedResourceIds), "system/tag_linked");
-            PublishLinks(_savedResourceIds.Except(ResourceIds), "system/tag_unlinked");
-            Store.Change(() => _savedResourceIds = new HashSet<string>(ResourceIds));
+            PublishLinks(linked, "system/tag_linked");
+            PublishLinks(unlinked, "system/tag_unlinked");
             return true;
         }
 
