@@ -157,12 +157,13 @@ new Message
             Assert.True(snapshot.Time >= anchor);
         }
 
+        /// <summary>The next stream time from notBefore on, within the played-back hour: a live time sent before the play is skipped.</summary>
         private static Instant Take(BlockingCollection<Instant> times, Instant notBefore)
         {
             var deadline = DateTime.UtcNow.AddSeconds(30);
             while (DateTime.UtcNow < deadline && times.TryTake(out var time, TimeSpan.FromSeconds(5)))
             {
-                if (time >= notBefore)
+                if (time >= notBefore && time < notBefore + Duration.FromMinutes(30))
                 {
                     return time;
                 }

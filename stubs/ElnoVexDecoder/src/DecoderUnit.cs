@@ -1,12 +1,12 @@
 // Plain stand-in for the decoder unit that elnoVex drives (a device that can't be had). It keeps in memory what a
 // client adds, changes and removes (layers, graphics, video and audio streams, the playback group, settings), answers
-// each command from that state, and sends the events a decoder sends: a started stream's quality switch and "video
-// out" (again after play, queue or step), the time of each playing stream, "network down" while a file source is
-// gone, an HTTP error while a JPEG-pull source (http: URL) gives no JPEG picture (it pulls one each tick, with the
-// stream's authentication as the auth_token cookie), each immersive element request's answer, a package install's
-// completion; it restarts a moment after a reboot. Files (system log, firmware, an enhanced unit's snapshots) live in
-// the folder its FTP server serves; the local unit (Local) writes snapshots to %TEMP%/Snapshot, where its client reads
-// them.
+// each command from that state, and sends the events a decoder sends: a started stream's quality switch, its "video
+// out" at the next tick after the answer (a decoder's first picture comes after it; again after play, queue or step),
+// the time of each playing stream, "network down" while a file source is gone, an HTTP error while a JPEG-pull source
+// (http: URL) gives no JPEG picture (it pulls one each tick, with the stream's authentication as the auth_token
+// cookie), each immersive element request's answer, a package install's completion; it restarts a moment after a
+// reboot. Files (system log, firmware, an enhanced unit's snapshots) live in the folder its FTP server serves; the
+// local unit (Local) writes snapshots to %TEMP%/Snapshot, where its client reads them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +40,7 @@ namespace ElnoVexDecoder
             public VideoElement Element;
             public string Auth;
             public HttpStatusCode Pulled;
+            public bool Started;
         }
 
         /// <summary>How long after its answer to a reboot the unit restarts.</summary>
@@ -441,7 +442,6 @@ namespace ElnoVexDecoder
 
                         this.Log($"video {handle} added: {add.Url}");
                         events.Add(VideoEventMsg(handle, add.HasSumode && add.Sumode == StartUpMode.SECONDARY_FULL_FRAME ? VideoEvent.VEVENT_SWITCH_SECONDARY : VideoEvent.VEVENT_SWITCH_PRIMARY));
-                        this.VideoOut(handle, events);
                         return r.SetHandle(handle);
                     }
                     case CmdType.VIDEO_DELETE:
@@ -620,6 +620,7 @@ namespace ElnoVexDecoder
         private void VideoOut(uint handle, List<ResponseMsg> events)
         {
             var v = this._videos[handle];
+            v.Started = true;
             v.Down = SourceMissing(v);
             events.Add(v.Down && IsPull(v.Url)
                 ? ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.TSVXDERROR).SetHandle(handle).SetStatus((int)VxdError.VXDERR_HTTP)
@@ -694,8 +695,8 @@ namespace ElnoVexDecoder
                             continue;
                         }
 
-                        // A paused JPEG-pull stream pulls no pictures.
-                        if (!(v.Paused && IsPull(v.Url)) && v.Down != SourceMissing(v))
+                        // A paused JPEG-pull stream pulls no pictures once started.
+                        if (!v.Started || (!(v.Paused && IsPull(v.Url)) && v.Down != SourceMissing(v)))
                         {
                             var events = new List<ResponseMsg>();
                             this.VideoOut(pair.Key, events);
