@@ -1,7 +1,7 @@
 // Plain stand-in for the decoder unit that elnoVex drives (a device that can't be had). It keeps in memory what a
 // client adds, changes and removes (layers, graphics, video and audio streams, the playback group, settings), answers
 // each command from that state, and sends the events a decoder sends: a started stream's quality switch, its "video
-// out" at the next tick after the answer (a decoder's first picture comes after it; again after play, queue or step),
+// out" a tick after the answer (a decoder's first picture comes after it; again after play, queue or step),
 // the time of each playing stream, "network down" while a file source is gone, an HTTP error while a JPEG-pull source
 // (http: URL) gives no JPEG picture (it pulls one each tick, with the stream's authentication as the auth_token
 // cookie), each immersive element request's answer, a package install's completion; it restarts a moment after a
@@ -676,8 +676,8 @@ namespace ElnoVexDecoder
         }
 
         /// <summary>
-        /// Sends each playing stream's time to its client, "network down" when its file source goes and "video out" when
-        /// it is back.
+        /// Sends a new stream's first "video out" (or "network down", or an HTTP error) a tick after its answer, each
+        /// playing stream's time to its client, "network down" when its file source goes and "video out" when it is back.
         /// </summary>
         private void Tick()
         {
@@ -695,15 +695,15 @@ namespace ElnoVexDecoder
                             continue;
                         }
 
-                        // A paused JPEG-pull stream pulls no pictures once started.
-                        if (!v.Started || (!(v.Paused && IsPull(v.Url)) && v.Down != SourceMissing(v)))
+                        // A paused JPEG-pull stream pulls no pictures after its first.
+                        if (v.Started ? !(v.Paused && IsPull(v.Url)) && v.Down != SourceMissing(v) : Now() - v.Since >= this.TimestampInterval.TotalMilliseconds)
                         {
                             var events = new List<ResponseMsg>();
                             this.VideoOut(pair.Key, events);
                             sends.Add(Tuple.Create(send, events[0]));
                         }
 
-                        if (!v.Paused && !v.Down)
+                        if (v.Started && !v.Paused && !v.Down)
                         {
                             sends.Add(Tuple.Create(send, ResponseMsg.CreateBuilder().SetMsgId(0).SetCmd(CmdType.VIDEO_EVENT).SetHandle(pair.Key)
                                 .SetStatus((int)VideoEvent.VEVENT_TIMESTAMP).SetTimestamp(Timestamp.CreateBuilder().SetTimeInMs(Time(v))).Build()));
