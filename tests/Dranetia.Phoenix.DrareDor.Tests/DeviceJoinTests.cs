@@ -15,8 +15,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     // The devices tab's live device changes of a VX site; the site's event feed is a substitute.
     public class DeviceJoinTests
     {
-        static DeviceJoinTests() => TestSupport.PresentationCoreSignatures.Resolve();
-
         private readonly ISiteListManager _sites = Substitute.For<ISiteListManager>();
 
         public DeviceJoinTests() =>

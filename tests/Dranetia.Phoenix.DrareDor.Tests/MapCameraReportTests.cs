@@ -12,8 +12,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     // The import wizard's camera report: the cameras found on a map, matched by number with the system's cameras.
     public class MapCameraReportTests
     {
-        static MapCameraReportTests() => TestSupport.PresentationCoreSignatures.Resolve();
-
         [Fact]
         public async Task WritesEachMapCameraWithTheSystemCameraOfItsNumber()
         {

@@ -14,8 +14,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     // where the devices tab's handler (registered as ManageDevicesViewModel registers it) reads the pending request.
     public class OccOpenDeviceTests
     {
-        static OccOpenDeviceTests() => TestSupport.PresentationCoreSignatures.Resolve();
-
         [Fact]
         public async Task ARequestFromThePipeThreadReachesTheDevicesTabStillSetAndIsThenCleared()
         {

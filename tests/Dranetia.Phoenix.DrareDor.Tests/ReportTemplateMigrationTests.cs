@@ -26,12 +26,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     // selected. The site's side (ISerenityClientService and its system) is a substitute; the record file is in memory.
     public partial class GrpcClientServiceTests
     {
-        static GrpcClientServiceTests()
-        {
-            TestSupport.PresentationCoreSignatures.Resolve();
-            TestSupport.PresentationFrameworkSignatures.Resolve();
-        }
-
         [Fact]
         public async Task SelectingASiteCopiesItsNewLocalReportTemplatesOnce()
         {

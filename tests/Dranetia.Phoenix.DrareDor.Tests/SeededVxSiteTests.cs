@@ -20,12 +20,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     [Collection("Stand-in sessions")]
     public class SeededVxSiteTests
     {
-        static SeededVxSiteTests()
-        {
-            PresentationCoreSignatures.Resolve();
-            PresentationFrameworkSignatures.Resolve();
-        }
-
         [Fact]
         public async Task The_local_VX_Pro_server_refusing_the_default_password_asks_the_user_for_the_credentials()
         {

@@ -29,8 +29,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     [Collection("Stand-in sessions")]
     public class SerenityClientServiceTests
     {
-        static SerenityClientServiceTests() => TestSupport.PresentationCoreSignatures.Resolve();
-
         private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
         private readonly SerenityStore _store;
         private readonly CustomSerenityClientService _service;

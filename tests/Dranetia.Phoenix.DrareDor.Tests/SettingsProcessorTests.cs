@@ -17,8 +17,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     // device are substitutes that answer what each test sets.
     public class SettingsProcessorTests
     {
-        static SettingsProcessorTests() => TestSupport.PresentationCoreSignatures.Resolve();
-
         private readonly ISerSystem _system = Substitute.For<ISerSystem>();
         private readonly ISerDevice _device = Substitute.For<ISerDevice>();
         private readonly DrareDorDeviceModel _model;

@@ -28,13 +28,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     [Collection("Stand-in sessions")]
     public class VxSiteClusterAndEventsTests
     {
-        static VxSiteClusterAndEventsTests()
-        {
-            TestSupport.PresentationCoreSignatures.Resolve();
-            // An event's model holds a category converter (WPF's IValueConverter).
-            TestSupport.PresentationFrameworkSignatures.Resolve();
-        }
-
         private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
         private readonly SerenityStore _store;
         private readonly ISerSystem _system;
@@ -120,8 +113,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     [Collection("Stand-in sessions")]
     public class VxSiteFirmwareTests
     {
-        static VxSiteFirmwareTests() => TestSupport.PresentationCoreSignatures.Resolve();
-
         private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
         private readonly SerenityStore _store;
         private readonly ISerSystem _system;

@@ -27,12 +27,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     [Collection("Stand-in sessions")]
     public class VxSiteDevicesTabTests
     {
-        static VxSiteDevicesTabTests()
-        {
-            TestSupport.PresentationCoreSignatures.Resolve();
-            TestSupport.PresentationFrameworkSignatures.Resolve();
-        }
-
         private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
         private readonly SerenityStore _store;
 

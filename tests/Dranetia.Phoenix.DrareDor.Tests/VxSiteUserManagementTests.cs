@@ -29,8 +29,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     [Collection("Stand-in sessions")]
     public class VxSiteUserManagementTests
     {
-        static VxSiteUserManagementTests() => TestSupport.PresentationCoreSignatures.Resolve();
-
         private readonly string _host = "site-" + Guid.NewGuid().ToString("N");
         private readonly SerenityStore _store;
         private readonly SerClientFactory _factory = new SerClientFactory(null, new SerenitySerializer());

@@ -17,8 +17,6 @@ namespace OpsCenter.Tests
     // for it in one call (the example seed's Gate alarm among them).
     public class AcknowledgeAllTests
     {
-        static AcknowledgeAllTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task Acknowledge_all_acknowledges_every_waiting_event_of_the_connected_system()
         {

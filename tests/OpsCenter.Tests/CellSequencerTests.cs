@@ -14,8 +14,6 @@ namespace OpsCenter.Tests
     // A sequence tab: the grid starts full, then every dwell time one cell takes the next source, until paused.
     public class CellSequencerTests
     {
-        static CellSequencerTests() => WpfSignatures.Resolve();
-
         [Fact]
         public void The_sequence_fills_the_grid_then_replaces_one_cell_per_dwell_until_paused()
         {

@@ -14,8 +14,6 @@ namespace OpsCenter.Tests
     // that runs past them is a partial hit, and pruned answers are asked for again.
     public class ClipCacheTests
     {
-        static ClipCacheTests() => WpfSignatures.Resolve();
-
         private static readonly DateTime Day = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
         [Fact]

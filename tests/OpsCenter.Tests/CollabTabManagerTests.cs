@@ -23,8 +23,6 @@ namespace OpsCenter.Tests
     // as a CollabTabChangedMessage carrying the changed tab.
     public class CollabTabManagerTests
     {
-        static CollabTabManagerTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_pushed_tab_update_reaches_the_collab_tab_processors()
         {

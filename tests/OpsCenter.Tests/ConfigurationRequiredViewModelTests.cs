@@ -23,8 +23,6 @@ namespace OpsCenter.Tests
     // file goes the same way and reaches the configuration's edit view model, which only then exists.
     public class ConfigurationRequiredViewModelTests
     {
-        static ConfigurationRequiredViewModelTests() => WpfSignatures.Resolve();
-
         [Fact]
         public void Configure_opens_the_workstation_configuration_only_after_the_admin_log_in()
         {

@@ -19,8 +19,6 @@ namespace OpsCenter.Tests
     // isn't opened again (Mono can't load the dialog's WPF window types).
     public class ConnectionManagerTests
     {
-        static ConnectionManagerTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_failed_call_to_an_unreachable_system_reports_the_lost_connection()
         {

@@ -18,8 +18,6 @@ namespace OpsCenter.Tests
     // The source info panel lists the storages a source records to, each with the recorder it is on.
     public class DataSourceInfoTests
     {
-        static DataSourceInfoTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task The_info_panel_lists_the_storages_with_their_recorders()
         {

@@ -12,8 +12,6 @@ namespace OpsCenter.Tests
     // is told), and Save stores the name on the server and closes the dialog.
     public class EditDataSourceDialogViewModelTests
     {
-        static EditDataSourceDialogViewModelTests() => WpfSignatures.Resolve();
-
         [Fact]
         public void An_edit_enables_Save_which_stores_the_source_and_closes_the_dialog()
         {

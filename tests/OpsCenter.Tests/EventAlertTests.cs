@@ -22,8 +22,6 @@ namespace OpsCenter.Tests
     // load, its web socket catches up on waiting events).
     public class EventAlertTests
     {
-        static EventAlertTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_waiting_event_of_a_connected_system_shows_in_the_alert_list()
         {

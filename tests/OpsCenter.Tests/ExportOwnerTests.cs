@@ -17,8 +17,6 @@ namespace OpsCenter.Tests
     // for that user.
     public class ExportOwnerTests
     {
-        static ExportOwnerTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task An_export_shows_its_owners_friendly_name()
         {

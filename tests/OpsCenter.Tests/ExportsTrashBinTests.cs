@@ -17,8 +17,6 @@ namespace OpsCenter.Tests
     // Job 42: the exports trash bin lists the exports moved to the trash, and a restored one goes back to the archive.
     public class ExportsTrashBinTests
     {
-        static ExportsTrashBinTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task The_trash_bin_lists_a_trashed_export_and_restores_it()
         {

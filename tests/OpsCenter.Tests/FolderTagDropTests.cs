@@ -16,8 +16,6 @@ namespace OpsCenter.Tests
     // Job 18: a source dragged out of a folder tag onto the tags window's source list leaves that folder on its system.
     public class FolderTagDropTests
     {
-        static FolderTagDropTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_source_dropped_on_the_source_list_leaves_its_folder()
         {

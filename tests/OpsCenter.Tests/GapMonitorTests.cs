@@ -19,8 +19,6 @@ namespace OpsCenter.Tests
     // brings it back once a clip stands at the playback position.
     public class GapMonitorTests
     {
-        static GapMonitorTests() => WpfSignatures.Resolve();
-
         [Fact]
         public void No_recording_enters_a_gap_and_a_clip_at_the_position_ends_it()
         {

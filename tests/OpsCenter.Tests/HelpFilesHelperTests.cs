@@ -12,8 +12,6 @@ namespace OpsCenter.Tests
     // it), else the en-US one; with neither there, nothing opens.
     public class HelpFilesHelperTests
     {
-        static HelpFilesHelperTests() => WpfSignatures.Resolve();
-
         [Fact]
         public void Help_opens_the_installed_file_of_the_culture_or_en_US_and_nothing_without_one()
         {

@@ -22,8 +22,6 @@ namespace OpsCenter.Tests
     // administrator's, or another site's) doesn't list its sources as the source list loads them.
     public class LicenceRefusalTests
     {
-        static LicenceRefusalTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_system_refused_for_its_licence_leaves_no_session_for_a_later_source_list()
         {

@@ -28,8 +28,6 @@ namespace OpsCenter.Tests
     // program's messenger), the licence checker reads the system's SUP and warns while it ends within 30 days.
     public class LicenseCheckerServiceTests
     {
-        static LicenseCheckerServiceTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_SUP_ending_within_the_window_warns_when_the_site_connects_and_one_far_off_does_not()
         {

@@ -20,8 +20,6 @@ namespace OpsCenter.Tests
     // A source pushed to a remote monitor's cell reaches the event manager of every client as the cell's change.
     public class MonitorCellEventTests
     {
-        static MonitorCellEventTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_source_pushed_to_a_monitor_cell_reaches_the_monitor_managers()
         {

@@ -22,8 +22,6 @@ namespace OpsCenter.Tests
     // TightVNC running); Reboot and Restore defaults are then told and offered, and only for a tombstone decoder.
     public class MonitorConfigurationWindowViewModelTests
     {
-        static MonitorConfigurationWindowViewModelTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_connected_tombstone_decoder_can_be_rebooted_and_restored()
         {

@@ -24,8 +24,6 @@ namespace OpsCenter.Tests
     // sent to that remote monitor, which then shows that layout's cells.
     public class MonitorLayoutTests
     {
-        static MonitorLayoutTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_monitor_layout_chosen_on_the_wall_is_sent_to_the_monitor()
         {

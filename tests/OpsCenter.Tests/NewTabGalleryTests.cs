@@ -16,8 +16,6 @@ namespace OpsCenter.Tests
     // after them are the layouts the monitor wall sends.
     public class NewTabGalleryTests
     {
-        static NewTabGalleryTests() => WpfSignatures.Resolve();
-
         [Fact]
         public void The_gallery_offers_the_grids_a_monitor_wall_and_a_TrafficXpert_tab()
         {

@@ -16,8 +16,6 @@ namespace OpsCenter.Tests
     // administrator has none to run.
     public class PostLoginChecksRunnerTests
     {
-        static PostLoginChecksRunnerTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task Every_check_runs_after_a_server_login_and_none_after_the_local_admin_login()
         {

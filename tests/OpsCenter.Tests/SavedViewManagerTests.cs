@@ -32,8 +32,6 @@ namespace OpsCenter.Tests
     // client_push_ack, as EventManager hands it on, reaches the launcher's status handler with the reply's status.
     public class SavedViewManagerTests
     {
-        static SavedViewManagerTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_launched_tab_reports_the_destinations_accepted_reply()
         {

@@ -24,8 +24,6 @@ namespace OpsCenter.Tests
     // second process of the run (SessionCheck.exe, as a plug-in host process gets it).
     public class SeededLoginTests
     {
-        static SeededLoginTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task An_unlicensed_system_refuses_the_login_and_a_licensed_one_signs_in_for_every_process_of_the_run()
         {

@@ -24,8 +24,6 @@ namespace OpsCenter.Tests
     // runs ahead (job 7).
     public class SeededSourceListTests
     {
-        static SeededSourceListTests() => WpfSignatures.Resolve();
-
         // The SDK's login as 029's connection store makes it (UserLoginService's own login saves a site entry that
         // SeededLoginTests matches by address).
         private static async Task<ISerSystem> SignIn()

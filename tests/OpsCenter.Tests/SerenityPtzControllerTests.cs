@@ -17,8 +17,6 @@ namespace OpsCenter.Tests
     // camera points, the camera turned away, and the controller's Go to preset turns it back.
     public class SerenityPtzControllerTests
     {
-        static SerenityPtzControllerTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task Going_to_a_saved_preset_turns_the_camera_back()
         {

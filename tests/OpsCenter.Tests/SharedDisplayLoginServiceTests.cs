@@ -15,8 +15,6 @@ namespace OpsCenter.Tests
     // system) still leads to the failure dialog and a retry 30 seconds later.
     public class SharedDisplayLoginServiceTests
     {
-        static SharedDisplayLoginServiceTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_refusal_without_an_exception_is_retried_after_thirty_seconds()
         {

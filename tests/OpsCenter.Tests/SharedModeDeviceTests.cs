@@ -28,8 +28,6 @@ namespace OpsCenter.Tests
     // of the other mode on its address.
     public class SharedModeDeviceTests
     {
-        static SharedModeDeviceTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task The_shared_mode_user_deletes_the_workstation_device_that_the_logged_in_operator_may_not()
         {

@@ -12,8 +12,6 @@ namespace OpsCenter.Tests
     // snooze at once.
     public class SnoozeManagerTests
     {
-        static SnoozeManagerTests() => WpfSignatures.Resolve();
-
         [Fact]
         public void A_snoozed_alert_wakes_after_its_time_or_when_acknowledged()
         {

@@ -17,8 +17,6 @@ namespace OpsCenter.Tests
     // system stays the one the repository reads.
     public class TestConnectionTests
     {
-        static TestConnectionTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task Testing_the_connection_of_a_connected_system_leaves_it_connected()
         {

@@ -24,8 +24,6 @@ namespace OpsCenter.Tests
     // A saved tab is loaded with its settings, saved again with a changed video quality, read back, and deleted.
     public class WorkspaceManagerTabTests
     {
-        static WorkspaceManagerTabTests() => WpfSignatures.Resolve();
-
         [Fact]
         public async Task A_tab_is_saved_loaded_with_its_settings_and_deleted()
         {

@@ -3,11 +3,3 @@
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 // Mono's missing WPF types are loaded before any test (TestSupport.WpfSignatures).
 [assembly: Xunit.TestFramework("TestSupport.WpfTestFramework", "OpsCenter.Tests")]
-
-namespace OpsCenter.Tests
-{
-    internal static class WpfSignatures
-    {
-        public static void Resolve() => TestSupport.WpfSignatures.Resolve();
-    }
-}
