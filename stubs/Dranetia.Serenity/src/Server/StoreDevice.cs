@@ -70,13 +70,17 @@ namespace Dranetia.Serenity.Server
         /// <summary>Removes the device and, with it, its monitors.</summary>
         internal override bool DeleteFromStore()
         {
-            var removed = Store.Delete(this, Store.DeviceList, "device", Id);
-            foreach (var monitor in removed ? Store.Monitors().Where(m => m.DeviceId == Id).ToList() : new List<StoreMonitor>())
+            if (!Store.Delete(this, Store.DeviceList, "device", Id))
+            {
+                return false;
+            }
+
+            foreach (var monitor in Store.Monitors().Where(m => m.DeviceId == Id).ToList())
             {
                 monitor.DeleteFromStore();
             }
 
-            return removed;
+            return true;
         }
     }
 }

@@ -21,11 +21,7 @@ namespace Dranetia.Serenity.Server
         public Task<ISerSituations> GetSerSituationsAsync(int pageSize = 0, int pageStart = 0) => Task.FromResult<ISerSituations>(new SituationLinks(this));
 
         /// <summary>The system's event settings, kept by the system.</summary>
-        public Task<ISerConfigEvent> GetEventConfig()
-        {
-            var store = _store;
-            return Task.FromResult(store.EventConfig ?? (store.EventConfig = new EventConfig(store)));
-        }
+        public Task<ISerConfigEvent> GetEventConfig() => Task.FromResult(_store.EventConfig ?? (_store.EventConfig = new EventConfig(_store)));
 
         /// <summary>The event settings a seed gives the system ("eventConfig").</summary>
         internal static ISerConfigEvent SeededEventConfig(SerenityStore store, JObject seed) => new EventConfig(store)
