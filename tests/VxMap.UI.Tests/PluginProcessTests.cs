@@ -15,8 +15,6 @@ namespace VxMap.UI.Tests
     // statics are its own as a process's are), signed in with the token the client hands them.
     public class PluginProcessTests
     {
-        static PluginProcessTests() => PresentationCoreSignatures.Resolve();
-
         [Fact]
         public async Task A_plug_in_process_signed_in_by_token_lists_the_systems_tags_and_their_sources()
         {
@@ -44,7 +42,7 @@ namespace VxMap.UI.Tests
 
         private class PluginProcess : MarshalByRefObject
         {
-            static PluginProcess() => PresentationCoreSignatures.Resolve();
+            static PluginProcess() => WpfSignatures.Resolve();
 
             public static PluginProcess Start()
             {

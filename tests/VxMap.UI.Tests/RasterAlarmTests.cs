@@ -20,8 +20,6 @@ namespace VxMap.UI.Tests
     // and the raster marker blinks its own icon's alarm image (the raster view draws only the plain icon names).
     public class RasterAlarmTests
     {
-        static RasterAlarmTests() => PresentationCoreSignatures.Resolve();
-
         [Fact]
         public async Task A_door_alarm_blinks_the_raster_marker_under_its_own_icon_until_it_clears()
         {

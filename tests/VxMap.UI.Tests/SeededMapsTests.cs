@@ -21,8 +21,6 @@ namespace VxMap.UI.Tests
     // opens as a raster map with its image.
     public class SeededMapsTests
     {
-        static SeededMapsTests() => PresentationCoreSignatures.Resolve();
-
         [Fact]
         public async Task The_seeded_systems_drawing_is_listed_and_opens_as_a_raster_map()
         {
