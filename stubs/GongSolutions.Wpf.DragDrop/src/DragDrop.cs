@@ -53,10 +53,12 @@ namespace GongSolutions.Wpf.DragDrop
             var element = (UIElement)d;
             element.PreviewMouseLeftButtonDown -= SourceMouseDown;
             element.PreviewMouseMove -= SourceMouseMove;
+            element.PreviewMouseLeftButtonUp -= SourceMouseUp;
             if ((bool)e.NewValue)
             {
                 element.PreviewMouseLeftButtonDown += SourceMouseDown;
                 element.PreviewMouseMove += SourceMouseMove;
+                element.PreviewMouseLeftButtonUp += SourceMouseUp;
             }
         }
 
@@ -81,6 +83,9 @@ namespace GongSolutions.Wpf.DragDrop
             _dragStart = e.GetPosition(source);
             _dragInfo = new DragInfo(source, _dragStart);
         }
+
+        /// <summary>A click that started no drag leaves no drag behind: a later drag from elsewhere is not taken for it.</summary>
+        private static void SourceMouseUp(object sender, MouseButtonEventArgs e) => _dragInfo = null;
 
         /// <summary>Starts the drag once the mouse has moved past the system's drag distance with the button down.</summary>
         private static void SourceMouseMove(object sender, MouseEventArgs e)
