@@ -611,9 +611,7 @@ namespace VxMap.UI.Controls {
                 return false;
             }
 
-            var position = mouseEventArgs.GetPosition(this);
-            // The position is taken relative to the control, not _visualHost as in
-            // IsHoveringOverFeature. Under a pan or zoom transform the two hit-tests can disagree.
+            var position = mouseEventArgs.GetPosition(_visualHost);
             return _visualHost.GetDeviceAtPosition(position) == null;
         }
         #region Selection Rectangle/Methods
