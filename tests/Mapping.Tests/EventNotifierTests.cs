@@ -15,8 +15,6 @@ namespace Mapping.Tests
 {
     public class EventNotifierTests
     {
-        static EventNotifierTests() => TestSupport.PresentationCoreSignatures.Resolve();
-
         private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

@@ -65,6 +65,21 @@ namespace ZoomAndPan
             }
         }
 
+        /// <summary>Measures the content at its own size, as the library does, so layout clips none of it.</summary>
+        protected override Size MeasureOverride(Size constraint)
+        {
+            base.MeasureOverride(new Size(double.PositiveInfinity, double.PositiveInfinity));
+            return new Size(double.IsInfinity(constraint.Width) ? 0 : constraint.Width, double.IsInfinity(constraint.Height) ? 0 : constraint.Height);
+        }
+
+        /// <summary>Places the content at its own size at the control's top-left corner, content point (0, 0).</summary>
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            if (VisualChildrenCount > 0 && GetVisualChild(0) is UIElement child)
+                child.Arrange(new Rect(child.DesiredSize));
+            return arrangeBounds;
+        }
+
         private void UpdateTransform()
         {
             var s = ContentScale;
@@ -98,25 +113,27 @@ namespace ZoomAndPan
             ContentOffsetY = contentZoomFocus.Y - viewY / ContentScale;
         }
 
+        /// <summary>Zooms and centres the viewport on the content point.</summary>
         public void ZoomPointToViewportCenter(double contentScale, Point contentZoomFocus)
         {
             ContentScale = contentScale;
-            SnapContentOffsetTo(contentZoomFocus);
+            SnapContentOffsetTo(new Point(contentZoomFocus.X - ActualWidth / ContentScale / 2, contentZoomFocus.Y - ActualHeight / ContentScale / 2));
         }
 
-        /// <summary>Centres the viewport on the content point.</summary>
-        public void SnapContentOffsetTo(Point contentPoint)
+        /// <summary>Puts the content point at the viewport's top-left corner (the offset a saved state holds).</summary>
+        public void SnapContentOffsetTo(Point contentOffset)
         {
-            ContentOffsetX = contentPoint.X - ActualWidth / ContentScale / 2;
-            ContentOffsetY = contentPoint.Y - ActualHeight / ContentScale / 2;
+            ContentOffsetX = contentOffset.X;
+            ContentOffsetY = contentOffset.Y;
         }
 
         public void AnimatedZoomTo(double contentScale) => ZoomTo(contentScale);
         public void AnimatedZoomTo(Rect contentRect) => ZoomTo(contentRect);
+        /// <summary>Zooms back to a scale and viewport that SavePrevZoomRect kept (offset and viewport size).</summary>
         public void AnimatedZoomTo(double contentScale, Rect contentRect)
         {
             ContentScale = contentScale;
-            SnapContentOffsetTo(new Point(contentRect.X + contentRect.Width / 2, contentRect.Y + contentRect.Height / 2));
+            SnapContentOffsetTo(contentRect.Location);
         }
 
         /// <summary>Scales the whole content to fit the viewport.</summary>

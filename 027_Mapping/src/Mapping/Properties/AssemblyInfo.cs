@@ -1,0 +1,4 @@
+using System.Windows;
+
+// CameraMap's and CameraItem's templates are in Themes/Generic.xaml.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
