@@ -65,7 +65,7 @@ namespace ZoomAndPan
             }
         }
 
-        /// <summary>Measures the content at its own size, as the library does, so layout clips none of it.</summary>
+        /// <summary>Measures the content at its own size (the content coordinates its callers compute with), so layout clips none of it.</summary>
         protected override Size MeasureOverride(Size constraint)
         {
             base.MeasureOverride(new Size(double.PositiveInfinity, double.PositiveInfinity));
