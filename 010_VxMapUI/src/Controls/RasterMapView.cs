@@ -117,7 +117,11 @@ namespace VxMap.UI.Controls {
                 Zoom(true);
             } else if (e.Key == Key.Subtract) {
                 Zoom(false);
+            } else {
+                return;
             }
+            // A key the map takes is handled, so WPF doesn't also move the focus off the map with it.
+            e.Handled = true;
         }
 
         /// <summary> Handlers the mouse right button up event; Selects all features that were below the selection box. </summary>
@@ -254,6 +258,8 @@ namespace VxMap.UI.Controls {
 
             _translateTransform.X = ActualWidth / 2 - deviceLocation.X;
             _translateTransform.Y = ActualHeight / 2 - deviceLocation.Y;
+            // The markers are drawn again at the reset scale, as after a zoom.
+            _visualHost.RenderItems(ItemsSource);
         }
 
         /// <summary>

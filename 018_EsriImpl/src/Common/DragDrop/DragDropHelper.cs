@@ -8,7 +8,7 @@ namespace EsriImpl.Common.DragDrop
 {
     /// <summary>
     /// Drags cameras from a map to the host's cells: the drag starts once the left button has moved far enough,
-    /// carries the cameras added to it, and a completed drop hands them to the command as launch contents.
+    /// carries the cameras added to it, and a drop that no target takes hands them to the command as launch contents.
     /// </summary>
     public class DragDropHelper
     {
@@ -60,13 +60,15 @@ namespace EsriImpl.Common.DragDrop
         }
 
         /// <summary>
-        /// A drop that moved the cameras runs the command with them; any other end only resets the drag.
+        /// A drop that no target took (None) runs the command with the cameras, so the host launches them, as the other
+        /// plug-ins do; a target that took them (a client cell) has launched them itself, and a drag dropped back on the
+        /// map or cancelled holds no cameras any more: either only resets the drag.
         /// </summary>
         public void EndDragging(DragDropEffects result, ICommand command)
         {
             var contents = CreateLaunchContents();
             AbortDrag();
-            if (result != DragDropEffects.None && command != null && command.CanExecute(contents))
+            if (result == DragDropEffects.None && contents.Any() && command != null && command.CanExecute(contents))
             {
                 command.Execute(contents);
             }
@@ -94,6 +96,7 @@ namespace EsriImpl.Common.DragDrop
         /// </summary>
         public void DestDragDrop(object sender, DragEventArgs e)
         {
+            _cameraIds.Clear();
             e.Effects = DragDropEffects.None;
             e.Handled = true;
         }
@@ -108,6 +111,7 @@ namespace EsriImpl.Common.DragDrop
         {
             if (e.EscapePressed)
             {
+                _cameraIds.Clear();
                 e.Action = DragAction.Cancel;
                 e.Handled = true;
             }
