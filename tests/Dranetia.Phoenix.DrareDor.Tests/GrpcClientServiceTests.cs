@@ -85,7 +85,8 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(25, _client.GetConfig(id).Single().Values[id].Value);
         }
 
-        // The login state that UserLoginService keeps: only the token is read by the client service.
+        // The login state that UserLoginService keeps: only the token is read by the client service. The device settings
+        // panel checks the workstation account first, which exists here (no prompt).
         private class LoginState : IUserLoginService
         {
             public string AuthToken { get; set; }
@@ -101,7 +102,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             public void PasswordChanged(string newAuthToken) => throw new NotSupportedException();
             public void AttemptLoginAndStartApplication() => throw new NotSupportedException();
             public void HandleLogingRPCException(GrpcException ex) => throw new NotSupportedException();
-            public void CheckWorkstationAccountStatus() => throw new NotSupportedException();
+            public void CheckWorkstationAccountStatus() { }
             public Task<PasswordChangeResultType> CreateWorkstationAccount(string password) => throw new NotSupportedException();
             public void ResetWorkstationAccountStatus() => throw new NotSupportedException();
             public void InitSystemsCertificateCheck() => throw new NotSupportedException();

@@ -4,16 +4,20 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Components;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.DrareDor.Messages;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.Shared.Util;
 using NSubstitute;
+using Unity;
 using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
@@ -159,10 +163,26 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Gate camera", "root", "wrong"));
             Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Gate camera", "root", "gate-pw"));
             Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Yard camera", "admin", "yard-pw"));
-            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Dock camera", "root", "dock-pw"));
-            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock camera", "root", "dock-pw", "dock-pw2"));
+            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Dock camera", "admin", "admin"));
+            // Job 17: the devices tab's settings panel resets the dock camera's expired password. Its button sends the
+            // default admin account (admin, current password admin) and the new password typed twice; only the expired
+            // device is sent. (With it alone selected, a success starts the snapshot timer, which here, without a WPF
+            // dispatcher, would run on the test's thread.)
+            InStartUpContainer(container =>
+            {
+                // The signed-in toolbox client (the container's login service would start its own at the settings' address).
+                container.RegisterInstance<IGrpcClientService>(_client);
+                container.RegisterInstance<IUserLoginService>(_login);
+                var settings = container.Resolve<ITabViewModelFactory>().NewDeviceSettingsViewModel(ViewContexts.LOCAL_NETWORK);
+                settings.SelectedItems = new List<ICanConfig> { Device("Dock camera"), Device("Gate camera") };
+                settings.ResetExpiredPasswordCommand.ExecuteAsync(new object[] { new SimpleMaskedText("dock-pw-new"), new SimpleMaskedText("dock-pw-new") }).Wait();
+                Assert.Equal(PhoenixStrings.SuccessMessage, settings.DeviceAuthenticationResult);
+                // The toolbox's device, read again and merged into the held one as the devices list merges a change: authorized.
+                Device("Dock camera").UpdateDeviceDetailsFrom(_client.RefreshDevices(new[] { Device("Dock camera").DeviceID }, CancellationToken.None).Result.Single());
+                Assert.Equal(DeviceAuthenticationStatus.Authorized, Device("Dock camera").AuthenticationStatus);
+            });
             // The new password is the account's now; the first user made on the yard camera is its account.
-            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock camera", "root", "dock-pw2"));
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock camera", "admin", "dock-pw-new"));
             Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Yard camera", "admin", "other"));
             var refreshed = await _client.RefreshDevices(new[] { Device("Gate camera").DeviceID, Device("Dock camera").DeviceID }, CancellationToken.None);
             Assert.All(refreshed, d => Assert.True(d.Authorized));

@@ -8,6 +8,7 @@
 // Mono reads every assembly attribute when a test first reaches the program's internals (InternalsVisibleTo), so the
 // attribute type is here too, with its one constructor. The video layer's immersive PTZ names a Color (a struct), 011's
 // PTZ the mouse events' arguments, the drag and drop stand-in's drop information a UIElement (a window's base) and the drop's effects.
+// 004's view models re-query their WPF RelayCommands through CommandManager.InvalidateRequerySuggested, which does nothing here.
 namespace TestSupport
 {
     using System;
@@ -49,6 +50,10 @@ namespace TestSupport
             }
 
             bitmapImage.CreateType();
+
+            var commandManager = module.DefineType("System.Windows.Input.CommandManager", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
+            commandManager.DefineMethod("InvalidateRequerySuggested", MethodAttributes.Public | MethodAttributes.Static, null, Type.EmptyTypes).GetILGenerator().Emit(OpCodes.Ret);
+            commandManager.CreateType();
 
             module.DefineEnum("System.Windows.DragDropEffects", TypeAttributes.Public, typeof(int)).CreateType();
             module.DefineType("System.Windows.Media.Color", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
