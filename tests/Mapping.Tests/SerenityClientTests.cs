@@ -82,6 +82,26 @@ namespace Mapping.Tests
         }
 
         [Fact]
+        public async Task The_drawings_collection_embeds_its_drawings_and_gives_a_floor_switch_that_drawings_markers()
+        {
+            using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))
+            {
+                var store = SerenityStore.ForHost("127.0.0.1");
+                var lobby = store.AddDrawing("Lobby", "serenity", Dranetia.Serenity.Enums.DrawingImageType.Png);
+                var roof = store.AddDrawing("Roof", "serenity", Dranetia.Serenity.Enums.DrawingImageType.Png);
+                await lobby.AddMarker(new Dranetia.Serenity.Resources.SerNewMarker(1, 2, 90, "Door", null));
+                await roof.AddMarker(new Dranetia.Serenity.Resources.SerNewMarker(3, 4, 0, "Hatch", null));
+                var baseUri = server.BaseUri.AbsoluteUri.TrimEnd('/');
+
+                // ChangeFloor reads the drawings cache this way after picking the floor's drawing from _embedded.
+                var cache = await new Mapping.Serenity.SerenityClient(baseUri, await LogIn("127.0.0.1")).GetSerenityResource<DrawingCollectionAPI>(baseUri + "/drawings");
+                Assert.Contains(cache._embedded.drawings, d => d.id == roof.ID && d.name == "Roof");
+                var markers = cache.ConvertMarkerResultTo_Legacy_MarkerAPI(lobby.ID);
+                Assert.Equal(new object[] { "Door", 1.0, 2.0, 90.0 }, new object[] { markers.Single().name, markers[0].x, markers[0].y, markers[0].direction });
+            }
+        }
+
+        [Fact]
         public async Task Map_editing_adds_a_drawing_with_its_image_and_a_marker_under_the_users_lock()
         {
             using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))

@@ -53,63 +53,68 @@ namespace Mapping
                 CameraData mappedCam;
 
                 #region mapping camera icons
-                // AvailableCameras is rebuilt from AllCameras with every IsMapped flag reset. A
-                // camera only becomes mapped again if a marker below references its Id.
-                MapViewModel.Instance.AvailableCameras.Clear();
-
-                foreach (CameraData cam in MapViewModel.Instance.AllCameras)
+                // AvailableCameras is synchronized with ItemsLock (EnableCollectionSynchronization), so this
+                // worker-thread rebuild writes it under that lock.
+                lock (ItemsLock)
                 {
-                    if (cancellationToken.IsCancellationRequested)
-                    {
-                        break;
-                    }
-
-                    cam.IsMapped = false;
-                    MapViewModel.Instance.AvailableCameras.Add(cam);
-                }
-
-                Logger.Log($"{MapViewModel.Instance.AvailableCameras.Count} Cameras to process.");
-
-                List<CameraData> MappedCameras = new List<CameraData>();
-
-                // Markers without a resource reference or id cannot be matched to a camera and are
-                // skipped. When several markers share one camera id, the last one processed wins
-                // the position, angle and MarkerInfo.
-                foreach (var marker in markers.Where(obj => obj.resource_ref != null && obj.resource_ref.id != null))
-                {
-                    if (cancellationToken.IsCancellationRequested)
-                    {
-                        break;
-                    }
-
-                    mappedCam = MapViewModel.Instance.AvailableCameras.FirstOrDefault(c => c.Id == marker.resource_ref.id);
-
-                    if (mappedCam != null)
-                    {
-                        mappedCam.CenterX = marker.x;
-                        mappedCam.CenterY = marker.y;
-                        mappedCam.Angle = marker.direction;
-                        mappedCam.MarkerInfo = marker;
-                        mappedCam.Width = 20;
-                        mappedCam.Height = 20;
-                        mappedCam.SetActive = false;
-                        MappedCameras.Add(mappedCam);
-                    }
-                }
-
-                // If cancellation was requested, the partially built list is cleared and no
-                // IsMapped flags are set. The finally block still closes the busy indicator.
-                if (cancellationToken.IsCancellationRequested)
-                {
+                    // AvailableCameras is rebuilt from AllCameras with every IsMapped flag reset. A
+                    // camera only becomes mapped again if a marker below references its Id.
                     MapViewModel.Instance.AvailableCameras.Clear();
-                    return;
-                }
 
-                // IsMapped is set only after the whole marker pass finishes, so a cancelled pass
-                // never leaves some cameras flagged.
-                MappedCameras.ForEach(cd => cd.IsMapped = true);
-                Logger.Log($"Mapped Count {MapViewModel.Instance.AvailableCameras.Count(x => x.IsMapped)}");
-                Logger.Log($"Unmapped Count {MapViewModel.Instance.AvailableCameras.Count(x => !x.IsMapped)}");
+                    foreach (CameraData cam in MapViewModel.Instance.AllCameras)
+                    {
+                        if (cancellationToken.IsCancellationRequested)
+                        {
+                            break;
+                        }
+
+                        cam.IsMapped = false;
+                        MapViewModel.Instance.AvailableCameras.Add(cam);
+                    }
+
+                    Logger.Log($"{MapViewModel.Instance.AvailableCameras.Count} Cameras to process.");
+
+                    List<CameraData> MappedCameras = new List<CameraData>();
+
+                    // Markers without a resource reference or id cannot be matched to a camera and are
+                    // skipped. When several markers share one camera id, the last one processed wins
+                    // the position, angle and MarkerInfo.
+                    foreach (var marker in markers.Where(obj => obj.resource_ref != null && obj.resource_ref.id != null))
+                    {
+                        if (cancellationToken.IsCancellationRequested)
+                        {
+                            break;
+                        }
+
+                        mappedCam = MapViewModel.Instance.AvailableCameras.FirstOrDefault(c => c.Id == marker.resource_ref.id);
+
+                        if (mappedCam != null)
+                        {
+                            mappedCam.CenterX = marker.x;
+                            mappedCam.CenterY = marker.y;
+                            mappedCam.Angle = marker.direction;
+                            mappedCam.MarkerInfo = marker;
+                            mappedCam.Width = 20;
+                            mappedCam.Height = 20;
+                            mappedCam.SetActive = false;
+                            MappedCameras.Add(mappedCam);
+                        }
+                    }
+
+                    // If cancellation was requested, the partially built list is cleared and no
+                    // IsMapped flags are set. The finally block still closes the busy indicator.
+                    if (cancellationToken.IsCancellationRequested)
+                    {
+                        MapViewModel.Instance.AvailableCameras.Clear();
+                        return;
+                    }
+
+                    // IsMapped is set only after the whole marker pass finishes, so a cancelled pass
+                    // never leaves some cameras flagged.
+                    MappedCameras.ForEach(cd => cd.IsMapped = true);
+                    Logger.Log($"Mapped Count {MapViewModel.Instance.AvailableCameras.Count(x => x.IsMapped)}");
+                    Logger.Log($"Unmapped Count {MapViewModel.Instance.AvailableCameras.Count(x => !x.IsMapped)}");
+                }
                 #endregion mapping camera icons
 
                 await Application.Current.Dispatcher.InvokeAsync(() =>

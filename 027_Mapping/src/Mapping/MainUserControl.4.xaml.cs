@@ -289,6 +289,10 @@ namespace Mapping {
             if (!changingFloor && !deletingFloor && !isFirstLoad && !isFromChangeFloor)
             {
                 Logger.Log("New Floor Selected.");
+                // cboGamingFloor_Selected (ComboBoxItem.Selected) fires only once the drop-down has made the item
+                // containers; a selection from code or the keyboard before then activates its drawing here.
+                if (cboGamingFloor.SelectedItem != null && ((DrawingAPI)cboGamingFloor.SelectedItem).id != CurrentActiveDrawing?.id)
+                    cboGamingFloor_Selected(sender, e);
                 LoadDrawingResult LoadDrawingResult = LoadDrawingResult.OK;
                 this.busyIndicator.IsBusy = true;
                 UpdateIndicatorText("Changing Map...");
@@ -394,7 +398,7 @@ namespace Mapping {
                         // The markers are kept both in the view model and in the local markers
                         // field. CloseEditWithoutSaving uses that field to restore camera
                         // positions.
-                        MapViewModel.Instance.Markers = markers = DrawingsCache.ConvertMarkerResultTo_Legacy_MarkerAPI();
+                        MapViewModel.Instance.Markers = markers = DrawingsCache.ConvertMarkerResultTo_Legacy_MarkerAPI(drawingId);
                     });
             else
                 Logger.Log("DrawingCache is null");

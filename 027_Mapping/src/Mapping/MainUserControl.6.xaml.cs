@@ -593,8 +593,6 @@ namespace Mapping
             cntCameraMenu.Items.Add(cntMenuItem2);
             cntCameraMenu.IsOpen = true;
 
-            camera.ContextMenu = cntCameraMenu;
-
             // The handlers read the selectedCameraData field when clicked, not when the menu was
             // built. A later mouse-down on another camera changes which camera they act on.
             cntMenuItem1.Click += (a, b) => {

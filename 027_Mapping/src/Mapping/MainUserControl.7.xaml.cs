@@ -172,6 +172,18 @@ namespace Mapping
 				// The show is skipped during a double click, which launches the camera instead.
 				if (!_cameraMouseDoubleClick)
 					popup.Show();
+
+				// A popup shown again at an unchanged size gets no size change to end the parking above,
+				// so once it is laid out it is placed at the size it has.
+				if (_flikkeringCount > 0)
+					Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
+					{
+						if (_flikkeringCount > 0 && popup.IsVisible)
+						{
+							_flikkeringCount = 0;
+							openCustomPopup(popup.SampleRectangle.RenderSize);
+						}
+					}));
 			}
 		}
 
@@ -354,8 +366,8 @@ namespace Mapping
 			if (!MapViewModel.Instance.IsCurrentMapInEditMode)
 			{
 				// In live mode the event is handled here so the click does not reach the map
-				// surface.
-				e.Handled = true;
+				// surface; the right button's is left unhandled, so the icon's context menu opens.
+				e.Handled = e.ChangedButton != MouseButton.Right;
 				mouseHandlingMode = MouseHandlingMode.None;
 				CameraMouseDrag = true;
 				return;

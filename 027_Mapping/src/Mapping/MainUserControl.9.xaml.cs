@@ -65,6 +65,18 @@ namespace Mapping
                 MapViewModel.Instance.Margin = new Thickness(-1, -20, 0, 0);
 
                 cameraListPopup.Show();
+
+                // As for the camera popup: shown again at an unchanged size, it gets no size change to end the
+                // parking above, so once it is laid out it is placed at the size it has.
+                if (_flikkeringCount > 0)
+                    Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
+                    {
+                        if (_flikkeringCount > 0 && cameraListPopup.IsVisible)
+                        {
+                            _flikkeringCount = 0;
+                            CameraListPopup(cameraListPopup.SampleRectangle.RenderSize);
+                        }
+                    }));
             }
         }
         private void Image_PreviewDisplay(object sender)

@@ -496,9 +496,9 @@ namespace Mapping
                     zoomAndPanControl.AnimatedScaleToFit();
                 });
 
-                // A saved plugin state is applied after the fit, so its zoom level and offset win
-                // over the fitted view.
-                if (pluginState != null)
+                // A saved plugin state that holds a zoom is applied after the fit, so its zoom level and
+                // offset win over the fitted view; a state that only picks the drawing keeps the fit.
+                if (pluginState != null && pluginState.zoomlevel > 0)
                 {
                     await Application.Current.Dispatcher.InvokeAsync(() =>
                     {

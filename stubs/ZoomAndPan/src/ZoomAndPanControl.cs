@@ -80,6 +80,9 @@ namespace ZoomAndPan
             return arrangeBounds;
         }
 
+        /// <summary>Draws the Background under the content (no template here draws it), so empty map area takes the mouse too.</summary>
+        protected override void OnRender(DrawingContext drawingContext) => drawingContext.DrawRectangle(Background, null, new Rect(RenderSize));
+
         private void UpdateTransform()
         {
             var s = ContentScale;

@@ -78,10 +78,12 @@ namespace Mapping.Serenity
 		public DrawingCollectionLinks _links { get; set; }
 		public DrawingCollectionEmbedded _embedded { get; set; }
 
-		/// <summary>The markers embedded with the drawings, as the list the markers call returns.</summary>
-		public List<MarkerAPI> ConvertMarkerResultTo_Legacy_MarkerAPI()
+		/// <summary>The embedded markers of one drawing (those under its markers link), as that drawing's markers call
+		/// returns them.</summary>
+		public List<MarkerAPI> ConvertMarkerResultTo_Legacy_MarkerAPI(string drawingId)
 		{
-			return _embedded?.markers?.ToList() ?? new List<MarkerAPI>();
+			var link = _embedded?.drawings?.FirstOrDefault(d => d.id == drawingId)?._links?.markers;
+			return _embedded?.markers?.Where(m => link != null && m._links?.self?.StartsWith(link + "/") == true).ToList() ?? new List<MarkerAPI>();
 		}
 	}
 

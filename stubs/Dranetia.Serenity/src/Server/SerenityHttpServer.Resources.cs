@@ -1,5 +1,6 @@
 // Stand-in for the video server's REST resources that 027's own client (Mapping.Serenity.SerenityClient) reads:
-// GET /system, GET /drawings (the store's drawings in the order last patched, with their links), PATCH /drawings
+// GET /system, GET /drawings (the store's drawings in the order last patched, with their links, and embedded again
+// with every drawing's markers as the markers call writes them), PATCH /drawings
 // (a new "index" order), GET /drawings/{id}/markers, GET /data_sources (all_tags / all_private_tags filter by a
 // tag's name) and GET /tags/system (with the resources each tag holds), paged by start and count with a next link.
 // A session cookie that names no live session is answered 403, as the server answers an expired token.
@@ -90,6 +91,11 @@ namespace Dranetia.Serenity.Server
                 ["drawings"] = new JArray(drawings.Select(DrawingJson)),
                 ["index"] = new JArray(drawings.Select(d => d.ID)),
                 ["_links"] = new JObject { ["self"] = "/drawings", ["add_drawing"] = "/drawings" },
+                ["_embedded"] = new JObject
+                {
+                    ["drawings"] = new JArray(drawings.Select(DrawingJson)),
+                    ["markers"] = new JArray(drawings.SelectMany(d => d.GetMarkers().Result.Select(m => MarkerJson(d, m)))),
+                },
             });
             return true;
         }
