@@ -91,7 +91,9 @@ namespace Mapping.Tests
                 var drawings = await client.GetSerenityResource<DrawingCollectionAPI>(baseUri + "/drawings");
                 Assert.Equal(HttpStatusCode.Created, (await client.PostSerenityResource(baseUri + drawings._links.add_drawing, new NewDrawingApi("Cellar"))).StatusCode);
                 var drawing = (await client.GetSerenityResource<DrawingCollectionAPI>(baseUri + "/drawings")).drawings.Single(d => d.name == "Cellar");
+                // No image yet, and no lock link while nobody holds the lock (deleting it asks no owner).
                 Assert.Null(drawing._links.image);
+                Assert.Null(drawing._links.@lock);
 
                 var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".png");
                 System.IO.File.WriteAllBytes(file, new byte[] { 137, 80, 78, 71, 13, 10 });
@@ -101,6 +103,8 @@ namespace Mapping.Tests
                 // the lock is taken here with an empty JSON body, which the server ignores.
                 (await client.PostSerenityResource(baseUri + drawing._links.setlock, new object())).Dispose();
                 drawing = await client.GetSerenityResource<DrawingAPI>(baseUri + drawing._links.self);
+                // Read again, it is the same drawing the list holds (the map list removes it by that).
+                Assert.Contains(drawing, (await client.GetSerenityResource<DrawingCollectionAPI>(baseUri + "/drawings")).drawings);
                 var image = await client.GetSerenityResource<Tuple<byte[], string, string>>(baseUri + drawing._links.image, "*/*");
                 Assert.Equal(Tuple.Create(new byte[] { 137, 80, 78, 71, 13, 10 }, "image/png"), Tuple.Create(image.Item1, image.Item2));
                 Assert.Equal("mapper@local", (await client.GetSerenityResource<ResourceLockAPI>(baseUri + drawing._links.@lock)).owner);

@@ -118,13 +118,12 @@ namespace Mapping
                     {
                         //Set Back Gaming Drawing With Current Active Drawing
                         var current = MapViewModel.Instance.AvailableMaps.Select((item, index) => new { item, index })
-                        .Where(x => x.item.gaming_enabled == CurrentActiveDrawing.gaming_enabled)
-                        .Select(x => x.index)
+                        .Where(x => x.item.id == CurrentActiveDrawing.id)
+                        .Select(x => x.index + 1)
                         .FirstOrDefault() - 1;
-                        // The index is that of the first map whose gaming_enabled matches the
-                        // current drawing, minus one. For example, a match at index 0 gives -1,
-                        // which clears the selection. If nothing matches, FirstOrDefault gives 0,
-                        // so the result is also -1.
+                        // The index is shifted by one so that FirstOrDefault's 0 means not found:
+                        // the current drawing at index 0 gives 0, and a drawing no longer listed
+                        // gives -1, which clears the selection.
                         cboGamingFloor.SelectedIndex = current;
                     }
 

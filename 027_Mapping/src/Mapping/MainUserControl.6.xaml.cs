@@ -236,10 +236,9 @@ namespace Mapping
                     isNormalImage = true;
                 }
 
-                MapViewModel.Instance.IsCurrentFileDWG = !isNormalImage;
-
                 if ((selectedLayersCount > 0 && newDrawingName.Length > 0 && layersVisible == Visibility.Visible) || isNormalImage)
                 {
+                    MapViewModel.Instance.IsCurrentFileDWG = !isNormalImage;
                     List<string> freezelayers = new List<string>();
                     if (!isNormalImage)
                     {

@@ -44,15 +44,20 @@ namespace Mapping
         }
 
         /// <summary>
-        /// Continuation of a background server job: a failed job is logged and the busy indicator is turned off.
+        /// After a drag-sort of the floor list, whose drop handler saves the new order, the map list (AvailableMaps)
+        /// takes that order too: adding or deleting a map sends the map list's order back to the server.
         /// </summary>
-        private void SessionExpiredHandling(Task task)
+        private void dtgFloorSelectList_ItemsRearranged(object sender, EventArgs e)
         {
-            if (task.IsFaulted)
+            var maps = MapViewModel.Instance.AvailableMaps;
+            var index = 0;
+            foreach (DrawingAPI drawing in dtgFloorSelectList.ItemsSource)
             {
-                Util.Logger.Log("Server request failed", task.Exception?.GetBaseException());
-                busyIndicator.BusyContent = "";
-                busyIndicator.IsBusy = false;
+                var at = maps.IndexOf(drawing);
+                if (at >= 0)
+                {
+                    maps.Move(at, index++);
+                }
             }
         }
     }

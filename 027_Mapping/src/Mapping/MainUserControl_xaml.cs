@@ -168,7 +168,8 @@ namespace Mapping
         }
 
         /// <summary>
-        /// This handler replaces the active map's floor plan with a file the user picks. If the
+        /// This handler replaces the active map's floor plan with a file the user picks. Sent by
+        /// btnAddFloor, it picks the file of a new map instead, which Finish adds (FinishDWG). If the
         /// dialog is cancelled, filePath stays empty and the handler only reloads the bytes of the
         /// map already shown.
         /// </summary>
@@ -177,6 +178,31 @@ namespace Mapping
             byte[] fileBytes = null;
             string filePath = string.Empty;
             BitmapImage image = null;
+
+            // Each pick starts an update cycle: one map reload (updateCount), and the current name
+            // is no clash at Finish (floorUpdated). Adding starts with an empty name; an update
+            // offers the current one.
+            updateCount = 0;
+            floorUpdated = true;
+            if (sender == btnAddFloor)
+            {
+                addDrawing = true;
+                txtOpenDWG.Text = string.Empty;
+                txtOpenDWG.IsReadOnly = false;
+                updateDrawing = false;
+                // The panel holding the name and Finish is hidden outside edit mode, as when there
+                // is no map yet to edit, so adding shows it.
+                pnlEditContainer.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                addDrawing = false;
+
+                if (CurrentActiveDrawing != null)
+                {
+                    txtOpenDWG.Text = CurrentActiveDrawing.name;
+                }
+            }
 
             try
             {
@@ -256,11 +282,19 @@ namespace Mapping
 
                     // Content size is the drawing extent divided by div. With a width of 4000 and
                     // a div of 4, the content is 1000 wide. The div used here is the value from
-                    // the last BuildBackgroundLayer and is not recalculated for the new file.
-                    MapViewModel.Instance.ContentWidth = dwgImportManager.DrawingWidthX / div;
-                    MapViewModel.Instance.ContentHeight = dwgImportManager.DrawingHeightY / div;
-                    MapViewModel.Instance.MapSourceImage = null;
-                    MapViewModel.Instance.MapSource = string.Empty;
+                    // the last BuildBackgroundLayer and is not recalculated for the new file. A
+                    // picked image stays shown and is sized from its pixels, as a loaded one is.
+                    if (filePath.Contains("dwg"))
+                    {
+                        MapViewModel.Instance.ContentWidth = dwgImportManager.DrawingWidthX / div;
+                        MapViewModel.Instance.ContentHeight = dwgImportManager.DrawingHeightY / div;
+                        MapViewModel.Instance.MapSourceImage = null;
+                        MapViewModel.Instance.MapSource = string.Empty;
+                    }
+                    else
+                    {
+                        await SetContentDimensions(filePath);
+                    }
                     // Checking the layer button pushes the user into choosing the visible layers
                     // for the newly loaded file.
                     btnUpdateLayers.IsChecked = true;
@@ -280,7 +314,11 @@ namespace Mapping
                 }
 
                 await UpdateIndicatorText("Updating Camera Markers...");
-                await AddDrawingImageAsync(CurrentActiveDrawing, filePath);
+                // A new map gets its file once Finish has added it.
+                if (!addDrawing)
+                {
+                    await AddDrawingImageAsync(CurrentActiveDrawing, filePath);
+                }
 
                 MapViewModel.Instance.GetCurrentlySelectedCamera(activeCamera);
 
@@ -1138,32 +1176,7 @@ namespace Mapping
                     message = deleteDrawing.name;
                 }
                 ShowCustomMessage(string.Format("Are you sure you want to delete {0}?", message),
-                   "Yes", false, "Delete Map?", customMsgWidth, "No", (success) =>
-                   {
-
-                       if (success)
-                       {
-                           busyIndicator.IsBusy = true;
-                           busyIndicator.BusyContent = "Deleting Map...";
-
-                           // StartNew with an async lambda returns once the first await is
-                           // reached. The continuation can therefore run before the delete and the
-                           // marker reload have finished.
-                           Task.Factory.StartNew(async () =>
-                            {
-
-                                await DeleteDrawingAsync(deleteDrawing);
-
-                                await this.Dispatcher.InvokeAsync(async () =>
-                                {
-                                    markers = await GetMarkersAsync(CurrentActiveDrawing);
-
-                                    busyIndicator.BusyContent = "";
-                                    busyIndicator.IsBusy = false;
-                                });
-                            }).ContinueWith((t) => SessionExpiredHandling(t), TaskScheduler.FromCurrentSynchronizationContext());
-                       }
-                   });
+                   "Yes", false, "Delete Map?", customMsgWidth, "No", (success) => OnDeleteDrawingConfirmed(success, deleteDrawing));
 
             }
             catch (Exception ex)

@@ -1,6 +1,7 @@
 // Stand-in for gong-wpf-dragdrop's DragDrop attached properties: an element marked as drag source starts a WPF drag
 // of what its drag handler puts in the DragInfo; an element marked as drop target asks its drop handler (or its
-// DataContext, when that is an IDropTarget) about each DragOver and Drop, and shows the adorner it names.
+// DataContext, when that is an IDropTarget) about each DragOver and Drop, and shows the adorner it names. A drop goes
+// on to the target's own Drop handlers (which run after the drop handler's work).
 using System;
 using System.Windows;
 using System.Windows.Documents;
@@ -144,7 +145,6 @@ namespace GongSolutions.Wpf.DragDrop
                     (GetDragHandler(_dragInfo.VisualSource) ?? DefaultDragHandlerInstance).Dropped(dropInfo);
             }
             e.Effects = dropInfo.Effects;
-            e.Handled = true;
         }
 
         private static void ShowAdorner(UIElement target, IDropInfo dropInfo)

@@ -2,8 +2,10 @@
 // and a drop moves or copies them into the target list at the insert index.
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace GongSolutions.Wpf.DragDrop
 {
@@ -57,7 +59,10 @@ namespace GongSolutions.Wpf.DragDrop
             }
         }
 
-        /// <summary>Inserts the dragged items at the insert index; a move within one list first takes them out.</summary>
+        /// <summary>
+        /// Inserts the dragged items at the insert index; a move within one list first takes them out. A target list that
+        /// tells no one of its changes is shown afresh, so the control shows the new order and the next drop's index.
+        /// </summary>
         public virtual void Drop(IDropInfo dropInfo)
         {
             if (!CanAcceptData(dropInfo))
@@ -79,6 +84,8 @@ namespace GongSolutions.Wpf.DragDrop
             }
             foreach (var item in items)
                 target.Insert(index++, item);
+            if (!(target is INotifyCollectionChanged))
+                (dropInfo.VisualTarget as ItemsControl)?.Items.Refresh();
         }
     }
 }

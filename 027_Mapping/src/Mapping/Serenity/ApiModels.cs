@@ -51,6 +51,10 @@ namespace Mapping.Serenity
 		public string @lock { get; set; }
 	}
 
+	/// <summary>
+	/// A drawing is the same drawing in every read of the list: the map list (AvailableMaps) finds and removes the
+	/// one the floor list, read later, holds.
+	/// </summary>
 	public class DrawingAPI : APIModelBase
 	{
 		public string name { get; set; }
@@ -58,6 +62,10 @@ namespace Mapping.Serenity
 		public string sourceFilePath { get; set; }
 		public string _last_modified { get; set; }
 		public DrawingAPILinks _links { get; set; }
+
+		public override bool Equals(object obj) => obj is DrawingAPI other && other.id == id;
+
+		public override int GetHashCode() => id?.GetHashCode() ?? 0;
 	}
 
 	public class DrawingCollectionLinks : APILinkBase

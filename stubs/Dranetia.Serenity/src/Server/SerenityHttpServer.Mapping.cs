@@ -1,7 +1,7 @@
 // Stand-in for the video server's REST resources that 027's map editor writes through its own client: the caller's
 // user and data objects (GET /user, GET|POST /user/data_objects?client_type=, PATCH|DELETE /data_objects/{id}), the
 // drawings (POST /drawings, GET|PATCH|DELETE /drawings/{id}, PUT /drawings/{id}/image, GET|PUT /drawings/{id}/heob,
-// the edit lock GET|POST|DELETE /drawings/{id}/lock), their markers (POST /drawings/{id}/markers,
+// the edit lock GET|POST|DELETE /drawings/{id}/lock, linked only while held), their markers (POST /drawings/{id}/markers,
 // PATCH|DELETE /drawings/{id}/markers/{id}) and what a camera's hover shows (GET /data_sources/{id} and its
 // member, data_storages, multiview (who watches), ptz_controller and snapshot), and a tag (GET /tags/{id}). All of
 // it over the in-memory store; each change to a drawing or its markers is sent to subscribers as an "admin/drawing_..." event.
@@ -35,7 +35,7 @@ namespace Dranetia.Serenity.Server
                 ["set_image"] = $"/drawings/{d.ID}/image",
                 ["heob"] = d.Heob != null ? $"/drawings/{d.ID}/heob" : null,
                 ["set_heob"] = $"/drawings/{d.ID}/heob",
-                ["lock"] = $"/drawings/{d.ID}/lock",
+                ["lock"] = d.LockOwner != null ? $"/drawings/{d.ID}/lock" : null,
                 ["set_lock"] = $"/drawings/{d.ID}/lock",
                 ["markers"] = $"/drawings/{d.ID}/markers",
             },
