@@ -61,8 +61,8 @@ namespace EsriImpl.Common.DragDrop
 
         /// <summary>
         /// A drop that no target took (None) runs the command with the cameras, so the host launches them, as the other
-        /// plug-ins do; a target that took them (a client cell) has launched them itself, and a drag dropped back on the
-        /// map or cancelled holds no cameras any more: either only resets the drag.
+        /// plug-ins do; a target that took them (a client cell, which launches them, or a map, which launches nothing)
+        /// and a drag cancelled with Escape (which holds no cameras any more) only reset the drag.
         /// </summary>
         public void EndDragging(DragDropEffects result, ICommand command)
         {
@@ -92,12 +92,11 @@ namespace EsriImpl.Common.DragDrop
         }
 
         /// <summary>
-        /// Dropping cameras back on the map launches nothing.
+        /// Dropping cameras on a map takes them and launches nothing.
         /// </summary>
         public void DestDragDrop(object sender, DragEventArgs e)
         {
-            _cameraIds.Clear();
-            e.Effects = DragDropEffects.None;
+            e.Effects = DragDropEffects.Move;
             e.Handled = true;
         }
 
