@@ -127,6 +127,11 @@ namespace Mapping.Tests
                 Assert.Contains(drawing, (await client.GetSerenityResource<DrawingCollectionAPI>(baseUri + "/drawings")).drawings);
                 var image = await client.GetSerenityResource<Tuple<byte[], string, string>>(baseUri + drawing._links.image, "*/*");
                 Assert.Equal(Tuple.Create(new byte[] { 137, 80, 78, 71, 13, 10 }, "image/png"), Tuple.Create(image.Item1, image.Item2));
+                // Its own file is the image LoadDrawing keeps under its id (Cancel shows that file and puts it back).
+                var cached = System.IO.Path.GetTempPath() + drawing.id + ".png";
+                System.IO.File.WriteAllBytes(cached, image.Item1);
+                Assert.Equal(cached, drawing.sourceFilePath);
+                System.IO.File.Delete(cached);
                 Assert.Equal("mapper@local", (await client.GetSerenityResource<ResourceLockAPI>(baseUri + drawing._links.@lock)).owner);
 
                 var markers = await client.GetSerenityResource<MarkerCollectionAPI>(baseUri + drawing._links.markers);

@@ -26,12 +26,12 @@ namespace Mapping
         }
 
         /// <summary>
-        /// Shows that the drawing is being loaded.
+        /// Shows that the drawing is being loaded, in the message that closes itself (AutoCloseAnimation): its callers
+        /// never clear the busy indicator, so this leaves it alone.
         /// </summary>
         private void ShowStoryBoard(DrawingAPI drawing)
         {
-            busyIndicator.IsBusy = true;
-            UpdateIndicatorText($"Loading {drawing?.name}...");
+            ShowMessage($"Loading {drawing?.name}...", null);
         }
 
         /// <summary>

@@ -170,39 +170,14 @@ namespace Mapping
         /// <summary>
         /// This handler replaces the active map's floor plan with a file the user picks. Sent by
         /// btnAddFloor, it picks the file of a new map instead, which Finish adds (FinishDWG). If the
-        /// dialog is cancelled, filePath stays empty and the handler only reloads the bytes of the
-        /// map already shown.
+        /// dialog is cancelled, filePath stays empty: no update cycle or add starts, and the handler
+        /// only reloads the bytes of the map already shown.
         /// </summary>
         private async void btnUpdateMap_Click(object sender, RoutedEventArgs e = null)
         {
             byte[] fileBytes = null;
             string filePath = string.Empty;
             BitmapImage image = null;
-
-            // Each pick starts an update cycle: one map reload (updateCount), and the current name
-            // is no clash at Finish (floorUpdated). Adding starts with an empty name; an update
-            // offers the current one.
-            updateCount = 0;
-            floorUpdated = true;
-            if (sender == btnAddFloor)
-            {
-                addDrawing = true;
-                txtOpenDWG.Text = string.Empty;
-                txtOpenDWG.IsReadOnly = false;
-                updateDrawing = false;
-                // The panel holding the name and Finish is hidden outside edit mode, as when there
-                // is no map yet to edit, so adding shows it.
-                pnlEditContainer.Visibility = Visibility.Visible;
-            }
-            else
-            {
-                addDrawing = false;
-
-                if (CurrentActiveDrawing != null)
-                {
-                    txtOpenDWG.Text = CurrentActiveDrawing.name;
-                }
-            }
 
             try
             {
@@ -238,6 +213,31 @@ namespace Mapping
             {
                 if (!string.IsNullOrEmpty(filePath))
                 {
+                    // Each pick starts an update cycle: one map reload (updateCount), and the
+                    // current name is no clash at Finish (floorUpdated). Adding starts with an
+                    // empty name; an update offers the current one.
+                    updateCount = 0;
+                    floorUpdated = true;
+                    if (sender == btnAddFloor)
+                    {
+                        addDrawing = true;
+                        txtOpenDWG.Text = string.Empty;
+                        txtOpenDWG.IsReadOnly = false;
+                        updateDrawing = false;
+                        // The panel holding the name and Finish is hidden outside edit mode, as
+                        // when there is no map yet to edit, so adding shows it.
+                        pnlEditContainer.Visibility = Visibility.Visible;
+                    }
+                    else
+                    {
+                        addDrawing = false;
+
+                        if (CurrentActiveDrawing != null)
+                        {
+                            txtOpenDWG.Text = CurrentActiveDrawing.name;
+                        }
+                    }
+
                     busyIndicator.IsBusy = true;
 
                     ClearImages();
@@ -1068,10 +1068,13 @@ namespace Mapping
             {
                 await CloseEditMode();
                 // When a new drawing was being added, cancel goes back to the drawing that was
-                // shown before, tempActiveDrawing. Otherwise it reloads the current drawing from
-                // its source file and drops unsaved layer changes.
+                // shown before, tempActiveDrawing, and ends the add. Otherwise it goes back to the
+                // current drawing. Either is reloaded from its own local file (sourceFilePath: an
+                // image is shown again, a DWG is loaded with its layers, dropping unsaved layer
+                // changes), and that file is put back on the server, undoing an update's upload.
                 if (addDrawing)
                 {
+                    addDrawing = false;
                     if (tempActiveDrawing != null)
                     {
 

@@ -59,7 +59,13 @@ namespace Mapping.Serenity
 	{
 		public string name { get; set; }
 		public bool gaming_enabled { get; set; }
-		public string sourceFilePath { get; set; }
+		/// <summary>
+		/// The drawing's own file where LoadDrawing keeps it, in the temp folder under the drawing's id: a drawing with heob
+		/// data or without an image is a DWG (as the start-up check reads it), else its image (LoadDrawing saves a png or
+		/// a jpg, and removes the png when it saves a jpg).
+		/// </summary>
+		public string sourceFilePath => _links?.heob != null || _links?.image == null ? System.IO.Path.GetTempPath() + id + ".dwg"
+			: new[] { ".png", ".jpg" }.Select(extension => System.IO.Path.GetTempPath() + id + extension).FirstOrDefault(System.IO.File.Exists);
 		public string _last_modified { get; set; }
 		public DrawingAPILinks _links { get; set; }
 
