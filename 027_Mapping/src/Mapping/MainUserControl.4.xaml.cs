@@ -340,9 +340,9 @@ namespace Mapping {
         }
 
         /// <summary>
-        /// Switches to CurrentActiveDrawing. It leaves edit mode, syncs the combo box, refreshes
-        /// the markers from the cache, decides whether the temp file must be downloaded again, then
-        /// loads it.
+        /// Switches to CurrentActiveDrawing. It leaves edit mode, syncs the combo box, reads the
+        /// drawings again and takes the drawing's markers from them, decides whether the temp file
+        /// must be downloaded again, then loads it.
         /// </summary>
         private async Task<LoadDrawingResult> ChangeFloor()
         {
@@ -369,6 +369,9 @@ namespace Mapping {
             });
             
             isFromChangeFloor = false;
+            // Read again, the drawings carry the markers as last saved (here or by another user), not
+            // as they were when the cache was first read.
+            DrawingsCache = await GetDrawingsAsync();
             if(DrawingsCache!=null)
                 await System.Windows.Application.Current.Dispatcher.InvokeAsync(async () =>
                     {
@@ -376,7 +379,8 @@ namespace Mapping {
                         if (cboGamingFloor.SelectedItem != null &&
                             DrawingsCache._embedded.drawings.Contains((DrawingAPI)cboGamingFloor.SelectedItem))
                         {
-                            CurrentActiveDrawing = (DrawingAPI)cboGamingFloor.SelectedItem;
+                            // The cache's own copy: the combo's may have been read before the drawing's image was added.
+                            CurrentActiveDrawing = DrawingsCache._embedded.drawings.First(d => d.Equals(cboGamingFloor.SelectedItem));
                         }
                         else
                         {

@@ -487,8 +487,8 @@ namespace Mapping
 
         private void MapImageStreamLaunch(object sender, RoutedEventArgs e)
         {
-            // A multi-selection on the map takes precedence over the camera whose menu was
-            // clicked.
+            // A multi-selection in selectedCameras would take precedence over the camera whose menu
+            // was clicked; nothing fills that list, so the clicked camera is launched.
             if (selectedCameras.Any())
             {
                 PluginOCCHost1.InitiateStreams(selectedCameras);

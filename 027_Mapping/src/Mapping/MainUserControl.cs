@@ -225,10 +225,10 @@ namespace Mapping
             HidePopups();
             this.zoomAndPanControl.ZoomTo(0);
             ClearImages();
-            await CloseEditMode();
-            await ClearAndUpdateVisLayers();
             this.GiveFeedback -= DragSource_GiveFeedback;
             this.QueryContinueDrag -= DragSourceContinue;
+            await CloseEditMode();
+            await ClearAndUpdateVisLayers();
             RecenterMapSystemReset();
         }
 

@@ -86,8 +86,8 @@ namespace Mapping.Serenity
 		public DrawingCollectionLinks _links { get; set; }
 		public DrawingCollectionEmbedded _embedded { get; set; }
 
-		/// <summary>The embedded markers of one drawing (those under its markers link), as that drawing's markers call
-		/// returns them.</summary>
+		/// <summary>The embedded markers of one drawing (those under its markers link), as they were when this collection
+		/// was read.</summary>
 		public List<MarkerAPI> ConvertMarkerResultTo_Legacy_MarkerAPI(string drawingId)
 		{
 			var link = _embedded?.drawings?.FirstOrDefault(d => d.id == drawingId)?._links?.markers;
@@ -302,12 +302,23 @@ namespace Mapping.Serenity
 		public bool AllowSwitchingMapsOnRecenterIsEnabled { get; set; } = true;
 		public bool PromptBeforeSwitchingMapsOnRecenter { get; set; }
 		public bool PromptBeforeSwitchingMapsOnRecenterIsEnabled { get; set; } = true;
-		public bool LoadLastUsedMapOnLaunch { get; set; } = true;
-		public bool LoadSpecificMapOnLaunch { get; set; }
-		public bool PromptForMapToLoadOnLaunch { get; set; }
+		private bool loadLastUsedMapOnLaunch = true, loadSpecificMapOnLaunch, promptForMapToLoadOnLaunch;
+
+		// The three launch choices are one choice: setting one clears the other two, so the last one set (by the
+		// preference radios, or read last from the saved JSON) is the one launch takes.
+		public bool LoadLastUsedMapOnLaunch { get => loadLastUsedMapOnLaunch; set => SetLaunchChoice(ref loadLastUsedMapOnLaunch, value); }
+		public bool LoadSpecificMapOnLaunch { get => loadSpecificMapOnLaunch; set => SetLaunchChoice(ref loadSpecificMapOnLaunch, value); }
+		public bool PromptForMapToLoadOnLaunch { get => promptForMapToLoadOnLaunch; set => SetLaunchChoice(ref promptForMapToLoadOnLaunch, value); }
 		public string LastUsedMapId { get; set; }
 		public string SpecificMapId { get; set; }
 
 		public object Clone() => MemberwiseClone();
+
+		private void SetLaunchChoice(ref bool choice, bool value)
+		{
+			if (value)
+				loadLastUsedMapOnLaunch = loadSpecificMapOnLaunch = promptForMapToLoadOnLaunch = false;
+			choice = value;
+		}
 	}
 }
