@@ -1077,6 +1077,11 @@ namespace Mapping
         }
         private void Popup_popUp_newSize_Changed(object sender, SizeChangedEventArgs e)
         {
+            // A hidden popup still lays out (its lists are shared with the camera list's popup): it isn't shown again.
+            if (!popup.IsVisible)
+            {
+                return;
+            }
             // The counter stops at zero and never goes negative. The popup is repositioned for its
             // new size on every change.
             if (_flikkeringCount > 0)

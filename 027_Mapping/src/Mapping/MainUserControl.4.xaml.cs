@@ -289,8 +289,7 @@ namespace Mapping {
             if (!changingFloor && !deletingFloor && !isFirstLoad && !isFromChangeFloor)
             {
                 Logger.Log("New Floor Selected.");
-                // cboGamingFloor_Selected (ComboBoxItem.Selected) fires only once the drop-down has made the item
-                // containers; a selection from code or the keyboard before then activates its drawing here.
+                // The floor picked (by the mouse, the keyboard or code) activates its drawing here, before ChangeFloor.
                 if (cboGamingFloor.SelectedItem != null && ((DrawingAPI)cboGamingFloor.SelectedItem).id != CurrentActiveDrawing?.id)
                     cboGamingFloor_Selected(sender, e);
                 LoadDrawingResult LoadDrawingResult = LoadDrawingResult.OK;
@@ -370,8 +369,8 @@ namespace Mapping {
             
             isFromChangeFloor = false;
             // Read again, the drawings carry the markers as last saved (here or by another user), not
-            // as they were when the cache was first read.
-            DrawingsCache = await GetDrawingsAsync();
+            // as they were when the cache was first read; a failed read keeps the cache.
+            DrawingsCache = await GetDrawingsAsync() ?? DrawingsCache;
             if(DrawingsCache!=null)
                 await System.Windows.Application.Current.Dispatcher.InvokeAsync(async () =>
                     {

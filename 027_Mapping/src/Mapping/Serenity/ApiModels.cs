@@ -320,6 +320,13 @@ namespace Mapping.Serenity
 
 		public object Clone() => MemberwiseClone();
 
+		// The plug-in compares the edited preferences with the saved ones by value (save only a change, ask before
+		// leaving edit mode with one).
+		public override bool Equals(object obj) =>
+			obj is SerMappingUserPreferences other && GetType().GetProperties().All(p => Equals(p.GetValue(this), p.GetValue(other)));
+
+		public override int GetHashCode() => (LastUsedMapId ?? string.Empty).GetHashCode();
+
 		private void SetLaunchChoice(ref bool choice, bool value)
 		{
 			if (value)
