@@ -1071,7 +1071,8 @@ namespace Mapping
                 // shown before, tempActiveDrawing, and ends the add. Otherwise it goes back to the
                 // current drawing. Either is reloaded from its own local file (sourceFilePath: an
                 // image is shown again, a DWG is loaded with its layers, dropping unsaved layer
-                // changes), and that file is put back on the server, undoing an update's upload.
+                // changes), and that file is put back on the server, undoing the upload of a file
+                // an update picked.
                 if (addDrawing)
                 {
                     addDrawing = false;
@@ -1123,6 +1124,9 @@ namespace Mapping
             }
             else
             {
+                // With no map to go back to (the first map being added), the add ends and the panel it showed closes.
+                addDrawing = false;
+                pnlEditContainer.Visibility = Visibility.Collapsed;
                 ClearImages();
                 Logger.Log("DrawingCache is null");
             }

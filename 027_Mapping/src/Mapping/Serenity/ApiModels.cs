@@ -55,16 +55,22 @@ namespace Mapping.Serenity
 	/// A drawing is the same drawing in every read of the list: the map list (AvailableMaps) finds and removes the
 	/// one the floor list, read later, holds.
 	/// </summary>
-	public class DrawingAPI : APIModelBase
+	public class DrawingAPI : APIModelBase, System.ComponentModel.INotifyPropertyChanged
 	{
-		public string name { get; set; }
+		private string _name;
+
+		/// <summary>The map lists show the name, so a rename shows at once.</summary>
+		public string name { get => _name; set { _name = value; PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(nameof(name))); } }
+		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 		public bool gaming_enabled { get; set; }
 		/// <summary>
-		/// The drawing's own file where LoadDrawing keeps it, in the temp folder under the drawing's id: a drawing with heob
-		/// data or without an image is a DWG (as the start-up check reads it), else its image (LoadDrawing saves a png or
-		/// a jpg, and removes the png when it saves a jpg).
+		/// The drawing's own file where LoadDrawing keeps it, in the temp folder under the drawing's id: a drawing whose DWG
+		/// is kept there, or with heob data or without an image, is a DWG (as the start-up check reads it; LoadDrawing also
+		/// keeps a DWG's png rendering beside it), else its image (LoadDrawing saves a png or a jpg, and removes the png when
+		/// it saves a jpg).
 		/// </summary>
-		public string sourceFilePath => _links?.heob != null || _links?.image == null ? System.IO.Path.GetTempPath() + id + ".dwg"
+		public string sourceFilePath => System.IO.File.Exists(System.IO.Path.GetTempPath() + id + ".dwg") || _links?.heob != null || _links?.image == null
+			? System.IO.Path.GetTempPath() + id + ".dwg"
 			: new[] { ".png", ".jpg" }.Select(extension => System.IO.Path.GetTempPath() + id + extension).FirstOrDefault(System.IO.File.Exists);
 		public string _last_modified { get; set; }
 		public DrawingAPILinks _links { get; set; }
