@@ -1083,7 +1083,7 @@ namespace Mapping
                 return;
             }
             // The counter stops at zero and never goes negative. The popup is repositioned for its
-            // new size on every change.
+            // new size on every change while it is shown.
             if (_flikkeringCount > 0)
             {
                 _flikkeringCount--;

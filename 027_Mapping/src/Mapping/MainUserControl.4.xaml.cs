@@ -289,7 +289,8 @@ namespace Mapping {
             if (!changingFloor && !deletingFloor && !isFirstLoad && !isFromChangeFloor)
             {
                 Logger.Log("New Floor Selected.");
-                // The floor picked (by the mouse, the keyboard or code) activates its drawing here, before ChangeFloor.
+                // The floor picked (by the mouse, the keyboard or code) is made the active drawing here, before
+                // ChangeFloor; the rest of its activation (markers, lock, last-used map) runs beside it.
                 if (cboGamingFloor.SelectedItem != null && ((DrawingAPI)cboGamingFloor.SelectedItem).id != CurrentActiveDrawing?.id)
                     cboGamingFloor_Selected(sender, e);
                 LoadDrawingResult LoadDrawingResult = LoadDrawingResult.OK;

@@ -1062,8 +1062,8 @@ namespace Mapping
 
             MapViewModel.Instance.EnableDisableEditPanel = true;
 
-            // Cancelling with no cached drawings only clears the images and leaves the edit button
-            // as it is.
+            // Cancelling with no cached drawings ends an add, closes the panel and clears the images, and
+            // leaves the edit button as it is.
             if (DrawingsCache != null && DrawingsCache.drawings.Count > 0)
             {
                 await CloseEditMode();
@@ -1127,6 +1127,7 @@ namespace Mapping
                 // With no map to go back to (the first map being added), the add ends and the panel it showed closes.
                 addDrawing = false;
                 pnlEditContainer.Visibility = Visibility.Collapsed;
+                scroller.Padding = new Thickness(0, 0, 0, 0);
                 ClearImages();
                 Logger.Log("DrawingCache is null");
             }

@@ -65,9 +65,9 @@ namespace Mapping.Serenity
 		public bool gaming_enabled { get; set; }
 		/// <summary>
 		/// The drawing's own file where LoadDrawing keeps it, in the temp folder under the drawing's id: a drawing whose DWG
-		/// is kept there, or with heob data or without an image, is a DWG (as the start-up check reads it; LoadDrawing also
-		/// keeps a DWG's png rendering beside it), else its image (LoadDrawing saves a png or a jpg, and removes the png when
-		/// it saves a jpg).
+		/// is kept there (an added DWG map read before its heob link), or with heob data or without an image (as the start-up
+		/// check reads it), is a DWG (LoadDrawing also keeps a DWG's png rendering beside it), else its image (LoadDrawing
+		/// saves a png or a jpg, and removes the png when it saves a jpg).
 		/// </summary>
 		public string sourceFilePath => System.IO.File.Exists(System.IO.Path.GetTempPath() + id + ".dwg") || _links?.heob != null || _links?.image == null
 			? System.IO.Path.GetTempPath() + id + ".dwg"
