@@ -1062,9 +1062,9 @@ namespace Mapping
 
             MapViewModel.Instance.EnableDisableEditPanel = true;
 
-            // Cancelling with no cached drawings ends an add, closes the panel and clears the images, and
-            // leaves the edit button as it is.
-            if (DrawingsCache != null && DrawingsCache.drawings.Count > 0)
+            // Cancelling with no drawings (none cached, or the last one deleted) ends an add, closes the
+            // panel and clears the images, and leaves the edit button as it is.
+            if (DrawingsCache != null && DrawingsCache.drawings.Count > 0 && MapViewModel.Instance.AvailableMaps.Count > 0)
             {
                 await CloseEditMode();
                 // When a new drawing was being added, cancel goes back to the drawing that was
