@@ -327,13 +327,11 @@ namespace Mapping.Serenity
 		public object Clone() => MemberwiseClone();
 
 		// The plug-in compares the edited preferences with the saved ones by value (save only a change, ask before
-		// leaving edit mode with one); the last used map, which every shown map sets, counts only while launch loads it.
+		// leaving edit mode with one).
 		public override bool Equals(object obj) =>
-			obj is SerMappingUserPreferences other && GetType().GetProperties()
-				.Where(p => p.Name != nameof(LastUsedMapId) || LoadLastUsedMapOnLaunch)
-				.All(p => Equals(p.GetValue(this), p.GetValue(other)));
+			obj is SerMappingUserPreferences other && GetType().GetProperties().All(p => Equals(p.GetValue(this), p.GetValue(other)));
 
-		public override int GetHashCode() => (SpecificMapId ?? string.Empty).GetHashCode();
+		public override int GetHashCode() => (LastUsedMapId ?? string.Empty).GetHashCode();
 
 		private void SetLaunchChoice(ref bool choice, bool value)
 		{
