@@ -16,6 +16,13 @@ namespace Mapping.Tests
             var read = new JavaScriptSerializer().Deserialize<SerMappingUserPreferences>(new JavaScriptSerializer().Serialize(preferences));
 
             Assert.Equal(new[] { false, false, true }, new[] { read.LoadLastUsedMapOnLaunch, read.LoadSpecificMapOnLaunch, read.PromptForMapToLoadOnLaunch });
+
+            // SaveUserPreferences saves the edited copy only when it differs by value: the launch dialog's pick changes
+            // only the last used map, and must be saved (the dialog returns the saved one).
+            var edited = (SerMappingUserPreferences)read.Clone();
+            Assert.Equal(read, edited);
+            edited.LastUsedMapId = "picked";
+            Assert.NotEqual(read, edited);
         }
     }
 }
