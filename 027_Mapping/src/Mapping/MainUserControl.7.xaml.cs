@@ -173,17 +173,7 @@ namespace Mapping
 				if (!_cameraMouseDoubleClick)
 					popup.Show();
 
-				// A popup shown again at an unchanged size gets no size change to end the parking above,
-				// so once it is laid out it is placed at the size it has.
-				if (_flikkeringCount > 0)
-					Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
-					{
-						if (_flikkeringCount > 0 && popup.IsVisible)
-						{
-							_flikkeringCount = 0;
-							openCustomPopup(popup.SampleRectangle.RenderSize);
-						}
-					}));
+				PlaceOnceLaidOut(popup, openCustomPopup);
 			}
 		}
 

@@ -66,17 +66,7 @@ namespace Mapping
 
                 cameraListPopup.Show();
 
-                // As for the camera popup: shown again at an unchanged size, it gets no size change to end the
-                // parking above, so once it is laid out it is placed at the size it has.
-                if (_flikkeringCount > 0)
-                    Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
-                    {
-                        if (_flikkeringCount > 0 && cameraListPopup.IsVisible)
-                        {
-                            _flikkeringCount = 0;
-                            CameraListPopup(cameraListPopup.SampleRectangle.RenderSize);
-                        }
-                    }));
+                PlaceOnceLaidOut(cameraListPopup, CameraListPopup);
             }
         }
         private void Image_PreviewDisplay(object sender)

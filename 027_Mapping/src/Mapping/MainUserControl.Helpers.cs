@@ -35,6 +35,23 @@ namespace Mapping
         }
 
         /// <summary>
+        /// A popup (the camera's or the camera list's) shown again at an unchanged size gets no size change to end its
+        /// parking off screen (_flikkeringCount), so once it is laid out it is placed at the size it has.
+        /// </summary>
+        private void PlaceOnceLaidOut(popUpChild shown, Action<System.Windows.Size> place)
+        {
+            if (_flikkeringCount > 0)
+                Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
+                {
+                    if (_flikkeringCount > 0 && shown.IsVisible)
+                    {
+                        _flikkeringCount = 0;
+                        place(shown.SampleRectangle.RenderSize);
+                    }
+                }));
+        }
+
+        /// <summary>
         /// The tags in alphabetical order, the new tag among them.
         /// </summary>
         private ObservableCollection<string> moveAllTagItems(ObservableCollection<string> tags, string newTag)
