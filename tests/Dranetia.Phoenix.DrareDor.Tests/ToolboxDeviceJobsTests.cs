@@ -164,27 +164,35 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Gate camera", "root", "gate-pw"));
             Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Yard camera", "admin", "yard-pw"));
             Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Dock camera", "admin", "admin"));
-            // Job 17: the devices tab's settings panel resets the dock camera's expired password. Its button sends the
-            // default admin account (admin, current password admin) and the new password typed twice; only the expired
-            // device is sent. (With it alone selected, a success starts the snapshot timer, which here, without a WPF
-            // dispatcher, would run on the test's thread.)
+            // Job 17: the devices tab's settings panel shows the section its selection needs and resets the dock
+            // recorder's expired password. Its button sends the default admin account (admin, current password admin)
+            // and the new password typed twice; only the expired device is sent. (Each selection holds two devices: one
+            // camera alone starts the snapshot timer, which here, without a WPF dispatcher, would run on the test's thread.)
             InStartUpContainer(container =>
             {
                 // The signed-in toolbox client (the container's login service would start its own at the settings' address).
                 container.RegisterInstance<IGrpcClientService>(_client);
                 container.RegisterInstance<IUserLoginService>(_login);
                 var settings = container.Resolve<ITabViewModelFactory>().NewDeviceSettingsViewModel(ViewContexts.LOCAL_NETWORK);
-                settings.SelectedItems = new List<ICanConfig> { Device("Dock camera"), Device("Gate camera") };
+                string Section(string name)
+                {
+                    settings.SelectedItems = new List<ICanConfig> { Device(name), Device("Gate camera") };
+                    return string.Join(",", new[] { settings.IsAuthenticationSectionVisible ? "authentication" : null,
+                        settings.IsResetExpiredPasswordSectionVisible ? "reset" : null, settings.IsCreateUserRequiredSectionVisible ? "create user" : null }.Where(n => n != null));
+                }
+                Assert.Equal("authentication", Section("Dock camera"));
+                Assert.Equal("create user", Section("Yard camera"));
+                Assert.Equal("reset", Section("Dock recorder"));
                 settings.ResetExpiredPasswordCommand.ExecuteAsync(new object[] { new SimpleMaskedText("dock-pw-new"), new SimpleMaskedText("dock-pw-new") }).Wait();
                 Assert.Equal(PhoenixStrings.SuccessMessage, settings.DeviceAuthenticationResult);
                 // The toolbox's device, read again and merged into the held one as the devices list merges a change: authorized.
-                Device("Dock camera").UpdateDeviceDetailsFrom(_client.RefreshDevices(new[] { Device("Dock camera").DeviceID }, CancellationToken.None).Result.Single());
-                Assert.Equal(DeviceAuthenticationStatus.Authorized, Device("Dock camera").AuthenticationStatus);
+                Device("Dock recorder").UpdateDeviceDetailsFrom(_client.RefreshDevices(new[] { Device("Dock recorder").DeviceID }, CancellationToken.None).Result.Single());
+                Assert.Equal(DeviceAuthenticationStatus.Authorized, Device("Dock recorder").AuthenticationStatus);
             });
             // The new password is the account's now; the first user made on the yard camera is its account.
-            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock camera", "admin", "dock-pw-new"));
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock recorder", "admin", "dock-pw-new"));
             Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Yard camera", "admin", "other"));
-            var refreshed = await _client.RefreshDevices(new[] { Device("Gate camera").DeviceID, Device("Dock camera").DeviceID }, CancellationToken.None);
+            var refreshed = await _client.RefreshDevices(new[] { Device("Gate camera").DeviceID, Device("Dock recorder").DeviceID }, CancellationToken.None);
             Assert.All(refreshed, d => Assert.True(d.Authorized));
         }
 

@@ -974,6 +974,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
         case Draredor.Device.Types.Type.Encoder: return DeviceType.Encoder;
         case Draredor.Device.Types.Type.Decoder: return DeviceType.Decoder;
         case Draredor.Device.Types.Type.Camera: return DeviceType.Camera;
+        case Draredor.Device.Types.Type.Recorder: return DeviceType.Recorder;
         case Draredor.Device.Types.Type.Unknown:
         default: return DeviceType.Unknown;
       }
