@@ -455,18 +455,20 @@ namespace Draredor.ToolboxServer
 
         /// <summary>
         /// Checks credentials against the device's account: a device that needs its first user (USER_REQUIRED) takes
-        /// them as that user, one whose password expired (AUTH_EXPIRED) takes the new password when the current one is
-        /// right. Good credentials authorize it; wrong ones leave it unauthenticated and are refused (PermissionDenied).
+        /// them as that user, a recorder whose password expired (AUTH_EXPIRED) takes the new password when the current
+        /// one is right (004 offers that reset for recorders only; an expired camera is authenticated with its account).
+        /// Good credentials authorize it; wrong ones leave it unauthenticated and are refused (PermissionDenied).
         /// </summary>
         private void Authenticate(Device device, string username, string password, string newPassword)
         {
             bool userRequired = device.Status.Contains(Device.Types.Status.UserRequired);
             bool expired = device.Status.Contains(Device.Types.Status.AuthExpired);
+            bool newPasswordRequired = expired && device.Type == Device.Types.Type.Recorder;
             if (userRequired || !_accounts.TryGetValue(device.Id, out var account))
             {
                 _accounts[device.Id] = new GetDeviceCredentialsResponse { Username = username ?? string.Empty, Password = newPassword ?? password };
             }
-            else if (account.Username != (username ?? string.Empty) || account.Password != password || (expired && newPassword == null))
+            else if (account.Username != (username ?? string.Empty) || account.Password != password || (newPasswordRequired && newPassword == null))
             {
                 device.Authorized = false;
                 device.Status.Clear();

@@ -163,7 +163,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Gate camera", "root", "wrong"));
             Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Gate camera", "root", "gate-pw"));
             Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Yard camera", "admin", "yard-pw"));
-            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Dock camera", "admin", "admin"));
+            Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Dock recorder", "admin", "admin"));
             // Job 17: the devices tab's settings panel shows the section its selection needs and resets the dock
             // recorder's expired password. Its button sends the default admin account (admin, current password admin)
             // and the new password typed twice; only the expired device is sent. (Each selection holds two devices: one
@@ -192,7 +192,9 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             // The new password is the account's now; the first user made on the yard camera is its account.
             Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock recorder", "admin", "dock-pw-new"));
             Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Yard camera", "admin", "other"));
-            var refreshed = await _client.RefreshDevices(new[] { Device("Gate camera").DeviceID, Device("Dock recorder").DeviceID }, CancellationToken.None);
+            // The expired camera's section authenticates it with its own account.
+            Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Dock camera", "admin", "admin"));
+            var refreshed = await _client.RefreshDevices(new[] { Device("Gate camera").DeviceID, Device("Dock recorder").DeviceID, Device("Dock camera").DeviceID }, CancellationToken.None);
             Assert.All(refreshed, d => Assert.True(d.Authorized));
         }
 
