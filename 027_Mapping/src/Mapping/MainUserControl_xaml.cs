@@ -2,7 +2,6 @@ using DWGWrapper;
 using Mapping.Serenity;
 using Mapping.Util;
 using Mapping.DragDropSortList;
-using LaunchDataSource = Mapping.DragDropSortList.LaunchDataSource;
 using Dranetia.Phoenix.PluginHostInterfaces;
 using System;
 using System.Collections.Generic;

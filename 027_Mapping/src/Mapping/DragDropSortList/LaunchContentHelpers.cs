@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
+using Dranetia.Phoenix.PluginHostInterfaces;
 
 namespace Mapping.DragDropSortList
 {

@@ -8,6 +8,7 @@ using Dranetia.Phoenix.Common.Extensions;
 using System.Collections.Generic;
 using GongSolutions.Wpf.DragDrop;
 using System.ComponentModel;
+using Dranetia.Phoenix.PluginHostInterfaces;
 
 namespace Mapping.DragDropSortList
 { 

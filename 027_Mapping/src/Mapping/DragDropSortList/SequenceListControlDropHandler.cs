@@ -2,6 +2,7 @@ using GongSolutions.Wpf.DragDrop;
 using System.Linq;
 using System.Collections.Generic;
 using System.Windows;
+using Dranetia.Phoenix.PluginHostInterfaces;
 
 namespace Mapping.DragDropSortList
 {

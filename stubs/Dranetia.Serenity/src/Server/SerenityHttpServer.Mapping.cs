@@ -67,7 +67,8 @@ namespace Dranetia.Serenity.Server
                 ["name"] = d.Name,
                 ["number"] = d.Number ?? 0,
                 ["type"] = "video",
-                ["state"] = "online",
+                ["state"] = d.State?.ToLowerInvariant(),
+                ["recording"] = d.Recording,
                 ["ip"] = (d.EmbeddedDevice as StoreDevice)?.Ip,
                 ["_links"] = new JObject
                 {
