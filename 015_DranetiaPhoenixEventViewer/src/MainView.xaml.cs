@@ -83,6 +83,8 @@ namespace Dranetia.Phoenix.EventViewer
                 // Set before the filters are cleared, so the clear and the reload start from the
                 // newest events.
                 vm.GetFromStart = true; //reset GetFromStart
+                // Another system has its own users and categories: the reload fetches them again.
+                vm.Users.Clear();
                 vm.ClearAllFiltersCommand.Execute(null);
 
                 //refresh to start list of events from latest

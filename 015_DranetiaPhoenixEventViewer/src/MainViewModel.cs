@@ -1110,9 +1110,10 @@ namespace Dranetia.Phoenix.EventViewer
 
             // Step 9: Situations
             // We do this second because it is a sub list for the sit cat
+            // A category picked with no event type saves none: that is "All Events", as in Situation.
             foreach (var situationItem in Situations)
             {
-                if (situationItem.Name.CompareTo(situation.Name) == 0)
+                if (situationItem.Name.CompareTo((situation == null) ? "All Events" : situation.Name) == 0)
                 {
                     Situation = situationItem;
                     break;

@@ -166,9 +166,8 @@ namespace Dranetia.Phoenix.EventViewer.PluginAPI
 
                     _logger.TraceInformation("--->  Start a BackgroundWorker() to load or reload or load more events.");
 
-                    // Users are cleared first, so the count below is always zero and users and
-                    // categories are reloaded on every pass.
-                    _mainViewModel.Users.Clear();
+                    // Users and categories are loaded only while the user list is empty (a system
+                    // change empties it), so a filter's reload keeps the lists its boxes show.
                     _needToLoadUsersAndSitCats = _mainViewModel.Users.Count == 0;
 
                     // A load from the start resets paging to index 0 and empties the list.
@@ -216,6 +215,12 @@ namespace Dranetia.Phoenix.EventViewer.PluginAPI
                     sortDirection = new SerSortDirection("Ascending");
                     _mainViewModel.SortDirections.Add(sortDirection);
                 }
+                // The query reads both sorts, so until the user picks one they start on the
+                // first entries, the defaults Clear all uses.
+                if (_mainViewModel.SortType == null)
+                    _mainViewModel.SortType = _mainViewModel.SortTypes[0];
+                if (_mainViewModel.SortDirection == null)
+                    _mainViewModel.SortDirection = _mainViewModel.SortDirections[0];
                 _mainViewModel.InsideLoadSortLists = false;
             }), null);
         }
@@ -582,6 +587,14 @@ namespace Dranetia.Phoenix.EventViewer.PluginAPI
 
                             RefreshUsers();
                             await _communicationManager.TryGetSitCats(_mainViewModel.SitCats);
+
+                            // The user and category boxes start on their "All" entries, as Clear all
+                            // sets them; the category's change applies a state restored before the
+                            // lists were loaded (SitCatSelectionChanged).
+                            if (_mainViewModel.User == null && _mainViewModel.Users.Count > 0)
+                                _mainViewModel.User = _mainViewModel.Users[0];
+                            if (_mainViewModel.SitCategory == null && _mainViewModel.SitCats.Count > 0)
+                                _mainViewModel.SitCategory = _mainViewModel.SitCats[0];
                         }
 
                         // Events are fetched on each successful pass. The plug-in state and
