@@ -336,12 +336,13 @@ namespace VxMap.UI.ViewModels
 
             foreach (Interfaces.Models.ILayerModel layerModel in MapModel.LayerModels)
             {
-                FeatureLayers.Add(new LayerViewModel(layerModel));
+                FeatureLayers.Add(CreateLayerViewModel(layerModel));
             }
 
             NotifyPropertyChanged(nameof(BaseLayers));
             NotifyPropertyChanged(nameof(FeatureLayers));
             NotifyPropertyChanged(nameof(MapModel));
+            NotifyPropertyChanged(nameof(AreAllFeatureLayersVisible));
             Subscribe();
 
             await MapController.CenterOnViewpoint(MapModel.InitialMapViewpointModel.X,

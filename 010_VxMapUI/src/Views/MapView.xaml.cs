@@ -63,6 +63,14 @@ namespace VxMap.UI.Views
             mapViewModel.MapView = MyMapView;
             mapViewModel.RasterMapView = RasterMapView;
 
+            // The hovered feature's callout preview (CalloutController.UI), anchored at the feature, among the map's
+            // overlays, where VxMapView looks for it (the overlays are read-only in markup).
+            var callout = new CalloutContentControl { MapView = MyMapView };
+            callout.SetBinding(ContentControl.ContentProperty, new System.Windows.Data.Binding("CalloutController.UI") { Source = mapViewModel });
+            callout.SetBinding(Esri.ArcGISRuntime.UI.Controls.GeoView.ViewOverlayAnchorProperty,
+                new System.Windows.Data.Binding("CalloutController.SelectedFeature.Geometry") { Source = mapViewModel });
+            MyMapView.Overlays.Items.Add(callout);
+
             // RunOnce wraps map initialisation so repeated load events initialise the view model
             // only once.
             _loadAction = new RunOnce(OnMapLoaded);
