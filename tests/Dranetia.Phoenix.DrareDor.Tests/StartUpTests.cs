@@ -83,6 +83,23 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         }
 
         [Fact]
+        public void ClearAllFilterPutsTheDataSourceFilterBackToEverySource()
+        {
+            InStartUpContainer(container =>
+            {
+                // As the recording tab and the report source window make their data-source filter.
+                var filter = new FilterDataSourceViewModel(container.Resolve<ISerenityClientService>(), container.Resolve<IGlobalWindowManager>(), container.Resolve<ISiteListManager>());
+                filter.FilterOrHintText = "Yard";
+                filter.SelectedDataSourceType = Dranetia.Serenity.Interfaces.DataSourceType.Audio;
+                Assert.True(filter.IsFilterEnabled);
+
+                filter.ClearAllFilterCommand.Execute(null);
+                Assert.Equal((string.Empty, Dranetia.Serenity.Interfaces.DataSourceType.All), (filter.FilterText, filter.SelectedDataSourceType));
+                Assert.False(filter.IsFilterEnabled);
+            });
+        }
+
+        [Fact]
         public void AVxDevicesCommandButtonRunsOnTheSitesHandlersWhileSignedInToIt()
         {
             Assert.NotEqual(0, TestSupport.RunSeed.Port);

@@ -34,6 +34,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             _windowMgr = windowMgr;
             _siteManager = siteManager;
             ClearFilterTextCommand = new RelayCommand(ExecuteClearFilterTextCommand);
+            ClearAllFilterCommand = new RelayCommand(Clear);
         }
 
         public RelayCommand ClearFilterTextCommand { get; private set; }
