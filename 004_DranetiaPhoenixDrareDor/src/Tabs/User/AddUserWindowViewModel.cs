@@ -594,8 +594,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                 return false;
             }
 
-            // The parameter array is positional. Index 1 is the password box and index 2 is the
-            // confirmation box. Both elements are cast and dereferenced without a null check.
+            // The parameter array is positional. Index 1 is the add password box and index 2 is the
+            // edit password box. Both elements are cast and dereferenced without a null check.
             string passwordMaskedText = (parameter[1] as IHaveMaskedText).MaskedText;
             string confirmPasswordMaskedText = (parameter[2] as IHaveMaskedText).MaskedText;
 
@@ -662,7 +662,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                 bool isNotNone = OriginalUserInfo.HasChangeRolePermission && SelectUserRoles.Any(userRole => userRole.SelectedRole?.Id != DEFAULT_ROLE);
 
                 // Role changes are checked first. Field-only changes fall through to the name
-                // check. When nothing has changed, only a typed confirmation password can enable
+                // check. When nothing has changed, only a password typed in the edit box can enable
                 // Save.
                 if (isRoleChanged)
                     return isNotNone;
@@ -728,7 +728,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             var response = new AddUserResponse();
             UpdateResponse = new UpdateUserResponse();
             ICloseable windowProvider = parameter.GetFirstOrDefault<ICloseable>();
-            IHaveMaskedText passwordProvider = parameter.GetFirstOrDefault<IHaveMaskedText>();
+            IHaveMaskedText passwordProvider = parameter.GetFirstOrDefault<IHaveMaskedText>(IsEditMode);
 
             IsUpdateInProgress = true;
             try
