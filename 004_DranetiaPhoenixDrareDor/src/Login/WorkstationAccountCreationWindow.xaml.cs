@@ -201,6 +201,7 @@ namespace Dranetia.Phoenix.DrareDor.Login
             // Raised again even if Set did not change the value, so bindings refresh on every
             // Enter.
             NotifyPropertyChanged(nameof(IsPasswordMatched));
+            ShowRetypePasswordError = !IsPasswordMatched;
         }
     }
 }
