@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Linq; 
 using System.Windows;
 using Dranetia.Phoenix.Common.Components;
@@ -12,7 +13,15 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
         {
             DataContext = dialogViewModel;
             InitializeComponent();
+            dialogViewModel.AttachWindow(this);
             Loaded += GetPasswordDialog_Loaded;
+        }
+
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            base.OnClosing(e);
+            // The dialog answers with the button that was pressed, as ConfirmationDialog does.
+            DialogResult = (DataContext as ConfirmationDialogViewModel)?.DialogResult;
         }
 
         /// <summary>
