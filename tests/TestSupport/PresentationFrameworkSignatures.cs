@@ -70,6 +70,19 @@ namespace TestSupport
             dock.DefineLiteral("Right", 2);
             dock.DefineLiteral("Bottom", 3);
             dock.CreateType();
+            // 004's user window gives each role row a view of the roles (a ListCollectionView kept as a CollectionView):
+            // here a view that sorts, filters and refreshes nothing.
+            var collectionView = module.DefineType("System.Windows.Data.CollectionView", TypeAttributes.Public);
+            var collectionViewConstructor = collectionView.DefineDefaultConstructor(MethodAttributes.Public);
+            Setter(collectionView, "set_Filter", typeof(Predicate<object>));
+            collectionView.DefineMethod("Refresh", MethodAttributes.Public, null, Type.EmptyTypes).GetILGenerator().Emit(OpCodes.Ret);
+            var listCollectionView = module.DefineType("System.Windows.Data.ListCollectionView", TypeAttributes.Public, collectionView.CreateType());
+            var listConstructor = listCollectionView.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(System.Collections.IList) }).GetILGenerator();
+            listConstructor.Emit(OpCodes.Ldarg_0);
+            listConstructor.Emit(OpCodes.Call, collectionViewConstructor);
+            listConstructor.Emit(OpCodes.Ret);
+            Setter(listCollectionView, "set_CustomSort", typeof(System.Collections.IComparer));
+            listCollectionView.CreateType();
             // 011's cell view model keeps a value converter of the common library in a static field.
             assembly.GetDynamicModule("PresentationFramework").DefineType("System.Windows.Data.IValueConverter",
                 TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
