@@ -491,11 +491,15 @@ namespace Dranetia.Phoenix.UI.Tab
 
         public void BindingToWatchChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Changes reported by other watchers, or made while Window_StateChanged is clearing
-            // the mode, are ignored.
+            // Full-screen changes made while Window_StateChanged is clearing the mode are ignored;
+            // plug-in count changes refresh the running plug-ins.
             if (ReferenceEquals(sender, isFullScreenTabModeWatcherBehavior) && !_ignoreIsFullScreenTabModeChanges)
             {
                 HandleFullScreenTabMode();
+            }
+            else if (ReferenceEquals(sender, pluginCountWatcherBehavior))
+            {
+                ViewModel?.SelectedTabPluginCountChangedCommand.Execute(e);
             }
         }
 
