@@ -1,8 +1,8 @@
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Extensions;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
 
 namespace Dranetia.Phoenix.UI.Exports
 {
@@ -17,14 +17,14 @@ namespace Dranetia.Phoenix.UI.Exports
         public ExportsTrashBinWindowViewModel(ExportManager exportManager)
         {
             _exportSerenityManager = exportManager.ExportSerenityManager;
-            RestoreExportCommand = new RelayCommand<ExportedDataSetModel>(export => RestoreAsync(export).RunAsync(), export => export != null);
+            RestoreExportCommand = new AsyncDelegateCommand<ExportedDataSetModel>(RestoreAsync, export => export != null);
             LoadAsync().RunAsync();
         }
 
         public ObservableCollection<ExportedDataSetModel> TrashedExports { get; } = new ObservableCollection<ExportedDataSetModel>();
 
         /// <summary>Restores the given trashed export.</summary>
-        public RelayCommand<ExportedDataSetModel> RestoreExportCommand { get; }
+        public AsyncDelegateCommand<ExportedDataSetModel> RestoreExportCommand { get; }
 
         public async Task LoadAsync()
         {

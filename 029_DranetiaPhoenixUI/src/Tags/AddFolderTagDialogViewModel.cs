@@ -31,7 +31,7 @@ namespace Dranetia.Phoenix.UI.Tags
                 }
 
                 window?.Close();
-            }, window => !string.IsNullOrWhiteSpace(Name));
+            }, window => !string.IsNullOrWhiteSpace(Name), keepTargetAlive: true);
         }
 
         /// <summary>Whether a folder tag was added; read once the dialog closes.</summary>

@@ -37,7 +37,7 @@ namespace Dranetia.Phoenix.UI.Tags
                 }
 
                 window?.Close();
-            }, window => !string.IsNullOrWhiteSpace(Name));
+            }, window => !string.IsNullOrWhiteSpace(Name), keepTargetAlive: true);
         }
 
         /// <summary>Whether the folder tag was changed; read once the dialog closes.</summary>

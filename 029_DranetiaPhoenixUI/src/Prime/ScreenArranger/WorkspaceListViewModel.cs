@@ -1,8 +1,9 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Threading.Tasks;
 using System.Windows.Data;
-using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;
@@ -25,14 +26,16 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
             Workspaces = workspaceManager.WorkspaceDefinitions;
             WorkspacesView = new ListCollectionView(Workspaces)
             {
-                Filter = w => string.IsNullOrEmpty(FilterText) ||
-                              ((WorkspaceDefinitionModel)w).Name?.IndexOf(FilterText, StringComparison.CurrentCultureIgnoreCase) >= 0
+                // Only the saved ones: the auto-kept current workspace is not offered.
+                Filter = w => ((WorkspaceDefinitionModel)w).IsExplicitlySaved && (string.IsNullOrEmpty(FilterText) ||
+                              ((WorkspaceDefinitionModel)w).Name?.IndexOf(FilterText, StringComparison.CurrentCultureIgnoreCase) >= 0)
             };
-            OpenWorkspaceCommand = new RelayCommand<WorkspaceDefinitionModel>(w => workspaceManager.OpenWorkspace(w.SerWorkspace), w => w != null);
+            // The lambdas close over the managers: kept alive, not weakly held (the collector would take them).
+            OpenWorkspaceCommand = new RelayCommand<WorkspaceDefinitionModel>(w => workspaceManager.OpenWorkspace(w.SerWorkspace), w => w != null, keepTargetAlive: true);
             // A null definition makes the edit window create a new workspace from the windows open now.
-            SaveWorkspaceCommand = new RelayCommand(() => globalWindowManager.ShowWorkspaceEditWindow(null));
-            EditWorkspaceCommand = new RelayCommand<WorkspaceDefinitionModel>(w => globalWindowManager.ShowWorkspaceEditWindow(w), w => w != null);
-            DeleteWorkspaceCommand = new RelayCommand<WorkspaceDefinitionModel>(w => workspaceManager.DeleteWorkspaceDefinitionAndWorkspace(w).RunAsync(), w => w != null);
+            SaveWorkspaceCommand = new RelayCommand(() => globalWindowManager.ShowWorkspaceEditWindow(null), keepTargetAlive: true);
+            EditWorkspaceCommand = new AsyncDelegateCommand<WorkspaceDefinitionModel>(w => Task.FromResult(globalWindowManager.ShowWorkspaceEditWindow(w)), w => w != null);
+            DeleteWorkspaceCommand = new AsyncDelegateCommand<WorkspaceDefinitionModel>(workspaceManager.DeleteWorkspaceDefinitionAndWorkspace, w => w != null);
         }
 
         public ObservableCollection<WorkspaceDefinitionModel> Workspaces { get; }
@@ -43,9 +46,9 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
 
         public RelayCommand SaveWorkspaceCommand { get; }
 
-        public RelayCommand<WorkspaceDefinitionModel> EditWorkspaceCommand { get; }
+        public AsyncDelegateCommand<WorkspaceDefinitionModel> EditWorkspaceCommand { get; }
 
-        public RelayCommand<WorkspaceDefinitionModel> DeleteWorkspaceCommand { get; }
+        public AsyncDelegateCommand<WorkspaceDefinitionModel> DeleteWorkspaceCommand { get; }
 
         public string FilterText
         {

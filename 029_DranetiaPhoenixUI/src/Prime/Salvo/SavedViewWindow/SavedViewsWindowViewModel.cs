@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util;
 using Dranetia.Phoenix.UI.ViewModel;
@@ -11,7 +12,8 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewWindow
         public SavedViewsWindowViewModel(IWorkspaceManager workspaceManager)
         {
             Tabs = workspaceManager.TabDefinitions;
-            Workspaces = workspaceManager.WorkspaceDefinitions;
+            // Only the saved ones: the auto-kept current workspace is no view to launch or delete.
+            Workspaces = new ObservableCollection<WorkspaceDefinitionModel>(workspaceManager.WorkspaceDefinitions.Where(w => w.IsExplicitlySaved));
         }
 
         public ObservableCollection<TabDefinitionModel> Tabs { get; }
