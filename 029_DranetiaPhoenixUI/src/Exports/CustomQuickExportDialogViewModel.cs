@@ -1,3 +1,4 @@
+using System;
 using GalaSoft.MvvmLight.Command;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Interfaces;
@@ -46,6 +47,20 @@ namespace Dranetia.Phoenix.UI.Exports
                     this.AddClipTimeRangeCommand.RaiseCanExecuteChanged();
                 }
             }
+        }
+
+        /// <summary>The start of the range as the dialog's range picker sets it.</summary>
+        public DateTime Start
+        {
+            get => TimeRange?.Start ?? default(DateTime);
+            set => TimeRange = new DateTimeRangeNullable(value, TimeRange?.End);
+        }
+
+        /// <summary>The end of the range as the dialog's range picker sets it.</summary>
+        public DateTime End
+        {
+            get => TimeRange?.End ?? default(DateTime);
+            set => TimeRange = new DateTimeRangeNullable(TimeRange?.Start, value);
         }
         
         private bool CanExecuteAddClipTimeRangeCommand(ICloseable closeable)

@@ -200,6 +200,7 @@ namespace Dranetia.Phoenix.UI.Login
             SuppressWindowsPerformanceWarningCommand = new RelayCommand(ExecuteSuppressWindowsPerformanceWarningCommand);
             Messenger.Default.Register<ExpiredPasswordChangedMessage>(this, ReceiveExpiredPasswordChangedMessage);
             Messenger.Default.Register<LoginViewStateChangedMessage>(this, LoginViewStateChangedMessageReceived);
+            Messenger.Default.Register<ConfigurationSavedMessage>(this, ConfigurationSavedMessageReceived);
             // The NTP warning needs enhanced decoders, no use of the computer default, and an
             // empty NTP server; all three must hold.
             ShowNtpNotConfiguredWarning = _decoderFactory.HasEnhancedDecoders 
@@ -522,6 +523,19 @@ namespace Dranetia.Phoenix.UI.Login
             FireClearPasswordEvent();
 
             _userLoginService.LoginToServerSucceeded(callbackParameters.SerenitySystem, callbackParameters.SerenityUser);
+        }
+
+        /// <summary>
+        /// Systems saved meanwhile (e.g. configured from the configuration-required view) join the site list; the
+        /// local entry stays last.
+        /// </summary>
+        private void ConfigurationSavedMessageReceived(ConfigurationSavedMessage message)
+        {
+            ConfigurationModel.CopySitesFrom(message.Configuration);
+            if (_localSiteModel != null)
+            {
+                ConfigurationModel.AddSite(_localSiteModel);
+            }
         }
 
         private void FireClearPasswordEvent()

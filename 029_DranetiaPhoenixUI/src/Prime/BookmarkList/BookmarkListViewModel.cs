@@ -18,6 +18,7 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Dranetia.Phoenix.Common;
+using Dranetia.Phoenix.Common.Collections;
 using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
@@ -162,6 +163,11 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
           DateTimeFilter = day.HasValue ? new DateTimeRangeNullable(day.Value.Date, day.Value.Date.AddDays(1).AddTicks(-1)) : null;
         }
       };
+
+      // BookmarkManager refills its list from its throttle thread, under the list's lock.
+      BindingOperations.EnableCollectionSynchronization(BookmarkManager.Bookmarks,
+        ((SynchronizedObservableCollection<BookmarkModel>)BookmarkManager.Bookmarks).SynchronizeRoot);
+      InitializeBookmarksView();
     }
 
     /// <summary>The calendar above the list (its picked day is the date filter).</summary>

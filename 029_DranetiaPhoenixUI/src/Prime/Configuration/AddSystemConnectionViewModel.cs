@@ -37,7 +37,8 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
             siteModel.Notes = Notes;
             siteModel.ServerConnectionBandwidth = ServerConnectionBandwidth;
             siteModel.UserName = UserName;
-            siteModel.UserPassword = passwordProvider.MaskedText;
+            // An untouched box keeps the password that a test saved.
+            siteModel.UserPassword = passwordProvider.IsPasswordChanged ? passwordProvider.MaskedText : UserPassword;
             siteModel.ServerUseSSL = ServerUseSSL;
             siteModel.DesiredProtocol = DesiredProtocol;
             // An empty system name falls back to the server address as the alias.

@@ -70,9 +70,9 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
             if (UseMultipleSystems) //We only use the username and password when we have multiple systems, we always prompt for security without multiple systems.
             {
                 currentSystemConfigurationModel.UserName = UserName;
-                // The password comes from the password box, not from UserPassword, so credentials
-                // saved during a test are overwritten by whatever the box shows.
-                currentSystemConfigurationModel.UserPassword = passwordProvider.MaskedText;
+                // A password typed in the box replaces the loaded one (or the one a test saved); an
+                // untouched box keeps it.
+                currentSystemConfigurationModel.UserPassword = passwordProvider.IsPasswordChanged ? passwordProvider.MaskedText : UserPassword;
             }
             currentSystemConfigurationModel.ServerUseSSL = ServerUseSSL;
             currentSystemConfigurationModel.DesiredProtocol = DesiredProtocol;

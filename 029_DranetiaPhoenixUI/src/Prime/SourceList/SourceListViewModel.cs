@@ -1294,6 +1294,11 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
                {
                   dataSource.State = "Offline";
                }
+               // The state moves the source in or out of the status filter.
+               if (StatusFilterItem > 0)
+               {
+                  RefreshDataViewFilter();
+               }
             }
 
             dataSource.RefreshAlarmStatus();
@@ -1307,6 +1312,11 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
          if (dataSource != null)
          {
             dataSource.State = "Online";
+            // The state moves the source in or out of the status filter.
+            if (StatusFilterItem > 0)
+            {
+               RefreshDataViewFilter();
+            }
          }
       }
       private void DataSourceOfflineMessageReceived(DataSourceOfflineMessage msg)
@@ -1316,6 +1326,11 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
          if (dataSource != null)
          {
             dataSource.State = "Offline";
+            // The state moves the source in or out of the status filter.
+            if (StatusFilterItem > 0)
+            {
+               RefreshDataViewFilter();
+            }
          }
       }
 
