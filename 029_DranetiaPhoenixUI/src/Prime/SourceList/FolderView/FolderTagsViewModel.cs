@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Commands;
 using Dranetia.Phoenix.Common.Dialogs;
 using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
@@ -44,11 +45,12 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList.FolderView
                     LoadAsync().RunAsync();
                 }
             });
-            EditFolderTagCommand = new RelayCommand<object>(folder =>
+            // CanExecute is asked again as the tree's selection (the parameter) changes (RequerySuggested).
+            EditFolderTagCommand = new AsyncDelegateCommand<object>(async folder =>
             {
                 if (GlobalWindowManager.ShowEditFolderTagDialog(new EditFolderTagDialogViewModel(((FolderTagTreeNodeModel)folder).Tag)))
                 {
-                    LoadAsync().RunAsync();
+                    await LoadAsync();
                 }
             }, folder => (folder as FolderTagTreeNodeModel)?.Tag != null);
         }
@@ -57,7 +59,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList.FolderView
         public RelayCommand<object> AddFolderTagCommand { get; }
 
         /// <summary>Renames the given folder tag and reloads the tree.</summary>
-        public RelayCommand<object> EditFolderTagCommand { get; }
+        public AsyncDelegateCommand<object> EditFolderTagCommand { get; }
 
         /// <summary>The drop target of the tree: moves sources and folders into, out of and between folders.</summary>
         public IDropTarget TreeDropHandler { get; }
