@@ -983,7 +983,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
             if (e.AddedItems.Count > 0)
             {
                 var selectedMonitor = e.AddedItems[0] as DestinationMonitorModel;
-                if (selectedMonitor == null)
+                if (selectedMonitor == null || SelectedCustomResponse == null)
                 {
                     return;
                 }
@@ -1064,7 +1064,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
             if (e.AddedItems.Count > 0)
             {
                 var sourcesType = (StartRecordingType)e.AddedItems[0];
-                if (sourcesType == StartRecordingType.SelectedSources)
+                if (sourcesType == StartRecordingType.SelectedSources && SelectedCustomResponse != null)
                 {
                     await this.ShowSelectRecordingSourcesWindow(false);
                 }
@@ -1263,7 +1263,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
 
         private void ExecuteSelectStopRecordingSituationCommand()
         {
-            if (SelectedResponse == null)
+            if (SelectedCustomResponse == null)
             {
                 return;
             }
