@@ -1091,7 +1091,7 @@ namespace Dranetia.Phoenix.EventViewer
             // Step 7: Users
             foreach (var userItem in Users)
             {
-                if (user.Name.CompareTo(userItem.Name) == 0)
+                if (userItem.Name.CompareTo((user == null) ? "All Users" : user.Name) == 0)
                 {
                     User = userItem;
                     break;
@@ -1101,7 +1101,7 @@ namespace Dranetia.Phoenix.EventViewer
             // Step 8: SitCats
             foreach (var sitCatItem in SitCats)
             {
-                if (sitCatItem.Name.CompareTo(sitCat.Name) == 0)
+                if (sitCatItem.Name.CompareTo((sitCat == null) ? "All Categories" : sitCat.Name) == 0)
                 {
                     this.SitCategory = sitCatItem;
                     break;

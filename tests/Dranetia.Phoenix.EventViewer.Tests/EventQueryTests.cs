@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.EventViewer.Managers;
 using Dranetia.Phoenix.EventViewer.Utilities;
+using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;
 using Dranetia.Serenity.Server;
 using Dranetia.Serenity.Transport;
@@ -18,8 +19,9 @@ namespace Dranetia.Phoenix.EventViewer.Tests
 
         private readonly CommunicationManager _manager = new CommunicationManager(new PluginLog("EventViewer"));
 
-        private static PluginState State(int beginSeverity = 1, int endSeverity = 10, bool acknowledged = true, DateTime? start = null, DateTime? end = null) =>
-            new PluginState(start, end, acknowledged, true, true, true, beginSeverity, endSeverity, false, null, null, null,
+        private static PluginState State(int beginSeverity = 1, int endSeverity = 10, bool acknowledged = true, DateTime? start = null, DateTime? end = null,
+            ESerUser user = null) =>
+            new PluginState(start, end, acknowledged, true, true, true, beginSeverity, endSeverity, false, user, null, null,
                 new SerSortType(SerSortType.SORT_BY_SEVERITY), new SerSortDirection(SerSortDirection.SORT_ASCENDING), true, "");
 
         [Fact]
@@ -88,6 +90,26 @@ namespace Dranetia.Phoenix.EventViewer.Tests
                 State(start: start.ToUniversalTime(), end: end.ToUniversalTime()), true));
 
             Assert.Equal(new[] { "client/inside" }, events.Select(e => e.Situation_Type));
+        }
+
+        // A user picked in the filter (as TryGetUsers lists the system's users) goes into the query by its UPN: only
+        // that user's events come back.
+        [Fact]
+        public async Task UserFilter_KeepsOnlyThatUsersEvents()
+        {
+            string host = "events-" + Guid.NewGuid().ToString("N");
+            SerenityStore.ForHost(host).AddUser("operator", "pw");
+            SerenityStore.ForHost(host).AddUser("guard", "pw");
+            async Task<ISerSystem> Login(string name) => await (await new SerClientFactory(null, new SerenitySerializer())
+                .CreateClientAsync(host, name, "pw", 443, true, "client")).GetSystemAsync();
+            var system = await Login("operator");
+            await system.AddClientEvent(new SerNewEvent { SituationType = "client/operator" });
+            await (await Login("guard")).AddClientEvent(new SerNewEvent { SituationType = "client/guard" });
+            var guard = new ESerUser((await system.GetUsersAsync()).Single(u => u.Name == "guard"));
+
+            var events = await system.EventManager.GetEventsAsync(_manager.GetEventQueryParams(State(user: guard), true));
+
+            Assert.Equal(new[] { "client/guard" }, events.Select(e => e.Situation_Type));
         }
     }
 }

@@ -196,7 +196,8 @@ namespace Dranetia.Serenity.Server
         /// Stores a resource that is new, or reports the fields that changed on one it holds; on the run's latest state,
         /// where the resource keeps its own.
         /// </summary>
-        internal bool Save<T>(T item, List<T> list, string kind, string id, IDictionary<string, object> changes)
+        internal bool Save<T>(T item, List<T> list, string kind, string id, IDictionary<string, object> changes,
+            IEnumerable<KeyValuePair<string, object>> properties = null)
         {
             var added = Change(() =>
             {
@@ -214,7 +215,7 @@ namespace Dranetia.Serenity.Server
 
             if (kind != null && (added || changes == null || changes.Count > 0))
             {
-                Publish("admin/" + kind + (added ? "_added" : "_modified"), id, added ? null : changes);
+                Publish("admin/" + kind + (added ? "_added" : "_modified"), id, added ? null : changes, null, properties);
             }
 
             return true;

@@ -38,7 +38,8 @@ namespace Dranetia.Serenity.Server
 
         public List<ISerRole> Roles { get; set; }
 
-        public string UPN { get; set; }
+        /// <summary>The user's name, as a tag's OwnerUPN is its owner's.</summary>
+        public string UPN => Name;
 
         public string Email { get; set; }
 

@@ -63,7 +63,8 @@ namespace Dranetia.Serenity.Server
 
         internal override PermissionId? EditPermission => PermissionId.ManageUsers;
 
-        internal override bool SaveToStore() => Store.Save(this, Store.UserList, "user", Id, null);
+        internal override bool SaveToStore() =>
+            Store.Save(this, Store.UserList, "user", Id, null, new Dictionary<string, object> { ["name"] = Name });
 
         internal override bool DeleteFromStore() => Store.Delete(this, Store.UserList, "user", Id);
 
