@@ -549,7 +549,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
         /// "5551234567".
         /// </summary>
         private string RemoveFormatting(string number) =>
-            System.Text.RegularExpressions.Regex.Replace(number.ToString(), @"[()\- ]", "");
+            System.Text.RegularExpressions.Regex.Replace(number ?? "", @"[()\- ]", "");
 
         private void ExecuteAddNewResponseCommand()
         {
@@ -670,6 +670,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
 
         private void ExecuteDuplicateResponseCommand()
         {
+            if (SelectedResponse == null)
+            {
+                return;
+            }
+
             // Pending edits are written into the selected response first, so the duplicate copies
             // the values shown on screen. The duplicate is then numbered while it is still outside
             // the collection.
