@@ -137,7 +137,7 @@ namespace Dranetia.Serenity.Server
 
         public string ExportPath { get; set; }
 
-        public bool? ExportPathEnabled { get; set; }
+        public bool? ExportPathEnabled { get; set; } = false;
 
         public string ExportPathPassword { get; set; }
 
