@@ -63,6 +63,7 @@ namespace Dranetia.Serenity.Server
                     Email = serNewUser.Email,
                     Note = serNewUser.Notes,
                     PhoneNumbers = serNewUser.PhoneNumbers?.OfType<SerPhoneNumber>().ToList(),
+                    PasswordExpiration = serNewUser.ChangePassword ? DateTime.UtcNow : DateTime.MaxValue,
                 };
                 user.UserAccount = new StoreUserAccount(user)
                 {

@@ -44,17 +44,17 @@ namespace Dranetia.Serenity.Server
 
         public Task<SerenityResponse> ChangePassword(string newPassword, bool changePassword)
         {
-            SetPassword(newPassword);
+            SetPassword(newPassword, changePassword);
             return Task.FromResult(new SerenityResponse(true, null, null));
         }
 
-        /// <summary>Sets the password, unexpired, on the store's own user (on the run's latest state) and on this handle; tells subscribers.</summary>
-        private void SetPassword(string password)
+        /// <summary>Sets the password, unexpired unless it must be changed at the next login, on the store's own user (on the run's latest state) and on this handle; tells subscribers.</summary>
+        private void SetPassword(string password, bool mustChange = false)
         {
             var own = (StoreUser)(Origin ?? this);
             Store.Change(() =>
             {
-                own.PasswordExpiration = PasswordExpiration = DateTime.MaxValue;
+                own.PasswordExpiration = PasswordExpiration = mustChange ? DateTime.UtcNow : DateTime.MaxValue;
                 return own.Password = Password = password;
             });
 
