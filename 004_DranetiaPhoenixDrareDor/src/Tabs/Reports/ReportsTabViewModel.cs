@@ -2137,7 +2137,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
         private ReportTemplateModel GetEmptyReportTemplate()
         {
             var systemId = _siteListManager.SelectedSite?.SystemId;
-            var reportTemplate = new ReportTemplateModel { ReportSchema = new ReportSchemaModel() { Title = PhoenixStrings.NewUnsavedTemplateTitle }, SiteId = systemId };
+            var reportTemplate = new ReportTemplateModel { ReportSchema = new ReportSchemaModel() { Title = PhoenixStrings.NewUnsavedTemplateTitle }, SiteId = systemId,
+                ScheduleInfo = new ScheduleInfoModel { RecurInfoModel = new RecurInfoModel { RecurType = RecurrenceType.WEEKLY } } };
 
             if (_siteListManager.IsVxSystemSelected)
             {

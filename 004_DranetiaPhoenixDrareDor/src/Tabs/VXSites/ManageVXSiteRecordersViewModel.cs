@@ -992,7 +992,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         #endregion
 
         /// <summary>
-        /// A row is shown when it matches the type filter (UNDEFINED means any type) and the text
+        /// A row is shown when it matches the type filter (All or UNDEFINED means any type) and the text
         /// filter, which is a case-insensitive substring match on name, IP, model, number or
         /// assigned recorder names. Already assigned rows also need IsAssignedDataSourcesVisible;
         /// otherwise only rows with no storages are shown.
@@ -1010,7 +1010,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
 
                         if (dataSourceModel != null)
                         {
-                            if ((FilterDataSourceInfo.SelectedDataSourceType == Dranetia.Serenity.Interfaces.DataSourceType.UNDEFINED) || (dataSourceModel.Type.ToString() == FilterDataSourceInfo.SelectedDataSourceType.ToString()))
+                            if ((FilterDataSourceInfo.SelectedDataSourceType == Dranetia.Serenity.Interfaces.DataSourceType.UNDEFINED) || string.Equals(FilterDataSourceInfo.SelectedDataSourceType.ToString(), "All", StringComparison.OrdinalIgnoreCase) || string.Equals(dataSourceModel.Type.ToString(), FilterDataSourceInfo.SelectedDataSourceType.ToString(), StringComparison.OrdinalIgnoreCase))
                             {
                                 if (string.IsNullOrWhiteSpace(FilterDataSourceInfo.FilterText) ||
                                     string.IsNullOrEmpty(FilterDataSourceInfo.FilterText.Trim()) ||
