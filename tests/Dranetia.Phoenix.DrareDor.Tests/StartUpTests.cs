@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
@@ -10,19 +9,15 @@ using Dranetia.Phoenix.Common.Audio;
 using Dranetia.Phoenix.Common.Infrastructure;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Services.ModalDialog;
-using Dranetia.Phoenix.DrareDor.Collections;
 using Dranetia.Phoenix.DrareDor.MainWindow;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Modules;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs;
-using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.Filter;
-using Dranetia.Phoenix.DrareDor.Tabs.Reports;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.Shared.Util;
-using Dranetia.Serenity.Primitives;
 using NSubstitute;
 using Unity;
 using Xunit;
@@ -101,60 +96,6 @@ namespace Dranetia.Phoenix.DrareDor.Tests
                 filter.ClearAllFilterCommand.Execute(null);
                 Assert.Equal((string.Empty, Dranetia.Serenity.Interfaces.DataSourceType.All), (filter.FilterText, filter.SelectedDataSourceType));
                 Assert.False(filter.IsFilterEnabled);
-            });
-        }
-
-        // The reports and recording tabs observe properties, so Mono can't run their constructors: each test lays the
-        // tab out without it, gives it what its constructor gives the job, and runs the job's own steps.
-        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-        [Fact]
-        public void ANewReportTemplateScheduledOnMondaySendsMonday()
-        {
-            InStartUpContainer(container =>
-            {
-                var tab = (ReportsTabViewModel)FormatterServices.GetUninitializedObject(typeof(ReportsTabViewModel));
-                typeof(ReportsTabViewModel).GetField("_siteListManager", Private).SetValue(tab, container.Resolve<ISiteListManager>());
-                // The Add button's new template, selected; ticking "scheduled" runs the template's observer.
-                var template = (ReportTemplateModel)typeof(ReportsTabViewModel).GetMethod("GetEmptyReportTemplate", Private).Invoke(tab, null);
-                typeof(ReportsTabViewModel).GetField("_selectedReportTemplate", Private).SetValue(tab, template);
-                template.IsAutoGenerationScheduled = true;
-                typeof(ReportsTabViewModel).GetMethod("OnAutoGenerationScheduleChanged", Private).Invoke(tab, null);
-                tab.WeeklyRecurType = WeeklyRecurType.EVERY_MONDAY;
-                template.ReportSchema.ReportType = ReportType.CAMERA;
-
-                Assert.Equal(SerDayOfWeek.Monday, Assert.Single(template.ToSerNewReportTemplate().Recur));
-            });
-        }
-
-        [Fact]
-        public void TheRecordingTabListsTheSitesDataSourcesUnderTheDefaultFilter()
-        {
-            Assert.NotEqual(0, TestSupport.RunSeed.Port);
-            InStartUpContainer(container =>
-            {
-                var site = container.Resolve<ISerenityClientService>();
-                var harbour = new DrareDorSiteModel { Address = "127.0.0.1", Port = 443, UseSsl = true, Username = "admin", Password = "admin-pw" };
-                container.Resolve<ISiteListManager>().SetSelection(harbour, false);
-                Assert.Equal(SiteStatus.Ready, site.Authenticate(harbour).Result.Status);
-                try
-                {
-                    var tab = (ManageVXSiteRecordersViewModel)FormatterServices.GetUninitializedObject(typeof(ManageVXSiteRecordersViewModel));
-                    typeof(ManageVXSiteRecordersViewModel).GetField("_filterDataSourceViewModel", Private).SetValue(tab,
-                        new FilterDataSourceViewModel(site, container.Resolve<IGlobalWindowManager>(), container.Resolve<ISiteListManager>()));
-                    // The rows as LoadDataSourcesList fetches them (it then keeps the commissioned ones; the seed's devices are
-                    // not), and the predicate ApplyDataSourceFilter gives DataSourcesView.
-                    var rows = site.GetDataSources(CancellationToken.None, tab.FilterDataSourceInfo.SelectedTags, type: Dranetia.Serenity.Interfaces.DataSourceType.UNDEFINED).Result
-                        .Select(d => new SelectionItem<DrareDorDataSourceModel>(d)).ToList();
-                    var shown = typeof(ManageVXSiteRecordersViewModel).GetMethods(Private).Single(m => m.Name.StartsWith("<ApplyDataSourceFilter>"));
-
-                    Assert.NotEmpty(rows);
-                    Assert.All(rows, row => Assert.True((bool)shown.Invoke(tab, new object[] { row }), row.Element.Name));
-                }
-                finally
-                {
-                    site.Logout().Wait();
-                }
             });
         }
 

@@ -21,8 +21,6 @@ namespace TestSupport
         {
             "System.Windows.DragEventArgs", "System.Windows.RoutedEventArgs",
             "System.Windows.Input.MouseEventArgs", "System.Windows.Input.MouseButtonEventArgs", "System.Windows.Input.MouseWheelEventArgs",
-            // The key events' arguments that 004's reports tab types a command by.
-            "System.Windows.Input.KeyEventArgs",
         };
 
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>

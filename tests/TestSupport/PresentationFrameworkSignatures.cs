@@ -15,8 +15,6 @@ namespace TestSupport
             "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Controls.Grid", "Microsoft.Win32.CommonDialog",
             // The alerts view's named parts (a substitute of 029's alerts manager interface lays the view out).
             "System.Windows.Controls.TextBlock", "System.Windows.Controls.ListBox",
-            // The collection views 004's reports and recording tabs hold in fields (a test lays those tabs out).
-            "System.Windows.Data.CollectionView", "System.Windows.Data.ListCollectionView",
         };
 
         private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation", "System.Windows.Controls.Orientation" };
