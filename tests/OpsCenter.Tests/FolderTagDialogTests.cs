@@ -11,8 +11,9 @@ using Xunit;
 namespace OpsCenter.Tests
 {
     // Add folder tag: the dialog's Add still reaches the system after a garbage collection (its command keeps the
-    // closure over the user and the parent alive). The workspace list's commands, mended the same way, sit beside a
-    // ListCollectionView, which Mono can't build.
+    // closure over the user and the parent alive). The workspace list's Open, mended the same way, ends in the workspace
+    // manager's recall, which asks through a WPF dialog and opens its windows through the window manager (WPF), which
+    // doesn't run here.
     public class FolderTagDialogTests
     {
         [Fact]

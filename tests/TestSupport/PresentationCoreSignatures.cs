@@ -32,6 +32,9 @@ namespace TestSupport
                 module.DefineType(name, TypeAttributes.Public).CreateType();
             }
 
+            // 029's drag sources (the bookmark list) are told of a finished drag with its data.
+            module.DefineType("System.Windows.IDataObject", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
+
             // A window's visibility, which 029's device creator reads of the dialog's owner (PresentationFramework's).
             var uiElement = module.DefineType("System.Windows.UIElement", TypeAttributes.Public);
             var isVisible = uiElement.DefineMethod("get_IsVisible", MethodAttributes.Public | MethodAttributes.SpecialName, typeof(bool), Type.EmptyTypes).GetILGenerator();

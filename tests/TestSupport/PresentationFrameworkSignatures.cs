@@ -15,6 +15,8 @@ namespace TestSupport
             "System.Windows.Controls.SelectionChangedEventArgs", "System.Windows.Controls.Grid", "Microsoft.Win32.CommonDialog",
             // The alerts view's named parts (a substitute of 029's alerts manager interface lays the view out).
             "System.Windows.Controls.TextBlock", "System.Windows.Controls.ListBox",
+            // 029's bookmark list opens its add-bookmark popup from a context menu.
+            "System.Windows.Controls.ContextMenu",
         };
 
         private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation", "System.Windows.Controls.Orientation" };
@@ -71,16 +73,35 @@ namespace TestSupport
             dock.DefineLiteral("Bottom", 3);
             dock.CreateType();
             // 004's user window gives each role row a view of the roles (a ListCollectionView kept as a CollectionView):
-            // here a view that sorts, filters and refreshes nothing.
+            // here a view that sorts, filters and refreshes nothing, and keeps its source (SourceCollection). 029's
+            // bookmark list adds a sort (SortDescriptions, a fresh collection each time) and shares its source across
+            // threads (BindingOperations.EnableCollectionSynchronization, which does nothing here).
             var collectionView = module.DefineType("System.Windows.Data.CollectionView", TypeAttributes.Public);
             var collectionViewConstructor = collectionView.DefineDefaultConstructor(MethodAttributes.Public);
+            var source = collectionView.DefineField("source", typeof(System.Collections.IEnumerable), FieldAttributes.Public);
             Setter(collectionView, "set_Filter", typeof(Predicate<object>));
             collectionView.DefineMethod("Refresh", MethodAttributes.Public, null, Type.EmptyTypes).GetILGenerator().Emit(OpCodes.Ret);
+            var getSource = collectionView.DefineMethod("get_SourceCollection", MethodAttributes.Public | MethodAttributes.SpecialName,
+                typeof(System.Collections.IEnumerable), Type.EmptyTypes).GetILGenerator();
+            getSource.Emit(OpCodes.Ldarg_0);
+            getSource.Emit(OpCodes.Ldfld, source);
+            getSource.Emit(OpCodes.Ret);
+            var sorts = Type.GetType("System.ComponentModel.SortDescriptionCollection, WindowsBase, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true);
+            var getSorts = collectionView.DefineMethod("get_SortDescriptions", MethodAttributes.Public | MethodAttributes.SpecialName, sorts, Type.EmptyTypes).GetILGenerator();
+            getSorts.Emit(OpCodes.Newobj, sorts.GetConstructor(Type.EmptyTypes));
+            getSorts.Emit(OpCodes.Ret);
             var listCollectionView = module.DefineType("System.Windows.Data.ListCollectionView", TypeAttributes.Public, collectionView.CreateType());
             var listConstructor = listCollectionView.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(System.Collections.IList) }).GetILGenerator();
             listConstructor.Emit(OpCodes.Ldarg_0);
             listConstructor.Emit(OpCodes.Call, collectionViewConstructor);
+            listConstructor.Emit(OpCodes.Ldarg_0);
+            listConstructor.Emit(OpCodes.Ldarg_1);
+            listConstructor.Emit(OpCodes.Stfld, source);
             listConstructor.Emit(OpCodes.Ret);
+            var bindingOperations = module.DefineType("System.Windows.Data.BindingOperations", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
+            bindingOperations.DefineMethod("EnableCollectionSynchronization", MethodAttributes.Public | MethodAttributes.Static, null,
+                new[] { typeof(System.Collections.IEnumerable), typeof(object) }).GetILGenerator().Emit(OpCodes.Ret);
+            bindingOperations.CreateType();
             Setter(listCollectionView, "set_CustomSort", typeof(System.Collections.IComparer));
             listCollectionView.CreateType();
             // 011's cell view model keeps a value converter of the common library in a static field.
