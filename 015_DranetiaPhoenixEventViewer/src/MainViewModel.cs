@@ -1123,7 +1123,7 @@ namespace Dranetia.Phoenix.EventViewer
             // Step 10: SortType
             foreach (var sortTypeItem in SortTypes)
             {
-                if (sortTypeItem.Name.CompareTo(sortType.Name) == 0)
+                if (sortTypeItem.Name.CompareTo((sortType == null) ? SortTypes[0].Name : sortType.Name) == 0)
                 {
                     SortType = sortTypeItem;
                     break;
@@ -1132,7 +1132,7 @@ namespace Dranetia.Phoenix.EventViewer
             // Step 11: SortDirection
             foreach (var sortDirectionItem in SortDirections)
             {
-                if (sortDirectionItem.Name.CompareTo(sortDirection.Name) == 0)
+                if (sortDirectionItem.Name.CompareTo((sortDirection == null) ? SortDirections[0].Name : sortDirection.Name) == 0)
                 {
                     SortDirection = sortDirectionItem;
                     break;

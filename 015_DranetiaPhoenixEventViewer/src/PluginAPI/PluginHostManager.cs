@@ -2,6 +2,8 @@ using System;
 using System.Timers;
 using System.Windows;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using PluginLogger;
 
@@ -58,8 +60,7 @@ namespace Dranetia.Phoenix.EventViewer.PluginAPI
         private bool _needToLoadUsersAndSitCats = true;
 
         /// <summary>
-        /// Any user added on the server reloads the whole user list rather than inserting one
-        /// entry.
+        /// Any user added on the server refetches the user list and adds the users not yet listed.
         /// </summary>
         public PluginHostManager(PluginLogger.PluginLog logger, CommunicationManager communicationManager)
         {
@@ -632,8 +633,8 @@ namespace Dranetia.Phoenix.EventViewer.PluginAPI
         }
 
         /// <summary>
-        /// Always replaces the whole list. Because the lambda is async, Invoke returns after the
-        /// clear, before the users arrive.
+        /// Adds the fetched users the list doesn't hold yet (by name), so the bound pick stays.
+        /// Because the lambda is async, Invoke returns before the users arrive.
         /// </summary>
         private void RefreshUsers()
         {
@@ -641,9 +642,13 @@ namespace Dranetia.Phoenix.EventViewer.PluginAPI
 
             Application.Current.Dispatcher.Invoke(new Action(async () =>
             {
-                _mainViewModel.Users.Clear();
-
-                await _communicationManager.TryGetUsers(_mainViewModel.Users);
+                var users = new ObservableCollection<ESerUser>();
+                await _communicationManager.TryGetUsers(users);
+                foreach (var user in users)
+                {
+                    if (!_mainViewModel.Users.Any((u) => u.Name == user.Name))
+                        _mainViewModel.Users.Add(user);
+                }
             }));
         }
 
