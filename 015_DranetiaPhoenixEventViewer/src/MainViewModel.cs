@@ -1000,7 +1000,7 @@ namespace Dranetia.Phoenix.EventViewer
         private void Filter_ClearAllFilters()
         {
             // Each list's first entry is its default or placeholder entry. An empty list gives
-            // null, and Filter_SetAllFilters would then throw when it reads that Name.
+            // null, which Filter_SetAllFilters reads as that default entry.
             var user = Users.Count > 0 ? Users[0] : null;
             var sitCat = SitCats.Count > 0 ? SitCats[0] : null;
             var situation = Situations.Count > 0 ? Situations[0] : null;
