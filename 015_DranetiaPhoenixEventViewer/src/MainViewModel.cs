@@ -1000,7 +1000,7 @@ namespace Dranetia.Phoenix.EventViewer
         private void Filter_ClearAllFilters()
         {
             // Each list's first entry is its default or placeholder entry. An empty list gives
-            // null, and Filter_SetAllFilters would then throw when it reads that Name.
+            // null, which Filter_SetAllFilters reads as that default entry.
             var user = Users.Count > 0 ? Users[0] : null;
             var sitCat = SitCats.Count > 0 ? SitCats[0] : null;
             var situation = Situations.Count > 0 ? Situations[0] : null;
@@ -1123,7 +1123,7 @@ namespace Dranetia.Phoenix.EventViewer
             // Step 10: SortType
             foreach (var sortTypeItem in SortTypes)
             {
-                if (sortTypeItem.Name.CompareTo(sortType.Name) == 0)
+                if (sortTypeItem.Name.CompareTo((sortType == null) ? SortTypes[0].Name : sortType.Name) == 0)
                 {
                     SortType = sortTypeItem;
                     break;
@@ -1132,7 +1132,7 @@ namespace Dranetia.Phoenix.EventViewer
             // Step 11: SortDirection
             foreach (var sortDirectionItem in SortDirections)
             {
-                if (sortDirectionItem.Name.CompareTo(sortDirection.Name) == 0)
+                if (sortDirectionItem.Name.CompareTo((sortDirection == null) ? SortDirections[0].Name : sortDirection.Name) == 0)
                 {
                     SortDirection = sortDirectionItem;
                     break;
