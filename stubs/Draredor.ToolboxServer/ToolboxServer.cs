@@ -865,7 +865,8 @@ namespace Draredor.ToolboxServer
                 Authorize(request.AuthToken);
                 var template = Find(_templates, request.Id, "report template");
                 if (request.ReportSchema != null) template.ReportSchema = request.ReportSchema;
-                if (request.Schedule != null) template.Schedule = request.Schedule;
+                // An unscheduled template is sent with no schedule: it is stored as sent, as AddReportTemplate stores it.
+                template.Schedule = request.Schedule;
                 return Task.FromResult(new UpdateReportTemplateResponse());
             }
         }

@@ -71,7 +71,9 @@ namespace Dranetia.Serenity.Server
         public Task<IList<ISerDataSource>> GetAllDataSourcesAsync(string dataSourceId = null, bool embedStorageDetails = false, IList<string> tags = null,
             Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string dataSourceType = null, bool embedDeviceDetails = false, bool embedDeviceProperties = false)
         {
-            var all = _store.DataSources().Where(d => dataSourceId == null || d.ID == dataSourceId).Select(d => d.HandedTo(_user)).ToList();
+            // Tags (named by name or id) keep the data sources they link, as GetDevicesByTagAsync keeps devices.
+            var tagged = tags?.Count > 0 ? new HashSet<string>(Tags(t => tags.Contains(t.Name) || tags.Contains(t.ID)).SelectMany(t => t.LinkedResourceIds)) : null;
+            var all = _store.DataSources().Where(d => (dataSourceId == null || d.ID == dataSourceId) && (tagged == null || tagged.Contains(d.ID))).Select(d => d.HandedTo(_user)).ToList();
             return Task.FromResult(Paged(all, pageCallback, pageSize));
         }
 
