@@ -9,6 +9,13 @@ namespace Dranetia.Phoenix.UI.Cell
         public VideoCellView()
         {
             InitializeComponent();
+            DataContextChanged += VideoCellView_DataContextChanged;
+        }
+
+        // The view model places the cell's video and takes its snapshots through this panel, as 011's cell view hands it its own.
+        private void VideoCellView_DataContextChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue is VideoCellViewModelBase vm) vm.Element = OverlayPanel;
         }
 
         private void OverlayPanel_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
