@@ -49,18 +49,18 @@ namespace Dranetia.Phoenix.UI.Exports
             }
         }
 
-        /// <summary>The start of the range as the dialog's range picker sets it.</summary>
+        /// <summary>The start of the range as the dialog's range picker sets it (local there, UTC in TimeRange).</summary>
         public DateTime Start
         {
-            get => TimeRange?.Start ?? default(DateTime);
-            set => TimeRange = new DateTimeRangeNullable(value, TimeRange?.End);
+            get => TimeRange?.Start?.ToLocalTime() ?? default(DateTime);
+            set => TimeRange = new DateTimeRangeNullable(value.ToUniversalTime(), TimeRange?.End);
         }
 
-        /// <summary>The end of the range as the dialog's range picker sets it.</summary>
+        /// <summary>The end of the range as the dialog's range picker sets it (local there, UTC in TimeRange).</summary>
         public DateTime End
         {
-            get => TimeRange?.End ?? default(DateTime);
-            set => TimeRange = new DateTimeRangeNullable(TimeRange?.Start, value);
+            get => TimeRange?.End?.ToLocalTime() ?? default(DateTime);
+            set => TimeRange = new DateTimeRangeNullable(TimeRange?.Start, value.ToUniversalTime());
         }
         
         private bool CanExecuteAddClipTimeRangeCommand(ICloseable closeable)
