@@ -484,6 +484,7 @@ namespace Dranetia.Phoenix.UI.Login
                 var sourceCurrentSite = Sites.FirstOrDefault(s => s.ServerAddress == source.CurrentSite?.ServerAddress);
 
                 _currentSite = sourceCurrentSite;
+                this.NotifyPropertyChanged("CurrentSite");
             }
         }
     }
