@@ -1,5 +1,6 @@
 using System.Linq;
 
+using Dranetia.Phoenix.Common.Constants;
 using Dranetia.Phoenix.Common.ViewModel;
 using Dranetia.Serenity.Interfaces;
 
@@ -36,6 +37,8 @@ namespace Dranetia.Phoenix.DrareDor.Models
             // content.
             IsAutoGenerationScheduled = reportTemplate.Schedule != null;
             ScheduleInfo.UpdateScheduleInfoFrom(reportTemplate.Schedule);
+            // An unscheduled template recurs weekly once scheduled again, as a new one does (the service keeps weekdays only).
+            if (reportTemplate.Schedule == null) ScheduleInfo.RecurInfoModel.RecurType = RecurrenceType.WEEKLY;
             // The site comes from the first filter only; with no filters it stays null.
             SiteId = ReportSchema?.ReportFilters?.FirstOrDefault()?.SiteId;
         }

@@ -500,7 +500,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
         {
             // Numbers are matched with formatting ignored, while usernames are matched without
             // regard to case.
-            var existingUser = AvailableSmsCollection.FirstOrDefault(sm => NumbersAreEqual(newSms, sm.Number) ||
+            var existingUser = AvailableSmsCollection.FirstOrDefault(sm => (!string.IsNullOrEmpty(sm.Number) && NumbersAreEqual(newSms, sm.Number)) ||
                                                                              newSms.Equals(sm.Username, StringComparison.OrdinalIgnoreCase));
             if (existingUser != null)
             {
