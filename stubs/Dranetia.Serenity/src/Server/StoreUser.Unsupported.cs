@@ -5,6 +5,7 @@ namespace Dranetia.Serenity.Server
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Threading.Tasks;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Resources;
@@ -32,7 +33,8 @@ namespace Dranetia.Serenity.Server
         /// <summary>When the password expires (MaxValue: never); a login after it is refused until the password is changed.</summary>
         public DateTime PasswordExpiration { get; set; } = DateTime.MaxValue;
 
-        public string PhoneNumber { get; set; }
+        /// <summary>The first of the user's phone numbers (what the client stores them as).</summary>
+        public string PhoneNumber => PhoneNumbers?.FirstOrDefault()?.Number;
 
         public List<SerPhoneNumber> PhoneNumbers { get; set; }
 

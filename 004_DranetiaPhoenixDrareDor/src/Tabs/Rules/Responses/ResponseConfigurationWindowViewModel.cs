@@ -500,7 +500,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
         {
             // Numbers are matched with formatting ignored, while usernames are matched without
             // regard to case.
-            var existingUser = AvailableSmsCollection.FirstOrDefault(sm => (!string.IsNullOrEmpty(sm.Number) && NumbersAreEqual(newSms, sm.Number)) ||
+            var existingUser = AvailableSmsCollection.FirstOrDefault(sm => NumbersAreEqual(newSms, sm.Number) ||
                                                                              newSms.Equals(sm.Username, StringComparison.OrdinalIgnoreCase));
             if (existingUser != null)
             {
@@ -539,10 +539,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
         }
 
         /// <summary>
-        /// Compares two phone numbers, ignoring any punctuations.
+        /// Compares two phone numbers, ignoring any punctuations; a contact with no number equals none.
         /// </summary>
         private bool NumbersAreEqual(string num1, string num2) =>
-            RemoveFormatting(num1).Equals(RemoveFormatting(num2), StringComparison.OrdinalIgnoreCase);
+            !string.IsNullOrEmpty(num2) && RemoveFormatting(num1).Equals(RemoveFormatting(num2), StringComparison.OrdinalIgnoreCase);
 
         /// <summary>
         /// Strips parentheses, hyphens and spaces before comparing, so "(555) 123-4567" equals
