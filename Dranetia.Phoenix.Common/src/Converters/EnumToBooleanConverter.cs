@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 
-namespace Dranetia.Phoenix.DrareDor.Converters
+namespace Dranetia.Phoenix.Common.Converters
 {
     /// <summary>
     /// True when the value equals the parameter (one radio button per enum value); checking the button sets the
