@@ -205,7 +205,10 @@ namespace Dranetia.Phoenix.UI.Tab
         private void TabCVM_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(TabContainerViewModelBase.SelectedTabViewModel))
+            {
                 EnterFullScreenTabModeCommand.RaiseCanExecuteChanged();
+                ExecuteSelectedTabPluginCountChangedCommand(default);
+            }
         }
 
         public ICollectionView RunningPlugins
