@@ -113,11 +113,15 @@ namespace Dranetia.Serenity.Server
         public Task<List<ISerDevice>> GetDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool queryBySystemID = false) =>
             Task.FromResult(Devices(deviceID, typeFilter).ToList());
 
-        /// <summary>The devices (one, or all of a type, or all), paged; the server keeps no tags or embedded data.</summary>
+        /// <summary>The devices (one, or all of a type, or all), paged; tags (named by name or id) keep the devices they link,
+        /// as GetDevicesByTagAsync; the server keeps no embedded data.</summary>
         public Task<List<ISerDevice>> GetDevicesAsync(string deviceId, DeviceType? deviceTypeInfo, DeviceEmbedOptions embedOptions,
             Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null,
-            bool restrictAggregatedDevices = true) =>
-            Task.FromResult(Paged(Devices(deviceId, deviceTypeInfo).ToList(), pageCallback, pageSize).ToList());
+            bool restrictAggregatedDevices = true)
+        {
+            var tagged = tags?.Count > 0 ? new HashSet<string>(Tags(t => tags.Contains(t.Name) || tags.Contains(t.ID)).SelectMany(t => t.LinkedResourceIds)) : null;
+            return Task.FromResult(Paged(Devices(deviceId, deviceTypeInfo).Where(d => tagged == null || tagged.Contains(d.Id)).ToList(), pageCallback, pageSize).ToList());
+        }
 
         public Task<IList<ISerDevice>> GetAllDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool embedDataSources = false,
             Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100) =>
