@@ -86,13 +86,10 @@ namespace Dranetia.Phoenix.UI.Tab
         private void ExecuteSelectedTabPluginCountChangedCommand(DependencyPropertyChangedEventArgs e)
         {
             // Only a TabViewModel exposes CellViewModels; any other selected tab type, or no
-            // selection, leaves RunningPlugins unchanged.
+            // selection, runs no plug-ins, so the list is emptied rather than left on a hidden tab.
             var selectedTab = this.TabCVM.SelectedTabViewModel as TabViewModel;
-            if (selectedTab != null)
-            {
-                UpdateRunningPlugins(selectedTab.CellViewModels);
-                UpdateHasPluginInTab().RunAsync();
-            }
+            UpdateRunningPlugins((System.Collections.IList)selectedTab?.CellViewModels ?? new object[0]);
+            UpdateHasPluginInTab().RunAsync();
         }
 
         #region Commands
