@@ -113,13 +113,14 @@ namespace Dranetia.Serenity.Server
         public Task<List<ISerDevice>> GetDevicesAsync(string deviceID = null, DeviceType? typeFilter = null, bool queryBySystemID = false) =>
             Task.FromResult(Devices(deviceID, typeFilter).ToList());
 
-        /// <summary>The devices (one, or all of a type, or all), paged; tags (named by name or id) keep the devices they link,
-        /// as GetDevicesByTagAsync; the server keeps no embedded data.</summary>
+        /// <summary>The devices (one, or all of a type, or all), paged; tags (named by name or id) keep the devices they link or
+        /// whose data sources they link (tags link data sources, as the devices tab's tag filter reads them); no embedded data.</summary>
         public Task<List<ISerDevice>> GetDevicesAsync(string deviceId, DeviceType? deviceTypeInfo, DeviceEmbedOptions embedOptions,
             Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null,
             bool restrictAggregatedDevices = true)
         {
             var tagged = tags?.Count > 0 ? new HashSet<string>(Tags(t => tags.Contains(t.Name) || tags.Contains(t.ID)).SelectMany(t => t.LinkedResourceIds)) : null;
+            tagged?.UnionWith(_store.DataSources().Where(ds => tagged.Contains(ds.ID)).Select(ds => ds.DeviceId).ToList());
             return Task.FromResult(Paged(Devices(deviceId, deviceTypeInfo).Where(d => tagged == null || tagged.Contains(d.Id)).ToList(), pageCallback, pageSize).ToList());
         }
 
