@@ -526,13 +526,13 @@ namespace Dranetia.Phoenix.UI.Login
         }
 
         /// <summary>
-        /// Systems saved meanwhile (e.g. configured from the configuration-required view) join the site list; the
-        /// local entry stays last while the saved configuration uses a single system.
+        /// A configuration saved meanwhile (e.g. configured from the configuration-required view) replaces the working
+        /// copy, as the constructor takes it, so a later save of the copy keeps it; the local entry stays last while the
+        /// saved configuration uses a single system.
         /// </summary>
         private void ConfigurationSavedMessageReceived(ConfigurationSavedMessage message)
         {
-            ConfigurationModel.UseMultipleSites = message.Configuration.UseMultipleSites;
-            ConfigurationModel.CopySitesFrom(message.Configuration);
+            ConfigurationModel.CopyFrom(message.Configuration);
             if (_localSiteModel != null && !ConfigurationModel.UseMultipleSites)
             {
                 ConfigurationModel.AddSite(_localSiteModel);
