@@ -28,7 +28,7 @@ namespace Dranetia.Serenity.Server
         /// <summary>The devices that any of the tags (named by name or id) the user sees links.</summary>
         public Task<List<ISerDevice>> GetDevicesByTagAsync(IList<string> tags, IList<ISerTag> allTags)
         {
-            var ids = new HashSet<string>(Tags(t => tags.Contains(t.Name) || tags.Contains(t.ID)).SelectMany(t => t.LinkedResourceIds));
+            var ids = LinkedIds(tags);
             return Task.FromResult(_store.Devices().Where(d => ids.Contains(d.Id)).Select(d => d.HandedTo(_user)).Cast<ISerDevice>().ToList());
         }
 

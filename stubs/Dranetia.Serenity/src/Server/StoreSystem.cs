@@ -72,7 +72,7 @@ namespace Dranetia.Serenity.Server
             Func<PageData<ISerDataSource>, bool> pageCallback = null, int pageSize = 100, IList<ISerTag> allTags = null, bool restrictAggregatedDevices = true, string dataSourceType = null, bool embedDeviceDetails = false, bool embedDeviceProperties = false)
         {
             // Tags (named by name or id) keep the data sources they link, as GetDevicesByTagAsync keeps devices.
-            var tagged = tags?.Count > 0 ? new HashSet<string>(Tags(t => tags.Contains(t.Name) || tags.Contains(t.ID)).SelectMany(t => t.LinkedResourceIds)) : null;
+            var tagged = tags?.Count > 0 ? LinkedIds(tags) : null;
             var all = _store.DataSources().Where(d => (dataSourceId == null || d.ID == dataSourceId) && (tagged == null || tagged.Contains(d.ID))).Select(d => d.HandedTo(_user)).ToList();
             return Task.FromResult(Paged(all, pageCallback, pageSize));
         }
@@ -119,7 +119,7 @@ namespace Dranetia.Serenity.Server
             Func<PageData<ISerDevice>, bool> pageCallback = null, int pageSize = 100, IList<string> tags = null, IList<ISerTag> allTags = null,
             bool restrictAggregatedDevices = true)
         {
-            var tagged = tags?.Count > 0 ? new HashSet<string>(Tags(t => tags.Contains(t.Name) || tags.Contains(t.ID)).SelectMany(t => t.LinkedResourceIds)) : null;
+            var tagged = tags?.Count > 0 ? LinkedIds(tags) : null;
             tagged?.UnionWith(_store.DataSources().Where(ds => tagged.Contains(ds.ID)).Select(ds => ds.DeviceId).ToList());
             return Task.FromResult(Paged(Devices(deviceId, deviceTypeInfo).Where(d => tagged == null || tagged.Contains(d.Id)).ToList(), pageCallback, pageSize).ToList());
         }
@@ -229,6 +229,10 @@ namespace Dranetia.Serenity.Server
 
         private IList<ISerTag> Tags(Func<StoreTag, bool> filter) =>
             _store.Tags().Where(t => t.VisibleTo(_user.Name) && filter(t)).Select(t => t.HandedTo(_user)).Cast<ISerTag>().ToList();
+
+        /// <summary>The ids of the resources that the tags (named by name or id) the user sees link.</summary>
+        private HashSet<string> LinkedIds(IList<string> tags) =>
+            new HashSet<string>(Tags(t => tags.Contains(t.Name) || tags.Contains(t.ID)).SelectMany(t => t.LinkedResourceIds));
 
         private IList<ISerSituation> Situations(string situationType) =>
             _store.Situations().Where(s => situationType == null || s.SituationType == situationType).Select(s => s.HandedTo(_user)).Cast<ISerSituation>().ToList();
