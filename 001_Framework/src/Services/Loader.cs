@@ -47,6 +47,7 @@ namespace Framework.Services
             }
             catch (Exception e)
             {
+                AppDomain.Unload(appDomain);
                 throw e;
             }
         }
