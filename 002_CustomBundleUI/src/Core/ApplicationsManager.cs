@@ -144,13 +144,15 @@ namespace CustomBundleUI.Core
         }
 
         public void ShutdownExportPlayer() {
-            // Unlike the other two shutdown methods, this runs without _processLock, so it can
+            // Like the other two shutdown methods, this runs under _processLock, so it cannot
             // interleave with the exit callback that nulls ExportPlayerProcess.
-            if (IsExportPlayerRunning && ExportPlayerProcess != null) {
-                Logger.LogStandard("Received request to shutdown the Export Player application");
-                if (!ExportPlayerProcess.CloseMainWindow()) {
-                    Logger.LogStandard("Unabled to gracefully shutdown the Export Player process, forcefully exiting the process");
-                    ExportPlayerProcess.Kill();
+            lock (_processLock) {
+                if (IsExportPlayerRunning && ExportPlayerProcess != null) {
+                    Logger.LogStandard("Received request to shutdown the Export Player application");
+                    if (!ExportPlayerProcess.CloseMainWindow()) {
+                        Logger.LogStandard("Unabled to gracefully shutdown the Export Player process, forcefully exiting the process");
+                        ExportPlayerProcess.Kill();
+                    }
                 }
             }
         }
