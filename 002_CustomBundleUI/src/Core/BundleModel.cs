@@ -431,7 +431,7 @@ namespace CustomBundleUI.Core
             {
                 // Uses the registry's CommonDataDir value when present, otherwise the ProgramData
                 // default.
-                var opsCenterDataDir = opsCenterRegistryKey.GetValue("CommonDataDir") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Dranetia", "OpsCenter");
+                var opsCenterDataDir = opsCenterRegistryKey?.GetValue("CommonDataDir") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Dranetia", "OpsCenter");
                 if (!Directory.Exists(opsCenterDataDir.ToString()))
                 {
                     return false;
