@@ -61,13 +61,22 @@ namespace CustomBundleUI.Core.IPC
 		/// </summary>
 		public UpgradeState State { get; private set; }
 
+		private static Version MakeVersion (int major, int minor, int patch, int build)
+		{
+			if (patch < 0)
+				return new Version (major, minor);
+			if (build < 0)
+				return new Version (major, minor, patch);
+			return new Version (major, minor, patch, build);
+		}
+
 		/// <summary>
 		/// Gets the Ops Center version built from the stored state.
 		/// </summary>
 		public Version OpsCenterVersion
 		{
 			get { 
-				return new Version(
+				return MakeVersion(
 					State.OpsCenterMajor,
 					State.OpsCenterMinor,
 					State.OpsCenterPatch,
@@ -81,7 +90,7 @@ namespace CustomBundleUI.Core.IPC
 		public Version ProServerVersion
 		{
 			get { 
-				return new Version(
+				return MakeVersion(
 					State.ProServerMajor,
 					State.ProServerMinor,
 					State.ProServerPatch,
@@ -95,7 +104,7 @@ namespace CustomBundleUI.Core.IPC
 		public Version ToolboxVersion
 		{
 			get			{
-				return new Version(
+				return MakeVersion(
 					State.ToolboxMajor,
 					State.ToolboxMinor,
 					State.ToolboxPatch,
