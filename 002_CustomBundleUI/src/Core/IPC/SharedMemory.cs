@@ -101,6 +101,7 @@ namespace CustomBundleUI.Core.IPC
 					return true;
 
 				_security = new MemoryMappedFileSecurity ();
+				var mutexSecurity = new MutexSecurity ();
 				SecurityIdentifier currentUserSid;
 				using (var identity = WindowsIdentity.GetCurrent ()) {
 					currentUserSid = identity.User;
@@ -119,6 +120,7 @@ namespace CustomBundleUI.Core.IPC
 							MemoryMappedFileRights.FullControl, 
 							AccessControlType.Allow);
 					_security.AddAccessRule (allowRule);
+					mutexSecurity.AddAccessRule (new MutexAccessRule (sid, MutexRights.FullControl, AccessControlType.Allow));
 				}
 					
 				// .NET memory mapped file usage opposes Microsoft documented best practive for cross-process shared memory, however,
@@ -137,7 +139,8 @@ namespace CustomBundleUI.Core.IPC
 
 				// One mutex name is shared by every instance regardless of the map name, so all
 				// shared memory access is serialized together.
-				_mutex = new Mutex (false, MemId);
+				bool createdNew;
+				_mutex = new Mutex (false, MemId, out createdNew, mutexSecurity);
 
 				_isOpen = true;
 				return true;
