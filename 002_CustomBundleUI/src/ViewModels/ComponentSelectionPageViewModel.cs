@@ -677,8 +677,8 @@ namespace CustomBundleUI.ViewModels
 
         void SetProServerUIProperties(Version ProServerBundleVersion,Version installedProServerVersion)
         {
-            // Each call appends to InstalledComponents without clearing it. Navigating to this
-            // page again adds duplicate entries and raises the count used by FindNextButtonText.
+            // Each call appends to InstalledComponents. OnNavigateTo clears the list first, so
+            // navigating to this page again does not add duplicate entries.
             InstalledComponents.Add(Resources.strProServerApplicationText);
             this.VxProServerStatus = string.Format("{0} (v.{1} {2})", Resources.strProServerApplicationText, installedProServerVersion, Resources.strCurrentlyInstalledText);
             if (ProServerBundleVersion.CompareTo(installedProServerVersion) > 0)
@@ -869,6 +869,7 @@ namespace CustomBundleUI.ViewModels
             try
             {
 
+                this.InstalledComponents.Clear();
                 Version installedProServerVersion = Model.InstallInfo.GetVxProServerVersion();
                 Version installedOpsCenterVersion = Model.InstallInfo.GetOpsCenterVersion();
                 Version installedToolboxVersion = Model.InstallInfo.GetVxToolboxVersion();
