@@ -229,7 +229,7 @@ namespace CustomBundleUI.ViewModels
 
                 // One volume per drive: every other fixed, non-system drive gets a default
                 // recordings folder until the limit is reached.
-                var drivesAdded = _volumes.Select(v => v.Drive.Name).ToList();
+                var drivesAdded = _volumes.Where(v => v.Drive != null).Select(v => v.Drive.Name).ToList();
                 foreach (var drive in DriveUtils.GetValidDrives())
                 {
                     if (Volumes.Count < MAX_VOLUMES && !drivesAdded.Contains(drive.Name) &&
