@@ -42,6 +42,10 @@ namespace Dranetia.Phoenix.DrareDor
             // Runs before the container is built, so a second instance shows its dialog and shuts
             // down before any services are registered.
             EnsureSingleInstance();
+            if (!_firstInstance)
+            {
+                return;
+            }
 
             DispatcherHelper.Initialize();
             // Needs the Application dispatcher, so it must run on the UI thread during startup.
@@ -132,7 +136,7 @@ namespace Dranetia.Phoenix.DrareDor
                 messageBox.ShowDialog();
 
 
-                // Shutdown is asynchronous, so OnStartup still continues after this call.
+                // Shutdown is asynchronous, so OnStartup checks _firstInstance and returns by itself.
                 Application.Current.Shutdown();
             }
         }
