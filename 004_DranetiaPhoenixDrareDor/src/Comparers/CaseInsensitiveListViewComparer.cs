@@ -27,9 +27,14 @@ namespace Dranetia.Phoenix.DrareDor.Comparers
             string xValueAsString = Convert.ToString(xValue);
             string yValueAsString = Convert.ToString(yValue);
 
-            // A match with StringToAlwaysSortAsFirst wins before any text compare, so with both
-            // sides matching x still returns -1.
-            if (null == xValueAsString || string.Equals(xValueAsString, StringToAlwaysSortAsFirst, StringComparison.InvariantCultureIgnoreCase))
+            // A match with StringToAlwaysSortAsFirst wins before any text compare; when both
+            // sides match they compare as equal.
+            if (string.Equals(xValueAsString, StringToAlwaysSortAsFirst, StringComparison.InvariantCultureIgnoreCase)
+                && string.Equals(yValueAsString, StringToAlwaysSortAsFirst, StringComparison.InvariantCultureIgnoreCase))
+            {
+                returnValue = 0;
+            }
+            else if (null == xValueAsString || string.Equals(xValueAsString, StringToAlwaysSortAsFirst, StringComparison.InvariantCultureIgnoreCase))
             {
                 returnValue = -1;
             }
