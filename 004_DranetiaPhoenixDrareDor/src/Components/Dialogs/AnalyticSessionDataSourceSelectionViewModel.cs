@@ -37,6 +37,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
         private bool _isUpdateInProgress;
         private bool _isLoadingSources;
         private bool _refreshSelection;
+        private int _tagsLoadVersion;
         private ObservableCollection<SelectionItem<ISourceTag>> _availableSources;
         private FilterSourcesViewModel _filterSourceInfo;
         private CollectionView _sourcesView;
@@ -395,6 +396,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
         /// </summary>
         private async void SelectedTagsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            var loadVersion = ++_tagsLoadVersion;
             IsLoadingSources = true;
             try
             {
@@ -402,17 +404,30 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                 // load.
                 _refreshSelection = false;
                 var tags = FilterSourceInfo.SelectedTags;
-                AvailableSources = await LoadSourceAction(_refreshSelection, tags);
+                var loadedSources = await LoadSourceAction(_refreshSelection, tags);
+                if (loadVersion != _tagsLoadVersion)
+                {
+                    return;
+                }
+
+                AvailableSources = loadedSources;
                 ApplyDataSourceFilter();
                 foreach (var dataSource in AvailableSources)
                 {
                     dataSource.IsSelected = SelectedSources?.Any(source => source.SourceID.Equals(dataSource.Element.SourceID)) ?? false;
                 }
             }
+            catch (Exception exception)
+            {
+                Log.Error("Error while loading sources for the selected tags.", exception);
+            }
             finally
             {
-                IsLoadingSources = false;
-                RefreshFilterAndSelectionStatus();
+                if (loadVersion == _tagsLoadVersion)
+                {
+                    IsLoadingSources = false;
+                    RefreshFilterAndSelectionStatus();
+                }
             }
         }
 
