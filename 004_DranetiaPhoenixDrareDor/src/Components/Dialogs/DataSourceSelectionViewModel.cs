@@ -510,7 +510,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
         }
 
         /// <summary>
-        /// Async void event handler: exceptions from the loader are not caught here, and a slower
+        /// Async void event handler: exceptions from the loader are caught and logged here, and a slower
         /// earlier load can finish after a later one and overwrite its results.
         /// </summary>
         private async void SelectedTagsChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -533,6 +533,10 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                 {
                     dataSource.IsSelected = SelectedSources?.Any(source => source.SourceID.Equals(dataSource.Element.SourceID)) ?? false;
                 }
+            }
+            catch (Exception ex)
+            {
+                Log.Error($"Error while loading sources for the selected tags.", ex);
             }
             finally
             {
