@@ -713,7 +713,8 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
             // If this is an ISourceTag, add it
             if (treeNode is ISourceTag selectedSource)
             {
-                SelectedSources.Add(selectedSource);
+                if (!SelectedSources.Any(s => string.Equals(s.SourceID, selectedSource.SourceID)))
+                    SelectedSources.Add(selectedSource);
             }
             // else if it is a device or preset, then add all its children
             else if (treeNode is IReportSourceParentTreeNode parent)
