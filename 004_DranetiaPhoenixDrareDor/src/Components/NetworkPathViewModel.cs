@@ -247,6 +247,7 @@ namespace Dranetia.Phoenix.DrareDor.Components
             try
             {
                 IsConnectionTestCompleted = false;
+                ConnectionTestResult = false;
                 // Setting both flags re-evaluates CanExecute, which disables the command while the
                 // test runs.
                 IsConnectionTestInProgress = true;
