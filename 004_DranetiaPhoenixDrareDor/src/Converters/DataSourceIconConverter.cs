@@ -179,8 +179,8 @@ namespace Dranetia.Phoenix.DrareDor.Converters
                 bool isDeactivatedClient = GetBoolValue(values, 9, false);
                 // Convert.ToString returns an empty string for null, so two missing client ids
                 // compare as equal.
-                string deactivatedClientId = System.Convert.ToString(values[10]);
-                string sourceClientId = System.Convert.ToString(values[11]);
+                string deactivatedClientId = values.Length > 10 ? System.Convert.ToString(values[10]) : string.Empty;
+                string sourceClientId = values.Length > 11 ? System.Convert.ToString(values[11]) : string.Empty;
                 bool shouldBeOnline = GetBoolValue(values, 12, false);
                 // This flag defaults to true, so when the value is missing the configuring or
                 // upgrading check below still applies.
