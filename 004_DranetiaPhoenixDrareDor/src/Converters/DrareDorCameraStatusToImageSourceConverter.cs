@@ -207,7 +207,7 @@ namespace Dranetia.Phoenix.DrareDor.Converters
             DeviceState state = (DeviceState)values[DEVICE_STATE];
 
             // An ID conflict forces the offline icon and takes priority over the site state below.
-            if (System.Convert.ToBoolean(values[IS_ID_INCONSISTENT]))
+            if (values.Length > IS_ID_INCONSISTENT && System.Convert.ToBoolean(values[IS_ID_INCONSISTENT]))
             {
                 // KSVG-11707 Show Offline icon for Camera Id already in Use. 
                 // The wrong type state/color was passed to the function and it set it to be yellow since it has a camera id conflict.
@@ -608,10 +608,8 @@ namespace Dranetia.Phoenix.DrareDor.Converters
             bool recorderFailover = (bool)values[1];
             ImageSource imageSource;
 
-            // values.Length is passed as the hover index, so the value read sits one past the last
-            // element. The result therefore depends entirely on how the base UseLightImage treats
-            // an index that is out of range.
-            if (UseLightImage(values, values.Length))
+            // Index 2 holds the optional hover flag, which is read through the base UseLightImage.
+            if (UseLightImage(values, 2))
             {
                 if (recorderFailover)
                 {
