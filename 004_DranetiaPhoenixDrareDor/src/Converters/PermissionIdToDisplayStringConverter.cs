@@ -23,8 +23,12 @@ namespace Dranetia.Phoenix.DrareDor.Converters
         /// <returns>A translated permission ID to its permission display bracket.</returns>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // value is dereferenced before the try block. A null binding value therefore throws
-            // here rather than being logged and turned into an empty string.
+            // value is dereferenced before the try block, so a null binding value is turned into an
+            // empty string here, before any lookup.
+            if (value == null)
+            {
+                return string.Empty;
+            }
             string permissionId = (value.ToString()).Trim();
             // A '_' in the second position means the first character is dropped. For example,
             // "x_Dev" becomes "_Dev" and "x_SYS_LOCALE" becomes "_SYS_LOCALE", and both forms then
