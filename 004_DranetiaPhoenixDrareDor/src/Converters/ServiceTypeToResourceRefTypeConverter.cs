@@ -61,12 +61,15 @@ namespace Dranetia.Phoenix.DrareDor.Converters
 
 			var serviceType = ServiceType.Unknown;
 
-			// Exact, case-sensitive match; any other string, including "AccessPoint", comes back
+			// Exact, case-sensitive match; any other string comes back
 			// as Unknown.
 			switch ((string)value)
 			{
 				case "AlarmInput":
 					serviceType = ServiceType.AlarmInput;
+					break;
+				case "AccessPoint":
+					serviceType = ServiceType.AccessPoint;
 					break;
 				case "DataSource":
 					serviceType = ServiceType.DataSource;
