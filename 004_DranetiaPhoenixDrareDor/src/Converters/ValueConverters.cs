@@ -305,9 +305,9 @@ namespace Dranetia.Phoenix.DrareDor.Converters
                 evaluationValue = value;
             }
 
-            // The comparison is an exact, case-sensitive string comparison. A null value throws
-            // here because nothing catches it.
-            return (value.ToString().Equals(evaluationValue.ToString())) ? TrueToolTip : FalseToolTip;
+            // The comparison is an exact, case-sensitive string comparison. A null value gives
+            // FalseToolTip unless the ConverterParameter is also missing.
+            return (string.Equals(value?.ToString(), evaluationValue?.ToString())) ? TrueToolTip : FalseToolTip;
         }
 
         public object ConvertBack(object value, System.Type targetType, object parameter, CultureInfo culture)
