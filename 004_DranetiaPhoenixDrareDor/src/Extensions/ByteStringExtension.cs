@@ -47,6 +47,7 @@ namespace Dranetia.Phoenix.DrareDor.Extensions
             using var ms = new MemoryStream();
             var jsonSerializer = new JsonSerializer();
             var jsonReader = new Newtonsoft.Json.Bson.BsonDataReader(new MemoryStream(data));
+            jsonReader.ReadRootValueAsArray = jsonSerializer.ContractResolver.ResolveContract(typeof(T)) is Newtonsoft.Json.Serialization.JsonArrayContract;
             return jsonSerializer.Deserialize<T>(jsonReader);
         }
     }
