@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -270,9 +271,10 @@ namespace Dranetia.Phoenix.DrareDor.Extensions
                     DataGridColumn column = dg.Columns.FirstOrDefault(col => Convert.ToString(col.Header) == gridSortSettings.ColumnHeader);
                     column.SortDirection = gridSortSettings.SortDirection;
 
-                    // The comparer is created from the stored type name. Type.GetType returns null
-                    // for a name it cannot resolve, and the failure lands in the catch.
-                    object comparer = Activator.CreateInstance(Type.GetType(gridSortSettings.Comparer));
+                    // The comparer is created from the stored type name. ResolveComparerType returns
+                    // null for a name it cannot resolve to a comparer type in the comparers assembly,
+                    // and the failure lands in the catch.
+                    object comparer = Activator.CreateInstance(ResolveComparerType(gridSortSettings.Comparer));
                     DataGridColumnComparer columnComparer;
                     var addedCommissionedComparer = comparer as AddedCommissionedComparer;
                     // This comparer depends on the selected site, so it needs the site id from the
@@ -311,6 +313,19 @@ namespace Dranetia.Phoenix.DrareDor.Extensions
             {
                 Log.WarnException("Failed to restore sort settings.", ex);
             }
+        }
+
+        /// <summary>
+        /// Resolves a stored comparer type name to an IComparer type from the comparers assembly.
+        /// </summary>
+        private static Type ResolveComparerType(string typeName)
+        {
+            Assembly comparerAssembly = typeof(AddedCommissionedComparer).Assembly;
+            Type type = Type.GetType(
+                typeName,
+                an => string.Equals(an.Name, comparerAssembly.GetName().Name, StringComparison.OrdinalIgnoreCase) ? comparerAssembly : null,
+                null);
+            return type != null && type.Assembly == comparerAssembly && typeof(IComparer).IsAssignableFrom(type) ? type : null;
         }
     }
 }
