@@ -90,7 +90,8 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
                 // until it is sent; a null view model skips the message.
                 Dispatcher.Invoke(async () =>
                 {
-                    await viewModel?.SendMessageOnApplicationExitAsync();
+                    if (viewModel != null)
+                        await viewModel.SendMessageOnApplicationExitAsync();
                     base.ExecuteCloseWindowCommand(target, e);
                 }).RunAsync();
             }
