@@ -85,7 +85,7 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
                         _windowMgr.ShowConfirmationDialog(new Common.Dialogs.ConfirmationDialogViewModel(
                             Dranetia.Phoenix.Common.Resources.PhoenixStrings.AutoConfigureVxSystemTitle,
                             string.Format(Dranetia.Phoenix.Common.Resources.PhoenixStrings.AutoConfiguredVxSystemMessage,
-                            serverName, new DialogButtonDefault(Common.Resources.PhoenixStrings.OkButton, null))));
+                            serverName), new DialogButtonDefault(Common.Resources.PhoenixStrings.OkButton, null)));
 
                         Log.DebugFormat("Successfully added the VxPro Server {0} to VxToolbox", serverName);
                     }
@@ -95,8 +95,8 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
                         // cancels the credentials window.
                         _windowMgr.ShowConfirmationDialog(new Common.Dialogs.ConfirmationDialogViewModel(
                             Dranetia.Phoenix.Common.Resources.PhoenixStrings.AutoConfigureVxSystemTitle,
-                            string.Format(Dranetia.Phoenix.Common.Resources.PhoenixStrings.AutoConfigureVxSystemFailMessage,
-                            new DialogButtonDefault(Common.Resources.PhoenixStrings.OkButton, null))));
+                            string.Format(Dranetia.Phoenix.Common.Resources.PhoenixStrings.AutoConfigureVxSystemFailMessage),
+                            new DialogButtonDefault(Common.Resources.PhoenixStrings.OkButton, null)));
 
                         Log.Debug("VxPro Server is already installed on this computer and unable to be added to VxToolbox");
                     }
