@@ -251,13 +251,13 @@ namespace Dranetia.Phoenix.DrareDor.Models
                     }
                 }
 
-                // When a script has no action definitions, the whole Script becomes a single
-                // custom-script response. This uses Script, not this response's own script.
+                // When a script has no action definitions, the whole script becomes a single
+                // custom-script response. This uses this response's own script.
                 if (!foundActions)
                 {
                     RuleResponseCustomScriptModel ruleResponseScriptModel = new RuleResponseCustomScriptModel
                     {
-                        ScriptData = Script,
+                        ScriptData = customScript.Script,
                         ResponseType = Tabs.Rules.Responses.RuleResponseType.CustomScript
                     };
                     Responses.Add(new RuleResponseCustomScriptModel(ruleResponseScriptModel));
