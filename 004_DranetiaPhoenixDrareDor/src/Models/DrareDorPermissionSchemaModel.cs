@@ -241,10 +241,10 @@ namespace Dranetia.Phoenix.DrareDor.Models
                     childPermission.Privilege.Restricted = Privilege.Restricted;
                     childPermission.Privilege.ExcludeRestricted = Privilege.ExcludeRestricted;
 
-                    // The parent's own resource list is cleared here, not the child's, and this
-                    // happens once for each descendant that matches its parent.
-                    Privilege.Resources = new List<DrareDorResourceModel>();
-                    Privilege.ResourceCount = 0;
+                    // The child's own resource list is cleared here, once for each descendant
+                    // that matches its parent.
+                    childPermission.Privilege.Resources = new List<DrareDorResourceModel>();
+                    childPermission.Privilege.ResourceCount = 0;
                 }
             }
         }
