@@ -32,6 +32,11 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             _friendlyEventName = string.Empty;
             _trigger = trigger;
+            if (_trigger is null)
+            {
+                return;
+            }
+
             Action = _trigger.Action;
             Event = _trigger.Event;
             EventInactive = _trigger.EventInactive;
@@ -50,7 +55,22 @@ namespace Dranetia.Phoenix.DrareDor.Models
         public DrareDorScheduleTriggerModel(DrareDorScheduleTriggerModel trigger)
             : this(trigger._trigger)
         {
-            _trigger.TimeTableId = trigger.TimeTableId;
+            if (_trigger is not null)
+            {
+                _trigger.TimeTableId = trigger.TimeTableId;
+            }
+            else
+            {
+                Action = trigger.Action;
+                Event = trigger.Event;
+                EventInactive = trigger.EventInactive;
+                Framerate = trigger.Framerate;
+                Id = trigger.Id;
+                PostTrigger = trigger.PostTrigger;
+                PreTrigger = trigger.PreTrigger;
+                Timeout = trigger.Timeout;
+            }
+
             TimeTableId = trigger.TimeTableId;
         }
 
