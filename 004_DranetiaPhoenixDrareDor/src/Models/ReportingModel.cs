@@ -32,10 +32,10 @@ namespace Dranetia.Phoenix.DrareDor.Models
             if (obj == null) return false;
             if (ReferenceEquals(this, obj)) return true;
 
-            // Equality is decided by comparing hash codes, so any two instances whose hashes
-            // collide count as equal.
+            // Equality compares the recurrence type and every weekly entry in order.
             if (obj is RecurInfoModel recur)
-                return GetHashCode().Equals(recur.GetHashCode());
+                return RecurType.Equals(recur.RecurType) &&
+                    (ReferenceEquals(Recursive, recur.Recursive) || (Recursive != null && recur.Recursive != null && Recursive.SequenceEqual(recur.Recursive)));
             return false;
         }
 
@@ -44,7 +44,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
             int hash = 13;
             hash = (hash * 7) + RecurType.GetHashCode();
             // Only the first weekly entry is hashed, so two models that differ only in later
-            // entries compare equal. Because ?? binds looser than +, the fallback applies to the
+            // entries share a hash. Because ?? binds looser than +, the fallback applies to the
             // whole sum.
             hash = (hash * 7) + Recursive?.FirstOrDefault().GetHashCode() ?? hash;
             return hash;
@@ -116,7 +116,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
 
             if (obj is ReportFieldModel reportField)
             {
-                if (Name.Equals(reportField.Name))
+                if (string.Equals(Name, reportField.Name))
                 {
                     if (FieldType.Equals(reportField.FieldType))
                     {
@@ -139,9 +139,8 @@ namespace Dranetia.Phoenix.DrareDor.Models
             hash = (hash * 7) + Name?.GetHashCode() ?? hash;
             hash = (hash * 7) + FieldType.GetHashCode();
             hash = (hash * 7) + IsSelected.GetHashCode();
-            // Parent is hashed instead of the children, so the hash recurses up the tree toward
-            // the root. Equals, by contrast, ignores Parent.
-            hash = (hash * 7) + Parent?.GetHashCode() ?? hash;
+            // The child count is hashed; Parent is left out because Equals ignores it.
+            hash = (hash * 7) + (ChildFields?.Count ?? 0);
 
             return hash;
         }
@@ -221,9 +220,8 @@ namespace Dranetia.Phoenix.DrareDor.Models
             int hash = 13;
             hash = (hash * 7) + SiteId?.GetHashCode() ?? hash;
             hash = (hash * 7) + DataTypeFilter.GetHashCode();
-            // This uses the list's reference hash, so two filters that are equal by content can
-            // still hash differently.
-            hash = (hash * 7) + DataFilterSources?.GetHashCode() ?? hash;
+            // Only the number of sources is hashed, so order does not affect the hash.
+            hash = (hash * 7) + (DataFilterSources?.Count ?? 0);
 
             return hash;
         }
