@@ -472,15 +472,15 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                         response = ToAddDeviceResponseType(_serviceClient.AddDevice(request));
                         responses.Add(response);
+                        var deviceResponse = response;
 
                         if (deviceFoundCallback != null)
                         {
                             _dispatcher.Dispatch(() =>
                             {
-                                // The callback closes over the shared response variable. It is
-                                // dispatched asynchronously, so it may run after the next device
-                                // has overwritten response.
-                                deviceFoundCallback.Invoke(response);
+                                // The callback uses a per-device copy of the response, because it
+                                // is dispatched asynchronously and may run after the next device.
+                                deviceFoundCallback.Invoke(deviceResponse);
                             });
                         }
                     }
@@ -565,7 +565,10 @@ namespace Dranetia.Phoenix.DrareDor.Services
                             }
                             catch (RpcException ex)
                             {
-                                failedIds.Add(device.DeviceID);
+                                lock (failedIds)
+                                {
+                                    failedIds.Add(device.DeviceID);
+                                }
 
                                 // A lost connection or an expired login means the remaining
                                 // removals would fail too. The logout handling is dispatched to
@@ -654,7 +657,10 @@ namespace Dranetia.Phoenix.DrareDor.Services
                                      }
                                      finally
                                      {
-                                         response.Add(deviceResponse);
+                                         lock (response)
+                                         {
+                                             response.Add(deviceResponse);
+                                         }
                                      }
                                  });
             });
