@@ -98,7 +98,10 @@ internal class RemoteDiscoveryService : IRemoteDiscoveryService, IDisposable
         {
             throw new ArgumentNullException(nameof(observer));
         }
-        _observers.Add(observer);
+        lock (_observersLockObject)
+        {
+            _observers.Add(observer);
+        }
     }
 
     /// <summary>
@@ -111,7 +114,10 @@ internal class RemoteDiscoveryService : IRemoteDiscoveryService, IDisposable
         {
             throw new ArgumentNullException(nameof(observer));
         }
-        _observers.Remove(observer);
+        lock (_observersLockObject)
+        {
+            _observers.Remove(observer);
+        }
     }
 
     public Task<DiscoverModel> GetDiscoverModel(bool allowCache = false)
@@ -239,9 +245,17 @@ internal class RemoteDiscoveryService : IRemoteDiscoveryService, IDisposable
         }
     }
 
+    private List<IWantDiscoveryUpdates> GetObserversSnapshot()
+    {
+        lock (_observersLockObject)
+        {
+            return new List<IWantDiscoveryUpdates>(this._observers);
+        }
+    }
+
     private void NotifyListenersDiscoveryModelChanged(DiscoverModel model)
     {
-        foreach (var observer in this._observers)
+        foreach (var observer in this.GetObserversSnapshot())
         {
             observer.OnDiscoveryStatusChange(model);
         }
@@ -249,7 +263,7 @@ internal class RemoteDiscoveryService : IRemoteDiscoveryService, IDisposable
 
     private void NotifyObserversDiscoveryStarted()
     {
-        foreach (var observer in this._observers)
+        foreach (var observer in this.GetObserversSnapshot())
         {
             observer.OnDiscoveryStarted();
         }
@@ -257,7 +271,7 @@ internal class RemoteDiscoveryService : IRemoteDiscoveryService, IDisposable
 
     private void NotifyObserversInitializationCompleted()
     {
-        foreach (var observer in this._observers)
+        foreach (var observer in this.GetObserversSnapshot())
         {
             observer.OnInitializationCompleted();
         }
@@ -265,7 +279,7 @@ internal class RemoteDiscoveryService : IRemoteDiscoveryService, IDisposable
 
     private void NotifyObserversDiscoveryInitializationStarted()
     {
-        foreach (var observer in this._observers)
+        foreach (var observer in this.GetObserversSnapshot())
         {
             observer.OnInitializationStarted();
         }
@@ -273,7 +287,7 @@ internal class RemoteDiscoveryService : IRemoteDiscoveryService, IDisposable
 
     private void NotifyObserversDiscoveryScanCompleted()
     {
-        foreach (var observer in this._observers)
+        foreach (var observer in this.GetObserversSnapshot())
         {
             observer.OnDiscoveryScanCompleted();
         }
@@ -320,7 +334,10 @@ internal class RemoteDiscoveryService : IRemoteDiscoveryService, IDisposable
     {
         this._connectedDisposable.Dispose();
         this._connectedDisposable = Disposable.Empty;
-        this._observers.Clear();
+        lock (_observersLockObject)
+        {
+            this._observers.Clear();
+        }
     }
 }
 }
