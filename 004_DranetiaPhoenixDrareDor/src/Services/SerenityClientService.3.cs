@@ -42,7 +42,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     // Keeps only the stored sources whose ID matches a selected DataSourceID, then
                     // groups them by embedded device id so each device is visited once. Two
                     // selected sources on the same device give one unassign call, not two.
-                    var assignedDevices = dataSourcesList.Where(ads => dataSources.Any(ds => ds.DataSourceID == ads.ID))
+                    var assignedDevices = dataSourcesList.Where(ads => ads.EmbeddedDevice != null && dataSources.Any(ds => ds.DataSourceID == ads.ID))
                     .GroupBy(ds => ds.EmbeddedDevice.Id).Select(g => g.FirstOrDefault())
                     .Select(ds => ds.EmbeddedDevice);
 
