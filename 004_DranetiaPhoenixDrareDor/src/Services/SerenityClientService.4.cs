@@ -381,10 +381,9 @@ namespace Dranetia.Phoenix.DrareDor.Services
             {
                 try
                 {
-                    // The && operator short-circuits: after the first schedule that fails, no
-                    // later schedule has DeleteTriggers called. The method then returns false, and
-                    // the exceptions are still logged.
-                    result = result && await schedule.DeleteTriggers(timeTableId);
+                    // Every schedule has DeleteTriggers called, even after one fails. The method
+                    // then returns false, and the exceptions are still logged.
+                    result = await schedule.DeleteTriggers(timeTableId) && result;
                 }
                 catch (Exception ex)
                 {
@@ -406,12 +405,12 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                 if (getTriggerDetails)
                 {
-                    // ForEach with an async lambda does not wait for the details. The list is
-                    // returned while GetAllRuleDetails may still be running on each model.
-                    ruleList.ForEach(async (ruleModel) =>
+                    // The details of each rule are loaded one after another before the list is
+                    // returned.
+                    foreach (var ruleModel in ruleList)
                     {
                         await GetAllRuleDetails(ruleModel);
-                    });
+                    }
                 }
             }
             catch (Exception ex)
