@@ -21,8 +21,9 @@ namespace Dranetia.Phoenix.DrareDor.Services
         /// <summary>
         /// Saves one camera's analytics session and returns one readable error per failed step; an
         /// empty list means every step succeeded. A missing data source or config resource yields a
-        /// single AnalyticsError and nothing is changed. Exceptions are logged and swallowed, so
-        /// the list holds only the errors collected before the throw.
+        /// single AnalyticsError and nothing is changed. Exceptions are logged and swallowed, and
+        /// the list then holds the errors collected before the throw plus one Unknown, which the
+        /// editor shows as "saving failed".
         /// </summary>
         public async Task<IList<AnalyticsErrorMessage>> SaveDNNAnalyticSessionAsync(
             DNNAnalyticSessionModel analyticSession)
@@ -220,6 +221,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             catch (Exception e)
             {
                 Log.Error($"Failed to save config and/or behaviors for data source {analyticSession.DataSourceId} to the Vx System", e);
+                analyticErrors.Add(new AnalyticsErrorMessage(string.Empty, AnalyticErrorMessageType.Unknown));
             }
 
             return analyticErrors;
