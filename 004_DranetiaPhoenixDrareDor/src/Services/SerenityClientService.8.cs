@@ -150,12 +150,11 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 {
                     var serConfigAuth = await serConfig.GetConfigAuthAsync();
                     // The auth config fetched here is not null-checked. A null value throws, and
-                    // the catch turns that into a false result. The result of SaveAsync is not
-                    // inspected, so true means only that no exception was thrown.
+                    // the catch turns that into a false result. The result of SaveAsync decides
+                    // the returned value.
                     serConfigAuth.PasswordExpirationEnabled = globalUserSettingsWindowViewModel.IsPasswordExpirationEnabled;
                     serConfigAuth.PasswordExpirationDays = globalUserSettingsWindowViewModel.PasswordExpirationDays;
-                    await serConfigAuth.SaveAsync();
-                    return true;
+                    return await serConfigAuth.SaveAsync();
                 }
                 else
                 {
