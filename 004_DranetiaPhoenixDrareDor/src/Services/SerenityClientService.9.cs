@@ -465,7 +465,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                         Log.Error("Reason:Failed to rename DataStorage");
                     }
 
-                    return true;
+                    return serenityResponse;
                 }
             }
             catch (Exception e)
