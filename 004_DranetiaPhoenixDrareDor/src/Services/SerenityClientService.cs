@@ -376,7 +376,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                         responseModel.HasCertificateConfigurationPermission = serverConfig?.HasSetCertLink ?? false;
                         responseModel.HasCertificateResetPermission = serverConfig?.HasResetCertLink ?? false;
                     }
-                    responseModel.HasVxElevatePermission = config.HasVxConnectionLinks;
+                    responseModel.HasVxElevatePermission = config?.HasVxConnectionLinks == true;
                 }
 
                 var license = await serenitySystem.GetLicenseAsync();
