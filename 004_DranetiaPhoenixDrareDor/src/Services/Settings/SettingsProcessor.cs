@@ -147,14 +147,27 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
             try
             {
                 // WhenAll faults if any single host's task throws. In that case the exception is
-                // only logged and no responses from any host in this batch are added, including
-                // hosts that succeeded.
+                // logged, hosts that completed keep their responses and each failed host gets a
+                // failure response.
                 var taskResponses = await Task.WhenAll(tasks);
                 responses.AddRange(taskResponses.SelectMany(r => r));
             }
             catch (Exception ex)
             {
                 Log.Error("An error was thrown when trying to save configurations", ex);
+                var index = 0;
+                foreach (var kvp in configMap)
+                {
+                    var task = tasks[index++];
+                    if (task.Status == TaskStatus.RanToCompletion)
+                    {
+                        responses.AddRange(task.Result);
+                    }
+                    else
+                    {
+                        responses.Add(new ServiceResponse { HostId = kvp.Key.ID, IsSuccess = false });
+                    }
+                }
             }
 
             return responses;
