@@ -122,10 +122,11 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                 {
                     string datasourceId = GetDatasourceId(config.SettingID);
                     VideoStreamSourceType streamOrdinal = GetStreamOrdinal(config.SettingID);
-                    // The cache is keyed by datasource only, so every later setting for the same
-                    // datasource reuses the first encoding found, whatever stream ordinal it
-                    // carries. One SaveAsync is issued per cached encoding.
-                    if (!videoEncodings.TryGetValue(datasourceId, out ISerConfigVideoEncoding videoEncoding))
+                    // The cache is keyed by datasource and stream ordinal, so each stream's
+                    // encoding is looked up once and reused by its later settings. One SaveAsync
+                    // is issued per cached encoding.
+                    string encodingKey = datasourceId + "|" + streamOrdinal;
+                    if (!videoEncodings.TryGetValue(encodingKey, out ISerConfigVideoEncoding videoEncoding))
                     {
                         var searComplete = (await HostInfo.HostDevice.GetDataSourcesAsync(new Dictionary<string, string>(){{ "id", datasourceId }}));
 
@@ -141,7 +142,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                             throw new InvalidOperationException("No video encoding found with ID=" + datasourceId);
                         }
                         videoEncoding = videoEncodingList.First(e => e.Stream == streamOrdinal);
-                        videoEncodings.Add(datasourceId, videoEncoding);
+                        videoEncodings.Add(encodingKey, videoEncoding);
                     }
 
                     var settingType = GetSettingType(config.SettingID);
