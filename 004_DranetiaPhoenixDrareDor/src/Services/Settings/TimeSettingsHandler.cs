@@ -192,10 +192,10 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
             {
                 var currentRegionPosix = parts[0];
                 var currentTimeZonePosix = parts[1];
-                // If the region or zone has no entry in the name maps, FirstOrDefault leaves the
-                // result null instead of keeping the first-entry default.
-                localizedRegion = TimeZoneInfo.PosixRegionNames.FirstOrDefault(x => x.Value == currentRegionPosix).Key;
-                localizedTimeZone = TimeZoneInfo.PosixTimeZoneNames.FirstOrDefault(x => x.Value == currentTimeZonePosix).Key;
+                // If the region or zone has no entry in the name maps, the first-entry default is
+                // kept.
+                localizedRegion = TimeZoneInfo.PosixRegionNames.FirstOrDefault(x => x.Value == currentRegionPosix).Key ?? localizedRegion;
+                localizedTimeZone = TimeZoneInfo.PosixTimeZoneNames.FirstOrDefault(x => x.Value == currentTimeZonePosix).Key ?? localizedTimeZone;
             }
         }
 
@@ -229,6 +229,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
             // Buffer the sent timezone values, because they are sent as 2 separate items, the
             // region and the timezone. They must be combined to save correctly.
             var setRegion = false;
+            var setZone = false;
 
             // Set defaults to avoid null ref
             GetLocalizedTimeZoneParts(timeConfig.TimeZone, out string region, out string tz);
@@ -279,6 +280,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                 {
                     Log.Debug("Changed timezone to " + settingValue);
                     setRegion = true;
+                    setZone = true;
                     tz = settingValue;
                     continue;
                 }
@@ -292,6 +294,11 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
             // keeps the device's existing string exactly.
             if (setRegion)
             {
+                // A region sent without a zone keeps the zone preselected for that region.
+                if (!setZone && !TimeZoneInfo.TimeZones[region].Contains(tz))
+                {
+                    tz = TimeZoneInfo.TimeZones[region][0];
+                }
                 Log.Debug("Updating time to " + region + "/" + tz);
                 // The region and zone arrive as separate changes, so a zone from another region
                 // can be paired with the stored or newly chosen region. Throwing here also skips
