@@ -152,7 +152,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.AddDevices
                 {
                     StatusMessage = DrareDortrings.AddDeviceStatusMessage;
                     IsAddEnabled = false;
-                    // If sign-in fails, the add button stays disabled and only the error message
+                    // If sign-in fails, the add button is enabled again and only the error message
                     // is shown.
                     bool authenticated = await _serenityManager.Authenticate();
 
@@ -185,6 +185,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.AddDevices
                     else
                     {
                         StatusMessage = DrareDortrings.AddDeviceSerenityErrorMessage;
+                        IsAddEnabled = true;
                     }
                 }
             }
@@ -197,9 +198,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.AddDevices
             {
                 List<ISerDevice> getDevices = await _serenityManager.GetDevices();
 
-                // Throws when the server returns no list, since the null-propagated value has no
-                // value to read.
-                if ((getDevices?.Any()).Value)
+                // Skipped when the server returns no list or an empty one.
+                if (getDevices?.Any() == true)
                 {
                     foreach (ISerDevice item in getDevices)
                     {
