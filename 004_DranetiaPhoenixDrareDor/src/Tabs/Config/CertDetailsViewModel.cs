@@ -128,8 +128,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             }
             catch (Exception e)
             {
-                // Any parse failure, including a malformed name string in GetPersonalDetails, ends
-                // up here and reports false.
+                // Any parse failure ends up here and reports false.
                 Log.DebugException($"Exception occurred while loading the certificate.", e);
                 IsCertificateParsed = false;
                 result = false;
@@ -166,13 +165,28 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
         private Dictionary<string, string> GetPersonalDetails(string detailsString)
         {
             // Splits on ',' then '='. For example, "CN=cam01, O=Acme" gives {CN: cam01, O: Acme}.
-            // A repeated key makes Add throw.
+            // A repeated key keeps its first value. A piece without '=' belongs to the previous value,
+            // a quoted one such as O="Acme, Inc", whose quotes are dropped.
             var result = new Dictionary<string, string>();
             var keyValuePairs = detailsString.Split(',');
+            string lastKey = null;
             foreach (var keyValuePair in keyValuePairs)
             {
-                var values = keyValuePair.Split('=');
-                result.Add(values[0].Trim(), values[1].Trim());
+                var values = keyValuePair.Split(new[] { '=' }, 2);
+                if (values.Length < 2)
+                {
+                    if (lastKey != null)
+                    {
+                        result[lastKey] = (result[lastKey] + "," + keyValuePair.TrimEnd()).Trim('"');
+                    }
+                    continue;
+                }
+                var key = values[0].Trim();
+                lastKey = result.ContainsKey(key) ? null : key;
+                if (lastKey != null)
+                {
+                    result.Add(key, values[1].Trim());
+                }
             }
             return result;
         }
