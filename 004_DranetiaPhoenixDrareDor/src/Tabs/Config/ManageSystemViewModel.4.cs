@@ -260,7 +260,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                         AllowMulticastToClient = String.Equals(transcastTypes.LastOrDefault(), MULTICAST);
                     }
 
-                    if (clusterConfig.IsTranscastMethodConfigurable && clusterConfig.IsExportPathEnabled)
+                    if (clusterConfig.IsExportPathConfigurable && clusterConfig.IsExportPathEnabled)
                     {
                         // The export path is split by format. A path matching the UNC pattern is
                         // treated as the local path, and anything else is treated as the network
@@ -660,7 +660,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
         private bool ValidateConfigExport(DrareDorConfigExportModel exportModel)
         {
             // A missing export model counts as valid, because older servers do not supply one.
-            return exportModel == null || (exportModel.IsConfigurable && exportModel.IsValid());
+            return exportModel == null || !exportModel.IsConfigurable || exportModel.IsValid();
         }
 
         private bool ValidateSystemName(string systemName)
@@ -723,13 +723,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 
         private async Task ReconnectServer(KeyedPeriodicTimer activeTimer, bool updateSiteInfo = true)
         {
+            // A reconnect already running or no selected site makes this call return. This
+            // keeps overlapping timer ticks from probing and logging in at the same time.
+            if (_isReconnecting || _siteManager?.SelectedSite == null)
+                return;
+
             try
             {
-                // A reconnect already running or no selected site makes this call return. This
-                // keeps overlapping timer ticks from probing and logging in at the same time.
-                if (_isReconnecting || _siteManager?.SelectedSite == null)
-                    return;
-
                 _isReconnecting = true;
 
                 // Copy new site information
