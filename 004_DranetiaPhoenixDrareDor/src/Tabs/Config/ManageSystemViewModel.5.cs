@@ -91,8 +91,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
         {
             // Pause auto refresh feature while performing this action
             _aggregationReloadTimer?.Stop();
-            // The removal uses the selected site's id, not the memberSystem argument.
-            DeleteMemberResponseType response = await _serClient.RemoveMemberSystem(SelectedSite.Id);
+            // The removal uses the id of the memberSystem argument.
+            DeleteMemberResponseType response = await _serClient.RemoveMemberSystem(memberSystem.ID);
             // Any response other than SUCCESS or FAILED leaves the list as it is and shows no
             // message.
             if (response == DeleteMemberResponseType.SUCCESS)
@@ -115,9 +115,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 return;
             }
 
-            // The model is reloaded only when refreshing the member fails; a successful refresh
+            // The model is reloaded only when refreshing the member succeeds; a failed refresh
             // leaves the list as it is.
-            if (!await _serClient.RefreshMember(memberSystem))
+            if (await _serClient.RefreshMember(memberSystem))
             {
                 await RefreshAggregationModel();
             }
