@@ -338,6 +338,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             catch (Exception ex)
             {
                 Log.WarnException(ex);
+                isSuccess = false;
+                _windowMgr.HideProcessWindow();
+                ((ICommonGlobalWindowManager)_windowMgr).ShowConfirmationDialog(new ConfirmationDialogViewModel(
+                    PhoenixStrings.FailedDialogTitle, ex.Message));
             }
             finally
             {
