@@ -477,9 +477,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config {
 				case SystemTabType.SMTP:
 					return !(SmtpModel.Equals(_savedSmtpModel)) && SmtpValidation();
 				case SystemTabType.SMS:
-					// The SMS tab keeps no saved copy to compare against here, so Save is always
-					// offered on it.
-					return true;
+					// Save is offered only when the SMS model differs from the saved copy or a token
+					// was typed, and the settings are saveable.
+					return (!TwilioModel.Equals(_savedTwilioModel) || searchDNPassword?.MaskedText?.Length > 0) && IsTwilioConfigSaveable(searchDNPassword);
 			}
 			// Tabs not listed above, such as certificates or member systems, never use this Save
 			// command.
