@@ -94,6 +94,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
                 IsTestSmtpConnectionProcess = true;
                 Result = await _serClient.CheckSmtpConnectionAsync(SmtpModel, ToAddress);
             }
+            catch
+            {
+                Result = false;
+                throw;
+            }
             finally
             {
                 IsTestSmtpConnectionProcess = false;
