@@ -203,9 +203,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
                         if (DataSourceSelectionViewModel.SelectedSources.Count > 0)
                             actionResultReport = await _serClient.LinkDataSourcesFromSituation(situation, selectedSources);
 
-                        // A situation is reported only when both the unlink and the link calls
-                        // return false. If just one of them fails, the situation is not listed.
-                        if (!actionResultReport && !actionResult)
+                        // A situation is reported when either the unlink or the link call
+                        // returns false.
+                        if (!actionResultReport || !actionResult)
                             dataSourceSituations.Add(situation.Name);
                     }
 
