@@ -229,8 +229,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
                         situation.Notify = false;
                     }
 
-                    situation.Severity = Situation.Severity;
-                    situation.WindowsEventLogging = Situation.WindowsEventLogging;
+                    if (Situation.Severity != _originalModel.Severity)
+                    {
+                        situation.Severity = Situation.Severity;
+                    }
+                    if (Situation.WindowsEventLogging != _originalModel.WindowsEventLogging)
+                    {
+                        situation.WindowsEventLogging = Situation.WindowsEventLogging;
+                    }
 
                     bool isSuccess = await _serClient.EditSituation(situation);
 
