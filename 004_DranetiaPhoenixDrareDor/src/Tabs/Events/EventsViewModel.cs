@@ -460,6 +460,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
 			{
 				// Clear out previous collection of situations.
 				_eventTypeManager.Clear();
+				ShowLoadingSituationsSpinner = false;
 				// On any other failure the grid is left empty rather than partly filled.
 				Log.DebugException("Error occurred while getting situations", ex);
 			}
