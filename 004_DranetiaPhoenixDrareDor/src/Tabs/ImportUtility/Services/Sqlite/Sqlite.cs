@@ -203,9 +203,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ImportUtility.Services.Sqlite
                 {
                     while (reader.Read())
                     {
-                        // Without a converter, this needs the stored value to already be an int. A
-                        // text or 64-bit value logs an error and yields 0.
-                        var cameraNumber = this.GetValueFromName<int>(reader.GetName(0), reader);
+                        // Text or 64-bit camera numbers are parsed. A value that is not a number
+                        // yields 0.
+                        var cameraNumber = this.GetValueFromName<int>(reader.GetName(0), reader, v => { int n; return int.TryParse(Convert.ToString(v), out n) ? n : 0; });
                         FeatureData data = new FeatureData()
                         {
                             CameraNumber = cameraNumber,
