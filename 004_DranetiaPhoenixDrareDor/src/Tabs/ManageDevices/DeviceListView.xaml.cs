@@ -535,6 +535,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
             if (_expandDetailsBtn?.IsEnabled == true)
             {
                 grid.IsCopyTextVisiblity = true;
+                grid.ContextMenu.Visibility = System.Windows.Visibility.Visible;
 
                 // "Collapse All" is offered only when at least one row's details are expanded.
                 foreach (DrareDorDeviceModel device in devicesGrid.ItemsSource.OfType<DrareDorDeviceModel>())
@@ -637,7 +638,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
             //rebuild the column headers so they will show/hide this based on user preference
             devicesGrid.BuildColumnHeaderContextMenu();
 
-            devicesGridCommissionStatusColumn.CanUserResize = devicesGridCommissionStatusColumn.Visibility != Visibility.Visible;
+            devicesGridCommissionStatusColumn.CanUserResize = devicesGridCommissionStatusColumn.Visibility == Visibility.Visible;
         }
 
         private void RestoreCommissionStatusColumnToUserPref()
