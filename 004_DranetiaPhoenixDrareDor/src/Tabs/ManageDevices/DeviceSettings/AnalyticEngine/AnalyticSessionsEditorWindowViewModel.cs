@@ -261,9 +261,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.AnalyticEn
             }
             catch (Exception e)
             {
-                // A failure here is only logged, so the lists can stay empty or partly filled and
-                // the rest of the load goes on with whatever was read.
+                // A failure here is only logged and this device's session list is emptied, so no
+                // session is deleted; the other lists can stay partly filled and the rest of the
+                // load goes on with whatever was read.
                 Log.Error("Failed to load analytic session data", e);
+                _analyticSessions.Clear();
             }
         }
 
