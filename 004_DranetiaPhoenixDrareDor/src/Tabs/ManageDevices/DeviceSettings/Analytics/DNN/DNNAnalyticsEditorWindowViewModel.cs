@@ -780,8 +780,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
 
         /// <summary>
         /// Keeps the current selection if it is still visible after filtering. The selection is
-        /// cleared only when the filtered view is empty; if the view has items but the old
-        /// selection was filtered out, that selection is left as it is.
+        /// cleared whenever the old selection was filtered out, whether or not the view still
+        /// has other items.
         /// </summary>
         private void RefreshAnalyticBehaviorsView()
         {
@@ -793,7 +793,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
                 {
                     return;
                 }
-                if (AnalyticBehaviorsView.Cast<AnalyticBehaviorModel>().FirstOrDefault() != null)
+                if (previousSelectedBehavior == null)
                 {
                     return;
                 }
