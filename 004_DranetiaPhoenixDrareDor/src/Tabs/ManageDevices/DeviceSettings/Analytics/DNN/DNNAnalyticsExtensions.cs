@@ -73,7 +73,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
                 // still load.
                 try
                 {
-                    analyticBehaviorModels.Add(analyticObject.ToAnalyticBehaviorModel(defaultSeverity));
+                    var analyticBehaviorModel = analyticObject.ToAnalyticBehaviorModel(defaultSeverity);
+                    if (analyticBehaviorModel != null)
+                    {
+                        analyticBehaviorModels.Add(analyticBehaviorModel);
+                    }
                 }
                 catch (InvalidTypeException ite)
                 {
