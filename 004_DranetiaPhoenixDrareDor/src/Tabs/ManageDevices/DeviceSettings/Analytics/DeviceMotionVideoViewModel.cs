@@ -344,12 +344,24 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics
                     Quality = SNAPSHOT_QUALITY,
                     Overlays = overlayTypes
                 };
-                this._serDataSession = await secondaryInterface.CreateMjpegDataSession(dataSession);
+                var newSession = await secondaryInterface.CreateMjpegDataSession(dataSession);
                 if (token.IsCancellationRequested)
                 {
                     Log.Debug("Cancel requested.");
+                    if (newSession != null)
+                    {
+                        try
+                        {
+                            await newSession.DeleteAsync();
+                        }
+                        catch (Exception deleteEx)
+                        {
+                            Log.DebugException(deleteEx);
+                        }
+                    }
                     return;
                 }
+                this._serDataSession = newSession;
 
                 if (_serDataSession == null)
                 {
