@@ -538,6 +538,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics
 
 		private void UpdateScaleFactors()
 		{
+			if (AnalyticBehaviors == null)
+				return;
 			// Iterates over a copy, so the loop does not depend on the live list staying unchanged
 			// while scale factors are set.
 			foreach (var model in AnalyticBehaviors.ToList())
@@ -558,16 +560,16 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics
 
 		/// <summary>
 		/// Writes the fields directly through Set, skipping the property setters, so the Y
-		/// resolution is not recomputed from X. The aspect ratio comes from the arguments, but the
-		/// resolutions are copied from AnalyticSession, so the session must not be null here.
+		/// resolution is not recomputed from X. The aspect ratio and the resolutions come from the
+		/// arguments.
 		/// </summary>
 		protected void SetDesignerProperties(int designerXResolution, int designerYResolution)
 		{
 			if (designerXResolution > 0 && designerYResolution > 0)
 			{
 				Set(ref _aspectRatio, (double)designerXResolution / designerYResolution, "AspectRatio");
-				Set(ref _designerXResolution, AnalyticSession.DesignerXResolution, "DesignerXResolution");
-				Set(ref _designerYResolution, AnalyticSession.DesignerYResolution, "DesignerYResolution");
+				Set(ref _designerXResolution, designerXResolution, "DesignerXResolution");
+				Set(ref _designerYResolution, designerYResolution, "DesignerYResolution");
 			}
 		}
 
