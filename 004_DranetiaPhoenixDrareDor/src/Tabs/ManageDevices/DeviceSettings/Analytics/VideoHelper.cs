@@ -185,6 +185,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics
 
                     if (token.IsCancellationRequested)
                     {
+                        await StopDataSessionAsync();
                         return;
                     }
 
@@ -399,6 +400,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics
                             // counts as an error.
                             var snapshotAndEvent = await _clientServiceRouter.GetSnapshot(_device);
                             snapshot = snapshotAndEvent.Image;
+                            usingDataSession = false;
                         }
                         catch (Exception sexception)
                         {
