@@ -38,6 +38,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.CommandTyp
                         {
                             if (child is DeviceSettingGroupModel deviceSettingGroup)
                             {
+                                if (deviceSettingGroup.ChildSettings == null)
+                                {
+                                    continue;
+                                }
                                 foreach (var deviceSetting in deviceSettingGroup.ChildSettings)
                                 {
 									if ((deviceSetting != null) && (deviceSetting.Schema != null) && deviceSetting.Schema.DataType == SchemaDataType.COMMAND)
