@@ -204,7 +204,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
                     {
                         config = await _clientService.GetConfigAsync(configurable);
                         _cacheManager.AddOrUpdateConfig(configurable.ID, config);
-                        return config ?? new List<DeviceSettingModel>();
+                        return config?.Copy() ?? new List<DeviceSettingModel>();
                     }
                     var cachedVal = await _cacheManager.GetOrUpdateConfig(configurable.ID,
                         () => _clientService.GetConfigAsync(configurable));
