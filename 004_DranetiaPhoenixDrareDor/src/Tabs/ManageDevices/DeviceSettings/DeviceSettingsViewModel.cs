@@ -905,7 +905,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
                         // two cameras on the same driver give a one-entry set, so that driver is
                         // preselected. Two different drivers give a count of 2, so the mixed entry
                         // is used. A set holding only the mixed entry gives null.
-                        var selectedDeviceSet = SelectedItems.Cast<DrareDorDeviceModel>().Select(device => DriverList.FirstOrDefault(driver => driver.Type.Equals(device.DriverType))).ToSet();
+                        var selectedDeviceSet = SelectedItems.OfType<DrareDorDeviceModel>().Select(device => DriverList.FirstOrDefault(driver => driver.Type.Equals(device.DriverType))).ToSet();
                         var count = selectedDeviceSet.Count;
 
                         DeviceCredentialInfo.Driver = count == 1
