@@ -100,9 +100,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
 		        // If group, then do the other function
 		        if (setting is DeviceSettingGroupModel deviceDefinition)
 		        {
-			        // A nested group is walked first, with its own child settings in order. It is
-			        // then passed on below as a plain setting.
+			        // A nested group is walked fully, with its own child settings in order. It is
+			        // not passed on below as a plain setting.
 			        GetDirtyValuesForGroup(deviceDefinition);
+			        continue;
 		        }
 
 		        // Once done, get the dirty values of the setting itself
