@@ -22,7 +22,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 
             // One data source whose device is not commissioned is enough to lock the name for the
             // whole selection.
-            bool undiscoveredDeviceInChosenList = dataSources.Any(dataSource => !dataSource.Device.Commissioned);
+            bool undiscoveredDeviceInChosenList = dataSources.Any(dataSource => dataSource.Device?.Commissioned == false);
 
             // The disable flag is checked first, so its tooltip wins even when an uncommissioned
             // device is also present.
