@@ -303,9 +303,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 		}
 
 		/// <summary>
-		/// Depth-first search for the setting named "User Name". It returns the search result of
-		/// the first non-empty group it meets, even when nothing is found there, so later siblings
-		/// are never checked.
+		/// Depth-first search for the setting named "User Name". Non-empty groups are searched in
+		/// order until the setting has been found.
 		/// </summary>
 		private DeviceSettingModel GetUserNameSettingConfig(IList<DeviceSettingModel> settingModels)
 		{
@@ -316,9 +315,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 				{
 					userNameSetting = setting;
 				}
-				else if (setting is DeviceSettingGroupModel && (setting as DeviceSettingGroupModel).ChildSettings.Any())
+				else if (userNameSetting == null && setting is DeviceSettingGroupModel && (setting as DeviceSettingGroupModel).ChildSettings.Any())
 				{
-					return GetUserNameSettingConfig((setting as DeviceSettingGroupModel).ChildSettings);
+					userNameSetting = GetUserNameSettingConfig((setting as DeviceSettingGroupModel).ChildSettings);
 				}
 			}
 
@@ -326,8 +325,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 		}
 
 		/// <summary>
-		/// Same search as GetUserNameSettingConfig, matching on a password schema; the first
-		/// non-empty group ends the search.
+		/// Same search as GetUserNameSettingConfig, matching on a password schema; groups are
+		/// searched until the setting has been found.
 		/// </summary>
 		private DeviceSettingModel GetPasswordSettings(IList<DeviceSettingModel> settingModels)
 		{
@@ -338,9 +337,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 				{
 					passwordSetting = setting;
 				}
-				else if (setting is DeviceSettingGroupModel && (setting as DeviceSettingGroupModel).ChildSettings.Any())
+				else if (passwordSetting == null && setting is DeviceSettingGroupModel && (setting as DeviceSettingGroupModel).ChildSettings.Any())
 				{
-					return GetPasswordSettings((setting as DeviceSettingGroupModel).ChildSettings);
+					passwordSetting = GetPasswordSettings((setting as DeviceSettingGroupModel).ChildSettings);
 				}
 			}
 
