@@ -579,10 +579,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.RetentionL
             catch (Exception e)
             {
                 Log.DebugException(e);
+                ExplicitDialogResult = false;
             }
 
-            // An exception leaves the result as it was at that moment. If none was set yet it
-            // stays null, which also takes the error path.
+            // An exception marks the result as failed, which takes the error path.
             if (ExplicitDialogResult == true)
             {
                 window.Close();
