@@ -195,7 +195,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.TrafficXpe
             DataSource = await _clientServiceRouter.GetDataSource(DataSourceId);
 
             // Null when the session has no counters left.
-            SelectedAnalyticBehavior = AnalyticSession.AnalyticBehaviors.FirstOrDefault();
+            SelectedAnalyticBehavior = AnalyticSession.AnalyticBehaviors?.FirstOrDefault();
 
             StartVideo(new Size(AnalyticSession.DesignerXResolution, AnalyticSession.DesignerYResolution));
         }
