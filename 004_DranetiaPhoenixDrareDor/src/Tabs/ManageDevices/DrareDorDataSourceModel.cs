@@ -141,9 +141,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
         /// </summary>
         public DrareDorDataSourceModel(ISerDataSource dataSource, ISerDevice device, string siteId, bool isDeviceContainsMultipleDataSources = false) : this(dataSource, null, isDeviceContainsMultipleDataSources)
         {
-            // This replaces the null device the chained constructor set, so the online, site and
-            // commissioned flags set there are not taken from this device.
+            // This replaces the null device the chained constructor set, so the site and
+            // commissioned flags are taken from this device here.
             Device = new DrareDorDeviceModel(siteId, device);
+            this.IsSiteStateOnline = this.Device.DeviceSiteState == DeviceState.Online;
+            this.Commissioned = this.Device.Commissioned;
         }
         #endregion constructors
 
@@ -293,9 +295,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
         {
             get
             {
-                // Device is dereferenced without a check, so enumerating this with no device
-                // throws.
-                yield return new DataSourceInfoStatusModel(IsOnline, IsSiteStateOnline, Device.SiteId);
+                // With no device, the site id passed on is null.
+                yield return new DataSourceInfoStatusModel(IsOnline, IsSiteStateOnline, Device?.SiteId);
             }
         }
         #endregion Info Statuses
