@@ -257,12 +257,15 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
             foreach (DrareDorDataSourceModel availableDataSource in this.AvailableDataSources)
             {
                 // Writes only the sources that change, so unchanged items raise no change
-                // notifications. Changes made here do not reach the pending update list.
+                // notifications. Each change made here toggles its entry in the pending update list.
                 if (availableDataSource.Enabled != isChecked)
                 {
                     availableDataSource.Enabled = isChecked;
+                    this.SetUpdateDataSources(availableDataSource);
                 }
             }
+
+            this.RefreshStatus();
         }
         private void ExecuteSelectDataSourceCommand(DrareDorDataSourceModel selectedDataSource)
         {
