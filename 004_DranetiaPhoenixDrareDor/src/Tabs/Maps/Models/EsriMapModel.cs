@@ -120,11 +120,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
             await AddExistingMarkers(cancelToken)
                     .ContinueWith(t =>
                     {
+                        t.GetAwaiter().GetResult();
                         cancelToken.ThrowIfCancellationRequested();
                         Task.WhenAll(map.AllLayers.Select(l => l.LoadAsync()));
                     })
                     .ContinueWith(t =>
                     {
+                        t.GetAwaiter().GetResult();
                         cancelToken.ThrowIfCancellationRequested();
                         map.LoadAsync();
                     });
