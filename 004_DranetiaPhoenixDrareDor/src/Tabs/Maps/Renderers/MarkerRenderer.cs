@@ -97,7 +97,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Renderers
         /// Pack URI for images compiled into the assembly; relative names in GetSymbol resolve
         /// against this folder.
         /// </summary>
-        private static readonly Uri BASE_URI = new Uri("pack://application:,,/Tabs/Maps/Renderers/Images/");
+        private static readonly Uri BASE_URI = new Uri("pack://application:,,,/Tabs/Maps/Renderers/Images/");
 
 
 
