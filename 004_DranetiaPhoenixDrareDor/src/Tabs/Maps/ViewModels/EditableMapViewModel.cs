@@ -350,7 +350,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                 return;
             }
 
-            var updatedMarkers = Markers.Where(m => m.Status.HasFlag(MapMarkerStatus.Modified)).ToList();
+            var updatedMarkers = Markers.Where(m => m.Status.HasFlag(MapMarkerStatus.Modified) &&
+                !m.Status.HasFlag(MapMarkerStatus.Deleted)).ToList();
             foreach (var updatedMarker in updatedMarkers)
             {
                 if (await map.DrawingActions.UpdateMarker(updatedMarker))
