@@ -283,6 +283,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
         /// </summary>
         public override void Cleanup()
         {
+            _mapTokenSource?.Cancel();
             WizardData.PropertyChanged -= Data_PropertyChanged;
             WizardData?.MappingQueryResult?.DeleteCsv();
             _arcPy.Dispose();
@@ -541,37 +542,55 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                 return;
             }
 
-            // StopMapReport waits until the running report sets _mapTokenSource back to null at
-            // its end. Only then is a new token source created, so no more than one report owns
-            // the field at a time.
-            await StopMapReport();
-            _mapTokenSource = new CancellationTokenSource();
-            var camLayers = WizardData.CameraLayers.Where(cl => cl.IsSelected).Select(cl => cl.Element);
-            var featureData = await _sqlite.GetCamerasWithCameraNumbers(WizardData.GeoDatabasePath, camLayers.ToArray());
-            var fdNums = featureData.Select(d => d.CameraNumber);
-            var results = await _serClient.GetDataSources(_mapTokenSource.Token, null, null, true, true, DataSourceType.Camera);
-            // The token is checked after each await. A report that was superseded never replaces
-            // MappingQueryResult, and its CSV is deleted instead.
-            if (!_mapTokenSource.IsCancellationRequested)
+            CancellationTokenSource tokenSource = null;
+            try
             {
-                var mapData = featureData.Select(d => new MapData(d, ""));
-                // Only system cameras whose Number equals a camera number found in the map are
-                // written to the report. Cameras with no match on the map are left out.
-                var camData = results.Where(dataSource => fdNums.Any(n => n == dataSource.Number)).Select(dataSource => new CameraData(dataSource));
-                var report = new Csv();
-                var result = await report.WriteCsv(mapData, camData, "");
-                if (!_mapTokenSource.IsCancellationRequested)
+                // StopMapReport waits until the running report sets _mapTokenSource back to null at
+                // its end. Only then is a new token source created, so no more than one report owns
+                // the field at a time.
+                await StopMapReport();
+                if (WizardData == null)
                 {
-                    WizardData.MappingQueryResult = result;
+                    return;
                 }
-                else
+                tokenSource = new CancellationTokenSource();
+                _mapTokenSource = tokenSource;
+                var camLayers = WizardData.CameraLayers.Where(cl => cl.IsSelected).Select(cl => cl.Element);
+                var featureData = await _sqlite.GetCamerasWithCameraNumbers(WizardData.GeoDatabasePath, camLayers.ToArray());
+                var fdNums = featureData.Select(d => d.CameraNumber);
+                var results = await _serClient.GetDataSources(tokenSource.Token, null, null, true, true, DataSourceType.Camera);
+                // The token is checked after each await. A report that was superseded never replaces
+                // MappingQueryResult, and its CSV is deleted instead.
+                if (!tokenSource.IsCancellationRequested)
                 {
-                    result.DeleteCsv();
+                    var mapData = featureData.Select(d => new MapData(d, ""));
+                    // Only system cameras whose Number equals a camera number found in the map are
+                    // written to the report. Cameras with no match on the map are left out.
+                    var camData = results.Where(dataSource => fdNums.Any(n => n == dataSource.Number)).Select(dataSource => new CameraData(dataSource));
+                    var report = new Csv();
+                    var result = await report.WriteCsv(mapData, camData, "");
+                    if (!tokenSource.IsCancellationRequested)
+                    {
+                        WizardData.MappingQueryResult = result;
+                    }
+                    else
+                    {
+                        result.DeleteCsv();
+                    }
                 }
             }
-
-            // Clearing the field here is what ends the wait loop in StopMapReport.
-            _mapTokenSource = null;
+            catch (Exception e)
+            {
+                Log.Error("Error building the map report", e);
+            }
+            finally
+            {
+                // Clearing the field here is what ends the wait loop in StopMapReport.
+                if (tokenSource != null && _mapTokenSource == tokenSource)
+                {
+                    _mapTokenSource = null;
+                }
+            }
         }
 
         private async Task<List<SerNewMarker>> AddMarkers(DrareDorDrawingModel drawing, string dbPath)
