@@ -595,7 +595,15 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
         {
             // Markers without a related resource are not tracked by the marker sources and are
             // skipped.
-            if (e.Action.HasFlag(NotifyCollectionChangedAction.Add) && e.NewItems != null)
+            if ((e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Replace) && e.OldItems != null)
+            {
+                foreach (MapMarkerModel marker in e.OldItems.OfType<MapMarkerModel>().Where(m => m.RelatedResourceModel != null))
+                {
+                    MarkerSources.MarkerDeletedFromMap(marker.RelatedResourceModel);
+                }
+            }
+
+            if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {
                 foreach (MapMarkerModel marker in e.NewItems.OfType<MapMarkerModel>().Where(m => m.RelatedResourceModel != null))
                 {
@@ -604,14 +612,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                     MarkerSources.MarkerAddedToMap(marker.RelatedResourceModel, MapViewModel.IsLoadingMap);
                 }
             }
-            else if (e.Action.HasFlag(NotifyCollectionChangedAction.Remove) && e.OldItems != null)
-            {
-                foreach (MapMarkerModel marker in e.OldItems.OfType<MapMarkerModel>().Where(m => m.RelatedResourceModel != null))
-                {
-                    MarkerSources.MarkerDeletedFromMap(marker.RelatedResourceModel);
-                }
-            }
-            else if (e.Action.HasFlag(NotifyCollectionChangedAction.Reset))
+            else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
                 // A reset gives no old items, so the sources are told all markers are gone at
                 // once.
