@@ -180,6 +180,15 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
 			// Mouse moves are throttled to 5 ms and brought back to the dispatcher, so a drag only
 			// acts once moves pause for that long.
 			_mouseMoveSubscription = Observable.FromEventPattern<MouseEventArgs>(this, "MouseMove")
+				.Do(p =>
+				{
+					if (EnableMarkerEdits && _mouseDownPosition != SENTINAL_VALUE &&
+					    p.EventArgs.LeftButton == MouseButtonState.Pressed &&
+					    MarkerTable != null && MarkerTable.Any(m => m.IsSelected()))
+					{
+						p.EventArgs.Handled = true;
+					}
+				})
 				.Throttle(TimeSpan.FromMilliseconds(5))
 				.ObserveOnDispatcher()
 				.Subscribe(MapViewMouseMove);
