@@ -325,6 +325,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
             {
                 newCollection.CollectionChanged += visualHost.ItemsSource_CollectionChanged;
             }
+
+            lock (visualHost._lockObject)
+            {
+                visualHost.Children.Clear();
+                visualHost._visualsDevices.Clear();
+            }
+
+            visualHost.InvalidateVisual();
         }
 
         private static void EnableMarkerEditsPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -347,6 +355,17 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
             {
                 await Dispatcher.InvokeAsync(() =>
                 {
+                    if (e.Action == NotifyCollectionChangedAction.Reset)
+                    {
+                        lock (_lockObject)
+                        {
+                            Children.Clear();
+                            _visualsDevices.Clear();
+                        }
+
+                        InvalidateVisual();
+                    }
+
                     var oldItems = e.OldItems?.OfType<DevicePlacement>() ?? Enumerable.Empty<DevicePlacement>();
 
                     if (oldItems.Any())
