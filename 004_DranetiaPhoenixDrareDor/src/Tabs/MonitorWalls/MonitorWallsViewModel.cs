@@ -597,6 +597,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls
                     // For a new wall the add must report ADDED. The edit call below then runs for
                     // both new and existing walls, so a new wall needs both calls to succeed.
                     success = await _serenityClient.AddMonitorWall(monitorWall) == AddMonitorWallResponseType.ADDED;
+                    if (!success)
+                    {
+                        _windowMgr.ShowErrorDialog(PhoenixStrings.ErrorLabel, PhoenixStrings.MonitorWallSavedFailedLabel);
+                        return;
+                    }
                 }
 
                 if (success)
