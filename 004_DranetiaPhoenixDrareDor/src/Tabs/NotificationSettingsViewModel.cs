@@ -690,10 +690,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs
             }
 
             var snoozeIntervals = _situations.FirstOrDefault(situation => situation.SnoozeIntervals != null)?.SnoozeIntervals;
-            // SequenceEqual throws if any situation's SnoozeIntervals is null while another's is
-            // not. When the lists differ in content or order, the combined model keeps whatever
-            // snooze intervals the model constructor gave it.
-            if (snoozeIntervals != null && _situations.All(situation => snoozeIntervals.SequenceEqual(situation.SnoozeIntervals)))
+            // A situation whose SnoozeIntervals is null counts as differing. When the lists differ
+            // in content or order, the combined model keeps whatever snooze intervals the model
+            // constructor gave it.
+            if (snoozeIntervals != null && _situations.All(situation => situation.SnoozeIntervals != null && snoozeIntervals.SequenceEqual(situation.SnoozeIntervals)))
             {
                 Situation.SnoozeIntervals = snoozeIntervals;
             }
