@@ -388,14 +388,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
         }
 
         /// <summary>
-        /// Rules: there must be fewer than 16 triggers in the schedule. In edit mode the button is
+        /// Rules: when adding, there must be fewer than 16 triggers in the schedule. In edit mode the button is
         /// on only when something differs from OriginalTrigger. When adding, continuous recording
         /// or a selected event is required.
         /// </summary>
         private bool CanExecuteAddUpdateCommand()
         {
             // Cannot add new triggers when at max
-            if (CurrentSchedule?.Triggers?.Count >= 16)
+            if (!IsEditMode && CurrentSchedule?.Triggers?.Count >= 16)
             {
                 return false;
             }
