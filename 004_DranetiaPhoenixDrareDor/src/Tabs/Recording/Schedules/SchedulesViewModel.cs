@@ -15,6 +15,7 @@ using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Data;
 
@@ -42,6 +43,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
         /// </summary>
         private bool _areSituationsLoaded;
         private bool _isLoadingSituations;
+        private readonly SemaphoreSlim _loadLock = new SemaphoreSlim(1, 1);
         private ICollectionView _scheduleView;
         private readonly ObservableCollection<DrareDorScheduleModel> _scheduleList = new ObservableCollection<DrareDorScheduleModel>();
         private readonly ObservableCollection<DrareDorTimeTableModel> _timeTableList = new ObservableCollection<DrareDorTimeTableModel>();
@@ -146,13 +148,23 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
         /// </summary>
         private async Task ExecuteLoadedCommand()
         {
-            // Forces LoadSituations to fetch again even if an earlier load succeeded, so a site
-            // change does not keep old situations.
-            _areSituationsLoaded = false;
-            await LoadRecordingGroups();
-            await LoadTimeTables();
-            await LoadSituations();
-            LoadTriggers();
+            // A load started while another runs (a site change during the first load) waits for
+            // it, so the two never fill the shared lists at the same time.
+            await _loadLock.WaitAsync();
+            try
+            {
+                // Forces LoadSituations to fetch again even if an earlier load succeeded, so a
+                // site change does not keep old situations.
+                _areSituationsLoaded = false;
+                await LoadRecordingGroups();
+                await LoadTimeTables();
+                await LoadSituations();
+                LoadTriggers();
+            }
+            finally
+            {
+                _loadLock.Release();
+            }
         }
 
         /// <summary>
