@@ -62,6 +62,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                         reportSchemaModel.Duration.Value);
                 }
             }
+            else if (reportSchemaModel.Duration != null)
+            {
+                // Fixed ranges are stored without an EndTime, so the range follows from the duration.
+                reportSchemaModel.ReportTimeRange = ToFixedTimeRange(reportSchemaModel.Duration.Value);
+            }
             // The defaults are applied only after the stored values have been read, so they fill
             // gaps and never override a stored range or interval.
             if (ReportingConstants.REPORT_TYPES_WITH_TIME_RANGE.Contains(reportSchemaModel.ReportType)
@@ -77,6 +82,16 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             }
 
             return reportSchemaModel;
+        }
+
+        private static ReportTimeRangeType? ToFixedTimeRange(TimeSpan duration)
+        {
+            var hours = duration.TotalHours;
+            if (hours == (int)TimeSpan.FromDays(1).TotalHours) return ReportTimeRangeType.LAST_24_HOURS;
+            if (hours == (int)TimeSpan.FromDays(7).TotalHours) return ReportTimeRangeType.LAST_WEEK;
+            if (hours == (int)TimeSpan.FromDays(30).TotalHours) return ReportTimeRangeType.LAST_MONTH;
+            if (hours == (int)TimeSpan.FromDays(365).TotalHours) return ReportTimeRangeType.LAST_YEAR;
+            return null;
         }
 
         public static ReportTemplateModel ToReportTemplateModel(this ISerReportTemplate serReportTemplate, string siteId, IList<ReportSchemaModel> defaultSchemas)
