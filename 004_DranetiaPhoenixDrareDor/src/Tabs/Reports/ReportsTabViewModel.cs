@@ -1533,9 +1533,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                     return;
                 }
 
-                // OpenWrite does not truncate, so a shorter download over an existing, longer file
-                // leaves that file's trailing bytes in place.
-                using (FileStream writeStream = File.OpenWrite(saveLocation))
+                // Create truncates an existing file, so a shorter download over a longer file
+                // leaves none of that file's trailing bytes in place.
+                using (FileStream writeStream = File.Create(saveLocation))
                 {
                     await _clientServiceRouter.WriteReportData(SelectedReportInfo, writeStream);
                 }
@@ -1718,7 +1718,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                 return true;
             }
 
-            var reportSchema = _reportsManager.ReportSchemas?.FirstOrDefault(schema => schema.ReportType.Equals(reportType) && schema.Local == (_siteListManager.SelectedSite == null));
+            var reportSchema = _reportsManager.ReportSchemas?.FirstOrDefault(schema => schema.ReportType.Equals(reportType) && schema.Local == !_siteListManager.IsVxSystemSelected);
             if (reportSchema == null)
             {
                 _globalWindowManager.ShowConfirmationDialog(new ConfirmationDialogViewModel(
