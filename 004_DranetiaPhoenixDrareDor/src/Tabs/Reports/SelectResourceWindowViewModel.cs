@@ -1297,6 +1297,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             var availableReportSources = new ObservableCollection<SelectionItem<ISourceTag>>();
             try
             {
+                AvailableSourceList.Clear();
                 ReportSourceSelectionViewModel.IsLoadingSources = true;
 
                 var monitorCollection = await _serClient.GetAllMonitorsAsync();
