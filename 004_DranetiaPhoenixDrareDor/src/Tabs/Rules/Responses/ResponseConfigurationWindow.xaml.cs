@@ -19,7 +19,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
         /// <summary>
         /// The Return, arrow and paging keys are turned straight into the matching editing commands
         /// on the text box. Enter then adds a line and the arrows move between lines in the dialog.
-        /// The event is not marked handled, so it keeps routing.
+        /// The event is marked handled for these keys, so it stops routing.
         /// </summary>
         private void TextBox_OnPreviewKeyDown( object sender, KeyEventArgs args )
         {
@@ -43,7 +43,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
                 case Key.PageDown:
                     EditingCommands.MoveDownByPage.Execute( null, textBox );
                     break;
+                default:
+                    return;
             }
+
+            args.Handled = true;
         }
     }
 }
