@@ -193,7 +193,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Triggers
             var ruleModel = _rulesListManager.SelectedRule;
             if (ruleModel?.HasTriggers == true)
             {
-                RuleTriggerList.AddRange(ruleModel.Triggers);
+                RuleTriggerList.AddRange(ruleModel.Triggers.Select(t => new RuleTriggerModel(t)));
             }
 
             NotifyPropertyChanged(nameof(RuleTriggerList));
