@@ -457,18 +457,27 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             // LoadAvailableVxUsers each increment it and may overlap. IsLoadingMasterList stays
             // true until every caller has decremented.
             LoadingListCount++;
-            await CheckGlobalUserSettingsPermission();
-            await LoadAvailableVxUsers();
+            try
+            {
+                await CheckGlobalUserSettingsPermission();
+                await LoadAvailableVxUsers();
 
-            // The schema is loaded before the roles because the role page callback copies
-            // _permissionSchemaOriginal. Loading roles first would populate from a null or stale
-            // original.
-            await LoadPermissionSchema();
-            await LoadAvailableRoles();
-            // No try/finally surrounds this method, so an exception from any awaited step leaves
-            // the counter raised and IsLoadingMasterList stuck true. Being async void, such an
-            // exception is also not observed by any caller.
-            LoadingListCount--;
+                // The schema is loaded before the roles because the role page callback copies
+                // _permissionSchemaOriginal. Loading roles first would populate from a null or stale
+                // original.
+                await LoadPermissionSchema();
+                await LoadAvailableRoles();
+            }
+            catch (Exception ex)
+            {
+                // Being async void, no caller can observe an exception, so it is logged here.
+                Log.Error("Failed to reload user management lists", ex);
+            }
+            finally
+            {
+                // The counter is lowered even when an awaited step throws.
+                LoadingListCount--;
+            }
         }
 
         private void InitializeFilterObservers()
@@ -538,9 +547,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
 
         private bool CanExecuteLoadAvailableUsersCommand()
         {
-            // .Value throws when there is no selected site, so this command assumes a site is
-            // selected.
-            return (_siteManager?.SelectedSite?.HasUserManagePermission).Value;
+            // With no selected site the command cannot execute.
+            return _siteManager?.SelectedSite?.HasUserManagePermission == true;
         }
 
         private async Task ExecuteLoadAvailableUsersCommand()
@@ -728,6 +736,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                     UpdateRoleDetails(SelectedUser, user);
                 }
             }
+            catch (Exception ex)
+            {
+                Log.Error("Failed to update Vx User ", ex);
+            }
             finally
             {
                 IsUpdateUserInProgress = false;
@@ -769,6 +781,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                     Log.Error("Failed to delete User Role ");
                     _windowMgr.ShowErrorDialog(PhoenixStrings.FailedDialogTitle, PhoenixStrings.RoleDeleteFailureMessage);
                 }
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Failed to delete User Role ", ex);
+                _windowMgr.ShowErrorDialog(PhoenixStrings.FailedDialogTitle, PhoenixStrings.RoleDeleteFailureMessage);
             }
             finally
             {
@@ -833,53 +850,58 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
         private async Task LoadAvailableVxUsers()
         {
             LoadingListCount++;
-
-            // A load still running is cancelled before the list is cleared, so pages from an older
-            // request stop touching the selection. Its pages may still be added, since the token
-            // is checked only after Add.
-            if (_userLoadingCancellationRequest != null && !_userLoadingCancellationRequest.IsCancellationRequested)
+            try
             {
-                _userLoadingCancellationRequest.Cancel(true);
-                _userLoadingCancellationRequest.Dispose();
-            }
-
-            _userLoadingCancellationRequest = new CancellationTokenSource();
-            CancellationToken token = _userLoadingCancellationRequest.Token;
-
-            if (_serenityClient != null)
-            {
-                string previousSelectedUserName = SelectedUser?.Name ?? string.Empty;
-                // The list is cleared before paging starts, so the user list is briefly empty. The
-                // previous selection is restored by name as each page arrives.
-                _userManager.Clear();
-
-                await _serenityClient.GetUsersAsync((page) =>
+                // A load still running is cancelled before the list is cleared, so pages from an older
+                // request stop touching the selection. Its pages may still be added, since the token
+                // is checked only after Add.
+                if (_userLoadingCancellationRequest != null && !_userLoadingCancellationRequest.IsCancellationRequested)
                 {
-                    _userManager.Add(page, token);
-                    if (token.IsCancellationRequested)
+                    _userLoadingCancellationRequest.Cancel(true);
+                    _userLoadingCancellationRequest.Dispose();
+                }
+
+                _userLoadingCancellationRequest = new CancellationTokenSource();
+                CancellationToken token = _userLoadingCancellationRequest.Token;
+
+                if (_serenityClient != null)
+                {
+                    string previousSelectedUserName = SelectedUser?.Name ?? string.Empty;
+                    // The list is cleared before paging starts, so the user list is briefly empty. The
+                    // previous selection is restored by name as each page arrives.
+                    _userManager.Clear();
+
+                    await _serenityClient.GetUsersAsync((page) =>
                     {
-                        return;
-                    }
-                    // The selection is retried on every page, because the previously selected user
-                    // may arrive in any page, not only the first.
-                    if (!string.IsNullOrEmpty(previousSelectedUserName))
-                    {
-                        SelectedUser = _userManager.FindUser(previousSelectedUserName);
-                    }
-                    if (UserCollection.CurrentItem == null)
-                    {
-                        UserCollection.MoveCurrentToFirst();
-                    }
-                    // This overrides the restored selection with the view's current item whenever
-                    // one exists. It keeps SelectedUser and the collection view's current position
-                    // in step.
-                    if (SelectedUser == null || UserCollection.CurrentItem != null)
-                    {
-                        SelectedUser = UserCollection.CurrentItem as DrareDorUserModel;
-                    }
-                }, token);
+                        _userManager.Add(page, token);
+                        if (token.IsCancellationRequested)
+                        {
+                            return;
+                        }
+                        // The selection is retried on every page, because the previously selected user
+                        // may arrive in any page, not only the first.
+                        if (!string.IsNullOrEmpty(previousSelectedUserName))
+                        {
+                            UserCollection.MoveCurrentTo(_userManager.FindUser(previousSelectedUserName));
+                        }
+                        if (UserCollection.CurrentItem == null)
+                        {
+                            UserCollection.MoveCurrentToFirst();
+                        }
+                        // This copies the view's current item, which is the restored user when found,
+                        // into SelectedUser. It keeps SelectedUser and the collection view's current
+                        // position in step.
+                        if (SelectedUser == null || UserCollection.CurrentItem != null)
+                        {
+                            SelectedUser = UserCollection.CurrentItem as DrareDorUserModel;
+                        }
+                    }, token);
+                }
             }
-            LoadingListCount--;
+            finally
+            {
+                LoadingListCount--;
+            }
         }
 
         private async Task LoadPermissionSchema()
