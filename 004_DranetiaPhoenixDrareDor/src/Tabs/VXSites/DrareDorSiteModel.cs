@@ -433,8 +433,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         public bool SupportsAddNewDeviceWithDataStorageId()
         {
             // Throws if Version is null. Example: "2.9" gives true on a Vx site, and "3.0" gives
-            // false.
-            if (Version.Length == 0)
+            // false. An unknown version is treated like an empty one.
+            if (Version.Length == 0 || Version.Equals("unknown", StringComparison.InvariantCultureIgnoreCase))
             {
                 return true;
             }
