@@ -1772,10 +1772,17 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             }
 
             IsVxStorageConfigurationProcess = true;
+            bool isSaved = false;
 
             try
             {
-                await _serClient.SetRecorderConfiguration(configVxStorage);
+                // The client reports a failed save as false; it does not throw.
+                isSaved = await _serClient.SetRecorderConfiguration(configVxStorage);
+                if (!isSaved)
+                {
+                    _windowMgr.ShowErrorDialog(PhoenixStrings.FailedDialogTitle, PhoenixStrings.SaveSettingsErrorMessage);
+                    return;
+                }
 
                 // After saving, recorders are reloaded so renamed values show. The same recorder
                 // is selected again by StorageId, because the reload creates new model instances.
@@ -1818,7 +1825,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             finally
             {
                 IsVxStorageConfigurationProcess = false;
-                window?.Close();
+                if (isSaved)
+                {
+                    window?.Close();
+                }
             }
         }
 
