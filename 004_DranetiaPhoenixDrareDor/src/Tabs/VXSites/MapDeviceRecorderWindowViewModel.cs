@@ -32,8 +32,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         /// </summary>
         private List<DrareDorDataStorageModel> _availableRecorders = new List<DrareDorDataStorageModel>();
         /// <summary>
-        /// Reused buffer, so each read of AssignableRecorders returns the same list instance with
-        /// fresh contents.
+        /// Reused buffer for building AssignableRecorders; each read returns a new list copied from it.
         /// </summary>
         private readonly List<DrareDorDataStorageModel> _assignableRecorders = new List<DrareDorDataStorageModel>();
         private bool _allowNoneOrAssignLater;
@@ -98,7 +97,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                     _assignableRecorders.Insert(0,
                         new DrareDorDataStorageModel(Phoenix_Strings.NoneOrAssignLaterLabel));
                 }
-                return _assignableRecorders;
+                return new List<DrareDorDataStorageModel>(_assignableRecorders);
             }
         }
 
@@ -233,10 +232,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                     var dataStoragesData = await _clientService.GetAllDataStorages(false, true);
                     // A null result becomes an empty list so the RemoveAll and ForEach below never
                     // see null.
-                    AvailableRecorders = dataStoragesData ?? new List<DrareDorDataStorageModel>();
-                    // RemoveAll changes the list in place after the setter ran, so no change
-                    // notification is raised for the removal.
-                    AvailableRecorders.RemoveAll(dataStorage => dataStorage.IsReadOnly == true);
+                    var recorders = dataStoragesData ?? new List<DrareDorDataStorageModel>();
+                    // RemoveAll runs before the setter, so the change notification reflects the
+                    // filtered list.
+                    recorders.RemoveAll(dataStorage => dataStorage.IsReadOnly == true);
+                    AvailableRecorders = recorders;
 
                     // Must run after the flags are set by Initialize; when a recorder is required,
                     // no "None/Assign Later" choice is offered.
