@@ -587,6 +587,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
             // selected and is checked.
             SelectedOption.IsChecked = true;
 
+            var loadedFramerate = CurrentTrigger.Framerate;
+
             //If this is a continuous recording
             if (string.IsNullOrWhiteSpace(CurrentTrigger.Event))
             {
@@ -598,7 +600,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
             }
 
             //Set framerate
-            if (CurrentTrigger.Framerate == RecordFramerate.FULL_FRAMERATE)
+            if (loadedFramerate == RecordFramerate.FULL_FRAMERATE)
             {
                 IsFullFrameRate = true;
             }
