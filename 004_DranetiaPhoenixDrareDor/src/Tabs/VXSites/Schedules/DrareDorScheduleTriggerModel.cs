@@ -64,10 +64,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
             Id = _trigger.Id;
             PostTrigger = _trigger.PostTrigger;
             PreTrigger = _trigger.PreTrigger;
-            RecurMonthly = _trigger.RecurMonthly;
+            RecurMonthly = _trigger.RecurMonthly?.ToList();
             Recurrence = _trigger.Recurrence;
-            RecurWeekly = _trigger.RecurWeekly;
-            RecurYearly = _trigger.RecurYearly;
+            RecurWeekly = _trigger.RecurWeekly?.ToList();
+            RecurYearly = _trigger.RecurYearly?.ToList();
             Timeout = _trigger.Timeout;
         }
 
@@ -75,8 +75,24 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
         /// Constructor
         /// </summary>
         /// <param name="trigger">The schedule trigger model being wrapped</param>
-        public DrareDorScheduleTriggerModel(DrareDorScheduleTriggerModel trigger) : this(trigger._trigger)
+        public DrareDorScheduleTriggerModel(DrareDorScheduleTriggerModel trigger) : this()
         {
+            _trigger = trigger._trigger;
+            if (_trigger != null)
+                trigger = new DrareDorScheduleTriggerModel(_trigger);
+
+            DailyEndTime = trigger.DailyEndTime;
+            DailyStartTime = trigger.DailyStartTime;
+            Event = trigger.Event;
+            Framerate = trigger.Framerate;
+            Id = trigger.Id;
+            PostTrigger = trigger.PostTrigger;
+            PreTrigger = trigger.PreTrigger;
+            RecurMonthly = trigger.RecurMonthly?.ToList();
+            Recurrence = trigger.Recurrence;
+            RecurWeekly = trigger.RecurWeekly?.ToList();
+            RecurYearly = trigger.RecurYearly?.ToList();
+            Timeout = trigger.Timeout;
         }
 
         /// <summary>
