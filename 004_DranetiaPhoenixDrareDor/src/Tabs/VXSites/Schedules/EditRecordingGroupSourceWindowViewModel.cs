@@ -293,9 +293,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
                     if (DataSourceSelectionViewModel.SelectedSources.Count > 0)
                         isLinkedSuccessfully = await _serClient.LinkScheduleDataSources(CurrentSchedule?.Name,CurrentSchedule.Id , linkSources);
 
-                    // The save counts as UPDATED if either call succeeds. This overwrites the
-                    // EditSchedule result, and a skipped call counts as success.
-                    UpdateResult = isLinkedSuccessfully || isUnlinkedSuccessfully ? UpdateScheduleSourceResponseType.UPDATED : UpdateScheduleSourceResponseType.FAILED;
+                    // The save counts as UPDATED only if the edit and both calls succeed. A
+                    // skipped call counts as success.
+                    UpdateResult = reslut && isLinkedSuccessfully && isUnlinkedSuccessfully ? UpdateScheduleSourceResponseType.UPDATED : UpdateScheduleSourceResponseType.FAILED;
                 }
 
 
