@@ -105,7 +105,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
         {
 
             // Trigger the load command manually.
-            await ExecuteLoadedCommand();
+            try
+            {
+                await ExecuteLoadedCommand();
+            }
+            catch (Exception err)
+            {
+                Log.Error("Failed to reload schedules", err);
+            }
         }
         #endregion
 
@@ -323,22 +330,34 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
             // fetch itself is skipped when there is no selection.
             _sourcePropertyObserver.RegisterHandler(vm => vm.SelectedSchedule, async (vm) =>
             {
-                 await SourcesLoaded();
+                try
+                {
+                    await SourcesLoaded();
+                }
+                catch (Exception err)
+                {
+                    Log.Error("Failed to load schedule sources", err);
+                }
             });
         }
 
         public async Task SourcesLoaded()
         {
-            // The flag is cleared only if the fetch completes. If GetScheduleDataSources throws,
-            // IsLoadingInProgress stays true.
+            // The flag is cleared when the fetch ends, even if GetScheduleDataSources throws.
             IsLoadingInProgress = true;
-            if (SelectedSchedule != null)
+            try
             {
-                // The site's SystemId falls back to an empty string when no site is selected, so
-                // the request is still sent.
-                SelectedSchedule.Sources = await _serenityClient.GetScheduleDataSources(SelectedSchedule?.Name ?? string.Empty, SelectedSchedule?.Id ?? string.Empty, _siteManager.SelectedSite?.SystemId ?? string.Empty);
+                if (SelectedSchedule != null)
+                {
+                    // The site's SystemId falls back to an empty string when no site is selected, so
+                    // the request is still sent.
+                    SelectedSchedule.Sources = await _serenityClient.GetScheduleDataSources(SelectedSchedule?.Name ?? string.Empty, SelectedSchedule?.Id ?? string.Empty, _siteManager.SelectedSite?.SystemId ?? string.Empty);
+                }
             }
-            IsLoadingInProgress = false;
+            finally
+            {
+                IsLoadingInProgress = false;
+            }
         }
 
         private bool CanExecuteEditSchedulesSourceCommand()
@@ -618,15 +637,22 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
             // delete.
             if (result != false)
             {
-                if (await SelectedTrigger.DeleteAsync())
+                try
                 {
-                    await UpdateAndLoadSchedule();
-                    // select next available item to make easier to select
-                    SelectedTrigger = AllTriggers.FirstOrDefault();
+                    if (await SelectedTrigger.DeleteAsync())
+                    {
+                        await UpdateAndLoadSchedule();
+                        // select next available item to make easier to select
+                        SelectedTrigger = AllTriggers.FirstOrDefault();
+                    }
+                    else
+                    {
+                        Log.Error("Failed to delete Schedule Trigger");
+                    }
                 }
-                else
+                catch (Exception err)
                 {
-                    Log.Error("Failed to delete Schedule Trigger");
+                    Log.Error("Failed to delete Schedule Trigger", err);
                 }
             }
         }
