@@ -268,7 +268,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VxElevate
                 }
                 else if (configVx.Status == ConnectionStatus.Disabled)
                 {
-                    await this.DisableVxElevate();
+                    await this.EnableVxElevate();
                 }
                 else
                 {
