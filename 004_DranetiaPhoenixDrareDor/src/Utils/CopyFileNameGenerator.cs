@@ -32,15 +32,13 @@ namespace Dranetia.Phoenix.DrareDor.Utils
         // The name pattern is based on the pattern of Windows Explorer File Copy Naming.
         public string GetNextName(string name, int maxLength, List<string> existingNames, int startingNameIndex = 2, string postfixForFirstItem = TEMPLATE_INDEX_POSTFIX, bool hasExtension = true)
         {
-            // Braces are doubled so the name can pass through string.Format safely; they are
-            // undone before returning.
-            name = name.DoubleCurlyBrace();
-
             // Cut the initial name in case it is larger than available character count
             int toChar = name.Length > maxLength ? maxLength : name.Length;
             // With maxLength 5, "Camera" becomes "Camer". Only the base name is cut, so the copy
             // suffix can make the result longer than maxLength.
-            name = name.Substring(0, toChar);
+            // Braces are doubled so the name can pass through string.Format safely; they are
+            // undone before returning.
+            name = name.Substring(0, toChar).DoubleCurlyBrace();
 
             string nameWithPattern = string.Empty;
 
@@ -52,7 +50,6 @@ namespace Dranetia.Phoenix.DrareDor.Utils
                 // slot, and " - Copy" is added after it.
                 nameWithPattern = regex.Replace(name, TEMPLATE_INDEX_PATTERN, 1);
                 nameWithPattern += TEMPLATE_INDEX_POSTFIX;
-                nameWithPattern = nameWithPattern.DoubleCurlyBrace();
             }
             else
             {
