@@ -100,7 +100,7 @@ namespace Dranetia.Phoenix.DrareDor.Utils
         }
 
         /// <summary>
-        /// Deletes only top-level files; subfolders and their contents stay, and a missing folder
+        /// Deletes all files and subfolders with their contents, and a missing folder
         /// is left alone.
         /// </summary>
         private void ClearFolder(string folderName)
@@ -115,6 +115,11 @@ namespace Dranetia.Phoenix.DrareDor.Utils
             foreach (FileInfo fi in dir.GetFiles())
             {
                 fi.Delete();
+            }
+
+            foreach (DirectoryInfo di in dir.GetDirectories())
+            {
+                di.Delete(true);
             }
         }
 
