@@ -162,6 +162,8 @@ namespace Dranetia.Phoenix.DrareDor.Utils
                     _windowMgr.ShowProcessWindow(PhoenixStrings.VxSiteConnectionMessage, siteDetails.Name,
                                                  null, true, async () =>
                                                  {
+                                                     try
+                                                     {
                                                      response = await _serClient.Authenticate(siteDetails);
 
                                                      if (response.Status == SiteStatus.Ready)
@@ -171,24 +173,31 @@ namespace Dranetia.Phoenix.DrareDor.Utils
                                                          await UpdateSite(siteDetails, response);
                                                          await UpdatePermissionFromResponse(siteDetails, response);
                                                      }
-
+                                                     }
+                                                     catch (Exception callbackException)
+                                                     {
+                                                         Log.DebugException("Exception occured while connecting with "+systemDetails.Name +" : "+systemDetails.Address, callbackException);
+                                                     }
+                                                     finally
+                                                     {
                                                      // The flag is cleared only after both updates, so
                                                      // the caller never reads a half-updated model; if
-                                                     // the callback throws, it stays true and the loop
-                                                     // below never ends.
+                                                     // the callback throws, it is still cleared so the
+                                                     // loop below ends.
                                                      processing = false;
                                                      _windowMgr.HideProcessWindow();
+                                                     }
                                                  });
                     while (processing)
                     {
                         await Task.Delay(100);
                     }
 
-                    // Authenticating with null after a Ready status without access permission does
-                    // not change the response, which still reports Ready to the caller.
+                    // Authenticating with null after a Ready status without access permission
+                    // replaces the response that is returned to the caller.
                     if (response.Status == SiteStatus.Ready && !response.HasAccessPermission)
                     {
-                        await _serClient.Authenticate(null);
+                        response = await _serClient.Authenticate(null);
                     }
                     else
                     {
