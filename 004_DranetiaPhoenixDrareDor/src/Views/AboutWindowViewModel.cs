@@ -179,13 +179,21 @@ namespace Dranetia.Phoenix.DrareDor.Views
 
             var extraInformation = GatherInfoFromDialog();
 
-            // If ZipAndMailLogs throws, the lines below are skipped and LogButtonEnabled stays
-            // false.
-            await _logToSupportHelper.ZipAndMailLogs(extraInformation, _fileIO);
-
-            LogButtonEnabled = true;
-            SupportButtonCommand.RaiseCanExecuteChanged();
-            LogsButtonCommand.RaiseCanExecuteChanged();
+            // If ZipAndMailLogs throws, the failure is logged and the buttons are re-enabled.
+            try
+            {
+                await _logToSupportHelper.ZipAndMailLogs(extraInformation, _fileIO);
+            }
+            catch (Exception exception)
+            {
+                Log.DebugException(exception);
+            }
+            finally
+            {
+                LogButtonEnabled = true;
+                SupportButtonCommand.RaiseCanExecuteChanged();
+                LogsButtonCommand.RaiseCanExecuteChanged();
+            }
         }
 
         private async void ExecuteLogsButtonCommand()
@@ -196,12 +204,11 @@ namespace Dranetia.Phoenix.DrareDor.Views
             LogsButtonCommand.RaiseCanExecuteChanged();
             SupportButtonCommand.RaiseCanExecuteChanged();
 
-            // The zip is made before the dialog so its file name can be offered as the default; if
-            // zipping throws, the finally below never runs and the buttons stay disabled.
-            var destination = await _logToSupportHelper.ZipAllLogFiles();
-
             try
             {
+                // The zip is made before the dialog so its file name can be offered as the default.
+                var destination = await _logToSupportHelper.ZipAllLogFiles();
+
                 var dialog = new SaveFileDialog
                 {
                     InitialDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads"),
