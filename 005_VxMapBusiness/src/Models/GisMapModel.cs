@@ -119,8 +119,8 @@ namespace VxMap.Business.Models
         ///Load in the marker layer
         public override async Task<bool> Load()
         {
-            // On failure a blank map is set so Map is never null after Load, but no marker layer
-            // is made, so Filter and GetTotalFeatures return 0.
+            // When no map loads, a blank map is set so Map is never null after Load, but no marker
+            // layer is made, so Filter and GetTotalFeatures return 0.
             var map = await _loadMapRequest.Load();
             if (map == null)
             {
@@ -136,17 +136,27 @@ namespace VxMap.Business.Models
             // table that is already on the map.
             map.AddFeatureCollectionLayer(_markerLayer, localMarkerModel);
 
-            // Add the existing markers, then load the GIS layers and the map
-            await AddExistingMarkers()
-                .ContinueWith(t => Task.WhenAll(((Map)map).AllLayers.Select(l => l.LoadAsync())))
-                .ContinueWith(t => ((Map)map).LoadAsync());
+            // Add the existing markers, then load the GIS layers and the map. A failure is logged
+            // and reported by the result; the map is still set.
+            var loaded = true;
+            try
+            {
+                await AddExistingMarkers();
+                await Task.WhenAll(((Map)map).AllLayers.Select(l => l.LoadAsync()));
+                await ((Map)map).LoadAsync();
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(ex);
+                loaded = false;
+            }
 
 
             localMarkerModel.IsLoaded = true;
             localMarkerModel.IsVisible = true;
             LayerModels.Add(localMarkerModel);
             Map = map;
-            return true;
+            return loaded;
         }
 
         /// <inheritdoc />
@@ -323,15 +333,23 @@ namespace VxMap.Business.Models
                             break;
                         }
                     case "Drawing":
-                        // Unlike the other cases this is not wrapped in a try, so a failed drawing
-                        // lookup ends the whole marker load.
-                        var drawing = await marker.GetLinkedDrawing();
-                        feature.SetAttributeValue("VXRESOURCEID", drawing.ID);
-                        feature.SetAttributeValue("VXRESOURCENAME", drawing.Name);
-                        feature.SetAttributeValue("VXCAMERATYPE", "DRAWING");
-                        feature.SetAttributeValue("MARKERICON", "DRAWING");
-                        await MarkerTable.AddFeatureAsync(feature);
-                        break;
+                        // Like the other cases, a failed drawing lookup is logged and only this
+                        // marker is skipped.
+                        try
+                        {
+                            var drawing = await marker.GetLinkedDrawing();
+                            feature.SetAttributeValue("VXRESOURCEID", drawing.ID);
+                            feature.SetAttributeValue("VXRESOURCENAME", drawing.Name);
+                            feature.SetAttributeValue("VXCAMERATYPE", "DRAWING");
+                            feature.SetAttributeValue("MARKERICON", "DRAWING");
+                            await MarkerTable.AddFeatureAsync(feature);
+                            break;
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Log(ex);
+                            break;
+                        }
                     case "AccessPoint":
                         try
                         {
