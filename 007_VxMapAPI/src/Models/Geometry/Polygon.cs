@@ -30,9 +30,9 @@ namespace VxMap.API.Models.Geometry
 
 		public override int GetHashCode()
 		{
-			// The sum ignores order, which stays consistent with Equals; it could overflow only in
-			// a checked context.
-			return Points.Sum(p => p.GetHashCode());
+			// The sum ignores order, which stays consistent with Equals; the addition wraps
+			// on overflow.
+			return Points.Aggregate(0, (h, p) => unchecked(h + p.GetHashCode()));
 		}
 	}
 }
