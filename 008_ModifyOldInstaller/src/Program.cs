@@ -74,9 +74,9 @@ namespace ModifyOldInstaller
                 {
                     process.StartInfo.FileName = "cscript";
                     // //B runs cscript in batch mode, suppressing script errors and prompts so
-                    // nothing blocks the silent setup; the path is not quoted, so a temp path with
-                    // spaces would split the argument.
-                    process.StartInfo.Arguments = $"//B //Nologo {tempScript}";
+                    // nothing blocks the silent setup; the path is quoted so a temp path with
+                    // spaces stays a single argument.
+                    process.StartInfo.Arguments = $"//B //Nologo \"{tempScript}\"";
                     process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     process.Start();
                     // Blocks until the script finishes; its exit code is not inspected, so script
