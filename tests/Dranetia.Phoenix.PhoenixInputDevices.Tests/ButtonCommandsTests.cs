@@ -50,11 +50,12 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.Tests
         }
 
         [Fact]
-        public void BitTestsIgnoreOtherBitsButThePtzButtonMustBeAlone()
+        public void BitTestsIgnoreOtherBits()
         {
             Assert.True(ButtonCommands.SnapshotSet(0x400 | 0x1 | 0x80000000));
             Assert.True(ButtonCommands.ActivatePtzSet(0x800));
-            Assert.False(ButtonCommands.ActivatePtzSet(0x800 | 0x400));
+            Assert.True(ButtonCommands.ActivatePtzSet(0x800 | 0x400));
+            Assert.False(ButtonCommands.ActivatePtzSet(0));
             Assert.False(ButtonCommands.AnyButtonsSet(0));
         }
 

@@ -46,9 +46,9 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.Util.Joystick
 
       public static bool ActivatePtzSet(uint bits)
       {
-        // Unlike the other tests this ORs the mask in, so it is true only when no bit other than
-        // 0x800 is set (or bits is zero); pressing another button at the same time makes it false.
-        return (bits | ACTIVATE_PTZ) == ACTIVATE_PTZ;
+        // Like the other tests this looks only at the 0x800 bit; other buttons held at the same
+        // time do not change the result.
+        return (bits & ACTIVATE_PTZ) == ACTIVATE_PTZ;
       }
 
       public static bool AddBookmarkSet(uint bits)
