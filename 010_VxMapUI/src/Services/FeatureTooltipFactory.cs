@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reactive.Concurrency;
 using System.Windows;
 using Common.Schedulers;
@@ -18,6 +19,7 @@ namespace VxMap.UI.Services
         private readonly TooltipInfoViewModelFactory _viewModelFactory;
         private readonly FrameworkElement _cameraCalloutView;
         private readonly FrameworkElement _drawingInfoView;
+        private readonly Dictionary<FrameworkElement, object> _latestRequests = new Dictionary<FrameworkElement, object>();
 
         public FeatureTooltipFactory(TooltipInfoViewModelFactory viewModelFactory, ISchedulers schedulers)
         {
@@ -108,10 +110,15 @@ namespace VxMap.UI.Services
 
             view.DataContext = null;
 
+            var request = new object();
+            _latestRequests[view] = request;
+
             _schedulers.UIScheduler.Schedule(async () =>
-                view.DataContext =
-                    await _viewModelFactory.Get(feature)
-            );
+            {
+                var viewModel = await _viewModelFactory.Get(feature);
+                if (ReferenceEquals(_latestRequests[view], request))
+                    view.DataContext = viewModel;
+            });
 
             return view;
         }
