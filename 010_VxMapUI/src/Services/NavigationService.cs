@@ -85,7 +85,7 @@ namespace VxMap.UI.Services
             var region = _regionManager.Regions[Const.RegionInfoPanel];
 
             // Deactivates views without removing them from the region.
-            foreach (var item in region.ActiveViews)
+            foreach (var item in region.ActiveViews.ToList())
             {
                 region.Deactivate(item);
             }
