@@ -26,6 +26,7 @@ namespace VxMap.UI.ViewModels
         private readonly ILogger _logger;
         private ISerAccessPoint _accessPoint;
         private IDisposable _eventSubscription;
+        private bool _isUnsubscribed;
         private readonly VxRepository _repository;
         private bool _isSnapshotLoading;
         private BitmapImage _snapshot;
@@ -49,7 +50,7 @@ namespace VxMap.UI.ViewModels
             LockCommand = new AsyncDelegateCommand(Lock);
             UnlockCommand = new AsyncDelegateCommand(Unlock);
             // This call is not awaited, so the constructor returns before _eventSubscription is
-            // assigned. UnsubscribeToEvents must not run until the subscription exists.
+            // assigned. A subscription that completes after UnsubscribeToEvents is disposed at once.
             SubscribeToEvents();
         }
 
@@ -98,15 +99,21 @@ namespace VxMap.UI.ViewModels
 
         public void UnsubscribeToEvents()
         {
-            _eventSubscription.Dispose();
+            _isUnsubscribed = true;
+            _eventSubscription?.Dispose();
         }
 
         public async Task SubscribeToEvents()
         {
+            _isUnsubscribed = false;
             var events = await _repository.EventManager.SubscribeToEvents();
             // ObserveOnDispatcher uses the dispatcher of the thread running this continuation, so
             // StatusList notifications are raised there.
             _eventSubscription = events.ObserveOnDispatcher().Subscribe(EventReceived);
+            if (_isUnsubscribed)
+            {
+                _eventSubscription.Dispose();
+            }
         }
 
         private Task Unlock()
