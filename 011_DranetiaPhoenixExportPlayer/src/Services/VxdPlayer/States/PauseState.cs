@@ -32,6 +32,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.States
 				// After the end of the clip, Play restarts from the beginning by seeking through
 				// PlayState rather than resuming at PausePosition.
 				await _player.State.Seek(0);
+				_player.FirePlaying();
 			}
 			else
 			{
