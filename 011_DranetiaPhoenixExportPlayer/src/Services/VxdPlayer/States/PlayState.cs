@@ -103,6 +103,8 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.States
 
 			if (gotSemaphore)
 			{
+				try
+				{
 				if (VxdPlayer.ClipStartTime.Equals(VxdPlayer.Epoch))
 				{
 					VxdPlayer.ClipStartTime = time;
@@ -136,7 +138,11 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.States
 					_player.FireEndReached(_previousPlaybackSpeed);
 				}
 
-				_posChangedSync.Release();
+				}
+				finally
+				{
+					_posChangedSync.Release();
+				}
 			}
 		}
 	}
