@@ -1106,7 +1106,7 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
                 return;
             }
 
-            _controllerFactory.TimestampProvider.Subscribe(TucsonController.Id, OnTimestampReceived);
+            _timestampSubscription = _controllerFactory.TimestampProvider.Subscribe(TucsonController.Id, OnTimestampReceived);
         }
 
         #region Cell Layout/size/rotation commands
