@@ -436,9 +436,9 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
             try
             {
                 var optera = new PtzOptera(SharedState);
-                // _cellLayout is not updated here; the cached value changes only when the Get
-                // command reads the layout back.
+                // The cached value is updated as soon as the layout is requested.
                 optera.SetImmersiveCellLayout(cellLayout);
+                CellLayout = cellLayout;
             }
             catch (Exception e)
             {
