@@ -77,6 +77,7 @@ namespace WindowsVersion
             switch (product)
             {
                 case "ServerNT":
+                case "LanmanNT":   //Domain controller
                     return WindowsOsProductType.ServerNT;
                 case "WinNT":   //Client versions
                     return WindowsOsProductType.WinNT;

@@ -13,7 +13,7 @@ namespace WindowsVersion.Tests
         [InlineData("WinNT", "6.3", 10, WindowsOsVersion.Windows10)]
         [InlineData("ServerNT", "6.3", 10, WindowsOsVersion.WindowsServer2016)]
         [InlineData("ServerNT", "6.2", null, WindowsOsVersion.NotSupported)]
-        [InlineData("LanmanNT", "6.3", 10, WindowsOsVersion.NotSupported)]
+        [InlineData("LanmanNT", "6.3", 10, WindowsOsVersion.WindowsServer2016)]
         public void ReadsTheVersionFromProductTypeAndCurrentVersion(string productType, string currentVersion, int? major, WindowsOsVersion expected)
         {
             MonoRegistry.SetWindowsVersion(productType, currentVersion, major, major == null ? (int?)null : 0);
