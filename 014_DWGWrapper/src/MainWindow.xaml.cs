@@ -443,7 +443,7 @@ namespace DWGWrapper
                                 // before the black-background PNG export.
                                 if ((pLayerDef.Color.ColorIndex >= 250 && pLayerDef.Color.ColorIndex <= 255) || (pLayerDef.Color.ColorIndex >= 7 && pLayerDef.Color.ColorIndex <= 9))
                                 {
-                                    pLayerDef.Color = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByLayer, 255);
+                                    pLayerDef.Color = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, 255);
                                 }
                             }
                             else
