@@ -56,6 +56,16 @@ namespace Dranetia.Phoenix.EventViewer.Components
         private object _selectedItem;
         private int _selectedIndex;
 
+        public object SelectedItem
+        {
+            get { return _selectedItem; }
+        }
+
+        public int SelectedIndex
+        {
+            get { return _selectedIndex; }
+        }
+
         public ItemClickedEventArgs(object selectedItem, int selectedIndex)
         {
             _selectedItem = selectedItem;
