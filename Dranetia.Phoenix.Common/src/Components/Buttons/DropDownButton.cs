@@ -53,6 +53,7 @@ namespace Dranetia.Phoenix.Common.Components.Buttons
                     oldContextMenu.Closed -= DropDownContextMenu_ContextMenuClosing;
 
                     // The old menu is closed so it does not stay open without an owner button.
+                    BindingOperations.ClearBinding(oldContextMenu, ContextMenu.IsOpenProperty);
                     oldContextMenu.IsOpen = false;
                 }
 
