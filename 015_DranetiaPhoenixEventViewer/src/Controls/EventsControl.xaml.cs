@@ -486,6 +486,15 @@ namespace Dranetia.Phoenix.EventViewer.Controls
                         }
                     }
                 }
+                catch (Exception ex)
+                {
+                    _logger.TraceError("Unable to update in progress state:" + ex.Message);
+                    checkbox.Checked -= InProgress_Checked;
+                    checkbox.Unchecked -= InProgress_Unchecked;
+                    checkbox.IsChecked = !inProgress;
+                    checkbox.Checked += InProgress_Checked;
+                    checkbox.Unchecked += InProgress_Unchecked;
+                }
                 finally
                 {
                     checkbox.IsEnabled = true;
@@ -655,9 +664,9 @@ namespace Dranetia.Phoenix.EventViewer.Controls
                 {
                     String label = MainViewModel.GetCamelCaseName(entry.Key);
                     label = MainViewModel.PrepLabel(label);
-                    // A null property value throws here. Values that look like JSON are
+                    // A null property value is shown as empty. Values that look like JSON are
                     // pretty-printed on their own lines.
-                    String val = MainViewModel.GetCamelCaseName(entry.Value.ToString());
+                    String val = MainViewModel.GetCamelCaseName(entry.Value?.ToString() ?? string.Empty);
                     if (JsonFormatter.IsJson(val))
                     {
                         val = "\n" + JsonFormatter.FormatJson(val);
