@@ -362,16 +362,21 @@ namespace Dranetia.Phoenix.EventViewer.Controls
         private void SetListToMatchText() // just for SelectBox
         {
             // Containers exist only after layout, so UpdateLayout runs before ContainerFromItem.
-            // The cast and Focus assume that a container was generated for the item.
+            // The item is scrolled into view first so that a container is generated for it; if none
+            // is, the list itself takes focus.
             if( this.SetSelectedItemToMatchTextbox( setSelectedObject: false ) )
             {
+                this.SelectList.ScrollIntoView( this.SelectList.SelectedItem );
                 this.SelectList.UpdateLayout(); // investigating workarounds for the long-lived "two-click scroll bug"
-                ((ListBoxItem)(this.SelectList.ItemContainerGenerator.ContainerFromItem( this.SelectList.SelectedItem )) ).Focus();
+                ListBoxItem selectedContainer = this.SelectList.ItemContainerGenerator.ContainerFromItem( this.SelectList.SelectedItem ) as ListBoxItem;
+                if (selectedContainer != null) selectedContainer.Focus(); else this.SelectList.Focus();
             }
             else if (this.SelectList.Items.Count > 0 )
             {
+                this.SelectList.ScrollIntoView( this.SelectList.Items[0] );
                 this.SelectList.UpdateLayout(); // investigating workarounds for the long-lived "two-click scroll bug"
-                ((ListBoxItem)(this.SelectList.ItemContainerGenerator.ContainerFromItem( this.SelectList.Items[0] ))).Focus();
+                ListBoxItem firstContainer = this.SelectList.ItemContainerGenerator.ContainerFromItem( this.SelectList.Items[0] ) as ListBoxItem;
+                if (firstContainer != null) firstContainer.Focus(); else this.SelectList.Focus();
             }
             else // nothing in list
                 this.SelectList.Focus();
