@@ -287,8 +287,10 @@ namespace Dranetia.Phoenix.EventViewer.Utilities
         public async void AcknowledgeAsync()
         {
             if (EventObj != null) {
-                await EventObj.AcknowledgeAsync();
-                Ack_State = "acked";
+                try {
+                    await EventObj.AcknowledgeAsync();
+                    Ack_State = "acked";
+                } catch (Exception) { }
             }
         }
         #endregion Situations Methods //
@@ -365,6 +367,7 @@ namespace Dranetia.Phoenix.EventViewer.Utilities
                 // flags when one is switched off, not when one is switched on.
                 IsNoBanner = true;
                 if (isBanner) {
+                    IsNoBanner = false;
                     if (requiresAck) {
                         IsAckBanner = true;
                     } else {
