@@ -1021,40 +1021,42 @@ namespace Dranetia.Phoenix.EventViewer.ViewModels
             if (SelectedSystem == null) { return; }
 
             // Only one LoadSystem runs at a time. A caller that cannot get the semaphore within 30
-            // seconds returns without loading anything. Every path past this point must release
-            // it. The early return after a failed authentication releases it itself, but an
-            // exception thrown by any awaited call below leaves it held, and every later load then
-            // times out.
+            // seconds returns without loading anything. Every path past this point releases it in
+            // the finally block, including the early return after a failed authentication and an
+            // exception thrown by any awaited call below.
             if (!await _systemSemaphore.WaitAsync(TimeSpan.FromSeconds(30)))
             {
                 return;
             }
-            ShowLoading = true;
-            if (!await _serenity.Authenticate(SelectedSystem.BaseURI, SelectedSystem.AuthToken))
+            try
+            {
+                ShowLoading = true;
+                if (!await _serenity.Authenticate(SelectedSystem.BaseURI, SelectedSystem.AuthToken))
+                {
+                    return;
+                }
+                await _serenity.ListenForEvents();
+                LoadSortLists();
+                await RefreshUsers();
+                await RefreshSituationCategories();
+                await RefreshEvents();
+
+                // State restored before the users and categories existed was stashed by
+                // ApplyPluginState. It can only be applied now that RefreshUsers and
+                // RefreshSituationCategories have filled those lists. The nested Filter_SetAllFilters
+                // ends in ApplyCurrentFilter, which calls LoadSystem again. That call waits on the
+                // semaphore still held here, so the reload happens only after this run releases it, or
+                // after the 30 second timeout.
+                if (_needToApplyStateLater)
+                {
+                    ApplyPluginState(_serializedDataToApplyLater);
+                }
+            }
+            finally
             {
                 ShowLoading = false;
                 _systemSemaphore.Release();
-                return;
             }
-            await _serenity.ListenForEvents();
-            LoadSortLists();
-            await RefreshUsers();
-            await RefreshSituationCategories();
-            await RefreshEvents();
-
-            // State restored before the users and categories existed was stashed by
-            // ApplyPluginState. It can only be applied now that RefreshUsers and
-            // RefreshSituationCategories have filled those lists. The nested Filter_SetAllFilters
-            // ends in ApplyCurrentFilter, which calls LoadSystem again. That call waits on the
-            // semaphore still held here, so the reload happens only after this run releases it, or
-            // after the 30 second timeout.
-            if (_needToApplyStateLater)
-            {
-                ApplyPluginState(_serializedDataToApplyLater);
-            }
-
-            ShowLoading = false;
-            _systemSemaphore.Release();
         }
 
         /// <summary>
