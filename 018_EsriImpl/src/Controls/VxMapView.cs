@@ -46,6 +46,8 @@ namespace EsriImpl.Controls
 
     private int? _clickedFeatureId = null;
 
+    private FeatureTable _clickedFeatureTable = null;
+
     private List<Feature> _draggedFeatures = new List<Feature>();
 
     private const double NativeIconSize = 32;
@@ -237,11 +239,12 @@ namespace EsriImpl.Controls
     private void SetClickedFeature(Feature feature)
     {
       var id = GetFeatureId(feature);
-      // The click command runs only when the clicked feature id changes. Clicking the same feature
-      // twice, or clearing twice, does not fire it again.
-      if (_clickedFeatureId != id)
+      // The click command runs only when the clicked feature (its id within its table) changes.
+      // Clicking the same feature twice, or clearing twice, does not fire it again.
+      if (_clickedFeatureId != id || _clickedFeatureTable != feature?.FeatureTable)
       {
         _clickedFeatureId = id;
+        _clickedFeatureTable = feature?.FeatureTable;
         ClickedFeatureChanged(feature);
       }
     }
@@ -495,7 +498,10 @@ namespace EsriImpl.Controls
         oldMapSettings.PropertyChanged -= eMap.SettingsOnPropertyChanged;
       }
 
-      eMap.EsriSettings.PropertyChanged += eMap.SettingsOnPropertyChanged;
+      if (e.NewValue is IEsriSettings newMapSettings)
+      {
+        newMapSettings.PropertyChanged += eMap.SettingsOnPropertyChanged;
+      }
     }
 
     private static void VxMapPropertyChanged(DependencyObject d,
@@ -544,6 +550,9 @@ namespace EsriImpl.Controls
         return;
       }
 
+      // The event is marked handled before the lookup is awaited, while it is still being routed,
+      // so the base map does not act on the click. A failed lookup leaves the click unanswered.
+      e.Handled = true;
       try
       {
         var locationInView = e.GetPosition(this);
@@ -562,7 +571,7 @@ namespace EsriImpl.Controls
 
         // Clicking a feature that is already selected keeps the whole selection as the drag set.
         // Clicking any other feature replaces the selection with that feature alone.
-        if (IsFeatureSelected(selectedFeatures, clickedFeatureId))
+        if (IsFeatureSelected(selectedFeatures.Where(sf => sf.FeatureTable == clickedFeature.FeatureTable), clickedFeatureId))
         {
           _draggedFeatures = selectedFeatures.ToList();
         }
@@ -575,11 +584,8 @@ namespace EsriImpl.Controls
 
         SetClickedFeature(clickedFeature);
       }
-      finally
+      catch (Exception)
       {
-        // The event is marked handled even when the lookup throws, so the base map does not act on
-        // the click.
-        e.Handled = true;
       }
     }
 
