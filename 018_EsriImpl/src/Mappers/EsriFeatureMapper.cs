@@ -25,7 +25,7 @@ namespace EsriImpl.Mappers
         {
             // The field is nullable and editable. Each created feature gets a Guid in it, and
             // MapBack reads that Guid to find the source model.
-            _idField = new Field(FieldType.Float32, "$_#id",
+            _idField = new Field(FieldType.Guid, "$_#id",
                 "$_#id", 0, null, true, true);
         }
     }
