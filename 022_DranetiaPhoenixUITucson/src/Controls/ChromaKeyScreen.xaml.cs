@@ -18,12 +18,12 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         /// resource when the type is first used.
         /// </summary>
         public static readonly DependencyProperty ChromaKeyProperty =
-            DependencyProperty.Register("ChromaKey", typeof(Brush), typeof(ChromaKeyScreen),
+            DependencyProperty.Register(nameof(ChromaKeyBrush), typeof(Brush), typeof(ChromaKeyScreen),
                                         new PropertyMetadata(Application.Current.Resources["ChromaKeyColorBrush"]));
 
         /// <summary>
-        /// All instances share this single default list. Changes made to it in place show up in
-        /// every control that has not set its own list.
+        /// Each instance gets its own list in the constructor, so changes made to it in place
+        /// show up only in that control.
         /// </summary>
         public static readonly DependencyProperty FillAreasProperty =
            DependencyProperty.Register(nameof(FillAreas), typeof(List<Rect>), typeof(ChromaKeyScreen),
@@ -55,6 +55,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         public ChromaKeyScreen()
         {
             InitializeComponent();
+            SetCurrentValue(FillAreasProperty, new List<Rect>());
         }
 
         #endregion Constructors
@@ -156,12 +157,12 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
             // PointToScreen throws when there is no PresentationSource, which is why that check
             // comes first.
             var screenBoundsWpf = PointToScreen(new Point(0, 0));
-            var sourceAreaWpf = new Rect(screenBoundsWpf, RenderSize);
+            var sourceAreaWpf = new Rect(screenBoundsWpf, PointToScreen(new Point(RenderSize.Width, RenderSize.Height)));
             var intersection = Rect.Intersect(screenBounds, sourceAreaWpf);
 
             if (intersection != Rect.Empty)
             {
-                intersection.Location = PointFromScreen(intersection.Location);
+                intersection = new Rect(PointFromScreen(intersection.TopLeft), PointFromScreen(intersection.BottomRight));
             }
 
             return intersection;
