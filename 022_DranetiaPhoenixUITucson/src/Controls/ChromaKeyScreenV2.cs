@@ -99,11 +99,13 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
                 return;
             }
 
-            // RenderOpen replaces the previous content, so only the last drawn rectangle stays
-            // visible; each area drawn below replaces the one before it.
-            Clear();
+            // RenderOpen replaces the previous content, so the transparent background and every
+            // area are drawn into one drawing.
+            var drawing = _visual.RenderOpen();
+            drawing.DrawRectangle(TransparentBrush, null,
+                                  new Rect(new Point(0, 0), new Size(ActualWidth, ActualHeight)));
 
-            foreach (var area in FillAreas)
+            foreach (var area in FillAreas ?? Enumerable.Empty<Rect>())
             {
                 var fillArea = GetFillAreaIntersection(area);
 
@@ -113,8 +115,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
                     continue;
                 }
 
-                DrawRect(fillArea, ChromaKeyEffect.ChromaKeyBrush);
+                drawing.DrawRectangle(ChromaKeyEffect.ChromaKeyBrush, null, fillArea);
             }
+
+            drawing.Close();
 
             // While covered, this returns early, so the cover drawn by Cover is kept.
             UpdateLayout();
@@ -241,11 +245,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         {
             var chromaKeyScreen = (ChromaKeyScreenV2)d;
 
-            // Changing to an empty or null set does not clear the previous drawing.
-            if (chromaKeyScreen.FillAreas != null && chromaKeyScreen.FillAreas.Any())
-            {
-                chromaKeyScreen.DrawChromaKey();
-            }
+            // Changing to an empty or null set clears the previous drawing.
+            chromaKeyScreen.DrawChromaKey();
         }
     }
 }
