@@ -356,6 +356,17 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
                 return;
             }
 
+            DependencyPropertyDescriptor changedDescriptor =
+                DependencyPropertyDescriptor.FromProperty(ChromaKeyProperty, typeof(ElementProxy));
+            changedDescriptor.RemoveValueChanged(this, ChromaKey_Changed);
+            changedDescriptor.AddValueChanged(this, ChromaKey_Changed);
+
+            var visibleDescriptor = DependencyPropertyDescriptor.FromProperty(
+                VisibilityProperty,
+                typeof(ElementProxy));
+            visibleDescriptor.RemoveValueChanged(this, Visibility_Changed);
+            visibleDescriptor.AddValueChanged(this, Visibility_Changed);
+
             // Subscribe to window parameter changes
             _destinationWindow.SizeChanged += WindowChanged;
             _destinationWindow.LocationChanged += WindowChanged;
@@ -413,7 +424,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
             }
 
             // Also removes the ChromaKey and Visibility watchers added in the constructor; these
-            // are not re-added when the element loads again.
+            // are re-added when the element loads again.
             RemoveHandlers();
             // The window is only hidden here, not closed; closing happens in Dispose.
             _destinationWindow.Hide(false);
