@@ -60,7 +60,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
 			// children are added to the existing set.
 			PARENT_AND_CHILD_WINDOWS.AddOrUpdate(
 				parentWindowHandle,
-				new WndProcAndChildWindows(hwndParent.Handle, WindowHandle),
+				key => new WndProcAndChildWindows(hwndParent.Handle, WindowHandle),
 				(key, setOfChildWindows) => { setOfChildWindows.AddChildWindow(WindowHandle); return setOfChildWindows; }
 				);
 
