@@ -174,7 +174,13 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
                     }
 
                     // Block until the underlay process has started
-                    VideoWindowHandle = await Layer.UnderlayProcessStarted;
+                    ILayer layer = Layer;
+                    VideoWindowHandle = await layer.UnderlayProcessStarted;
+                    if( !IsLoaded || Layer != layer || ( layer == _hookedUpLayer && layer.Window == _hookedUpLayerWindow ) )
+                    {
+                        return;
+                    }
+                    UnhookUpLayerEvents();
                     HookUpLayerEvents();
                 }
                 else
