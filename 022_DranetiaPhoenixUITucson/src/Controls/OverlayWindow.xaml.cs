@@ -282,6 +282,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
                         !Win32.ForegroundWindowIsCurrentApplication() ||
                         !Win32.ShowWindowBySetWindowPos(this, _parentWindow))
                     {
+                        UnsubscribeFromEvents();
                         base.Show();
                         showed = true;
                     }
