@@ -601,7 +601,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         private static int ToColorInt(Color color)
         {
             // Bytes are given as B,G,R,A and read little-endian, which gives the int 0xAARRGGBB.
-            return BitConverter.ToInt32(new[] { color.B, color.G, color.R, color.A }, 0);
+            return BitConverter.ToInt32(new[] { (byte)(color.B * color.A / 255), (byte)(color.G * color.A / 255), (byte)(color.R * color.A / 255), color.A }, 0);
         }
 
         /// <summary>
