@@ -43,7 +43,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         }
 
         public static readonly DependencyProperty WindowHandleProperty =
-            DependencyProperty.Register(nameof(WindowHandle), typeof(int), typeof(WindowHost),
+            DependencyProperty.Register(nameof(WindowHandle), typeof(int), typeof(TopLevelWindowHost),
                                         new FrameworkPropertyMetadata(0));
 
         public int WindowHandle
