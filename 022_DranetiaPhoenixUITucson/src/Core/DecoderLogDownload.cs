@@ -36,9 +36,9 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             var remoteFile = Path.GetFileName(pathToLog);
             var host = _decoder.MonitorConfig.IPAddress.ToString();
             var localFile = $"{localDestinationPath}\\{host}.log.gz";
-            Download(host, remoteFile, localFile);
-            // Delete runs even if Download failed, because Download swallows its errors, so the
-            // remote log can be removed without a local copy.
+            // Delete runs only if Download succeeded, so the remote log is not removed without a
+            // local copy; a failed download is logged and the other decoders' logs are still fetched.
+            if (!Download(host, remoteFile, localFile)) return;
             delete(host, remoteFile);
         }
     
@@ -48,7 +48,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         /// <param name="host"></param>
         /// <param name="remoteFile"></param>
         /// <param name="localFile"></param>
-        public void Download(string host, string remoteFile, string localFile)
+        public bool Download(string host, string remoteFile, string localFile)
         {
             FileStream outputStream = null;
             Stream ftpStream = null;
@@ -82,10 +82,12 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                     outputStream.Write(buffer, 0, count);
                     count = ftpStream.Read(buffer, 0, bufferSize);
                 }
+                return true;
             }
             catch (Exception e)
             {
                 Log.DebugException(e);
+                return false;
             }
             finally
             {
