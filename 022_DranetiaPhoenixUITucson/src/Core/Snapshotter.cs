@@ -169,10 +169,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
         public static BitmapSource DrawOverlayOnImage(BitmapSource imageSource, string captionText,
             Instant time, ISnapshotPreferences snapshotPreferences = null)
         {
-            // Width and Height are in device-independent units, so the target matches the source
-            // only when DPI is 96; at 192 DPI a 1920-pixel image gives 960.
-            var imageWidth = Convert.ToInt32(imageSource.Width);
-            var imageHeight = Convert.ToInt32(imageSource.Height);
+            // The target is sized in pixels, while the drawing rectangle uses device-independent
+            // units so it covers the whole image at any DPI.
+            var imageWidth = imageSource.PixelWidth;
+            var imageHeight = imageSource.PixelHeight;
             var dpiX = imageSource.DpiX;
             var dpiY = imageSource.DpiY;
 
@@ -180,7 +180,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 
             var CombinedImage = new RenderTargetBitmap(imageWidth, imageHeight, dpiX, dpiY, pixelFormat);
             var drawingVisual = new DrawingVisual();
-            var rect = new System.Windows.Rect(0, 0, imageWidth, imageHeight);
+            var rect = new System.Windows.Rect(0, 0, imageSource.Width, imageSource.Height);
             
             // Without preferences a default set is used: 50 background opacity and top-centre
             // position.
