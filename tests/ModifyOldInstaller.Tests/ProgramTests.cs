@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using TestSupport;
@@ -55,6 +56,33 @@ namespace ModifyOldInstaller.Tests
 
             Assert.Contains("Modifying the old installer.", scripts);
             Assert.DoesNotContain("Rolling back", scripts);
+        }
+
+        // Started as the README starts it, by a user whose temp folder holds a space: the script still runs.
+        [Fact]
+        public void ATempFolderWithASpaceStillRunsTheScript()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                var log = Path.Combine(root, "cscript.log");
+                var start = new ProcessStartInfo("mono", $"\"{typeof(ModifyOldInstaller.Program).Assembly.Location}\" 1") { UseShellExecute = false, RedirectStandardOutput = true };
+                start.EnvironmentVariables["TMPDIR"] = Directory.CreateDirectory(Path.Combine(root, "user temp")).FullName + "/";
+                start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Directory.CreateDirectory(Path.Combine(root, "registry")).FullName;
+                start.EnvironmentVariables["PATH"] = StubFolder + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
+                start.EnvironmentVariables["CSCRIPT_LOG"] = log;
+                using (var process = Process.Start(start))
+                {
+                    process.StandardOutput.ReadToEnd();
+                    Assert.True(process.WaitForExit(60000));
+                }
+
+                Assert.Contains("Modifying the old installer.", File.Exists(log) ? File.ReadAllText(log) : string.Empty);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
         }
 
         [Fact]
