@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using CustomBundleUI.Core;
 using CustomBundleUI.ViewModels;
 using Prism.Events;
@@ -57,6 +59,29 @@ namespace CustomBundleUI.Tests
 
             Assert.True(page.AreStorageLocationErrorsPresent);
             Assert.Contains("AreStorageLocationErrorsPresent", told);
+        }
+
+        // Upgrading an OpsCenter older than 3.5 checks its configuration for multiple sites; where the registry holds no
+        // OpsCenter key the check reads the default data folder instead of failing.
+        [Fact]
+        public void The_multiple_sites_check_of_an_old_OpsCenter_runs_without_its_registry_key()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                var data = new InstallationData();
+                data.Installed.Add(new InstalledProduct { Product = ProductType.OpsCenter, Version = "3.4.1" });
+                using (var stream = File.Create(file))
+                    new DataContractSerializer(typeof(InstallationData)).WriteObject(stream, data);
+                var model = Model();
+                typeof(BundleModel).GetProperty("InstallInfo").SetValue(model, new InstallationInfo(file));
+
+                Assert.Null(Record.Exception(() => model.ShowMSAWarningView(true)));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
