@@ -54,12 +54,16 @@ namespace VxMap.UI.Services
             // item while the new view model loads.
             _drawingInfoView.DataContext = null;
 
-            // The view model loads asynchronously on the UI scheduler and is assigned when ready.
-            // The view is returned at once with no DataContext until then.
+            // The view model loads asynchronously on the UI scheduler and is assigned when ready,
+            // unless a later request has taken the view. The view is returned at once with no
+            // DataContext until then.
+            var request = _latestRequests[_drawingInfoView] = new object();
             _schedulers.UIScheduler.Schedule(async () =>
-                _drawingInfoView.DataContext =
-                    await _viewModelFactory.GetDrawingInfoViewModel(id)
-            );
+            {
+                var viewModel = await _viewModelFactory.GetDrawingInfoViewModel(id);
+                if (ReferenceEquals(_latestRequests[_drawingInfoView], request))
+                    _drawingInfoView.DataContext = viewModel;
+            });
 
             return _drawingInfoView;
         }
@@ -68,10 +72,13 @@ namespace VxMap.UI.Services
         {
             _drawingInfoView.DataContext = null;
 
+            var request = _latestRequests[_drawingInfoView] = new object();
             _schedulers.UIScheduler.Schedule(async () =>
-                _drawingInfoView.DataContext =
-                    await _viewModelFactory.GetAccessPointInfoViewModel(id)
-            );
+            {
+                var viewModel = await _viewModelFactory.GetAccessPointInfoViewModel(id);
+                if (ReferenceEquals(_latestRequests[_drawingInfoView], request))
+                    _drawingInfoView.DataContext = viewModel;
+            });
 
             return _drawingInfoView;
         }
@@ -80,10 +87,13 @@ namespace VxMap.UI.Services
         {
             _drawingInfoView.DataContext = null;
 
+            var request = _latestRequests[_drawingInfoView] = new object();
             _schedulers.UIScheduler.Schedule(async () =>
-            _drawingInfoView.DataContext =
-                await _viewModelFactory.GetAlarmInputInfoViewModel(id)
-            );
+            {
+                var viewModel = await _viewModelFactory.GetAlarmInputInfoViewModel(id);
+                if (ReferenceEquals(_latestRequests[_drawingInfoView], request))
+                    _drawingInfoView.DataContext = viewModel;
+            });
 
             return _drawingInfoView;
         }
@@ -92,10 +102,13 @@ namespace VxMap.UI.Services
         {
             _cameraCalloutView.DataContext = null;
 
+            var request = _latestRequests[_cameraCalloutView] = new object();
             _schedulers.UIScheduler.Schedule(async () =>
-                _cameraCalloutView.DataContext =
-                    await _viewModelFactory.GetCameraCalloutViewModel(id)
-            );
+            {
+                var viewModel = await _viewModelFactory.GetCameraCalloutViewModel(id);
+                if (ReferenceEquals(_latestRequests[_cameraCalloutView], request))
+                    _cameraCalloutView.DataContext = viewModel;
+            });
 
             return _cameraCalloutView;
         }
