@@ -426,6 +426,15 @@ namespace Dranetia.Phoenix.EventViewer
                         }
                     }
                 }
+                catch (Exception ex)
+                {
+                    _logger.TraceError("Unable to update in progress state:" + ex.Message);
+                    checkbox.Checked -= InProgress_Checked;
+                    checkbox.Unchecked -= InProgress_Unchecked;
+                    checkbox.IsChecked = !inProgress;
+                    checkbox.Checked += InProgress_Checked;
+                    checkbox.Unchecked += InProgress_Unchecked;
+                }
                 finally
                 {
                     checkbox.IsEnabled = true;
