@@ -528,7 +528,7 @@ namespace Dranetia.Phoenix.EventViewer
 
                     // Property values go through the same camel-case conversion as the keys; JSON
                     // values are put on their own lines.
-                    string val = MainViewModel.GetCamelCaseName(prop.Value.ToString());
+                    string val = MainViewModel.GetCamelCaseName(prop.Value?.ToString() ?? string.Empty);
                     if (JsonFormatter.IsJson(val))
                     {
                         val = "\n" + JsonFormatter.FormatJson(val);

@@ -896,8 +896,8 @@ namespace Dranetia.Phoenix.EventViewer
                 foreach (var kvp in this._detailsItem.Properties)
                 {
                     var key = PrepLabel(GetCamelCaseName(kvp.Key));
-                    // A null property value would throw here.
-                    var value = GetCamelCaseName(kvp.Value.ToString());
+                    // A null property value is shown as empty.
+                    var value = GetCamelCaseName(kvp.Value?.ToString() ?? string.Empty);
                     evDet = new SerEventDetail(key, value);
                     this.EventDetails.Add(evDet);
                 }

@@ -603,7 +603,7 @@ namespace Dranetia.Phoenix.EventViewer.ViewModels
                 foreach (var trueEvent in DetailsItem.SerEvent.Properties)
                 {
                     var prettifiedKey = PrepLabel(GetCamelCaseName(trueEvent.Key));
-                    var prettifiedValue = GetCamelCaseName(trueEvent.Value.ToString());
+                    var prettifiedValue = GetCamelCaseName(trueEvent.Value?.ToString() ?? string.Empty);
                     detail = new MainEventDetail(prettifiedKey, prettifiedValue);
                     Model.EventDetails.Add(detail);
                 }
