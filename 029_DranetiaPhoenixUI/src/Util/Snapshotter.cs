@@ -127,9 +127,10 @@ namespace Dranetia.Phoenix.UI.Util
 
         private BitmapSource DrawOverlayOnImage(BitmapSource imageSource, Instant time)
         {
-            // Width and Height are device-independent sizes rounded to whole numbers.
-            var width = Convert.ToInt32(imageSource.Width);
-            var height = Convert.ToInt32(imageSource.Height);
+            // The target is sized in pixels, while the drawing rectangle uses device-independent
+            // units so it covers the whole image at any DPI.
+            var width = imageSource.PixelWidth;
+            var height = imageSource.PixelHeight;
             var dpiX = imageSource.DpiX;
             var dpiY = imageSource.DpiY;
             var format = PixelFormats.Pbgra32;
@@ -139,7 +140,7 @@ namespace Dranetia.Phoenix.UI.Util
 
             var snapshotOverlay = new SnapshotOverlay(GetSnapshotText(), time);
 
-            var rect = new Rect(0, 0, width, height);
+            var rect = new Rect(0, 0, imageSource.Width, imageSource.Height);
             // The overlay is laid out to the full image rectangle so the brush covers the entire
             // snapshot.
             snapshotOverlay.Arrange(rect);
