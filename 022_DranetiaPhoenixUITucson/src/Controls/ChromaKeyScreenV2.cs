@@ -190,7 +190,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
             // The element's bounds are converted to screen space so they can be intersected with
             // caller areas given in screen coordinates.
             var element = PointToScreen(new Point(0, 0));
-            var chromaKeyBounds = new Rect(element, new Size(ActualWidth, ActualHeight));
+            var chromaKeyBounds = new Rect(element, PointToScreen(new Point(ActualWidth, ActualHeight)));
 
             var intersection = Rect.Intersect(screenBounds, chromaKeyBounds);
 
@@ -199,7 +199,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
                 // The caller provided us with areas in screen coordinates. We need 
                 // the areas, however, translated to the local coordinates because the 
                 // control could be nested in other controls
-                intersection.Location = PointFromScreen(intersection.Location);
+                intersection = new Rect(PointFromScreen(intersection.TopLeft), PointFromScreen(intersection.BottomRight));
             }
 
             return intersection;
