@@ -410,10 +410,10 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Immersive
         }
 
         /// <summary>
-        /// Sends the request and handles TucsonController being null by returning an null object.
+        /// Sends the request and handles TucsonController being null by returning TucsonResponse.NO_RESPONSE (Success false).
         /// </summary>
         /// <param name="request">The Request to send</param>
-        /// <returns>TucsonResponse or null</returns>
+        /// <returns>The TucsonResponse, or TucsonResponse.NO_RESPONSE when there is no controller</returns>
         /// <param name="callingMethod">Name of calling method. This is set by compiler.</param>
         /// <remarks>The await here causes the main thread to be used for any continuation stuff. Sending the request is not
         /// going to deadlock the UI. However, it can happen that we processing UI interactions (immersive drag) (fast) far faster than BV can
@@ -423,8 +423,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Immersive
         /// that's waiting on the server.</remarks>
         private async Task<TucsonResponse> Send(Request request, [CallerMemberName] string callingMethod = "")
         {
-            // With no controller a null response is returned, and callers pass it straight to
-            // LogSuccessOrFailure, which reads response.Success.
+            // With no controller NO_RESPONSE is returned: the default response, whose Success is
+            // false, so callers log it as a failed request.
             if (this.TucsonController == null)
             {
                 return TucsonResponse.NO_RESPONSE;
