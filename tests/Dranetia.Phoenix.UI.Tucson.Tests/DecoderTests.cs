@@ -193,6 +193,48 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
             }
         }
 
+        [BlowfishFact]
+        public async Task A_decoder_log_is_deleted_on_the_decoder_only_once_it_is_saved()
+        {
+            // The support logs fetch each decoder's log over FTP, on port 21 of its address, by its file name.
+            var address = IPAddress.Parse("127.0.0.5");
+            var unit = new DecoderUnit(new IPEndPoint(address, 0), new IPEndPoint(address, 21), _unit.Root + ".logs");
+            unit.Start();
+            var monitor = new Monitor(5, 5, new Point(0, 0), 1920, 1080);
+            var config = new MonitorConfig(monitor) { ConnectionOption = ConnectionOption.Decoder, DecoderId = address.ToString() };
+            var logger = new LoggerUtil(new LoggingConfig());
+            var decoder = new Decoder(config, monitor, _api.AddTombstone(unit.CommandEndPoint, logger), SystemClock.Instance, address.ToString(),
+                new DecoderLogger(address.ToString()), new Spinner());
+            new VideoEventSubscriberFactory(new TimestampProvider(), new SchedulerFactory()).Create(decoder);
+            decoder.StartTaskLoop();
+            var tucsonConfig = new TucsonConfig(null);
+            tucsonConfig.Add(decoder);
+            string remoteLog = Path.Combine(unit.Root, "syslog.txt");
+            try
+            {
+                await decoder.Connect().TimeoutAfter(TimeSpan.FromSeconds(20));
+                await decoder.Lock();
+                Assert.True(await decoder.TryUpdateFtpPassword());
+                File.WriteAllText(remoteLog, "log");
+
+                // The destination folder is gone, so the log can't be saved: it stays on the decoder.
+                await new DecoderLogsForSupport(tucsonConfig).GetLogsFromDecoders(Path.Combine(unit.Root, "gone"));
+                Assert.True(File.Exists(remoteLog));
+
+                string destination = Path.Combine(unit.Root, "support");
+                Directory.CreateDirectory(destination);
+                await new DecoderLogsForSupport(tucsonConfig).GetLogsFromDecoders(destination);
+                Assert.Equal("log", File.ReadAllText(Path.Combine(destination, "127.0.0.5.log.gz")));
+                Assert.False(File.Exists(remoteLog));
+            }
+            finally
+            {
+                decoder.Dispose();
+                unit.Dispose();
+                Directory.Delete(unit.Root, true);
+            }
+        }
+
         [Fact]
         public async Task A_command_the_decoder_refuses_throws()
         {
