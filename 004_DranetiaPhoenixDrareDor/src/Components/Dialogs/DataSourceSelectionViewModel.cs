@@ -41,6 +41,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
         private bool _isUpdateInProgress;
         private bool _isLoadingSources;
         private bool _refreshSelection;
+        private int _tagsLoadVersion;
         private readonly SourceType _sourceType;
         private ObservableCollection<SelectionItem<ISourceTag>> _availableSources;
         private Type _sourcePropertyType = typeof(string);
@@ -511,10 +512,11 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
 
         /// <summary>
         /// Async void event handler: exceptions from the loader are caught and logged here, and a slower
-        /// earlier load can finish after a later one and overwrite its results.
+        /// earlier load that finishes after a later one is dropped.
         /// </summary>
         private async void SelectedTagsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            var loadVersion = ++_tagsLoadVersion;
             IsLoadingSources = true;
 
             try
@@ -523,7 +525,13 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                 // are kept.
                 _refreshSelection = false;
                 ObservableCollection<ITagModel> tags = FilterSourceInfo.SelectedTags;
-                AvailableSources = await this.LoadSourceAction(_refreshSelection, tags);
+                var loadedSources = await this.LoadSourceAction(_refreshSelection, tags);
+                if (loadVersion != _tagsLoadVersion)
+                {
+                    return;
+                }
+
+                AvailableSources = loadedSources;
 
                 ApplyReportSourceFilter();
 
@@ -540,8 +548,11 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
             }
             finally
             {
-                IsLoadingSources = false;
-                RefreshFilterAndSelectionStatus();
+                if (loadVersion == _tagsLoadVersion)
+                {
+                    IsLoadingSources = false;
+                    RefreshFilterAndSelectionStatus();
+                }
             }
         }
 
