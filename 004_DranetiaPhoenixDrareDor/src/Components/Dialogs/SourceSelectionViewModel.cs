@@ -39,6 +39,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
         private bool _isUpdateInProgress;
         private bool _isLoadingSources;
         private bool _refreshSelection;
+        private int _tagsLoadVersion;
         private SourceType _resourceType;
         private ISourceTag _lastSelectedSource;
         private ObservableCollection<SelectionItem<ISourceTag>> _availableSources;
@@ -828,10 +829,11 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
 
         /// <summary>
         /// This is async void, so the finally block is what guarantees the loading flag is cleared
-        /// when the load throws.
+        /// when the load throws; a load that a later one has overtaken is dropped.
         /// </summary>
         private async void SelectedTagsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {            
+            var loadVersion = ++_tagsLoadVersion;
             IsLoadingSources = true;
 
             try
@@ -847,6 +849,11 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
 
                 var selectedTags = (FilterSourceInfo as FilterDataSourceViewModel).SelectedTags;
                 var result = await LoadSourceAction?.Invoke(_refreshSelection, selectedTags);
+                if (loadVersion != _tagsLoadVersion)
+                {
+                    return;
+                }
+
                 AvailableSources = result.AvailableSources;
 
                 if (!selectedTags.Any())
@@ -865,17 +872,25 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                         SelectedSources?.Any(source => dataSource.Element != null && string.Equals(source.SourceID, dataSource.Element.SourceID)) == true;
                 }
             }
+            catch (Exception ex)
+            {
+                Log.Error("Error while loading sources for the selected tags.", ex);
+            }
             finally
             {
-                RefreshFilterAndSelectionStatus();
+                if (loadVersion == _tagsLoadVersion)
+                {
+                    RefreshFilterAndSelectionStatus();
 
-                IsLoadingSources = false;
-                NotifyPropertyChanged("IsAllSourcesSelected");
+                    IsLoadingSources = false;
+                    NotifyPropertyChanged("IsAllSourcesSelected");
+                }
             }
         }
 
         private async void SelectedDeviceTagsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            var loadVersion = ++_tagsLoadVersion;
             try
             {
                 _refreshSelection = false;
@@ -888,6 +903,11 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
 
                 var selectedTags = (FilterSourceInfo.FilterDetails as FilterDeviceModel).SelectedTags.OfType<ITagModel>().ToList();
                 var availableSelectionItems = await LoadSourceAction?.Invoke(_refreshSelection, selectedTags);
+                if (loadVersion != _tagsLoadVersion)
+                {
+                    return;
+                }
+
                 AvailableSources = availableSelectionItems.AvailableSources;
 
                 if (!selectedTags.Any())
@@ -903,12 +923,19 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                     device.IsSelected = SelectedSources?.Any(source => device.Element != null && string.Equals(source.SourceID, device.Element.SourceID)) == true;
                 }
             }
+            catch (Exception ex)
+            {
+                Log.Error("Error while loading sources for the selected tags.", ex);
+            }
             finally
             {
-                RefreshFilterAndSelectionStatus();
+                if (loadVersion == _tagsLoadVersion)
+                {
+                    RefreshFilterAndSelectionStatus();
 
-                IsLoadingSources = false;
-                NotifyPropertyChanged("IsAllSourcesSelected");
+                    IsLoadingSources = false;
+                    NotifyPropertyChanged("IsAllSourcesSelected");
+                }
             }
         }
 
