@@ -174,6 +174,28 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal((RuleResponseType.GoToPreset, lobby.ID), (response.ResponseType, response.DataSourceID));
         }
 
+        // A rule whose two script responses were written without the app's action headers (by another client): the
+        // rules tab loads each as its own custom script, and saving the rule again keeps both scripts.
+        [Fact]
+        public async Task ARulesTwoPlainScriptsAreLoadedAndSavedEachWithItsOwnText()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var rule = new DrareDorRuleModel { Name = "Scripts", Enabled = true };
+            Assert.Equal(AddRuleResponseType.ADDED, await service.AddRule(rule));
+            var serRule = await service.GetRuleByIdAsync(rule.Id);
+            serRule.Responses.Add(new Dranetia.Serenity.Resources.SerRuleResponseCustomScript { Script = "log('gate');" });
+            serRule.Responses.Add(new Dranetia.Serenity.Resources.SerRuleResponseCustomScript { Script = "log('door');" });
+            Assert.True(await serRule.SaveAsync());
+
+            var loaded = await service.GetRuleAsync(rule.Id);
+            Assert.Equal(new[] { "log('gate');", "log('door');" }, loaded.Responses.Cast<RuleResponseCustomScriptModel>().Select(r => r.ScriptData));
+            Assert.True(await service.EditRule(loaded, loaded.Name));
+            var saved = (await service.GetRuleByIdAsync(rule.Id)).Responses.Cast<Dranetia.Serenity.Resources.SerRuleResponseCustomScript>().ToList();
+            Assert.Equal(2, saved.Count);
+            Assert.Contains("log('gate');", saved[0].Script);
+            Assert.Contains("log('door');", saved[1].Script);
+        }
+
         // The server certificate (job 40): the system tab's Load reads the certificate into the details it shows.
         [Fact]
         public void TheServerCertificateIsLoadedIntoItsDetails()
