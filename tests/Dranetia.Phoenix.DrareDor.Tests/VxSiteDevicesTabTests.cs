@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
+using Dranetia.Phoenix.DrareDor.Services.Settings;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings;
@@ -23,7 +24,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // The devices tab's VX-site jobs through 004's site client, logged in to a system of the SDK stand-in: removing
     // devices (job 18, the delete option "VX system"), an audio source's video associations (job 20) and a device's
-    // settings backup and restore on their buttons (job 21).
+    // settings backup and restore on their buttons and its settings saved from the settings editor (job 21).
     [Collection("Stand-in sessions")]
     public class VxSiteDevicesTabTests
     {
@@ -124,5 +125,60 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             windows.DidNotReceiveWithAnyArgs().ShowCommandErrorDialog(null, null, null);
             File.Delete(file);
         }
+
+        // Settings saved from the editor for two devices, one of which the site removed meanwhile.
+        [Fact]
+        public async Task AHostWhoseDeviceIsGoneFailsAloneAndTheOtherHostsAnswersAreKept()
+        {
+            _store.AddDevice("Gate camera", "127.0.0.1", DeviceType.Camera);
+            _store.AddDevice("Yard camera", "127.0.0.1", DeviceType.Camera);
+            var service = await LogIn();
+            var devices = await service.GetAllDevices(_store.Id, null, CancellationToken.None, null);
+            var (gate, yard) = (devices.Single(d => d.Name == "Gate camera"), devices.Single(d => d.Name == "Yard camera"));
+            var system = service.GetSerSystem(new CancellationTokenSource());
+            Assert.True(await (await system.GetDevicesAsync(yard.ID)).Single().DeleteDeviceAsync());
+
+            var responses = await new SettingsProcessor(system, new CancellationTokenSource())
+                .SetConfig(new[] { Value(gate, "Backup|backup", true), Value(yard, "Maintenance|reboot", true) });
+
+            Assert.Equal(new[] { (gate.ID, true), (yard.ID, false) }, responses.Select(r => (r.HostId, r.IsSuccess)).OrderBy(r => r.HostId == yard.ID));
+        }
+
+        // Settings of two streams of one camera, changed together in the settings editor.
+        [Fact]
+        public async Task TwoStreamsOfOneSourceEachGetAndSaveTheirOwnValues()
+        {
+            var source = (StoreDataSource)_store.AddDataSource("Gate", 1, _store.AddDevice("Gate camera", "127.0.0.1", DeviceType.Camera));
+            var service = await LogIn();
+            var model = (await service.GetAllDevices(_store.Id, null, CancellationToken.None, null)).Single().DataSources.Single();
+            var values = new[] { "Primary", "Secondary" }.Select((stream, i) => Value(model, $"Stream|{model.ID}|{stream}|Bitrate", 2048 >> (2 * i)));
+
+            Assert.Empty(await new SettingsProcessor(service.GetSerSystem(new CancellationTokenSource()), new CancellationTokenSource())
+                .SetConfig(values.ToList()));
+
+            Assert.Equal(new[] { 2048000, 512000 }, (await source.GetConfigVideoEncodingsAsync()).Select(e => e.Bitrate));
+        }
+
+        // A new region chosen in the time settings while its preselected zone is kept: only the region is sent.
+        [Fact]
+        public async Task ANewRegionAloneIsSavedWithTheZoneItPreselects()
+        {
+            var camera = _store.AddDevice("Gate camera", "127.0.0.1", DeviceType.Camera);
+            var time = await (await camera.GetConfigAsync()).GetConfigTimeAsync();
+            time.TimeZone = "Europe/Berlin";
+            await time.SaveAsync();
+            var service = await LogIn();
+            var gate = (await service.GetAllDevices(_store.Id, null, CancellationToken.None, null)).Single();
+            var america = Services.Settings.TimeZoneInfo.PosixRegionNames.Single(r => r.Value == "America").Key;
+
+            Assert.Empty(await new SettingsProcessor(service.GetSerSystem(new CancellationTokenSource()), new CancellationTokenSource())
+                .SetConfig(new[] { Value(gate, "Time|timeZoneRegion", america) }));
+
+            var zone = Services.Settings.TimeZoneInfo.PosixTimeZoneNames[Services.Settings.TimeZoneInfo.TimeZones[america][0]];
+            Assert.Equal("America/" + zone, (await (await camera.GetConfigAsync()).GetConfigTimeAsync()).TimeZone);
+        }
+
+        private static DeviceSettingValueModel Value(ICanConfig item, string settingId, object value) =>
+            new DeviceSettingValueModel(item.ID, settingId, value, null) { ConfigItem = item };
     }
 }

@@ -216,6 +216,24 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal((certificate.Thumbprint, certificate.NotAfter), (details.Thumbprint, details.ExpiresOn));
         }
 
+        // A subject that names two organizational units and an organization with a comma in it.
+        [Fact]
+        public void ACertificateWithARepeatedNamePartIsLoadedIntoItsDetails()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var openssl = Process.Start(new ProcessStartInfo("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {file}.key -outform DER -out {file} " +
+                "-days 2 -subj \"/CN=vx-core/O=Harbour, Ltd/OU=Security/OU=Ops\"") { UseShellExecute = false, RedirectStandardError = true });
+            openssl.StandardError.ReadToEnd();
+            openssl.WaitForExit();
+            var certificate = new X509Certificate2(File.ReadAllBytes(file));
+            File.Delete(file);
+            File.Delete(file + ".key");
+
+            var details = new CertDetailsViewModel(certificate);
+            Assert.True(details.LoadCertificate(), certificate.Subject);
+            Assert.Equal(("vx-core", "Harbour, Ltd", "Ops"), (details.IssuedTo.CommonName, details.IssuedTo.Organization, details.IssuedTo.OrganizationalUnit));
+        }
+
         // A time table (job 25): the table's cells, one read back from the schedule (Selected) and one clicked (a quarter),
         // written back as its ranges and added to the site, which keeps them merged.
         [Fact]
