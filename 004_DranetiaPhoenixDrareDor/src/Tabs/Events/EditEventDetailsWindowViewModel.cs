@@ -18,6 +18,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
         private readonly ISerenityClientService _serClient;
         private readonly IList<DrareDorSituationModel> _drareDorSituationModels;
         private readonly DrareDorSituationModel _originalModel;
+        private readonly HashSet<string> _editedProperties = new HashSet<string>();
         private bool _errorPanelVisibility;
         private readonly bool _isMixedValueSelection;
         private bool _isGlobalWindowsEventLoggingEnabled;
@@ -95,6 +96,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
             // This snapshot is the baseline for the CanExecute check and for deciding whether a
             // name reset is needed on save.
             _originalModel = new DrareDorSituationModel(Situation);
+            // On a multi-selection, only the fields the user set are written to every event, even
+            // when set back to the placeholder's shown value.
+            Situation.PropertyChanged += (_, e) => _editedProperties.Add(e.PropertyName);
 
             // Custom names are offered only for a single event, because one name cannot be applied
             // across a multi-selection.
@@ -216,7 +220,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
                         situation.Name = Situation.EventType;
                     }
 
-                    situation.Log = Situation.Log;
+                    if (!HasMultipleSituations || _editedProperties.Contains(nameof(Situation.Log)))
+                    {
+                        situation.Log = Situation.Log;
+                    }
 
                     // Notify follows from the three notification flags, but only while logging is
                     // on. Turning logging off always clears it.
@@ -229,11 +236,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
                         situation.Notify = false;
                     }
 
-                    if (Situation.Severity != _originalModel.Severity)
+                    if (!HasMultipleSituations || _editedProperties.Contains(nameof(Situation.Severity)))
                     {
                         situation.Severity = Situation.Severity;
                     }
-                    if (Situation.WindowsEventLogging != _originalModel.WindowsEventLogging)
+                    if (!HasMultipleSituations || _editedProperties.Contains(nameof(Situation.WindowsEventLogging)))
                     {
                         situation.WindowsEventLogging = Situation.WindowsEventLogging;
                     }
