@@ -10,6 +10,7 @@ using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.Settings;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
+using Dranetia.Phoenix.DrareDor.Tabs.Events;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
@@ -95,6 +96,27 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.True(await _service.DeleteAudioAsync(again));
             Assert.Null(await _service.SituationAudioClip(again));
             Assert.False(await _service.SetAudioAsync(again, sound + ".missing"));
+        }
+
+        [Fact]
+        public async Task SavingSeveralEventsKeepsTheSeverityAndLogOfEachThatTheUserLeftAlone()
+        {
+            var forced = _store.AddSituation("test/door_forced", "Door forced", false, false);
+            var held = _store.AddSituation("test/door_held", "Door held", false, false);
+            (forced.Severity, forced.Log, held.Severity, held.Log) = (2, true, 8, false);
+            await forced.SaveAsync();
+            await held.SaveAsync();
+            async Task<DrareDorSituationModel[]> Both() =>
+                new[] { await _service.GetSituationAsync("test/door_forced"), await _service.GetSituationAsync("test/door_held") };
+
+            // As the events tab opens the dialog for its selection (TabViewModelFactory); the user ticks only Windows event logging.
+            var dialog = new EditEventDetailsWindowViewModel(_service, await Both());
+            dialog.Situation.WindowsEventLogging = true;
+            var window = Substitute.For<ICloseable>();
+            dialog.SaveEventDetailsCommand.Execute(window);
+            Assert.True(SpinWait.SpinUntil(() => window.ReceivedCalls().Any(), 10000));
+
+            Assert.Equal(new[] { (2, true, true), (8, false, true) }, (await Both()).Select(s => (s.Severity, s.Log, s.WindowsEventLogging)));
         }
 
         internal static void AddUser(SerenityStore store, string name, PermissionId permission) =>
