@@ -180,5 +180,21 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.True(await service.RemoveReport(report));
             Assert.Empty((await service.GetAllReportFiles()).Reports);
         }
+
+        [Fact]
+        public async Task AReportTemplateSavedForTheLastWeekLoadsForTheLastWeek()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            _store.AddReportSchema(SerReportType.Event, "Events", SerReportFieldType.EventType);
+
+            var site = await service.GetReportSchemasAndTemplates();
+            var template = new ReportTemplateModel { ReportSchema = site.ReportSchemas.Single() };
+            template.ReportSchema.ReportTimeRange = ReportTimeRangeType.LAST_WEEK;
+            Assert.Equal(ReportTemplateValidationStatus.VALID, (await service.AddReportTemplate(template, null, site.SerReportTemplates)).Status);
+
+            // A fixed range is stored as a duration alone; it loads as the range it was saved as.
+            var loaded = (await service.GetReportSchemasAndTemplates()).ReportTemplates.Single().ReportSchema;
+            Assert.Equal(ReportTimeRangeType.LAST_WEEK, loaded.ReportTimeRange);
+        }
     }
 }
