@@ -85,6 +85,27 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         }
 
         [Fact]
+        public async Task ANewMonitorWallTheSiteRefusesStaysInTheEditorWithAnError()
+        {
+            await LogIn("admin", "admin-pw");
+            var monitor = ((ISerSystemInternal)_system).AddMonitor(_store.AddDevice("Desk", "127.0.0.1", Dranetia.Serenity.Interfaces.DeviceType.Any).Id, 1, "Left", CellLayout.Single);
+            // A user whose roles don't let them manage monitor walls: the site refuses the add.
+            _store.AddUser("jane", "jane-pw");
+            var windows = Substitute.For<IGlobalWindowManager>();
+            var tab = new Tabs.MonitorWalls.MonitorWallsViewModel(windows, await LogIn("jane", "jane-pw"), Substitute.For<ISiteListManager>(),
+                Substitute.For<ISchedulerFactory>(), Substitute.For<IAppEnvironment>());
+
+            await tab.AddMonitorWallCommand.ExecuteAsync(null);
+            tab.ActiveEditMonitorWall.Name = "Lobby";
+            tab.ActiveEditMonitorWall.Positions.Add(new MonitorPositionModel(new MonitorModel { Id = monitor.Id }) { Left = 160 });
+            await tab.SaveMonitorWallCommand.ExecuteAsync(null);
+
+            // The user is told, and the wall stays in the editor to save again.
+            windows.Received(1).ShowErrorDialog(Arg.Any<string>(), Dranetia.Phoenix.Common.Resources.PhoenixStrings.MonitorWallSavedFailedLabel);
+            Assert.Equal("Lobby", tab.ActiveEditMonitorWall?.Name);
+        }
+
+        [Fact]
         public async Task ABackupIsMadeInTheTestedLocationListedAndDeleted()
         {
             var service = await LogIn("admin", "admin-pw");

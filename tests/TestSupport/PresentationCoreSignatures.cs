@@ -21,6 +21,8 @@ namespace TestSupport
         {
             "System.Windows.DragEventArgs", "System.Windows.RoutedEventArgs",
             "System.Windows.Input.MouseEventArgs", "System.Windows.Input.MouseButtonEventArgs", "System.Windows.Input.MouseWheelEventArgs",
+            // 004's monitor walls tab keeps a command for its list's keys.
+            "System.Windows.Input.KeyEventArgs",
         };
 
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
