@@ -1333,6 +1333,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
             var availableTreeCollection = new ObservableCollection<IReportSourceTreeNode>();
             try
             {
+                AvailableSourceList.Clear();
                 ReportSourceSelectionViewModel.IsLoadingSources = true;
 
                 // Counting lines are shown as a tree: device, then optional preset, then line.
