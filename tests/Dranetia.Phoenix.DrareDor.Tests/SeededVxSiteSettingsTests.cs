@@ -157,6 +157,27 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal((ConnectionStatus.Connected, token.Value), (config.Status, config.ConnectedOrganizationName));
         }
 
+        // The VxElevate tab's toggle on a link the site holds disabled sends an enable, so the link is enabled again.
+        [Fact]
+        public async Task The_VxElevate_toggle_enables_a_disabled_link_again()
+        {
+            var (service, _) = await SignIn("admin", "admin-pw");
+            await service.VxConnectionConfigDisableAsync();
+            var tab = new Tabs.VxElevate.VxElevateTabViewModel(Substitute.For<Services.WindowManager.IGlobalWindowManager>(), Substitute.For<ISiteListManager>(),
+                service, Substitute.For<GalaSoft.MvvmLight.Messaging.IMessenger>(), Substitute.For<IDispatcher>(), Substitute.For<ISerenityEventService>());
+            try
+            {
+                tab.Config = await service.GetVxConnectionConfigAsync();
+                Assert.Equal(ConnectionStatus.Disabled, tab.Config.Status);
+                await tab.ToggleEnabled.ExecuteAsync(null);
+                Assert.NotEqual(ConnectionStatus.Disabled, (await service.GetVxConnectionConfigAsync()).Status);
+            }
+            finally
+            {
+                tab.Cleanup();
+            }
+        }
+
         // What 004's pages read to offer editing a monitor wall, an analytic session, a door, a camera's PTZ setting and a
         // recording schedule's trigger: the admin's session may, the operator's (Live, Playback, Events) may not.
         [Fact]
