@@ -98,6 +98,20 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(DeleteRoleResponseType.NOT_FOUND, await service.DeleteRole(guards));
         }
 
+        // The roles page's Duplicate (UserManagementViewModel) names a copy of a numbered copy, whose first copy name the
+        // site already holds, with the next free number.
+        [Fact]
+        public async Task ADuplicateOfANumberedCopyOfARoleTakesTheNextFreeNumber()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            _store.AddRole("Guards - Copy (2)", PermissionId.Playback);
+            _store.AddRole("Guards - Copy (2) - Copy", PermissionId.Playback);
+            var names = (await service.GetRolesAsync()).Select(r => r.Name).ToList();
+
+            var copyName = new CopyFileNameGenerator(new Common.Disk.FileIO()).GetNextName("Guards - Copy (2)", 50, names);
+            Assert.Equal("Guards - Copy (3) - Copy", copyName);
+        }
+
         [Fact]
         public async Task ASitesPermissionsFollowTheRolesTheUserIsGiven()
         {
