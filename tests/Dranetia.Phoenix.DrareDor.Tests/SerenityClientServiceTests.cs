@@ -96,6 +96,30 @@ namespace Dranetia.Phoenix.DrareDor.Tests
                 (await _system.GetRetroactiveWebSocketEvents(10)).Select(e => e.Situation_Type).Where(t => t == "admin/device_assigned" || t == "admin/device_unassigned"));
         }
 
+        // The recorder window that adding a third-party camera opens where a recorder is required
+        // (MapDeviceRecorderWindowViewModel): its dropdown, read as a binding reads it on each change notice, never offers a
+        // read-only recorder.
+        [Fact]
+        public async Task TheRecorderWindowForANewCameraOffersNoReadOnlyRecorder()
+        {
+            new StoreDataStorage(_store, "Writable recorder", DataStorageType.RECORDER);
+            new StoreDataStorage(_store, "Read-only archive", DataStorageType.RECORDER) { IsReadonly = true };
+            var window = new MapDeviceRecorderWindowViewModel(_service);
+            window.Initialize(true, false, false, true);
+            var offered = new List<string>();
+            window.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(window.AssignableRecorders))
+                {
+                    offered = window.AssignableRecorders.Select(r => r.Name).ToList();
+                }
+            };
+
+            await window.LoadCommand.ExecuteAsync(null);
+            Assert.Contains("Writable recorder", offered);
+            Assert.DoesNotContain("Read-only archive", offered);
+        }
+
         [Fact]
         public async Task AReplacedDeviceTakesTheNewDevicesAddressAndTheNewEntryGoes()
         {
