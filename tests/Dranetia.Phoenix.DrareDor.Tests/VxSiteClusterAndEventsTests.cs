@@ -117,6 +117,16 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.True(SpinWait.SpinUntil(() => window.ReceivedCalls().Any(), 10000));
 
             Assert.Equal(new[] { (2, true, true), (8, false, true) }, (await Both()).Select(s => (s.Severity, s.Log, s.WindowsEventLogging)));
+
+            // The mixed placeholder shows severity 5 and logging on; setting them back to what it shows applies them to both.
+            dialog = new EditEventDetailsWindowViewModel(_service, await Both());
+            (dialog.Situation.Severity, dialog.Situation.Log) = (3, false);
+            (dialog.Situation.Severity, dialog.Situation.Log) = (5, true);
+            window = Substitute.For<ICloseable>();
+            dialog.SaveEventDetailsCommand.Execute(window);
+            Assert.True(SpinWait.SpinUntil(() => window.ReceivedCalls().Any(), 10000));
+
+            Assert.Equal(new[] { (5, true, true), (5, true, true) }, (await Both()).Select(s => (s.Severity, s.Log, s.WindowsEventLogging)));
         }
 
         internal static void AddUser(SerenityStore store, string name, PermissionId permission) =>
