@@ -1373,8 +1373,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
         }
 
         /// <summary>
-        /// A password field anywhere makes the group USERS. The first child group that has content
-        /// decides the type alone, ignoring later siblings.
+        /// A password field anywhere makes the group USERS. Child groups that have content are
+        /// searched until a password field has been found.
         /// </summary>
         private RootSettingGroupType GetGroupType(IList<DeviceSettingModel> settingModels)
         {
@@ -1386,10 +1386,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
                 {
                     type = RootSettingGroupType.USERS;
                 }
-                else if (setting is DeviceSettingGroupModel &&
+                else if (type != RootSettingGroupType.USERS && setting is DeviceSettingGroupModel &&
                         (setting as DeviceSettingGroupModel).ChildSettings.Any())
                 {
-                    return GetGroupType((setting as DeviceSettingGroupModel).ChildSettings);
+                    type = GetGroupType((setting as DeviceSettingGroupModel).ChildSettings);
                 }
 
                 if (IsCancelled)
