@@ -1,6 +1,8 @@
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.DrareDor.Tabs.ImportUtility.Services.Sqlite;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.Csv;
 using Dranetia.Phoenix.DrareDor.Tabs.Maps.Services.Csv.Types;
@@ -33,6 +35,24 @@ namespace Dranetia.Phoenix.DrareDor.Tests
                 result.DeleteCsv();
             }
             Assert.False(File.Exists(result.CsvPath));
+        }
+
+        [Fact]
+        public async Task FindsTheCamerasOfAMapWhoseNumbersAreStoredAsText()
+        {
+            // A map's geodatabase as the import wizard reads it for the report (ImportUtilityViewModel.StartMapReport).
+            var db = Path.GetTempFileName();
+            using (var connection = new SQLiteConnection($"Data Source={db};"))
+            {
+                connection.Open();
+                new SQLiteCommand("CREATE TABLE Point (VxCameraNumber TEXT, Layer TEXT, RefName TEXT);" +
+                    "INSERT INTO Point VALUES ('7', 'Cameras', 'Dome')", connection).ExecuteNonQuery();
+            }
+
+            var map = await new Sqlite().GetCamerasWithCameraNumbers(db, "Cameras");
+            File.Delete(db);
+
+            Assert.Equal(new[] { (7, "Cameras", "Dome") }, map.Select(f => (f.CameraNumber, f.LayerName, f.BlockName)));
         }
     }
 }
