@@ -17,7 +17,8 @@ using Xunit;
 namespace VxMap.UI.Tests
 {
     // An unacknowledged door alarm on the seeded raster map: the alarm manager hands the map the red-bordered icon name,
-    // and the raster marker blinks its own icon's alarm image (the raster view draws only the plain icon names).
+    // and the raster marker blinks its own icon's alarm image (the raster view draws only the plain icon names). The same
+    // door's details panel may close before its event subscription exists.
     public class RasterAlarmTests
     {
         [Fact]
@@ -42,6 +43,22 @@ namespace VxMap.UI.Tests
 
             await map.UpdateVxResource("door-1", DoorIconNames.DOOR_OPEN);
             Assert.False(door.BlinkAlarm);
+        }
+
+        [Fact]
+        public async Task A_door_details_panel_closed_before_its_event_subscription_exists_unsubscribes()
+        {
+            var auth = new AuthModel { HostBase = new Uri($"http://127.0.0.1:{RunSeed.Port}/"), UserName = "admin" };
+            foreach (var c in "admin-pw") auth.Password.AppendChar(c);
+            var logger = new MainViewModelTests.NullLogger();
+            var clients = new SerClientFactory(null, new SerenitySerializer());
+            var repository = new VxRepository(auth, clients, new SerRepository(), logger, new FileIO());
+            var system = await (await clients.CreateClientAsync("127.0.0.1", "admin", "admin-pw", "VxMaps", "test")).GetSystemAsync(false);
+            var controller = (await system.GetDevicesAsync()).Single(d => d.Name == "Gate door controller");
+            var gate = (await controller.GetAccessPointsAsync()).Single(a => a.Name == "Gate door");
+
+            var details = await new FeatureDetailsViewModelFactory(null, logger, repository, null).GetAccessPointDetailsViewModel(gate.ID, null);
+            details.UnsubscribeToEvents();
         }
     }
 }
