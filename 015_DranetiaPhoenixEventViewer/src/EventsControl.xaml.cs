@@ -426,6 +426,15 @@ namespace Dranetia.Phoenix.EventViewer
                         }
                     }
                 }
+                catch (Exception ex)
+                {
+                    _logger.TraceError("Unable to update in progress state:" + ex.Message);
+                    checkbox.Checked -= InProgress_Checked;
+                    checkbox.Unchecked -= InProgress_Unchecked;
+                    checkbox.IsChecked = !inProgress;
+                    checkbox.Checked += InProgress_Checked;
+                    checkbox.Unchecked += InProgress_Unchecked;
+                }
                 finally
                 {
                     checkbox.IsEnabled = true;
@@ -519,7 +528,7 @@ namespace Dranetia.Phoenix.EventViewer
 
                     // Property values go through the same camel-case conversion as the keys; JSON
                     // values are put on their own lines.
-                    string val = MainViewModel.GetCamelCaseName(prop.Value.ToString());
+                    string val = MainViewModel.GetCamelCaseName(prop.Value?.ToString() ?? string.Empty);
                     if (JsonFormatter.IsJson(val))
                     {
                         val = "\n" + JsonFormatter.FormatJson(val);

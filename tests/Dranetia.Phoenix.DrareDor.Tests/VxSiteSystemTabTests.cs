@@ -85,6 +85,27 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         }
 
         [Fact]
+        public async Task ANewMonitorWallTheSiteRefusesStaysInTheEditorWithAnError()
+        {
+            await LogIn("admin", "admin-pw");
+            var monitor = ((ISerSystemInternal)_system).AddMonitor(_store.AddDevice("Desk", "127.0.0.1", Dranetia.Serenity.Interfaces.DeviceType.Any).Id, 1, "Left", CellLayout.Single);
+            // A user whose roles don't let them manage monitor walls: the site refuses the add.
+            _store.AddUser("jane", "jane-pw");
+            var windows = Substitute.For<IGlobalWindowManager>();
+            var tab = new Tabs.MonitorWalls.MonitorWallsViewModel(windows, await LogIn("jane", "jane-pw"), Substitute.For<ISiteListManager>(),
+                Substitute.For<ISchedulerFactory>(), Substitute.For<IAppEnvironment>());
+
+            await tab.AddMonitorWallCommand.ExecuteAsync(null);
+            tab.ActiveEditMonitorWall.Name = "Lobby";
+            tab.ActiveEditMonitorWall.Positions.Add(new MonitorPositionModel(new MonitorModel { Id = monitor.Id }) { Left = 160 });
+            await tab.SaveMonitorWallCommand.ExecuteAsync(null);
+
+            // The user is told, and the wall stays in the editor to save again.
+            windows.Received(1).ShowErrorDialog(Arg.Any<string>(), Dranetia.Phoenix.Common.Resources.PhoenixStrings.MonitorWallSavedFailedLabel);
+            Assert.Equal("Lobby", tab.ActiveEditMonitorWall?.Name);
+        }
+
+        [Fact]
         public async Task ABackupIsMadeInTheTestedLocationListedAndDeleted()
         {
             var service = await LogIn("admin", "admin-pw");
@@ -174,6 +195,28 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal((RuleResponseType.GoToPreset, lobby.ID), (response.ResponseType, response.DataSourceID));
         }
 
+        // A rule whose two script responses were written without the app's action headers (by another client): the
+        // rules tab loads each as its own custom script, and saving the rule again keeps both scripts.
+        [Fact]
+        public async Task ARulesTwoPlainScriptsAreLoadedAndSavedEachWithItsOwnText()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var rule = new DrareDorRuleModel { Name = "Scripts", Enabled = true };
+            Assert.Equal(AddRuleResponseType.ADDED, await service.AddRule(rule));
+            var serRule = await service.GetRuleByIdAsync(rule.Id);
+            serRule.Responses.Add(new Dranetia.Serenity.Resources.SerRuleResponseCustomScript { Script = "log('gate');" });
+            serRule.Responses.Add(new Dranetia.Serenity.Resources.SerRuleResponseCustomScript { Script = "log('door');" });
+            Assert.True(await serRule.SaveAsync());
+
+            var loaded = await service.GetRuleAsync(rule.Id);
+            Assert.Equal(new[] { "log('gate');", "log('door');" }, loaded.Responses.Cast<RuleResponseCustomScriptModel>().Select(r => r.ScriptData));
+            Assert.True(await service.EditRule(loaded, loaded.Name));
+            var saved = (await service.GetRuleByIdAsync(rule.Id)).Responses.Cast<Dranetia.Serenity.Resources.SerRuleResponseCustomScript>().ToList();
+            Assert.Equal(2, saved.Count);
+            Assert.Contains("log('gate');", saved[0].Script);
+            Assert.Contains("log('door');", saved[1].Script);
+        }
+
         // The server certificate (job 40): the system tab's Load reads the certificate into the details it shows.
         [Fact]
         public void TheServerCertificateIsLoadedIntoItsDetails()
@@ -192,6 +235,24 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(("vx-core", "Harbour", "Security", "vx-core"), (details.IssuedTo.CommonName, details.IssuedTo.Organization,
                 details.IssuedTo.OrganizationalUnit, details.Issuer.CommonName));
             Assert.Equal((certificate.Thumbprint, certificate.NotAfter), (details.Thumbprint, details.ExpiresOn));
+        }
+
+        // A subject that names two organizational units and an organization with a comma in it.
+        [Fact]
+        public void ACertificateWithARepeatedNamePartIsLoadedIntoItsDetails()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var openssl = Process.Start(new ProcessStartInfo("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {file}.key -outform DER -out {file} " +
+                "-days 2 -subj \"/CN=vx-core/O=Harbour, Ltd/OU=Security/OU=Ops\"") { UseShellExecute = false, RedirectStandardError = true });
+            openssl.StandardError.ReadToEnd();
+            openssl.WaitForExit();
+            var certificate = new X509Certificate2(File.ReadAllBytes(file));
+            File.Delete(file);
+            File.Delete(file + ".key");
+
+            var details = new CertDetailsViewModel(certificate);
+            Assert.True(details.LoadCertificate(), certificate.Subject);
+            Assert.Equal(("vx-core", "Harbour, Ltd", "Ops"), (details.IssuedTo.CommonName, details.IssuedTo.Organization, details.IssuedTo.OrganizationalUnit));
         }
 
         // A time table (job 25): the table's cells, one read back from the schedule (Selected) and one clicked (a quarter),

@@ -98,6 +98,20 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(DeleteRoleResponseType.NOT_FOUND, await service.DeleteRole(guards));
         }
 
+        // The roles page's Duplicate (UserManagementViewModel) names a copy of a numbered copy, whose first copy name the
+        // site already holds, with the next free number.
+        [Fact]
+        public async Task ADuplicateOfANumberedCopyOfARoleTakesTheNextFreeNumber()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            _store.AddRole("Guards - Copy (2)", PermissionId.Playback);
+            _store.AddRole("Guards - Copy (2) - Copy", PermissionId.Playback);
+            var names = (await service.GetRolesAsync()).Select(r => r.Name).ToList();
+
+            var copyName = new CopyFileNameGenerator(new Common.Disk.FileIO()).GetNextName("Guards - Copy (2)", 50, names);
+            Assert.Equal("Guards - Copy (3) - Copy", copyName);
+        }
+
         [Fact]
         public async Task ASitesPermissionsFollowTheRolesTheUserIsGiven()
         {
@@ -179,6 +193,22 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 
             Assert.True(await service.RemoveReport(report));
             Assert.Empty((await service.GetAllReportFiles()).Reports);
+        }
+
+        [Fact]
+        public async Task AReportTemplateSavedForTheLastWeekLoadsForTheLastWeek()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            _store.AddReportSchema(SerReportType.Event, "Events", SerReportFieldType.EventType);
+
+            var site = await service.GetReportSchemasAndTemplates();
+            var template = new ReportTemplateModel { ReportSchema = site.ReportSchemas.Single() };
+            template.ReportSchema.ReportTimeRange = ReportTimeRangeType.LAST_WEEK;
+            Assert.Equal(ReportTemplateValidationStatus.VALID, (await service.AddReportTemplate(template, null, site.SerReportTemplates)).Status);
+
+            // A fixed range is stored as a duration alone; it loads as the range it was saved as.
+            var loaded = (await service.GetReportSchemasAndTemplates()).ReportTemplates.Single().ReportSchema;
+            Assert.Equal(ReportTimeRangeType.LAST_WEEK, loaded.ReportTimeRange);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reactive.Concurrency;
 using System.Windows;
 using Common.Schedulers;
@@ -18,6 +19,7 @@ namespace VxMap.UI.Services
         private readonly TooltipInfoViewModelFactory _viewModelFactory;
         private readonly FrameworkElement _cameraCalloutView;
         private readonly FrameworkElement _drawingInfoView;
+        private readonly Dictionary<FrameworkElement, object> _latestRequests = new Dictionary<FrameworkElement, object>();
 
         public FeatureTooltipFactory(TooltipInfoViewModelFactory viewModelFactory, ISchedulers schedulers)
         {
@@ -52,12 +54,16 @@ namespace VxMap.UI.Services
             // item while the new view model loads.
             _drawingInfoView.DataContext = null;
 
-            // The view model loads asynchronously on the UI scheduler and is assigned when ready.
-            // The view is returned at once with no DataContext until then.
+            // The view model loads asynchronously on the UI scheduler and is assigned when ready,
+            // unless a later request has taken the view. The view is returned at once with no
+            // DataContext until then.
+            var request = _latestRequests[_drawingInfoView] = new object();
             _schedulers.UIScheduler.Schedule(async () =>
-                _drawingInfoView.DataContext =
-                    await _viewModelFactory.GetDrawingInfoViewModel(id)
-            );
+            {
+                var viewModel = await _viewModelFactory.GetDrawingInfoViewModel(id);
+                if (ReferenceEquals(_latestRequests[_drawingInfoView], request))
+                    _drawingInfoView.DataContext = viewModel;
+            });
 
             return _drawingInfoView;
         }
@@ -66,10 +72,13 @@ namespace VxMap.UI.Services
         {
             _drawingInfoView.DataContext = null;
 
+            var request = _latestRequests[_drawingInfoView] = new object();
             _schedulers.UIScheduler.Schedule(async () =>
-                _drawingInfoView.DataContext =
-                    await _viewModelFactory.GetAccessPointInfoViewModel(id)
-            );
+            {
+                var viewModel = await _viewModelFactory.GetAccessPointInfoViewModel(id);
+                if (ReferenceEquals(_latestRequests[_drawingInfoView], request))
+                    _drawingInfoView.DataContext = viewModel;
+            });
 
             return _drawingInfoView;
         }
@@ -78,10 +87,13 @@ namespace VxMap.UI.Services
         {
             _drawingInfoView.DataContext = null;
 
+            var request = _latestRequests[_drawingInfoView] = new object();
             _schedulers.UIScheduler.Schedule(async () =>
-            _drawingInfoView.DataContext =
-                await _viewModelFactory.GetAlarmInputInfoViewModel(id)
-            );
+            {
+                var viewModel = await _viewModelFactory.GetAlarmInputInfoViewModel(id);
+                if (ReferenceEquals(_latestRequests[_drawingInfoView], request))
+                    _drawingInfoView.DataContext = viewModel;
+            });
 
             return _drawingInfoView;
         }
@@ -90,10 +102,13 @@ namespace VxMap.UI.Services
         {
             _cameraCalloutView.DataContext = null;
 
+            var request = _latestRequests[_cameraCalloutView] = new object();
             _schedulers.UIScheduler.Schedule(async () =>
-                _cameraCalloutView.DataContext =
-                    await _viewModelFactory.GetCameraCalloutViewModel(id)
-            );
+            {
+                var viewModel = await _viewModelFactory.GetCameraCalloutViewModel(id);
+                if (ReferenceEquals(_latestRequests[_cameraCalloutView], request))
+                    _cameraCalloutView.DataContext = viewModel;
+            });
 
             return _cameraCalloutView;
         }
@@ -108,10 +123,15 @@ namespace VxMap.UI.Services
 
             view.DataContext = null;
 
+            var request = new object();
+            _latestRequests[view] = request;
+
             _schedulers.UIScheduler.Schedule(async () =>
-                view.DataContext =
-                    await _viewModelFactory.Get(feature)
-            );
+            {
+                var viewModel = await _viewModelFactory.Get(feature);
+                if (ReferenceEquals(_latestRequests[view], request))
+                    view.DataContext = viewModel;
+            });
 
             return view;
         }
