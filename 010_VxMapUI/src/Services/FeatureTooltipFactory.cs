@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Reactive.Concurrency;
+using System.Threading.Tasks;
 using System.Windows;
 using Common.Schedulers;
 using EsriImpl.Extensions;
@@ -50,67 +52,22 @@ namespace VxMap.UI.Services
 
         public FrameworkElement GetDrawingCalloutTooltip(string id)
         {
-            // The old DataContext is cleared first so the reused view does not show the previous
-            // item while the new view model loads.
-            _drawingInfoView.DataContext = null;
-
-            // The view model loads asynchronously on the UI scheduler and is assigned when ready,
-            // unless a later request has taken the view. The view is returned at once with no
-            // DataContext until then.
-            var request = _latestRequests[_drawingInfoView] = new object();
-            _schedulers.UIScheduler.Schedule(async () =>
-            {
-                var viewModel = await _viewModelFactory.GetDrawingInfoViewModel(id);
-                if (ReferenceEquals(_latestRequests[_drawingInfoView], request))
-                    _drawingInfoView.DataContext = viewModel;
-            });
-
-            return _drawingInfoView;
+            return Show(_drawingInfoView, () => _viewModelFactory.GetDrawingInfoViewModel(id));
         }
 
         public FrameworkElement GetAccessPointCalloutTooltip(string id)
         {
-            _drawingInfoView.DataContext = null;
-
-            var request = _latestRequests[_drawingInfoView] = new object();
-            _schedulers.UIScheduler.Schedule(async () =>
-            {
-                var viewModel = await _viewModelFactory.GetAccessPointInfoViewModel(id);
-                if (ReferenceEquals(_latestRequests[_drawingInfoView], request))
-                    _drawingInfoView.DataContext = viewModel;
-            });
-
-            return _drawingInfoView;
+            return Show(_drawingInfoView, () => _viewModelFactory.GetAccessPointInfoViewModel(id));
         }
 
         public FrameworkElement GetAlarmInputCalloutTooltip(string id)
         {
-            _drawingInfoView.DataContext = null;
-
-            var request = _latestRequests[_drawingInfoView] = new object();
-            _schedulers.UIScheduler.Schedule(async () =>
-            {
-                var viewModel = await _viewModelFactory.GetAlarmInputInfoViewModel(id);
-                if (ReferenceEquals(_latestRequests[_drawingInfoView], request))
-                    _drawingInfoView.DataContext = viewModel;
-            });
-
-            return _drawingInfoView;
+            return Show(_drawingInfoView, () => _viewModelFactory.GetAlarmInputInfoViewModel(id));
         }
 
         public FrameworkElement GetCameraCalloutTooltip(string id)
         {
-            _cameraCalloutView.DataContext = null;
-
-            var request = _latestRequests[_cameraCalloutView] = new object();
-            _schedulers.UIScheduler.Schedule(async () =>
-            {
-                var viewModel = await _viewModelFactory.GetCameraCalloutViewModel(id);
-                if (ReferenceEquals(_latestRequests[_cameraCalloutView], request))
-                    _cameraCalloutView.DataContext = viewModel;
-            });
-
-            return _cameraCalloutView;
+            return Show(_cameraCalloutView, () => _viewModelFactory.GetCameraCalloutViewModel(id));
         }
 
         /// <summary>
@@ -121,14 +78,22 @@ namespace VxMap.UI.Services
         {
             if (view == null) throw new ArgumentNullException(nameof(view));
 
+            return Show(view, () => _viewModelFactory.Get(feature));
+        }
+
+        private FrameworkElement Show(FrameworkElement view, Func<Task<INotifyPropertyChanged>> loadViewModel)
+        {
+            // The old DataContext is cleared first so the reused view does not show the previous
+            // item while the new view model loads.
             view.DataContext = null;
 
-            var request = new object();
-            _latestRequests[view] = request;
-
+            // The view model loads asynchronously on the UI scheduler and is assigned when ready,
+            // unless a later request has taken the view. The view is returned at once with no
+            // DataContext until then.
+            var request = _latestRequests[view] = new object();
             _schedulers.UIScheduler.Schedule(async () =>
             {
-                var viewModel = await _viewModelFactory.Get(feature);
+                var viewModel = await loadViewModel();
                 if (ReferenceEquals(_latestRequests[view], request))
                     view.DataContext = viewModel;
             });
