@@ -221,14 +221,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         [Fact]
         public void TheServerCertificateIsLoadedIntoItsDetails()
         {
-            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            var openssl = Process.Start(new ProcessStartInfo("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {file}.key -outform DER -out {file} " +
-                "-days 2 -subj /CN=vx-core/O=Harbour/OU=Security") { UseShellExecute = false, RedirectStandardError = true });
-            openssl.StandardError.ReadToEnd();
-            openssl.WaitForExit();
-            var certificate = new X509Certificate2(File.ReadAllBytes(file));
-            File.Delete(file);
-            File.Delete(file + ".key");
+            var certificate = SelfSignedCertificate("/CN=vx-core/O=Harbour/OU=Security");
 
             var details = new CertDetailsViewModel(certificate);
             Assert.True(details.LoadCertificate());
@@ -241,18 +234,25 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         [Fact]
         public void ACertificateWithARepeatedNamePartIsLoadedIntoItsDetails()
         {
+            var certificate = SelfSignedCertificate("/CN=vx-core/O=Harbour, Ltd/OU=Security/OU=Ops");
+
+            var details = new CertDetailsViewModel(certificate);
+            Assert.True(details.LoadCertificate(), certificate.Subject);
+            Assert.Equal(("vx-core", "Harbour, Ltd", "Ops"), (details.IssuedTo.CommonName, details.IssuedTo.Organization, details.IssuedTo.OrganizationalUnit));
+        }
+
+        // A self-signed certificate for the subject, made by openssl.
+        private static X509Certificate2 SelfSignedCertificate(string subject)
+        {
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             var openssl = Process.Start(new ProcessStartInfo("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {file}.key -outform DER -out {file} " +
-                "-days 2 -subj \"/CN=vx-core/O=Harbour, Ltd/OU=Security/OU=Ops\"") { UseShellExecute = false, RedirectStandardError = true });
+                $"-days 2 -subj \"{subject}\"") { UseShellExecute = false, RedirectStandardError = true });
             openssl.StandardError.ReadToEnd();
             openssl.WaitForExit();
             var certificate = new X509Certificate2(File.ReadAllBytes(file));
             File.Delete(file);
             File.Delete(file + ".key");
-
-            var details = new CertDetailsViewModel(certificate);
-            Assert.True(details.LoadCertificate(), certificate.Subject);
-            Assert.Equal(("vx-core", "Harbour, Ltd", "Ops"), (details.IssuedTo.CommonName, details.IssuedTo.Organization, details.IssuedTo.OrganizationalUnit));
+            return certificate;
         }
 
         // A time table (job 25): the table's cells, one read back from the schedule (Selected) and one clicked (a quarter),

@@ -145,16 +145,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
         {
             // The stand-in with its program's defaults, on the decoder port AddDecoder uses; the updater reaches its FTP
             // server on port 21 of the decoder's address.
-            var address = IPAddress.Parse("127.0.0.4");
-            var unit = new DecoderUnit(new IPEndPoint(address, 43241), new IPEndPoint(address, 21), _unit.Root + ".update");
-            unit.Start();
-            var monitor = new Monitor(4, 4, new Point(0, 0), 1920, 1080);
-            var config = new MonitorConfig(monitor) { ConnectionOption = ConnectionOption.Decoder, DecoderId = address.ToString() };
-            var logger = new LoggerUtil(new LoggingConfig());
-            var decoder = new Decoder(config, monitor, _api.AddTombstone(unit.CommandEndPoint, logger), SystemClock.Instance, address.ToString(),
-                new DecoderLogger(address.ToString()), new Spinner());
-            new VideoEventSubscriberFactory(new TimestampProvider(), new SchedulerFactory()).Create(decoder);
-            decoder.StartTaskLoop();
+            var (unit, decoder) = StartEnhancedDecoder("127.0.0.4", 43241, 4, ".update");
 
             // A newer package and its checksum in the folder beside the program, for this test only.
             string folder = Path.Combine(CommonDirectories.AppDirectory, "TombstoneFirmware");
@@ -197,16 +188,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
         public async Task A_decoder_log_is_deleted_on_the_decoder_only_once_it_is_saved()
         {
             // The support logs fetch each decoder's log over FTP, on port 21 of its address, by its file name.
-            var address = IPAddress.Parse("127.0.0.5");
-            var unit = new DecoderUnit(new IPEndPoint(address, 0), new IPEndPoint(address, 21), _unit.Root + ".logs");
-            unit.Start();
-            var monitor = new Monitor(5, 5, new Point(0, 0), 1920, 1080);
-            var config = new MonitorConfig(monitor) { ConnectionOption = ConnectionOption.Decoder, DecoderId = address.ToString() };
-            var logger = new LoggerUtil(new LoggingConfig());
-            var decoder = new Decoder(config, monitor, _api.AddTombstone(unit.CommandEndPoint, logger), SystemClock.Instance, address.ToString(),
-                new DecoderLogger(address.ToString()), new Spinner());
-            new VideoEventSubscriberFactory(new TimestampProvider(), new SchedulerFactory()).Create(decoder);
-            decoder.StartTaskLoop();
+            var (unit, decoder) = StartEnhancedDecoder("127.0.0.5", 0, 5, ".logs");
             var tucsonConfig = new TucsonConfig(null);
             tucsonConfig.Add(decoder);
             string remoteLog = Path.Combine(unit.Root, "syslog.txt");
@@ -233,6 +215,23 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
                 unit.Dispose();
                 Directory.Delete(unit.Root, true);
             }
+        }
+
+        // An enhanced decoder's stand-in on the address, its FTP server on port 21 there, and the client's decoder for
+        // it with its task loop running.
+        private (DecoderUnit, Decoder) StartEnhancedDecoder(string address, int commandPort, int monitorNumber, string rootSuffix)
+        {
+            var ip = IPAddress.Parse(address);
+            var unit = new DecoderUnit(new IPEndPoint(ip, commandPort), new IPEndPoint(ip, 21), _unit.Root + rootSuffix);
+            unit.Start();
+            var monitor = new Monitor(monitorNumber, monitorNumber, new Point(0, 0), 1920, 1080);
+            var config = new MonitorConfig(monitor) { ConnectionOption = ConnectionOption.Decoder, DecoderId = address };
+            var logger = new LoggerUtil(new LoggingConfig());
+            var decoder = new Decoder(config, monitor, _api.AddTombstone(unit.CommandEndPoint, logger), SystemClock.Instance, address,
+                new DecoderLogger(address), new Spinner());
+            new VideoEventSubscriberFactory(new TimestampProvider(), new SchedulerFactory()).Create(decoder);
+            decoder.StartTaskLoop();
+            return (unit, decoder);
         }
 
         [Fact]
