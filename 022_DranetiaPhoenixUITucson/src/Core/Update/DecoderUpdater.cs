@@ -166,12 +166,12 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Update
 
 			try
 			{
-				// Exactly two packages are expected. Any other count returns without uploading,
-				// and Execute still goes on to try the install.
+				// Exactly two packages are expected. Any other count throws without uploading,
+				// so Execute does not go on to try the install.
 				if (firmwareInfo == null
 					|| firmwareInfo.Count != 2)
 				{
-					return;
+					throw new DecoderOperationException("Unexpected number of firmware files.");
 				}
 
 				bool firmwareFolderCreated = false;
@@ -208,7 +208,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Update
 
 					ftpWebRequest.Method = WebRequestMethods.Ftp.UploadFile;
 					ftpWebRequest.EnableSsl = decoder.UsesFtps;
-					ftpWebRequest.UseBinary = false;
+					ftpWebRequest.UseBinary = true;
 					ftpWebRequest.UsePassive = false;
 					ftpWebRequest.KeepAlive = false;
 					ftpWebRequest.Credentials = new NetworkCredential("phoenix", decoder.GetFtpPassword());
@@ -253,6 +253,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Update
 							fileToDelete = info.FileName;
 							var request = (FtpWebRequest)WebRequest.Create(new Uri($"ftp://{decoder.MonitorConfig.IPAddress.ToString()}/{folderToDelete}/{fileToDelete}"));
 							request.Method = WebRequestMethods.Ftp.DeleteFile;
+							request.EnableSsl = decoder.UsesFtps;
 							request.Credentials = new NetworkCredential("phoenix", decoder.GetFtpPassword());
 
 							using (var response = (FtpWebResponse)request.GetResponse())
