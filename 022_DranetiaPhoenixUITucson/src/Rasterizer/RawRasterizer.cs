@@ -27,7 +27,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Rasterizer
             Visual visual = rasterizable.Visual;
             double dpi = visual.GetDpi();
             // GetBitmapSource returns null for Rect.Empty bounds, and Rasterize(BitmapSource)
-            // would then dereference it.
+            // then returns an empty image.
             ImageData image = Rasterize(GetBitmapSource(visual, sourceBounds, clipBounds, dpi));
 
             image.Dpi = (int)dpi;
@@ -42,6 +42,11 @@ namespace Dranetia.Phoenix.UI.Tucson.Rasterizer
 
         public static ImageData Rasterize(BitmapSource bitmapSource)
         {
+            if (bitmapSource == null)
+            {
+                return new ImageData { Pixels = new byte[0] };
+            }
+
             int width = bitmapSource.PixelWidth;
             int height = bitmapSource.PixelHeight;
             // Stride is the number of bytes per row, rounded up to whole bytes. For example, width
