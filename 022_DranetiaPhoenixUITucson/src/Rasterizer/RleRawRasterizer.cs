@@ -85,6 +85,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Rasterizer
                         header[11] = outputSize[3];
 
                         // write raw data
+                        memoryStream.Write(header, 0, header.Length);
                         memoryStream.Write(outputBuffer, 0, (int)compressedSize);
                     }
                     else
@@ -99,12 +100,13 @@ namespace Dranetia.Phoenix.UI.Tucson.Rasterizer
                         header[11] = inputSize[3];
 
                         // write raw data
+                        memoryStream.Write(header, 0, header.Length);
                         memoryStream.Write(pixels, 0, (int)count);
                     }
                 }
 
-                // The header array is filled in but never written to the stream, so the result
-                // holds only the payload bytes.
+                // The header is written to the stream ahead of the payload, so the result holds
+                // the header followed by the payload bytes.
                 imageData.Pixels = memoryStream.ToArray();
             }
         }
