@@ -28,6 +28,10 @@ namespace Dranetia.Phoenix.UI.Tucson
             var visual = rasterizable.Visual;
             var dpi = visual.GetDpi();
             var imageData = Rasterize(GetBitmapSource(visual, sourceBounds, clipBounds, dpi));
+            if (imageData == null)
+            {
+                return Task.FromResult<ImageData>(null);
+            }
             imageData.Dpi = (int)dpi;
 
             if (Settings.Default.SaveGraphicsToFile)
