@@ -43,7 +43,8 @@ namespace Dranetia.Phoenix.UI.Tucson.SourceManagers
         private readonly TimeSpan _graphicsMaximumUpdateFrequency;
         private readonly IDispatcher _dispatcher;        
         private readonly IScheduler _graphicsScheduler;
-        private readonly IScheduler _videoScheduler;
+        private IScheduler _videoScheduler;
+        private readonly ISchedulerFactory _schedulerFactory;
 
         private readonly List<IDisposable> _subscriptions = new List<IDisposable>();
 
@@ -63,6 +64,7 @@ namespace Dranetia.Phoenix.UI.Tucson.SourceManagers
 
             _graphicsScheduler = schedulerFactory.GetPersistentScheduler(SchedulerName.TaskScheduler);
             _videoScheduler = schedulerFactory.GetEventLoopScheduler("VideoUpdateThread");
+            _schedulerFactory = schedulerFactory;
             RasterizeLoop = taskLoop;
 
             _overlaySourceManager = overlaySourceManager;
@@ -82,6 +84,10 @@ namespace Dranetia.Phoenix.UI.Tucson.SourceManagers
 
         public async Task RegisterAsync(IElement source, int id)
         {
+            if (_videoScheduler == null)
+            {
+                _videoScheduler = _schedulerFactory.GetEventLoopScheduler("VideoUpdateThread");
+            }
             // Registration waits until the rasterize loop has started, so overlay tasks are never
             // queued before it.
             await RasterizeLoop.StartTask;
@@ -240,7 +246,9 @@ namespace Dranetia.Phoenix.UI.Tucson.SourceManagers
             _videoSourceManager.UnRegister(source.Video);
             // Disposal is queued on the video thread itself, so it happens after any update that
             // is already pending there.
-            _videoScheduler.Schedule(() => ((IDisposable)_videoScheduler).Dispose());
+            var videoScheduler = _videoScheduler;
+            videoScheduler.Schedule(() => ((IDisposable)videoScheduler).Dispose());
+            _videoScheduler = null;
         }
     }
 }
