@@ -32,17 +32,17 @@ namespace Dranetia.Phoenix.UI.Tucson.Transport
                 {
                     var previousDecoder = existingOverlay.Decoder;
                     var overlay = message.Overlay;
-                    // The region comes from the new message, not from the stored piece, so the
-                    // clear-set uses the new region for both areas.
-                    var previousRegion = overlay.Region;
+                    // The cleared area comes from the stored piece and the set area from the new
+                    // message.
+                    var previousRegion = existingOverlay.Location;
                     await previousDecoder.GraphicClearSet((int) previousRegion.X,
                         (int) previousRegion.Y,
                         (int) previousRegion.Width,
                         (int) previousRegion.Height,
-                        (int) previousRegion.X,
-                        (int) previousRegion.Y,
-                        (int) previousRegion.Width,
-                        (int) previousRegion.Height,
+                        (int) overlay.Region.X,
+                        (int) overlay.Region.Y,
+                        (int) overlay.Region.Width,
+                        (int) overlay.Region.Height,
                         message.Overlay.Image.Pixels,
                         message.Overlay.Region.WindowId);
 
