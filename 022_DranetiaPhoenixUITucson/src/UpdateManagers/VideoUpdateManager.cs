@@ -108,7 +108,7 @@ namespace Dranetia.Phoenix.UI.Tucson.UpdateManagers
             // Coordinates stay absolute for monitors on the local decoder and become
             // monitor-relative for every other monitor, including when no local decoder is
             // configured.
-            if (_localDecoder?.IsConnectedToMonitor(monitor) == false)
+            if (_localDecoder?.IsConnectedToMonitor(monitor) != true)
             {
                 sourceTopLeftX -= monitor.TopLeft.X;
                 sourceTopLeftY -= monitor.TopLeft.Y;
