@@ -1396,6 +1396,11 @@ namespace elnoVex
                 // Awaiting skips SendMessage's timeout and disconnect. The caller's token is the
                 // only way out of a response that never comes.
                 var message = await this.SendMessageAsync(tok, msg);
+                if (message == null)
+                {
+                    return new VideoSnapshotResponse(Status.ERROR_OPERATION_TIMEOUT);
+                }
+
                 var status = (Status)message.Status;
 
                 // Good cases
