@@ -64,11 +64,10 @@ namespace VxMap.VxAPI.Models
             }
             else if (_alarmInput != null)
             {
-                // The device lookup is awaited before choosing the icon, yet the returned name
-                // comes from the next call, which uses the default offline flag of false.
+                // The device lookup is awaited before choosing the icon, so the returned name
+                // reflects whether the device is offline.
                 var device = await _alarmInput.GetDeviceAsync();
-                _alarmInput.GetAlarmInputMarkerIcon(device.IsOffline());
-                iconName = _alarmInput.GetAlarmInputMarkerIcon();
+                iconName = _alarmInput.GetAlarmInputMarkerIcon(device.IsOffline());
                 if (IsAlarmed)
                     iconName = GetIconWithRedBorder(iconName);
             }
