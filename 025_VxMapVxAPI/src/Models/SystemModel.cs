@@ -57,15 +57,14 @@ namespace VxMap.VxAPI.Models
             if (!await EnsureAuthKey())
                 throw new Exception("Could not validate VxSdk auth key.");
 
-            // The lazy task is shared, so a failed connection is cached and every later call sees
-            // the same result.
+            // The lazy task is shared, so every call sees the same result until a failed
+            // connection is replaced by a fresh attempt.
             return await _system.Value;
         }
 
         internal async Task<bool> EnsureAuthKey()
         {
-            // If the system could not be created the task yields null and reading its token
-            // throws.
+            // If the system could not be created the task throws the original error.
             var system = await _system.Value;
             var result = !string.IsNullOrWhiteSpace(system.SerAuthToken);
             // Overwrites the flag set during creation, so an empty server token marks the session
@@ -122,9 +121,14 @@ namespace VxMap.VxAPI.Models
                 }
                 catch(Exception ex)
                 {
-                    // Any failure is only traced and the lazy task returns null instead of
-                    // throwing.
+                    // A failure before the system is fetched is rethrown and the next call tries
+                    // again; a later failure is only traced.
                     System.Diagnostics.Trace.WriteLine("Exception getting system " + ex.Message);
+                    if (system == null)
+                    {
+                        _system = CreateNewSystem();
+                        throw;
+                    }
                 }
 
                 return system;
