@@ -169,18 +169,20 @@ namespace VxMap.VxAPI.Services
 
         private void OnRetroactiveVxEvent(ISerEvent evt)
         {
-            HandleVxEvent(evt, _retroactiveObservable);
+            HandleVxEvent(evt, _retroactiveObservable)
+                .ContinueWith(t => _logger.Log(t.Exception.GetBaseException()), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>
-        /// Exceptions thrown before HandleVxEvent's first await are logged here, so one bad event
+        /// Exceptions thrown by HandleVxEvent, before or after its first await, are logged here, so one bad event
         /// does not escape the notifier's callback.
         /// </summary>
         private void OnVxEvent(ISerEvent evt)
         {
             try
             {
-                HandleVxEvent(evt, _eventObservable);
+                HandleVxEvent(evt, _eventObservable)
+                    .ContinueWith(t => _logger.Log(t.Exception.GetBaseException()), TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (Exception e)
             {
