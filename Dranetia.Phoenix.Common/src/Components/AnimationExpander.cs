@@ -50,6 +50,12 @@ namespace Dranetia.Phoenix.Common.Components
                 .FromProperty(IsExpandedProperty, typeof(Expander))
                 .AddValueChanged(this, IsExpandedPropertyChanged);
 
+            // Unloaded cleared the storyboards, so rebuild them when loaded again.
+            if (_expandStoryboard == null && _rootPanel != null)
+            {
+                OnApplyTemplate();
+            }
+
             // Run once on load so Tag matches the current IsExpanded state.
             RunStoryboard();
         }
