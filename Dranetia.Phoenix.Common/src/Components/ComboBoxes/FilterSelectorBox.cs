@@ -161,8 +161,8 @@ namespace Dranetia.Phoenix.Common.Components.ComboBoxes
         }
 
         /// <summary>
-        /// Replaces any new ItemsSource with a filtered ListCollectionView over the same list, then
-        /// assigns it back; that assignment re-enters this method with the view itself as newValue.
+        /// Replaces any new ItemsSource with a filtered view over the same source, then assigns it
+        /// back; that assignment re-enters this method with the view itself as newValue.
         /// </summary>
         protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
         {
@@ -177,14 +177,14 @@ namespace Dranetia.Phoenix.Common.Components.ComboBoxes
                     var customView = CollectionViewSource.GetDefaultView(newValue);
                     if (customView != null)
                     {
-                        // The new view is built over newValue as an IList, so only list-like
-                        // sources are wrapped this way.
-                        _itemsSourceView = new ListCollectionView(newValue as IList);
+                        // List-like sources get a ListCollectionView; any other enumerable is
+                        // wrapped in a plain CollectionView, which filters but does not group.
+                        _itemsSourceView = newValue is IList ? new ListCollectionView((IList)newValue) : new CollectionView(newValue);
                         _itemsSourceView.Filter = new Predicate<object>(FilterPredicate);
 
                         // Grouping is copied so that grouped items still show in groups after the
                         // source is swapped for the filtering view.
-                        if (customView.GroupDescriptions != null)
+                        if (customView.GroupDescriptions != null && _itemsSourceView.GroupDescriptions != null)
                         {
                             foreach (var groupDesc in customView.GroupDescriptions)
                                 _itemsSourceView.GroupDescriptions.Add(groupDesc);
