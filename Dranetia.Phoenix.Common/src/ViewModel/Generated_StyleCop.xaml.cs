@@ -1576,6 +1576,7 @@ namespace Dranetia.Phoenix.Common.Behaviors {
             // unload.
             this.OnSetup();
             this.Initialize();
+            this.IsCleanedUp = false;
         }
 
         private void Cleanup()
