@@ -17,10 +17,10 @@ namespace Mapping.DragDropSortList
 
         public static bool IsValidLaunchContent(this IDataObject dataObject)
         {
-            // An empty data object would fail on formats[0], and null data on GetType.
+            // An empty data object or null data is not valid launch content.
             var formats = dataObject.GetFormats();
-            var data = dataObject.GetData(formats[0]);
-            if (typeof(LaunchContent).IsAssignableFrom(data.GetType()))
+            var data = formats.Length > 0 ? dataObject.GetData(formats[0]) : null;
+            if (data != null && typeof(LaunchContent).IsAssignableFrom(data.GetType()))
             {
                 return true;
             }
@@ -43,8 +43,8 @@ namespace Mapping.DragDropSortList
             // them.
             IList<LaunchContent> launchContentList = new List<LaunchContent>();
             var formats = dataObject.GetFormats();
-            var data = dataObject.GetData(formats[0]);
-            if (typeof(LaunchContent).IsAssignableFrom(data.GetType()))
+            var data = formats.Length > 0 ? dataObject.GetData(formats[0]) : null;
+            if (data != null && typeof(LaunchContent).IsAssignableFrom(data.GetType()))
             {
                 launchContentList.Add(data as LaunchContent);
             }
@@ -70,7 +70,7 @@ namespace Mapping.DragDropSortList
                 return false;
 
             //extract the type of the IList item
-            var itemType = items.GetType().GetProperty("Item").PropertyType;
+            var itemType = items.GetType().IsArray ? items.GetType().GetElementType() : items.GetType().GetProperty("Item").PropertyType;
             return itemType.IsA(compareType);
         }
 
