@@ -30,9 +30,13 @@ namespace Mapping.DragDropSortList
 
         public override void Drop(IDropInfo dropInfo)
         {
-            // CancelDrop set by listeners is not read here; the move always proceeds.
+            // A listener that sets CancelDrop stops the move and the save.
             BeforeDropArgs arg = new BeforeDropArgs();
             _listControl.OnBeforeDrop(dropInfo, arg);
+            if (arg.CancelDrop)
+            {
+                return;
+            }
             base.Drop(dropInfo);
             _listControl.OnDropOccurred(dropInfo);
 
