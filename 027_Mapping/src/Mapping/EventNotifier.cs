@@ -72,7 +72,10 @@ namespace Mapping
             ClearWebSocket();
             // The auth token travels as a custom "auth_token" header read at this moment, so a
             // changed token takes effect only on the next subscribe.
-            _websocket = new WebSocket(_webSocketUrl, "", new List<KeyValuePair<string, string>>() { new KeyValuePair<string, string>("auth_token", _client.AuthToken) }, null, "", "", WebSocketVersion.None);
+            var customHeaders = new List<KeyValuePair<string, string>>();
+            if (_client != null)
+                customHeaders.Add(new KeyValuePair<string, string>("auth_token", _client.AuthToken));
+            _websocket = new WebSocket(_webSocketUrl, "", customHeaders, null, "", "", WebSocketVersion.None);
             _websocket.Closed += WebSocketClosedHandler;
             _websocket.Error += WebSocketErrorHandler;
             _websocket.MessageReceived += WebSocketMessageReceivedHandler;
