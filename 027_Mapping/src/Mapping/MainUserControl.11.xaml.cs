@@ -130,9 +130,8 @@ namespace Mapping
                 }
             }
 
-            // CurrentActiveDrawing is read here even when it was null above, so a null drawing
-            // fails at this line.
-            if (this.gamingFloorPreviousText == this.CurrentActiveDrawing.name)
+            // With no active drawing the reload is skipped and edit mode is restarted as usual.
+            if (this.CurrentActiveDrawing != null && this.gamingFloorPreviousText == this.CurrentActiveDrawing.name)
             {
                 var x = this;
                 var _ = x.result;
@@ -215,7 +214,7 @@ namespace Mapping
                     // An update to a DWG-based map only accepts another DWG; the filter already
                     // asks for one, and this check catches any other extension the dialog still
                     // returns.
-                    if (isDWG && new System.IO.FileInfo(dlg.FileName).Extension != ".dwg")
+                    if (isDWG && !string.Equals(new System.IO.FileInfo(dlg.FileName).Extension, ".dwg", StringComparison.OrdinalIgnoreCase))
                     {
                         this.SetBusyIndicaterRunningStatus(false);
                         this.ShowCustomMessage(
