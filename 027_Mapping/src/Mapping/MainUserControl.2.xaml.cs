@@ -225,6 +225,9 @@ namespace Mapping
                     ((IDisposable)httpResponse).Dispose();
             }
 
+            // The deleted marker leaves the cache, so a later new marker of the same camera is not
+            // matched to it.
+            markers.Remove(marker);
             return true;
         }
 
@@ -369,19 +372,19 @@ namespace Mapping
                     ((IDisposable)httpResponse).Dispose();
             }
 
+            await GetMarkersByPaging();
             await UpdateMarkerAsync(camera);
             return true;
         }
 
         private async Task<bool> UpdateMarkerAsync(CameraData camera)
         {
-            // This lookup matches by camera name, so two markers with the same name resolve to the
-            // first one.
-            var marker = markers.Where(item => item.name == camera.CameraName).FirstOrDefault();
+            // This lookup matches by the camera's resource_ref id, the same key DeleteMarkerAsync uses.
+            var marker = markers.Where(item => item.resource_ref is not null && item.resource_ref.id == camera.Id).FirstOrDefault();
             if (marker is null)
             {
                 await GetMarkersByPaging();
-                marker = markers.Where(item => item.name == camera.CameraName).FirstOrDefault();
+                marker = markers.Where(item => item.resource_ref is not null && item.resource_ref.id == camera.Id).FirstOrDefault();
             }
 
             if (marker is null)
@@ -562,14 +565,16 @@ namespace Mapping
                 var uri = $"{BaseUri}{drawing._links.setimage}";
                 var contentType = string.Empty;
 
-                // The type is picked with a case-sensitive Contains on the whole path. Any name
-                // without ".png" or ".jpg" is sent as image/x-dwg.
-                if (fileName.Contains(".png"))
+                // The type is picked from the file extension, ignoring case. Any other extension
+                // is sent as image/x-dwg.
+                var extension = Path.GetExtension(fileName);
+                if (string.Equals(extension, ".png", StringComparison.OrdinalIgnoreCase))
                 {
                     Logger.Log("image/png");
                     contentType = "image/png";
                 }
-                else if (fileName.Contains(".jpg"))
+                else if (string.Equals(extension, ".jpg", StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(extension, ".jpeg", StringComparison.OrdinalIgnoreCase))
                 {
                     Logger.Log("image/jpeg");
                     contentType = "image/jpeg";
