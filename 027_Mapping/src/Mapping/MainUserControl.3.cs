@@ -236,6 +236,10 @@ namespace Mapping
             {
                 multiSelectInitiateStream = true;
             }
+            else
+            {
+                multiSelectInitiateStream = false;
+            }
 
             if (mouseHandlingMode != MouseHandlingMode.None)
             {
