@@ -444,6 +444,7 @@ namespace Mapping
                     {
                         ShowCustomMessage("Server Error : " + tags.httpStatusCode, "OK", false, "Error", customMsgWidth);
                         tags = null;
+                        return;
                     }
                     if (tags.tags.Count < tags.collection_header.total_items)
                     {
@@ -466,6 +467,7 @@ namespace Mapping
                             {
                                 ShowCustomMessage("Server Error : " + temp_tags.httpStatusCode, "OK", false, "Error", customMsgWidth);
                                 temp_tags = null;
+                                break;
                             }
 
                             foreach (P_Tag tag in temp_tags.tags)
@@ -674,7 +676,7 @@ namespace Mapping
                     }
                     else
                     {
-                        string currentUser = String.Format("{0}@{1}", UserCache.name, UserCache.domain);
+                        string currentUser = UserCache == null ? String.Empty : String.Format("{0}@{1}", UserCache.name, UserCache.domain);
                         // An owner without a domain is treated as a local account, e.g. "jdoe"
                         // compares as "jdoe@LOCAL".
                         if (!lockOwner.Contains("@"))  // Prevent bad user@domain strings
