@@ -549,11 +549,19 @@ namespace Mapping {
             }
             else if (dictDeletedCameraMarkers.Any() ||dictMovedCameraMarkers.Any()||dictNewCameraMarkers.Any()|| !(UserPreferencesCache.Equals(EditUserPreferencesCache)) )
             {
-                ShowCustomMessage("Changes have been made. Would you like to save your changes?", "Yes", false, "Save Changes?", customMsgWidth, "No", new Action<bool>(isResponseYesForSaveChanges =>
+                ShowCustomMessage("Changes have been made. Would you like to save your changes?", "Yes", false, "Save Changes?", customMsgWidth, "No", new Action<bool>(async isResponseYesForSaveChanges =>
                     {
                         if (isResponseYesForSaveChanges)
                         {
-                            SaveEditChanges();
+                            try
+                            {
+                                await SaveEditChanges();
+                            }
+                            catch (Exception ex)
+                            {
+                                SetBusyIndicaterRunningStatus(false);
+                                ShowCustomMessage("Unable to save the changes", "OK", false, "Save Failed", customMsgWidth);
+                            }
                         }
                         else
                         {
@@ -760,18 +768,39 @@ namespace Mapping {
             {
                 if (isResponseYesForExit)
                 {
-                    // On exit, preferences are saved without asking. The edit-save prompt is shown
-                    // without being awaited, so cleanup and close go ahead straight away.
-                    await SaveUserPreferences();
+                    // On exit, preferences are saved without asking. When there are unsaved edits,
+                    // cleanup and close run after the user answers the edit-save prompt.
+                    try
+                    {
+                        await SaveUserPreferences();
+                    }
+                    catch (Exception ex)
+                    {
+                        SetBusyIndicaterRunningStatus(false);
+                        ShowCustomMessage("Unable to save the changes", "OK", false, "Save Failed", customMsgWidth);
+                    }
                     if (dictDeletedCameraMarkers.Any() || dictMovedCameraMarkers.Any() || dictNewCameraMarkers.Any())
                     {
-                        ShowCustomMessage("Changes have been made. Would you like to save your changes?", "Yes", false, "Save Changes?", customMsgWidth, "No", new Action<bool>(isResponseYesForSaveChanges =>
+                        ShowCustomMessage("Changes have been made. Would you like to save your changes?", "Yes", false, "Save Changes?", customMsgWidth, "No", new Action<bool>(async isResponseYesForSaveChanges =>
                         {
                             if (isResponseYesForSaveChanges)
                             {
-                                SaveEditChanges();
+                                try
+                                {
+                                    await SaveEditChanges();
+                                }
+                                catch (Exception ex)
+                                {
+                                    SetBusyIndicaterRunningStatus(false);
+                                    ShowCustomMessage("Unable to save the changes", "OK", false, "Save Failed", customMsgWidth);
+                                    return;
+                                }
                             }
+                            await CloseEditMode();
+                            CleanUp();
+                            PluginHost?.RequestClose();
                         }));
+                        return;
                     }
                     await CloseEditMode();
                     CleanUp();
