@@ -699,9 +699,9 @@ namespace Mapping
                 return;
 
             var gamingFloorPreviousIndex = cboGamingFloor.SelectedIndex;
-            // This assumes the combo box order matches AvailableMaps. A SelectedIndex of -1 would
-            // throw here.
-            var gamingFloorPreviousText = MapViewModel.Instance.AvailableMaps[gamingFloorPreviousIndex].name;
+            // This assumes the combo box order matches AvailableMaps. A SelectedIndex of -1 gives
+            // an empty name.
+            var gamingFloorPreviousText = gamingFloorPreviousIndex >= 0 ? MapViewModel.Instance.AvailableMaps[gamingFloorPreviousIndex].name : string.Empty;
 
             var result = LoadDrawingResult.OK;
 
