@@ -190,13 +190,26 @@ namespace Mapping
 
                 FinishDWGResult result = await FinishDWG();
 
-                // Cleared before edit mode restarts, so the next finish is treated as a rename or
-                // update, not as another add.
-                addDrawing = false;
+                // Cleared on success, before edit mode restarts, so the next finish is treated as a
+                // rename or update, not as another add.
+                if (result == FinishDWGResult.OK)
+                {
+                    addDrawing = false;
+                }
 
                 UpdateIndicatorText("Starting Edit Mode...");
                 btnEditClicked = false;
                 await StartEditMode();
+                if (result == FinishDWGResult.NoLayers)
+                {
+                    ShowCustomMessage("No layers selected. Please select at least one layer", "OK", false, "Layers", customMsgWidth);
+                    return;
+                }
+                if (result == FinishDWGResult.NoName)
+                {
+                    ShowCustomMessage("Please provide a map name.", "OK", false, "Map Name", customMsgWidth);
+                    return;
+                }
                 Logger.Log("Finished adding drawing", null);
             }
             catch (Exception ex)
@@ -229,9 +242,10 @@ namespace Mapping
                 }));
 
                 bool isNormalImage = false;
-                // File type is decided by case-sensitive substring matching. For example,
-                // "plan.PNG" is treated as a drawing, not an image.
-                if (updatedDWG.Contains(".png") || updatedDWG.Contains(".jpg") || updatedDWG.Contains(".jpeg"))
+                // File type is decided by case-insensitive substring matching. For example,
+                // "plan.PNG" is treated as an image.
+                string updatedDWGLower = updatedDWG.ToLowerInvariant();
+                if (updatedDWGLower.Contains(".png") || updatedDWGLower.Contains(".jpg") || updatedDWGLower.Contains(".jpeg"))
                 {
                     isNormalImage = true;
                 }
