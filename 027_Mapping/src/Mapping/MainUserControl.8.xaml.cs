@@ -170,7 +170,7 @@ namespace Mapping
 								{
 									// Only edits to the drawing shown now matter; continue moves
 									// on to the next event and skips the rest of this one.
-									if (e.properties["resource_id"].ToString() != CurrentActiveDrawing.id.ToString())
+									if (e.properties == null || !e.properties.ContainsKey("resource_id") || CurrentActiveDrawing == null || Convert.ToString(e.properties["resource_id"]) != CurrentActiveDrawing.id.ToString())
 									{
 										continue;
 									}
@@ -208,7 +208,7 @@ namespace Mapping
 								break;
 							case "system/device_offline":
 								{
-									var camOffline = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || x.DeviceInfo.id == e.source_device_id);
+									var camOffline = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || (x.DeviceInfo != null && x.DeviceInfo.id == e.source_device_id));
 									if (camOffline != null)
 									{
 										camOffline.IsOnline = false;
@@ -217,7 +217,7 @@ namespace Mapping
 								break;
 							case "system/device_online":
 								{
-									var camOnline = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || x.DeviceInfo.id == e.source_device_id);
+									var camOnline = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || (x.DeviceInfo != null && x.DeviceInfo.id == e.source_device_id));
 									if (camOnline != null)
 									{
 										camOnline.IsOnline = true;
@@ -227,7 +227,7 @@ namespace Mapping
 							case "system/ptz_lock":
 							case "system/ptz_unlock":
 								{
-									var camPTZ = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || x.DeviceInfo.id == e.source_device_id);
+									var camPTZ = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || (x.DeviceInfo != null && x.DeviceInfo.id == e.source_device_id));
 									if (camPTZ != null)
 									{
 										// PTZ lock state is not changed when this batch has
@@ -241,7 +241,7 @@ namespace Mapping
 								break;
 							case "system/tag_linked":
 								{
-									var camLinked = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || x.DeviceInfo.id == e.source_device_id || Convert.ToString(e.properties["resource_id"]).Contains(x.DeviceInfo.id));
+									var camLinked = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || (x.DeviceInfo != null && (x.DeviceInfo.id == e.source_device_id || (e.properties != null && e.properties.ContainsKey("resource_id") && Convert.ToString(e.properties["resource_id"]).Contains(x.DeviceInfo.id)))));
 									if (camLinked != null)
 									{
 										if (e.properties != null)
@@ -280,7 +280,7 @@ namespace Mapping
 								break;
 							case "system/tag_unlinked":
 								{
-									var camUnLinked = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || x.DeviceInfo.id == e.source_device_id || Convert.ToString(e.properties["resource_id"]).Contains(x.DeviceInfo.id));
+									var camUnLinked = MapViewModel.Instance.AvailableCameras.FirstOrDefault(x => x.Id == e.source_device_id || (x.DeviceInfo != null && (x.DeviceInfo.id == e.source_device_id || (e.properties != null && e.properties.ContainsKey("resource_id") && Convert.ToString(e.properties["resource_id"]).Contains(x.DeviceInfo.id)))));
 									if (camUnLinked != null)
 									{
 										if (e.properties != null)
@@ -408,8 +408,9 @@ namespace Mapping
                                     {
 										DataSourceCollectionAPI response = await GetFilteredCameraAsync("&all_tags=" + newlyAddedTag);
 										// Public tags are searched first; private tags only when
-										// no camera has the public tag.
-										if (response.data_sources.Count < 1)
+										// no camera has the public tag. A failed search has no
+										// list and is reported by the status check below.
+										if (response.data_sources != null && response.data_sources.Count < 1)
 										{
 											response = await GetFilteredCameraAsync("&all_private_tags=" + newlyAddedTag);
 										}
@@ -417,11 +418,11 @@ namespace Mapping
 										if (!response.httpStatusCode.Equals("200"))
 										{
 											ShowCustomMessage("Server Error : " + response.httpStatusCode, "OK", false, "Error", customMsgWidth);
-											return;
+											break;
 										}
 										if (response == null || response.collection_header == null || response.collection_header._links == null)
 										{
-											return;
+											break;
 										}
 
 										void atv()
