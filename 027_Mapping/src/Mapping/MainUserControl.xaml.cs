@@ -187,11 +187,10 @@
             var link = string.Format("{0}{1}", this.BaseUri, this.SystemCache._links.drawings);
             Logger.Log($"GET: {link}");
             var head = await serClient.GetSerenityResource<DrawingCollectionAPI>(link, APIVersion.contentSerenityResponseType);
-            // Unlike the marker call, this line reads head.httpStatusCode without a null check. It
-            // therefore assumes GetSerenityResource always returns an object.
-            if (!head.httpStatusCode.Equals("200"))
+            // Like the marker call, a missing response is treated the same as a failed status.
+            if (head == null || !head.httpStatusCode.Equals("200"))
             {
-                ShowCustomMessage("Server Error :" + head.httpStatusCode, "OK", false, "Error!");
+                ShowCustomMessage("Server Error :" + head?.httpStatusCode, "OK", false, "Error!");
                 head = null;
             }
 
@@ -223,7 +222,7 @@
                         // Work that touches the drawing list and the map must run on the
                         // dispatcher. UpdateMap is awaited before the list is rebound, so the map
                         // is refreshed first.
-                        await Application.Current.Dispatcher.InvokeAsync(async () =>
+                        await await Application.Current.Dispatcher.InvokeAsync(async () =>
                         {
                             if (updateDrawing)
                             {
