@@ -81,6 +81,17 @@ namespace Mapping.Serenity
 		private object _headerAccessLockObject = new object();
 		private int _countDown_403 = 2;
 
+		private static T CreateStatusResult<T>(string status)
+		{
+			if (typeof(T) == typeof(Tuple<byte[], string, string>))
+				return (T)(object)new Tuple<byte[], string, string>(null, null, status);
+			if (typeof(T) == typeof(Tuple<byte[], string>))
+				return (T)(object)new Tuple<byte[], string>(null, status);
+			T result = (T)Activator.CreateInstance(typeof(T));
+			result.GetType().GetProperty("httpStatusCode").SetValue(result, status, null);
+			return result;
+		}
+
 		/// <summary>
 		/// Handles GETting a resource from Server. Should handle getting any serenity resource json as well as binary data with contentType
 		/// Deserializes a returned JSON string into a desired type or converts a Tuple into a full SerenityResource.
@@ -157,7 +168,7 @@ namespace Mapping.Serenity
 			catch (WebException we)
 			{
 				Logger.Log("Caught web exception in get resource.", we);
-				T wE = (T)Activator.CreateInstance(typeof(T));
+				T wE = CreateStatusResult<T>("404");
 				var sc = wE.GetType().GetProperty("httpStatusCode");
 				// Only a protocol error carries an HTTP status; timeouts and connection failures
 				// fall through to "404".
@@ -189,15 +200,15 @@ namespace Mapping.Serenity
 				}
 				// Any failure without an HTTP response is reported as "404", the same as a missing
 				// resource.
-				sc.SetValue(wE, "404", null);
+				if (sc != null)
+					sc.SetValue(wE, "404", null);
 				return wE;
 			}
 			catch (Exception e)
 			{
 				// Other exceptions, including deserialisation errors, also map to "404".
 				Logger.Log(string.Format("Caught genereic exception in get resource.\rLink: {0}", link), e);
-				T wE = (T)Activator.CreateInstance(typeof(T));
-				wE.GetType().GetProperty("httpStatusCode").SetValue(wE, "404", null);
+				T wE = CreateStatusResult<T>("404");
 				return wE;
 			}
 			finally
