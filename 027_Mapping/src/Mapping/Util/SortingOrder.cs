@@ -24,7 +24,8 @@ namespace Mapping.Util
 		}
 		/// <summary>
 		/// Token and base URI are read from the host on every call, and a new client is built each
-		/// time. Returns null when the drawings collection cannot be fetched.
+		/// time. Returns null when the drawings collection cannot be fetched or the new order is not
+		/// saved.
 		/// </summary>
 		public async Task<DrawingCollectionAPI> UpdateDrawingsOrders(List<string> orderList)
 		{
@@ -41,9 +42,15 @@ namespace Mapping.Util
 			}
 			//Set order
 			drawingCollection.index = orderList;
-			// The patch response is not checked; the returned collection always holds the
-			// requested order.
-			await serClient.PatchSerenityResource(uri, drawingCollection);
+			// A patch the server rejects or fails gives no response, and null is returned as for a
+			// failed read.
+			using (var patchResponse = await serClient.PatchSerenityResource(uri, drawingCollection))
+			{
+				if (patchResponse == null)
+				{
+					return null;
+				}
+			}
 
 			return drawingCollection; // Return Updated order
 		}
