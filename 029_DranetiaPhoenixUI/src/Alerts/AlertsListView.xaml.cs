@@ -100,11 +100,11 @@ namespace Dranetia.Phoenix.UI.Alerts
                 {
                     if (_isDoubleClick)
                     {                        
-                        AlertDoubleClicked.Invoke(this, _clickEventArgs);
+                        AlertDoubleClicked?.Invoke(this, _clickEventArgs);
                     }
                     else
                     {
-                        AlertSingleClicked.Invoke(this, _clickEventArgs);
+                        AlertSingleClicked?.Invoke(this, _clickEventArgs);
                     }
 
                     // Cleared so the same click cannot be raised twice.
