@@ -85,6 +85,7 @@ namespace Dranetia.Phoenix.UI.Alerts
 
         protected Queue<Tuple<ISerEvent, EventSource>> _eventQueue = new Queue<Tuple<ISerEvent, EventSource>>();
         protected Queue<IAlert> _pendingDismissals = new Queue<IAlert>();
+        private readonly object _queueLock = new object();
         private readonly AvailablePluginList _pluginList;
 
         public AlertList Alerts { get; } = new AlertList();
@@ -163,7 +164,10 @@ namespace Dranetia.Phoenix.UI.Alerts
                 await Repository.Events.AcknowledgeAll();
 
                 // Cache the alerts that were dismissed
-                pendingDismissals.ForEach(_pendingDismissals.Enqueue);
+                lock (_queueLock)
+                {
+                    pendingDismissals.ForEach(_pendingDismissals.Enqueue);
+                }
 
                 // Processes the cached dismissals immediately instead of waiting for the next
                 // timer tick.
@@ -201,7 +205,10 @@ namespace Dranetia.Phoenix.UI.Alerts
             {
                 // Removal from the list is deferred to the next ProcessAlerts pass, through the
                 // dismissal queue.
-                _pendingDismissals.Enqueue(alert);
+                lock (_queueLock)
+                {
+                    _pendingDismissals.Enqueue(alert);
+                }
                 return true;
             }
 
@@ -229,7 +236,10 @@ namespace Dranetia.Phoenix.UI.Alerts
 
             // Only queues the alert; removal and cleanup of snooze, sound and alarm state happen
             // on the next ProcessAlerts pass.
-            _pendingDismissals.Enqueue(alert);
+            lock (_queueLock)
+            {
+                _pendingDismissals.Enqueue(alert);
+            }
         }
 
         public void DismissAll()
@@ -692,8 +702,13 @@ namespace Dranetia.Phoenix.UI.Alerts
 
             // Swaps in fresh queues so producers enqueuing during this pass land in the new queue;
             // each event or dismissal is drained by exactly one pass.
-            Queue<Tuple<ISerEvent, EventSource>> pendingEvents = Interlocked.Exchange(ref _eventQueue, new Queue<Tuple<ISerEvent, EventSource>>());
-            Queue<IAlert> pendingDismissals = Interlocked.Exchange(ref _pendingDismissals, new Queue<IAlert>());
+            Queue<Tuple<ISerEvent, EventSource>> pendingEvents;
+            Queue<IAlert> pendingDismissals;
+            lock (_queueLock)
+            {
+                pendingEvents = Interlocked.Exchange(ref _eventQueue, new Queue<Tuple<ISerEvent, EventSource>>());
+                pendingDismissals = Interlocked.Exchange(ref _pendingDismissals, new Queue<IAlert>());
+            }
             // The dismiss-all flag is checked too, because DismissAll only sets the flag and
             // enqueues nothing.
             if(!_shouldDismissAll && pendingDismissals.Count == 0 && pendingEvents.Count == 0)
@@ -751,7 +766,10 @@ namespace Dranetia.Phoenix.UI.Alerts
 
         private void EnqueueEvent(ISerEvent serEvent, EventSource eventSource)
         {
-            _eventQueue.Enqueue(Tuple.Create(serEvent, eventSource));
+            lock (_queueLock)
+            {
+                _eventQueue.Enqueue(Tuple.Create(serEvent, eventSource));
+            }
 
             EnsureEventProcessor();
         }
@@ -763,7 +781,10 @@ namespace Dranetia.Phoenix.UI.Alerts
                 return;
             }
 
-            serEvents.Select(e => Tuple.Create(e, eventSource)).ForEach(_eventQueue.Enqueue);
+            lock (_queueLock)
+            {
+                serEvents.Select(e => Tuple.Create(e, eventSource)).ForEach(_eventQueue.Enqueue);
+            }
 
             EnsureEventProcessor();
         }
