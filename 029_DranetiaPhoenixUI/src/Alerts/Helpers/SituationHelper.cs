@@ -81,13 +81,26 @@ namespace Dranetia.Phoenix.UI.Alerts.Helpers
         /// </summary>
         public static DateTime? GetAudioLastWriteTimeUtc(string contentType, string typeName)
         {
+            string filePath = GetAudioFilePath(contentType, typeName);
+            if (filePath != null)
+                return File.GetLastWriteTimeUtc(filePath);
+
+            return null;
+        }
+
+        /// <summary>
+        /// Uses the same path rule as SaveAudio; the path of the file already saved for the type,
+        /// or null when no such file exists.
+        /// </summary>
+        public static string GetAudioFilePath(string contentType, string typeName)
+        {
             var extension = AudioHelper.ContentTypeToFileExtension(contentType);
             if (!String.IsNullOrWhiteSpace(extension))
             {
                 string type = typeName.RemoveIllegalPathCharacters();
                 string filePath = AUDIO_DIRECTORY + type + extension;
                 if (File.Exists(filePath))
-                    return File.GetLastWriteTimeUtc(filePath);
+                    return filePath;
             }
 
             return null;

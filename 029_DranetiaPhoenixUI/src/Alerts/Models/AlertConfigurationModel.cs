@@ -84,17 +84,22 @@ namespace Dranetia.Phoenix.UI.Alerts.Models
                     {
                         // The cached file's write time is sent with the second request so the
                         // server can skip resending audio that is not newer.
-                        DateTime? lastWriteTimeUtcOnDisk = SituationHelper.GetAudioLastWriteTimeUtc(audio.ContentType, situation.SituationType);
+                        string contentTypeOnDisk = audio.ContentType;
+                        DateTime? lastWriteTimeUtcOnDisk = SituationHelper.GetAudioLastWriteTimeUtc(contentTypeOnDisk, situation.SituationType);
 
                         //Incur another network call to get the latest audio. Do not ensure that the latest version is not new.
                         audio = await situation.GetAudioAsync(lastWriteTimeUtcOnDisk);
 
                         // An empty byte array means the copy on disk is still current; AudioFile
-                        // then stays null for this model.
+                        // then points at that copy.
                         if (audio.Bytes.Length > 0)
                         {
                             situationTypeSettingsModel.AudioFile = SituationHelper.SaveAudio(audio.Bytes, audio.ContentType,
                                                                                              situation.SituationType, fileIO);
+                        }
+                        else
+                        {
+                            situationTypeSettingsModel.AudioFile = SituationHelper.GetAudioFilePath(contentTypeOnDisk, situation.SituationType);
                         }
                     }
 
