@@ -617,10 +617,9 @@ namespace Dranetia.Phoenix.UI.Alerts.Models
 
                 AssociatedDataSources = serSources?
                     .Where(ds => ds.DataSourceType == DataSourceType.Camera)
-                    .ToList();
+                    .ToList() ?? new List<ISerDataSource>();
             }
 
-            // Null when GetAllAssociatedDataSources returned null, so Count would throw here.
             if (AssociatedDataSources.Count == 0)
             {
                 Log.Warn($"Error retrieving device associated with event: Event ID is {SerEvent.ID}, Source Device ID is {SerEvent.Source_Device_ID}");
