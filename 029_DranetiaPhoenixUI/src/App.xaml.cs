@@ -65,9 +65,13 @@ namespace Dranetia.Phoenix.UI
             InitializeUiComponents();
 
             ThemeHelper.ImportGlobalResourceDictionaries(Current.Resources);
-            // EnsureSingleInstance calls Shutdown when another copy holds the mutex, but startup
-            // carries on afterwards; Shutdown only takes effect once the dispatcher processes it.
+            // EnsureSingleInstance calls Shutdown when another copy holds the mutex; Shutdown only
+            // takes effect once the dispatcher processes it, so startup stops here in that case.
             EnsureSingleInstance();
+            if (!_firstInstance)
+            {
+                return;
+            }
             base.OnStartup(e);
             ThemeHelper.AddMergedDictionaries(Current.Resources, UriKind.RelativeOrAbsolute,
                 "Resources/Converters.xaml",
@@ -121,7 +125,10 @@ namespace Dranetia.Phoenix.UI
         {
             // Desktop composition is switched back on at exit because MakeDwmAdjustments may have
             // turned it off for virtual monitor connections.
-            ToggleDwm(true);
+            if (_firstInstance)
+            {
+                ToggleDwm(true);
+            }
             StopTucsonOrchestrator();
             Log.Info("Application Exit");
 
