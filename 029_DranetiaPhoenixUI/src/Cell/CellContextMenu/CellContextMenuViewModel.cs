@@ -228,6 +228,7 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
                         }
                     }
                 }
+                _isMenuBuilt = true;
             }
             catch (Exception exception)
             {
@@ -235,7 +236,6 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
             }
             finally
             {
-                _isMenuBuilt = true;
                 _isMenuBuilding = false;
             }
         }
@@ -559,14 +559,14 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
                 throw;
             }
 
-            // Result is read after WhenAll. If the SerenityException came from this task, reading
-            // Result throws an AggregateException here, so only a null result is handled quietly.
-            if (presetsTask.Result != null)
+            // Result is read after WhenAll, and only from a task that completed successfully, so a
+            // failed or null result is handled quietly.
+            if (presetsTask.Status == TaskStatus.RanToCompletion && presetsTask.Result != null)
             {
                 cameraPresets = new SortedSet<IPreset>(presetsTask.Result, new PresetComparer());
             }
 
-            if (patternsTask.Result != null)
+            if (patternsTask.Status == TaskStatus.RanToCompletion && patternsTask.Result != null)
             {
                 cameraPatterns = new SortedSet<IPreset>(patternsTask.Result, new PresetComparer());
             }
@@ -895,18 +895,18 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
 
         private async void CellViewContextMenu_SendCellClicked()
         {
-            // Without a UI or monitor device there is no target to send to, so an error dialog is
-            // shown instead.
-            if (!(await _securityManager.Repository.Devices.GetUiAndMonitorDevicesAsync()).Any())
-            {
-                var dialog = new ErrorDialogViewModel(PhoenixStrings.ErrorLabel, PhoenixStrings.NoDestinationsFound, null, 500);
-                _globalWindowManager.ShowErrorDialog(dialog);
-                return;
-            }
-
-            var playbackState = _cellContextMenuHelper.GetPlaybackState();
             try
             {
+                // Without a UI or monitor device there is no target to send to, so an error dialog is
+                // shown instead.
+                if (!(await _securityManager.Repository.Devices.GetUiAndMonitorDevicesAsync()).Any())
+                {
+                    var dialog = new ErrorDialogViewModel(PhoenixStrings.ErrorLabel, PhoenixStrings.NoDestinationsFound, null, 500);
+                    _globalWindowManager.ShowErrorDialog(dialog);
+                    return;
+                }
+
+                var playbackState = _cellContextMenuHelper.GetPlaybackState();
                 //Causes other threads to acces the collection and crashes. Make sure its used within a dispatch only from the main thread.
                 _dispatcher.Dispatch(() =>
                 {
@@ -1039,10 +1039,20 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
             if (!_isMenuBuilt)
             {
                 // The chain runs only when no menu is built: build, then fill the PTZ submenus,
-                // then apply the current stream error. ContinueWith does not unwrap, so the outer
-                // await completes once each continuation has started its task, not when
-                // UpdatePtzContextMenu or OnStreamError has finished.
-                await BuildContextMenu().ContinueWith(t => UpdatePtzContextMenu()).ContinueWith(t => videoVm.StreamErrorMessage.StreamError.IsStreamNonFunctional() ? OnStreamError(videoVm.StreamErrorMessage.StreamError) : Task.CompletedTask);
+                // then apply the current stream error. Each step is awaited before the next starts.
+                await BuildContextMenu();
+                try
+                {
+                    await UpdatePtzContextMenu();
+                }
+                catch (Exception exception)
+                {
+                    Log.DebugException(exception);
+                }
+                if (videoVm != null && videoVm.StreamErrorMessage.StreamError.IsStreamNonFunctional())
+                {
+                    await OnStreamError(videoVm.StreamErrorMessage.StreamError);
+                }
             }
             //Checking context menu items
             lock (MenuItems.SynchronizeRoot)
@@ -1110,8 +1120,8 @@ namespace Dranetia.Phoenix.UI.Cell.CellContextMenu
             else
             {
                 // A stream that works again gets the whole menu rebuilt, because the
-                // non-functional branch hid every item outside the Static group. As at the opening
-                // command, the inner lambda's task is not awaited here.
+                // non-functional branch hid every item outside the Static group. The inner lambda's task
+                // is not awaited here.
                 await BuildContextMenu().ContinueWith(async t => { await UpdatePtzContextMenu(); });
             }
         }
