@@ -198,8 +198,8 @@ namespace Dranetia.Phoenix.UI.Cell
             {
                 // Drops any earlier registration before adding one, so a cell moved between
                 // windows listens only on its current window's token. The unregister uses the
-                // token from the new ParentDetail, so a registration made under an earlier
-                // window's token is not removed here. When ParentDetail is null the token is null
+                // token from the new ParentDetail; the ParentDetail setter removes a registration
+                // made under an earlier window's token. When ParentDetail is null the token is null
                 // and nothing is registered again.
                 Messenger.Default.Unregister<UpdateCellCallUpDialogMessage>(this, GetTabMessageToken(), ReceiveUpdateCellCallUpDialogMessage);
 
@@ -556,8 +556,13 @@ namespace Dranetia.Phoenix.UI.Cell
             get { return _parentDetail; }
             set
             {
+                var oldToken = GetTabMessageToken();
                 if (Set(ref _parentDetail, value))
                 {
+                    if (oldToken != null && !oldToken.Equals(GetTabMessageToken()))
+                    {
+                        Messenger.Default.Unregister<UpdateCellCallUpDialogMessage>(this, oldToken, ReceiveUpdateCellCallUpDialogMessage);
+                    }
                     NotifyPropertyChanged(nameof(IsTabTypeVideo));
                 }
             }
@@ -1300,13 +1305,12 @@ namespace Dranetia.Phoenix.UI.Cell
                 return new List<ISerDataSource>();
             }
 
-            // Returns null, not an empty list, when the repository has no request results yet.
-            // Callers that use Count or FirstOrDefault on the result would then throw. Results are
+            // Returns an empty list when the repository has no request results yet. Results are
             // ordered by name.
             return _securityManager.Repository.LastDataSourceRequestResults?
                 .Where(ds => ds.Number.ToString().StartsWith(cameraId))
                 .OrderBy(ds => ds.Name)
-                .ToList();
+                .ToList() ?? new List<ISerDataSource>();
         }
 
         private int CallUpCameraComparer(ISerDataSource camA, ISerDataSource camB)
