@@ -48,7 +48,7 @@ namespace Dranetia.Phoenix.UI.Cell.Converters
                 return Converter.Convert(DateTime.SpecifyKind(DateTime.UtcNow, DateTimeKind.Utc).ToLocalTime(), targetType, parameter, culture);
             }
 
-            VideoCellViewModelBase currentCellViewModel = (VideoCellViewModelBase)values[0];
+            VideoCellViewModelBase currentCellViewModel = values[0] as VideoCellViewModelBase;
 
             // Unset values stay null, so the result falls through to the current time below rather
             // than throwing on the cast.
