@@ -9,7 +9,6 @@ namespace Dranetia.Phoenix.UI.Cell.Converters
         /// All shows every reported frame rate; RenderedOnly shows just the rendered one.
         /// </summary>
         All,
-        RenderedOnly,
-        Full = All
+        RenderedOnly
     }
 }

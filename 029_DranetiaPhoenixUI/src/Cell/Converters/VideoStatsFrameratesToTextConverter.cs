@@ -33,7 +33,7 @@ namespace Dranetia.Phoenix.UI.Cell.Converters
                 return Binding.DoNothing;
             }
 
-            if (DisplayMode == VideoStatsFrameratesDisplayMode.Full)
+            if (DisplayMode == VideoStatsFrameratesDisplayMode.All)
             {
                 var configuredFramerate = GetConfiguredFrameRate(values[0]);
                 var framerates = GetFrameRates(values[1]);
@@ -74,7 +74,7 @@ namespace Dranetia.Phoenix.UI.Cell.Converters
 
             // Checked here too, so the two parts of the Full text stay "configured, decoded,
             // rendered".
-            if (DisplayMode == VideoStatsFrameratesDisplayMode.Full)
+            if (DisplayMode == VideoStatsFrameratesDisplayMode.All)
             {
                 return $"{framerates.DecodedFramerate:0.##}, {framerates.RenderedFramerate:0.##}";
             }
