@@ -325,7 +325,7 @@ namespace Dranetia.Phoenix.UI.Cell.Helpers
             else
             {
                 opticalPtzController = new SerenityPtzController(_ptzAble.Id, _securityManager, _schedulerFactory,
-                    new SerenityPtzAdapterProvider(dataSource, _securityManager), new PanTiltComponent(serenityPtzAdapterProvider, _ptzAble.Id),
+                    serenityPtzAdapterProvider, new PanTiltComponent(serenityPtzAdapterProvider, _ptzAble.Id),
                     new FocusComponent(serenityPtzAdapterProvider, _ptzAble.Id), new IrisComponent(serenityPtzAdapterProvider, _ptzAble.Id),
                     new LockComponent(serenityPtzAdapterProvider, _ptzAble.Id, _schedulerFactory.GetUIScheduler(), _clock),
                     new SerenityJoystickComponent(serenityPtzAdapterProvider, _ptzAble.Id),
