@@ -119,6 +119,7 @@ namespace Dranetia.Phoenix.UI.Cell.Models
                 _clipRange = new DateTimeRange(startTime, endTime);
                 NotifyPropertyChanged(nameof(ClipRange));
                 clipRangeChanged = true;
+                RefreshBookmarks();
             }
 
             if (clipRangeChanged || !onlyIfDirty)
