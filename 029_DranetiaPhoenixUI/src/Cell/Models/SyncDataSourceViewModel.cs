@@ -102,7 +102,7 @@ namespace Dranetia.Phoenix.UI.Cell.Models
         {
             // Picks the previous clip with the latest start. Unlike next, errors are not caught
             // here.
-            return (await _canDoPlaybacks.SelectAsync(async ds => await _clipManager.GetPreviousClipAsync(ds.DataSourceViewModel.SerDataSource, currentTime, ClipType.ClipFootage, false))).Where(clip => clip != null)
+            return (await _canDoPlaybacks.SelectAsync(async ds => ds.DataSourceViewModel == null ? null : await _clipManager.GetPreviousClipAsync(ds.DataSourceViewModel.SerDataSource, currentTime, ClipType.ClipFootage, false))).Where(clip => clip != null)
                                              .OrderByDescending(clip => clip.StartTime)
                                              .FirstOrDefault();
         }
