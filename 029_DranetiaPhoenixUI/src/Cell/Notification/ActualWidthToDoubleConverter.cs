@@ -30,13 +30,13 @@ namespace Dranetia.Phoenix.UI.Cell.Notification
                 switch (parameter.ToString())
                 {
                     case BUTTON_WIDTH_KEY:
-                        // Returned as boxed int, not double, even though the converter is named
-                        // for doubles.
-                        return 20;
+                        // Returned as boxed double, matching the converter's name and the double
+                        // targets.
+                        return 20.0;
                     case PANEL_HEIGHT_KEY:
-                        return 24;
+                        return 24.0;
                     case FONT_SIZE_KEY:
-                        return 9;
+                        return 9.0;
                 }
             }
             else if (width < 300.0)
@@ -44,11 +44,11 @@ namespace Dranetia.Phoenix.UI.Cell.Notification
                 switch (parameter.ToString())
                 {
                     case BUTTON_WIDTH_KEY:
-                        return 20;
+                        return 20.0;
                     case PANEL_HEIGHT_KEY:
-                        return 27;
+                        return 27.0;
                     case FONT_SIZE_KEY:
-                        return 10;
+                        return 10.0;
                 }
             }
             else if (width < 600.0)
@@ -56,11 +56,11 @@ namespace Dranetia.Phoenix.UI.Cell.Notification
                 switch (parameter.ToString())
                 {
                     case BUTTON_WIDTH_KEY:
-                        return 40;
+                        return 40.0;
                     case PANEL_HEIGHT_KEY:
-                        return 30;
+                        return 30.0;
                     case FONT_SIZE_KEY:
-                        return 11;
+                        return 11.0;
                 }
             }
             else
@@ -68,11 +68,11 @@ namespace Dranetia.Phoenix.UI.Cell.Notification
                 switch (parameter.ToString())
                 {
                     case BUTTON_WIDTH_KEY:
-                        return 60;
+                        return 60.0;
                     case PANEL_HEIGHT_KEY:
-                        return 33;
+                        return 33.0;
                     case FONT_SIZE_KEY:
-                        return 12;
+                        return 12.0;
                 }
             }
 
