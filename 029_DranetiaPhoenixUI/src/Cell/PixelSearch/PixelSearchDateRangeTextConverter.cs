@@ -27,7 +27,7 @@ namespace Dranetia.Phoenix.UI.Cell.PixelSearch
             var dateText = (string)DATE_RANGE_STRING_CONVERTER.Convert(values[0], targetType, parameter, culture);
 
             // if the dateText is empty or NOT render-able (not enough width to show all schmtac + datetime text)
-            if (string.IsNullOrEmpty(dateText) || schematicWidth < totalWidthAvailable)
+            if (string.IsNullOrEmpty(dateText) || schematicWidth + DEFAULT_DATE_TEXT_WIDTH_THRESHOLD_PX > totalWidthAvailable)
             {
                 return defaultMessage;
             }
