@@ -471,9 +471,9 @@ namespace Dranetia.Phoenix.UI.Cell
 
         private void SetDefaultResolution()
         {
-            // A null source or a null interface list does not compare equal to 0, so it goes to
-            // the else branch.
-            if (DataSource?.DataInterfaces?.Count == 0)
+            // A null source or a null interface list counts as 0, so it uses the fallback
+            // resolution.
+            if ((DataSource?.DataInterfaces?.Count ?? 0) == 0)
             {
                 DefaultResolution = FALLBACK_RESOLUTION;
             }
