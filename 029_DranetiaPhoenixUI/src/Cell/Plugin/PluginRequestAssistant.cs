@@ -491,9 +491,10 @@ namespace Dranetia.Phoenix.UI.Cell.Plugin {
           throw new NotSupportedException();
         }));
 
-        // Here the window is opened on a pool thread with Task.Run rather than through the
-        // dispatcher. The task is not awaited, so any failure is not observed by the caller.
-        Task.Run(() => _workspaceManager.OpenNewTabWindow(listOfCellStartInfo, null, true, LaunchContentSourceTriggerType.PLUGIN));
+        // The window is opened through the dispatcher because the workspace manager changes UI.
+        _dispatcher.Dispatch(() => {
+          _workspaceManager.OpenNewTabWindow(listOfCellStartInfo, null, true, LaunchContentSourceTriggerType.PLUGIN);
+        });
       }
     }
 
