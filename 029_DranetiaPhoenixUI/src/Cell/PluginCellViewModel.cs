@@ -171,9 +171,9 @@ namespace Dranetia.Phoenix.UI.Cell
                 Log.Debug("Plugin Process already loaded.");
                 if (_needToRemovePlugin)
                 {
-                    Plugin.Stop().RunAsync();
+                    Plugin?.Stop().RunAsync();
                 }
-                else
+                else if (Plugin != null)
                 {
                     await Plugin.SwitchWindow(WindowHandle);
                 }
