@@ -35,15 +35,15 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Components
         }
 
         /// <summary>
-        /// Only a locked state is copied here. A stale IsLocked that is true is not cleared, and
-        /// the check does not consider which user holds the lock.
+        /// Only a locked state held by the current user is copied here. A stale IsLocked that is
+        /// true is not cleared.
         /// </summary>
         public async Task Initialize(IPtzAdapter ptzAdapter)
         {
             var lockState = await ptzAdapter.GetLockState();
             if (lockState != null)
             {
-                if (lockState.IsLocked)
+                if (lockState.IsLocked && lockState.IsLockedByCurrentUser)
                 {
                     IsLocked = lockState.IsLocked;
                 }
