@@ -114,9 +114,9 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Digital
 		public Task ZoomToPercent(int zoomPercent)
 		{
 			ZoomCommandCheck();
-            // A factor already at either limit stops here, so a percentage jump is not applied at
-            // the limits.
-            if (Context.CurrentZoomPercentage >= _zoomMaximum || Context.CurrentZoomPercentage <= ZOOM_MINIMUM)
+            // A factor already at either limit stops here only when the requested percentage
+            // points past that same limit.
+            if ((Context.CurrentZoomPercentage >= _zoomMaximum && zoomPercent >= 100) || (Context.CurrentZoomPercentage <= ZOOM_MINIMUM && zoomPercent <= 0))
 			{
 				return Stop();
 			}
