@@ -44,18 +44,19 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Immersive
             try
             {
                 var ptzController = await _dataSource.GetPtzControllerFromCache();
-                // A null controller never completes the source, so every getter awaits forever.
+                // A null controller leaves the preset provider unassigned but still completes the source.
                 if (ptzController != null)
                 {
                     _presetProvider.SerPtzController = ptzController;
-                    _retrievedPtzController.TrySetResult(ptzController);
                 }
+                _retrievedPtzController.TrySetResult(ptzController);
             }
             catch (Exception ex)
             {
                 Log.DebugException(ex, CallerDetails.Here);
-                // Rethrown after logging, so the completion source stays incomplete on failure as
-                // well.
+                // Rethrown after logging; the source is first completed with no controller, as for
+                // a null one, so the getters neither wait forever nor throw.
+                _retrievedPtzController.TrySetResult(null);
                 throw;
             }
         }
