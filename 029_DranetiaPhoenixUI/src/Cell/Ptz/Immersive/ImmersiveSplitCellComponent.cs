@@ -54,10 +54,10 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Immersive
         {
             double heightOfBottomCell = 0.0;
 
-            // At either extreme the divider is at an edge, so the whole height counts as the
-            // bottom sub-cell.
+            // At either extreme the divider is at an edge: at the top the whole height counts as
+            // the bottom sub-cell, at the bottom none of it does.
             if (DividerPosition == 0) { heightOfBottomCell = totalViewSize.Height; }
-            else if (DividerPosition == 1) { heightOfBottomCell = totalViewSize.Height; }
+            else if (DividerPosition == 1) { heightOfBottomCell = 0.0; }
             else
             {
                 // Bottom edge of the divider: centre plus half its height. With centre 0.4, height
