@@ -436,13 +436,13 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz
         }
 
         /// <summary>
-        /// The currently-displayed cell layout in immersive mode. Default returns null.
+        /// The currently-displayed cell layout in immersive mode. Default returns an empty option.
         /// </summary>
         public virtual Task<Functional.Option.Option<Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema.CellLayout>> GetImmersiveCellLayout()
         {
-            // Returns a null Task, not a completed one, so awaiting the base result throws.
+            // Returns a completed Task holding an empty option.
             // Derived controllers are expected to override it.
-            return null;
+            return Task.FromResult(Functional.Option.Option<Dranetia.Phoenix.UI.Tucson.Core.StreamData.Schema.CellLayout>.None);
         }
 
         /// <summary>
