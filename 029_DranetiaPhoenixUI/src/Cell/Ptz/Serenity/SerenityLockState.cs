@@ -32,8 +32,8 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Serenity
         {
             get
             {
-                // Unlike IsLocked, this reads Owner without a null check on the lock state.
-                return _currentUser.IsSameAs(_ptzLockState.Owner);
+                // Like IsLocked, a null lock state counts as not locked by the current user.
+                return _ptzLockState != null && _currentUser.IsSameAs(_ptzLockState.Owner);
             }
         }
 
