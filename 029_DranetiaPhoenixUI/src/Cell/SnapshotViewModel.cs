@@ -231,12 +231,12 @@ namespace Dranetia.Phoenix.UI.Cell
         }
 
         /// <summary>
-        /// Always writes PNG data whatever the extension, and File.Create overwrites an existing
-        /// file.
+        /// Writes JPEG data for a .jpg path and PNG data otherwise, and File.Create overwrites an
+        /// existing file.
         /// </summary>
         public void SaveSnapshot(BitmapSource snapshot, string savePath)
         {
-            PngBitmapEncoder pngBitmapEncoder = new PngBitmapEncoder();
+            BitmapEncoder pngBitmapEncoder = string.Equals(Path.GetExtension(savePath), SNAPSHOT_JPG_EXTENSION, StringComparison.OrdinalIgnoreCase) ? (BitmapEncoder)new JpegBitmapEncoder() : new PngBitmapEncoder();
             BitmapFrame frame = BitmapFrame.Create(snapshot);
             pngBitmapEncoder.Frames.Add(frame);
 
