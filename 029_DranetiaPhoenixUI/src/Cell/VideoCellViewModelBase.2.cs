@@ -647,7 +647,7 @@ namespace Dranetia.Phoenix.UI.Cell
                     await CellPtzHelper.PtzController.HandleJoystickData(x, y, z, u);
                 }
 
-                base.HandleJoystickData(x, y, z, u).Wait();
+                await base.HandleJoystickData(x, y, z, u);
             }
             catch (SerenityException ex)
             {
