@@ -114,11 +114,10 @@ namespace Dranetia.Phoenix.UI.Cell
                     AddVideoPlayParameter, this, initialAudioPlayer, videoConfiguration);
             VideoAspectRatio = videoConfiguration?.AspectRatioMode ?? VideoAspectRatioMode.Stretch;
 
-            // Operator precedence groups this as (controller present and auto sync on) or (cell
-            // rejoining or in a group). The second branch can therefore run while TucsonController
-            // is still null.
-            if (TucsonController != null && _syncPlaybackManager != null && _syncPlaybackManager.IsAutoSyncModeEnabled
-                || CellInfo != null && (CellInfo.RejoinSync || CellInfo.IsInSyncGroup))
+            // The controller must be present, and then either auto sync is on or the cell is
+            // rejoining or in a group.
+            if (TucsonController != null && (_syncPlaybackManager != null && _syncPlaybackManager.IsAutoSyncModeEnabled
+                || CellInfo != null && (CellInfo.RejoinSync || CellInfo.IsInSyncGroup)))
             {
                 TucsonController.JoinSyncPlaybackGroup();
             }
