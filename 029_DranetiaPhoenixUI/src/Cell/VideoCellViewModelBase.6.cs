@@ -539,10 +539,9 @@ namespace Dranetia.Phoenix.UI.Cell
                 var start = timeRangeStart;
                 var end = timeRangeEnd;
                 var timeDifference = end - start;
-                // Whole hours only: integer tick division drops any fraction, so a 90-minute range
-                // counts as 1 hour and a range under one hour gives 0, which makes the division
-                // below infinite before it is clamped to 10000.
-                var totalHoursBetweenStartAndEndDate = timeDifference.Ticks / TimeSpan.TicksPerHour;
+                // Fractional hours are kept, so a 90-minute range counts as 1.5 hours and a range
+                // under one hour gives a value below 1.
+                var totalHoursBetweenStartAndEndDate = timeDifference.TotalHours;
 
                 // Pixels per hour of clip range, clamped to 1..10000. Example: a 1200-pixel
                 // timeline over a 24-hour range gives 1200 / 24 = 50.
