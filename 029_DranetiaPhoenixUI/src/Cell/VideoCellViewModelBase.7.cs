@@ -411,7 +411,7 @@ namespace Dranetia.Phoenix.UI.Cell
         void MousePtzManager_MouseReleased(object sender, EventArgs e)
         {
             KeepCellHoverControlsHidden = false;
-            if (PlaybackManager.ScrubberViewModel != null)
+            if (PlaybackManager?.ScrubberViewModel != null)
             {
                 PlaybackManager.ScrubberViewModel.IgnoreMouse = false;
             }
@@ -426,7 +426,7 @@ namespace Dranetia.Phoenix.UI.Cell
         {
             KeepCellHoverControlsHidden = true;
             IsCellHoverControlsVisible = false;
-            if (PlaybackManager.ScrubberViewModel != null)
+            if (PlaybackManager?.ScrubberViewModel != null)
             {
                 PlaybackManager.ScrubberViewModel.IgnoreMouse = true;
             }
@@ -530,15 +530,11 @@ namespace Dranetia.Phoenix.UI.Cell
 
             set
             {
-                // Change notification is raised only when full view turns on. Turning it off
-                // updates the field without telling bindings.
+                // Change notification is raised whenever full view turns on or off.
                 if (_isFullViewEnabled != value)
                 {
                     _isFullViewEnabled = value;
-                    if (_isFullViewEnabled)
-                    {
-                        NotifyPropertyChanged(nameof(IsFullViewEnabled));
-                    }
+                    NotifyPropertyChanged(nameof(IsFullViewEnabled));
                 }
             }
         }
