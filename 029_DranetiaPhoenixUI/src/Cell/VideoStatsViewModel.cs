@@ -214,6 +214,10 @@ namespace Dranetia.Phoenix.UI.Cell
         else
           (await task).Match((Action) null, new Action<VideoStatistics>(stats => this.Stats = stats));
       }
+      catch (Exception ex)
+      {
+        this._logger.Warn("Could not poll for stats: " + ex.Message);
+      }
       finally
       {
         // Reset in finally so a thrown fetch does not block all later polls.
