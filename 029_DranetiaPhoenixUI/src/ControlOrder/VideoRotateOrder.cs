@@ -27,7 +27,7 @@ namespace Dranetia.Phoenix.UI.ControlOrder
         {
             _cellIndex = cellIndex;
 
-            if (!Enum.IsDefined(typeof(VideoRotation), _rotation))
+            if (!Enum.IsDefined(typeof(VideoRotation), (VideoRotation)videoRotation))
             {
                 throw new ArgumentException(string.Format("{0} is not a valid rotation value.", videoRotation));
             }
