@@ -109,6 +109,12 @@ namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
                 Thumb.DragCompleted += thumb_DragCompleted;                
             }
 
+            // Re-attach the Position handler removed in Unloaded; remove first to avoid doubling it.
+            DependencyPropertyDescriptor.FromProperty(PositionProperty, typeof(TimelinePlaybackScrubber))
+                .RemoveValueChanged(this, PositionPropertyChanged);
+            DependencyPropertyDescriptor.FromProperty(PositionProperty, typeof(TimelinePlaybackScrubber))
+                .AddValueChanged(this, PositionPropertyChanged);
+
             // Syncs the knob with any Position that was set before the template existed.
             PositionSliderKnob();
         }
