@@ -130,7 +130,7 @@ namespace Dranetia.Phoenix.UI.Core.Converters
 
             // This selects the light image set when useLightIcon is true and the normal set
             // otherwise.
-            return GetCameraImage(destImageType, isOnline, isAuthorized, isLinked, addApplyButton, useLightIcon ? _lightImages : _normalImages, convertType);
+            return GetCameraImage(destImageType, isOnline, isActive, isAuthorized, isLinked, useLightIcon ? _lightImages : _normalImages, convertType);
         }
 
         /// <summary>
