@@ -759,11 +759,11 @@ namespace Dranetia.Phoenix.UI.Events
                     break;
             }
 
-            // All other missed events are replayed newest first. The two kept client push events
+            // All other missed events are replayed oldest first. The two kept client push events
             // are appended last, so launching views happens after the rest of the backlog has been
             // handled.
             serEvents = serEvents.Where(evnt => !evnt.Situation_Type.Equals("system/client_push"))
-                                 .OrderByDescending(evnt => evnt.Time)
+                                 .OrderBy(evnt => evnt.Time)
                                  .ToList();
 
             if (launchViewsForceEvent != null)
