@@ -55,7 +55,7 @@ namespace Dranetia.Phoenix.UI.Exports
 
       if (ViewModel != null)
       {
-        ViewModel.IsEnabled = true;
+        ViewModel.IsEnabled = false;
       }
     }
 
