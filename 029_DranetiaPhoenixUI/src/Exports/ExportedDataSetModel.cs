@@ -366,6 +366,9 @@ namespace Dranetia.Phoenix.UI.Exports
     {
       // Sent before the state flags change, so receivers see the model as it was at completion.
       Messenger.Default.Send(new ExportDownloadCompletedMessage(this));
+      var cancelReason = _cancelReason;
+      _cancelReason = ExportDownloadCancelReason.None;
+      _downloadCanceled = false;
       DownloadStarted = false;
 
       // clear the download progress bar only if not cancelled.
@@ -389,7 +392,7 @@ namespace Dranetia.Phoenix.UI.Exports
 
           // Both dialogs can appear for one cancellation: low space first, then the failure
           // message if one was given.
-          if (_cancelReason == ExportDownloadCancelReason.LowDiskSpace)
+          if (cancelReason == ExportDownloadCancelReason.LowDiskSpace)
           {
             string message = string.Format(PhoenixStrings.ExportDownloadAbortedMessage);
             GlobalWindowManager.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.LowDiskSpace,
