@@ -67,6 +67,11 @@ namespace Dranetia.Phoenix.UI.Exports
                 TaskExtensions.RunAsync(viewModel.LoadTabAsync());
             }
             Keyboard.Focus(TabCells);
+
+            if (IsLoaded && SyncPlaybackBarViewModel != null)
+            {
+                SyncPlaybackBarViewModel.CurrentTabViewModel = e.NewValue as TabViewModel;
+            }
         }
 
         #endregion
