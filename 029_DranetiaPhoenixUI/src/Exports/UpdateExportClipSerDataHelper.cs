@@ -99,11 +99,11 @@ namespace Dranetia.Phoenix.UI.Exports
                     {
                         try
                         {
-                            // The counter is incremented after the load is started. A load that
-                            // finishes synchronously decrements first, which can push the count
-                            // below zero; that case is clamped in ProcessMessage.
-                            ProcessMessage(msg).RunAsync();
+                            // The counter is incremented before the load is started, so a load that
+                            // finishes synchronously decrements after it; a negative count is
+                            // clamped in ProcessMessage.
                             _numMessagesBeingProcessed++;
+                            ProcessMessage(msg).RunAsync();
                         }
                         finally
                         {
@@ -150,6 +150,18 @@ namespace Dranetia.Phoenix.UI.Exports
                         _numMessagesBeingProcessed = 0;
                         Log.Debug("Internal inconsistency encountered while updating Export clip SerData");
                     }
+                }
+            }
+            else
+            {
+                _numMessagesBeingProcessed--;
+                if (_numMessagesBeingProcessed == 0)
+                {
+                    Messenger.Default.Send(new Dranetia.Phoenix.UI.Messages.ExportClipsSerDataUpdatedMessage());
+                }
+                else if (_numMessagesBeingProcessed < 0)
+                {
+                    _numMessagesBeingProcessed = 0;
                 }
             }
         }
