@@ -1337,11 +1337,17 @@ namespace Dranetia.Phoenix.UI.InputDevices
         }
 
         /// <summary>
-        /// Only the reference is cleared; the handlers stay attached to the old cell, and the next
-        /// SetSelectedCell call skips detaching them because the field is now null.
+        /// The handlers are detached from the old cell and then the reference is cleared; the next
+        /// SetSelectedCell call attaches them to the new cell.
         /// </summary>
         private void OnUserLoggedOff(UserLogoffMessage msg)
         {
+            if (_selectedCell != null)
+            {
+                _selectedCell.PropertyChanged -= SelectedCell_PropertyChanged;
+                _selectedCell.SwappedEventHandler -= SelectedCell_SwappedEvent;
+            }
+
             _selectedCell = null;
         }
 
