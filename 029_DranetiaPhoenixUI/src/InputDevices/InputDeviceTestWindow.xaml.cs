@@ -37,7 +37,7 @@ namespace Dranetia.Phoenix.UI.InputDevices {
             }
         }
         public void AddCall(string call) {
-            ListOfCalls.Push(call);
+            Application.Current.DispatchIfNeeded(() => ListOfCalls.Push(call));
             RefreshCallsLst();
         }
         
