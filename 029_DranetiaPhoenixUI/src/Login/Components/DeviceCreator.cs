@@ -190,16 +190,29 @@ namespace Dranetia.Phoenix.UI.Login.Components
                     var serDevice = devices.FirstOrDefault();
                     if (serDevice != null)
                     {
-                        // The dialog's commands set result from callbacks; the value returned
-                        // below is the one current when this method reaches its return.
-                        _globalWindowManager.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.SaveFailedDialogTitle, PhoenixStrings.DeviceErrorText,
+                        // The dialog's commands complete the answer from callbacks; this method
+                        // waits for it before returning. A dialog closed without a button gives no.
+                        var answer = new TaskCompletionSource<bool>();
+                        var closedByButton = _globalWindowManager.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.SaveFailedDialogTitle, PhoenixStrings.DeviceErrorText,
                             new DialogButtonModel(PhoenixStrings.YesButtonContent, new StrongActionRelayCommand(async _ =>
                             {
-                                await serDevice.DeleteAsync();
-                                await AddDevice(serNewDevice, model);
-                                result = true;
+                                try
+                                {
+                                    await serDevice.DeleteAsync();
+                                    answer.TrySetResult(await AddDevice(serNewDevice, model));
+                                }
+                                catch (Exception e)
+                                {
+                                    Log.DebugException(e);
+                                    answer.TrySetResult(false);
+                                }
                             }), null),
-                            new DialogButtonModel(PhoenixStrings.NoButtonContent, new StrongActionRelayCommand(_ => result = false), null)));
+                            new DialogButtonModel(PhoenixStrings.NoButtonContent, new StrongActionRelayCommand(_ => answer.TrySetResult(false)), null)));
+                        if (closedByButton != true)
+                        {
+                            answer.TrySetResult(false);
+                        }
+                        result = await answer.Task;
                     }
                 }
                 Log.DebugException(ex);
@@ -229,7 +242,7 @@ namespace Dranetia.Phoenix.UI.Login.Components
                 var owner = _globalWindowManager.GetOpenedWindows<LoginWindow>().FirstOrDefault() ??
                             (Window)Application.Current.Windows.OfType<ConfigureWorkstationWindow>().FirstOrDefault();
 
-                if (!owner.IsVisible)
+                if (owner != null && !owner.IsVisible)
                 {
                     owner = null;
                 }
