@@ -79,7 +79,9 @@ namespace Dranetia.Phoenix.UI.Login.Components
             {
                 string errorMessage = null;
 
-                var client = await LoginWithProvidedCredentials(systemModel.Username, systemModel.Password, _currentConfigModel);
+                var client = await _serClientFactory.CreateClientAsync(systemModel.Address, systemModel.Username,
+                    systemModel.Password, systemModel.Port, systemModel.UseSsl,
+                    _loginManager.GetWorkstationId(), callLocation: this.GetMethodName());
 
                 if (client != null)
                 {
