@@ -204,6 +204,11 @@ namespace Dranetia.Phoenix.UI.Login
             }
 
             Sites.Remove(siteToRemove);
+            if (_currentSite == siteToRemove)
+            {
+                _currentSite = null;
+                NotifyPropertyChanged("CurrentSite");
+            }
             RaisePropertyChanged(() => MultipleSitesAvailable);
         }
 
