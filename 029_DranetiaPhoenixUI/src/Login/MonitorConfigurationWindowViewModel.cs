@@ -123,16 +123,16 @@ namespace Dranetia.Phoenix.UI.Login
             _monitorNumberChangedSubject = new Subject<int?>();
             // Number edits are debounced: only the last value within 400 ms triggers the
             // uniqueness check, so typing "12" queries once, not for "1" and then "12". The check
-            // runs on the thread pool and hops back through the dispatcher to refresh the Finish
+            // runs on the UI thread through the dispatcher and then refreshes the Finish
             // button.
             _monitorNumberChangedSubject
                 .Throttle(MONITOR_NUMBER_CHANGED_DELAY)
                 .ObserveOn(ThreadPoolScheduler.Instance)
-                .Subscribe(async (monitorNumber) =>
+                .Subscribe(monitorNumber => _dispatcher.Dispatch(async () =>
                 {
                     await CheckForUniqueMonitorNumbers();
-                    _dispatcher.Dispatch(FinishCommand.RaiseCanExecuteChanged);
-                });
+                    FinishCommand.RaiseCanExecuteChanged();
+                }));
         }
 
         #endregion
