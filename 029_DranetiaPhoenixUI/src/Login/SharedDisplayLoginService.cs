@@ -53,7 +53,7 @@ namespace Dranetia.Phoenix.UI.Login
 
             // A user logging in clears the logoff flag, so shared-mode logins can run again after
             // that user's session.
-            messenger.Register<UserLoginMessage>(this, m => _didUserInitiateLogoff = false);
+            messenger.Register<UserLoginMessage>(this, m => { _didUserInitiateLogoff = false; _timer?.Stop(); });
             messenger.Register<UserLogoffMessage>(this, m => _didUserInitiateLogoff = true);
         }
 
@@ -124,9 +124,10 @@ namespace Dranetia.Phoenix.UI.Login
             ISerError serenityError = (exception as SerenityException)?.SerenityError;
             bool passwordExpired = serenityError?.Code == SerenityCode.PasswordHistoryPasswordMatched;
 
-            // The handler is removed again in RetryTimer_Elapsed, so each failure adds exactly one
+            // Any earlier subscription is removed first, so each failure adds exactly one
             // subscription and one retry.
             _timer.Interval = RETRY_TIMESPAN;
+            _timer.Elapsed -= RetryTimer_Elapsed;
             _timer.Elapsed += RetryTimer_Elapsed;
             _timer.Start();
 
@@ -142,6 +143,7 @@ namespace Dranetia.Phoenix.UI.Login
                         if (_window != null)
                         {
                             Log.Warn($"{_window.Title} is wrong type, relaunching.");
+                            _window.Closed -= ErrorDialogClosed;
                             _window.Close();
                         }
 
@@ -203,7 +205,8 @@ namespace Dranetia.Phoenix.UI.Login
             // handler firing twice.
             _timer.Elapsed -= RetryTimer_Elapsed;
 
-            // Unlike AttemptLogin, this does not check CurrentSite for null or the logoff flag.
+            // Like AttemptLogin, this skips the retry when CurrentSite is null or the user logged off.
+            if (_loginManager.ConfigurationModel.CurrentSite == null || _didUserInitiateLogoff) return;
             var site = _loginManager.ConfigurationModel.CurrentSite.ToSystemModel();
             site.Password = _loginManager.ConfigurationModel.SharedModePassword;
             site.Username = _loginManager.ConfigurationModel.SharedModeUsername;
