@@ -448,17 +448,17 @@ namespace Dranetia.Phoenix.UI.Login
             }
             SystemConfigurationModel s2 = obj as SystemConfigurationModel;
 
-            // Equality uses the address only, but GetHashCode also includes the port, so two sites
-            // with the same address and different ports are equal but usually have different hash
-            // codes.
+            // Equality uses the address only, and GetHashCode does the same, so two sites
+            // with the same address and different ports are equal and have the same hash
+            // code.
             return (s2 != null && (ServerAddress?.Equals(s2.ServerAddress) ?? s2.ServerAddress == null));
         }
 
         public override int GetHashCode()
         {
             return ServerAddress == null ?
-                ServerPort.GetHashCode() :
-                ServerAddress.GetHashCode() ^ ServerPort.GetHashCode();
+                0 :
+                ServerAddress.GetHashCode();
         }
 
         #endregion Helper Methods

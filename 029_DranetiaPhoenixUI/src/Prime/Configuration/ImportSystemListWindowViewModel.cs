@@ -330,9 +330,9 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
 
         private void RemoveDuplicatesFromImports()
         {
-            // Distinct relies on how SystemConfigurationModel defines equality, not on
-            // ServerAddress. Entries that repeat an address can survive this step; merge still
-            // adds only the first of them.
+            // Distinct relies on how SystemConfigurationModel defines equality, by ServerAddress
+            // only, so entries that repeat an address are dropped here and the first of them is
+            // kept.
             SiteModelList = SiteModelList.Distinct().ToList();
         }
     }
