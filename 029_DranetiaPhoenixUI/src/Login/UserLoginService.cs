@@ -425,9 +425,9 @@ namespace Dranetia.Phoenix.UI.Login
                     var timeOffset = await serSystem.GetServerTimeDifferenceFromWorkstationTime();
 
                     // A null offset means the time could not be read, and it is skipped. The
-                    // comparison uses the offset as returned, so its sign decides whether a clock
-                    // running behind is caught.
-                    if (timeOffset != null && timeOffset >= SerSystemExtensions.MAX_TIME_DIFFERENCE)
+                    // comparison uses the size of the offset, so a clock running behind is caught
+                    // as well as one running ahead.
+                    if (timeOffset != null && timeOffset.Value.Duration() >= SerSystemExtensions.MAX_TIME_DIFFERENCE)
                     {
                         systemsOutOfSync.Add(new Tuple<ISerSystem, TimeSpan>(serSystem, timeOffset.Value));
                     }
