@@ -13,7 +13,6 @@ namespace Dranetia.Phoenix.Common.Windows
         UpdateINIFile = 0x01,
         SendChange = 0x02,
         SendWinIniChange = 0x02,
-        SPIF_UPDATEINIFILE = 0x01,
         SPIF_SENDCHANGE = 0x02
     }
 

@@ -36,9 +36,9 @@ namespace Dranetia.Phoenix.UI.Login.WindowsPerformanceSettings.Options
             }
             set
             {
-                // The new value is passed as the uint parameter, 1 or 0; SPIF_UPDATEINIFILE keeps
+                // The new value is passed as the uint parameter, 1 or 0; UpdateINIFile keeps
                 // it in the user profile.
-                Win32.SystemParametersInfo(SetOption, (uint) (value ? 1 : 0), value, SPIF.SPIF_UPDATEINIFILE);
+                Win32.SystemParametersInfo(SetOption, (uint) (value ? 1 : 0), value, SPIF.UpdateINIFile);
                 Win32.GetLastError();
             }
         }
