@@ -211,8 +211,15 @@ namespace Dranetia.Phoenix.UI.Monitors
             .Throttle(TimeSpan.FromMilliseconds(250))
             .Subscribe(async t =>
             {
-                // Exceptions from the publish are not caught inside this async lambda.
-                await PublishUpdate(t);
+                // Exceptions from the publish are caught and logged inside this async lambda.
+                try
+                {
+                    await PublishUpdate(t);
+                }
+                catch (Exception ex)
+                {
+                    Log.Error("Error publishing monitor layout update.", ex);
+                }
             });
 
         /// <summary>
