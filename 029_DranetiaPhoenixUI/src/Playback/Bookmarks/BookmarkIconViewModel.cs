@@ -168,7 +168,7 @@ namespace Dranetia.Phoenix.UI.Playback.Bookmarks
                 await _bookmarkManager.LoadDataSourceAsync(Bookmark, false);
 
                 var clone = Bookmark.Clone() as BookmarkModel;
-                clone.SaveResult = SaveBookmarkResultType.BookmarkNowLocked;
+                clone.SaveResult = SaveBookmarkResultType.Undefined;
                 clone.EditErrorMessage = null;
                 clone.IsDeleting = false;
                 clone.IgnoreAudioLock = false;
