@@ -260,9 +260,9 @@ namespace Dranetia.Phoenix.UI.Playback
 
                 return popupIsOpen;
             }
-            // Outside sync playback this returns true while the cell popup is closed, the opposite
-            // of the sync branch, which returns true only while its popup is open.
-            return !_cellVcrControlsViewModel.JumpToTimePopupIsOpen;
+            // Outside sync playback this returns true while the cell popup is open, the same
+            // as the sync branch, which returns true only while its popup is open.
+            return _cellVcrControlsViewModel.JumpToTimePopupIsOpen;
         }
 
         public void MoveRight()
