@@ -118,6 +118,9 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                         }
                     }
                     
+                }, e =>
+                {
+                    Log.WarnException(e);
                 }, () =>
                 {
                     IsLoading = false;
@@ -144,6 +147,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                 // runs.
                 lock (_bookmarks.SynchronizeRoot)
                 {
+                    CancelLoadingBookmarks();
                     Bookmarks.Clear();
                 }
             }
