@@ -195,9 +195,9 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
             {
                 IList<IClipModel> clipModels = await GetNextPreviousClipBuffer(
                     dataSource, currentTime, clipType, edge, dataStorageID, true);
-                // The clip with the latest start in the fetched window is taken, with no further
-                // filter on start time.
-                return clip = clipModels
+                // A strictly earlier start is required, so a clip starting exactly at currentTime is
+                // not returned as the previous one.
+                return clip = clipModels.Where(model => model.StartTime < currentTime)
                     .OrderByDescending(model => model.StartTime)
                     .FirstOrDefault(model => predicate?.Invoke(model) ?? true);
             }
@@ -259,7 +259,9 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                 new Dictionary<string, string>() { { "sort", "start_time-asc" } }
                 : new Dictionary<string, string>() { { "sort", "start_time-desc" } };
             var clips = (await dataSource.GetClipsAsync(clipType, requestRange.From, requestRange.To, query, edge))
-               .Select(c => new VideoClipModel(c, dataSource)).ToList<IClipModel>();
+               .Select(c => dataSource.DataSourceType == DataSourceType.Audio
+                   ? (IClipModel)new AudioClipModel(c, dataSource)
+                   : new VideoClipModel(c, dataSource)).ToList<IClipModel>();
             // The buffer is cached so that later next and previous steps can be answered from the
             // cache.
             CacheClips(dataSource, requestRange.From, requestRange.To, clips, dataStorageId);
@@ -407,8 +409,9 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                 return false;
             }
             // A clip counts as downloaded when its storage differs from its source storage. When
-            // both IDs are null, the clip does not count as downloaded.
-            return !string.Equals(clip.SerClip.DataStorageID, clip.SerClip.SourceDataStorageID);
+            // the source storage ID is missing, the clip does not count as downloaded.
+            return !string.IsNullOrEmpty(clip.SerClip.SourceDataStorageID)
+                && !string.Equals(clip.SerClip.DataStorageID, clip.SerClip.SourceDataStorageID);
         }
 
         private bool ClipIsNotDownloaded(IClipModel clip)
