@@ -268,8 +268,8 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
 
                     if (isOutOfRange || forceUpdate)
                     {
-                        Range = new DateTimeRange(now.AddMinutes(-PlaybackScopeInMinutes / 2),
-                                                  now.AddMinutes(PlaybackScopeInMinutes / 2));
+                        Range = new DateTimeRange(position.AddMinutes(-PlaybackScopeInMinutes / 2),
+                                                  position.AddMinutes(PlaybackScopeInMinutes / 2));
                     }
 
                     _canCallDateTimeRangeChanged = true;
