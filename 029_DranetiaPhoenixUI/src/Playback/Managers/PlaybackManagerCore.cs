@@ -404,7 +404,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                 }
                 else
                 {
-                    wantedSpeed = 1.0;
+                    return 1.0;
                 }
             }
 
