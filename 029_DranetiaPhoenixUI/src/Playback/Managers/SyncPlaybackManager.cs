@@ -223,7 +223,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                 var proposedSyncItemCount = PlaybackGroup.Count + 1;
                 int maxAllowedStreams = GetMaxStreamsForSpeed(Speed);
 
-                if (proposedSyncItemCount > maxAllowedStreams && CurrentVcrMode != VcrMode.Live)
+                if (proposedSyncItemCount > maxAllowedStreams && CurrentVcrMode != VcrMode.Live && SyncPlaybackGroup.Count < MAX_STREAMS)
                 {
                     if (Speed < 0)
                     {
