@@ -92,6 +92,20 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
                 int removed = 0;
                 foreach (BookmarkIcon child in children)
                 {
+                    BookmarkIconViewModel childViewModel = child.DataContext as BookmarkIconViewModel;
+                    if (childViewModel != null && childViewModel.Bookmark != null && !bookmarks.Contains(childViewModel.Bookmark))
+                    {
+                        // the icon's bookmark is no longer in the current set, so drop its visuals
+                        _expandedCanvas.Children.Remove(child);
+                        Rectangle staleRectangle = _collapsedCanvas.Children.OfType<Rectangle>()
+                            .FirstOrDefault((rect) => string.Equals(rect.Tag as string, childViewModel.Bookmark.Id));
+                        if (staleRectangle != null)
+                        {
+                            _collapsedCanvas.Children.Remove(staleRectangle);
+                        }
+                        continue;
+                    }
+
                     if (RedrawBookmark(child))
                     {
                         removed++;
