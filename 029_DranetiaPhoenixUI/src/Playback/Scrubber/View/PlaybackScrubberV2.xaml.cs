@@ -156,8 +156,13 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
             var helper = scrubber._clipDrawHelper;
             // Old search rectangles are removed first because DrawClips only adds and never
             // clears.
-            helper.RemovePixelSearchClips();
-            helper.DrawClips();
+            if (helper != null)
+            {
+                helper.RemovePixelSearchClips();
+                scrubber.clipsCanvas.Children.Clear();
+                scrubber.audioClipsCanvas?.Children.Clear();
+                helper.DrawClips();
+            }
             if (scrubber.ViewModel != null)
             {
                 scrubber.ViewModel.PixelSearchClips = scrubber.PixelSearchClips;
@@ -203,7 +208,7 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
             var pos = e.GetPosition(scrubWrapper);
             // A release that ends a drag is ignored so the drag helper's own position is not
             // overridden.
-            if (pos.Y >= 0 && ViewModel.IsDragging == false)
+            if (ViewModel != null && pos.Y >= 0 && ViewModel.IsDragging == false)
             {
                 double mouseLeft = pos.X;
 
