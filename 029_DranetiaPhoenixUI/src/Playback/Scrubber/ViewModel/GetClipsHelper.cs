@@ -141,7 +141,15 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.ViewModel
         /// </summary>
         private async Task<SendClipsRequestResult> SendClipsRequest(DateTime startRange, DateTime clipsRequestEndRange, CancellationTokenSource cancelTokenSource)
         {
-            IReadOnlyCollection<IClipModel> clips = await ViewModel.DataSourceViewModel.GetClipsAsync(startRange, clipsRequestEndRange, false);            
+            IReadOnlyCollection<IClipModel> clips = null;
+            try
+            {
+                clips = await ViewModel.DataSourceViewModel.GetClipsAsync(startRange, clipsRequestEndRange, false);
+            }
+            catch (Exception ex)
+            {
+                Log.DebugException(ex);
+            }
             return new SendClipsRequestResult()
             {
                 Clips = clips,
@@ -156,7 +164,7 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.ViewModel
         /// </summary>
         private void SendClipsRequestCompleted(Task<SendClipsRequestResult> task)
         {
-            // Runs on a thread-pool continuation. Reading Result rethrows if the fetch faulted,
+            // Runs on a thread-pool continuation. A failed fetch yields a result with no clips,
             // and the finally block reads it again.
             if (task.Result == null)
             {
