@@ -110,6 +110,7 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
     private IEnumerable<CollapsedOCCTagsModel> _tags;
     private readonly ObservableCollection<object> _selectedTags;
     private IList<string> _tagFilteredDataSources = new List<string>();
+    private bool _tagLookupPending;
     private bool? _isLocked;
 
     public BookmarkListViewModel(IBookmarkManager bookmarkManager, 
@@ -819,6 +820,12 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
 
     private void FilterCollectionDelayed()
     {
+      // A queued tag lookup also refreshes the view, so it is queued again rather than replaced.
+      if (_tagLookupPending)
+      {
+        SelectedTagsChanged(this, null);
+        return;
+      }
       _filterDelayer.Execute(FilterCollection);
     }
 
@@ -831,8 +838,10 @@ namespace Dranetia.Phoenix.UI.Prime.BookmarkList
     {
       // The tag lookup runs on the delayer, so rapid tag clicks make one repository query. The
       // list is cleared first so removing the last tag shows everything again.
+      _tagLookupPending = true;
       _filterDelayer.Execute(async () =>
       {
+        _tagLookupPending = false;
         _tagFilteredDataSources.Clear();
 
         if (SelectedTags.Count > 0)
