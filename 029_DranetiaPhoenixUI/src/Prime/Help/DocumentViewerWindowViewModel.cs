@@ -58,14 +58,18 @@ namespace Dranetia.Phoenix.UI.Prime.Help
             {
                 try
                 {
-                    // Only FileFormatException is caught; any other failure while opening, such as
-                    // a missing file, leaves the constructor.
+                    // Only FileFormatException and IOException, such as a missing file, are caught;
+                    // any other failure while opening leaves the constructor.
                     XpsDocument xpsDoc = new XpsDocument(filePath, FileAccess.Read);
                     this.Document = xpsDoc.GetFixedDocumentSequence();
                 }
                 catch (FileFormatException x)
                 {
                     Phoenix.Common.Logging.Log.DebugException(string.Format("Default file path: {0}", defaultFilePath), x);
+                }
+                catch (IOException x)
+                {
+                    Phoenix.Common.Logging.Log.DebugException(string.Format("File path: {0}", filePath), x);
                 }
 
                 // Falls back to the default file only when the primary load left Document null.
