@@ -137,8 +137,7 @@ namespace Dranetia.Phoenix.UI.Prime.PopupMenu
 
         /// <summary>
         /// The change callback fires only when the mode actually changes. Because the default is
-        /// Display, the derived properties are not computed until the mode is first set to a
-        /// different value.
+        /// Display, the derived properties are also computed when the template is applied.
         /// </summary>
         public static readonly DependencyProperty MenuItemModeProperty =
             DependencyProperty.Register("MenuItemMode", typeof(MenuItemMode), typeof(EditableMenuItemControl),
@@ -238,6 +237,7 @@ namespace Dranetia.Phoenix.UI.Prime.PopupMenu
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
+            OnModeChanged();
             // The template part name must match the control's default style. If the part is
             // missing, the save-context-menu toggle is simply not wired up.
             _saveContextMenuButton = this.GetTemplateChild("SaveContextMenuButton") as HoverImageButton;
