@@ -353,14 +353,14 @@ namespace Dranetia.Phoenix.UI.Prime.PopupMenu
         {
             // An item added through AddNewIndividualItem is discarded by dropping index 0. Any
             // other item is put back by swapping the clone in at the index that GetItemIndex finds
-            // for the clone.
+            // for the edited item.
             if (_newEntityItemAdded)
             {
                 EntityCollection.RemoveAt(0);
             }
             else
             {
-                int index = GetItemIndex(_individualEditedItemClone);
+                int index = GetItemIndex(IndividualEditedItem);
                 if (index > -1)
                 {
                     EntityCollection[index] = _individualEditedItemClone;
