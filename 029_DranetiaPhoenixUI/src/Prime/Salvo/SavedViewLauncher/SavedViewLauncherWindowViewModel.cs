@@ -12,6 +12,7 @@ using Dranetia.Phoenix.Common.Extensions;
 using Dranetia.Phoenix.Common.Logging;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Resources;
+using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Prime.Salvo.Models;
 using Dranetia.Phoenix.UI.Prime.Salvo.SavedViews;
@@ -52,6 +53,9 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
         private readonly ObservableCollection<SystemModel> _availableSystems = new ObservableCollection<SystemModel>();
 
         private SavedViewDefinitionModel _selectedSavedView;
+        private int _destinationLoadVersion;
+        private bool _isAwaitingLaunchIds;
+        private readonly List<Tuple<Guid, LaunchReplyStatus, string, string>> _pendingLaunchReplies = new List<Tuple<Guid, LaunchReplyStatus, string, string>>();
         private bool _isCurrentlyExecutingLaunchCommand;
         private bool _forceViewAcceptance;
         public bool CanLaunchDeletedViews;
@@ -129,6 +133,7 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
         /// </summary>
         private async Task PopulateDestinations()
         {
+            var loadVersion = ++_destinationLoadVersion;
             SelectedDestinations.Clear();
             AvailableDestinations.Clear();
 
@@ -139,10 +144,18 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
             }
             
             var destinations = await _securityManager.Repository.Devices.GetUiAndMonitorDevicesAsync(null, SelectedSystem.SystemId);
+            if (loadVersion != _destinationLoadVersion)
+            {
+                return;
+            }
             foreach (var d in destinations.OrderBy(d => d.Name))
             {
                 var destination = new DestinationModel(d, SelectedSystem);
                 var monitors = await d.GetMonitorsAsync(null, false);
+                if (loadVersion != _destinationLoadVersion)
+                {
+                    return;
+                }
 
                 // A monitor wall is one entry aimed at its first monitor, or at no monitor when
                 // that number is not positive. Any other device gets a whole-device entry plus one
@@ -433,6 +446,8 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
 
                 // The result maps each site id to that site's request id. Every destination on a
                 // site shares the one request id, which HandleReplyStatus matches on.
+                _pendingLaunchReplies.Clear();
+                _isAwaitingLaunchIds = true;
                 var launchReplySystemGuids = await _savedViewManager.LaunchViews(tabsToLaunch, workspacesToLaunch, SelectedDestinations.Select(d => d.SerDestination).ToList(), ForceViewAcceptance, this);
                 foreach (var destination in SelectedDestinations)
                 {
@@ -448,9 +463,17 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
                         destination.Status = DestinationStatus.Error;
                     }
                 }
+
+                _isAwaitingLaunchIds = false;
+                foreach (var reply in _pendingLaunchReplies.ToList())
+                {
+                    HandleReplyStatus(reply.Item1, reply.Item2, reply.Item3, reply.Item4);
+                }
+                _pendingLaunchReplies.Clear();
             }
             finally
             {
+                _isAwaitingLaunchIds = false;
                 IsCurrentlyExecutingLaunchCommand = false;
             }
         }
@@ -463,6 +486,20 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViewLauncher
         public void HandleReplyStatus(Guid replyId, LaunchReplyStatus status, string deviceId, string monitorId)
         {
             DestinationModel matchingDestination;
+
+            // Replies come in on the event notifier's thread. They are handled on the UI thread, where
+            // the launch sets the wait flag and replays the buffered replies, so none is lost or reordered.
+            if (System.Windows.Application.Current?.Dispatcher.CheckAccess() == false)
+            {
+                DispatchHelper.DispatchIfNeeded(() => HandleReplyStatus(replyId, status, deviceId, monitorId));
+                return;
+            }
+
+            if (_isAwaitingLaunchIds)
+            {
+                _pendingLaunchReplies.Add(Tuple.Create(replyId, status, deviceId, monitorId));
+                return;
+            }
 
             var matchingDestinations = SelectedDestinations.Where(d => d.CurrentRequestId == replyId && d.SerDestination.MonitorId == monitorId);
             Log.Debug($"{status}: {matchingDestinations.Count()} destinations match replyId \"{replyId}\"");
