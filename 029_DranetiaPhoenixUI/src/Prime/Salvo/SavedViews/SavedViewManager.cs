@@ -124,25 +124,25 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViews
 
         /// <summary>
         /// This is async void, so callers cannot await it; each history event is written
-        /// fire-and-forget. The user lookup runs outside the try, so only a failure while saving
-        /// the event is caught and logged.
+        /// fire-and-forget. A failure while looking up the user or saving the event is caught
+        /// and logged.
         /// </summary>
         private async void PushClientSavedViewEvents(string savedViewName, string savedViewType, bool forceAcceptance, string situation, string monitorNumber = null)
         {
-            var user = (await SecurityManager.SerSystem.GetUserAsync()).UPN;
-
-            SerClientSavedViewEvent serClientSavedViewEvent = new SerClientSavedViewEvent(
-                savedViewName,
-                savedViewType,
-                forceAcceptance,
-                situation,
-                _loginManager.GetWorkstationId(),
-                user,
-                DateTime.Now
-            );
-
             try
             {
+                var user = (await SecurityManager.SerSystem.GetUserAsync()).UPN;
+
+                SerClientSavedViewEvent serClientSavedViewEvent = new SerClientSavedViewEvent(
+                    savedViewName,
+                    savedViewType,
+                    forceAcceptance,
+                    situation,
+                    _loginManager.GetWorkstationId(),
+                    user,
+                    DateTime.Now
+                );
+
                 await Repository.Events.AddClientEvent2(serClientSavedViewEvent);
             }
             catch (Exception ex)
@@ -249,7 +249,7 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViews
                     await SendClientPushAck(requestId, LaunchReplyStatus.Launched, destination);
 
                     //The following are only for the client event history table.
-                    if (workspaceList.Count > 0)
+                    if (workspaceList?.Count > 0)
                     {
                         PushClientSavedViewEvents(workspaceList.FirstOrDefault().Name, "Workspace", forceAcceptance,
                             "client/saved_view_received");
