@@ -336,7 +336,7 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
             {
                 if (Set(ref _loadingText, value))
                 {
-                    RefreshCommand.RaiseCanExecuteChanged();
+                    (RefreshCommand as AsyncDelegateCommand)?.RaiseCanExecuteChanged();
                 }
             }
         }
