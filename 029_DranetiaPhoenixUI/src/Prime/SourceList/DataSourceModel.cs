@@ -148,9 +148,10 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         public DataSourceModel Clone()
         {
             // The constructor already copies Name, ID and Number from the wrapped source; CopyTo
-            // then overwrites Name and ID with this model's values.
+            // then overwrites Name and ID, and Number is set after it, with this model's values.
             var copy = new DataSourceModel(_serDataSource);
             CopyTo(copy);
+            copy.Number = Number;
             return copy;
         }
 
