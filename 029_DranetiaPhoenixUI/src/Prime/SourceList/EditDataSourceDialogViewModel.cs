@@ -91,8 +91,8 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         }
 
         /// <summary>
-        /// async void: an exception thrown by SaveAsync is not caught here; the finally block still
-        /// clears the busy flag.
+        /// async void: an exception thrown by SaveAsync is caught here and treated as a failed save;
+        /// the finally block still clears the busy flag.
         /// </summary>
         private async void ExecuteSaveCommand()
         {
@@ -128,6 +128,18 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
 
                     ErrorMessage = PhoenixStrings.EditSourceSaveErrorMessage;
                 }
+            }
+            catch (Exception ex)
+            {
+                Log.Warn("DataSource Edit Failed. " + ex);
+                var failedSerDataSource = EditedDataSource?.SerDataSource;
+                if (failedSerDataSource != null && SavedDataSource != null)
+                {
+                    failedSerDataSource.Name = SavedDataSource.Name;
+                    failedSerDataSource.Number = SavedDataSource.Number;
+                }
+
+                ErrorMessage = PhoenixStrings.EditSourceSaveErrorMessage;
             }
             finally
             {
