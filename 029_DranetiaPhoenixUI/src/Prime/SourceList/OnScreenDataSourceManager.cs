@@ -29,6 +29,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         private readonly ConcurrentDictionary<OnScreenDataSource, ConcurrentHashSet<ICanDoPlayback>> _dataSourceStreams = new ConcurrentDictionary<OnScreenDataSource, ConcurrentHashSet<ICanDoPlayback>>();
         private readonly Subject<OnScreenDataSource> _dataSourceAdded = new Subject<OnScreenDataSource>();
         private readonly Subject<OnScreenDataSource> _dataSourceRemoved = new Subject<OnScreenDataSource>();
+        private readonly object _streamsLock = new object();
 
         public IObservable<OnScreenDataSource> DataSourcesAddedToScreen
         {
@@ -71,6 +72,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
             // ID alone and expects it to match.
             var key = onScreenDataSource;
 
+            lock (_streamsLock)
             if (isStreaming)
             {
                 var streamContainer = _dataSourceStreams.GetOrAdd(key,
