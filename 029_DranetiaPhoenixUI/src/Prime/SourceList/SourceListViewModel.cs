@@ -1229,6 +1229,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
          if (notificationMessage.Notification == Dranetia.Phoenix.UI.Util.Constants.WorkspaceManagerLoadedMessage)
          {
             _userLoggedOff = false;
+            DataView = GetCollectionView(DataSources);
             RefreshTags().RunAsync();
 
             SavedFilterItems = SavedFilterHelper.LoadFilters(_workspaceManager.SavedFilters, true, true).ToObservableCollection();
