@@ -421,6 +421,7 @@ namespace Dranetia.Phoenix.UI.Prime.Systems
                 tempCredentials = PromptForPasswordIfNeeded(system);
             } catch (OperationCanceledException)
             {
+                CheckAllSystemsTime();
                 return;
             }
 
@@ -436,6 +437,7 @@ namespace Dranetia.Phoenix.UI.Prime.Systems
             {
                 Log.DebugException(e);
                 system.ConnectionStatus = SystemConnectionState.Error;
+                CheckAllSystemsTime();
             }
             finally
             {
