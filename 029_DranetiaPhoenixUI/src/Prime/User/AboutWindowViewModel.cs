@@ -261,16 +261,25 @@ namespace Dranetia.Phoenix.UI.Prime.User
             var filename = _logToSupportHelper.GetDefaultSupportLogsFileName();
 
             string filePath = System.IO.Path.Combine(System.IO.Path.Combine(Folderpath, "ZippedSupportLogs"), filename);
-            // Server logs are cleared before zipping so the archive holds only what this request
-            // gathers.
-            _logToSupportHelper.ClearServerLogs();
-            await _logToSupportHelper.ZipAndMailLogs(GatherInfoFromDialog(), filePath);
-          
-            // Not in a finally block, so if the zip or mail step throws, both buttons stay
-            // disabled.
-            LogButtonEnabled = true;
-            SupportButtonCommand.RaiseCanExecuteChanged();
-            LogsButtonCommand.RaiseCanExecuteChanged();
+            try
+            {
+                // Server logs are cleared before zipping so the archive holds only what this request
+                // gathers.
+                _logToSupportHelper.ClearServerLogs();
+                await _logToSupportHelper.ZipAndMailLogs(GatherInfoFromDialog(), filePath);
+            }
+            catch (Exception ex)
+            {
+                Log.DebugException(ex);
+            }
+            finally
+            {
+                // Runs in a finally block, so both buttons are enabled again even if the zip or
+                // mail step throws.
+                LogButtonEnabled = true;
+                SupportButtonCommand.RaiseCanExecuteChanged();
+                LogsButtonCommand.RaiseCanExecuteChanged();
+            }
         }
 
         private void ExecuteLogsButtonCommand(Window aboutWindow)
