@@ -207,6 +207,7 @@ namespace Dranetia.Phoenix.UI.Prime.User
         /// </summary>
         private async void Poll()
         {
+            bool ending = false;
             try
             {
                 var systemDevice = await _pollingSystem.GetSystemDeviceAsync();
@@ -221,6 +222,7 @@ namespace Dranetia.Phoenix.UI.Prime.User
                         // a completion time.
                         if (log.Initiated > _logRequestedDateTime && log.Completed != DateTime.MinValue)
                         {
+                            ending = true;
                             await EndPolling();
                         }
                     }
@@ -228,13 +230,24 @@ namespace Dranetia.Phoenix.UI.Prime.User
                 else
                 {
                     // Something went wrong, or we've timed out
+                    ending = true;
                     await EndPolling();
                 }
             }
             catch (Exception e)
             {
                 Log.DebugException(e);
-                await EndPolling();
+                if (!ending)
+                {
+                    try
+                    {
+                        await EndPolling();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.DebugException(ex);
+                    }
+                }
             }
             finally
             {
