@@ -256,10 +256,18 @@ namespace Dranetia.Phoenix.UI.Prime.User
             hasDestinations = _securityManager.Repository.Devices.Resources?.Any(dev => dev.DeviceType == DeviceType.Monitor) ?? false;
             if (!hasDestinations)
             {
-                var destDevices = await _securityManager.Repository.Devices.GetUiAndMonitorDevicesAsync();
-                // The fallback accepts any UI or monitor device, a wider set than the cached
-                // monitor-only check.
-                hasDestinations = destDevices.Any();
+                try
+                {
+                    var destDevices = await _securityManager.Repository.Devices.GetUiAndMonitorDevicesAsync();
+                    // The fallback accepts any UI or monitor device, a wider set than the cached
+                    // monitor-only check.
+                    hasDestinations = destDevices.Any();
+                }
+                catch (Exception e)
+                {
+                    Log.DebugException(e);
+                    return;
+                }
             }
             if (!hasDestinations)
             {
