@@ -78,6 +78,7 @@ namespace Dranetia.Phoenix.UI.Tab.CollabTab
         public void Dispose()
         {
             _collabTabRegistration.Dispose();
+            _messenger.Unregister<CollabTabChangedMessage>(this, ReceiveCollabTabChanged);
             // Detaches from the current definition only; a definition replaced earlier was
             // detached in OnTabDefinitionChanged.
             _tabViewModel.TabDefinition.IsCollaborativeChanged -= TabDefinition_IsCollaborativeChanged;
@@ -133,6 +134,13 @@ namespace Dranetia.Phoenix.UI.Tab.CollabTab
 
                 Log.Debug($"{_tabViewModel.TabDefinition.TabInstanceId} processing msg from {msg.OriginatorTabId}.");
                 await ProcessCollabTabChanged(msg.NewTab);
+
+                while (PendingCollabTabChangedMessage != null && !_collabTabChangingResource.IsInUse)
+                {
+                    var nextMsg = PendingCollabTabChangedMessage;
+                    PendingCollabTabChangedMessage = null;
+                    await ProcessCollabTabChanged(nextMsg.NewTab);
+                }
             }
         }
 
