@@ -100,7 +100,7 @@ namespace Dranetia.Phoenix.UI.Tab.CollabTab
 
             // Checked after the cell orders, so any ToggleSyncPlaybackOrder for a cell is queued
             // before the group-wide playback order.
-            if (newTab.Tab.Cells.Any(cell => cell.IsInSyncGroup))
+            if (newTab.Tab.Cells?.Any(cell => cell.IsInSyncGroup) == true)
             {
                 ProcessSyncPlayback(orders, currentTab, newTab);
             }
