@@ -82,7 +82,7 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
         /// </summary>
         protected override void AddTemporaryBookmark(BookmarkModel bookmark)
         {
-            var cvm = _tabViewModel.CellViewModels.OfType<VideoCellViewModelBase>().FirstOrDefault(c => string.Equals(c.DataSource.ID, bookmark.DataSourceId));
+            var cvm = _tabViewModel.CellViewModels.OfType<VideoCellViewModelBase>().FirstOrDefault(c => string.Equals(c.DataSource?.ID, bookmark.DataSourceId));
             // If no video cell shows the bookmark's data source, nothing changes and existing
             // temporary bookmarks stay.
             if (cvm == null)
