@@ -368,8 +368,8 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
                 }
             }
 
-            // Resize limits: a start may go no later than leftEndThreshold and an end no earlier
-            // than rightStartThreshold, which keeps one second inside the allowed window.
+            // Resize limits: a start may go no later than rightStartThreshold and an end no earlier
+            // than leftEndThreshold, which keeps one second inside the allowed window.
             DateTime rightStartThreshold = maxEnd.Subtract(minDuration);
             DateTime leftEndThreshold = minStart.Add(minDuration);
 
@@ -425,8 +425,8 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
                     return;
                 }
                 newStart = newStart.Max(minStart);
-                clip.Start = newStart.Min(leftEndThreshold);
-                newEnd = newEnd.Max(rightStartThreshold);
+                clip.Start = newStart.Min(rightStartThreshold);
+                newEnd = newEnd.Max(leftEndThreshold);
                 // During a left-thumb drag, an end that would change from clamping triggers a zoom
                 // instead, and clip.End is left as it was.
                 if (clip.End != newEnd.Min(maxEnd) && (isLeftThumb != null) && isLeftThumb == true && isDragging)
@@ -1133,6 +1133,12 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
                 {
                     selectedSource = selectedClip.SerDataSource;
                 }
+            }
+
+            if (selectedClip == null)
+            {
+                Log.Debug("No clip selected.");
+                return;
             }
 
             // Get the mouse time from time when context menu was opened.
