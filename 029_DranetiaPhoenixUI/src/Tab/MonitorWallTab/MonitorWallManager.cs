@@ -294,15 +294,21 @@ namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab
         private async Task PopulateDataSourceModel(MonitorCellModel monitorCell)
         {
             ISerDataSource dataSource = null;
-            if (!string.IsNullOrEmpty(monitorCell?.DataSourceId))
+            var dataSourceId = monitorCell?.DataSourceId;
+            if (!string.IsNullOrEmpty(dataSourceId))
             {
-                dataSource = await Repository?.GetDataSourceAsync(monitorCell.DataSourceId);
+                dataSource = await Repository?.GetDataSourceAsync(dataSourceId);
             }
 
             // A model is still assigned when the cell has no data source id, so the cell never
             // keeps the model of a source it held before.
             var ds = new OccDataSourceModel(dataSource);
-            monitorCell.DataSourceModel = ds;
+            // Assigned on the dispatcher, and only while the cell still holds the id that was loaded.
+            _dispatcher.Dispatch(() =>
+            {
+                if (monitorCell.DataSourceId == dataSourceId)
+                    monitorCell.DataSourceModel = ds;
+            }, "UI/Tab/MonitorWallTab/MonitorWallManager.cs", 284);
         }
         #endregion
 
