@@ -304,9 +304,10 @@ namespace Dranetia.Phoenix.UI.Tab.MonitorWallTab
 
             if (dropInfo.Monitor == null && dropInfo.MonitorCell == null) return false;
 
-            // Monitors that use the WindowManager layout do not take drops. This reads Monitor
-            // even when only a cell was given.
-            if (Enum.TryParse(dropInfo.Monitor.Layout, out Serenity.Interfaces.Custom.LayoutType layoutType) &&
+            // Monitors that use the WindowManager layout do not take drops. This is skipped
+            // when only a cell was given.
+            if (dropInfo.Monitor != null &&
+                Enum.TryParse(dropInfo.Monitor.Layout, out Serenity.Interfaces.Custom.LayoutType layoutType) &&
                 layoutType == Serenity.Interfaces.Custom.LayoutType.WindowManager)
             {
                 return false;
