@@ -312,7 +312,8 @@ namespace Dranetia.Phoenix.UI.Tab
             {
                 if (_tabViewModel.TabDefinition.TabType == TabType.Prime)
                 {
-                    IsCollabTabCheckBoxVisible = !(_tabViewModel.TabDefinition.TabMode is SequenceTabModeModel);
+                    IsCollabTabCheckBoxVisible = CheckManageViewsPermission &&
+                                                 !(_tabViewModel.TabDefinition.TabMode is SequenceTabModeModel);
                 }
             }
 
@@ -443,10 +444,12 @@ namespace Dranetia.Phoenix.UI.Tab
 
                     // The tab mode must be set before the tab is saved, so the saved definition
                     // carries the new mode.
+                    _doneOnce = true;
+                    IsSaveInProgress = true;
+                    IsSaveButtonEnabled = false;
                     await _tabViewModel.TabDefinition.SetTabModeAsync(tabModeType);
                     await _workspaceManager.SaveTabAsync(_tabViewModel, Name, null, shortcut, SaveAsGlobalView,
                         SaveAsCollabTab);
-                    inProgress = true;
                 }
             }
 
