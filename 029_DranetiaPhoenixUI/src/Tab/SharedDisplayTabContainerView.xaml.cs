@@ -64,9 +64,9 @@ namespace Dranetia.Phoenix.UI.Tab
                 // dispatcher.
                 DispatcherWrapper.Invoke(() => // Always invoke in case the message argument thread is different.
                 {
-                    // Null if the view is no longer in a presentation source, which also throws on
-                    // RootVisual.
-                    var window = PresentationSource.FromDependencyObject(this).RootVisual as TabWindow;
+                    // Null if the view is no longer in a presentation source; then nothing is
+                    // updated.
+                    var window = PresentationSource.FromDependencyObject(this)?.RootVisual as TabWindow;
                     // Avoid sending update twice
                     if (window != null && window.SyncPlaybackBarViewModel.CurrentTabViewModel != msg.TabViewModel)
                     {
