@@ -722,7 +722,12 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
                 {
                     // The next dwell is always rescheduled, even when loading failed, so the
                     // rotation never stalls on one bad cell.
+                    var lastDwellDataSource = _lastDwellDataSource;
                     ScheduleNextSequence(cancelCurrentSequence: true);
+                    if (IsSequencingActive)
+                    {
+                        _lastDwellDataSource = lastDwellDataSource;
+                    }
                 }
             }
             else
@@ -829,6 +834,11 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
                 }
 
                 await LoadCell(layoutCellIndex, dataSource);
+
+                if (streamingDataSource != null && _cellDataSourceLinks.Values.Contains(streamingDataSource))
+                {
+                    streamingDataSource.IsActiveInSequence = true;
+                }
             }
             catch (Exception e)
             {
@@ -885,11 +895,11 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
                 // if the auto close has already been scheduled then nothing should be done (let it go off before going on to the next one).
                 if (_autoCloseScheduled == null)
                 {
-                    // Takes the first key the dictionary enumerates. ConcurrentDictionary does not
-                    // guarantee insertion order, so this need not be the oldest entry.
+                    // Takes the entry with the earliest added time, since ConcurrentDictionary
+                    // does not guarantee insertion order.
                     // HandleAutoClose still closes every entry that has expired, whichever one
                     // triggered it.
-                    DataSourceModel firstAddedDataSource = _dataSourceAddedTimes.Keys.FirstOrDefault();
+                    DataSourceModel firstAddedDataSource = _dataSourceAddedTimes.OrderBy(kvp => kvp.Value).Select(kvp => kvp.Key).FirstOrDefault();
 
                     // the object can be null becauseh this method will be called at every datasource removal so we should be aware of this condition and act accordingly.
                     DateTime dataSourceAddedTime;
