@@ -228,9 +228,8 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
                     // for an alert at 09:59, but an alert at 10:01 brings it back.
                     if (CanAddDataSourceToSequence(alertStatus.DataSourceID, maintainedAlerts.Max(a => a.Timestamp)))
                     {
-                        // After this await the list may have changed. The Add below does not
-                        // re-check for duplicates, so two overlapping status handlers for the same
-                        // ID can each add an entry.
+                        // After this await the list may have changed, so the Add below re-checks
+                        // for an entry with the same ID under the lock before adding.
                         var serDataSource = await SecurityManager.Repository.GetDataSourceAsync(alertStatus.DataSourceID, false);
 
                         if (serDataSource != null)
@@ -239,6 +238,11 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
 
                             lock (_dataSourcesToSequence)
                             {
+                                if (_dataSourcesToSequence.Any(d => string.Equals(d.DataSourceID, alertStatus.DataSourceID)))
+                                {
+                                    return;
+                                }
+
                                 _dataSourcesToSequence.Add(dataSourceModel);
                             }
 
@@ -709,9 +713,13 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
             foreach (var dataSource in requestList.Values)
             {
                 // Here each remaining configured source is looked up by ID. A missing status
-                // returns null, and that would fail in HandleAlarmStatusMessage's DataSourceID
-                // access in SELECTED mode.
+                // returns null and is skipped.
                 var alertStatus = _alertsManager.GetAlertStatusByDataSourceID(dataSource.ID);
+                if (alertStatus == null)
+                {
+                    continue;
+                }
+
                 await HandleDataSourceAlertStatus(alertStatus);
             }
         }
