@@ -128,13 +128,23 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
             // source exists, so a step from the previous run cannot write into the fresh grid.
             CancelCurrentSequence();
             ClearAllDataSourcesStreaming();
+            // A full-grid load of the cancelled run no longer links its cells, so this run loads
+            // the grid itself instead of skipping.
+            _isLoadingFullGrid = false;
 
             // AC-5051: Always reload the entire grid when starting to sequence
             // no more jumping into the middle of the data source list
             _currentSequenceTokenSource = new CancellationTokenSource();
+            var cancellationToken = _currentSequenceTokenSource.Token;
             // This method is async void, so the caller cannot await it; the load catches its own
             // exceptions.
-            await LoadFullGridInSequenceAsync(_currentSequenceTokenSource.Token);
+            await LoadFullGridInSequenceAsync(cancellationToken);
+
+            // A pause or restart meanwhile owns the schedule now.
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return;
+            }
 
             //  schedule the next sequence step.
             ScheduleNextSequence();
@@ -176,6 +186,11 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
             {
                 // Load just one cell with the next data source
                 await LoadSingleCellAsync(CurrentCellIndex, CurrentDataSourceIndex, tokenSource.Token);
+                // A pause or restart meanwhile owns the indexes and the schedule now.
+                if (tokenSource.IsCancellationRequested)
+                {
+                    return null;
+                }
                 // With 4 cells and 6 sources, after cell 3 and source 3 the next tick uses cell 0
                 // and source 4. Cells and sources drift apart, so every source gets shown in turn.
                 CurrentCellIndex = (CurrentCellIndex + 1) % Host.CellCount;
@@ -185,6 +200,10 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
             {
                 // Load all cells with the next segment of data sources
                 await LoadFullGridInSequenceAsync(tokenSource.Token);
+                if (tokenSource.IsCancellationRequested)
+                {
+                    return null;
+                }
             }
 
 
@@ -209,7 +228,7 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
 
                 // The cell is linked only when the host reports success. A failed load leaves the
                 // cell's previous link untouched.
-                if (await Host.LoadCellAsync(cell, ds, false))
+                if (await Host.LoadCellAsync(cell, ds, false) && !cancellationToken.IsCancellationRequested)
                 {
                     SetDataSourceStreaming(cell, ds);
                 }
@@ -260,8 +279,8 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
                         if (cancellationToken.IsCancellationRequested)
                         {
                             Log.Debug("Cancellation requested, ending loop.");
-                            // Returns without awaiting loads already started. They still run and
-                            // may still link their cells.
+                            // Returns without awaiting loads already started. They still run but
+                            // no longer link their cells.
                             return;
                         }
                     }
