@@ -441,9 +441,9 @@ namespace Dranetia.Phoenix.UI.Tab
                 tabMode = null;
             }
 
-            // Not awaited, so the mode change may still be running while the definition is
-            // serialized and saved.
-            tabDefinition.SetTabModeAsync(tabMode).RunAsync();
+            // Awaited, so the mode change completes before the definition is serialized and
+            // saved.
+            await tabDefinition.SetTabModeAsync(tabMode);
 
             tabDefinition.PrepareForSerialization(_tabViewModel);
 
