@@ -317,7 +317,7 @@ namespace Dranetia.Phoenix.UI.Tab
             //  We MUST load content *after* all cells are in the CellViewModels collection. Otherwise
             //  UpdateCellPlaybackStateIfNeeded won't see other cells in the group properly and will
             //  emit event.
-            await Dispatcher.InvokeAsync(async () =>
+            await await Dispatcher.InvokeAsync(async () =>
             {
                 // loadTasks is a deferred query. The LoadCellContentAsync calls only start when
                 // ToList enumerates it here, which is after every cell is in CellViewModels.
