@@ -252,7 +252,7 @@ namespace Dranetia.Phoenix.UI.Tab
                 // when it is not a VideoCellViewModel. That keeps a running video from being torn
                 // down. A generic plugin replaces the cell fully, so the old cell is always
                 // cleaned up.
-                SwapCellContents(cellIndex, overlayPluginVm, cell is VideoCellViewModel);
+                SwapCellContents(cellIndex, overlayPluginVm, !(cell is VideoCellViewModel));
             }
             //if it's a generic plugin replace the entire cell with the plugin view
             else if (plugin.Type == PluginType.Generic)
