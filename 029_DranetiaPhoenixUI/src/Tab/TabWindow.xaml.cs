@@ -357,7 +357,7 @@ namespace Dranetia.Phoenix.UI.Tab
                         // The reverse of PlacePrime's widening, but based on the actual sizes. The
                         // result is only applied when it is positive, so a window that was never
                         // laid out is not given an invalid width.
-                        var newWidth = this.ActualWidth - primeView.ActualWidth + WIDTH_OFFSET_WHEN_PRIME_DOCKED;
+                        var newWidth = this.ActualWidth - primeView.ActualWidth - WIDTH_OFFSET_WHEN_PRIME_DOCKED;
                         if (newWidth > 0)
                         {
                             Width = newWidth;
