@@ -69,11 +69,14 @@ namespace Dranetia.Phoenix.UI.Tab.Toolbar
                 if (desiredCellsCount < ParentTab.CellViewModels.Count)
                 {
                     var cellsToClose = ParentTab.CellViewModels.Skip(desiredCellsCount).ToList();
-                    // The layout changes in the callback whatever its result, once the close
-                    // request has finished.
+                    // The layout changes in the callback only if the close request succeeded,
+                    // once the close request has finished.
                     await _shutdownManager.RequestClose(cellsToClose, (Success) =>
                           {
-                              ChangeGridLayout(model);
+                              if (Success)
+                              {
+                                  ChangeGridLayout(model);
+                              }
                           }
                     );
                 }
