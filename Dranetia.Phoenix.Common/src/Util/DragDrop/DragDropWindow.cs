@@ -106,9 +106,9 @@ namespace Dranetia.Phoenix.Common.DragAndDrop
 
       public Rect GetPlacement()
       {
-         // Uses Width and Height, which may be NaN under SizeToContent; ActualWidth and
-         // ActualHeight hold the rendered size.
-         return new Rect( Left, Top, Width, Height );
+         // Uses ActualWidth and ActualHeight, the rendered size, since Width and Height may be
+         // NaN under SizeToContent.
+         return new Rect( Left, Top, ActualWidth, ActualHeight );
       }
    }
 }
