@@ -29,9 +29,14 @@ namespace Dranetia.Phoenix.UI.Util.DragDrop
       public override void Drop( IDropInfo dropInfo )
       {
 
-         // The list control is notified before the default drop. The BeforeDropArgs passed here
-         // are never read afterwards, so setting CancelDrop cannot stop the drop.
-         _listControl.OnBeforeDrop( dropInfo, new BeforeDropArgs() );
+         // The list control is notified before the default drop. Setting CancelDrop on the
+         // BeforeDropArgs passed here stops the drop.
+         var beforeDropArgs = new BeforeDropArgs();
+         _listControl.OnBeforeDrop( dropInfo, beforeDropArgs );
+         if (beforeDropArgs.CancelDrop)
+         {
+            return;
+         }
 
          base.Drop( dropInfo );
 
