@@ -209,7 +209,7 @@ namespace Dranetia.Phoenix.UI.Util
                     {
                         foreach (ISerLog log in (await device.GetSerLogs()).Logs)
                         {
-                            if (log.Initiated >= logInitiatedDateTime)
+                            if (logInitiatedDateTime == null || log.Initiated >= logInitiatedDateTime)
                             {
                                 var zipFilePath = $@"{_serverLogFiles}/Server-{log.Id}-Log.zip";
                                 await log.GetLogData(zipFilePath);
