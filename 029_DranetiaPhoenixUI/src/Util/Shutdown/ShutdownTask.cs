@@ -175,6 +175,10 @@ namespace Dranetia.Phoenix.UI.Util.Shutdown
                     _processingTask.TrySetResult(false);
                 }
             }
+            else
+            {
+                _processingTask.TrySetResult(success);
+            }
         }
 
         private void ShutdownTimerElapsed()
@@ -261,8 +265,9 @@ namespace Dranetia.Phoenix.UI.Util.Shutdown
             // the same method on different instances count as equal.
             var actionEqual = (ShutdownAction.Method == other.ShutdownAction.Method);
             var swapEqual = (SwapObject == other.SwapObject);
+            var cancelEqual = (CancelClose == other.CancelClose);
 
-            return objectEqual && actionEqual && swapEqual;
+            return objectEqual && actionEqual && swapEqual && cancelEqual;
         }
 
         public override bool Equals(object obj)
