@@ -64,7 +64,7 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
                 // otherwise it uses the application dispatcher and centres on screen.
                 if (owningWindow != null)
                 {
-                    owningWindow.Activate();
+                    owningWindow.Dispatcher.Invoke(() => owningWindow.Activate());
                     dispatcher = owningWindow.Dispatcher;
                     dialogStartupLocation = WindowStartupLocation.CenterOwner;
                 }
