@@ -202,7 +202,8 @@ namespace Dranetia.Phoenix.UI.Util
                         // Assumes every stored window has at least one tab; an empty tab list
                         // throws here and fails the load.
                         Log.Debug("Load Windows " + serWindow.WindowType + "  " + serWindow.Tabs[0].CurrentLayoutId);
-                        if (serWindow.WindowType == WindowType.ActiveWindow)
+                        // A saved tab window keeps the type a new window has, Main (as GetWindow reads it).
+                        if (serWindow.WindowType == WindowType.Main)
                         {
                             RecentlyCreatedSerWindows.Add((ISerWindow)((ICloneable)serWindow).Clone());
 
@@ -327,6 +328,10 @@ namespace Dranetia.Phoenix.UI.Util
                             var newID = window.Tabs[i].Id;
                             window.Tabs[i] = (ISerTab)((ICloneable)originalTab).Clone();
                             window.Tabs[i].Id = newID;
+                            foreach (var clonedCell in window.Tabs[i].Cells)
+                            {
+                                clonedCell.Id = Guid.NewGuid();
+                            }
                         }
                     }
                 }
