@@ -50,6 +50,12 @@ namespace Dranetia.Phoenix.UI.Util
                     if (id != null && id.Equals(cell.CellInfo.Id) || cell.HasPlugin() &&
                         (obj is ISerDataSource || obj is IDataSourceStartInfo))
                     {
+                        if (!(obj is ISerDataSource || obj is IDataSourceStartInfo))
+                        {
+                            CreateNewWindowByStartInfo(obj, sourceTrigger);
+                            return;
+                        }
+
                         // A start info is resolved to a data source by blocking on .Result. This
                         // runs on the calling thread, and if it comes back null, reading ds.ID
                         // below throws.
