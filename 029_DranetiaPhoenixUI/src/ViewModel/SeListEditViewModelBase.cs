@@ -72,9 +72,8 @@ namespace Dranetia.Phoenix.UI.ViewModel
                     var retVal = Helper.PublicInstancePropertiesEqual(entity, EntityCollection[count],
                                     new[] { "Windows", "PrimeWindow", "Id", "IsExplicitlySaved", "ModifiedDate" });
 
-                    // This returns true (dirty) when the helper result is true, so the meaning of
-                    // that result decides what counts as dirty.
-                    if (retVal)
+                    // This returns true (dirty) when the helper reports the items as not equal.
+                    if (!retVal)
                         return true;
                     count++;
                 }
