@@ -142,6 +142,22 @@ namespace VxMap.VxAPI.Tests
             }
         }
 
+        [Fact]
+        public async Task ASystemThatWasDownAtTheFirstCallIsReachedOnceItIsBack()
+        {
+            var host = "maps-" + Guid.NewGuid().ToString("N");
+            var store = SerenityStore.ForHost(host);
+            store.AddUser("maps", "pw");
+            store.AddDrawing("Lobby", "serenity", DrawingImageType.Png, new byte[] { 1 });
+            var repository = NewRepository(new Uri($"http://{host}/"), "maps", "pw");
+
+            store.Offline = true;
+            Assert.StartsWith("Unable to connect", (await Assert.ThrowsAnyAsync<Exception>(() => repository.GetMaps())).Message);
+            store.Offline = false;
+
+            Assert.Equal(new[] { "Lobby" }, (await repository.GetMaps()).Select(m => m.Name));
+        }
+
         private class NullLogger : Common.Logging.ILogger
         {
             public void Log(string msg, string path = "", string memberName = "", int lineNumber = 0) { }
