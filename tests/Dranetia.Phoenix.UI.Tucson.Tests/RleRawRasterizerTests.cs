@@ -24,8 +24,11 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
 
             var encoded = Compress(pixels);
 
-            Assert.Equal(new byte[] { 0x52, 0x4c, 0x01, 0x2c, 0, 0, 255, 255 }, encoded.Take(8).ToArray());
-            Assert.Equal(new byte[] { 0x52, 0x4c, 0x00, 0x02, 255, 0, 0, 255 }, encoded.Skip(8).Take(8).ToArray());
+            // The header: "rlc1" (run-length data), the input size and the size of the data that follows, big-endian.
+            Assert.Equal(new byte[] { 0x72, 0x6c, 0x63, 0x31, 0, 0, 0x04, 0xb8, 0, 0, 0, 20 }, encoded.Take(12).ToArray());
+            Assert.Equal(new byte[] { 0x52, 0x4c, 0x01, 0x2c, 0, 0, 255, 255 }, encoded.Skip(12).Take(8).ToArray());
+            Assert.Equal(new byte[] { 0x52, 0x4c, 0x00, 0x02, 255, 0, 0, 255 }, encoded.Skip(20).Take(8).ToArray());
+            Assert.Equal(32, encoded.Length);
             Assert.True(encoded.Length < pixels.Length);
         }
 
@@ -34,7 +37,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Tests
         {
             var pixels = Enumerable.Range(0, 64).SelectMany(i => new byte[] { (byte)i, (byte)(i * 3), (byte)(i * 7), 255 }).ToArray();
 
-            Assert.Equal(pixels, Compress(pixels));
+            // Behind the header "rlc0" (raw data) and the input size, twice.
+            Assert.Equal(new byte[] { 0x72, 0x6c, 0x63, 0x30, 0, 0, 1, 0, 0, 0, 1, 0 }.Concat(pixels), Compress(pixels));
             Assert.Empty(Compress(new byte[0]));
         }
     }
