@@ -118,6 +118,17 @@ namespace elnoVex.Tests
         }
 
         [Fact]
+        public async Task A_snapshot_given_up_before_the_reply_ends_with_a_timeout_status()
+        {
+            this._decoder.Lock();
+            uint handle = this.AddVideo("rtsp://camera/snap");
+
+            var response = await this._decoder.videoSnapshotAsync(new System.Threading.CancellationToken(true), handle, 0, 0);
+
+            Assert.Equal(Status.ERROR_OPERATION_TIMEOUT, response.Result);
+        }
+
+        [Fact]
         public void A_graphic_goes_to_an_added_layer_and_not_to_a_removed_one()
         {
             this._decoder.Lock();
