@@ -711,9 +711,16 @@ namespace Mapping
             if (head.httpStatusCode.Equals("200"))
             {
                 head.index = orderList;
-                // The PATCH response is not checked; the returned object is the locally modified
-                // one, not the server's answer.
-                await serClient.PatchSerenityResource<DrawingCollectionAPI>(uri, head);
+                // A PATCH the server rejects or fails gives no response: the user sees that the
+                // order was not saved and the caller receives null.
+                using (var patchResponse = await serClient.PatchSerenityResource<DrawingCollectionAPI>(uri, head))
+                {
+                    if (patchResponse == null)
+                    {
+                        this.ShowCustomMessage("Server Error : the map order was not saved.", "OK", false, "Error!", 480);
+                        head = null;
+                    }
+                }
             }
             else
             {
