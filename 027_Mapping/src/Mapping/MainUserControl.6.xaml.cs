@@ -154,7 +154,7 @@ namespace Mapping
                 }
 
                 // no layer selected
-                if (selectedLayersCount == 0 && updatedDWG.Contains(".dwg"))
+                if (selectedLayersCount == 0 && updatedDWG.ToLower().Contains(".dwg"))
                 {
                     Logger.Log("No Layers Selected", null);
                     ShowCustomMessage("No layers selected. Please select at least one layer", "OK", false, "Layers", customMsgWidth);

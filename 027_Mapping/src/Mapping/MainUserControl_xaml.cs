@@ -253,9 +253,9 @@ namespace Mapping
                     List<string> visLayers = new List<string>();
                     updatedDWG = filePath;
 
-                    // This matches "dwg" anywhere in the full path, not just in the extension. A
-                    // folder name that contains "dwg" also takes this branch.
-                    if (filePath.Contains("dwg"))
+                    // Only a file whose extension is .dwg, in any case, takes this branch; a folder
+                    // named with "dwg" does not.
+                    if (string.Equals(Path.GetExtension(filePath), ".dwg", StringComparison.OrdinalIgnoreCase))
                     {
 
                         //Changing layer names from previous DWG
@@ -283,7 +283,7 @@ namespace Mapping
                     // a div of 4, the content is 1000 wide. The div used here is the value from
                     // the last BuildBackgroundLayer and is not recalculated for the new file. A
                     // picked image stays shown and is sized from its pixels, as a loaded one is.
-                    if (filePath.Contains("dwg"))
+                    if (string.Equals(Path.GetExtension(filePath), ".dwg", StringComparison.OrdinalIgnoreCase))
                     {
                         MapViewModel.Instance.ContentWidth = dwgImportManager.DrawingWidthX / div;
                         MapViewModel.Instance.ContentHeight = dwgImportManager.DrawingHeightY / div;
@@ -355,9 +355,9 @@ namespace Mapping
             try
             {
                 FileInfo mapfile = new FileInfo(filePath);
-                // Only jpg and png take the image path. Other extensions, such as bmp and jpeg, go
-                // to the drawing loader.
-                if (mapfile.Extension.Contains("jpg") || mapfile.Extension.Contains("png"))
+                // Only jpg and png, in any case, take the image path. Other extensions, such as bmp
+                // and jpeg, go to the drawing loader.
+                if (mapfile.Extension.ToLower().Contains("jpg") || mapfile.Extension.ToLower().Contains("png"))
                 {
                     DateTime now = DateTime.Now;
                     // The timestamp has second resolution and uses a 12-hour clock with no AM/PM
