@@ -62,6 +62,23 @@ namespace Mapping.Tests
         }
 
         [Fact]
+        public async Task A_failed_binary_read_gives_its_status_in_the_tuple()
+        {
+            using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))
+            {
+                var baseUri = server.BaseUri.AbsoluteUri.TrimEnd('/');
+                var image = baseUri + "/drawings/" + SerenityStore.ForHost("127.0.0.1").AddDrawing("Annex", "serenity", Dranetia.Serenity.Enums.DrawingImageType.Png, new byte[] { 1, 2 }).ID + "/image";
+
+                // The map image as GetDrawingImage reads it, with an expired token, and the two-item form of a snapshot
+                // (GetSnapshotAsync) of a drawing that is gone.
+                var expired = new Mapping.Serenity.SerenityClient(baseUri, "expired-token");
+                Assert.Equal(Tuple.Create<byte[], string, string>(null, null, "403"), await expired.GetSerenityResource<Tuple<byte[], string, string>>(image, "*/*"));
+                var client = new Mapping.Serenity.SerenityClient(baseUri, await LogIn("127.0.0.1"));
+                Assert.Equal(Tuple.Create<byte[], string>(null, "404"), await client.GetSerenityResource<Tuple<byte[], string>>(baseUri + "/drawings/gone/image"));
+            }
+        }
+
+        [Fact]
         public async Task Sorting_order_patches_the_drawings_index()
         {
             using (var server = new SerenityHttpServer("127.0.0.1", FreePort()))
