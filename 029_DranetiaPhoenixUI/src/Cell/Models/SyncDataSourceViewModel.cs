@@ -90,7 +90,7 @@ namespace Dranetia.Phoenix.UI.Cell.Models
             {
                 // Asks every source for its next clip and picks the one that starts earliest.
                 // Errors are logged and give null.
-                return (await _canDoPlaybacks.SelectAsync(async ds => await _clipManager.GetNextClipAsync(ds.DataSourceViewModel.SerDataSource, currentTime, ClipType.ClipFootage, false))).Where(clip => clip != null)
+                return (await _canDoPlaybacks.SelectAsync(async ds => ds.DataSourceViewModel == null ? null : await _clipManager.GetNextClipAsync(ds.DataSourceViewModel.SerDataSource, currentTime, ClipType.ClipFootage, false))).Where(clip => clip != null)
                                              .OrderBy(clip => clip.StartTime)
                                              .FirstOrDefault();
             }
