@@ -103,7 +103,7 @@ namespace Dranetia.Phoenix.UI.Login
                 // A null result skips the warning but still goes on to the NTP step below.
                 TimeSpan? timeDifference = await serSystem.GetServerTimeDifferenceFromWorkstationTime();
 
-                if (timeDifference.HasValue && timeDifference >= SerSystemExtensions.MAX_TIME_DIFFERENCE)
+                if (timeDifference.HasValue && timeDifference.Value.Duration() >= SerSystemExtensions.MAX_TIME_DIFFERENCE)
                 {
                     var viewModel = new TimeSyncWarningDialogViewModel(timeDifference.Value);
                     // The check can finish off the UI thread, so showing the dialog is marshalled
