@@ -14,6 +14,7 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
         {
             InitializeComponent();
             Loaded += InvestigationTabView_Loaded;
+            DataContextChanged += InvestigationTabView_DataContextChanged;
         }
 
         /// <summary>Links the investigation playback bar to this tab once the view has loaded, as the retrim tab does.</summary>
@@ -23,6 +24,15 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
             {
                 playbackBarViewModel.CurrentTabViewModel = DataContext as TabViewModel;
                 playbackBarViewModel.Initialize(GetHashCode());
+            }
+        }
+
+        /// <summary>A tab host that reuses this view for another tab moves the playback bar to that tab.</summary>
+        private void InvestigationTabView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (IsLoaded && investigationPlaybackBar.DataContext is SyncPlaybackBarViewModelBase playbackBarViewModel)
+            {
+                playbackBarViewModel.CurrentTabViewModel = e.NewValue as TabViewModel;
             }
         }
 
