@@ -175,6 +175,8 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
         }
         protected override void DrawAdditionalObjects()
         {
+            clipsCanvas.Children.Clear();
+            audioClipsCanvas?.Children.Clear();
             _clipDrawHelper.DrawClips();
             // Passing true keeps existing bookmark icons and moves them when only the layout
             // changed.
