@@ -255,7 +255,7 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViews
                             "client/saved_view_received");
                     }
 
-                    if (tabsList.Count > 0)
+                    if (tabsList?.Count > 0)
                     {
                         PushClientSavedViewEvents(tabsList.FirstOrDefault().Name, "Tab", forceAcceptance,
                             "client/saved_view_received");
