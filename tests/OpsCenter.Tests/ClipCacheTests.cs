@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Extensions;
+using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Cell.Models;
 using Dranetia.Phoenix.UI.Playback.Clips;
+using Dranetia.Phoenix.UI.Playback.Managers;
 using Dranetia.Serenity.Interfaces;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
 using NSubstitute;
 using Xunit;
 
@@ -39,6 +44,21 @@ namespace OpsCenter.Tests
 
             cache.PruneCache(DateTime.UtcNow.AddMinutes(1));
             Assert.Equal(CacheHitStatus.Miss, cache.TryGetClips(new DateTimeRange(At(10.2), At(10.4))).Status);
+        }
+
+        [Fact]
+        public async Task Stepping_back_from_the_start_of_a_recording_reaches_the_one_before()
+        {
+            var store = SerenityStore.ForHost("clips-" + Guid.NewGuid().ToString("N"));
+            var source = (StoreDataSource)store.AddDataSource("Dock", 4);
+            var earlier = source.Record(At(9), At(10));
+            var current = source.Record(At(11), At(12));
+            var manager = new ClipManager(new SecurityManager(new SerRepository()));
+
+            // Nothing is cached yet: the step asks the server for the day before the position.
+            var previous = await manager.GetPreviousClipAsync(source, current.Start);
+
+            Assert.Equal(earlier.Start, previous?.StartTime);
         }
 
         private static DateTime At(double hours) => Day.AddHours(hours);
