@@ -78,9 +78,10 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         public OccDataSourceModel Clone()
         {
             // The constructor reloads all fields from the data source; CopyTo then puts back the
-            // current name and ID, which may hold edits not yet saved.
+            // current name and ID, and the number after it, which may hold edits not yet saved.
             OccDataSourceModel clone = new OccDataSourceModel(_serDataSource);
             CopyTo(clone);
+            clone.Number = Number;
             return clone;
         }
 
