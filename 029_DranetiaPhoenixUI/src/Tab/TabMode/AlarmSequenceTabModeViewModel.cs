@@ -449,9 +449,22 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
                         {
                             var newDataSourceModel = new AlarmSequenceDataSourceModel(serDataSource);
 
+                            // Another handler may have added this source during the await above;
+                            // then the event is recorded on that entry instead.
+                            DataSourceModel existingDataSourceModel;
                             lock (_dataSourcesToSequence)
                             {
-                                _dataSourcesToSequence.Add(newDataSourceModel);
+                                existingDataSourceModel = _dataSourcesToSequence.FirstOrDefault(d => string.Equals(d.DataSourceID, dataSourceID));
+                                if (existingDataSourceModel == null)
+                                {
+                                    _dataSourcesToSequence.Add(newDataSourceModel);
+                                }
+                            }
+
+                            if (existingDataSourceModel != null)
+                            {
+                                AddEventToDataSource(existingDataSourceModel as AlarmSequenceDataSourceModel, serEvent);
+                                return;
                             }
 
                             CellSequencer.OnDataSourceAddedToSequence(newDataSourceModel);
