@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Concurrency;
+using System.Threading;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
@@ -46,6 +47,42 @@ namespace OpsCenter.Tests
             sequencer.Dispose();
         }
 
+        [Fact]
+        public void A_cell_load_still_pending_when_the_sequence_is_paused_and_played_again_leaves_the_new_grid_alone()
+        {
+            // The held loads finish on this thread, as the tab's loads finish on its dispatcher.
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                var scheduler = new HistoricalScheduler();
+                var schedulers = Substitute.For<ISchedulerFactory>();
+                schedulers.GetUIScheduler().Returns(scheduler);
+                var tabMode = new SequenceTabModeModel { DwellTime = 10, ReplacementMethod = ReplacementMethodType.ONE_AT_A_TIME };
+                var host = new GridHost(2, "A", "B", "C");
+                var sequencer = new CellSequencer(tabMode, schedulers) { Host = host };
+                sequencer.StartSequence();
+
+                host.HoldLoads = true;
+                scheduler.AdvanceBy(TimeSpan.FromSeconds(10));
+                sequencer.PauseSequence();
+                sequencer.StartSequence();
+                host.HoldLoads = false;
+                host.ReleaseLoads();
+                Assert.Equal(new[] { "0:A", "1:B", "0:C", "0:C", "1:A" }, host.Loads);
+                Assert.Equal(new[] { "C", "A" }, Names(sequencer.ActiveDataSources));
+
+                scheduler.AdvanceBy(TimeSpan.FromSeconds(10));
+                Assert.Equal(new[] { "B", "A" }, Names(sequencer.ActiveDataSources));
+                Assert.Equal(new[] { true, true, false }, host.Sources.Select(s => s.IsActiveInSequence));
+                sequencer.Dispose();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
         private static string[] Names(IEnumerable<DataSourceModel> sources) => sources.Select(s => s.Name).ToArray();
 
         // The tab that hosts the sequence (SequenceTabModeViewModel in the program): its cells load what they are given.
@@ -59,6 +96,8 @@ namespace OpsCenter.Tests
 
             public List<DataSourceModel> Sources { get; }
             public List<string> Loads { get; } = new List<string>();
+            private readonly List<TaskCompletionSource<bool>> _heldLoads = new List<TaskCompletionSource<bool>>();
+            public bool HoldLoads { get; set; }
             public bool IsPlaying { get; set; }
             public DataSourceModel LastDataSourceStreamed { get; set; }
             public IReadOnlyList<DataSourceModel> DataSourcesToSequence => Sources;
@@ -69,7 +108,22 @@ namespace OpsCenter.Tests
             public Task<bool> LoadCellAsync(int layoutCellIndex, DataSourceModel dataSource, bool selectCell = false)
             {
                 Loads.Add(layoutCellIndex + ":" + dataSource.Name);
-                return Task.FromResult(true);
+                if (!HoldLoads)
+                {
+                    return Task.FromResult(true);
+                }
+
+                var load = new TaskCompletionSource<bool>();
+                _heldLoads.Add(load);
+                return load.Task;
+            }
+
+            // Finishes the held loads in the order they were asked for.
+            public void ReleaseLoads()
+            {
+                var loads = _heldLoads.ToList();
+                _heldLoads.Clear();
+                loads.ForEach(load => load.SetResult(true));
             }
 
             public void OnSequenceStarting() { }
