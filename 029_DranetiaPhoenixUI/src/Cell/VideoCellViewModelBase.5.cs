@@ -492,11 +492,11 @@ namespace Dranetia.Phoenix.UI.Cell
                     // A one-millisecond window asks only for clips that contain the exact
                     // requested instant, of any media type.
                     var clips = await _clipManager.GetClipsAsync(DataSource, currTime, currTime.AddMilliseconds(1), null, DataSourceViewModel.UseEdgeDataStorage);
-                    // When only downloaded clips are wanted, clips whose storage matches their
-                    // source storage are excluded.
+                    // When only downloaded clips are wanted, only clips with a source storage that
+                    // is set and differs from their storage count.
                     var hasClipsMatchingRequestTimeStamp = clips != null && clips.Any(c =>
                     !DataSourceViewModel.DownloadedClipsOnly ||
-                    !string.Equals(c.SerClip.DataStorageID, c.SerClip.SourceDataStorageID));
+                    (!string.IsNullOrEmpty(c.SerClip.SourceDataStorageID) && !string.Equals(c.SerClip.DataStorageID, c.SerClip.SourceDataStorageID)));
 
                     // Missing clips are only concluded while connected; when disconnected the clip
                     // query cannot be relied on and the original message is kept.
