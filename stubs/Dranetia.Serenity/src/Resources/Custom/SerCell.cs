@@ -3,8 +3,10 @@ namespace Dranetia.Serenity.Resources.Custom
 {
     using Dranetia.Serenity.Interfaces.Custom;
     using System;
-    public class SerCell : ISerCell
+    public class SerCell : ISerCell, ICloneable
     {
+        public object Clone() => MemberwiseClone();
+
         /// <summary>
         /// The stand-in's cell holds nothing of the server's to let go of, and its settings stay: the tab keeps the
         /// cell, and a new cell view can take it over while the old view still cleans up.

@@ -2,11 +2,12 @@
 namespace Dranetia.Serenity.Resources.Custom
 {
     using System.Collections.Generic;
+    using System.Linq;
     using System;
     using Dranetia.Serenity.Interfaces;
     using Dranetia.Serenity.Interfaces.Custom;
 
-    public class SerTab : ISerTab
+    public class SerTab : ISerTab, ICloneable
     {
         public uint ActiveCellIndex { get; set; }
 
@@ -15,7 +16,13 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public IList<ISerCell> Cells { get; set; }
 
-        public object Clone() => MemberwiseClone();
+        /// <summary>A copy with its own list of copied cells, so changing the copy leaves this tab as it is.</summary>
+        public object Clone()
+        {
+            var clone = (SerTab)MemberwiseClone();
+            clone.Cells = Cells?.Select(c => (ISerCell)((ICloneable)c).Clone()).ToList();
+            return clone;
+        }
 
         public CollaborationOption CollaborationOption { get; set; }
 

@@ -3,9 +3,18 @@ namespace Dranetia.Serenity.Resources.Custom
 {
     using Dranetia.Serenity.Interfaces.Custom;
     using System.Collections.Generic;
+    using System.Linq;
     using System;
-    public class SerWindow : ISerWindow
+    public class SerWindow : ISerWindow, ICloneable
     {
+        /// <summary>A copy with its own list of copied tabs.</summary>
+        public object Clone()
+        {
+            var clone = (SerWindow)MemberwiseClone();
+            clone.Tabs = Tabs?.Select(t => (ISerTab)t.Clone()).ToList();
+            return clone;
+        }
+
         public Dranetia.Phoenix.Common.Constants.PrimeDockPosition DockPosition { get; set; }
 
         public double Height { get; set; }
@@ -18,7 +27,7 @@ namespace Dranetia.Serenity.Resources.Custom
 
         public int SelectedTabIndex { get; set; }
 
-        public IList<ISerTab> Tabs { get; set; }
+        public IList<ISerTab> Tabs { get; set; } = new List<ISerTab>();
 
         public double Top { get; set; }
 

@@ -6,13 +6,20 @@ namespace Dranetia.Serenity.Resources.Custom
     using System.Collections.Generic;
     using System.Linq;
     using System;
-    public class SerWorkspace : ISerWorkspace
+    public class SerWorkspace : ISerWorkspace, ICloneable
     {
         public Guid ActiveWindowId { get; set; }
 
         public void ApplyStoredSettingsToTabs() => Tabs().ForEach(t => t.ApplyVideoQualitySettingsToTab());
 
-        public object Clone() => MemberwiseClone();
+        /// <summary>A copy with its own copied windows, so a session's edits leave the stored workspace as it is.</summary>
+        public object Clone()
+        {
+            var clone = (SerWorkspace)MemberwiseClone();
+            clone.Windows = Windows?.Select(w => (ISerWindow)((ICloneable)w).Clone()).ToList();
+            clone.PrimeWindow = (ISerWindow)((ICloneable)PrimeWindow)?.Clone();
+            return clone;
+        }
 
         public Guid Id { get; set; }
 
