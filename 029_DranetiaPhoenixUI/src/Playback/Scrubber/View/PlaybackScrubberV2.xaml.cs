@@ -156,8 +156,13 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
             var helper = scrubber._clipDrawHelper;
             // Old search rectangles are removed first because DrawClips only adds and never
             // clears.
-            helper.RemovePixelSearchClips();
-            helper.DrawClips();
+            if (helper != null)
+            {
+                helper.RemovePixelSearchClips();
+                scrubber.clipsCanvas.Children.Clear();
+                scrubber.audioClipsCanvas?.Children.Clear();
+                helper.DrawClips();
+            }
             if (scrubber.ViewModel != null)
             {
                 scrubber.ViewModel.PixelSearchClips = scrubber.PixelSearchClips;
@@ -170,6 +175,8 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
         }
         protected override void DrawAdditionalObjects()
         {
+            clipsCanvas.Children.Clear();
+            audioClipsCanvas?.Children.Clear();
             _clipDrawHelper.DrawClips();
             // Passing true keeps existing bookmark icons and moves them when only the layout
             // changed.
@@ -203,7 +210,7 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
             var pos = e.GetPosition(scrubWrapper);
             // A release that ends a drag is ignored so the drag helper's own position is not
             // overridden.
-            if (pos.Y >= 0 && ViewModel.IsDragging == false)
+            if (ViewModel != null && pos.Y >= 0 && ViewModel.IsDragging == false)
             {
                 double mouseLeft = pos.X;
 
