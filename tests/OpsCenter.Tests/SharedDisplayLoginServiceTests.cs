@@ -20,18 +20,10 @@ namespace OpsCenter.Tests
         [Fact]
         public async Task A_refusal_without_an_exception_is_retried_after_thirty_seconds()
         {
-            var configuration = new ConfigurationModel { SharedModeUsername = "wall", SharedModePassword = "pw" };
-            configuration.Sites.Add(new SystemConfigurationModel("Site", "site-a", 443, true, ServerConnectionBandwidth.Kbits10000));
-            var login = Substitute.For<ILoginManager>();
-            login.ConfigurationModel.Returns(configuration);
             var scheduler = new HistoricalScheduler();
-            var schedulers = Substitute.For<ISchedulerFactory>();
-            schedulers.GetUIScheduler().Returns(scheduler);
             var dispatcher = Substitute.For<IDispatcher>();
-            var userLogin = Substitute.For<IUserLoginService>();
-            userLogin.AttemptLogin(Arg.Any<SystemModel>(), Arg.Any<Func<bool, LoginCallbackParams, Task>>())
-                .Returns(call => call.Arg<Func<bool, LoginCallbackParams, Task>>()(false, new LoginCallbackParams(null, null, null, SystemConnectionState.Disconnected)));
-            var service = new SharedDisplayLoginService(userLogin, login, null, null, dispatcher, schedulers, new Messenger());
+            var userLogin = RefusingLogin();
+            var service = Service(userLogin, scheduler, new Messenger(), dispatcher);
 
             await service.AttemptLogin();
             dispatcher.Received(1).Dispatch(Arg.Any<Action>());
@@ -46,7 +38,7 @@ namespace OpsCenter.Tests
         {
             var scheduler = new HistoricalScheduler();
             var userLogin = RefusingLogin();
-            var service = Service(userLogin, scheduler, new Messenger());
+            var service = Service(userLogin, scheduler, new Messenger(), Substitute.For<IDispatcher>());
 
             await service.AttemptLogin();
             await service.AttemptLogin();
@@ -61,7 +53,7 @@ namespace OpsCenter.Tests
             var scheduler = new HistoricalScheduler();
             var userLogin = RefusingLogin();
             var messenger = new Messenger();
-            var service = Service(userLogin, scheduler, messenger);
+            var service = Service(userLogin, scheduler, messenger, Substitute.For<IDispatcher>());
 
             await service.AttemptLogin();
             messenger.Send(new UserLoginMessage(null, null));
@@ -78,7 +70,7 @@ namespace OpsCenter.Tests
             return userLogin;
         }
 
-        private static SharedDisplayLoginService Service(IUserLoginService userLogin, IScheduler scheduler, IMessenger messenger)
+        private static SharedDisplayLoginService Service(IUserLoginService userLogin, IScheduler scheduler, IMessenger messenger, IDispatcher dispatcher)
         {
             var configuration = new ConfigurationModel { SharedModeUsername = "wall", SharedModePassword = "pw" };
             configuration.Sites.Add(new SystemConfigurationModel("Site", "site-a", 443, true, ServerConnectionBandwidth.Kbits10000));
@@ -86,7 +78,7 @@ namespace OpsCenter.Tests
             login.ConfigurationModel.Returns(configuration);
             var schedulers = Substitute.For<ISchedulerFactory>();
             schedulers.GetUIScheduler().Returns(scheduler);
-            return new SharedDisplayLoginService(userLogin, login, null, null, Substitute.For<IDispatcher>(), schedulers, messenger);
+            return new SharedDisplayLoginService(userLogin, login, null, null, dispatcher, schedulers, messenger);
         }
     }
 }
