@@ -197,11 +197,10 @@ namespace Dranetia.Phoenix.UI.Cell
             if (e.PropertyName.Equals("ParentDetail")) // cell will be added to a tab window
             {
                 // Drops any earlier registration before adding one, so a cell moved between
-                // windows listens only on its current window's token. The unregister uses the
-                // token from the new ParentDetail; the ParentDetail setter removes a registration
-                // made under an earlier window's token. When ParentDetail is null the token is null
-                // and nothing is registered again.
-                Messenger.Default.Unregister<UpdateCellCallUpDialogMessage>(this, GetTabMessageToken(), ReceiveUpdateCellCallUpDialogMessage);
+                // windows listens only on its current window's token. The unregister names no
+                // token, so it removes the registration under whichever window's token it was
+                // made. When ParentDetail is null nothing is registered again.
+                Messenger.Default.Unregister<UpdateCellCallUpDialogMessage>(this, ReceiveUpdateCellCallUpDialogMessage);
 
                 if (ParentDetail != null)
                 {
@@ -556,13 +555,8 @@ namespace Dranetia.Phoenix.UI.Cell
             get { return _parentDetail; }
             set
             {
-                var oldToken = GetTabMessageToken();
                 if (Set(ref _parentDetail, value))
                 {
-                    if (oldToken != null && !oldToken.Equals(GetTabMessageToken()))
-                    {
-                        Messenger.Default.Unregister<UpdateCellCallUpDialogMessage>(this, oldToken, ReceiveUpdateCellCallUpDialogMessage);
-                    }
                     NotifyPropertyChanged(nameof(IsTabTypeVideo));
                 }
             }
