@@ -880,21 +880,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                         }
                         // The selection is retried on every page, because the previously selected user
                         // may arrive in any page, not only the first.
-                        if (!string.IsNullOrEmpty(previousSelectedUserName))
-                        {
-                            UserCollection.MoveCurrentTo(_userManager.FindUser(previousSelectedUserName));
-                        }
-                        if (UserCollection.CurrentItem == null)
-                        {
-                            UserCollection.MoveCurrentToFirst();
-                        }
-                        // This copies the view's current item, which is the restored user when found,
-                        // into SelectedUser. It keeps SelectedUser and the collection view's current
-                        // position in step.
-                        if (SelectedUser == null || UserCollection.CurrentItem != null)
-                        {
-                            SelectedUser = UserCollection.CurrentItem as DrareDorUserModel;
-                        }
+                        SetSelectedUser(previousSelectedUserName);
                     }, token);
                 }
             }

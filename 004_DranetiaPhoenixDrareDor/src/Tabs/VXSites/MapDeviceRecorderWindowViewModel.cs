@@ -31,10 +31,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         /// Holds the full filtered list; AssignableRecorders is rebuilt from it on every read.
         /// </summary>
         private List<DrareDorDataStorageModel> _availableRecorders = new List<DrareDorDataStorageModel>();
-        /// <summary>
-        /// Reused buffer for building AssignableRecorders; each read returns a new list copied from it.
-        /// </summary>
-        private readonly List<DrareDorDataStorageModel> _assignableRecorders = new List<DrareDorDataStorageModel>();
         private bool _allowNoneOrAssignLater;
 
         #endregion
@@ -86,18 +82,16 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         {
             get
             {
-                // Rebuilt on each get; callers must not hold on to the returned list expecting it
-                // to stay unchanged.
-                _assignableRecorders.Clear();
-                _assignableRecorders.AddRange(AvailableRecorders);
+                // A new list on each get.
+                var assignableRecorders = new List<DrareDorDataStorageModel>(AvailableRecorders);
                 if (AllowNoneOrAssignLater)
                 {
                     // The placeholder goes first so it is the top dropdown entry; it is a new
                     // object each time, so reference comparisons against an earlier one fail.
-                    _assignableRecorders.Insert(0,
+                    assignableRecorders.Insert(0,
                         new DrareDorDataStorageModel(Phoenix_Strings.NoneOrAssignLaterLabel));
                 }
-                return new List<DrareDorDataStorageModel>(_assignableRecorders);
+                return assignableRecorders;
             }
         }
 

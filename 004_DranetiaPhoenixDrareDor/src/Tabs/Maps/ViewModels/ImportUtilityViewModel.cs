@@ -521,8 +521,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
             if (_mapTokenSource != null)
             {
                 _mapTokenSource.Cancel();
-                // Polls every 20 ms. This relies on the running StartMapReport always reaching its
-                // final line, which clears the field.
+                // Polls every 20 ms until the running StartMapReport's finally block clears the
+                // field.
                 while (_mapTokenSource != null)
                 {
                     await Task.Delay(20);

@@ -326,13 +326,21 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
                 newCollection.CollectionChanged += visualHost.ItemsSource_CollectionChanged;
             }
 
-            lock (visualHost._lockObject)
+            visualHost.ClearVisuals();
+        }
+
+        /// <summary>
+        /// Removes every drawn device, for a replaced or reset collection.
+        /// </summary>
+        private void ClearVisuals()
+        {
+            lock (_lockObject)
             {
-                visualHost.Children.Clear();
-                visualHost._visualsDevices.Clear();
+                Children.Clear();
+                _visualsDevices.Clear();
             }
 
-            visualHost.InvalidateVisual();
+            InvalidateVisual();
         }
 
         private static void EnableMarkerEditsPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -357,13 +365,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
                 {
                     if (e.Action == NotifyCollectionChangedAction.Reset)
                     {
-                        lock (_lockObject)
-                        {
-                            Children.Clear();
-                            _visualsDevices.Clear();
-                        }
-
-                        InvalidateVisual();
+                        ClearVisuals();
                     }
 
                     var oldItems = e.OldItems?.OfType<DevicePlacement>() ?? Enumerable.Empty<DevicePlacement>();
