@@ -138,31 +138,28 @@ namespace Dranetia.Phoenix.UI.Exports
                 finally
                 {
                     serData.IsLoading = false;
-                    _numMessagesBeingProcessed--;
-                    if (_numMessagesBeingProcessed == 0)
-                    {
-                        // Sent only when no loads remain in flight, so listeners get one
-                        // notification per batch.
-                        Messenger.Default.Send(new Dranetia.Phoenix.UI.Messages.ExportClipsSerDataUpdatedMessage());
-                    }
-                    else if (_numMessagesBeingProcessed < 0)
-                    {
-                        _numMessagesBeingProcessed = 0;
-                        Log.Debug("Internal inconsistency encountered while updating Export clip SerData");
-                    }
+                    OnMessageProcessed();
                 }
             }
             else
             {
-                _numMessagesBeingProcessed--;
-                if (_numMessagesBeingProcessed == 0)
-                {
-                    Messenger.Default.Send(new Dranetia.Phoenix.UI.Messages.ExportClipsSerDataUpdatedMessage());
-                }
-                else if (_numMessagesBeingProcessed < 0)
-                {
-                    _numMessagesBeingProcessed = 0;
-                }
+                OnMessageProcessed();
+            }
+        }
+
+        private void OnMessageProcessed()
+        {
+            _numMessagesBeingProcessed--;
+            if (_numMessagesBeingProcessed == 0)
+            {
+                // Sent only when no loads remain in flight, so listeners get one
+                // notification per batch.
+                Messenger.Default.Send(new Dranetia.Phoenix.UI.Messages.ExportClipsSerDataUpdatedMessage());
+            }
+            else if (_numMessagesBeingProcessed < 0)
+            {
+                _numMessagesBeingProcessed = 0;
+                Log.Debug("Internal inconsistency encountered while updating Export clip SerData");
             }
         }
         #endregion private methods

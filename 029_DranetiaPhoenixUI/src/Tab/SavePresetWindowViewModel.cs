@@ -375,7 +375,6 @@ namespace Dranetia.Phoenix.UI.Tab
                 return;
             }
 
-            bool inProgress = false;
             if (ValidateOnSave())
             {
                 // Empty string stays as the owner when the current user has neither a UPN nor a
@@ -405,7 +404,7 @@ namespace Dranetia.Phoenix.UI.Tab
                     _messenger.Send(new NewWorkspaceSavingMessage(Name, owner, shortcut, SaveAsGlobalView));
                     // The workspace save is message-driven. Completion arrives through
                     // NewWorkspaceSavedMessage.
-                    inProgress = true;
+                    LockAfterSaveStarted();
                 }
                 else if (SelectedType == PhoenixStrings.Tab)
                 {
@@ -442,25 +441,24 @@ namespace Dranetia.Phoenix.UI.Tab
                         }
                     }
 
+                    LockAfterSaveStarted();
                     // The tab mode must be set before the tab is saved, so the saved definition
                     // carries the new mode.
-                    _doneOnce = true;
-                    IsSaveInProgress = true;
-                    IsSaveButtonEnabled = false;
                     await _tabViewModel.TabDefinition.SetTabModeAsync(tabModeType);
                     await _workspaceManager.SaveTabAsync(_tabViewModel, Name, null, shortcut, SaveAsGlobalView,
                         SaveAsCollabTab);
                 }
             }
+        }
 
-            if (inProgress)
-            {
-                // The locks are set only after a request has been sent. Failed validation leaves
-                // the dialog usable.
-                _doneOnce = true;
-                IsSaveInProgress = true;
-                IsSaveButtonEnabled = false;
-            }
+        /// <summary>
+        /// Locks the dialog once a save has started. Failed validation leaves the dialog usable.
+        /// </summary>
+        private void LockAfterSaveStarted()
+        {
+            _doneOnce = true;
+            IsSaveInProgress = true;
+            IsSaveButtonEnabled = false;
         }
 
         private bool ValidateOnSave()

@@ -129,14 +129,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                 var clips = await dataSource.GetClipsAsync(ClipType.Recorded, range.Start, range.End, edge: edge);
                 foreach (var clip in clips)
                 {
-                    if (dataSource.DataSourceType == DataSourceType.Audio)
-                    {
-                        clipModels.Add(new AudioClipModel(clip, dataSource));
-                    }
-                    else
-                    {
-                        clipModels.Add(new VideoClipModel(clip, dataSource));
-                    }
+                    clipModels.Add(CreateClipModel(clip, dataSource));
                 }
                 // The fetched part is cached before the original range is checked again below.
                 // Without this step the re-check could not become a full hit.
@@ -259,9 +252,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                 new Dictionary<string, string>() { { "sort", "start_time-asc" } }
                 : new Dictionary<string, string>() { { "sort", "start_time-desc" } };
             var clips = (await dataSource.GetClipsAsync(clipType, requestRange.From, requestRange.To, query, edge))
-               .Select(c => dataSource.DataSourceType == DataSourceType.Audio
-                   ? (IClipModel)new AudioClipModel(c, dataSource)
-                   : new VideoClipModel(c, dataSource)).ToList<IClipModel>();
+               .Select(c => CreateClipModel(c, dataSource)).ToList();
             // The buffer is cached so that later next and previous steps can be answered from the
             // cache.
             CacheClips(dataSource, requestRange.From, requestRange.To, clips, dataStorageId);
@@ -412,6 +403,16 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
             // the source storage ID is missing, the clip does not count as downloaded.
             return !string.IsNullOrEmpty(clip.SerClip.SourceDataStorageID)
                 && !string.Equals(clip.SerClip.DataStorageID, clip.SerClip.SourceDataStorageID);
+        }
+
+        /// <summary>
+        /// An audio source's clip is an audio clip model; any other source's a video clip model.
+        /// </summary>
+        private static IClipModel CreateClipModel(ISerClip clip, ISerDataSource dataSource)
+        {
+            return dataSource.DataSourceType == DataSourceType.Audio
+                ? (IClipModel)new AudioClipModel(clip, dataSource)
+                : new VideoClipModel(clip, dataSource);
         }
 
         private bool ClipIsNotDownloaded(IClipModel clip)

@@ -92,21 +92,7 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
                 int removed = 0;
                 foreach (BookmarkIcon child in children)
                 {
-                    BookmarkIconViewModel childViewModel = child.DataContext as BookmarkIconViewModel;
-                    if (childViewModel != null && childViewModel.Bookmark != null && !bookmarks.Contains(childViewModel.Bookmark))
-                    {
-                        // the icon's bookmark is no longer in the current set, so drop its visuals
-                        _expandedCanvas.Children.Remove(child);
-                        Rectangle staleRectangle = _collapsedCanvas.Children.OfType<Rectangle>()
-                            .FirstOrDefault((rect) => string.Equals(rect.Tag as string, childViewModel.Bookmark.Id));
-                        if (staleRectangle != null)
-                        {
-                            _collapsedCanvas.Children.Remove(staleRectangle);
-                        }
-                        continue;
-                    }
-
-                    if (RedrawBookmark(child))
+                    if (RedrawBookmark(child, bookmarks))
                     {
                         removed++;
 
@@ -202,10 +188,11 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
 
         /// <summary>
         /// Moves an existing icon and its collapsed rectangle to the current scale and returns
-        /// true; otherwise removes them and returns false. Missing bookmark data, a missing
-        /// rectangle or a time outside StartRange..EndRange all count as failure.
+        /// true; otherwise removes them and returns false. Missing bookmark data, a bookmark no
+        /// longer in the current set, a missing rectangle or a time outside StartRange..EndRange
+        /// all count as failure.
         /// </summary>
-        private bool RedrawBookmark(BookmarkIcon bookmarkIcon)
+        private bool RedrawBookmark(BookmarkIcon bookmarkIcon, List<BookmarkModel> currentBookmarks)
         {
             bool redraw = true;
 
@@ -229,7 +216,7 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
 
                 // An icon without a matching rectangle is dropped so the two canvases never fall
                 // out of step.
-                if (minimized == null || bookmark.Time > ViewModel.EndRange || bookmark.Time < ViewModel.StartRange)
+                if (minimized == null || !currentBookmarks.Contains(bookmark) || bookmark.Time > ViewModel.EndRange || bookmark.Time < ViewModel.StartRange)
                 {
                     redraw = false;
                 }

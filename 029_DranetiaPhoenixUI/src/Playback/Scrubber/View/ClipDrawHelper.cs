@@ -64,10 +64,14 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
         }
 
         /// <summary>
-        /// Draw all clips from the ViewModel.
+        /// Draw all clips from the ViewModel, from scratch: both clip canvases are cleared first,
+        /// so no stale or duplicate rectangles stay.
         /// </summary>
         public void DrawClips()
         {
+            _clipsCanvas.Children.Clear();
+            _audioClipsCanvas?.Children.Clear();
+
             // startCap is required because its fill shows what kind of recording sits at
             // StartRange.
             if (PlaybackScrubber.startCap == null)
@@ -94,17 +98,6 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
                 {
                     Log.DebugException(ex);
                 }
-            }
-        }
-
-        public void RemovePixelSearchClips()
-        {
-            // Only rectangles whose Tag is a PixelSearchClipModel are removed; recorded clips stay
-            // on the canvas.
-            var pixelSearchRectangles = _clipsCanvas.Children.OfType<Rectangle>().Where(r => r.Tag is PixelSearchClipModel).ToList();
-            foreach (var r in pixelSearchRectangles)
-            {
-                _clipsCanvas.Children.Remove(r);
             }
         }
 
@@ -168,8 +161,7 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
                     _clipsCanvas.Children.Add(clip);
                 }
 
-                // Tag holds the model so RemovePixelSearchClips can find search rectangles by
-                // type.
+                // Tag holds the model.
                 clip.Tag = model;
                 clip.Fill = GetClipBackground(model);
 

@@ -153,16 +153,8 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
         private static void OnPixelSearchClipsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var scrubber = (PlaybackScrubberV2)d;
-            var helper = scrubber._clipDrawHelper;
-            // Old search rectangles are removed first because DrawClips only adds and never
-            // clears.
-            if (helper != null)
-            {
-                helper.RemovePixelSearchClips();
-                scrubber.clipsCanvas.Children.Clear();
-                scrubber.audioClipsCanvas?.Children.Clear();
-                helper.DrawClips();
-            }
+            // DrawClips redraws from scratch, so old search rectangles go.
+            scrubber._clipDrawHelper?.DrawClips();
             if (scrubber.ViewModel != null)
             {
                 scrubber.ViewModel.PixelSearchClips = scrubber.PixelSearchClips;
@@ -175,8 +167,6 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
         }
         protected override void DrawAdditionalObjects()
         {
-            clipsCanvas.Children.Clear();
-            audioClipsCanvas?.Children.Clear();
             _clipDrawHelper.DrawClips();
             // Passing true keeps existing bookmark icons and moves them when only the layout
             // changed.
@@ -191,10 +181,6 @@ namespace Dranetia.Phoenix.UI.Playback.Scrubber.View
                     _bookmarkDrawHelper.DrawBookmarks();
                     break;
                 case "Clips":
-                    // The Clips update redraws from scratch, so both clip canvases are cleared
-                    // first to avoid duplicate rectangles.
-                    clipsCanvas.Children.Clear();
-                    audioClipsCanvas?.Children.Clear();
                     _clipDrawHelper.DrawClips();
                     break;
             }
