@@ -87,13 +87,23 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
             Loaded += ElementProxy_Loaded;
             Unloaded += ElementProxy_Unloaded;
 
+            WatchChromaKeyAndVisibility();
+        }
+
+        /// <summary>
+        /// Watches ChromaKey and Visibility; a watcher already there is replaced, not doubled.
+        /// </summary>
+        private void WatchChromaKeyAndVisibility()
+        {
             DependencyPropertyDescriptor changedDescriptor =
                 DependencyPropertyDescriptor.FromProperty(ChromaKeyProperty, typeof(ElementProxy));
+            changedDescriptor.RemoveValueChanged(this, ChromaKey_Changed);
             changedDescriptor.AddValueChanged(this, ChromaKey_Changed);
 
             var visibleDescriptor = DependencyPropertyDescriptor.FromProperty(
                 VisibilityProperty,
                 typeof(ElementProxy));
+            visibleDescriptor.RemoveValueChanged(this, Visibility_Changed);
             visibleDescriptor.AddValueChanged(this, Visibility_Changed);
         }
         #endregion
@@ -356,16 +366,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
                 return;
             }
 
-            DependencyPropertyDescriptor changedDescriptor =
-                DependencyPropertyDescriptor.FromProperty(ChromaKeyProperty, typeof(ElementProxy));
-            changedDescriptor.RemoveValueChanged(this, ChromaKey_Changed);
-            changedDescriptor.AddValueChanged(this, ChromaKey_Changed);
-
-            var visibleDescriptor = DependencyPropertyDescriptor.FromProperty(
-                VisibilityProperty,
-                typeof(ElementProxy));
-            visibleDescriptor.RemoveValueChanged(this, Visibility_Changed);
-            visibleDescriptor.AddValueChanged(this, Visibility_Changed);
+            WatchChromaKeyAndVisibility();
 
             // Subscribe to window parameter changes
             _destinationWindow.SizeChanged += WindowChanged;

@@ -307,8 +307,8 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
                 _bubblingRoutedEvents = GetAllBubblingRoutedEventsFromType(typeof(UIElement), typeof(FrameworkElement)).ToList();
             }
 
-            // Subscriptions are made only when the window was really shown. This matches Hide,
-            // which unsubscribes only when base.Hide runs, so the handlers are never attached
+            // Subscriptions are made only when the window was really shown. A re-show of a window
+            // that Hide only lowered unsubscribes first (above), so the handlers are never attached
             // twice.
             if (showed)
             {
