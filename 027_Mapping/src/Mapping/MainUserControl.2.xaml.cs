@@ -190,12 +190,7 @@ namespace Mapping
         private async Task<bool> DeleteMarkerAsync(CameraData camera)
         {
             Logger.Log("Delete Marker.");
-            var marker = markers.Where(item => item.resource_ref is not null && item.resource_ref.id == camera.Id).FirstOrDefault();
-            if (marker is null)
-            {
-                await GetMarkersByPaging();
-                marker = markers.Where(item => item.resource_ref is not null && item.resource_ref.id == camera.Id).FirstOrDefault();
-            }
+            var marker = await FindMarkerAsync(camera);
 
             if (marker is null)
             {
@@ -229,6 +224,22 @@ namespace Mapping
             // matched to it.
             markers.Remove(marker);
             return true;
+        }
+
+        /// <summary>
+        /// The camera's marker, matched by its resource_ref id; when the cached list has none,
+        /// all pages are reloaded once and the list is searched again. Null when still not found.
+        /// </summary>
+        private async Task<MarkerAPI> FindMarkerAsync(CameraData camera)
+        {
+            var marker = markers.Where(item => item.resource_ref is not null && item.resource_ref.id == camera.Id).FirstOrDefault();
+            if (marker is null)
+            {
+                await GetMarkersByPaging();
+                marker = markers.Where(item => item.resource_ref is not null && item.resource_ref.id == camera.Id).FirstOrDefault();
+            }
+
+            return marker;
         }
 
         /// <summary>
@@ -379,13 +390,8 @@ namespace Mapping
 
         private async Task<bool> UpdateMarkerAsync(CameraData camera)
         {
-            // This lookup matches by the camera's resource_ref id, the same key DeleteMarkerAsync uses.
-            var marker = markers.Where(item => item.resource_ref is not null && item.resource_ref.id == camera.Id).FirstOrDefault();
-            if (marker is null)
-            {
-                await GetMarkersByPaging();
-                marker = markers.Where(item => item.resource_ref is not null && item.resource_ref.id == camera.Id).FirstOrDefault();
-            }
+            // Matched by the camera's resource_ref id, as DeleteMarkerAsync does.
+            var marker = await FindMarkerAsync(camera);
 
             if (marker is null)
             {

@@ -553,15 +553,7 @@ namespace Mapping {
                     {
                         if (isResponseYesForSaveChanges)
                         {
-                            try
-                            {
-                                await SaveEditChanges();
-                            }
-                            catch (Exception ex)
-                            {
-                                SetBusyIndicaterRunningStatus(false);
-                                ShowCustomMessage("Unable to save the changes", "OK", false, "Save Failed", customMsgWidth);
-                            }
+                            await TrySaveEditChanges();
                         }
                         else
                         {
@@ -740,23 +732,46 @@ namespace Mapping {
 
         private async void btnPreferencesSave_Click(object sender, RoutedEventArgs e)
         {
+            await TrySaveUserPreferences();
+            pnlPreferencesContainer.Visibility = System.Windows.Visibility.Collapsed;
+            MapViewModel.Instance.EnableDisablePreferencesPanel = false;
+            if (pnlEditContainer.Visibility != System.Windows.Visibility.Visible)
+            {
+                scroller.Padding = new Thickness(0, 0, 0, 0);
+            }
+        }
+
+        /// <summary>
+        /// Saves the preferences; a failure stops the busy indicator and tells the user.
+        /// </summary>
+        private async Task TrySaveUserPreferences()
+        {
             try
             {
                 await SaveUserPreferences();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 SetBusyIndicaterRunningStatus(false);
                 ShowCustomMessage("Unable to save the changes", "OK", false, "Save Failed", customMsgWidth);
             }
-            finally
+        }
+
+        /// <summary>
+        /// Saves the edits; a failure stops the busy indicator, tells the user and gives false.
+        /// </summary>
+        private async Task<bool> TrySaveEditChanges()
+        {
+            try
             {
-                pnlPreferencesContainer.Visibility = System.Windows.Visibility.Collapsed;
-                MapViewModel.Instance.EnableDisablePreferencesPanel = false;
-                if (pnlEditContainer.Visibility != System.Windows.Visibility.Visible)
-                {
-                    scroller.Padding = new Thickness(0, 0, 0, 0);
-                }
+                await SaveEditChanges();
+                return true;
+            }
+            catch (Exception)
+            {
+                SetBusyIndicaterRunningStatus(false);
+                ShowCustomMessage("Unable to save the changes", "OK", false, "Save Failed", customMsgWidth);
+                return false;
             }
         }
 
@@ -770,31 +785,14 @@ namespace Mapping {
                 {
                     // On exit, preferences are saved without asking. When there are unsaved edits,
                     // cleanup and close run after the user answers the edit-save prompt.
-                    try
-                    {
-                        await SaveUserPreferences();
-                    }
-                    catch (Exception ex)
-                    {
-                        SetBusyIndicaterRunningStatus(false);
-                        ShowCustomMessage("Unable to save the changes", "OK", false, "Save Failed", customMsgWidth);
-                    }
+                    await TrySaveUserPreferences();
                     if (dictDeletedCameraMarkers.Any() || dictMovedCameraMarkers.Any() || dictNewCameraMarkers.Any())
                     {
                         ShowCustomMessage("Changes have been made. Would you like to save your changes?", "Yes", false, "Save Changes?", customMsgWidth, "No", new Action<bool>(async isResponseYesForSaveChanges =>
                         {
-                            if (isResponseYesForSaveChanges)
+                            if (isResponseYesForSaveChanges && !await TrySaveEditChanges())
                             {
-                                try
-                                {
-                                    await SaveEditChanges();
-                                }
-                                catch (Exception ex)
-                                {
-                                    SetBusyIndicaterRunningStatus(false);
-                                    ShowCustomMessage("Unable to save the changes", "OK", false, "Save Failed", customMsgWidth);
-                                    return;
-                                }
+                                return;
                             }
                             await CloseEditMode();
                             CleanUp();
@@ -811,15 +809,7 @@ namespace Mapping {
 
         private async void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            try
-            {
-                await SaveEditChanges();
-            }
-            catch (Exception ex)
-            {
-                SetBusyIndicaterRunningStatus(false);
-                ShowCustomMessage("Unable to save the changes", "OK", false, "Save Failed", customMsgWidth);
-            }
+            await TrySaveEditChanges();
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)

@@ -253,9 +253,10 @@ namespace Mapping
                     List<string> visLayers = new List<string>();
                     updatedDWG = filePath;
 
-                    // Only a file whose extension is .dwg, in any case, takes this branch; a folder
-                    // named with "dwg" does not.
-                    if (string.Equals(Path.GetExtension(filePath), ".dwg", StringComparison.OrdinalIgnoreCase))
+                    // Only a file whose extension is .dwg, in any case, takes the drawing branches; a
+                    // folder named with "dwg" does not.
+                    bool isDwg = string.Equals(Path.GetExtension(filePath), ".dwg", StringComparison.OrdinalIgnoreCase);
+                    if (isDwg)
                     {
 
                         //Changing layer names from previous DWG
@@ -283,7 +284,7 @@ namespace Mapping
                     // a div of 4, the content is 1000 wide. The div used here is the value from
                     // the last BuildBackgroundLayer and is not recalculated for the new file. A
                     // picked image stays shown and is sized from its pixels, as a loaded one is.
-                    if (string.Equals(Path.GetExtension(filePath), ".dwg", StringComparison.OrdinalIgnoreCase))
+                    if (isDwg)
                     {
                         MapViewModel.Instance.ContentWidth = dwgImportManager.DrawingWidthX / div;
                         MapViewModel.Instance.ContentHeight = dwgImportManager.DrawingHeightY / div;

@@ -168,8 +168,6 @@ namespace Mapping.Serenity
 			catch (WebException we)
 			{
 				Logger.Log("Caught web exception in get resource.", we);
-				T wE = CreateStatusResult<T>("404");
-				var sc = wE.GetType().GetProperty("httpStatusCode");
 				// Only a protocol error carries an HTTP status; timeouts and connection failures
 				// fall through to "404".
 				if (we.Status == WebExceptionStatus.ProtocolError)
@@ -186,30 +184,18 @@ namespace Mapping.Serenity
 								http_403_Forbidden(_countDown_403);
 							}
 						}
-						if (typeof(T) == typeof(Tuple<byte[], string, string>))
-						{
-							return (T)Convert.ChangeType(new Tuple<byte[], string, string>(null, null, ((int)resp.StatusCode).ToString()), typeof(T));
-						}
-						if (typeof(T) == typeof(Tuple<byte[], string>))
-						{
-							return (T)Convert.ChangeType(new Tuple<byte[], string>(null, ((int)resp.StatusCode).ToString()), typeof(T));
-						}
-						sc.SetValue(wE, ((int)resp.StatusCode).ToString(), null);
-						return wE;
+						return CreateStatusResult<T>(((int)resp.StatusCode).ToString());
 					}
 				}
 				// Any failure without an HTTP response is reported as "404", the same as a missing
 				// resource.
-				if (sc != null)
-					sc.SetValue(wE, "404", null);
-				return wE;
+				return CreateStatusResult<T>("404");
 			}
 			catch (Exception e)
 			{
 				// Other exceptions, including deserialisation errors, also map to "404".
 				Logger.Log(string.Format("Caught genereic exception in get resource.\rLink: {0}", link), e);
-				T wE = CreateStatusResult<T>("404");
-				return wE;
+				return CreateStatusResult<T>("404");
 			}
 			finally
 			{
