@@ -20,7 +20,7 @@ using Dranetia.Serenity.Enums;
 
 namespace Dranetia.Phoenix.DrareDor.Services {
     public abstract partial class SerenityClientService : ISerenityClientService, IClientService {
-#if OTHER_VERSION // another version of AddSchedule in SerenityClientService.7.cs; left out
+#if OTHER_VERSION // another version of AddSchedule in SerenityClientService.AnalyticSessions.cs; left out
         /// <summary>
         /// Adds a new schedule with the given parameters to the Vx System.
         /// The Ids of all IDs in the triggers of this schedule need not exist yet.
@@ -68,7 +68,7 @@ namespace Dranetia.Phoenix.DrareDor.Services {
         }
 #endif
 
-#if OTHER_VERSION // another version of AddScheduleTrigger in SerenityClientService.4.cs; left out
+#if OTHER_VERSION // another version of AddScheduleTrigger in SerenityClientService.TimeTablesAndRules.cs; left out
         /// <summary>
         /// Adds a new schedule trigger with the given parameters to the indicated schedule on the Vx System.
         /// </summary>
