@@ -130,7 +130,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             }
         }
 
-#if OTHER_VERSION // another version of ExecuteSaveCommand (the one in use is in ManageSystemViewModel.6.cs); left out
+#if OTHER_VERSION // another version of ExecuteSaveCommand (the one in use is in ManageSystemViewModel.Save.cs); left out
         private async Task ExecuteSaveCommand(IHaveMaskedText password)
         {
             try
@@ -430,7 +430,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             });
         }
 
-#if OTHER_VERSION // another version of SaveClusterConfiguration (the one in use is in ManageSystemViewModel.7.cs); left out
+#if OTHER_VERSION // another version of SaveClusterConfiguration (the one in use is in ManageSystemViewModel.CertificateAndReload.cs); left out
         internal async Task<bool?> SaveClusterConfiguration(bool showProcessWindow = true)
         {
             if (VxClusterConfig != null)
@@ -806,7 +806,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             _ = _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.FailedDialogTitle, PhoenixStrings.FailedLoadCertMessage));
         }
 
-#if OTHER_VERSION // another version of InstallNewCertificate (the one in use is in ManageSystemViewModel.7.cs); left out
+#if OTHER_VERSION // another version of InstallNewCertificate (the one in use is in ManageSystemViewModel.CertificateAndReload.cs); left out
         private async Task InstallNewCertificate(string fileName)
         {
             int progress = 0;

@@ -86,7 +86,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
             _aggregationReloadTimer?.Start();
         }
 
-#if OTHER_VERSION // another version of ExecuteRemoveMemberSystemCommand (the one in use is in ManageSystemViewModel.6.cs); left out
+#if OTHER_VERSION // another version of ExecuteRemoveMemberSystemCommand (the one in use is in ManageSystemViewModel.Save.cs); left out
         private async Task ExecuteRemoveMemberSystemCommand(DrareDorMemberModel memberSystem)
         {
             // Pause auto refresh feature while performing this action
