@@ -28,7 +28,7 @@ namespace Dranetia.Phoenix.DrareDor.Converters
             // Key is the last namespace segment, then the type name, the value and "Text". For
             // example, a value Add of enum Foo in namespace A.Types gives "TypesFooAddText".
             var key = enumType.Namespace.Split('.').Last() + enumType.Name + enumValue + "Text";
-            var resource = DrareDortrings.ResourceManager.GetString(key, cultureInfo);
+            var resource = DrareDorStrings.ResourceManager.GetString(key, cultureInfo);
 
             // When no resource exists, the key is shown if MissingValueReturnKey is true,
             // otherwise null.

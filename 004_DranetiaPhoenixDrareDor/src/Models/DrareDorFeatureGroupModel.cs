@@ -6,6 +6,6 @@ namespace Dranetia.Phoenix.DrareDor.Models
     internal class DrareDorFeatureGroupModel : DrareDorFeatureModel
     {
         /// <summary>Gets the number of available license</summary>
-        public string Available => Count == 0 ? DrareDortrings.LicenseCountLabel : (Count - Used).ToString();
+        public string Available => Count == 0 ? DrareDorStrings.LicenseCountLabel : (Count - Used).ToString();
     }
 }

@@ -19,7 +19,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
         private bool _statusWarning;
 
         /// <summary>Gets the type of license</summary>
-        public string Type => Pending ? DrareDortrings.PendingLabel : _type;
+        public string Type => Pending ? DrareDorStrings.PendingLabel : _type;
 
         /// <summary>Gets the description of the license</summary>
         public string Description => _description;
@@ -55,14 +55,14 @@ namespace Dranetia.Phoenix.DrareDor.Models
         {
             if (Pending)
             {
-                return DrareDortrings.License_Status_InProgress;
+                return DrareDorStrings.License_Status_InProgress;
             }
 
             // DateTime.MinValue means no expiration date, and such a licence falls through to
             // active.
             if (Expiration != DateTime.MinValue && DateTime.Now > Expiration)
             {
-                return DrareDortrings.License_Status_Expired;
+                return DrareDorStrings.License_Status_Expired;
             }
 
             if (Expiration != DateTime.MinValue)
@@ -74,11 +74,11 @@ namespace Dranetia.Phoenix.DrareDor.Models
                     // The warning flag is only ever set here, never cleared, so a model that once
                     // showed expires soon keeps the warning even if its status later changes.
                     StatusWarning = true;
-                    return DrareDortrings.License_Status_ExpiresSoon;
+                    return DrareDorStrings.License_Status_ExpiresSoon;
                 }
             }
 
-            return DrareDortrings.License_Status_Active;
+            return DrareDorStrings.License_Status_Active;
         }
 
         /// <summary>
@@ -90,154 +90,154 @@ namespace Dranetia.Phoenix.DrareDor.Models
             switch (featureName)
             {
                 case FeatureName.COR_SUP:
-                    return DrareDortrings.COR_SUP_Message;
+                    return DrareDorStrings.COR_SUP_Message;
 
                 case FeatureName.COR_SVR:
                 case FeatureName.COR_SVR_TB:
-                    return DrareDortrings.COR_SVR_Message;
+                    return DrareDorStrings.COR_SVR_Message;
 
                 case FeatureName.COR_SW:
                 case FeatureName.COR_SW_TB:
-                    return DrareDortrings.COR_SW_Message;
+                    return DrareDorStrings.COR_SW_Message;
 
                 case FeatureName.MGW_SUP:
-                    return DrareDortrings.MGW_SUP_Message;
+                    return DrareDorStrings.MGW_SUP_Message;
 
                 case FeatureName.MGW_SVR:
                 case FeatureName.MGW_SVR_TB:
-                    return DrareDortrings.MGW_SVR_Message;
+                    return DrareDorStrings.MGW_SVR_Message;
 
                 case FeatureName.MGW_SW:
                 case FeatureName.MGW_SW_TB:
-                    return DrareDortrings.MGW_SW_Message;
+                    return DrareDorStrings.MGW_SW_Message;
 
                 case FeatureName.NSM_EVAL:
                 case FeatureName.NSM_UP:
-                    return DrareDortrings.NSM_Message;
+                    return DrareDorStrings.NSM_Message;
 
                 case FeatureName.OPS:
-                    return DrareDortrings.OPS_Message;
+                    return DrareDorStrings.OPS_Message;
 
                 case FeatureName.VSM_SVR:
                 case FeatureName.VSM_SVR_TB:
-                    return DrareDortrings.VSM_SVR_Message;
+                    return DrareDorStrings.VSM_SVR_Message;
 
                 case FeatureName.VXS_SVR:
                 case FeatureName.VXS_SVR_TB:
-                    return DrareDortrings.VXS_SVR_Message;
+                    return DrareDorStrings.VXS_SVR_Message;
 
                 case FeatureName.VXS_SW:
                 case FeatureName.VXS_SW_TB:
-                    return DrareDortrings.VXS_SW_Message;
+                    return DrareDorStrings.VXS_SW_Message;
 
                 case FeatureName.DSS_1UP:
-                    return DrareDortrings.DSS_1UP_Message;
+                    return DrareDorStrings.DSS_1UP_Message;
 
                 case FeatureName.C_ADD:
-                    return DrareDortrings.C_ADD_Message;
+                    return DrareDorStrings.C_ADD_Message;
 
                 case FeatureName.C_SUP3:
-                    return DrareDortrings.C_SUP3_Message;
+                    return DrareDorStrings.C_SUP3_Message;
 
                 case FeatureName.E2_1C_SUP1:
-                    return DrareDortrings.E2_1C_SUP1_Message;
+                    return DrareDorStrings.E2_1C_SUP1_Message;
 
                 case FeatureName.E2_AGG_1CP:
-                    return DrareDortrings.E2_AGG_1CP_Message;
+                    return DrareDorStrings.E2_AGG_1CP_Message;
 
                 case FeatureName.E2_AGG_1P:
-                    return DrareDortrings.E2_AGG_1P_Message;
+                    return DrareDorStrings.E2_AGG_1P_Message;
 
                 case FeatureName.E2_EVAL_EXT:
-                    return DrareDortrings.E2_EVAL_EXT_Message;
+                    return DrareDorStrings.E2_EVAL_EXT_Message;
 
                 case FeatureName.E2_EVAL_STD:
-                    return DrareDortrings.E2_EVAL_EXT_Message;
+                    return DrareDorStrings.E2_EVAL_EXT_Message;
 
                 case FeatureName.E2_NSM_1UP:
-                    return DrareDortrings.E2_NSM_1UP_Message;
+                    return DrareDorStrings.E2_NSM_1UP_Message;
 
                 case FeatureName.E2_SUP_EXT_1C1D:
-                    return DrareDortrings.E2_SUP_EXT_1C1D_Message;
+                    return DrareDorStrings.E2_SUP_EXT_1C1D_Message;
 
                 case FeatureName.SRC:
                 case FeatureName.C_AGG:
-                    return DrareDortrings.U1_AGG_Message;
+                    return DrareDorStrings.U1_AGG_Message;
 
                 case FeatureName.CMG:
-                    return DrareDortrings.U1_CMG_Message;
+                    return DrareDorStrings.U1_CMG_Message;
 
                 case FeatureName.U1_COR_SUP:
-                    return DrareDortrings.U1_COR_SUP_Message;
+                    return DrareDorStrings.U1_COR_SUP_Message;
 
                 case FeatureName.U1_COR_SVR:
-                    return DrareDortrings.U1_COR_SVR_Message;
+                    return DrareDorStrings.U1_COR_SVR_Message;
 
                 case FeatureName.U1_COR_SW:
-                    return DrareDortrings.U1_COR_SW_Message;
+                    return DrareDorStrings.U1_COR_SW_Message;
 
                 case FeatureName.U1_MGW_SUP:
-                    return DrareDortrings.U1_MGW_SUP_Message;
+                    return DrareDorStrings.U1_MGW_SUP_Message;
 
                 case FeatureName.U1_MGW_SVR:
-                    return DrareDortrings.U1_MGW_SVR_Message;
+                    return DrareDorStrings.U1_MGW_SVR_Message;
 
                 case FeatureName.U1_MGW_SW:
-                    return DrareDortrings.U1_MGW_SW_Message;
+                    return DrareDorStrings.U1_MGW_SW_Message;
 
                 case FeatureName.U1_NSM:
-                    return DrareDortrings.U1_NSM_Message;
+                    return DrareDorStrings.U1_NSM_Message;
 
                 case FeatureName.U1_OPS:
-                    return DrareDortrings.U1_OPS_Message;
+                    return DrareDorStrings.U1_OPS_Message;
 
                 case FeatureName.U1_VSM:
-                    return DrareDortrings.U1_VSM_Message;
+                    return DrareDorStrings.U1_VSM_Message;
 
                 case FeatureName.U1_VXS_SVR:
-                    return DrareDortrings.U1_VXS_SVR_Message;
+                    return DrareDorStrings.U1_VXS_SVR_Message;
 
                 case FeatureName.U1_VXS_SW:
-                    return DrareDortrings.U1_VXS_SW_Message;
+                    return DrareDorStrings.U1_VXS_SW_Message;
 
                 case FeatureName.VX_DEVICE_GRACE:
-                    return DrareDortrings.VX_DEVICE_GRACE_Message;
+                    return DrareDorStrings.VX_DEVICE_GRACE_Message;
 
                 case FeatureName.VX_SITE_GRACE:
-                    return DrareDortrings.VX_SITE_GRACE_Message;
+                    return DrareDorStrings.VX_SITE_GRACE_Message;
 
                 case FeatureName.P2_1C:
-                    return DrareDortrings.P2_1C_Message;
+                    return DrareDorStrings.P2_1C_Message;
 
                 case FeatureName.P2_1C_ADD:
-                    return DrareDortrings.P2_1C_ADD_Message;
+                    return DrareDorStrings.P2_1C_ADD_Message;
 
                 case FeatureName.P2_1C_SUP1:
-                    return DrareDortrings.P2_1C_SUP1_Message;
+                    return DrareDorStrings.P2_1C_SUP1_Message;
 
                 case FeatureName.P2_PRO_SVR:
-                    return DrareDortrings.P2_PRO_SVR_Message;
+                    return DrareDorStrings.P2_PRO_SVR_Message;
 
                 case FeatureName.P2_PRO_SW:
-                    return DrareDortrings.P2_PRO_SW_Message;
+                    return DrareDorStrings.P2_PRO_SW_Message;
 
                 case FeatureName.P2_EVAL:
-                    return DrareDortrings.P2_EVAL_Message;
+                    return DrareDorStrings.P2_EVAL_Message;
 
                 case FeatureName.P2_LITE_EXTENSION:
-                    return DrareDortrings.P2_LITE_EXTENSION_Message;
+                    return DrareDorStrings.P2_LITE_EXTENSION_Message;
 
                 case FeatureName.P2_LITE_EXT:
-                    return DrareDortrings.P2_LITE_EXT_Message;
+                    return DrareDorStrings.P2_LITE_EXT_Message;
 
                 case FeatureName.P2_1C_SUP3:
-                    return DrareDortrings.P2_1C_SUP3_Message;
+                    return DrareDorStrings.P2_1C_SUP3_Message;
 
                 case FeatureName.P2_SUP_EXT_1C1D:
-                    return DrareDortrings.P2_SUP_EXT_1C1D_Message;
+                    return DrareDorStrings.P2_SUP_EXT_1C1D_Message;
 
                 default:
-                    return DrareDortrings.Unknown;
+                    return DrareDorStrings.Unknown;
             }
 
         }
@@ -251,103 +251,103 @@ namespace Dranetia.Phoenix.DrareDor.Models
             switch (featureName)
             {
                 case FeatureName.COR_SUP:
-                    return DrareDortrings.COR_SUP_Description;
+                    return DrareDorStrings.COR_SUP_Description;
 
                 case FeatureName.COR_SVR:
                 case FeatureName.COR_SVR_TB:
-                    return DrareDortrings.COR_SVR_Description;
+                    return DrareDorStrings.COR_SVR_Description;
 
                 case FeatureName.COR_SW:
                 case FeatureName.COR_SW_TB:
-                    return DrareDortrings.COR_SW_Description;
+                    return DrareDorStrings.COR_SW_Description;
 
                 case FeatureName.MGW_SUP:
-                    return DrareDortrings.MGW_SUP_Description;
+                    return DrareDorStrings.MGW_SUP_Description;
 
                 case FeatureName.MGW_SVR:
                 case FeatureName.MGW_SVR_TB:
-                    return DrareDortrings.MGW_SVR_Description;
+                    return DrareDorStrings.MGW_SVR_Description;
 
                 case FeatureName.MGW_SW:
                 case FeatureName.MGW_SW_TB:
-                    return DrareDortrings.MGW_SW_Description;
+                    return DrareDorStrings.MGW_SW_Description;
 
                 case FeatureName.NSM_EVAL:
                 case FeatureName.NSM_UP:
-                    return DrareDortrings.NSM_Description;
+                    return DrareDorStrings.NSM_Description;
 
                 case FeatureName.OPS:
-                    return DrareDortrings.OPS_Description;
+                    return DrareDorStrings.OPS_Description;
 
                 case FeatureName.VSM_SVR:
                 case FeatureName.VSM_SVR_TB:
-                    return DrareDortrings.VSM_SVR_Description;
+                    return DrareDorStrings.VSM_SVR_Description;
 
                 case FeatureName.VXS_SVR:
                 case FeatureName.VXS_SVR_TB:
-                    return DrareDortrings.VXS_SVR_Description;
+                    return DrareDorStrings.VXS_SVR_Description;
 
                 case FeatureName.VXS_SW:
                 case FeatureName.VXS_SW_TB:
-                    return DrareDortrings.VXS_SW_Description;
+                    return DrareDorStrings.VXS_SW_Description;
 
                 case FeatureName.DSS_1UP:
-                    return DrareDortrings.DSS_1UP_Description;
+                    return DrareDorStrings.DSS_1UP_Description;
 
                 case FeatureName.C_ADD:
-                    return DrareDortrings.C_ADD_Description;
+                    return DrareDorStrings.C_ADD_Description;
 
                 case FeatureName.C_SUP3:
-                    return DrareDortrings.C_SUP3_Description;
+                    return DrareDorStrings.C_SUP3_Description;
 
                 case FeatureName.SRC:
                 case FeatureName.C_AGG:
-                    return DrareDortrings.U1_AGG_Description;
+                    return DrareDorStrings.U1_AGG_Description;
 
                 case FeatureName.CMG:
-                    return DrareDortrings.U1_CMG_Description;
+                    return DrareDorStrings.U1_CMG_Description;
 
                 case FeatureName.U1_COR_SUP:
-                    return DrareDortrings.U1_COR_SUP_Description;
+                    return DrareDorStrings.U1_COR_SUP_Description;
 
                 case FeatureName.U1_COR_SVR:
-                    return DrareDortrings.U1_COR_SVR_Description;
+                    return DrareDorStrings.U1_COR_SVR_Description;
 
                 case FeatureName.U1_COR_SW:
-                    return DrareDortrings.U1_COR_SW_Description;
+                    return DrareDorStrings.U1_COR_SW_Description;
 
                 case FeatureName.U1_MGW_SUP:
-                    return DrareDortrings.U1_MGW_SUP_Description;
+                    return DrareDorStrings.U1_MGW_SUP_Description;
 
                 case FeatureName.U1_MGW_SVR:
-                    return DrareDortrings.U1_MGW_SVR_Description;
+                    return DrareDorStrings.U1_MGW_SVR_Description;
 
                 case FeatureName.U1_MGW_SW:
-                    return DrareDortrings.U1_MGW_SW_Description;
+                    return DrareDorStrings.U1_MGW_SW_Description;
 
                 case FeatureName.U1_NSM:
-                    return DrareDortrings.U1_NSM_Description;
+                    return DrareDorStrings.U1_NSM_Description;
 
                 case FeatureName.U1_OPS:
-                    return DrareDortrings.U1_OPS_Description;
+                    return DrareDorStrings.U1_OPS_Description;
 
                 case FeatureName.U1_VSM:
-                    return DrareDortrings.U1_VSM_Description;
+                    return DrareDorStrings.U1_VSM_Description;
 
                 case FeatureName.U1_VXS_SVR:
-                    return DrareDortrings.U1_VXS_SVR_Description;
+                    return DrareDorStrings.U1_VXS_SVR_Description;
 
                 case FeatureName.U1_VXS_SW:
-                    return DrareDortrings.U1_VXS_SW_Description;
+                    return DrareDorStrings.U1_VXS_SW_Description;
 
                 case FeatureName.VX_DEVICE_GRACE:
-                    return DrareDortrings.VX_DEVICE_GRACE_Description;
+                    return DrareDorStrings.VX_DEVICE_GRACE_Description;
 
                 case FeatureName.VX_SITE_GRACE:
-                    return DrareDortrings.VX_SITE_GRACE_Description;
+                    return DrareDorStrings.VX_SITE_GRACE_Description;
 
                 default:
-                    return DrareDortrings.Unknown;
+                    return DrareDorStrings.Unknown;
             }
 
         }

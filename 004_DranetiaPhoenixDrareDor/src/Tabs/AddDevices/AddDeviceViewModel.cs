@@ -132,17 +132,17 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.AddDevices
             if (selectedDevices.Any(i => i.IsAddedToServer))
             {
                 this._windowMgr.ShowErrorDialog(
-                    DrareDortrings.AddDeviceErrorTitle,
-                    DrareDortrings.AddDeviceErrorMessage);
+                    DrareDorStrings.AddDeviceErrorTitle,
+                    DrareDorStrings.AddDeviceErrorMessage);
             }
             else
             {
                 // Singular wording uses the raw selection count, which can differ from the
                 // filtered device count.
-                string message = (devices.Count == 1) ? DrareDortrings.AddDeviceConfirmationMessage : DrareDortrings.AddDevicesConfirmationMessage;
+                string message = (devices.Count == 1) ? DrareDorStrings.AddDeviceConfirmationMessage : DrareDorStrings.AddDevicesConfirmationMessage;
 
                 if (_windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(
-                        DrareDortrings.AddDeviceConfirmationTitle,
+                        DrareDorStrings.AddDeviceConfirmationTitle,
                         message,
                         new[]
                         {
@@ -150,7 +150,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.AddDevices
                         new DialogButtonDefaultCancel(PhoenixStrings.CancelButton, null)
                         })).Value)
                 {
-                    StatusMessage = DrareDortrings.AddDeviceStatusMessage;
+                    StatusMessage = DrareDorStrings.AddDeviceStatusMessage;
                     IsAddEnabled = false;
                     // If sign-in fails, the add button is enabled again and only the error message
                     // is shown.
@@ -178,13 +178,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.AddDevices
 
                         // Reports added against requested, for example 2 of 3 when one camera
                         // failed.
-                        StatusMessage = String.Format(DrareDortrings.AddDeviceStatusCompletedMessage, addedCameras,
+                        StatusMessage = String.Format(DrareDorStrings.AddDeviceStatusCompletedMessage, addedCameras,
                             selectedDevices.Count);
                         IsAddEnabled = true;
                     }
                     else
                     {
-                        StatusMessage = DrareDortrings.AddDeviceSerenityErrorMessage;
+                        StatusMessage = DrareDorStrings.AddDeviceSerenityErrorMessage;
                         IsAddEnabled = true;
                     }
                 }

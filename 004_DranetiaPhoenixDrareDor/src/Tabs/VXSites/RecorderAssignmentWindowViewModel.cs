@@ -21,7 +21,7 @@ using System.Windows.Data;
 
 //Resources
 using Log = Dranetia.Phoenix.Common.Logging.Log;
-using Phoenix_Strings = Dranetia.Phoenix.DrareDor.Resources.DrareDortrings;
+using Phoenix_Strings = Dranetia.Phoenix.DrareDor.Resources.DrareDorStrings;
 
 namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
 {

@@ -28,7 +28,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
             _fileIo = fileIo;
             SelectRasterCommand = new RelayCommand(SelectRaster);
             MapType = MapTypeSelectionOption.Raster;
-            HeaderText = DrareDortrings.AddRasterMapDialogHeader;
+            HeaderText = DrareDorStrings.AddRasterMapDialogHeader;
         }
 
         public RelayCommand SelectRasterCommand { get; }

@@ -16,7 +16,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
             // Without the resource-info attribute the tooltip falls back to the localized
             // "Unknown" text.
             var isKnown = feature.Attributes.ContainsKey(MarkerFields.ResourceInfoField.Name);
-            var unknown = DrareDortrings.Unknown;
+            var unknown = DrareDorStrings.Unknown;
 
             if (isKnown)
             {
@@ -33,7 +33,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
         public FeatureTooltipCalloutViewModel(ResourceInfo resource)
         {
             // A null resource or a null name both show "Unknown".
-            Name = resource?.Name ?? DrareDortrings.Unknown;
+            Name = resource?.Name ?? DrareDorStrings.Unknown;
         }
 
         public string Name { get; }

@@ -107,7 +107,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                 ExistingMapSelected = true
             };
             IsEditMode = true;
-            Title = DrareDortrings.EditReplaceMapFile;
+            Title = DrareDorStrings.EditReplaceMapFile;
         }
 
         public ImportUtilityViewModel(IGlobalWindowManager windowMgr, ISerenityClientService serClient, IArcPy arcPy, ISqlite sqlite, IFileIO fileIo)
@@ -131,7 +131,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
             IncludedLayerSelectedCmd = new RelayCommand<SelectionItem<string>>(OnIncludedLayerSelected);
             CameraLayerSelectedCmd = new RelayCommand<SelectionItem<string>>(OnCameraLayerSelected);
             WizardData.PropertyChanged += Data_PropertyChanged;
-            Title = DrareDortrings.AddMapDialogTitle;
+            Title = DrareDorStrings.AddMapDialogTitle;
         }
 
         public bool IsGeodatabaseConversionEnabled => _arcPy.IsInstalled();
@@ -189,7 +189,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                     return WizardData.CadFiles[0].FileName;
                 }
 
-                return DrareDortrings.TheMapLabel;
+                return DrareDorStrings.TheMapLabel;
             }
         }
 
@@ -314,8 +314,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                 if (willReplace)
                 {
                     var dialog = new ConfirmationDialogViewModel(
-                                                                 DrareDortrings.ReplaceExistingMapLabel,
-                                                                 DrareDortrings.MapAlreadyExistsDescription,
+                                                                 DrareDorStrings.ReplaceExistingMapLabel,
+                                                                 DrareDorStrings.MapAlreadyExistsDescription,
                                                                  new DialogButtonCancel(),
                                                                  new DialogButtonDefault());
 
@@ -505,7 +505,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
 
         private void OnCsvDownload()
         {
-            var saveResult = _windowMgr.ShowSaveFileDialog(DrareDortrings.SaveAsLabel, CsvExt, CsvFilter, null);
+            var saveResult = _windowMgr.ShowSaveFileDialog(DrareDorStrings.SaveAsLabel, CsvExt, CsvFilter, null);
             if (!string.IsNullOrWhiteSpace(saveResult))
             {
                 // Overwrites an existing file at the chosen path. This expects a report to exist,
@@ -655,8 +655,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                 case ImportUtilityPage.One:
                     CanStartOver = true;
                     CanNext      = CanNext && CanNextPageOne();
-                    NextContent      = DrareDortrings.NextLabel;
-                    StartOverContent = DrareDortrings.StartOverLabel;
+                    NextContent      = DrareDorStrings.NextLabel;
+                    StartOverContent = DrareDorStrings.StartOverLabel;
                     break;
                 case ImportUtilityPage.Two:
                     CanNext      = CanNext && WizardData.ConversionSuccess;
@@ -664,14 +664,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                     // before Next is allowed.
                     CanNext      = CanNext && WizardData.IncludedLayers.Any(l => l.IsSelected);
                     WizardData.IncludedLayers.RaisePropertyAltered("SelectedCount");
-                    NextContent      = DrareDortrings.NextLabel;
-                    StartOverContent = DrareDortrings.StartOverLabel;
+                    NextContent      = DrareDorStrings.NextLabel;
+                    StartOverContent = DrareDorStrings.StartOverLabel;
                     break;
                 case ImportUtilityPage.Three:
                     CanNext = true;
                     WizardData.CameraLayers.RaisePropertyAltered("SelectedCount");
-                    NextContent = DrareDortrings.NextLabel;
-                    StartOverContent = DrareDortrings.StartOverLabel;
+                    NextContent = DrareDorStrings.NextLabel;
+                    StartOverContent = DrareDorStrings.StartOverLabel;
                     break;
                 case ImportUtilityPage.Four:
                     CanNext = false;
@@ -679,14 +679,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                     // new map with a name that is not blank.
                     CanNext = CanNext || (WizardData.ExistingMapSelected && WizardData.SelectedDrawing != null);
                     CanNext = CanNext || (WizardData.NewMapSelected && !string.IsNullOrWhiteSpace(WizardData.NewMapName));
-                    NextContent = DrareDortrings.SaveToVxSystemLabel;
-                    StartOverContent = DrareDortrings.StartOverLabel;
+                    NextContent = DrareDorStrings.SaveToVxSystemLabel;
+                    StartOverContent = DrareDorStrings.StartOverLabel;
                     break;
                 case ImportUtilityPage.Five:
                     // After saving, going back is blocked. Start Over becomes "convert another
                     // map".
                     CanBack = false;
-                    StartOverContent = DrareDortrings.ConvertAnotherMapLabel;
+                    StartOverContent = DrareDorStrings.ConvertAnotherMapLabel;
                     break;
                 default:
                     break;
@@ -743,14 +743,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                 if (invalidFiles.Any())
                 {
                     string names = string.Join(Environment.NewLine, invalidFiles.Select(i => i.FileName));
-                    showDialog(DrareDortrings.AutoCadInvalidFormatDescription, names);
+                    showDialog(DrareDorStrings.AutoCadInvalidFormatDescription, names);
                     throw new Exception($"{invalidFiles.Count} / {WizardData.CadFiles.Count} CAD files are not in 2013 format");
                 }
 
                 var result = await _arcPy.CreateRuntimeGdb(WizardData.CadFiles.Select(c => c.Path));
                 if (!result.IsSuccessful)
                 {
-                    showDialog(DrareDortrings.ErrorDialogTitle, result.GetErrorMsg());
+                    showDialog(DrareDorStrings.ErrorDialogTitle, result.GetErrorMsg());
                     throw new Exception("Failed to CreateRuntimeGdb");
                 }
 
@@ -778,7 +778,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
 
         private void OnSelectCad()
         {
-            var paths = _windowMgr.ShowOpenFilesDialog(DrareDortrings.SelectAnAutoCadFileLabel, ".dwg", "AutoCAD 2013 Files|*.dwg");
+            var paths = _windowMgr.ShowOpenFilesDialog(DrareDorStrings.SelectAnAutoCadFileLabel, ".dwg", "AutoCAD 2013 Files|*.dwg");
             foreach (var file in paths)
             {
                 WizardData.CadFiles.Add(new PathItem(file));

@@ -60,7 +60,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
         /// </summary>
         public string DisabledTooltip
         {
-            get { return string.Format(DrareDortrings.EventTriggeredTriggerTooltip, FriendlyName); }
+            get { return string.Format(DrareDorStrings.EventTriggeredTriggerTooltip, FriendlyName); }
         }
         #endregion
 

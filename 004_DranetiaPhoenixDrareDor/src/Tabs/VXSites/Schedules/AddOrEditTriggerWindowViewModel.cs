@@ -387,7 +387,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
             }
             else
             {
-                _windowManager.ShowErrorDialog(DrareDortrings.FailedDialogTitle, DrareDortrings.ErrorAttemptingToSaveMsg);
+                _windowManager.ShowErrorDialog(DrareDorStrings.FailedDialogTitle, DrareDorStrings.ErrorAttemptingToSaveMsg);
             }
 
         }
@@ -417,8 +417,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
             if (count >= 16)
             {
                 var maxTriggerWarningWindowViewModel
-                        = new ConfirmationDialogViewModel(DrareDortrings.AddTriggerMaximumErrorWindowTitle,
-                                                          string.Format(DrareDortrings.AddTriggerMaximumErrorWindowMessage));
+                        = new ConfirmationDialogViewModel(DrareDorStrings.AddTriggerMaximumErrorWindowTitle,
+                                                          string.Format(DrareDorStrings.AddTriggerMaximumErrorWindowMessage));
                 _windowManager.ShowConfirmationDialog(maxTriggerWarningWindowViewModel);
                 return;
             }
@@ -441,8 +441,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
             }
             else
             {
-                _windowManager.ShowErrorDialog(DrareDortrings.FailedDialogTitle,
-                    DrareDortrings.ErrorAttemptingToSaveMsg);
+                _windowManager.ShowErrorDialog(DrareDorStrings.FailedDialogTitle,
+                    DrareDorStrings.ErrorAttemptingToSaveMsg);
             }
         }
 

@@ -58,7 +58,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
         /// <summary>
         /// Shows the friendly name inside the tooltip text used when the option is disabled.
         /// </summary>
-        public string DisabledTooltip => string.Format(DrareDortrings.EventTriggeredTriggerTooltip, FriendlyName);
+        public string DisabledTooltip => string.Format(DrareDorStrings.EventTriggeredTriggerTooltip, FriendlyName);
 
         /// <summary>
         /// Builds a new collection on every call, so callers can check or disable items without

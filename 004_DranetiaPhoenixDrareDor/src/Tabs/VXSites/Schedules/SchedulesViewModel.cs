@@ -276,8 +276,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
 
             // The schedule delete dialog reuses the user-delete header and description strings,
             // formatted with the schedule name.
-            bool? result = _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(String.Format(Resources.DrareDortrings.DeleteUserConfirmationHeader, scheduleModel.Name),
-                String.Format(Resources.DrareDortrings.DeleteUserConfirmationDescription, scheduleModel.Name),
+            bool? result = _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(String.Format(Resources.DrareDorStrings.DeleteUserConfirmationHeader, scheduleModel.Name),
+                String.Format(Resources.DrareDorStrings.DeleteUserConfirmationDescription, scheduleModel.Name),
                 new DialogButtonModel(PhoenixStrings.OkButton),
                 new DialogButtonDefaultCancel(PhoenixStrings.CancelButton))
             {
@@ -298,13 +298,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
                     else
                     {
                         Log.Error($"Failed to delete schedule with Id {scheduleModel.Id}");
-                        _windowMgr.ShowErrorDialog(Resources.DrareDortrings.FailedDialogTitle, Resources.DrareDortrings.DeleteScheduleFailedErrorMessage);
+                        _windowMgr.ShowErrorDialog(Resources.DrareDorStrings.FailedDialogTitle, Resources.DrareDorStrings.DeleteScheduleFailedErrorMessage);
                     }
                 }
                 catch (Exception ex)
                 {
                     Log.Error($"Failed to delete schedule with Id {scheduleModel.Id}", ex);
-                    _windowMgr.ShowErrorDialog(Resources.DrareDortrings.FailedDialogTitle, Resources.DrareDortrings.DeleteScheduleFailedErrorMessage);
+                    _windowMgr.ShowErrorDialog(Resources.DrareDorStrings.FailedDialogTitle, Resources.DrareDorStrings.DeleteScheduleFailedErrorMessage);
                 }
             }
         }
@@ -466,7 +466,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
         {
             get
             {
-                return String.Format(Resources.DrareDortrings.NoSchedulesOrTriggers, SelectedSchedule?.Name);
+                return String.Format(Resources.DrareDorStrings.NoSchedulesOrTriggers, SelectedSchedule?.Name);
             }
         }
         public bool HasTriggers
@@ -600,8 +600,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
                 if (SelectedSchedule?.Triggers?.Count >= 16)
                 {
                     _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(
-                       Resources.DrareDortrings.AddTriggerMaximumErrorWindowTitle,
-                       string.Format(Resources.DrareDortrings.AddTriggerMaximumErrorWindowMessage),
+                       Resources.DrareDorStrings.AddTriggerMaximumErrorWindowTitle,
+                       string.Format(Resources.DrareDorStrings.AddTriggerMaximumErrorWindowMessage),
                        // buttons are optional
                        new DialogButtonModel[] { }));
                     return;
@@ -625,8 +625,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
         {
             // SelectedTrigger is used without a null check. The command's CanExecute guard is what
             // prevents a null here.
-            bool? result = _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(String.Format(Resources.DrareDortrings.DeleteUserConfirmationHeader, SelectedTrigger.ToString()),
-                String.Format(Resources.DrareDortrings.DeleteUserConfirmationDescription, SelectedTrigger.ToString()),
+            bool? result = _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(String.Format(Resources.DrareDorStrings.DeleteUserConfirmationHeader, SelectedTrigger.ToString()),
+                String.Format(Resources.DrareDorStrings.DeleteUserConfirmationDescription, SelectedTrigger.ToString()),
                 new DialogButtonModel(PhoenixStrings.OkButton),
                 new DialogButtonDefaultCancel(PhoenixStrings.CancelButton))
             {

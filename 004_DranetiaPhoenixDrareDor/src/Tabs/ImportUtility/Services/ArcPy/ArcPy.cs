@@ -76,7 +76,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ImportUtility.Services.ArcPy
                 // StdErr, but ExitCode is left as the script reported it.
                 if (string.IsNullOrWhiteSpace(x.Value))
                 {
-                   x.StdErr.Add($"error: {DrareDortrings.UnableToLocateGdb}");
+                   x.StdErr.Add($"error: {DrareDorStrings.UnableToLocateGdb}");
                 }
             }
 

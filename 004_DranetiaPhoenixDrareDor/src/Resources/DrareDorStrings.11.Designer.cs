@@ -1,6 +1,6 @@
 // The keys that the code reads and the other pieces of this class do not declare (licence texts).
 namespace Dranetia.Phoenix.DrareDor.Resources {
-    public partial class DrareDortrings {
+    public partial class DrareDorStrings {
 
         public static string COR_SUP_Description {
             get {

@@ -5,7 +5,7 @@ namespace Dranetia.Phoenix.DrareDor.Resources {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
-    public partial class DrareDortrings {
+    public partial class DrareDorStrings {
         
         /// <summary>
         ///   Looks up a localized string similar to Locked.

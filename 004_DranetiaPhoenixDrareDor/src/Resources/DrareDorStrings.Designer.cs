@@ -8,14 +8,14 @@ namespace Dranetia.Phoenix.DrareDor.Resources {
     // with the /str option, or rebuild your VS project.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public partial class DrareDortrings {
+    public partial class DrareDorStrings {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal DrareDortrings() {
+        internal DrareDorStrings() {
         }
         
         /// <summary>
@@ -25,7 +25,7 @@ namespace Dranetia.Phoenix.DrareDor.Resources {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Dranetia.Phoenix.DrareDor.Resources.DrareDortrings", typeof(DrareDortrings).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Dranetia.Phoenix.DrareDor.Resources.DrareDorStrings", typeof(DrareDorStrings).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -9,7 +9,7 @@ namespace Dranetia.Phoenix.DrareDor.Resources {
     // class via a tool like ResGen or Visual Studio.
     // To add or remove a member, edit your .ResX file then rerun ResGen
     // with the /str option, or rebuild your VS project.
-    public partial class DrareDortrings {
+    public partial class DrareDorStrings {
         
         /// <summary>
         ///   Looks up a localized string similar to Display video.

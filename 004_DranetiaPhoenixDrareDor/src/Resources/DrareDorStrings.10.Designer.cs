@@ -1,5 +1,5 @@
 namespace Dranetia.Phoenix.DrareDor.Resources {
-    public partial class DrareDortrings {
+    public partial class DrareDorStrings {
         
         public static string UseRecorderDefaultLabel {
             get {
