@@ -502,8 +502,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             var cancellationTokenSource = SerSystemCancellationTokenSource;
             try
             {
-                var schedule = await GetSerSystem(cancellationTokenSource).GetScheduleByNameAsync(scheduleName, scheduleId);
-                return schedule;
+                return await GetSerSystem(cancellationTokenSource).GetScheduleByNameAsync(scheduleName, scheduleId);
             }
             catch (Exception e)
             {
@@ -517,8 +516,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             var cancellationTokenSource = SerSystemCancellationTokenSource;
             try
             {
-                var timeTable = await GetSerSystem(cancellationTokenSource).GetTimeTableByIdAsync(timeTableId);
-                return timeTable;
+                return await GetSerSystem(cancellationTokenSource).GetTimeTableByIdAsync(timeTableId);
             }
             catch (Exception e)
             {
@@ -535,8 +533,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             try
             {
                 // Roles are never requested here. The overload below can request them.
-                var user = await GetSerSystem(cancellationTokenSource).GetUsersByNameAsync(userName, false);
-                return user;
+                return await GetSerSystem(cancellationTokenSource).GetUsersByNameAsync(userName, false);
             }
             catch (Exception e)
             {
@@ -554,8 +551,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             var user = await GetSerSystem(cancellationTokenSource).GetUsersByNameAsync(userName, isRolesRequired);
             if (user != null)
             {
-                var drareDorUser = new DrareDorUserModel(user);
-                return drareDorUser;
+                return new DrareDorUserModel(user);
             }
             return null;
         }

@@ -299,8 +299,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     // null therefore compares unequal to a requested 0 in the check above, so
                     // asking again for 0 saves again instead of returning early.
                     serConfigMotion.Sensitivity = configMotion.ContrastSensitivity == 0 ? (int?)null : configMotion.ContrastSensitivity;
-                    var response = await serConfigMotion.SaveAsync();
-                    return response;
+                    return await serConfigMotion.SaveAsync();
                 }
             }
             catch (Exception exception)

@@ -314,8 +314,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                         iSerConfigServer.HttpsPort = serverInfo.HttpsPort;
                         iSerConfigServer.RtspPort = serverInfo.RtspPort;
                         iSerConfigServer.ReverseDnsLookup = serverInfo.ReverseDnsLookup;
-                        var result = await iSerConfigServer.SaveAsync();
-                        return result;
+                        return await iSerConfigServer.SaveAsync();
                     }
                     Log.Debug("Failed to get Config.Server details");
                 }

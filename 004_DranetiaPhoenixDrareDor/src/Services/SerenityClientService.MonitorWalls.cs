@@ -69,8 +69,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             try
             {
                 var serSystem = GetSerSystem(cancellationTokenSource);
-                var monitorWall = await serSystem.GetMonitorWallByIdAsync(monitorWallId);
-                return monitorWall;
+                return await serSystem.GetMonitorWallByIdAsync(monitorWallId);
             }
             catch (Exception ex)
             {

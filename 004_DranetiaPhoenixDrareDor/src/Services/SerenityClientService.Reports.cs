@@ -159,8 +159,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 var cts = SerSystemCancellationTokenSource;
                 var serAccessPoint = await GetSerSystem(cts).GetSerAlarmInputAsync(alarmInputId, true);
                 // No device is attached to the alarm input model; null is passed in its place.
-                var alarmInput = new DrareDorAlarmInputModel(serAccessPoint, null);
-                return alarmInput;
+                return new DrareDorAlarmInputModel(serAccessPoint, null);
             }
             catch (Exception ex)
             {
@@ -299,8 +298,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
             // The result shows only whether the save succeeded; exceptions from SaveAsync go to
             // the caller.
-            var response = await serSituation.SaveAsync();
-            return response;
+            return await serSituation.SaveAsync();
         }
         public async Task<ReportTemplateValidationStatus> UpdateReportTemplate(ReportTemplateModel reportTemplate, string networkPassword = null)
         {

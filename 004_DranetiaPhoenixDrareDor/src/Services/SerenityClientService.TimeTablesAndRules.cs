@@ -282,8 +282,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
                     // The ranges are cleared and added again so the saved table holds exactly the
                     // merged ranges of the model.
-                    var editResponse = await serTimeTable.SaveAsync();
-                    return editResponse;
+                    return await serTimeTable.SaveAsync();
                 }
                 else
                 {

@@ -218,8 +218,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                         serTimeTable.WeeklyTimeRanges.Add(serTimeTable.GetNewSerTimeRange(timeRange.Day, timeRange.From, timeRange.To));
                     }
 
-                    var status = await serTimeTable.SaveAsync();
-                    return status;
+                    return await serTimeTable.SaveAsync();
                 }
                 else
                 {

@@ -292,8 +292,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
         private RelaySettingEnum GetRelaySetting(string settingID)
         {
             var section = GetValueFromSettingId(settingID, 2);
-            var ret = (RelaySettingEnum)Enum.Parse(typeof(RelaySettingEnum), section);
-            return ret;
+            return (RelaySettingEnum)Enum.Parse(typeof(RelaySettingEnum), section);
         }
 
         private string GetRelayId(string settingID)
