@@ -17,7 +17,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
     /// <summary>
     /// None is value 0, so an unassigned field of this type reads as None.
     /// </summary>
-    public enum SerResposeCode
+    public enum SerResponseCode
     {
         None,
         Conflict,
