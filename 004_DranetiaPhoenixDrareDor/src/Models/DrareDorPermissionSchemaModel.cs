@@ -66,7 +66,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
                     // Only non-root nodes carry a permission id; a privilege value with no
                     // matching PermissionId enum entry is logged and rethrown, so the constructor
                     // fails for that node.
-                    Privilege.PermissionId = (PermissionId)PrivilegeValue.GetEnumFromStringValue<PermissionId>();
+                    Privilege.PermissionId = PrivilegeValue.GetEnumFromStringValue<PermissionId>();
                 }
                 catch (Exception ex)
                 {
@@ -456,7 +456,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
                                 // A SELECTED parent must list every resource its child selects, so
                                 // any missing ones are added as copies and the count grows to
                                 // match.
-                                var parentResources = (IList<DrareDorResourceModel>)(parentPermission.Privilege.Resources ?? new List<DrareDorResourceModel>());
+                                var parentResources = parentPermission.Privilege.Resources ?? new List<DrareDorResourceModel>();
                                 foreach (var resource in Privilege.Resources)
                                 {
                                     if (!parentPermission.Privilege.ContainsResource(resource.ResourceId))

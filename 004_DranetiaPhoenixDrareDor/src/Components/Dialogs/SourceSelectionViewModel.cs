@@ -446,7 +446,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
             base.Cleanup();
             if (_filterDeviceModelPropertyObserver != null)
             {
-                ((PropertyObserver<FilterDeviceModel>)_filterDeviceModelPropertyObserver)
+                _filterDeviceModelPropertyObserver
                     .UnregisterHandler(deviceModel => deviceModel.FilterText)
                     .UnregisterHandler(deviceModel => deviceModel.DeviceType)
                     .UnregisterHandler(x => x.DeviceState)
@@ -457,7 +457,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
 
             if (_filterBaseModelPropertyObserver != null)
             {
-                ((PropertyObserver<FilterDataSourceViewModel>)_filterBaseModelPropertyObserver)
+                _filterBaseModelPropertyObserver
                     .UnregisterHandler(x => x.SelectedDataSourceType)
                     .UnregisterHandler(x => x.FilterText);
             }

@@ -895,7 +895,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             if (_serenityClient != null)
             {
                 _permissionSchemaOriginal = await _serenityClient.GetAllPermissionSchemaAsync();
-                PermissionSchema = _permissionSchemaOriginal?.Copy() as DrareDorPermissionSchemaModel;
+                PermissionSchema = _permissionSchemaOriginal?.Copy();
 
                 NotifyPropertyChanged(nameof(PermissionSchema));
             }
@@ -956,7 +956,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
                 // leave them alone.
                 if (PermissionSchema?.FlatPermissionList?.Any(permission => permission.ResourceState != ResourceState.NONE) != true)
                 {
-                    PopulatePermissionSchema(_permissionSchemaOriginal?.Copy() as DrareDorPermissionSchemaModel);
+                    PopulatePermissionSchema(_permissionSchemaOriginal?.Copy());
                 }
             }, token);
         }
@@ -977,7 +977,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             }
             // A fresh copy of the original schema is used each time, so permission states from the
             // previously shown role do not carry over into the new one.
-            PopulatePermissionSchema(_permissionSchemaOriginal?.Copy() as DrareDorPermissionSchemaModel);
+            PopulatePermissionSchema(_permissionSchemaOriginal?.Copy());
             SelectedRoleNotifyPropertyChanged();
         }
 

@@ -585,9 +585,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             {
                 ConfigVxStorage = null;
                 var storages = await _serClient.GetAllDataStorages(false, true);
-                // The result is cast to List, so GetAllDataStorages must return a List here. Only
-                // commissioned recorders are shown.
-                _recorders = ((List<DrareDorDataStorageModel>)storages).Where(r => r.Commissioned).ToList();
+                // Only commissioned recorders are shown.
+                _recorders = storages.Where(r => r.Commissioned).ToList();
                 ShowEmptyView = (_recorders.Count == 0);
 
                 _dataStoragesView = new ListCollectionView(_recorders);

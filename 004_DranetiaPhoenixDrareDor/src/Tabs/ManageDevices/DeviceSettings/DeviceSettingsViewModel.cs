@@ -1709,7 +1709,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
                         dataSourceModel.UpdateDataSourceDetailsFrom(serDataSource);
                     }
 
-                    await dataSourceModel.UpdateMotionConfigurationFrom((ISerDataSource)serDataSource);
+                    await dataSourceModel.UpdateMotionConfigurationFrom(serDataSource);
                 }
             }
             catch (Exception e)
