@@ -349,8 +349,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
 
             // The service object is cast to IModifiableResource; an object that does not implement
             // it throws InvalidCastException.
-            var result = await ((IModifiableResource)_serAccessPoint).SaveAsync();
-            return result;
+            return await ((IModifiableResource)_serAccessPoint).SaveAsync();
         }
         #endregion
 
