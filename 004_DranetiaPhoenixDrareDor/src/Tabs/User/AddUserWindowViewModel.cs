@@ -314,28 +314,28 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
 
         private void UpdateShowWarningTextForLdapSync()
         {
-           var temp = false;
+           var showWarning = false;
             // The warning shows only when editing a synced LDAP user without bypass. When adding,
             // it always stays false.
             if(IsEditMode)
             {
                 if(IsLdapEnabled && IsSyncLdapUsersAndRoles && !IsBypassLdap && IsSyncLdapUsersAndRoles)
                 {
-                    temp = true;
+                    showWarning = true;
                 }
                 else
                 {
-                    temp = false;
+                    showWarning = false;
                 }
             }
             else
             {
                 if(IsLdapEnabled && IsSyncLdapUsersAndRoles)
                 {
-                    temp = false;
+                    showWarning = false;
                 }
             }
-            ShowWarningTextForLdapSync = temp;
+            ShowWarningTextForLdapSync = showWarning;
         }
 
         public bool ShowUserFields

@@ -45,9 +45,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.RetentionL
 			catch (InvalidOperationException)
 			{
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				Log.DebugException(e1);
+				Log.DebugException(ex);
 			}
 		}
 	}
