@@ -7,7 +7,7 @@ using Dranetia.Phoenix.Common.Extensions;
 
 namespace Dranetia.Phoenix.DrareDor.Converters
 {
-	internal class NametoImageSourceConverter : IMultiValueConverter
+	internal class NameToImageSourceConverter : IMultiValueConverter
 	{
 		#region Functions
 
