@@ -9,7 +9,7 @@ namespace Dranetia.Phoenix.DrareDor.Comparers
     /// Orders selection items by source name using the alphanumeric rules of StringLogicalComparer,
     /// so "Cam2" comes before "Cam10".
     /// </summary>
-    public class SourceNameComaparer : ICustomSorter
+    public class SourceNameComparer : ICustomSorter
     {
         public ListSortDirection SortDirection { get; set; }
 

@@ -8,7 +8,7 @@ namespace Dranetia.Phoenix.DrareDor.Comparers
     /// Orders selection items by SourceProperty, treating blank values as -1 when the column holds
     /// integers.
     /// </summary>
-    public class SourcePropertyComaparer : ICustomSorter
+    public class SourcePropertyComparer : ICustomSorter
     {
         public ListSortDirection SortDirection { get; set; }
 
