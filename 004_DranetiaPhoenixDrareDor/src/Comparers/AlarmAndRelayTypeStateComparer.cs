@@ -19,7 +19,7 @@ namespace Dranetia.Phoenix.DrareDor.Comparers
             int result;
 
             var xAlarmDevice = x as DrareDorAlarmInputModel;
-            var yAlarmDevcie = y as DrareDorAlarmInputModel;
+            var yAlarmDevice = y as DrareDorAlarmInputModel;
 
             var xRelayOutput = x as DrareDorRelayOutputModel;
             var yRelayOutput = y as DrareDorRelayOutputModel;
@@ -28,28 +28,28 @@ namespace Dranetia.Phoenix.DrareDor.Comparers
             // object it sorts first.
             if (xAlarmDevice!=null)
             {
-                if (yAlarmDevcie != null)
-                    result = xAlarmDevice.State.CompareTo(yAlarmDevcie.State);
+                if (yAlarmDevice != null)
+                    result = xAlarmDevice.State.CompareTo(yAlarmDevice.State);
                 else if (yRelayOutput != null)
                 {
                     result = ALARM_TO_RELAY_SORT_RESULT;
                 }
                 else
                 {
-                    result = yAlarmDevcie != null || yRelayOutput != null ? HIGHER_SORT_ORDER : ALARM_TO_RELAY_SORT_RESULT;
+                    result = yAlarmDevice != null || yRelayOutput != null ? HIGHER_SORT_ORDER : ALARM_TO_RELAY_SORT_RESULT;
                 }
             }
             else if (xRelayOutput!=null)
             {
                 if (yRelayOutput != null)
                     result = xRelayOutput.State.CompareTo(yRelayOutput.State);
-                else if (yAlarmDevcie != null)
+                else if (yAlarmDevice != null)
                 {
                     result = RELAY_TO_ALARM_SORT_RESULT;
                 }
                 else
                 {
-                    result = yAlarmDevcie != null || yRelayOutput != null ? ALARM_TO_RELAY_SORT_RESULT : RELAY_TO_ALARM_SORT_RESULT;
+                    result = yAlarmDevice != null || yRelayOutput != null ? ALARM_TO_RELAY_SORT_RESULT : RELAY_TO_ALARM_SORT_RESULT;
                 }
             }
             else

@@ -111,7 +111,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 			return !ForceProtect || !Protect || (HasPassword && _passwordChanged);
 		}
 
-		public async Task<bool> Save(string protectPasword)
+		public async Task<bool> Save(string protectPassword)
 		{
 			if (!IsConfigurable || !IsValid() || !IsModified())
 			{
@@ -126,7 +126,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
 				// is updated.
 				if (ForceProtect && Protect)
 				{
-					_serConfigExport.Protect = protectPasword;
+					_serConfigExport.Protect = protectPassword;
 				}
 				var result = await _serConfigExport.SaveAsync();
 

@@ -335,7 +335,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
       {
         // Only the first data source of type OM is used. With none, the result is null.
         DrareDorDataSourceModel snapshotDataSource =
-           DataSources?.FirstOrDefault(datSource => datSource.Type == DataSourceType.OM);
+           DataSources?.FirstOrDefault(dataSource => dataSource.Type == DataSourceType.OM);
         return snapshotDataSource?.DataSourceID;
       }
     }

@@ -323,7 +323,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
 				}
 
 				bool createSuccessful = true;
-				bool editSuccesful = true;
+				bool editSuccessful = true;
 				
 				UpdateResult = UpdateScheduleResponseType.UPDATED;
 				// This resets the add response type to its default, so a later failure does not
@@ -339,12 +339,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
 				{	
 					// The old name is passed along with the edited schedule so the service can
 					// find the schedule even after a rename.
-					editSuccesful = await _serClient.EditSchedule(CurrentSchedule, OriginalSchedule?.Name ?? string.Empty);
-					UpdateResult = editSuccesful ? UpdateScheduleResponseType.UPDATED : UpdateScheduleResponseType.FAILED;
+					editSuccessful = await _serClient.EditSchedule(CurrentSchedule, OriginalSchedule?.Name ?? string.Empty);
+					UpdateResult = editSuccessful ? UpdateScheduleResponseType.UPDATED : UpdateScheduleResponseType.FAILED;
 				}
 
 				//If the creation or edit succeeded, unlink the removed sources and link the selected sources.
-				if (createSuccessful && editSuccesful)
+				if (createSuccessful && editSuccessful)
 				{
 					// Unlinking runs before linking, and both run only when the add or edit
 					// succeeded, because they use the schedule's name and Id.

@@ -27,7 +27,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.ButtonTemp
         /// Upper bound, extension included, for names built by GenerateFileName. Longer names are
         /// cut from the end, so the extension can be lost.
         /// </summary>
-        private const int MAX_FILENAME_LENTH_WITH_EXT = 128;
+        private const int MAX_FILENAME_LENGTH_WITH_EXT = 128;
 
         public RelayCommand ButtonCommand { get; }
         public string ButtonContent { get; }
@@ -423,12 +423,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.ButtonTemp
 
             newFileName = newFileName.GetSafeFilename();
 
-            if (newFileName.Length > MAX_FILENAME_LENTH_WITH_EXT)
+            if (newFileName.Length > MAX_FILENAME_LENGTH_WITH_EXT)
             {
-                int lenghthToTrim = newFileName.Length - MAX_FILENAME_LENTH_WITH_EXT;
+                int lengthToTrim = newFileName.Length - MAX_FILENAME_LENGTH_WITH_EXT;
                 // Keeps the first 128 characters. For example, a 140-character name loses its last
                 // 12.
-                newFileName = newFileName.Substring(0, newFileName.Length - lenghthToTrim);
+                newFileName = newFileName.Substring(0, newFileName.Length - lengthToTrim);
             }
             return newFileName;
         }
