@@ -1890,7 +1890,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                     // is shown in minutes. Values under 60 seconds divide to 0 and are raised to
                     // the 1 minute minimum. The backing field is written directly so the setter
                     // does not write the value back and mark the configuration modified.
-                    int selectedWatchDogInterval = (_configVxStorageModel.GapFillerInterval ?? 120) / 60;
+                    int selectedWatchDogInterval = (_configVxStorageModel.GapFillerInterval ?? 120) / SECONDS_PER_MINUTE;
                     _selectedBackfillInterval = selectedWatchDogInterval > 0 ? selectedWatchDogInterval : MINIMUM_GAP_FILLER_INTERVAL;
                     _configVxStorageModel.DataStorageId = dataStorageModel.ID;
                     _configVxStorageModel.RecorderName = dataStorageModel.Name;

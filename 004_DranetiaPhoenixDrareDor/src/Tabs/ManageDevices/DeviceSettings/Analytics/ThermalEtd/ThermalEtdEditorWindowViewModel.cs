@@ -171,8 +171,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
                 {
                     // The original values are rounded to 2 places so that a device value such as
                     // 37.4999 still compares equal to the loaded value in IsDirty.
-                    _originalHighTempThreshold = Math.Round(thermalEtdSetting.NormalRangeUpperBound, 2);
-                    _originalLowTempThreshold = Math.Round(thermalEtdSetting.NormalRangeLowerBound, 2);
+                    _originalHighTempThreshold = Math.Round(thermalEtdSetting.NormalRangeUpperBound, THRESHOLD_PRECISION_IN);
+                    _originalLowTempThreshold = Math.Round(thermalEtdSetting.NormalRangeLowerBound, THRESHOLD_PRECISION_IN);
                     _originalDetectionTimeout = thermalEtdSetting.Timeout;
                     _originalDetectionEnabled = thermalEtdSetting.Enabled;
                 }
@@ -298,8 +298,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
                 var configThermalEtd = new ConfigThermalEtdModel
                 {
                     Enabled = DetectionEnabled,
-                    NormalRangeLowerBound = Math.Round(LowTempThreshold, 3),
-                    NormalRangeUpperBound = Math.Round(HighTempThreshold, 3),
+                    NormalRangeLowerBound = Math.Round(LowTempThreshold, THRESHOLD_PRECISION_OUT),
+                    NormalRangeUpperBound = Math.Round(HighTempThreshold, THRESHOLD_PRECISION_OUT),
                     Timeout = DetectionTimeout
                 };
 
