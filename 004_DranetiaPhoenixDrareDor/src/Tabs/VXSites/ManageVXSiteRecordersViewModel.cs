@@ -625,12 +625,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                     _loadDataSourceCancellation.Dispose();
                 }
 
-                // _dataSourceCound holds the unfiltered total and is only refreshed when no tags
+                // _dataSourceCount holds the unfiltered total and is only refreshed when no tags
                 // are selected. With tags selected, the last unfiltered total is kept for the "x
                 // of y" row count.
                 if (FilterDataSourceInfo.SelectedTags.Count == 0)
                 {
-                    _dataSourceCound = 0;
+                    _dataSourceCount = 0;
                 }
                 if (DataSourcesList == null)
                 {
@@ -675,7 +675,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                             // words, if there are no selected tags.
                             if (FilterDataSourceInfo.SelectedTags.Count == 0)
                             {
-                                _dataSourceCound = DataSourcesList.Count;
+                                _dataSourceCount = DataSourcesList.Count;
                             }
 
                             RefreshFilterAndSelectionStatus();
@@ -721,7 +721,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                     // not overwrite the full-site count.
                     if ((FilterDataSourceInfo.SelectedTags?.Count == 0))
                     {
-                        _dataSourceCound = DataSourcesList.Count;
+                        _dataSourceCount = DataSourcesList.Count;
                     }
                 }
             }
@@ -928,7 +928,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             // 40" rather than "12 of 12".
             int count = DataSourcesView.Count;
             // If the datasources are filtered by a selected tag, then the number of all data sources will be greater than 0
-            int totalCount = _dataSourceCound > 0 ? _dataSourceCound : DataSourcesList?.Count ?? 0;
+            int totalCount = _dataSourceCount > 0 ? _dataSourceCount : DataSourcesList?.Count ?? 0;
 
             FilterStatusText = FilterDataSourceInfo.IsFilterEnabled ? PhoenixStrings.FilterOnStatusLabel : PhoenixStrings.FilterOffStatusLabel;
             RowCountStatusText = String.Format(PhoenixStrings.RowCountStatusLabel, count, totalCount);
@@ -1996,7 +1996,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
 
         private bool _showEmptyView;
 
-        private int _dataSourceCound = 0;
+        private int _dataSourceCount = 0;
         private bool _isLoadDataSourceInProgress = false;
 
         private ConfigVxStorageModel _configVxStorageModel;
