@@ -89,7 +89,7 @@ namespace Dranetia.Phoenix.DrareDor.Converters
             "Denied12x12B1Image"
         };
 
-        private readonly string[] _faildToInitializeDueToAuthKeys = new[]
+        private readonly string[] _failedToInitializeDueToAuthKeys = new[]
         {
             "Locked16x18Mode3AImage",
             "Locked16x18Mode3AImage",
@@ -317,7 +317,7 @@ namespace Dranetia.Phoenix.DrareDor.Converters
                 if (deviceSiteStatuses != null && deviceSiteStatuses.Contains(DeviceStatus.AUTH_REQUIRED) && deviceSiteStatuses.Contains(DeviceStatus.FAILED_TO_INITIALIZE))
                 {
                     needsWarningIcon = false;
-                    correctKeyArray = _faildToInitializeDueToAuthKeys;
+                    correctKeyArray = _failedToInitializeDueToAuthKeys;
                 }
             }
 

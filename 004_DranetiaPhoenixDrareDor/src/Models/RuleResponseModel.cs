@@ -152,14 +152,14 @@ namespace Dranetia.Phoenix.DrareDor.Models
 					bool hasPresetName = other != null && other.PresetValueType == PresetValueType.Name;
 					bool hasValidPresetNumber = other != null && other.PtzPresetNumber >= 1;
 					bool hasValidPresetName = other?.PtzPresetName?.IsNullOrWhitespace() == false;
-					bool shouldUseHistroy = false;
+					bool shouldUseHistory = false;
 					if (other != null)
 					{
-						shouldUseHistroy |= hasPresetName && hasValidPresetName;
-						shouldUseHistroy |= hasPresetValueType && hasValidPresetNumber;
+						shouldUseHistory |= hasPresetName && hasValidPresetName;
+						shouldUseHistory |= hasPresetValueType && hasValidPresetNumber;
 						// Name and number clear each other when set, so only the value for the
 						// chosen mode is assigned.
-						if (shouldUseHistroy)
+						if (shouldUseHistory)
 						{
 							PresetValueType = other.PresetValueType;
 							switch (PresetValueType)
@@ -174,7 +174,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
 						}
 					}
 
-					if (shouldUseHistroy)
+					if (shouldUseHistory)
 					{
 						break;
 					}

@@ -182,7 +182,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                 var modifiedDateRange = !CurrentTimeTable.StartDate.Equals(OriginalTimeTable.StartDate) || !CurrentTimeTable.EndDate.Equals(OriginalTimeTable.EndDate);
                 var modifiedName = !CurrentTimeTable.Name.Equals(OriginalTimeTable?.Name);
                 var modifiedTimeTable = false;
-                 var modifiedLimittedDateFlag = _originalWithinLimitedDateRange != WithinLimitedDateRange;
+                 var modifiedLimitedDateFlag = _originalWithinLimitedDateRange != WithinLimitedDateRange;
                 // The weekly ranges are compared only when name and dates are unchanged, since any
                 // one change is already enough to enable saving.
                 if (!modifiedName && !modifiedDateRange)
@@ -210,7 +210,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
                 }
                 // In edit mode Save stays disabled until something differs from the original,
                 // including toggling the limited-date flag.
-                result = result && (modifiedName || modifiedDateRange || modifiedTimeTable || modifiedLimittedDateFlag);
+                result = result && (modifiedName || modifiedDateRange || modifiedTimeTable || modifiedLimitedDateFlag);
             }
             return result;
         }

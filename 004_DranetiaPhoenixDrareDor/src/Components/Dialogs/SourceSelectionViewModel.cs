@@ -522,8 +522,8 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
             {
                 case SourceType.DEVICE:
                     {
-                        var fitlerDevice = (FilterSourceInfo.FilterDetails as FilterDeviceModel);
-                        var deviceTagList = fitlerDevice.SelectedTags.OfType<ITagModel>().ToList();
+                        var filterDevice = (FilterSourceInfo.FilterDetails as FilterDeviceModel);
+                        var deviceTagList = filterDevice.SelectedTags.OfType<ITagModel>().ToList();
                         // LoadSourceAction must be set. With a null action, awaiting the null task
                         // throws NullReferenceException.
                         var availableSelectionItems = await LoadSourceAction?.Invoke(refreshSelection, deviceTagList);

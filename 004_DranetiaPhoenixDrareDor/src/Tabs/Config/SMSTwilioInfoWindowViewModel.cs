@@ -17,7 +17,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
         { 
             this.CancelCommand = new RelayCommand<ICloseable>(ExecuteCancelCommand);
             // The command is named OpenTwilioSupport, yet the handler name carries an extra l.
-            this.OpenTwilioSupport = new RelayCommand(ExecuteOpenTwilioSupportlCommand);
+            this.OpenTwilioSupport = new RelayCommand(ExecuteOpenTwilioSupportCommand);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
         /// <summary>
         /// Open Twilio url.
         /// </summary>
-        private void ExecuteOpenTwilioSupportlCommand()
+        private void ExecuteOpenTwilioSupportCommand()
         { 
             // Opens the address with the shell's default handler, normally the browser.
             System.Diagnostics.Process.Start("https://www.twilio.com");

@@ -931,11 +931,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices
     /// Any reason without a case here, like a null reason, gives null, which the initialization
     /// checks treat as having no reason.
     /// </summary>
-    private DeviceInitializationStatusReason? GetDeviceInitializationStatusReason(Draredor.Device.Types.InitializationStatusReason? deviceInitializationfFailedReason)
+    private DeviceInitializationStatusReason? GetDeviceInitializationStatusReason(Draredor.Device.Types.InitializationStatusReason? deviceInitializationFailedReason)
     {
-      if (deviceInitializationfFailedReason != null)
+      if (deviceInitializationFailedReason != null)
       {
-        switch (deviceInitializationfFailedReason)
+        switch (deviceInitializationFailedReason)
         {
           case Draredor.Device.Types.InitializationStatusReason.UnknownReason:
             return DeviceInitializationStatusReason.Unknown;

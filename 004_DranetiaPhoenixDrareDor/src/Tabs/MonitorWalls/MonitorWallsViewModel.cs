@@ -42,7 +42,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls
         /// <summary>
         /// The list is keyed by wall Id. Find and the replace-on-save path depend on that key.
         /// </summary>
-        private readonly ObservableKeyedList<string, MonitorWallModel> _monitorWallList = new ObservableKeyedList<string, MonitorWallModel>(moniterWall => moniterWall.Id);
+        private readonly ObservableKeyedList<string, MonitorWallModel> _monitorWallList = new ObservableKeyedList<string, MonitorWallModel>(monitorWall => monitorWall.Id);
         private ICollectionView _monitorWallsView;
         private bool _isEditMode;
         private bool _isUpdateMonitorWallInProgress;
@@ -225,20 +225,20 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.MonitorWalls
             });
         }
 
-        private void SetActiveEditMonitorWall(MonitorWallModel moniterWall, bool isNew = false)
+        private void SetActiveEditMonitorWall(MonitorWallModel monitorWall, bool isNew = false)
         {
-            ActiveEditMonitorWall = moniterWall;
+            ActiveEditMonitorWall = monitorWall;
 
             // A new wall has no snapshot to compare against. An existing wall is cloned so the
             // snapshot does not follow later edits to the bound instance.
-            if (moniterWall == null || isNew)
+            if (monitorWall == null || isNew)
                 _originalEditMonitorWall = null;
             else if (!isNew)
-                _originalEditMonitorWall = moniterWall.Clone();
+                _originalEditMonitorWall = monitorWall.Clone();
 
             // Edit mode tracks whether an edit model is present. Passing null is how every path
             // leaves editing.
-            IsEditMode = moniterWall != null;
+            IsEditMode = monitorWall != null;
         }
 
         public bool HasMonitorWall

@@ -51,7 +51,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
         private bool _isSaveInProgress;
         private bool _isEditMode;
         private bool _isResourcesModified;
-        private bool _isPrvilegeResourceLoading;
+        private bool _isPrivilegeResourceLoading;
         private readonly IList<DrareDorPermissionSchemaModel> _removePermissionsList;
 
         /// <summary>Initializes a new instance of the <see cref="AddRoleWindowViewModel"/> class.</summary>
@@ -130,12 +130,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
         /// <summary>
         /// Gets or sets a value indicating whether roles resource is loading
         /// </summary>
-        public bool IsPrvilegeResourceLoading
+        public bool IsPrivilegeResourceLoading
         {
-            get => _isPrvilegeResourceLoading;
+            get => _isPrivilegeResourceLoading;
             set
             {
-                Set(ref _isPrvilegeResourceLoading, value);
+                Set(ref _isPrivilegeResourceLoading, value);
             }
         }
 
@@ -370,7 +370,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             {
                 if (SelectedRole != null)
                 {
-                    IsPrvilegeResourceLoading = true;
+                    IsPrivilegeResourceLoading = true;
                     foreach (DrareDorPrivilege privilege in SelectedRole.AssignedPrivileges)
                     {
                         // Resources are cleared first so that pages from the service are not
@@ -390,7 +390,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.User
             }
             finally
             {
-                IsPrvilegeResourceLoading = false;
+                IsPrivilegeResourceLoading = false;
             }
         }
 

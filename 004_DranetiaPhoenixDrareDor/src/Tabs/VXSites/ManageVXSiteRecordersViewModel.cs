@@ -1054,12 +1054,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         {
             _refreshCollectionViewDelayer.Execute(async () =>
             {
-                bool isAllreadyInProgress = IsLoadingDataSources;
+                bool isAlreadyInProgress = IsLoadingDataSources;
                 IsLoadingDataSources = true;
                 DataSourcesView.Refresh();
                 RefreshFilterAndSelectionStatus();
                 await RefreshAssignmentDetail(SelectedDevice);
-                if (!isAllreadyInProgress)
+                if (!isAlreadyInProgress)
                 {
                     IsLoadingDataSources = false;
                 }
@@ -1785,19 +1785,19 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
 
                 // After saving, recorders are reloaded so renamed values show. The same recorder
                 // is selected again by StorageId, because the reload creates new model instances.
-                String selectedRectorderId = null;
+                String selectedRecorderId = null;
 
                 if (_recorders?.Any() == true)
                 {
-                    selectedRectorderId = dataStorageModel.StorageId;
+                    selectedRecorderId = dataStorageModel.StorageId;
                     _recorders.Clear();
                 }
 
                 await LoadDataStorages();
 
-                if (_recorders?.Any() == true && selectedRectorderId != null)
+                if (_recorders?.Any() == true && selectedRecorderId != null)
                 {
-                    var recorder = _recorders.FirstOrDefault(recorder => recorder.StorageId.Equals(selectedRectorderId));
+                    var recorder = _recorders.FirstOrDefault(recorder => recorder.StorageId.Equals(selectedRecorderId));
                     if (recorder != null)
                     {
                         SelectedDevice = recorder;

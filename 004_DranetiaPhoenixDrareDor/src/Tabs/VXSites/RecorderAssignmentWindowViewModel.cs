@@ -39,7 +39,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         private SelectionList<DrareDorDataStorageModel> _recordersList;
         private CollectionView _recordersView;
         private bool _isLoadingRecorders = false;
-        private ObservableCollection<DrareDorDataStorageModel> _selectedRecordes = null;
+        private ObservableCollection<DrareDorDataStorageModel> _selectedRecorders = null;
         private List<DrareDorDeviceModel> _devicesToAssign = null;
         private string _filterStatusText;
         private string _rowCountStatusText;
@@ -130,13 +130,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         {
             get
             {
-                return _selectedRecordes;
+                return _selectedRecorders;
             }
             set
             {
-                if (_selectedRecordes != value)
+                if (_selectedRecorders != value)
                 {
-                    _selectedRecordes = value;
+                    _selectedRecorders = value;
                     NotifyPropertyChanged(nameof(SelectedRecorders));
                 }
             }

@@ -134,12 +134,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
         /// Returns this same request so the caller can check IsSuccess, IsCancelled and
         /// IsAllSuccess on the result.
         /// </summary>
-        public async Task<ConfigLoadRequest> LoadConfig(bool isLocalNetwork, bool disableVxRelatedFields, bool isAuthenicatedOnlyInVxSystem, bool isAtLeastOneCameraSelected)
+        public async Task<ConfigLoadRequest> LoadConfig(bool isLocalNetwork, bool disableVxRelatedFields, bool isAuthenticatedOnlyInVxSystem, bool isAtLeastOneCameraSelected)
         {
             IsLoading = true;
             try
             {
-                IList<RootSettingGroupModel> result = await LoadConfigInternal(isLocalNetwork, disableVxRelatedFields, isAuthenicatedOnlyInVxSystem, isAtLeastOneCameraSelected);
+                IList<RootSettingGroupModel> result = await LoadConfigInternal(isLocalNetwork, disableVxRelatedFields, isAuthenticatedOnlyInVxSystem, isAtLeastOneCameraSelected);
                 // Results that finish after cancellation are dropped, so a stale selection never
                 // replaces a newer one.
                 if(!IsCancelled)
@@ -293,7 +293,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
         /// Builds the driver assignment group. It is added even when no assignment setting is
         /// created, so the group and its warning text still appear.
         /// </summary>
-        private void LoadAllDrivers(IList<RootSettingGroupModel> rootSettings, bool isLocalNetwork, bool isAuthenicatedOnlyInVxSystem)
+        private void LoadAllDrivers(IList<RootSettingGroupModel> rootSettings, bool isLocalNetwork, bool isAuthenticatedOnlyInVxSystem)
         {
             Stopwatch stopWatchThread = new Stopwatch();
             stopWatchThread.Start();
@@ -312,7 +312,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
 
             var devices = Devices.OfType<DrareDorDeviceModel>(); 
             bool allOfflineIfHaveDevice = true;
-            if (!isAuthenicatedOnlyInVxSystem)
+            if (!isAuthenticatedOnlyInVxSystem)
             {
                 // The driver becomes read-only when every selected device is offline, or is not
                 // commissioned while off the local network. With no devices, All returns true, so
@@ -370,7 +370,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
                 warningModel = childSettings.FirstOrDefault(setting => string.Equals(setting.WarningMessage, PhoenixStrings.RecorderDriverAssignmentWarning));
             }
 
-            if (isAuthenicatedOnlyInVxSystem)
+            if (isAuthenticatedOnlyInVxSystem)
             {
                 warningModel = childSettings.FirstOrDefault(setting => string.Equals(setting.WarningMessage, PhoenixStrings.VxToolboxDriverAssignmentWarning));
             }

@@ -53,7 +53,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
         public int MaxThreads => AppEnvironment.DeviceSettingsMaxThreads;
 
         public Task<ConfigLoadRequest> LoadConfig(IList<ICanConfig> devices, CancellationToken cancelToken, bool allowCache, 
-            bool isLocalNetwork, bool refreshRecorderAssignment, bool disableVxRelatedFields=false, bool isAuthenicatedOnlyInVxSystem=false, bool isAtLeastOneCameraSelected=false)
+            bool isLocalNetwork, bool refreshRecorderAssignment, bool disableVxRelatedFields=false, bool isAuthenticatedOnlyInVxSystem=false, bool isAtLeastOneCameraSelected=false)
         {
             // Only the first device is logged; an empty list logs an empty name.
             Log.Debug("[LoadConfig] Started: " + devices.FirstOrDefault()?.DisplayName);
@@ -88,7 +88,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
             // Recorded before the load starts, so expansion lookups use the newest request even
             // while it runs.
             _lastRequest = request;
-            return Task.Run(() => request.LoadConfig(isLocalNetwork, disableVxRelatedFields, isAuthenicatedOnlyInVxSystem, isAtLeastOneCameraSelected));
+            return Task.Run(() => request.LoadConfig(isLocalNetwork, disableVxRelatedFields, isAuthenticatedOnlyInVxSystem, isAtLeastOneCameraSelected));
         }
 
         public void ClearConfigCache(string key)

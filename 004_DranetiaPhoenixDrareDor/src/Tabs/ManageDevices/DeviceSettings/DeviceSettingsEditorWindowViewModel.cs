@@ -98,7 +98,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings
       try
       {
         // The device's settings are read afresh rather than from the cache.
-        var deviceSettingGroups = (await _configLoader.LoadConfig(new List<ICanConfig> { device }, CancellationToken.None, allowCache: false, isLocalNetwork: false, refreshRecorderAssignment: false, isAuthenicatedOnlyInVxSystem: IsAuthenticatedOnlyInVxSystem)).LoadedConfig.OfType<DeviceSettingGroupModel>().ToList();
+        var deviceSettingGroups = (await _configLoader.LoadConfig(new List<ICanConfig> { device }, CancellationToken.None, allowCache: false, isLocalNetwork: false, refreshRecorderAssignment: false, isAuthenticatedOnlyInVxSystem: IsAuthenticatedOnlyInVxSystem)).LoadedConfig.OfType<DeviceSettingGroupModel>().ToList();
         SettingGroups = deviceSettingGroups.Copy<IList<DeviceSettingGroupModel>>();
         Reset();
       }

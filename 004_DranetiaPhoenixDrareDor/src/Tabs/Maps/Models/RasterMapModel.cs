@@ -200,7 +200,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
                     if( savedMarker != null ) 
                     {
                         ExistingMarkers.Add(savedMarker);
-                        UpdateMarkerFromSavedMaker(marker, savedMarker);
+                        UpdateMarkerFromSavedMarker(marker, savedMarker);
                         marker.Status = DevicePlacementStatus.Unmodified;
                     }
                 }
@@ -327,7 +327,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Models
         /// Copies the server id onto both the placement and its ResourceInfo so the two stay in
         /// step.
         /// </summary>
-        private void UpdateMarkerFromSavedMaker( DevicePlacement marker, ISerMarker savedMarker )
+        private void UpdateMarkerFromSavedMarker( DevicePlacement marker, ISerMarker savedMarker )
         {
             marker.Id = savedMarker.Id;
             marker.ResourceInfo.MarkerId = savedMarker.Id;

@@ -38,7 +38,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Renderers
             public static readonly Symbol UnknownMarkerSymbol = GetSymbol("device-unknown-map-32x32-mode3_a.png");
             public static readonly Symbol DeviceDoorSymbol = GetSymbol("device-door-closed-26x40-mode3_a.png");
             public static readonly Symbol AlarmInputSymbol = GetSymbol("device-alarm-34x34-b2.png");            
-            public static readonly Symbol FireAlarmSmybol = GetRuntimeSymbol("DeviceFireAlarm34x42B2");
+            public static readonly Symbol FireAlarmSymbol = GetRuntimeSymbol("DeviceFireAlarm34x42B2");
             public static readonly Symbol UnknownAlarmSymbol = GetRuntimeSymbol("DeviceAlarmUnknown34x34ModeB2");
             public static readonly Symbol DoorClosedSymbol = GetRuntimeSymbol("DeviceDoorClosed34x48A");
             public static readonly Symbol DoorReaderSymbol = GetRuntimeSymbol("DeviceDoorReaderClosed38x48A");
@@ -124,7 +124,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Renderers
             AddSymbol(MarkerSymbols.DrawingMarkerSymbol, new List<object> { "Drawing", 0, "None" });
             AddSymbol(MarkerSymbols.SelectedDrawingMarkerSymbol, new List<object> { "Drawing", 1, "None" });
             AddSymbol(MarkerSymbols.AlarmInputSymbol, new List<object> { "AlarmInput", 0, "ALARM" });
-            AddSymbol(MarkerSymbols.FireAlarmSmybol, new List<object> { "AlarmInput", 0, "Fire" });
+            AddSymbol(MarkerSymbols.FireAlarmSymbol, new List<object> { "AlarmInput", 0, "Fire" });
             AddSymbol(MarkerSymbols.UnknownAlarmSymbol, new List<object> { "AlarmInput", 0, "UnknownAlarmInput" });
             AddSymbol(MarkerSymbols.DoorClosedSymbol, new List<object> { "AccessPoint", 0, "Door" });
             AddSymbol(MarkerSymbols.DoorReaderSymbol, new List<object> { "AccessPoint", 0, "DoorWithReader" });
@@ -133,7 +133,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Renderers
             // Alarm and access-point entries reuse their unselected symbols, so selection does not
             // enlarge these icons.
             AddSymbol(MarkerSymbols.AlarmInputSymbol, new List<object> { "AlarmInput", 1, "ALARM" });
-            AddSymbol(MarkerSymbols.FireAlarmSmybol, new List<object> { "AlarmInput", 1, "Fire" });
+            AddSymbol(MarkerSymbols.FireAlarmSymbol, new List<object> { "AlarmInput", 1, "Fire" });
             AddSymbol(MarkerSymbols.UnknownAlarmSymbol, new List<object> { "AlarmInput", 1, "UnknownAlarmInput" });
             AddSymbol(MarkerSymbols.DoorClosedSymbol, new List<object> { "AccessPoint", 1, "Door" });
             AddSymbol(MarkerSymbols.DoorReaderSymbol, new List<object> { "AccessPoint", 1, "DoorWithReader" });

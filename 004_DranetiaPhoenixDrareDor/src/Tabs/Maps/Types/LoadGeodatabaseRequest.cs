@@ -97,12 +97,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Types
                 await table.LoadAsync();
             }
 
-            string tabbleName = table.TableName;
+            string tableName = table.TableName;
            
             bool hasLines = false;
             // A table is treated as a line layer only when its name contains "poly", with any
             // casing. For example, "Polylines" matches and "Points" does not.
-            if (tabbleName.Contains("poly", System.StringComparison.CurrentCultureIgnoreCase))
+            if (tableName.Contains("poly", System.StringComparison.CurrentCultureIgnoreCase))
             {
                 hasLines = true;
             }

@@ -521,17 +521,17 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
                 return false;
             }
 
-            int assciatedRecordingGroups = await _serenityClient.NumberOfAssociatedRecordingGroups(timeTable, SelectedSchedule);
+            int associatedRecordingGroups = await _serenityClient.NumberOfAssociatedRecordingGroups(timeTable, SelectedSchedule);
             int associatedRules = await _serenityClient.NumberOfAssociatedRules(timeTable);
 
-            if (assciatedRecordingGroups + associatedRules > 0)
+            if (associatedRecordingGroups + associatedRules > 0)
             {
                 bool? result = _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(
                         PhoenixStrings.ModifyTimeTableHeader,
                         String.Format(PhoenixStrings.ModifyTimeTableConfirmation, timeTable.Name) +
                             Environment.NewLine + Environment.NewLine +
                             String.Format(PhoenixStrings.TimeTableAssociationMessage,
-                                            assciatedRecordingGroups,
+                                            associatedRecordingGroups,
                                             associatedRules) +
                             Environment.NewLine + Environment.NewLine +
                             PhoenixStrings.RulesEngineUnexpectedResultsWarning,
@@ -562,7 +562,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
             {
                 // A null schedule here makes the count cover every recording group, not only the
                 // selected one.
-                int assciatedRecordingGroups = await _serenityClient.NumberOfAssociatedRecordingGroups(timeTable, null);
+                int associatedRecordingGroups = await _serenityClient.NumberOfAssociatedRecordingGroups(timeTable, null);
                 int associatedRules = await _serenityClient.NumberOfAssociatedRules(timeTable);
 
                 bool? result = _windowMgr.ShowConfirmationDialog(new ConfirmationDialogViewModel(
@@ -570,7 +570,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Recording.Schedules
                         String.Format(PhoenixStrings.DeleteTimeTableConfirmation, timeTable.Name) +
                             Environment.NewLine + Environment.NewLine +
                             String.Format(PhoenixStrings.TimeTableAssociationMessage,
-                                            assciatedRecordingGroups,
+                                            associatedRecordingGroups,
                                             associatedRules) +
                             Environment.NewLine + Environment.NewLine +
                             PhoenixStrings.DeleteTimeTableWarning +

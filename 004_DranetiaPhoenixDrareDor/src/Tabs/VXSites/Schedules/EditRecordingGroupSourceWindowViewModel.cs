@@ -255,9 +255,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
 
                 // The original name is passed as the key, so a renamed schedule is still found on
                 // the server; an empty name is used if no schedule was selected.
-                var reslut = await _serClient.EditSchedule(CurrentSchedule, SelectedSchedule?.Name ?? string.Empty);
+                var result = await _serClient.EditSchedule(CurrentSchedule, SelectedSchedule?.Name ?? string.Empty);
 
-                if (reslut)
+                if (result)
                     UpdateResult = UpdateScheduleSourceResponseType.UPDATED;
                 else
                     UpdateResult = UpdateScheduleSourceResponseType.FAILED;
@@ -295,7 +295,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites.Schedules
 
                     // The save counts as UPDATED only if the edit and both calls succeed. A
                     // skipped call counts as success.
-                    UpdateResult = reslut && isLinkedSuccessfully && isUnlinkedSuccessfully ? UpdateScheduleSourceResponseType.UPDATED : UpdateScheduleSourceResponseType.FAILED;
+                    UpdateResult = result && isLinkedSuccessfully && isUnlinkedSuccessfully ? UpdateScheduleSourceResponseType.UPDATED : UpdateScheduleSourceResponseType.FAILED;
                 }
 
 

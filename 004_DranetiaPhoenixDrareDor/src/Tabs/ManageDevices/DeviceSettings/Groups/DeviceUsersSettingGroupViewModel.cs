@@ -185,9 +185,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Groups
 				// The parameter is an object array holding the password box first and the repeat
 				// box after it.
 				var userPasswordProvider = ((object[])parameter).GetFirstOrDefault<IHaveMaskedText>();
-				var faildDevices = await _clientService.SetConfig(ProvidePasswordSettingConfig(userPasswordProvider));
+				var failedDevices = await _clientService.SetConfig(ProvidePasswordSettingConfig(userPasswordProvider));
 				// Called even when no device failed; the empty-result case is left to the dialog.
-				_windowMgr.ShowDeviceErrorDialog(faildDevices, PhoenixStrings.FailedDialogTitle, PhoenixStrings.SetConfigErrorDialogMessage);
+				_windowMgr.ShowDeviceErrorDialog(failedDevices, PhoenixStrings.FailedDialogTitle, PhoenixStrings.SetConfigErrorDialogMessage);
 				// Clears both password boxes before the refresh so the typed text does not stay on
 				// screen.
 				this.Clear(parameter);

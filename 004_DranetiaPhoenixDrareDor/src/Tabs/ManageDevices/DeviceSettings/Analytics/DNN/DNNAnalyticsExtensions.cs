@@ -878,8 +878,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
                             if (analyticBehavior is CounterAnalyticBehaviorModel counterModel
                                 && !Equals(existingSerAnalyticBehavior.ObjectLineCounter, counterModel))
                             {
-                                var serObjectLineCouter = counterModel.ToSerObjectLineCounter();
-                                existingSerAnalyticBehavior.ObjectLineCounter = serObjectLineCouter;
+                                var serObjectLineCounter = counterModel.ToSerObjectLineCounter();
+                                existingSerAnalyticBehavior.ObjectLineCounter = serObjectLineCounter;
                                 isDirty = true;
                             }
                             break;
@@ -1029,8 +1029,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
                 case ObjectShapeType.Counter:
                     if (analyticBehaviorModel is CounterAnalyticBehaviorModel counterModel)
                     {
-                        var serObjectLineCouter = counterModel.ToSerObjectLineCounter();
-                        newAnalyticBehavior.ObjectLineCounter = serObjectLineCouter;
+                        var serObjectLineCounter = counterModel.ToSerObjectLineCounter();
+                        newAnalyticBehavior.ObjectLineCounter = serObjectLineCounter;
                     }
                     break;
                 case ObjectShapeType.WrongWay:
@@ -1054,7 +1054,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
 
         private static Serenity.Interfaces.ISerObjectLineCounter ToSerObjectLineCounter(this CounterAnalyticBehaviorModel counterModel)
         {
-            var serObjectLineCouter = new Serenity.Resources.SerObjectLineCounter
+            var serObjectLineCounter = new Serenity.Resources.SerObjectLineCounter
             {
                 StartPoint = new Serenity.Resources.SerPoint(counterModel.AbsolutePoints[0]),
                 EndPoint = new Serenity.Resources.SerPoint(counterModel.AbsolutePoints[1]),
@@ -1067,9 +1067,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.Analytics.
             // EventWindowSecs is left unset outside TimePeriod mode, so the device sees no window.
             if (counterModel.GenerateEventType == CounterGenerateEventType.TimePeriod)
             {
-                serObjectLineCouter.EventWindowSecs = counterModel.MinimumDuration.ToSeconds(counterModel.MinimumDurationTimeUnit);
+                serObjectLineCounter.EventWindowSecs = counterModel.MinimumDuration.ToSeconds(counterModel.MinimumDurationTimeUnit);
             }
-            return serObjectLineCouter;
+            return serObjectLineCounter;
         }
 
         /// <summary>
