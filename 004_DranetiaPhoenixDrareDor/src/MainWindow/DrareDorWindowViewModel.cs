@@ -646,8 +646,8 @@ namespace Dranetia.Phoenix.DrareDor.MainWindow
             {
                 SystemId = ViewContexts.SEPERATOR.ToString(),
             });
-            var casteTimeSystemRequest = new DrareDorSystemRequest(ViewContexts.COMMAND.ToString(), new RelayCommand(ExecuteAddSiteCommand));
-            _siteManager.Add(new DrareDorSiteModel(PhoenixStrings.AddVxSiteLabel, casteTimeSystemRequest));
+            var addSiteRequest = new DrareDorSystemRequest(ViewContexts.COMMAND.ToString(), new RelayCommand(ExecuteAddSiteCommand));
+            _siteManager.Add(new DrareDorSiteModel(PhoenixStrings.AddVxSiteLabel, addSiteRequest));
             // Enabled only after the fixed entries are added, so adding them raises no
             // selection-change messages.
             _siteManager.SendSelectedSiteChangedMessages = true;

@@ -18,7 +18,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
         private readonly X509Certificate _certificate;
         private bool? _isCertificateParsed;
         private int _version;
-        private DateTime _biginsOn;
+        private DateTime _beginsOn;
         private DateTime _expiresOn;
         private string _thumbprint;
         private string _serialNumber;
@@ -67,8 +67,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
         }
         public DateTime BeginsOn
         {
-            get { return _biginsOn; }
-            set { Set(ref _biginsOn, value); }
+            get { return _beginsOn; }
+            set { Set(ref _beginsOn, value); }
         }
         public DateTime ExpiresOn
         {

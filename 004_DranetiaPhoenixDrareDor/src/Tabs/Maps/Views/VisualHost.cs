@@ -409,8 +409,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.Views
         {
             if (result.VisualHit is DeviceDrawingVisual drawingVisual)
             {
-                var devi = ItemsSource.First(dp => dp.Id == drawingVisual.Id);
-                _selectedDevice = devi;
+                var device = ItemsSource.First(dp => dp.Id == drawingVisual.Id);
+                _selectedDevice = device;
             }
             else
             {

@@ -79,7 +79,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ImportUtility.Services.Sqlite
         /// </summary>
         public async Task<bool> Shrink(string dbPath)
         {
-            var iforses = new string[]
+            var statements = new string[]
             {
                 // This is a somewhat magic number. Through experimentation with some CAD files we got to a number that seemed like a reasonable
                 // compromise between fidelity and file size. Keep in mind the complex data is stored elsewhere so this isn't our greatest concern
@@ -96,7 +96,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ImportUtility.Services.Sqlite
 
             // All statements run as one command text. VACUUM comes last so that it reclaims the
             // space freed by the deletes. It cannot run inside a transaction.
-            var subcmd = String.Join(";", iforses);
+            var subcmd = String.Join(";", statements);
             var result = await Exec(dbPath, subcmd, (cmd) =>
             {
                 int rows = cmd.ExecuteNonQuery();
