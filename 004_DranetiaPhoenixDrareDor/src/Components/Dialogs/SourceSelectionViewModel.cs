@@ -446,7 +446,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
             base.Cleanup();
             if (_filterDeviceModelPropertyObserver != null)
             {
-                ((PropertyObserver<FilterDeviceModel>)_filterDeviceModelPropertyObserver)
+                _filterDeviceModelPropertyObserver
                     .UnregisterHandler(deviceModel => deviceModel.FilterText)
                     .UnregisterHandler(deviceModel => deviceModel.DeviceType)
                     .UnregisterHandler(x => x.DeviceState)
@@ -457,7 +457,7 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
 
             if (_filterBaseModelPropertyObserver != null)
             {
-                ((PropertyObserver<FilterDataSourceViewModel>)_filterBaseModelPropertyObserver)
+                _filterBaseModelPropertyObserver
                     .UnregisterHandler(x => x.SelectedDataSourceType)
                     .UnregisterHandler(x => x.FilterText);
             }
@@ -522,8 +522,8 @@ namespace Dranetia.Phoenix.DrareDor.Components.Dialogs
             {
                 case SourceType.DEVICE:
                     {
-                        var fitlerDevice = (FilterSourceInfo.FilterDetails as FilterDeviceModel);
-                        var deviceTagList = fitlerDevice.SelectedTags.OfType<ITagModel>().ToList();
+                        var filterDevice = (FilterSourceInfo.FilterDetails as FilterDeviceModel);
+                        var deviceTagList = filterDevice.SelectedTags.OfType<ITagModel>().ToList();
                         // LoadSourceAction must be set. With a null action, awaiting the null task
                         // throws NullReferenceException.
                         var availableSelectionItems = await LoadSourceAction?.Invoke(refreshSelection, deviceTagList);

@@ -585,9 +585,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             {
                 ConfigVxStorage = null;
                 var storages = await _serClient.GetAllDataStorages(false, true);
-                // The result is cast to List, so GetAllDataStorages must return a List here. Only
-                // commissioned recorders are shown.
-                _recorders = ((List<DrareDorDataStorageModel>)storages).Where(r => r.Commissioned).ToList();
+                // Only commissioned recorders are shown.
+                _recorders = storages.Where(r => r.Commissioned).ToList();
                 ShowEmptyView = (_recorders.Count == 0);
 
                 _dataStoragesView = new ListCollectionView(_recorders);
@@ -626,12 +625,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                     _loadDataSourceCancellation.Dispose();
                 }
 
-                // _dataSourceCound holds the unfiltered total and is only refreshed when no tags
+                // _dataSourceCount holds the unfiltered total and is only refreshed when no tags
                 // are selected. With tags selected, the last unfiltered total is kept for the "x
                 // of y" row count.
                 if (FilterDataSourceInfo.SelectedTags.Count == 0)
                 {
-                    _dataSourceCound = 0;
+                    _dataSourceCount = 0;
                 }
                 if (DataSourcesList == null)
                 {
@@ -676,7 +675,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                             // words, if there are no selected tags.
                             if (FilterDataSourceInfo.SelectedTags.Count == 0)
                             {
-                                _dataSourceCound = DataSourcesList.Count;
+                                _dataSourceCount = DataSourcesList.Count;
                             }
 
                             RefreshFilterAndSelectionStatus();
@@ -722,7 +721,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                     // not overwrite the full-site count.
                     if ((FilterDataSourceInfo.SelectedTags?.Count == 0))
                     {
-                        _dataSourceCound = DataSourcesList.Count;
+                        _dataSourceCount = DataSourcesList.Count;
                     }
                 }
             }
@@ -929,7 +928,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             // 40" rather than "12 of 12".
             int count = DataSourcesView.Count;
             // If the datasources are filtered by a selected tag, then the number of all data sources will be greater than 0
-            int totalCount = _dataSourceCound > 0 ? _dataSourceCound : DataSourcesList?.Count ?? 0;
+            int totalCount = _dataSourceCount > 0 ? _dataSourceCount : DataSourcesList?.Count ?? 0;
 
             FilterStatusText = FilterDataSourceInfo.IsFilterEnabled ? PhoenixStrings.FilterOnStatusLabel : PhoenixStrings.FilterOffStatusLabel;
             RowCountStatusText = String.Format(PhoenixStrings.RowCountStatusLabel, count, totalCount);
@@ -1055,12 +1054,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
         {
             _refreshCollectionViewDelayer.Execute(async () =>
             {
-                bool isAllreadyInProgress = IsLoadingDataSources;
+                bool isAlreadyInProgress = IsLoadingDataSources;
                 IsLoadingDataSources = true;
                 DataSourcesView.Refresh();
                 RefreshFilterAndSelectionStatus();
                 await RefreshAssignmentDetail(SelectedDevice);
-                if (!isAllreadyInProgress)
+                if (!isAlreadyInProgress)
                 {
                     IsLoadingDataSources = false;
                 }
@@ -1786,19 +1785,19 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
 
                 // After saving, recorders are reloaded so renamed values show. The same recorder
                 // is selected again by StorageId, because the reload creates new model instances.
-                String selectedRectorderId = null;
+                String selectedRecorderId = null;
 
                 if (_recorders?.Any() == true)
                 {
-                    selectedRectorderId = dataStorageModel.StorageId;
+                    selectedRecorderId = dataStorageModel.StorageId;
                     _recorders.Clear();
                 }
 
                 await LoadDataStorages();
 
-                if (_recorders?.Any() == true && selectedRectorderId != null)
+                if (_recorders?.Any() == true && selectedRecorderId != null)
                 {
-                    var recorder = _recorders.FirstOrDefault(recorder => recorder.StorageId.Equals(selectedRectorderId));
+                    var recorder = _recorders.FirstOrDefault(recorder => recorder.StorageId.Equals(selectedRecorderId));
                     if (recorder != null)
                     {
                         SelectedDevice = recorder;
@@ -1891,7 +1890,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                     // is shown in minutes. Values under 60 seconds divide to 0 and are raised to
                     // the 1 minute minimum. The backing field is written directly so the setter
                     // does not write the value back and mark the configuration modified.
-                    int selectedWatchDogInterval = (_configVxStorageModel.GapFillerInterval ?? 120) / 60;
+                    int selectedWatchDogInterval = (_configVxStorageModel.GapFillerInterval ?? 120) / SECONDS_PER_MINUTE;
                     _selectedBackfillInterval = selectedWatchDogInterval > 0 ? selectedWatchDogInterval : MINIMUM_GAP_FILLER_INTERVAL;
                     _configVxStorageModel.DataStorageId = dataStorageModel.ID;
                     _configVxStorageModel.RecorderName = dataStorageModel.Name;
@@ -1997,7 +1996,7 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
 
         private bool _showEmptyView;
 
-        private int _dataSourceCound = 0;
+        private int _dataSourceCount = 0;
         private bool _isLoadDataSourceInProgress = false;
 
         private ConfigVxStorageModel _configVxStorageModel;
