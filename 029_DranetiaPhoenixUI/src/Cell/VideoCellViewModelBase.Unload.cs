@@ -7,7 +7,7 @@ using Dranetia.Phoenix.UI.FullScreen;
 namespace Dranetia.Phoenix.UI.Cell
 {
     /// <summary>
-    /// The members that the cell's unload and clean-up (VideoCellViewModelBase.4) read and that no other piece holds.
+    /// The members that the cell's unload and clean-up (VideoCellViewModelBase.Lifecycle) read and that no other piece holds.
     /// Helpers of a later version that nothing in this one creates stay null, each typed by an interface with only the
     /// members those lines call.
     /// </summary>

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 namespace Dranetia.Phoenix.UI.Util
 {
     /// <summary>
-    /// What a video cell's unload asks of the workspaces (VideoCellViewModelBase.4). This version pins no view and keeps
+    /// What a video cell's unload asks of the workspaces (VideoCellViewModelBase.Lifecycle). This version pins no view and keeps
     /// no view types, so an unloaded cell leaves nothing to unpin or remove.
     /// </summary>
     public partial class WorkspaceManager
