@@ -1616,8 +1616,7 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
                 return null;
             }
 
-            var source = CellViewModels.OfType<VideoCellViewModelBase>().Select(vcvm => vcvm.DataSourceViewModel).FirstOrDefault(dsvm => exportClip.DataSourceID.Equals(dsvm?.SerDataSource?.ID));
-            return source;
+            return CellViewModels.OfType<VideoCellViewModelBase>().Select(vcvm => vcvm.DataSourceViewModel).FirstOrDefault(dsvm => exportClip.DataSourceID.Equals(dsvm?.SerDataSource?.ID));
         }
 
         /// <summary>

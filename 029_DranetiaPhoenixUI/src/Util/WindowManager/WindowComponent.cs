@@ -42,8 +42,7 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
         public IEnumerable<Window> GetSortedWindows()
         {
             // Higher dictionary values come first.
-            var windows = _stateInfo.Windows.OrderByDescending(p => p.Value).Select(p => p.Key);
-            return windows;
+            return _stateInfo.Windows.OrderByDescending(p => p.Value).Select(p => p.Key);
         }
 
         public IList<TWindow> GetOpenedWindows<TWindow>() where TWindow : Window
@@ -155,8 +154,7 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
 
             double windowX = (double)actualLeftField.GetValue(window);
             double windowY = (double)actualTopField.GetValue(window);
-            var bounds = new RectangleF((float)windowX, (float)windowY, (float)window.ActualWidth, (float)window.ActualHeight);
-            return bounds;
+            return new RectangleF((float)windowX, (float)windowY, (float)window.ActualWidth, (float)window.ActualHeight);
         }
 
         public ScreenWrapper GetCursorScreen()

@@ -172,8 +172,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Digital
 		public Task ZoomInOnPoint(Point point, TimeSpan duration)
 		{
 			ZoomCommandCheck();
-			var task = ZoomIn(duration);
-			return task;
+			return ZoomIn(duration);
 		}
 
 		public Task ZoomOut()
@@ -208,8 +207,7 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Digital
 		public Task ZoomOutOnPoint(Point point, TimeSpan duration)
 		{
 			ZoomCommandCheck();
-			var task = ZoomOut(duration);
-			return task;
+			return ZoomOut(duration);
 		}
 
 		public void StopCurrentZoomUpdate()
