@@ -87,8 +87,8 @@ namespace Dranetia.Phoenix.UI.Cell
         public void Show(Key key, CallUpDialogMode callUpMode)
         {
             CallUpMode = callUpMode;
-            string digit = key >= Key.D0 && key <= Key.D9 ? ((int)(key - Key.D0)).ToString()
-                : key >= Key.NumPad0 && key <= Key.NumPad9 ? ((int)(key - Key.NumPad0)).ToString() : string.Empty;
+            string digit = key >= Key.D0 && key <= Key.D9 ? (key - Key.D0).ToString()
+                : key >= Key.NumPad0 && key <= Key.NumPad9 ? (key - Key.NumPad0).ToString() : string.Empty;
             cellCallUpNumberTextBox.Text = digit;
             cellCallUpNumberTextBox.CaretIndex = digit.Length;
             TriggerPresetButton.Visibility = callUpMode == CallUpDialogMode.TriggerPreset ? Visibility.Visible : Visibility.Collapsed;

@@ -17,7 +17,7 @@ namespace Dranetia.Phoenix.UI.Tab.Investigation
         /// </summary>
         public static readonly DependencyProperty CloseRequestedProperty =
             DependencyProperty.Register("CloseRequested", typeof(bool), typeof(AddNewClipDialog),
-                                        new FrameworkPropertyMetadata((bool) false, CloseRequestedChanged));
+                                        new FrameworkPropertyMetadata(false, CloseRequestedChanged));
 
         public AddNewClipDialog()
         {
