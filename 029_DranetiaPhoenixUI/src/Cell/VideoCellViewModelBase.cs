@@ -622,26 +622,24 @@ namespace Dranetia.Phoenix.UI.Cell
 			// Only video cells with an element get their overlay changed.
 			if (Element != null && CellInfo.ContentType == CellContentType.Video)
 			{
-				bool flag;
+				bool isHidden;
 				if (!forceIsVisible.HasValue)
 				{
 					// With no forced value, the overlay is hidden exactly when there is no source
 					// or only the null source.
-					flag = DataSource == null || DataSource is NullDataSource;
+					isHidden = DataSource == null || DataSource is NullDataSource;
 				}
 				else
 				{
-					bool? flag2 = forceIsVisible;
 					// The forced value is inverted into IsHidden; for example, forceIsVisible true
 					// gives IsHidden false.
-					flag = !(flag2 ?? true);
+					isHidden = !(forceIsVisible ?? true);
 				}
-				bool flag3 = flag;
 				// IsHidden is written only when it would change and a plugin window handle exists;
 				// without a handle, nothing is written.
-				if (((OverlayPanel)Element).IsHidden != flag3 && (PluginViewModel?.PluginWindowHandle ?? 0) != 0)
+				if (((OverlayPanel)Element).IsHidden != isHidden && (PluginViewModel?.PluginWindowHandle ?? 0) != 0)
 				{
-					((OverlayPanel)Element).IsHidden = flag3;
+					((OverlayPanel)Element).IsHidden = isHidden;
 				}
 			}
 		}
