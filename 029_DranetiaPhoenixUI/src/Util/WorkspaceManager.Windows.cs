@@ -552,12 +552,12 @@ namespace Dranetia.Phoenix.UI.Util
 
                 // The counter is kept per screen, so cascading on one monitor does not shift
                 // windows opened on another.
-                var cascadeCount = this.GetThenIncrementCascadeCount(workArea) % 3;
+                var cascadeCount = this.GetThenIncrementCascadeCount(workArea) % NEW_WINDOW_CASCADE;
                 // With cascadeCount in 0..2 the offset is 3, 2 or 1 gaps up and left of the
-                // default position. With a gap of 20 this moves successive windows by 60, 40, 20
+                // default position. With a gap of 30 this moves successive windows by 90, 60, 30
                 // and then starts over, so every fourth window lands on the first.
-                preferredRect.X = preferredRect.Left - (3 - cascadeCount) * NEW_WINDOW_GAP;
-                preferredRect.Y = preferredRect.Top - (3 - cascadeCount) * NEW_WINDOW_GAP;
+                preferredRect.X = preferredRect.Left - (NEW_WINDOW_CASCADE - cascadeCount) * NEW_WINDOW_GAP;
+                preferredRect.Y = preferredRect.Top - (NEW_WINDOW_CASCADE - cascadeCount) * NEW_WINDOW_GAP;
 
                 targetLeft = preferredRect.Left;
                 targetTop = preferredRect.Top;

@@ -82,7 +82,7 @@ namespace Dranetia.Phoenix.UI.Util
                         if (!dsInfo.PlayParameter.IsLive())
                         {
                             // ± 30 minutes around anchor
-                            const int gap = NEW_WINDOW_GAP;
+                            const int gap = 30;
                             var anchorDb = dsInfo.PlayParameter.Anchor.ToDateTimeUtc();
                             // The range spans gap minutes on each side of the anchor. With a gap
                             // of 30, it runs from anchor-30 to anchor+30 and the duration is 60.
