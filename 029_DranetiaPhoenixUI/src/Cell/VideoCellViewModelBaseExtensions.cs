@@ -41,9 +41,8 @@ namespace Dranetia.Phoenix.UI.Cell
 
     public static bool ShouldForceDowngradedStream(this VideoCellViewModelBase videoCell, ISerCellGridDefinition layout)
     {
-      bool flag = false;
       if (videoCell == null)
-        return flag;
+        return false;
       // Optera cells ignore cell size entirely and decide on layout ID alone.
       if (videoCell.DataSource?.DeviceInfo != null && videoCell.DataSource.DeviceInfo.DeviceType == StreamingDeviceType.Optera)
       {
@@ -57,10 +56,9 @@ namespace Dranetia.Phoenix.UI.Cell
 
     private static bool ShouldForceDowngradedStream(ISerCellDefinition cellDefinition, ISerCellGridDefinition layout, bool isMaximized)
     {
-      // The literal matches SECONDARY_STREAM_AREA_THRESHOLD; both must change together. Width and
-      // height are truncated before multiplying, so a 59.9 x 60.9 cell gives 59*60 = 3540 and
-      // downgrades, while 60 x 60 = 3600 keeps the main stream.
-      return !DOWNGRADE_EXEMPT_LAYOUTS.Contains(layout.ID) && !isMaximized && (int) cellDefinition.Width * (int) cellDefinition.Height < 3600;
+      // Width and height are truncated before multiplying, so a 59.9 x 60.9 cell gives 59*60 = 3540
+      // and downgrades, while 60 x 60 = 3600 keeps the main stream.
+      return !DOWNGRADE_EXEMPT_LAYOUTS.Contains(layout.ID) && !isMaximized && (int) cellDefinition.Width * (int) cellDefinition.Height < SECONDARY_STREAM_AREA_THRESHOLD;
     }
 
     private static bool ShouldForceDowngradedStreamForOptera(ISerCellGridDefinition layout, bool isMaximized)
