@@ -571,18 +571,18 @@ namespace Dranetia.Phoenix.UI.Cell
 		{
 			// Navigation is blocked while a joystick listener is present. Otherwise it is blocked
 			// while the relevant jump-to-time popup is open.
-			bool flag = true;
+			bool allowNavigation = true;
 			if (_joystickManager.JoystickListener != null)
 			{
-				flag = false;
+				allowNavigation = false;
 			}
 			else if (CellPlaybackHelper.HasSyncPlaybackTriggered())
 			{
-				// If the popup check throws, the exception is only logged and flag stays true, so
+				// If the popup check throws, the exception is only logged and allowNavigation stays true, so
 				// navigation is allowed.
 				try
 				{
-					flag = !JumpToJoystickHandler.IsJumpToTimePopupOpen();
+					allowNavigation = !JumpToJoystickHandler.IsJumpToTimePopupOpen();
 				}
 				catch (Exception ex)
 				{
@@ -591,10 +591,10 @@ namespace Dranetia.Phoenix.UI.Cell
 			}
 			else
 			{
-				flag = !CellVcrControlsViewModel.JumpToTimePopupIsOpen;
+				allowNavigation = !CellVcrControlsViewModel.JumpToTimePopupIsOpen;
 			}
 			// The base rule must also allow navigation.
-			return base.AllowNavigation() && flag;
+			return base.AllowNavigation() && allowNavigation;
 		}
 
 		private void ExecuteCellMouseWheelCommand(System.Windows.Input.MouseWheelEventArgs eventArgs)
