@@ -52,8 +52,8 @@ namespace Dranetia.Phoenix.UI.Cell.Converters
             var timestampLabelMargin = GetRightMargin(isLive, useLiveLabelForTimestamp,
                 sampleTimestamp, ((CellCameraNameLabel) values[2]).dataSourceNameTextBlock,
                 culture);
-            // The left margin of 12 matches RIGHT_MARGIN_BUFFER on the right.
-            return new Thickness(12, 0, timestampLabelMargin, 0);
+            // The left margin is the same buffer as the right one.
+            return new Thickness(RIGHT_MARGIN_BUFFER, 0, timestampLabelMargin, 0);
         }
 
         /// <summary>
