@@ -571,18 +571,18 @@ namespace Dranetia.Phoenix.UI.Cell
 		{
 			// Navigation is blocked while a joystick listener is present. Otherwise it is blocked
 			// while the relevant jump-to-time popup is open.
-			bool flag = true;
+			bool allowNavigation = true;
 			if (_joystickManager.JoystickListener != null)
 			{
-				flag = false;
+				allowNavigation = false;
 			}
 			else if (CellPlaybackHelper.HasSyncPlaybackTriggered())
 			{
-				// If the popup check throws, the exception is only logged and flag stays true, so
+				// If the popup check throws, the exception is only logged and allowNavigation stays true, so
 				// navigation is allowed.
 				try
 				{
-					flag = !JumpToJoystickHandler.IsJumpToTimePopupOpen();
+					allowNavigation = !JumpToJoystickHandler.IsJumpToTimePopupOpen();
 				}
 				catch (Exception ex)
 				{
@@ -591,10 +591,10 @@ namespace Dranetia.Phoenix.UI.Cell
 			}
 			else
 			{
-				flag = !CellVcrControlsViewModel.JumpToTimePopupIsOpen;
+				allowNavigation = !CellVcrControlsViewModel.JumpToTimePopupIsOpen;
 			}
 			// The base rule must also allow navigation.
-			return base.AllowNavigation() && flag;
+			return base.AllowNavigation() && allowNavigation;
 		}
 
 		private void ExecuteCellMouseWheelCommand(System.Windows.Input.MouseWheelEventArgs eventArgs)
@@ -622,26 +622,24 @@ namespace Dranetia.Phoenix.UI.Cell
 			// Only video cells with an element get their overlay changed.
 			if (Element != null && CellInfo.ContentType == CellContentType.Video)
 			{
-				bool flag;
+				bool isHidden;
 				if (!forceIsVisible.HasValue)
 				{
 					// With no forced value, the overlay is hidden exactly when there is no source
 					// or only the null source.
-					flag = DataSource == null || DataSource is NullDataSource;
+					isHidden = DataSource == null || DataSource is NullDataSource;
 				}
 				else
 				{
-					bool? flag2 = forceIsVisible;
 					// The forced value is inverted into IsHidden; for example, forceIsVisible true
 					// gives IsHidden false.
-					flag = !(flag2 ?? true);
+					isHidden = !(forceIsVisible ?? true);
 				}
-				bool flag3 = flag;
 				// IsHidden is written only when it would change and a plugin window handle exists;
 				// without a handle, nothing is written.
-				if (((OverlayPanel)Element).IsHidden != flag3 && (PluginViewModel?.PluginWindowHandle ?? 0) != 0)
+				if (((OverlayPanel)Element).IsHidden != isHidden && (PluginViewModel?.PluginWindowHandle ?? 0) != 0)
 				{
-					((OverlayPanel)Element).IsHidden = flag3;
+					((OverlayPanel)Element).IsHidden = isHidden;
 				}
 			}
 		}
