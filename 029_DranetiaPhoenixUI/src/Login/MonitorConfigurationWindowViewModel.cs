@@ -574,9 +574,7 @@ namespace Dranetia.Phoenix.UI.Login
                     }
                 }
             }
-            bool result = !MonitorConfigs.Any(mc => mc.HasNonUniqueId);
-
-            return result;
+            return !MonitorConfigs.Any(mc => mc.HasNonUniqueId);
         }
 
         /// <summary>

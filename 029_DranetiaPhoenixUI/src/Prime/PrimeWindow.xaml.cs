@@ -241,8 +241,7 @@ namespace Dranetia.Phoenix.UI.Prime
                 primeWidth = PrimeWindow.MIN_WIDTH;
             }
 
-            var resAdjustedWidth = scaleRatio * primeWidth;
-            return resAdjustedWidth;
+            return scaleRatio * primeWidth;
         }
 
         public PrimeDockPosition PrimeDockPosition { get; set; } 

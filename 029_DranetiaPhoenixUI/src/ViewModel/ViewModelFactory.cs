@@ -257,9 +257,7 @@ namespace Dranetia.Phoenix.UI.ViewModel
 
             var investigationTabEnvironment = CreateInvestigationTabEnvironment();
 
-            var tabViewModel = new TabViewModel(viewModelContext, investigationTabEnvironment, null);
-
-            return tabViewModel;
+            return new TabViewModel(viewModelContext, investigationTabEnvironment, null);
         }
 
         /// <summary>
@@ -319,9 +317,7 @@ namespace Dranetia.Phoenix.UI.ViewModel
 
             var investigationTabEnvironment = CreateInvestigationTabEnvironment();
 
-            var tabViewModel = new TabViewModel(viewModelContext, investigationTabEnvironment, null);
-
-            return tabViewModel;
+            return new TabViewModel(viewModelContext, investigationTabEnvironment, null);
         }
 
         /// <summary>
@@ -330,8 +326,7 @@ namespace Dranetia.Phoenix.UI.ViewModel
         /// </summary>
         public TabDefinitionModel NewTabDefinitionModel(ISerTab serTab, ISerCellGridDefinition cellLayout, ISerUser user)
         {
-            var tabDefinition = new TabDefinitionModel(serTab, cellLayout, user, _securityManager, _workspaceManager, _keyboardManagerShortcut, _loginManager);
-            return tabDefinition;
+            return new TabDefinitionModel(serTab, cellLayout, user, _securityManager, _workspaceManager, _keyboardManagerShortcut, _loginManager);
         }
 
         public MonitorWallTabViewModel CreateMonitorWallTabViewModel(ISerTab serTab)
@@ -399,9 +394,7 @@ namespace Dranetia.Phoenix.UI.ViewModel
 
             var investigationTabEnvironment = CreateInvestigationTabEnvironment();
 
-            var trafficXpertTabViewModel = new TrafficXpertTabViewModel(viewModelContext, investigationTabEnvironment, tabDefinition);
-
-            return trafficXpertTabViewModel;
+            return new TrafficXpertTabViewModel(viewModelContext, investigationTabEnvironment, tabDefinition);
         }
     }
 }

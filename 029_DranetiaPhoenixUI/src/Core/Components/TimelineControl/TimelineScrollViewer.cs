@@ -263,8 +263,7 @@ namespace Dranetia.Phoenix.UI.Core.Components.TimelineControl
             var ticksPerPixel = Range.Duration.Ticks / (ExtentWidth - NonFrozenColumnsViewportHorizontalOffset); //assuming HorizontalOffset is always 0
             var totalScrollOffset = HorizontalOffset + pixel - NonFrozenColumnsViewportHorizontalOffset;
             // The tick count is truncated toward zero when it is converted to long.
-            var result = Range.Start.AddTicks((long)(totalScrollOffset * ticksPerPixel));
-            return result;
+            return Range.Start.AddTicks((long)(totalScrollOffset * ticksPerPixel));
         }
 
         /// <summary>
