@@ -101,7 +101,7 @@ namespace Dranetia.Phoenix.UI.Prime.User
                 {
                     // Each pass drops one character at the center and shows "..." there; the chunk
                     // itself never holds the ellipsis, so repeated passes do not stack it.
-                    var middle = (int)(chunk.Length / 2);
+                    var middle = chunk.Length / 2;
                     if (middle > 0)
                     {
                         chunk = chunk.Remove(middle, 1);
