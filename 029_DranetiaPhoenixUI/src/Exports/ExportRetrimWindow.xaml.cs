@@ -26,7 +26,7 @@ namespace Dranetia.Phoenix.UI.Exports
   public partial class ExportRetrimWindow : HighVisibilityDialog, ILayer, IMessengerToken
   {
     private const double MIN_WINDOW_HEIGHT = 300;
-    private const double MIN_WIDOW_WIDTH = 500;
+    private const double MIN_WINDOW_WIDTH = 500;
     private const int WM_SYSCOMMAND = 0x0112;
     private const int SC_MOVE = 0xF010;
     /// <summary>
@@ -200,9 +200,9 @@ namespace Dranetia.Phoenix.UI.Exports
       }
       // Clamped with no check against the owner's edge, so on a narrow owner the popup can reach
       // past its right side.
-      if (ownerWidth < MIN_WIDOW_WIDTH)
+      if (ownerWidth < MIN_WINDOW_WIDTH)
       {
-        ownerWidth = MIN_WIDOW_WIDTH;
+        ownerWidth = MIN_WINDOW_WIDTH;
       }
 
       double ownerWindowHeight = ownerHeight - PopupMargin.Top - PopupMargin.Bottom;
