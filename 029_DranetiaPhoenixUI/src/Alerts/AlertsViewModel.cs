@@ -257,9 +257,9 @@ namespace Dranetia.Phoenix.UI.Alerts
         private async void ExecuteAcknowledgeCommand(IAlert model)
         {
             int indexCurrent = ExpandedItemsView.IndexOf(model);
-            bool isAcknowledgeSuccessfull = await _alertsManager.Acknowledge(model);
+            bool isAcknowledgeSuccessful = await _alertsManager.Acknowledge(model);
 
-            if (isAcknowledgeSuccessfull)
+            if (isAcknowledgeSuccessful)
             {
                 SetAutoExpandAlert(model, indexCurrent);
             }

@@ -42,10 +42,10 @@ namespace Dranetia.Phoenix.UI.Dialogs
         public RelayCommand ExitApplicationCommand { get; private set; }
         public RelayCommand CancelCommand { get; }
 
-        public SharedDisplayExitDialogViewModel(ILoginManager loginManager, IGlobalWindowManager globalWindowMangager, ISchedulerFactory schedulerFactory, ISharedDisplayApplicationLifecycle sharedDisplayAppLifecycle, IMessenger messenger, IShutdownManager shutdownManager)
+        public SharedDisplayExitDialogViewModel(ILoginManager loginManager, IGlobalWindowManager globalWindowManager, ISchedulerFactory schedulerFactory, ISharedDisplayApplicationLifecycle sharedDisplayAppLifecycle, IMessenger messenger, IShutdownManager shutdownManager)
         {
             _loginManager = loginManager;
-            _globalWindowManager = globalWindowMangager;
+            _globalWindowManager = globalWindowManager;
             _scheduler = schedulerFactory.GetUIScheduler();
             _sharedDisplayAppLifecycle = sharedDisplayAppLifecycle;
             _messenger = messenger;

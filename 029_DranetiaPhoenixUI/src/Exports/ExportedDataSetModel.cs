@@ -152,10 +152,10 @@ namespace Dranetia.Phoenix.UI.Exports
       set
       {
         // Fractional seconds are truncated, e.g. 12.9 s is stored as 12.
-        int remaning = (int)value.TotalSeconds;
-        if (Export.Remaining != remaning)
+        int remaining = (int)value.TotalSeconds;
+        if (Export.Remaining != remaining)
         {
-          Export.Remaining = remaning;
+          Export.Remaining = remaining;
           NotifyPropertyChanged("Remaining");
         }
       }

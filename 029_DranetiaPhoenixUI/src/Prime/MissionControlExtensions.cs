@@ -9,14 +9,14 @@ namespace Dranetia.Phoenix.UI.Prime
         public static void ApplyMissionControlTheme(DependencyObject d)
         {
             // Without a high-visibility value, no theme is applied.
-            var isHighVisiblity = UXGHelper.GetIsHighVisibility(d);
-            if (!isHighVisiblity.HasValue)
+            var isHighVisibility = UXGHelper.GetIsHighVisibility(d);
+            if (!isHighVisibility.HasValue)
             {
                 return;
             }
 
             // Chooses between the regular and high-visibility Mission Control theme dictionaries.
-            UXGHelper.ApplyTheme(d, isHighVisiblity.Value, "Themes/UXGApplyMissionControlRegularTheme.xaml", "Themes/UXGApplyMissionControlHighVisibilityTheme.xaml", UriKind.RelativeOrAbsolute);
+            UXGHelper.ApplyTheme(d, isHighVisibility.Value, "Themes/UXGApplyMissionControlRegularTheme.xaml", "Themes/UXGApplyMissionControlHighVisibilityTheme.xaml", UriKind.RelativeOrAbsolute);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Dranetia.Phoenix.UI.Alerts.Models
         /// Ack states that still need an operator to act; a silenced event still counts as
         /// unacknowledged.
         /// </summary>
-        private static readonly System.Collections.ObjectModel.ReadOnlyCollection<string> _needsAcknowldgementFilter =
+        private static readonly System.Collections.ObjectModel.ReadOnlyCollection<string> _needsAcknowledgementFilter =
             new System.Collections.ObjectModel.ReadOnlyCollection<string>(
                 new List<string>(new string[] {
                 "ack_needed", "silenced" }));
@@ -347,7 +347,7 @@ namespace Dranetia.Phoenix.UI.Alerts.Models
 
         public static bool IsAckNeeded(ISerEvent serEvent)
         {
-            return _needsAcknowldgementFilter.Contains(serEvent.Ack_State);
+            return _needsAcknowledgementFilter.Contains(serEvent.Ack_State);
         }
 
         /// <summary>

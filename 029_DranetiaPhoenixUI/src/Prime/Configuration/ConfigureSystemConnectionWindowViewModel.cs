@@ -523,7 +523,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
         {
             // IsConnectionFailed is always the inverse of IsConnectionSuccessful once a test
             // finishes, and both are false while one runs.
-            IsConnectionSuccessful = await TestNormalConnnection(username, password);
+            IsConnectionSuccessful = await TestNormalConnection(username, password);
             IsConnectionFailed = !IsConnectionSuccessful;
         }
 
@@ -541,7 +541,7 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
         /// </summary>
         protected string _originalServerAddress;
 
-        private async Task<bool> TestNormalConnnection(string username, string password)
+        private async Task<bool> TestNormalConnection(string username, string password)
         {
             // Blocks CanExecuteTestSystemConnectionCommand, so a second test cannot start until
             // the finally block resets this flag.

@@ -23,7 +23,7 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
         {
             var parent = this.FindVisualParent<TabListView>();
             if (parent != null)
-                parent.IsFocusOnIndivudualEditTextBox = false;
+                parent.IsFocusOnIndividualEditTextBox = false;
         }
     }
 }

@@ -127,11 +127,11 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
             }
             // Only the magnitude of Y is used because the offset from the window to the popup can
             // be negative.
-            var poupTopLeftCornerScreenPos = mainWindow.TranslatePoint(new Point(0, 0), popup);
+            var popupTopLeftCornerScreenPos = mainWindow.TranslatePoint(new Point(0, 0), popup);
             // Window height minus the popup's vertical offset minus 70 pixels of margin. For
             // example, a 1000-pixel window with the popup 120 pixels down gives a maximum height
             // of 810.
-            double maxHeight = mainWindow.ActualHeight - Convert.ToDouble(Math.Abs(poupTopLeftCornerScreenPos.Y)) - 70;
+            double maxHeight = mainWindow.ActualHeight - Convert.ToDouble(Math.Abs(popupTopLeftCornerScreenPos.Y)) - 70;
             popup.MaxHeight = maxHeight;
         }
 

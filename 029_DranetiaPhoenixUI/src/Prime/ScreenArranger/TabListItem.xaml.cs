@@ -25,7 +25,7 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
             // The item may not sit inside a tab list view, for example before it is attached, so
             // the lookup can return null.
             if (parent != null)
-                parent.IsFocusOnIndivudualEditTextBox = false;
+                parent.IsFocusOnIndividualEditTextBox = false;
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Dranetia.Phoenix.UI.Prime.ScreenArranger
         }
 
         /// <summary>Cleared when an item's edit button is pressed.</summary>
-        public bool IsFocusOnIndivudualEditTextBox { get; set; }
+        public bool IsFocusOnIndividualEditTextBox { get; set; }
     }
 
     /// <summary>
