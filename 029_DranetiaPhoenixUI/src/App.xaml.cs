@@ -190,8 +190,8 @@ namespace Dranetia.Phoenix.UI
 
             // A hidden main window is shown first so the application has a main window before the
             // login screen appears.
-            var asd = new HiddenMainWindow();
-            asd.Show();
+            var hiddenMainWindow = new HiddenMainWindow();
+            hiddenMainWindow.Show();
 
             var manager = ServiceLocator.Current.GetInstance<ILoginManager>();
 

@@ -823,6 +823,6 @@ namespace Dranetia.Phoenix.UI.Events
 
     public interface IEventManager
     {
-        Task HandleEvent(ISerEvent snvt, IAlert alert = null);
+        Task HandleEvent(ISerEvent evnt, IAlert alert = null);
     }
 }

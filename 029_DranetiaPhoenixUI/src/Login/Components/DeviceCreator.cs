@@ -149,10 +149,10 @@ namespace Dranetia.Phoenix.UI.Login.Components
 
                 if (_securityManager.SerSystem != null)
                 {
-                    var comm = (await _securityManager.SerSystem.GetDevicesAsync(_workstationId)).FirstOrDefault();
-                    if (comm != null)
+                    var device = (await _securityManager.SerSystem.GetDevicesAsync(_workstationId)).FirstOrDefault();
+                    if (device != null)
                     {
-                        await comm.DeleteAsync();
+                        await device.DeleteAsync();
                     }
                 }
             }

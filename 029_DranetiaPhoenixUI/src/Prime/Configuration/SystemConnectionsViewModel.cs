@@ -131,8 +131,8 @@ namespace Dranetia.Phoenix.UI.Prime.Configuration
         {
             foreach (var item in selectedItemsList)
             {
-                var ccm = item as SystemConfigurationModel;
-                if (!ConfigurationModel.UseMultipleSites && ccm != null && _repository.IsSystemConnected(ccm))
+                var systemConfiguration = item as SystemConfigurationModel;
+                if (!ConfigurationModel.UseMultipleSites && systemConfiguration != null && _repository.IsSystemConnected(systemConfiguration))
                 {
                     _connectedSiteHasChangedRequiringLogout = true;
                 }

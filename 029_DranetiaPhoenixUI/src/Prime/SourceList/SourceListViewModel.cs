@@ -1819,13 +1819,13 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
             IList<ISerDataSource> list = new List<ISerDataSource>();
             list.Add(dataSource);
 
-            IList<ISerDataSource> listSteamable = new List<ISerDataSource>();
+            IList<ISerDataSource> listStreamable = new List<ISerDataSource>();
             if (dataSource.IsStreamable())
             {
-               listSteamable.Add(dataSource);
+               listStreamable.Add(dataSource);
             }
 
-            RefreshContextMenuVisibility(dataSource, list, listSteamable);
+            RefreshContextMenuVisibility(dataSource, list, listStreamable);
          }
       }
 

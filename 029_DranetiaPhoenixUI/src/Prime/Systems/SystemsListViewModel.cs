@@ -264,13 +264,13 @@ namespace Dranetia.Phoenix.UI.Prime.Systems
                 // Take a snapshot before clearing, so saved names can be copied from the old
                 // entries onto the matching new ones.
                 var oldSystems = Systems.ToList();
-                foreach (var xsys in oldSystems)
+                foreach (var oldSystem in oldSystems)
                 {
-                    if (xsys.ConnectionStatus == SystemConnectionState.Connected)
+                    if (oldSystem.ConnectionStatus == SystemConnectionState.Connected)
                     {
                         // Connected systems are logged out one at a time, in order, before the
                         // list is cleared.
-                        await DisconnectAsync(xsys);
+                        await DisconnectAsync(oldSystem);
                     }
                 }
 
