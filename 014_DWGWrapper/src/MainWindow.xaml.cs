@@ -229,7 +229,7 @@ namespace DWGWrapper
 
             // The new layer is added outside any transaction, directly on the database's layer
             // table.
-            using (LayerTable layers = (LayerTable)id.GetObject(OpenMode.ForWrite) as LayerTable)
+            using (LayerTable layers = (LayerTable)id.GetObject(OpenMode.ForWrite))
             {
                 using (LayerTableRecord newLayers = new LayerTableRecord())
                 {
@@ -245,7 +245,7 @@ namespace DWGWrapper
                     newLayers.Color = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, color);
 
                     id = pDb.LinetypeTableId;
-                    using (LinetypeTable ltt = (LinetypeTable)id.GetObject(OpenMode.ForWrite) as LinetypeTable)
+                    using (LinetypeTable ltt = (LinetypeTable)id.GetObject(OpenMode.ForWrite))
                     {
                         // The indexer requires the linetype to already exist in the drawing's
                         // linetype table.

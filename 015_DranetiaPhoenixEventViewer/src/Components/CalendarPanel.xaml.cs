@@ -193,7 +193,7 @@ namespace Dranetia.Phoenix.EventViewer.Components
         /// Midnight on 1 Jan 1900 local time, converted to UTC, so the default lower bound moves
         /// with the machine's time zone.
         /// </summary>
-        static readonly DateTime DEFAULT_MIN_VALUE = ((DateTime)new DateTime(1900, 1, 1)).ToUniversalTime();
+        static readonly DateTime DEFAULT_MIN_VALUE = new DateTime(1900, 1, 1).ToUniversalTime();
 
         public static readonly DependencyProperty MinValueProperty = 
             DependencyProperty.Register("MinValue", typeof(DateTime), typeof(CalendarPanel), 

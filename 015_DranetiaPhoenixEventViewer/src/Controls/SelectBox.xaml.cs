@@ -608,7 +608,7 @@ namespace Dranetia.Phoenix.EventViewer.Controls
 
         public object SelectedObject
         {
-            get { return (object)GetValue(SelectedObjectProperty); }
+            get { return GetValue(SelectedObjectProperty); }
             set
             {
                 object currVal = GetValue(SelectedObjectProperty);

@@ -303,7 +303,7 @@ namespace Mapping
                 {
                     // This is the cancel path. It reloads the bytes of the current map source so
                     // DWGBytes matches what is on screen, then clears the busy state.
-                    image = MapViewModel.Instance.MapSourceImage as BitmapImage;
+                    image = MapViewModel.Instance.MapSourceImage;
                     filePath = MapViewModel.Instance.MapSource;
                     DWGBytes = await GetDWGByteArray(filePath);
 
