@@ -847,9 +847,7 @@ namespace Dranetia.Phoenix.EventViewer.Utilities
                     tmp = tmp.Split(new char[] { '@' }, StringSplitOptions.RemoveEmptyEntries)[0];
                 }
 
-                var completeName = GetCompleteUserName(tmp);
-
-                return completeName;
+                return GetCompleteUserName(tmp);
             }
         }
         #endregion Source_User_Name

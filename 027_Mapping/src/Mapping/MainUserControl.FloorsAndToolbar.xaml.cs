@@ -346,7 +346,6 @@ namespace Mapping {
         /// </summary>
         private async Task<LoadDrawingResult> ChangeFloor()
         {
-            LoadDrawingResult LoadDrawingResult = LoadDrawingResult.OK;
             if (isFloorChangeFromCode)//floor change from code for closing edit, hence don't change
                 return LoadDrawingResult.OK;
 
@@ -481,8 +480,7 @@ namespace Mapping {
             }
             #endregion
             updatedDWG = "";
-            LoadDrawingResult = await LoadDrawing();
-            return LoadDrawingResult;
+            return await LoadDrawing();
         }
 
         private void btnZoomIn_Click(object sender, RoutedEventArgs e)

@@ -746,8 +746,7 @@ namespace Mapping
             // set on the camera.
             string memberlink = selectedCamera.LinkInfo.multiview;
             string uri = $"{BaseUri}{memberlink}";
-            DataSourceUserInfo MemberDetails = await serClient.GetSerenityResource<DataSourceUserInfo>(uri, APIVersion.contentSerenityResponseType);
-            return MemberDetails;
+            return await serClient.GetSerenityResource<DataSourceUserInfo>(uri, APIVersion.contentSerenityResponseType);
         }
 
         /// <summary>
@@ -758,8 +757,7 @@ namespace Mapping
             Logger.Log(string.Format("Get User Info."));
             string memberlink = selectedCamera.LinkInfo.data_storages;
             string uri = $"{BaseUri}{memberlink}";
-            DataStorageInfo dataStorage = await serClient.GetSerenityResource<DataStorageInfo>(uri, APIVersion.contentSerenityResponseType);
-            return dataStorage;
+            return await serClient.GetSerenityResource<DataStorageInfo>(uri, APIVersion.contentSerenityResponseType);
         }
 
         private async Task<Member> GetAggregatedSystemNameAsync(string memberlink)

@@ -58,8 +58,7 @@ namespace Mapping.Util
 		private async Task<SystemAPI> GetSystemAsync()
 		{
 			var uri = string.Format("{0}/system", BaseUri);
-			var systemResponse = await serClient.GetSerenityResource<SystemAPI>(uri, APIVersion.contentSerenityResponseType);
-			return systemResponse;
+			return await serClient.GetSerenityResource<SystemAPI>(uri, APIVersion.contentSerenityResponseType);
 		}
 
 	}
