@@ -387,7 +387,7 @@ namespace Mapping
                 int cameraStartPagingIndex = 0;
                 // Page size for each camera request; the index advances by this amount even when
                 // the server returns fewer items.
-                int dataLimit = 555;
+                int dataLimit = CAMERA_PAGING_COUNT;
                 do
                 {
                     DataSourceCollectionAPI cameras = await GetCamerasAsync(cameraStartPagingIndex, dataLimit, cameraFilter);

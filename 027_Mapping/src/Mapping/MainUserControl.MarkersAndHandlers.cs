@@ -169,10 +169,10 @@ namespace Mapping
                     // once the next offset passes the total the server reports, or when
                     // cancellation is requested. For example, a total of 1200 fetches offsets 0,
                     // 555 and 1110, and then 1665 ends the loop.
-                    var tupleValue = await GetMarkersSerenityAsync(markerStartPagingIndex, 555, "");
+                    var tupleValue = await GetMarkersSerenityAsync(markerStartPagingIndex, MARKER_PAGING_COUNT, "");
                     totalMarkers = tupleValue.Item1;
                     List<MarkerAPI> lstMarkers = tupleValue.Item2;
-                    markerStartPagingIndex += 555;
+                    markerStartPagingIndex += MARKER_PAGING_COUNT;
                     Logger.Log($"{lstMarkers.Count} markers added");
                 }
                 while (!(markerStartPagingIndex > totalMarkers) && !cancellationToken.IsCancellationRequested);
@@ -215,10 +215,10 @@ namespace Mapping
                     {
                         // This pages the same way as LoadMarkers, 555 at a time, but against the
                         // markers link of the given drawing.
-                        var tupleValue = await GetDrawingMarkersSerenityAsync(markerStartPagingIndex, 555, drawing);
+                        var tupleValue = await GetDrawingMarkersSerenityAsync(markerStartPagingIndex, MARKER_PAGING_COUNT, drawing);
                         totalMarkers = tupleValue.Item1;
                         List<MarkerAPI> lstMarkers = tupleValue.Item2;
-                        markerStartPagingIndex += 555;
+                        markerStartPagingIndex += MARKER_PAGING_COUNT;
                     }
                     while (!(markerStartPagingIndex > totalMarkers) && !cancellationToken.IsCancellationRequested);
                 }

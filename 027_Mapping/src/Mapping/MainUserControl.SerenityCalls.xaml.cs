@@ -253,9 +253,9 @@ namespace Mapping
             var maxPagingCount = 0.0;
             do
             {
-                var getMarkerResponse = await GetMarkersSerenityAsync(markerStartPagingIndex, 555, "");
+                var getMarkerResponse = await GetMarkersSerenityAsync(markerStartPagingIndex, MARKER_PAGING_COUNT, "");
                 maxPagingCount = getMarkerResponse.Item1;
-                markerStartPagingIndex += 555;
+                markerStartPagingIndex += MARKER_PAGING_COUNT;
             } while (markerStartPagingIndex <= maxPagingCount);
         }
 

@@ -186,7 +186,7 @@ namespace Mapping
             cameraListPopup.popUp_Window_MouseLeave += CameraListPopup_popUp_Window_MouseLeave;
 
             // AutoReset is false, so the timer fires once per Start call rather than repeatedly.
-            _recenterRequestTimer = new System.Timers.Timer(50)
+            _recenterRequestTimer = new System.Timers.Timer(RECENTER_JOB_PROCESSING_INTERVAL_IN_MS)
             {
                 AutoReset = false
             };
