@@ -704,13 +704,13 @@ namespace Dranetia.Phoenix.EventViewer
                 var token = string.Empty;
                 // Underscores become word breaks, and doubled or edge underscores add no empty
                 // words, so "door__alarm_" splits into "door" and "alarm".
-                var temp = str.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                var words = str.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
                 // Each word longer than one character gets its first letter upper-cased and the
                 // rest kept as is. A single-character word is kept unchanged, which is why
                 // "zone_b" gives "Zone b".
-                if (temp.Length > 1)
+                if (words.Length > 1)
                 {
-                    foreach(var s in temp)
+                    foreach(var s in words)
                     {
                         if (s.Length > 1)
                         {
@@ -725,7 +725,7 @@ namespace Dranetia.Phoenix.EventViewer
                 else
                 {
                     // cap the first letter of this string and return it
-                    var localStr = temp[0];
+                    var localStr = words[0];
                     if (localStr.Length > 1)
                     {
                         token += localStr[0].ToString().ToUpper() + localStr.Substring(1) + " ";

@@ -841,13 +841,13 @@ namespace Dranetia.Phoenix.EventViewer.Utilities
         }
         public string SourceUserNameForDisplay {
             get {
-                var tmp = _sourceUserName;
+                var userName = _sourceUserName;
 
-                if (tmp != null && tmp.ToUpper().Contains("@LOCAL")) {
-                    tmp = tmp.Split(new char[] { '@' }, StringSplitOptions.RemoveEmptyEntries)[0];
+                if (userName != null && userName.ToUpper().Contains("@LOCAL")) {
+                    userName = userName.Split(new char[] { '@' }, StringSplitOptions.RemoveEmptyEntries)[0];
                 }
 
-                return GetCompleteUserName(tmp);
+                return GetCompleteUserName(userName);
             }
         }
         #endregion Source_User_Name
