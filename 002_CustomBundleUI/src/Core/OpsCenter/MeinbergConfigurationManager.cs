@@ -10,7 +10,7 @@ namespace CustomBundleUI.Core.OpsCenter
     /// This reads and rewrites the NTP server entry in the Meinberg ntp.conf and restarts the "NTP"
     /// service so the change takes effect.
     /// </summary>
-    public class MeinburgConfigurationManager
+    public class MeinbergConfigurationManager
     {
         private readonly BundleModel _model;
 
@@ -22,7 +22,7 @@ namespace CustomBundleUI.Core.OpsCenter
         
         private WindowsServiceManager ServiceManager { get; set; }
 
-        public MeinburgConfigurationManager(BundleModel model)
+        public MeinbergConfigurationManager(BundleModel model)
         {
             _model = model;
             // This always uses the ProgramFilesX86 folder, which on a 32-bit OS resolves to the
