@@ -425,7 +425,7 @@ namespace Mapping
 											break;
 										}
 
-										void atv()
+										void AddNewTag()
 										{
 											if (!MapViewModel.Instance.AllTags.Contains(newlyAddedTag))
 											{
@@ -439,7 +439,7 @@ namespace Mapping
 
 										if (!MapViewModel.Instance.AllTags.Contains(newlyAddedTag))
 										{
-											System.Windows.Application.Current.Dispatcher.InvokeAsync(atv);
+											System.Windows.Application.Current.Dispatcher.InvokeAsync(AddNewTag);
 										}
 
 										// Cameras here match on exact Id only, not on

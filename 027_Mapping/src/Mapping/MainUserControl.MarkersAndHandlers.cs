@@ -373,7 +373,7 @@ namespace Mapping
             {
                 if (mouseHandlingMode == MouseHandlingMode.DragCameraNonEditMode)
                 {
-                    string FloydWarshall = @"<UserControl 
+                    string dragBadgeXaml = @"<UserControl 
                                         xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation""
                                         xmlns:x=""http://schemas.microsoft.com/winfx/2006/xaml"">
                                         <Grid x:Name=""root"" Width=""60"" Height=""60"" >
@@ -394,16 +394,16 @@ namespace Mapping
 
                     // The CAMCOUNT token in the template is replaced with the count before
                     // parsing, so the badge label carries the number.
-                    FrameworkElement temp = XamlReader.Load(new XmlTextReader(
-                                                        new StringReader(FloydWarshall.Replace("CAMCOUNT", cameraCount.ToString())))) as FrameworkElement;
+                    FrameworkElement dragBadge = XamlReader.Load(new XmlTextReader(
+                                                        new StringReader(dragBadgeXaml.Replace("CAMCOUNT", cameraCount.ToString())))) as FrameworkElement;
 
                     // CameraMouseDrag makes the icon setup run once per drag instead of on every
                     // feedback event.
                     if (!CameraMouseDrag)
                     {
-                        if (temp != null)
+                        if (dragBadge != null)
                         {
-                            Image imageControl = LogicalTreeHelper.FindLogicalNode(temp, "CameraIcon") as Image;
+                            Image imageControl = LogicalTreeHelper.FindLogicalNode(dragBadge, "CameraIcon") as Image;
 
                             // Without the control key, the icon follows the type of the single
                             // dragged camera. Evolution cameras reuse the 360 icon.
@@ -501,8 +501,8 @@ namespace Mapping
                             }
                         }
 
-                        temp.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-                        temp.Arrange(new Rect(0, 0, temp.DesiredSize.Width, temp.DesiredSize.Height));
+                        dragBadge.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+                        dragBadge.Arrange(new Rect(0, 0, dragBadge.DesiredSize.Width, dragBadge.DesiredSize.Height));
 
                         Cursor = cursor;
                     }
@@ -838,18 +838,18 @@ namespace Mapping
             if (sender is ListBox)
             {
                 ListBox l = sender as ListBox;
-                DrawingAPI temp = (DrawingAPI)GetDataFromListBox(l, e.GetPosition(l));
+                DrawingAPI drawing = (DrawingAPI)GetDataFromListBox(l, e.GetPosition(l));
 
                 // Don't update until we get a valid row selected.
-                if (temp == null)
+                if (drawing == null)
                     return;
 
-                l.SelectedItem = temp;
+                l.SelectedItem = drawing;
 
                 // A double click on a valid row also opens that floor, after it has been selected.
                 if (e.ClickCount > 1)
                 {
-                    FloorRow_DoubleClick(temp, null);
+                    FloorRow_DoubleClick(drawing, null);
                 }
             }
         }
