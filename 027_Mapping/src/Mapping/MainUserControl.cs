@@ -186,7 +186,7 @@ namespace Mapping
             cameraListPopup.popUp_Window_MouseLeave += CameraListPopup_popUp_Window_MouseLeave;
 
             // AutoReset is false, so the timer fires once per Start call rather than repeatedly.
-            _recenterRequestTimer = new System.Timers.Timer(50)
+            _recenterRequestTimer = new System.Timers.Timer(RECENTER_JOB_PROCESSING_INTERVAL_IN_MS)
             {
                 AutoReset = false
             };
@@ -746,8 +746,7 @@ namespace Mapping
             // set on the camera.
             string memberlink = selectedCamera.LinkInfo.multiview;
             string uri = $"{BaseUri}{memberlink}";
-            DataSourceUserInfo MemberDetails = await serClient.GetSerenityResource<DataSourceUserInfo>(uri, APIVersion.contentSerenityResponseType);
-            return MemberDetails;
+            return await serClient.GetSerenityResource<DataSourceUserInfo>(uri, APIVersion.contentSerenityResponseType);
         }
 
         /// <summary>
@@ -758,8 +757,7 @@ namespace Mapping
             Logger.Log(string.Format("Get User Info."));
             string memberlink = selectedCamera.LinkInfo.data_storages;
             string uri = $"{BaseUri}{memberlink}";
-            DataStorageInfo dataStorage = await serClient.GetSerenityResource<DataStorageInfo>(uri, APIVersion.contentSerenityResponseType);
-            return dataStorage;
+            return await serClient.GetSerenityResource<DataStorageInfo>(uri, APIVersion.contentSerenityResponseType);
         }
 
         private async Task<Member> GetAggregatedSystemNameAsync(string memberlink)
