@@ -60,8 +60,7 @@ namespace VxMap.UI.Controls
         {
             // The input is copied to a list once so the emptiness check and the loop do not
             // enumerate the source twice.
-            var tmpDevices = devices?.ToList();
-            var localDevices = tmpDevices ?? Enumerable.Empty<DevicePlacement>();
+            var localDevices = devices?.ToList() ?? Enumerable.Empty<DevicePlacement>();
             if (!localDevices.Any())
             {
                 return;
@@ -152,9 +151,7 @@ namespace VxMap.UI.Controls
             {
                 await Dispatcher.InvokeAsync(() =>
                 {
-                    var tmpOldItems = e.OldItems;
-                    var oldItems = tmpOldItems?.OfType<DevicePlacement>() ?? Enumerable.Empty<DevicePlacement>();
-                    var localOldItems = oldItems ?? Enumerable.Empty<DevicePlacement>();
+                    var localOldItems = e.OldItems?.OfType<DevicePlacement>() ?? Enumerable.Empty<DevicePlacement>();
                     if (localOldItems.Any())
                     {
                         // Removed devices are dropped from both the dictionary and Children under
@@ -171,9 +168,7 @@ namespace VxMap.UI.Controls
                         }
                     }
 
-                    var tmpNewItems = e.NewItems;
-                    var newItems = tmpNewItems?.OfType<DevicePlacement>() ?? Enumerable.Empty<DevicePlacement>();
-                    var localNewItems = newItems ?? Enumerable.Empty<DevicePlacement>();
+                    var localNewItems = e.NewItems?.OfType<DevicePlacement>() ?? Enumerable.Empty<DevicePlacement>();
                     if (localNewItems.Any())
                     {
                         // Only the added items are drawn here; existing visuals are left as they
