@@ -28,7 +28,7 @@ namespace VxMap.VxOpsPlugin.Services.Host
             var hostJoy = host?.GetService<IOCCHostJoystick>();
             hostJoy?.RegisterForJoystickNotifications(true);
             // All four joystick axes are limited to the range 0 to 100.
-            hostJoy?.SetJoystickLimits(0, 100, 0, 100, 0, 100, 0, 100);
+            hostJoy?.SetJoystickLimits(JoystickData.Min, JoystickData.Max, JoystickData.Min, JoystickData.Max, JoystickData.Min, JoystickData.Max, JoystickData.Min, JoystickData.Max);
         }
 
         public void RequestClose()
