@@ -173,12 +173,12 @@ namespace VxMap.Business
 
         private static async Task<DevicePlacement> CreateFromAlarmInput(ISerMarker marker)
         {
-            var ap = await marker.GetLinkedAlarmInput();
+            var alarmInput = await marker.GetLinkedAlarmInput();
             // The device's offline state chooses the icon, so this extra lookup is awaited before
             // the placement is built.
-            var device = await ap.GetDeviceAsync();
-            var iconName = ap.GetAlarmInputMarkerIcon(device.IsOffline());
-            return new DevicePlacement(new Point(marker.X, marker.Y), marker.Id, ap.Id, iconName, ap.Name, marker.Direction ?? 0, "AlarmInput");
+            var device = await alarmInput.GetDeviceAsync();
+            var iconName = alarmInput.GetAlarmInputMarkerIcon(device.IsOffline());
+            return new DevicePlacement(new Point(marker.X, marker.Y), marker.Id, alarmInput.Id, iconName, alarmInput.Name, marker.Direction ?? 0, "AlarmInput");
         }
 
         /// <summary>
