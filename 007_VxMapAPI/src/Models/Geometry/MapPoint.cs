@@ -20,12 +20,12 @@ namespace VxMap.API.Models.Geometry
 
 		public override bool Equals(Geometry other)
 		{
-			var other1 = other as MapPoint;
-			if(other1 == null)
+			var otherPoint = other as MapPoint;
+			if(otherPoint == null)
 				return false;
 
 			// Exact double comparison, with no tolerance.
-			return Latitude == other1.Latitude && Longitude == other1.Longitude;
+			return Latitude == otherPoint.Latitude && Longitude == otherPoint.Longitude;
 		}
 
 		public override int GetHashCode()

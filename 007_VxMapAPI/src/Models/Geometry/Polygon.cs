@@ -18,14 +18,14 @@ namespace VxMap.API.Models.Geometry
 
 		public override bool Equals(Geometry other)
 		{
-			var other1 = other as Polygon;
-			if(other1 == null)
+			var otherPolygon = other as Polygon;
+			if(otherPolygon == null)
 				return false;
 			// Cheap count check before the element-by-element comparison.
-			if (other1.Points.Count != Points.Count)
+			if (otherPolygon.Points.Count != Points.Count)
 				return false;
 			// Order matters: the same points starting at another vertex are not equal.
-			return Points.SequenceEqual(other1.Points);
+			return Points.SequenceEqual(otherPolygon.Points);
 		}
 
 		public override int GetHashCode()
