@@ -42,7 +42,7 @@ namespace VxMap.Business.Models
         {
             // The base load must finish first, because only then does Map hold the operational
             // layers wrapped below.
-            var blnRtn = await base.Load();
+            var loaded = await base.Load();
             foreach (var feature in ((Map)Map).OperationalLayers)
             {
                 FeatureLayer featureLayer = feature as FeatureLayer;
@@ -53,7 +53,7 @@ namespace VxMap.Business.Models
                     GeodatabaseLayers.Add(new EsriGeodatabaseLayer(featureLayer, Settings));
                 }
             }
-            return blnRtn;
+            return loaded;
         }
 
         /// <inheritdoc />
