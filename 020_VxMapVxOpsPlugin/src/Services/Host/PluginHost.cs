@@ -108,8 +108,8 @@ namespace VxMap.VxOpsPlugin.Services.Host
         {
             var result = false;
             var dsId = GetDataSourceIdFromNumber(number);
-            var b = !string.IsNullOrWhiteSpace(dsId) && _camerasOnScreen.ContainsKey(dsId);
-            if (b)
+            var hasEntry = !string.IsNullOrWhiteSpace(dsId) && _camerasOnScreen.ContainsKey(dsId);
+            if (hasEntry)
             {
                 result = _camerasOnScreen[dsId];
             }
