@@ -51,9 +51,9 @@ namespace Framework.Services
             var adjacentFolder = GetManifests(location);
 
             var layersFolder = Properties.Settings.Default.GeoLayersPath;
-            var layersobs = GetManifests(layersFolder);
+            var configuredFolder = GetManifests(layersFolder);
 
-            return adjacentFolder.Concat(layersobs);
+            return adjacentFolder.Concat(configuredFolder);
         }
 
         private IObservable<LayerManifest> GetManifests(string path)
