@@ -187,11 +187,11 @@ namespace EsriImpl.Controllers
 
             // A missing or non-numeric camera number attribute parses to zero, so the feature is
             // still returned with number 0.
-            string ss = maybeF.Single().GetAttributeValue("VXCAMERANUMBER") as string ?? "";
-            int i;
-            int.TryParse(ss, out i);
+            string cameraNumberText = maybeF.Single().GetAttributeValue("VXCAMERANUMBER") as string ?? "";
+            int cameraNumber;
+            int.TryParse(cameraNumberText, out cameraNumber);
 
-            maybeFeature = Maybe.Create(new CameraFeature(maybeF.Single(), i));
+            maybeFeature = Maybe.Create(new CameraFeature(maybeF.Single(), cameraNumber));
 
             return maybeFeature;
         }
