@@ -33,8 +33,7 @@ namespace Dranetia.Serenity.Resources.Custom
                         .FirstOrDefault();
                     if (impl != null)
                     {
-                        var contract = base.CreateContract(impl);
-                        return contract;
+                        return base.CreateContract(impl);
                     }
                 }
 
