@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
-    // Job 14: the operations app's open-device request arrives on a pipe thread; OCCManager hands it to the UI thread,
+    // The operations app's open-device request arrives on a pipe thread; OCCManager hands it to the UI thread,
     // where the devices tab's handler (registered as ManageDevicesViewModel registers it) reads the pending request.
     public class OccOpenDeviceTests
     {

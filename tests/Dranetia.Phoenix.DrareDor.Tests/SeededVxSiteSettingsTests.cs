@@ -144,7 +144,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             return box;
         }
 
-        // Job 43: a connection token the cloud issued (the seed's cloudTokens) connects the site to its organization,
+        // A connection token the cloud issued (the seed's cloudTokens) connects the site to its organization,
         // which the VxElevate tab shows; a token it didn't issue is refused.
         [Fact]
         public async Task A_cloud_connection_token_connects_the_site_to_the_organization_that_issued_it()

@@ -34,7 +34,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             server.CheckIsRunning(null, default).ReturnsForAnyArgs(true);
             var environment = new AppEnvironment(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"), "app.xml"));
 
-            // Job 10: the seeded system on this machine keeps another admin password than the default.
+            // The seeded system on this machine keeps another admin password than the default.
             Assert.False(await new MainWindow.LocalVxProServer(windows, server, service, service, environment).Configure());
 
             windows.Received(1).ShowAddNewVxSiteWindow(Arg.Is<DrareDorSiteModel>(s => s.Address == "127.0.0.1" && s.Username == "admin" && s.Password == string.Empty));

@@ -24,7 +24,7 @@ using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
-    // Job 1: 004's container as App.RunApplication builds it (its three modules, the real AppEnvironment), in the
+    // 004's container as App.RunApplication builds it (its three modules, the real AppEnvironment), in the
     // folder that holds the toolbox client's ca.crt. Only the WPF services (window manager, modal dialogs, media
     // player) are substitutes. Mono's PropertyChangedEventManager.AddListener is not implemented, so the view models
     // that observe properties (the main window's and the devices tab's) can't be constructed here: the test resolves

@@ -22,7 +22,7 @@ using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
-    // The devices tab's local-network jobs (discovery 16, credentials 17, generic device 19, data sources 20) through
+    // The devices tab's local-network jobs (discovery, credentials, generic device, data sources) through
     // the site client the tab holds (CustomSerenityClientService, signed in to no VX site, so it hands the calls to
     // the toolbox client) against the toolbox stand-in. A watched VX site signs the toolbox in to the SDK stand-in, so
     // the class runs with the others that hold its sessions.
@@ -164,7 +164,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Gate camera", "root", "gate-pw"));
             Assert.Equal(AuthenticateDeviceResponseType.AUTHORIZED, Authenticate("Yard camera", "admin", "yard-pw"));
             Assert.Equal(AuthenticateDeviceResponseType.UNAUTHORIZED, Authenticate("Dock recorder", "admin", "admin"));
-            // Job 17: the devices tab's settings panel shows the section its selection needs and resets the dock
+            // The devices tab's settings panel shows the section its selection needs and resets the dock
             // recorder's expired password. Its button sends the default admin account (admin, current password admin)
             // and the new password typed twice; only the expired device is sent. (Each selection holds two devices: one
             // camera alone starts the snapshot timer, which here, without a WPF dispatcher, would run on the test's thread.)

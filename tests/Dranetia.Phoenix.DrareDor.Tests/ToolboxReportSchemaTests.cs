@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
-    // 004's local report (jobs 30, 31): the toolbox's device report schema, read through the client, offers its
+    // 004's local report: the toolbox's device report schema, read through the client, offers its
     // fields, and the report generated from it has those columns.
     public partial class GrpcClientServiceTests
     {

@@ -23,8 +23,8 @@ using Xunit;
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
     // The devices tab's VX-site jobs through 004's site client, logged in to a system of the SDK stand-in: removing
-    // devices (job 18, the delete option "VX system"), an audio source's video associations (job 20) and a device's
-    // settings backup and restore on their buttons and its settings saved from the settings editor (job 21).
+    // devices (the delete option "VX system"), an audio source's video associations and a device's
+    // settings backup and restore on their buttons and its settings saved from the settings editor.
     [Collection("Stand-in sessions")]
     public class VxSiteDevicesTabTests
     {

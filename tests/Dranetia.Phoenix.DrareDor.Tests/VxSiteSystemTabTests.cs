@@ -29,8 +29,8 @@ using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
-    // The monitor walls tab (job 36), the system tab's general settings (37), database backups (39) and LDAP directory
-    // (38), and a rule's trigger and response (27, 28) through 004's client service, logged in to a system of the SDK
+    // The monitor walls tab, the system tab's general settings, database backups and LDAP directory,
+    // and a rule's trigger and response through 004's client service, logged in to a system of the SDK
     // stand-in.
     [Collection("Stand-in sessions")]
     public class VxSiteSystemTabTests
@@ -217,7 +217,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Contains("log('door');", saved[1].Script);
         }
 
-        // The server certificate (job 40): the system tab's Load reads the certificate into the details it shows.
+        // The server certificate: the system tab's Load reads the certificate into the details it shows.
         [Fact]
         public void TheServerCertificateIsLoadedIntoItsDetails()
         {
@@ -255,7 +255,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             return certificate;
         }
 
-        // A time table (job 25): the table's cells, one read back from the schedule (Selected) and one clicked (a quarter),
+        // A time table: the table's cells, one read back from the schedule (Selected) and one clicked (a quarter),
         // written back as its ranges and added to the site, which keeps them merged.
         [Fact]
         public async Task ATimeTablesCellsAreSavedAsItsRanges()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 40: the edit view's range picker shows a bookmark's locked span in local time, and a span moved there is
+    // The edit view's range picker shows a bookmark's locked span in local time, and a span moved there is
     // saved (as the bookmark manager writes it) as moved. The fault shows only off UTC, so the test runs in
     // a zone of its own (Mono reads TZ again once the cached zone is cleared).
     public class BookmarkLockTests

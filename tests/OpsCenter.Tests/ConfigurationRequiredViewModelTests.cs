@@ -18,7 +18,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 6: a workstation without a system shows the configuration-required view; its Configure button asks for the
+    // A workstation without a system shows the configuration-required view; its Configure button asks for the
     // local administrator's log in and, once accepted, opens the workstation configuration; a loaded configuration
     // file goes the same way and reaches the configuration's edit view model, which only then exists.
     public class ConfigurationRequiredViewModelTests

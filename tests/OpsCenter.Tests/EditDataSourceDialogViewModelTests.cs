@@ -8,7 +8,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 17: the source list's Edit opens EditDataSourceDialog on its view model; an edit enables Save (its command
+    // The source list's Edit opens EditDataSourceDialog on its view model; an edit enables Save (its command
     // is told), and Save stores the name on the server and closes the dialog; a save that throws leaves the source as
     // it was and shows the error.
     public class EditDataSourceDialogViewModelTests

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 42: the exports trash bin lists the exports moved to the trash, and a restored one goes back to the archive.
+    // The exports trash bin lists the exports moved to the trash, and a restored one goes back to the archive.
     public class ExportsTrashBinTests
     {
         [Fact]

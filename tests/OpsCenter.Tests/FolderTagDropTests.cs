@@ -13,7 +13,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 18: a source dragged out of a folder tag onto the tags window's source list leaves that folder on its system.
+    // A source dragged out of a folder tag onto the tags window's source list leaves that folder on its system.
     public class FolderTagDropTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 24: Help opens the help file of the UI's culture from HelpFiles beside the program (where the installer puts
+    // Help opens the help file of the UI's culture from HelpFiles beside the program (where the installer puts
     // it), else the en-US one; with neither there, nothing opens.
     public class HelpFilesHelperTests
     {

@@ -24,7 +24,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 15: once the operator signs in to the seeded system and its site connects (UserLoginService's messages on the
+    // Once the operator signs in to the seeded system and its site connects (UserLoginService's messages on the
     // program's messenger), the licence checker reads the system's SUP and warns while it ends within 30 days.
     public class LicenseCheckerServiceTests
     {

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 13: a monitor set to a tombstone decoder in the monitor configuration window connects through Connect (with
+    // A monitor set to a tombstone decoder in the monitor configuration window connects through Connect (with
     // TightVNC running); Reboot and Restore defaults are then told and offered, and only for a tombstone decoder.
     public class MonitorConfigurationWindowViewModelTests
     {

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 29: the monitor wall offers the layout manager's monitor layouts, and the one a monitor viewer's list picks is
+    // The monitor wall offers the layout manager's monitor layouts, and the one a monitor viewer's list picks is
     // sent to that remote monitor, which then shows that layout's cells.
     public class MonitorLayoutTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Jobs 27, 29: the new-tab gallery offers the grid layouts, a monitor wall tab and a TrafficXpert tab, made by the
+    // The new-tab gallery offers the grid layouts, a monitor wall tab and a TrafficXpert tab, made by the
     // workspace manager, with the tab types that the new-tab code opens in their own tab view models; the monitor tabs
     // after them are the layouts the monitor wall sends.
     public class NewTabGalleryTests

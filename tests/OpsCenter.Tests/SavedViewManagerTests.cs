@@ -28,7 +28,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 22: a saved tab launched to a workstation goes to the seeded system as a client push; the workstation's
+    // A saved tab launched to a workstation goes to the seeded system as a client push; the workstation's
     // client_push_ack, as EventManager hands it on, reaches the launcher's status handler with the reply's status.
     public class SavedViewManagerTests
     {

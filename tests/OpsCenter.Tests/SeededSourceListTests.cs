@@ -20,8 +20,8 @@ using Xunit;
 namespace OpsCenter.Tests
 {
     // 029 signed in to the run's seeded system: the source list keeps the seeded cameras, each with its device's type,
-    // editable only with the user's rights (job 17), and the time check after the login warns of a server whose clock
-    // runs ahead (job 7).
+    // editable only with the user's rights, and the time check after the login warns of a server whose clock
+    // runs ahead.
     public class SeededSourceListTests
     {
         // The SDK's login as 029's connection store makes it (UserLoginService's own login saves a site entry that

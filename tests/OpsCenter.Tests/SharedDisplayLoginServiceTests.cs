@@ -12,7 +12,7 @@ using Xunit;
 
 namespace OpsCenter.Tests
 {
-    // Job 8: the shared display logs in with its own credentials; a refusal that carries no exception (an unlicensed
+    // The shared display logs in with its own credentials; a refusal that carries no exception (an unlicensed
     // system) still leads to the failure dialog and a retry 30 seconds later, one retry however many refusals came
     // before it, and none once a user has logged in meanwhile.
     public class SharedDisplayLoginServiceTests

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace VxMap.UI.Tests
 {
-    // 010 job 3: the map saved in the user's settings is chosen at start, and the main view's map list opens it
+    // The map saved in the user's settings is chosen at start, and the main view's map list opens it
     // through MapChangedCommand.
     public class MainViewModelTests
     {
