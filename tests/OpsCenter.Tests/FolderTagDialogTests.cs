@@ -11,7 +11,7 @@ using Xunit;
 namespace OpsCenter.Tests
 {
     // Add folder tag: the dialog's Add still reaches the system after a garbage collection (its command keeps the
-    // closure over the user and the parent alive). The workspace list's Open, mended the same way, ends in the workspace
+    // closure over the user and the parent alive). The workspace list's Open, built the same way, ends in the workspace
     // manager's recall, which asks through a WPF dialog and opens its windows through the window manager (WPF), which
     // doesn't run here.
     public class FolderTagDialogTests
