@@ -1,6 +1,6 @@
 //------------------------------------------------------------
 // THIS FILE WAS GENERATED FROM THE DESCRIPTOR EMBEDDED IN elnoVex/utils/CfgApi.cs
-// (the Builder accessors of Msg that Msg.5.cs does not hold) - DO NOT MODIFY
+// (the Builder accessors of Msg that Msg.BuilderLaterAccessors.cs does not hold) - DO NOT MODIFY
 //------------------------------------------------------------
 
 #pragma warning disable 1591, 0612, 3021
