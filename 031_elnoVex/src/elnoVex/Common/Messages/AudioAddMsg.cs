@@ -11,43 +11,43 @@ namespace elnoVex.Common.Messages
   /// </summary>
   public class AudioAddMsg : MsgWrap
   {
-    private AudioAdd.Builder _bvadd;
+    private AudioAdd.Builder _b;
 
     public AudioAddMsg(Stream outstrm, uint msgID) :
       base(outstrm, msgID, CmdType.AUDIO_ADD)
     {
-      _bvadd = AudioAdd.CreateBuilder();
+      _b = AudioAdd.CreateBuilder();
     }
 
 
     public void SetXmlPipeline(string xmlPipeline)
     {
-      _bvadd.XmlPipeline = xmlPipeline;
+      _b.XmlPipeline = xmlPipeline;
     }
 
     public void SetURL(string url)
     {
-      _bvadd.Url = url;
+      _b.Url = url;
     }
 
     public void SetAnchor(Int64 anchor)
     {
-      _bvadd.Anchor = anchor;
+      _b.Anchor = anchor;
     }
 
     public void SetInitiate(Int64 initiate)
     {
-      _bvadd.Initiate = initiate;
+      _b.Initiate = initiate;
     }
 
     public void SetSpeed(Double speed)
     {
-      _bvadd.Speed = speed;
+      _b.Speed = speed;
     }
 
     public void SetForceTcp(bool forceTcp)
     {
-      _bvadd.ForceTcp = forceTcp;
+      _b.ForceTcp = forceTcp;
     }
 
     /// <summary>
@@ -55,7 +55,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AudioAdd bu = _bvadd.Build();
+      AudioAdd bu = _b.Build();
       msgBldr.AudioAdd = bu;
     }
   }

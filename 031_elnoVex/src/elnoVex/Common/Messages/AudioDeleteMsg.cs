@@ -9,18 +9,18 @@ namespace elnoVex.Common.Messages
   /// </summary>
   public class AudioDeleteMsg : MsgWrap
   {
-    private AudioDelete.Builder _bvdel;
+    private AudioDelete.Builder _b;
 
     public AudioDeleteMsg(Stream outstrm, uint msgID) :
       base(outstrm, msgID, CmdType.AUDIO_DELETE)
     {
-      _bvdel = AudioDelete.CreateBuilder();
+      _b = AudioDelete.CreateBuilder();
     }
 
 
     public void SetHandle(uint hndl)
     {
-      _bvdel.Handle = hndl;
+      _b.Handle = hndl;
     }
 
     /// <summary>
@@ -28,7 +28,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AudioDelete bu = _bvdel.Build();
+      AudioDelete bu = _b.Build();
       msgBldr.AudioDelete = bu;
     }
   }

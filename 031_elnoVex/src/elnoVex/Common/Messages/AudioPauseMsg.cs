@@ -9,16 +9,16 @@ namespace elnoVex.Common.Messages
   /// </summary>
   public class AudioPauseMsg : MsgWrap
   {
-    private AudioPause.Builder _bapuase;
+    private AudioPause.Builder _b;
 
     public AudioPauseMsg(Stream outstrm, uint msgID) :
       base(outstrm, msgID, CmdType.AUDIO_PAUSE)
     {
-      _bapuase = AudioPause.CreateBuilder();
+      _b = AudioPause.CreateBuilder();
     }
     public void SetHandle(uint hndl)
     {
-      _bapuase.Handle = hndl;
+      _b.Handle = hndl;
     }
 
     /// <summary>
@@ -26,7 +26,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AudioPause bu = _bapuase.Build();
+      AudioPause bu = _b.Build();
       msgBldr.AudioPause = bu;
     }
   }

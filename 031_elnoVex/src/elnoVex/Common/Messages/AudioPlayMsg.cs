@@ -11,19 +11,19 @@ namespace elnoVex.Common.Messages
   /// </summary>
   public class AudioPlayMsg : MsgWrap
   {
-    private AudioPlay.Builder _baplay;
-    private PlayParams.Builder _bpparams;
+    private AudioPlay.Builder _b;
+    private PlayParams.Builder _pp;
 
     public AudioPlayMsg(Stream outstrm, uint msgID) :
       base(outstrm, msgID, CmdType.AUDIO_PLAY)
     {
-      _bpparams = PlayParams.CreateBuilder();
-      _baplay = AudioPlay.CreateBuilder();
+      _pp = PlayParams.CreateBuilder();
+      _b = AudioPlay.CreateBuilder();
     }
 
     public void SetHandle(uint hndl)
     {
-      _baplay.Handle = hndl;
+      _b.Handle = hndl;
     }
     /// <summary>
     /// Each setter rebuilds the play parameters, so the record always holds every value set so far,
@@ -31,25 +31,25 @@ namespace elnoVex.Common.Messages
     /// </summary>
     public void SetAnchor(Int64 anchor)
     {
-      _bpparams.Anchor = anchor;
-      _baplay.Playparams = _bpparams.Build();
+      _pp.Anchor = anchor;
+      _b.Playparams = _pp.Build();
 
     }
     public void SetInitiate(Int64 initiate)
     {
-      _bpparams.Initiate = initiate;
-      _baplay.Playparams = _bpparams.Build();
+      _pp.Initiate = initiate;
+      _b.Playparams = _pp.Build();
     }
 
     public void SetSpeed(Double speed)
     {
-      _bpparams.Speed = speed;
-      _baplay.Playparams = _bpparams.Build();
+      _pp.Speed = speed;
+      _b.Playparams = _pp.Build();
     }
 
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AudioPlay bu = _baplay.Build();
+      AudioPlay bu = _b.Build();
 
       msgBldr.AudioPlay = bu;
     }

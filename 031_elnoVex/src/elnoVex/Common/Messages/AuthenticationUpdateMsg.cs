@@ -10,17 +10,17 @@ namespace elnoVex.Common.Messages
   /// </summary>
   public class AuthenticationUpdateMsg : MsgWrap
   {
-    private AuthenticationUpdate.Builder _bau;
+    private AuthenticationUpdate.Builder _b;
 
     public AuthenticationUpdateMsg(Stream outstrm, uint msgID) :
       base(outstrm, msgID, CmdType.AUTHENTICATION_UPDATE)
     {
-      _bau = AuthenticationUpdate.CreateBuilder();
+      _b = AuthenticationUpdate.CreateBuilder();
     }
 
     public void SetAuthentication(ByteString encryptedAuth)
     {
-      _bau.SetEncryptedAuth(encryptedAuth);
+      _b.SetEncryptedAuth(encryptedAuth);
     }
 
     /// <summary>
@@ -28,7 +28,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AuthenticationUpdate bu = _bau.Build();
+      AuthenticationUpdate bu = _b.Build();
       msgBldr.AuthenticationUpdate = bu;
     }
   }

@@ -9,22 +9,22 @@ namespace elnoVex.Common.Messages
   /// </summary>
   public class GetAudioInfoMsg : MsgWrap
   {
-    private GetAudioInfo.Builder _bgai;
+    private GetAudioInfo.Builder _b;
 
     public GetAudioInfoMsg(Stream outstrm, uint msgID) :
       base(outstrm, msgID, CmdType.AUDIO_GETINFO)
     {
-      _bgai = GetAudioInfo.CreateBuilder();
+      _b = GetAudioInfo.CreateBuilder();
     }
 
     public void SetHandle(uint hndl)
     {
-      _bgai.Handle = hndl;
+      _b.Handle = hndl;
     }
 
     protected override void Attach(Msg.Builder msgBldr)
     {
-      GetAudioInfo bgai = _bgai.Build();
+      GetAudioInfo bgai = _b.Build();
       msgBldr.GetAudioInfo = bgai;
     }
   }

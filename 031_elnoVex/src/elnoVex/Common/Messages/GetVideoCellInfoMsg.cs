@@ -9,22 +9,22 @@ namespace elnoVex.Common.Messages
   /// </summary>
   public class GetVideoCellInfoMsg : MsgWrap
   {
-    private GetVideoCellInfo.Builder _bgvci;
+    private GetVideoCellInfo.Builder _b;
 
     public GetVideoCellInfoMsg(Stream outstrm, uint msgID) :
       base(outstrm, msgID, CmdType.VIDEO_GET_CELLINFO)
     {
-      _bgvci = GetVideoCellInfo.CreateBuilder();
+      _b = GetVideoCellInfo.CreateBuilder();
     }
 
     public void SetHandle(uint hndl)
     {
-      _bgvci.Handle = hndl;
+      _b.Handle = hndl;
     }
 
     protected override void Attach(Msg.Builder msgBldr)
     {
-      GetVideoCellInfo bgvci = _bgvci.Build();
+      GetVideoCellInfo bgvci = _b.Build();
       msgBldr.GetVideoCellInfo = bgvci;
     }
   }

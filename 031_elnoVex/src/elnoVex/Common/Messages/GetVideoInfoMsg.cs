@@ -9,22 +9,22 @@ namespace elnoVex.Common.Messages
   /// </summary>
   public class GetVideoInfoMsg : MsgWrap
   {
-    private GetVideoInfo.Builder _bgvi;
+    private GetVideoInfo.Builder _b;
 
     public GetVideoInfoMsg(Stream outstrm, uint msgID) :
       base(outstrm, msgID, CmdType.VIDEO_GETINFO)
     {
-      _bgvi = GetVideoInfo.CreateBuilder();
+      _b = GetVideoInfo.CreateBuilder();
     }
 
     public void SetHandle(uint hndl)
     {
-      _bgvi.Handle = hndl;
+      _b.Handle = hndl;
     }
 
     protected override void Attach(Msg.Builder msgBldr)
     {
-      GetVideoInfo bgvi = _bgvi.Build();
+      GetVideoInfo bgvi = _b.Build();
       msgBldr.GetVideoInfo = bgvi;
     }
   }
