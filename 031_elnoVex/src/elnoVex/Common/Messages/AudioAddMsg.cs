@@ -55,8 +55,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AudioAdd bu = _b.Build();
-      msgBldr.AudioAdd = bu;
+      msgBldr.AudioAdd = _b.Build();
     }
   }
 }

@@ -28,8 +28,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AudioDelete bu = _b.Build();
-      msgBldr.AudioDelete = bu;
+      msgBldr.AudioDelete = _b.Build();
     }
   }
 }

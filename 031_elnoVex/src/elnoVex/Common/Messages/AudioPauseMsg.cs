@@ -26,8 +26,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AudioPause bu = _b.Build();
-      msgBldr.AudioPause = bu;
+      msgBldr.AudioPause = _b.Build();
     }
   }
 }

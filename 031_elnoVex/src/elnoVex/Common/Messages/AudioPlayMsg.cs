@@ -49,9 +49,7 @@ namespace elnoVex.Common.Messages
 
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AudioPlay bu = _b.Build();
-
-      msgBldr.AudioPlay = bu;
+      msgBldr.AudioPlay = _b.Build();
     }
   }
 }

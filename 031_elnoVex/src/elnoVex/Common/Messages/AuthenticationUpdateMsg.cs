@@ -28,8 +28,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      AuthenticationUpdate bu = _b.Build();
-      msgBldr.AuthenticationUpdate = bu;
+      msgBldr.AuthenticationUpdate = _b.Build();
     }
   }
 }

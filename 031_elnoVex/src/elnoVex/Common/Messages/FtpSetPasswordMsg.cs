@@ -27,8 +27,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      FtpSetPassword fsp = _ftpSetPassword.Build();
-      msgBldr.FtpSetPassword = fsp;
+      msgBldr.FtpSetPassword = _ftpSetPassword.Build();
     }
   }
 }

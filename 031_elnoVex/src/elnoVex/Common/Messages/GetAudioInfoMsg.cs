@@ -24,8 +24,7 @@ namespace elnoVex.Common.Messages
 
     protected override void Attach(Msg.Builder msgBldr)
     {
-      GetAudioInfo bgai = _b.Build();
-      msgBldr.GetAudioInfo = bgai;
+      msgBldr.GetAudioInfo = _b.Build();
     }
   }
 }

@@ -24,8 +24,7 @@ namespace elnoVex.Common.Messages
 
     protected override void Attach(Msg.Builder msgBldr)
     {
-      GetVideoCellInfo bgvci = _b.Build();
-      msgBldr.GetVideoCellInfo = bgvci;
+      msgBldr.GetVideoCellInfo = _b.Build();
     }
   }
 }

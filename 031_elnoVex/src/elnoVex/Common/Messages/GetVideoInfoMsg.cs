@@ -24,8 +24,7 @@ namespace elnoVex.Common.Messages
 
     protected override void Attach(Msg.Builder msgBldr)
     {
-      GetVideoInfo bgvi = _b.Build();
-      msgBldr.GetVideoInfo = bgvi;
+      msgBldr.GetVideoInfo = _b.Build();
     }
   }
 }

@@ -31,8 +31,7 @@ namespace elnoVex.Common.Messages
     /// </summary>
     protected override void Attach(Msg.Builder msgBldr)
     {
-      VideoSetLowLatencyMode vsllm = _builder.Build();
-      msgBldr.VideoSetLowLatencyMode = vsllm;
+      msgBldr.VideoSetLowLatencyMode = _builder.Build();
     }
   }
 }
