@@ -188,7 +188,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
                     // bitmap creation and drawing run on the UI thread.
                     DispatcherScheduler schedulee = new DispatcherScheduler(_dispatcher.UnderlyingDispatcher);
 
-                    UnsusbcribeFromRenderTickUpdates();
+                    UnsubscribeFromRenderTickUpdates();
                     // Frame-rendering events are sampled at most 15 times a second (about every 66
                     // ms), and DrawOverlays only redraws when the dirty flag is set.
                     _renderTickSubscription =
@@ -467,7 +467,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", MessageId = "System.Exception", Justification = "Subject is state deterministic and does not throw")]
-        private void UnsusbcribeFromRenderTickUpdates()
+        private void UnsubscribeFromRenderTickUpdates()
         {            
             _renderTickSubscription.Dispose();
         }
@@ -480,7 +480,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Controls
         {
             UnsubscribeFromTimestampUpdates();
             UnsubscribeFromSizeUpdates();
-            UnsusbcribeFromRenderTickUpdates();
+            UnsubscribeFromRenderTickUpdates();
         }
 
         #endregion

@@ -27,7 +27,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 		private readonly DelayedRecoveryManager _delayedRecoveryManager;
 		private readonly IClock _clock;
 		private readonly BlockingCollection<UnknownStreamError> _unknownAudioErrors = new BlockingCollection<UnknownStreamError>();
-		private readonly CancellationTokenSource _unkownErrorLoopCancellationTokenSource = new CancellationTokenSource();
+		private readonly CancellationTokenSource _unknownErrorLoopCancellationTokenSource = new CancellationTokenSource();
 
 		public AudioEventHandler(AudioDecoder decoder, ILogger logger, IClock clock, IScheduler scheduler)
 		{
@@ -37,7 +37,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 			Scheduler = scheduler;
 			_delayedRecoveryManager = new DelayedRecoveryManager(RECOVERY_DELAY, scheduler, logger);
 
-			Task.Run(UnknownErrorLoop, _unkownErrorLoopCancellationTokenSource.Token);
+			Task.Run(UnknownErrorLoop, _unknownErrorLoopCancellationTokenSource.Token);
 		}
 
 		public AudioDecoder Decoder { get; }
@@ -121,7 +121,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 		{
 			// Blocks on the queue until Dispose cancels the token, which ends the loop by throwing
 			// OperationCanceledException inside this task.
-			foreach (var error in _unknownAudioErrors.GetConsumingEnumerable(_unkownErrorLoopCancellationTokenSource.Token))
+			foreach (var error in _unknownAudioErrors.GetConsumingEnumerable(_unknownErrorLoopCancellationTokenSource.Token))
 			{
 				// Polls every 2 seconds until the handle maps to a model or the error is older
 				// than MAX_UNKNOWN_ERROR_AGE, so an error from a stream still being added is not
@@ -158,7 +158,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 
 		public void Dispose()
 		{
-			_unkownErrorLoopCancellationTokenSource.Cancel();
+			_unknownErrorLoopCancellationTokenSource.Cancel();
 		}
 	}
 }

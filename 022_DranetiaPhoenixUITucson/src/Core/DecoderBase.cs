@@ -1212,7 +1212,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             // shutdown and never runs.
             if (!status.IsSuccess())
             {
-                return CreateUnsuccsessfulVideoElementControlResponse(request,
+                return CreateUnsuccessfulVideoElementControlResponse(request,
                     $"Failed to execute the send command because {status}.");
             }
 
@@ -1225,11 +1225,11 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
                 // The pending request is cleared on timeout, so a late reply is not matched to it.
                 _videoElementDataManager.OnTimeout(request.Id);
                 Logger.Debug("Timeout waiting for " + request.Id);
-                return CreateUnsuccsessfulVideoElementControlResponse(request, "Request " + request.Id + " timeout.");
+                return CreateUnsuccessfulVideoElementControlResponse(request, "Request " + request.Id + " timeout.");
             }
         }
 
-        private static Response CreateUnsuccsessfulVideoElementControlResponse(Request request, string message)
+        private static Response CreateUnsuccessfulVideoElementControlResponse(Request request, string message)
         {
             var actionResult = ActionResult.CreateBuilder().
                 SetSuccess(false).

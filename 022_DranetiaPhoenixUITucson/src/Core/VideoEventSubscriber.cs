@@ -536,7 +536,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             if ((info != null) && (info.VideoId != 0))
             {
                 Logger.Debug($"Received VideoCellEvent for video {info.VideoId}. msg=\"{msg}\".");
-                info.VideoCellChangeReciever?.OnChange(vcc);
+                info.VideoCellChangeReceiver?.OnChange(vcc);
                 // This stays at 0 when the height is 0, to avoid dividing by zero. For example,
                 // 1920x1080 gives about 1.778.
                 var aspectRatio = 0.0;

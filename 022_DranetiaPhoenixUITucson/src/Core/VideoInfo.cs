@@ -47,7 +47,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             // RecoveryData is never null after construction.
             RecoveryData = recoveryData ?? new RecoveryData();
             MessageReceiver = messageReceiver;
-            VideoCellChangeReciever = cellChangeReceiver;
+            VideoCellChangeReceiver = cellChangeReceiver;
             Rotation = rotation;
             IsOverlayVisible = isOverlayVisible;
             // A new stream starts uncropped.
@@ -121,7 +121,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
 
         public IReceiveStreamMessages MessageReceiver { get; private set; }
 
-        public IVideoCellChangeReceiver VideoCellChangeReciever { get; private set; }
+        public IVideoCellChangeReceiver VideoCellChangeReceiver { get; private set; }
 
         public bool ShowMotionDataOverlay { get; set; }
 
