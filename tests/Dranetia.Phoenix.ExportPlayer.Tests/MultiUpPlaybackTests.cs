@@ -193,7 +193,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Tests
 
             public ITimestampProvider TimestampProvider { get; } = new TimestampProvider();
 
-            public ITucsonController CreateForXportPlayer(ICreationMonitor<IElement> elementCreationMonitor, VideoEndPoint endPoint,
+            public ITucsonController CreateForExportPlayer(ICreationMonitor<IElement> elementCreationMonitor, VideoEndPoint endPoint,
                 PlayParameter playParameter, IReceiveStreamMessages container, IAudioPlayer audioPlayer, VideoConfiguration configuration)
             {
                 var handler = new VideoHandler(_config, playParameter, SystemClock.Instance, configuration ?? VideoConfiguration.Default, container, endPoint);

@@ -481,7 +481,7 @@ namespace Dranetia.Phoenix.ExportPlayer.ViewModels
                 var audioRequested = exportClip.Metadata.HasAudio;
                 // The audio player is passed only when the clip metadata reports audio; a null
                 // here makes the controller play video only.
-                TucsonController = _controllerFactory.CreateForXportPlayer(ElementCreationMonitor, info, playParameter,
+                TucsonController = _controllerFactory.CreateForExportPlayer(ElementCreationMonitor, info, playParameter,
                                                                     container: this,
                                                                     audioRequested ? _audioPlayer : null,
                                                                     configuration: configuration);

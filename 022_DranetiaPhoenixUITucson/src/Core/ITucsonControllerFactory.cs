@@ -22,7 +22,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             PlayParameter playParameter, IReceiveStreamMessages container, IAudioPlayer audioPlayer, VideoConfiguration configuration);
 
         /// <summary>A controller for an exported clip played by the export player.</summary>
-        ITucsonController CreateForXportPlayer(ICreationMonitor<IElement> elementCreationMonitor, VideoEndPoint endPoint,
+        ITucsonController CreateForExportPlayer(ICreationMonitor<IElement> elementCreationMonitor, VideoEndPoint endPoint,
             PlayParameter playParameter, IReceiveStreamMessages container, IAudioPlayer audioPlayer, VideoConfiguration configuration);
 
         /// <summary>Disposes every controller this factory made that is still alive.</summary>

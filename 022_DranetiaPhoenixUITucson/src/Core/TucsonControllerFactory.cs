@@ -74,7 +74,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core
             return Task.FromResult(Build(elementCreationMonitor, endPoint, playParameter, container, audioPlayer, configuration));
         }
 
-        public ITucsonController CreateForXportPlayer(ICreationMonitor<IElement> elementCreationMonitor, VideoEndPoint endPoint,
+        public ITucsonController CreateForExportPlayer(ICreationMonitor<IElement> elementCreationMonitor, VideoEndPoint endPoint,
             PlayParameter playParameter, IReceiveStreamMessages container, IAudioPlayer audioPlayer, VideoConfiguration configuration)
         {
             return Build(elementCreationMonitor, endPoint, playParameter, container, audioPlayer, configuration);

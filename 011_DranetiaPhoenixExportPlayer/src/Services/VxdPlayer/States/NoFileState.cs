@@ -78,7 +78,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.VxdPlayer.States
 
 				var tucsonController = ViewModelLocator.Container
 					.Resolve<ITucsonControllerFactory>()
-					.CreateForXportPlayer(
+					.CreateForExportPlayer(
 						creationMonitor,
 						endpoint,
 						playParam,
