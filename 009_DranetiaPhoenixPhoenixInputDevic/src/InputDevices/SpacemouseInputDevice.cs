@@ -411,8 +411,7 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.InputDevices
     {
       // This only compares rest against non-rest, so changing from left to right without passing
       // through centre is not seen as a change.
-      bool dataAreNotEquless = joystickData.IsZero != lastJoystickDataWasZero;   
-      return dataAreNotEquless;
+      return joystickData.IsZero != lastJoystickDataWasZero;
     }
 
     private void StoreJoystickData(IJoystickData newJoystickData)
