@@ -278,7 +278,7 @@ namespace Dranetia.Phoenix.ExportPlayer.Services.PlaybackManager
             return GoToTime(previousEnd);
         }
 
-        public async Task PeformPlayWithCurrentPlaySpeed()
+        public async Task PerformPlayWithCurrentPlaySpeed()
         {
             await Play(PlaybackSpeed);
         }
