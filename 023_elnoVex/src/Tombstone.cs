@@ -3158,7 +3158,7 @@ namespace elnoVex
             {
 
                 // Events without a handle use uint.MaxValue as the "no stream" handle.
-                var handle = rm.HasHandle ? (uint)rm.Handle : uint.MaxValue;
+                var handle = rm.HasHandle ? rm.Handle : uint.MaxValue;
                 var name = rm.HasName ? rm.Name : string.Empty;
 
                 // A response whose ID is being awaited goes to its caller and is not also handled

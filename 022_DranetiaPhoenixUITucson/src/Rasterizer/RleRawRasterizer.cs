@@ -261,7 +261,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Rasterizer
             }
 
             // place a terminating 0, to indicate to the reverse function we are done
-            if ((outIndex + sizeof(byte) * K_TWO_BYTE_ESCAPE.Length + sizeof(ushort) + (uint)inputSize - inIndex) >= maxOutIndex)
+            if ((outIndex + sizeof(byte) * K_TWO_BYTE_ESCAPE.Length + sizeof(ushort) + inputSize - inIndex) >= maxOutIndex)
             {
                 return false;
             }

@@ -397,7 +397,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Core.Configuration
         /// </summary>
         public bool Equals(Monitor other)
         {
-            if (Row != null && Column != null && MonitorId == (int)other.Index)
+            if (Row != null && Column != null && MonitorId == other.Index)
                 return true;
 
             if (TopLeft == other.TopLeft && Height == other.Height && Width == other.Width && Orientation == other.Orientation)
