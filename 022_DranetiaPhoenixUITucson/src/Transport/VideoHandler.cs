@@ -600,8 +600,7 @@ namespace Dranetia.Phoenix.UI.Tucson.Transport
 
 			var errorString = string.Join(Environment.NewLine, response.Select(p => p.Result.Message));
 			var result = ActionResult.CreateBuilder().SetSuccess(false).SetMessage(errorString).Build();
-			var res = Response.CreateBuilder().SetId(request.Id).SetResult(result).Build();
-			return res;
+			return Response.CreateBuilder().SetId(request.Id).SetResult(result).Build();
 		}
 
 		public override Task Queue(PlayParameter param)
