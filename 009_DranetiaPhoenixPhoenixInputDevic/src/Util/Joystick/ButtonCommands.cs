@@ -139,20 +139,14 @@ namespace Dranetia.Phoenix.PhoenixInputDevices.Util.Joystick
         return (bits & SNAPSHOTS) == SNAPSHOTS;
       }
 
-      /// <summary>
-      /// Uses the literal value of LAST_CAMERA, which is 0x2.
-      /// </summary>
       public static bool LastCameraSet(uint bits)
       {
-        return (bits & 0x000000002) == 0x00000002;
+        return (bits & LAST_CAMERA) == LAST_CAMERA;
       }
 
-      /// <summary>
-      /// Uses the literal value of SHOW_HELP, which is 0x1.
-      /// </summary>
       public static bool ShowHelpSet(uint bits)
       {
-        return (bits & 0x000000001) == 0x00000001;
+        return (bits & SHOW_HELP) == SHOW_HELP;
       }
   }
 }
