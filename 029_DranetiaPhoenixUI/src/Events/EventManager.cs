@@ -283,7 +283,7 @@ namespace Dranetia.Phoenix.UI.Events
                 HandleDataSourceModified(evnt, dataSourceId);
             }
 
-            bkb.Send(new DataSourceRelatedEventReceivedMessage(dataSourceId, evnt));
+            messengerInstance.Send(new DataSourceRelatedEventReceivedMessage(dataSourceId, evnt));
 
             return true;
         }
@@ -292,7 +292,7 @@ namespace Dranetia.Phoenix.UI.Events
         {
             var alarmIndex = evnt.GetAlarmIndexFromProperties();
             if (alarmIndex > -1)
-                bkb.Send(new AlarmIndexRelatedEventReceivedMessage(alarmIndex, evnt));
+                messengerInstance.Send(new AlarmIndexRelatedEventReceivedMessage(alarmIndex, evnt));
         }
 
         private async Task<bool> TryToHandleEventAsDeviceAssignedUnassigned(ISerEvent evnt)
@@ -327,7 +327,7 @@ namespace Dranetia.Phoenix.UI.Events
                 .Where(p => !String.IsNullOrEmpty(p.ID))
                 .Select(p => p.ID));
             
-            bkb.Send(new DataInterfaceRefreshMessage(oldDataSourceIds));
+            messengerInstance.Send(new DataInterfaceRefreshMessage(oldDataSourceIds));
 
             return true;
         }
@@ -557,7 +557,7 @@ namespace Dranetia.Phoenix.UI.Events
             {
                 try
                 {
-                    bkb.Send(new SituationModifiedMessage(evnt));
+                    messengerInstance.Send(new SituationModifiedMessage(evnt));
                 }
                 catch (Exception e)
                 { Log.WarnException(e); }

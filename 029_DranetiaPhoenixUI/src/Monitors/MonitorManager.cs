@@ -67,7 +67,7 @@ namespace Dranetia.Phoenix.UI.Monitors
             _loginManager = loginManager;
             // Refresh requests from anywhere in the UI reach this manager through the messenger
             // and trigger a repository refresh.
-            bkb.Register<MonitorRefreshMessage>(this, MonitorRefreshMessageReceived);
+            messengerInstance.Register<MonitorRefreshMessage>(this, MonitorRefreshMessageReceived);
         }
 
         #endregion Constructors

@@ -22,7 +22,7 @@ namespace Dranetia.Phoenix.UI.ViewModel
     {
         // common fields
         private readonly ISecurityManager _securityManager;
-        protected readonly IMessenger bkb;
+        protected readonly IMessenger messengerInstance;
         /// <summary>
         /// Static and shared by all managers. Connection-change messages are batched over
         /// one-second windows before SystemConnectionsChanged receives the list.
@@ -37,9 +37,9 @@ namespace Dranetia.Phoenix.UI.ViewModel
             if (messenger == null)
                 messenger = Messenger.Default;
 
-            bkb = messenger;
-            bkb.Register<UserLoginMessage>(this, OnUserLoggedIn);
-            bkb.Register<UserLogoffMessage>(this, OnUserLoggedOff);
+            messengerInstance = messenger;
+            messengerInstance.Register<UserLoginMessage>(this, OnUserLoggedIn);
+            messengerInstance.Register<UserLogoffMessage>(this, OnUserLoggedOff);
         }
 
         protected virtual void OnUserLoggedIn(UserLoginMessage msg)
@@ -69,6 +69,6 @@ namespace Dranetia.Phoenix.UI.ViewModel
        
 
         /// <summary>The messenger this manager registered with (the default one unless another was given).</summary>
-        protected Messenger Messenger => bkb as Messenger ?? (Messenger)Messenger.Default;
+        protected Messenger Messenger => messengerInstance as Messenger ?? (Messenger)Messenger.Default;
     }
 }

@@ -137,7 +137,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
 
             // The message is sent with the data source ID as token, so only receivers registered
             // with that token get it.
-            bkb.Send(new DataSourceIsStreamingMessage(onScreenDataSource, isStreaming), dataSourceID);
+            messengerInstance.Send(new DataSourceIsStreamingMessage(onScreenDataSource, isStreaming), dataSourceID);
         }
 
         public bool IsDataSourceOnScreen(string dataSourceID)
@@ -186,7 +186,7 @@ namespace Dranetia.Phoenix.UI.Prime.SourceList
         public void QueryAllStreams()
         {
             var msg = new QueryStreamsMessage();
-            bkb.Send(msg);
+            messengerInstance.Send(msg);
         }
 
         public void ScheduleStreamCleanup()

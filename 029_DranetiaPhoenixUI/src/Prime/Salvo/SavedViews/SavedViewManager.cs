@@ -290,7 +290,7 @@ namespace Dranetia.Phoenix.UI.Prime.Salvo.SavedViews
                 // The action delayer is created with a one-second delay. Several destinations or
                 // events arriving in quick succession ask for a monitor-layout refresh through
                 // this one delayer instead of each sending the message straight away.
-                _updateMonitorDelayer.Execute(() => bkb.Send(new UpdateMonitorsLayoutMessage()));
+                _updateMonitorDelayer.Execute(() => messengerInstance.Send(new UpdateMonitorsLayoutMessage()));
 
                 // Returning here skips any remaining destinations. The monitor-layout refresh has
                 // already been scheduled.
