@@ -29,7 +29,7 @@ namespace Dranetia.Phoenix.PluginHost.Host.ClientCommunication.Tests
         public async Task TheBuiltClientsThreePlugInsAreFoundAsContentPlugIns()
         {
             // tests/<this>/bin/Debug -> the repository root.
-            var client = Path.GetFullPath(Path.Combine(Directory.GetCurrentDirectory(), "..", "..", "..", "..", "029_DranetiaPhoenixUI", "bin", "Debug"));
+            var client = Path.GetFullPath(Path.Combine(Directory.GetCurrentDirectory(), "..", "..", "..", "..", "OpsCenter", "bin", "Debug"));
 
             var service = new PluginDiscoveryService(Substitute.For<ILogger>(), client, a => Describe(a));
             var found = await service.AvailablePlugins.Take(3).ToList().Timeout(TimeSpan.FromSeconds(30));

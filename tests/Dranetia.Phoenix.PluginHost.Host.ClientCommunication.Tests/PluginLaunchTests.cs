@@ -25,7 +25,7 @@ namespace Dranetia.Phoenix.PluginHost.Host.ClientCommunication.Tests
         public void TheBuiltClientHoldsEachPlugInInItsOwnFolderBesideTheHostProcess()
         {
             // tests/<this>/bin/Debug -> the repository root.
-            var client = Path.Combine(Directory.GetCurrentDirectory(), "..", "..", "..", "..", "029_DranetiaPhoenixUI", "bin", "Debug");
+            var client = Path.Combine(Directory.GetCurrentDirectory(), "..", "..", "..", "..", "OpsCenter", "bin", "Debug");
             Assert.True(File.Exists(Path.Combine(client, "PluginHostProcess.exe")));
             foreach (var name in new[] { "Dranetia.Phoenix.EventViewer", "VxMap.VxOpsPlugin", "Mapping" })
             {
