@@ -22,7 +22,7 @@ using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
-    // The devices tab's local-network jobs (discovery, credentials, generic device, data sources) through
+    // The devices tab's local-network operations (discovery, credentials, generic device, data sources) through
     // the site client the tab holds (CustomSerenityClientService, signed in to no VX site, so it hands the calls to
     // the toolbox client) against the toolbox stand-in. A watched VX site signs the toolbox in to the SDK stand-in, so
     // the class runs with the others that hold its sessions.

@@ -22,7 +22,7 @@ using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
-    // The devices tab's VX-site jobs through 004's site client, logged in to a system of the SDK stand-in: removing
+    // The devices tab's VX-site operations through 004's site client, logged in to a system of the SDK stand-in: removing
     // devices (the delete option "VX system"), an audio source's video associations and a device's
     // settings backup and restore on their buttons and its settings saved from the settings editor.
     [Collection("Stand-in sessions")]

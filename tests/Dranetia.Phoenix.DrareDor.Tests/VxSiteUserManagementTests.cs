@@ -23,7 +23,7 @@ using Xunit;
 
 namespace Dranetia.Phoenix.DrareDor.Tests
 {
-    // The VX-site jobs of the configuration app (users, roles, licence) through its client service, logged in to a
+    // The VX-site operations of the configuration app (users, roles, licence) through its client service, logged in to a
     // system of the in-memory stand-in server; the app's own windows and site list are substitutes.
     // The stand-in's sessions are the process's (a log-out ends them all): the seeded site's tests run apart from these.
     [Collection("Stand-in sessions")]

@@ -16,7 +16,6 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Config
         public SMSTwilioInfoWindowViewModel()
         { 
             this.CancelCommand = new RelayCommand<ICloseable>(ExecuteCancelCommand);
-            // The command is named OpenTwilioSupport, yet the handler name carries an extra l.
             this.OpenTwilioSupport = new RelayCommand(ExecuteOpenTwilioSupportCommand);
         }
 
