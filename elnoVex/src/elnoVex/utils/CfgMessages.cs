@@ -1,6 +1,6 @@
 //------------------------------------------------------------
 // THIS FILE WAS GENERATED FROM THE DESCRIPTOR EMBEDDED IN elnoVex/utils/CfgApi.cs
-// (the message classes that CfgApi.cs does not hold) - DO NOT MODIFY
+// (the message classes whose descriptor CfgApi.cs holds) - DO NOT MODIFY
 //------------------------------------------------------------
 
 #pragma warning disable 1591, 0612, 3021
