@@ -195,6 +195,21 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Empty((await service.GetAllReportFiles()).Reports);
         }
 
+        // The reports tab's template loaded again from the site is the same template, also in a hashed collection.
+        [Fact]
+        public async Task AReportTemplateLoadedTwiceIsFoundInAHashedSetOfTheFirstLoad()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            _store.AddReportSchema(SerReportType.User, "Users", SerReportFieldType.UserName);
+            var site = await service.GetReportSchemasAndTemplates();
+            await service.AddReportTemplate(new ReportTemplateModel { ReportSchema = site.ReportSchemas.Single() }, null, site.SerReportTemplates);
+
+            var first = (await service.GetReportSchemasAndTemplates()).ReportTemplates.Single();
+            var second = (await service.GetReportSchemasAndTemplates()).ReportTemplates.Single();
+            Assert.Equal(first, second);
+            Assert.Contains(second, new HashSet<ReportTemplateModel> { first });
+        }
+
         [Fact]
         public async Task AReportTemplateSavedForTheLastWeekLoadsForTheLastWeek()
         {

@@ -128,9 +128,8 @@ namespace Dranetia.Phoenix.DrareDor.Models
 
         public override int GetHashCode()
         {
-            // Starts from the base hash, so the result follows that base implementation as well as
-            // the ids.
-            var hash = base.GetHashCode();
+            // Starts from a fixed seed, so models that Equals matches hash alike.
+            var hash = 17;
             // The ?? applies to the whole sum; a null SiteId keeps the previous hash.
             hash = (hash * 7) + SiteId?.GetHashCode() ?? hash;
             hash = (hash * 7) + (TemplateId ?? string.Empty).GetHashCode();
