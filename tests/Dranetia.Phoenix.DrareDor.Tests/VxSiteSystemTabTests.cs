@@ -195,6 +195,15 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal((RuleResponseType.GoToPreset, lobby.ID), (response.ResponseType, response.DataSourceID));
         }
 
+        // A PTZ preset response named first and then given a number goes to that numbered preset.
+        [Fact]
+        public void APresetResponseGivenANumberAfterANameKeepsTheNumber()
+        {
+            var response = new RuleResponseModel { ResponseType = RuleResponseModel.RuleResponseType.GoToPreset, PtzPresetName = "Gate" };
+            response.PtzPresetNumber = 3;
+            Assert.Equal(((int?)3, (string)null), (response.PtzPresetNumber, response.PtzPresetName));
+        }
+
         // A rule whose two script responses were written without the app's action headers (by another client): the
         // rules tab loads each as its own custom script, and saving the rule again keeps both scripts.
         [Fact]

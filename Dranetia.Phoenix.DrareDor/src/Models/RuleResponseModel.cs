@@ -535,8 +535,11 @@ namespace Dranetia.Phoenix.DrareDor.Models
 		private void PtzPresetNameChanged()
 		{
 			// A preset is identified by either name or number, never both. Setting a name drops
-			// the number.
-			PtzPresetNumber = default(int?);
+			// the number; clearing the name to null keeps it.
+			if (PtzPresetName != null)
+			{
+				PtzPresetNumber = default(int?);
+			}
 		}
 
 		[JsonProperty("preset_number", NullValueHandling = NullValueHandling.Ignore)]
