@@ -98,6 +98,22 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(DeleteRoleResponseType.NOT_FOUND, await service.DeleteRole(guards));
         }
 
+        // The roles page's Save of a role whose unrestricted privilege no longer excludes restricted sources (it matches a
+        // parent that now allows only selected ones).
+        [Fact]
+        public async Task ARolesPrivilegeNoLongerExcludingRestrictedSourcesIsSavedSo()
+        {
+            var service = await LogIn("admin", "admin-pw");
+            var stored = _store.AddRole("Account managers", PermissionId.ManageUsers);
+            stored.Privileges.Single().ExcludeRestricted = true;
+            await stored.SaveAsync();
+
+            var accounts = (await service.GetAllPermissionSchemaAsync()).FlatPermissionList.Single(p => p.PrivilegeValue == "/usr/accounts");
+            var role = (await service.GetRolesAsync()).Single(r => r.Name == "Account managers");
+            var updated = await service.UpdateRoleDetails(role, new List<DrareDorPermissionSchemaModel> { accounts });
+            Assert.Equal((RoleResponseStatus.UPDATED, false), (updated.ResponseStatus, updated.RoleDetails.AssignedPrivileges.Single().ExcludeRestricted));
+        }
+
         // The roles page's Duplicate (UserManagementViewModel) names a copy of a numbered copy, whose first copy name the
         // site already holds, with the next free number.
         [Fact]

@@ -543,11 +543,11 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
             if (assignedPrivilege != null)
             {
-                // This early return fires only when neither side is restricted, the request does
-                // not exclude restricted resources, and the stored privilege does. In that case
-                // nothing is saved and resources are not touched.
+                // This early return fires only when neither side is restricted and the request
+                // changes neither the exclude flag nor the priority. In that case there is
+                // nothing to save and resources are not touched.
                 if (!permission.Privilege.Restricted && !assignedPrivilege.Restricted &&
-                    !permission.Privilege.ExcludeRestricted && assignedPrivilege.ExcludeRestricted)
+                    permission.Privilege.ExcludeRestricted == assignedPrivilege.ExcludeRestricted && permission.Privilege.Priority == assignedPrivilege.Priority)
                 {
                     return updated;
                 }
