@@ -6,12 +6,15 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Analytics;
+using Dranetia.Phoenix.Common.Components.ObjectDetectionDesignerControl.ShapeModels;
 using Dranetia.Phoenix.Common.Interfaces;
+using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Threading;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.Config;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
+using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.TrafficXpert;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.Shared.Util;
@@ -144,6 +147,24 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(AddAnalyticSessionResponseType.FAILED, await _service.AddAnalyticSession(new AnalyticSessionModel { DeviceId = camera.Id, DataSourceId = other.ID }));
 
             Assert.Equal(source.ID, Assert.Single(await _service.GetAnalyticSessionsAsync(camera.Id)).DataSourceId);
+        }
+
+        [Fact]
+        public void TheObjectCounterGroupCountsEachCountingLineUnderItsOwnObjectKind()
+        {
+            // As the DNN analytics editor draws its counting lines: two for vehicles, one for people.
+            var line = new List<System.Windows.Point> { new System.Windows.Point(0, 0), new System.Windows.Point(10, 10) };
+            var session = new AnalyticSessionModel(new AnalyticBehaviorModel[]
+            {
+                new CounterAnalyticBehaviorModel(line, ObjectDetectionType.Vehicle, 1),
+                new CounterAnalyticBehaviorModel(line, ObjectDetectionType.Vehicle, 1),
+                new CounterAnalyticBehaviorModel(line, ObjectDetectionType.Human, 1),
+            }, null) { Id = "session-1" };
+
+            var group = new ObjectCounterSettingGroupModel(Substitute.For<IDispatcher>(), _service, new List<AnalyticSessionModel> { session });
+
+            var counts = group.ChildSettings.ToDictionary(s => s.Values.Keys.Single(), s => (string)s.Values.Values.Single().Value);
+            Assert.Equal(("1 " + PhoenixStrings.ObjectCounterSingularLabel, "2 " + PhoenixStrings.ObjectCounterPluralLabel), (counts["people"], counts["vehicles"]));
         }
 
         [Fact]

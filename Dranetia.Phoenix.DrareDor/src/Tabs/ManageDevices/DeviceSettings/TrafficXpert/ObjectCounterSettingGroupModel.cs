@@ -169,13 +169,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.TrafficXpe
                     // Only counter behaviors are counted. Other behavior types are ignored.
                     foreach (var behavior in analyticsSession.AnalyticBehaviors.OfType<CounterAnalyticBehaviorModel>())
                     {
-                        if (behavior.ObjectShapeType == ObjectShapeType.Vehicle)
-                        {
-                            peopleCount++;
-                        }
-                        else if (behavior.ObjectShapeType == ObjectShapeType.People)
+                        if (behavior.ObjectDetectionType == ObjectDetectionType.Vehicle)
                         {
                             vehicleCount++;
+                        }
+                        else if (behavior.ObjectDetectionType == ObjectDetectionType.Human)
+                        {
+                            peopleCount++;
                         }
                     }
 
