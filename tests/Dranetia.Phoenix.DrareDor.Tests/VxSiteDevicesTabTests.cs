@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Dranetia.Phoenix.Common.Resources;
 using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.Common.Util;
 using Dranetia.Phoenix.DrareDor.Models;
 using Dranetia.Phoenix.DrareDor.Services;
 using Dranetia.Phoenix.DrareDor.Services.Settings;
@@ -65,6 +68,24 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 
             Assert.Equal(new[] { "not-on-site" }, failed);
             Assert.Equal(new[] { "Yard camera" }, (await service.GetAllDevices(_store.Id, null, CancellationToken.None, null)).Select(d => d.Name));
+        }
+
+        // The status dialog after devices were added (GlobalWindowManager.ShowAddDeviceStatusDialog): each group of
+        // failures under its own title, the recorder assignment's emphasised with the recorder's name.
+        [Fact]
+        public void AddedDevicesThatFailedAndOnesTheRecorderRefusedAreListedUnderTheirOwnTitles()
+        {
+            var formatter = new ResultFormatter(Substitute.For<IDeviceListManager>(), Substitute.For<IAppResourceHelper>());
+            var responses = new List<KeyValuePair<string, ServiceResponse>>
+            {
+                new KeyValuePair<string, ServiceResponse>("Gate camera", new ServiceResponse { Message = "Timeout" }),
+                new KeyValuePair<string, ServiceResponse>("Yard camera", new ServiceResponse { ErrorField = "data_storage_id", Message = "Recorder full" }),
+            };
+
+            var paragraphs = formatter.GetAddDeviceFailureMessage(responses, "Harbour", false, "Harbour recorder");
+
+            Assert.Equal(new[] { (PhoenixStrings.AddDeviceFailureMessageSubTitle, "Harbour"), (PhoenixStrings.AddDeviceFailureMapRecorderMessageSubTitle, "Harbour recorder") },
+                paragraphs.Select(p => (p.HeaderText, p.HeaderTextEmphasis)));
         }
 
         [Fact]

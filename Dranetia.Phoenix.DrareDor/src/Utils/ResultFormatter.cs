@@ -167,7 +167,7 @@ namespace Dranetia.Phoenix.DrareDor.Utils
 
         private static string GetAddDeviceRecorderAssignmentFailureTitleMessage()
         {
-            return PhoenixStrings.AddDeviceFailureMessageSubTitle;
+            return PhoenixStrings.AddDeviceFailureMapRecorderMessageSubTitle;
         }
 
         private static string GetAddDeviceCommissionFailureTitleMessage()
@@ -177,7 +177,7 @@ namespace Dranetia.Phoenix.DrareDor.Utils
 
         private static string GetAddDeviceFailureDefaultHeaderMessage()
         {
-            return PhoenixStrings.AddDeviceFailureMapRecorderMessageSubTitle;
+            return PhoenixStrings.AddDeviceFailureMessageSubTitle;
         }
 
         /// <summary>
