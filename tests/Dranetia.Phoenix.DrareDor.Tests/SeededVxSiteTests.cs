@@ -17,6 +17,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
     // 004's VX-site login against the run's seeded system, which is unlicensed (004 works with it): a wrong password
     // is refused as the server refuses it; the seeded admin signs in and the devices tab lists the seeded devices, and a
     // device is assigned to the seeded recorder. A system whose certificate isn't trusted reaches 004's certificate warning, and the user's "disconnect" refuses it.
+    // On two systems of its own: the selected site's session ending asks the user to sign in again, also after another site's ended first.
     [Collection("Stand-in sessions")]
     public class SeededVxSiteTests
     {
@@ -117,6 +118,32 @@ namespace Dranetia.Phoenix.DrareDor.Tests
 
             Assert.Equal(new[] { "127.0.0.1" }, login.Asked);
             Assert.False(service.IsAuthenticated);
+        }
+
+        [Fact]
+        public async Task A_session_of_another_site_ending_leaves_the_selected_sites_expiry_to_ask_for_a_new_login()
+        {
+            var (selected, other) = ("site-" + System.Guid.NewGuid().ToString("N"), "site-" + System.Guid.NewGuid().ToString("N"));
+            VxSiteClusterAndEventsTests.AddUser(SerenityStore.ForHost(selected), "admin", Dranetia.Serenity.Interfaces.PermissionId.FULLRIGHTS);
+            VxSiteClusterAndEventsTests.AddUser(SerenityStore.ForHost(other), "admin", Dranetia.Serenity.Interfaces.PermissionId.FULLRIGHTS);
+            var sites = Substitute.For<ISiteListManager>();
+            var site = new DrareDorSiteModel { Address = selected, Name = "Selected" };
+            sites.SelectedSite.Returns(site);
+            var windows = Substitute.For<Services.WindowManager.IGlobalWindowManager>();
+            windows.ShowConfirmationDialog(Arg.Any<Common.Dialogs.ConfirmationDialogViewModel>()).Returns(true);
+            var session = new UserSession(sites, new SecurityManager(new SerRepository()), new System.Lazy<Services.WindowManager.IGlobalWindowManager>(() => windows));
+            var otherSystem = VxSiteClusterAndEventsTests.LogIn(other, "admin");
+            var selectedSystem = VxSiteClusterAndEventsTests.LogIn(selected, "admin");
+            session.UserLoggedIn(selectedSystem, null);
+
+            // Each session ends on its server: the next request through it is refused, and the SDK tells the client.
+            new SerenityConnectionStore().RemoveConnection(SerenityStore.ForHost(other).Id);
+            await Assert.ThrowsAsync<SerenityException>(() => otherSystem.GetDevicesAsync());
+            new SerenityConnectionStore().RemoveConnection(SerenityStore.ForHost(selected).Id);
+            await Assert.ThrowsAsync<SerenityException>(() => selectedSystem.GetDevicesAsync());
+
+            windows.Received(1).ShowConfirmationDialog(Arg.Any<Common.Dialogs.ConfirmationDialogViewModel>());
+            windows.Received(1).ShowEditVxSiteWindow(site, true);
         }
 
         // The user's answer to 004's certificate warning dialog (a WPF window): disconnect.

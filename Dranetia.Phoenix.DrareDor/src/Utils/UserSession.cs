@@ -36,18 +36,18 @@ namespace Dranetia.Phoenix.DrareDor.Utils
             _securityManager.SerSystem = system;
             _securityManager.SerUser = user;
 
-            // The handler unregisters itself on the first expiry message, even one for another
-            // host, so later expiries are only seen after the next login registers again.
+            // The handler unregisters itself on the first expiry message for the selected site, so
+            // later expiries are only seen after the next login registers again.
             Messenger.Default.Register<SerenitySessionExpiredMessage>(this, SerenitySessionExpiredMessageReceived);
         }
 
         private void SerenitySessionExpiredMessageReceived(SerenitySessionExpiredMessage message)
         {
-            // Unregister it from the SerenitySessionExpiredMessage
-            Messenger.Default.Unregister<SerenitySessionExpiredMessage>(this, SerenitySessionExpiredMessageReceived);
             // Check if the session expired message is for this Site (since it can get sent for other sites)
             if (message.Host?.Equals(_siteManager.SelectedSite?.Address) == true)
             {
+                // Unregister it from the SerenitySessionExpiredMessage
+                Messenger.Default.Unregister<SerenitySessionExpiredMessage>(this, SerenitySessionExpiredMessageReceived);
                 //Show a message and go to site edit page
                 if (_windowMgr.Value.ShowConfirmationDialog(
                     new ConfirmationDialogViewModel(PhoenixStrings.AuthenticationExpiredTitle,
