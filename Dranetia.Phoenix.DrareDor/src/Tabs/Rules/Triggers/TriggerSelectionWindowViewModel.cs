@@ -137,13 +137,13 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Triggers
 
         private bool CanExecuteSaveCommand(object window)
         {
-            // Save is enabled only once the selection differs from the situation that was matched
-            // on open.
-            return SelectedSituation != _originalSituation;
+            // Save is enabled only once a situation is selected that differs from the situation
+            // that was matched on open.
+            return SelectedSituation != null && SelectedSituation != _originalSituation;
         }
 
         /// <summary>
-        /// Assumes a situation is selected; CanExecute blocks an unchanged one but not a null one.
+        /// Assumes a situation is selected; CanExecute blocks an unchanged or a null one.
         /// </summary>
         private void ExecuteSaveCommand(object window)
         {
