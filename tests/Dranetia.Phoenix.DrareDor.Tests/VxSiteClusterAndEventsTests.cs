@@ -129,6 +129,30 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(new[] { (5, true, true), (5, true, true) }, (await Both()).Select(s => (s.Severity, s.Log, s.WindowsEventLogging)));
         }
 
+        // The event settings dialog, as the events tab opens it (TabViewModelFactory), when the system refuses the save
+        // (its answer is a substitute: the stand-in keeps every save): the error shows, and the lowered limit can be saved again.
+        [Fact]
+        public async Task ALoweredEventLimitTheSystemRefusedCanBeSavedAgain()
+        {
+            var config = Substitute.For<ISerConfigEvent>();
+            config.LocalEventLimit = 500;
+            config.SaveAsync().Returns(false);
+            var system = Substitute.For<ISerSystem>();
+            system.GetEventConfig().Returns(config);
+            var client = Substitute.For<ISerenityClientService>();
+            client.GetSerSystem(Arg.Any<CancellationTokenSource>()).Returns(system);
+            var dialog = new EventConfigurationWindowViewModel(client, Substitute.For<ISiteListManager>());
+            await dialog.LoadConfigurationDetailsCommand.ExecuteAsync();
+            dialog.LocalEventLimit = 100;
+            var window = Substitute.For<ICloseable>();
+
+            await dialog.SaveEventConfigurationCommand.ExecuteAsync(window);
+
+            window.DidNotReceive().Close();
+            Assert.True(dialog.IsErrorPanelVisible);
+            Assert.Equal((true, true), (dialog.SaveEventConfigurationCommand.CanExecute(window), dialog.IsWarningVisible));
+        }
+
         internal static void AddUser(SerenityStore store, string name, PermissionId permission) =>
             ((StoreUser)store.AddUser(name, name + "-pw")).Roles = new List<ISerRole> { store.AddRole(name + "s", permission) };
 

@@ -276,13 +276,14 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
 
         private async Task ExecuteSaveEventConfigurationCommand(ICloseable window)
         {
+            var loaded = (ConfigModel?.AggregatedEventLimit, ConfigModel?.MaxEvents, ConfigModel?.WindowsEventLogging, ConfigModel?.LocalEventLimit);
             try
             {
                 IsSaving = true;
 
                 // This is the same object as ConfigModel, not a copy. If the save fails, the
-                // loaded config already holds the new values, so Save is disabled and the warning
-                // is cleared even though nothing was stored.
+                // loaded values are put back below, so Save and the warning still compare the
+                // edits against what the server holds.
                 var savingConfigModel = ConfigModel;
                 if (IsAggregatedEventLimitConfigurable)
                 {
@@ -320,6 +321,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
             }
             finally
             {
+                if (!IsSaveSuccessful && ConfigModel != null)
+                {
+                    (ConfigModel.AggregatedEventLimit, ConfigModel.MaxEvents, ConfigModel.WindowsEventLogging, ConfigModel.LocalEventLimit) = loaded;
+                }
+
                 // Resetting in finally re-enables Save after success, failure or an exception.
                 IsSaving = false;
             }
