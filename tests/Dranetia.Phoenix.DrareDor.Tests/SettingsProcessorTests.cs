@@ -46,6 +46,24 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         }
 
         [Fact]
+        public async Task ACameraThatGoesOfflineWhileItsSettingsAreReadHasEveryAlarmSettingReadOnly()
+        {
+            var alarm = Substitute.For<ISerAlarmInput>();
+            alarm.Id.Returns("alarm-1");
+            var alarms = Substitute.For<ISerAlarmInputs>();
+            alarms.Alarms.Returns(new List<ISerAlarmInput> { alarm });
+            _device.GetSerAlarmInputsAsync().Returns(alarms);
+            // Online when the processor looks the camera up, offline by the time its handlers are made.
+            _device.State.Returns("Online", "Offline");
+
+            var settings = await new SettingsProcessor(_system, new CancellationTokenSource()).GetConfig(_model);
+
+            var group = (DeviceSettingGroupModel)settings.Single(s => s.Id == "alarm-1");
+            Assert.Equal(5, group.ChildSettings.Count);
+            Assert.All(group.ChildSettings, s => Assert.False(s.Schema.IsReadWrite, s.Id));
+        }
+
+        [Fact]
         public async Task EachValueGoesToTheHandlerItsIdNamesAndOnlyFailuresAreAnswered()
         {
             _device.State.Returns("Online");

@@ -178,7 +178,7 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                                  ValueString = GetAlarmTypeString(alarm.AlarmType),
                                  Schema = new Draredor.ConfigSchema
                                  {
-                                    AccessType = Draredor.ConfigSchema.Types.AccessType.ReadWrite,
+                                    AccessType = GetAccessType(Draredor.ConfigSchema.Types.AccessType.ReadWrite),
                                     DefaultValueString = GetAlarmTypeString(alarm.AlarmType),
                                     MultipleDeviceSelectionSupported = true
                                  }
