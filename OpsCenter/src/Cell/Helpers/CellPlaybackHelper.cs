@@ -28,9 +28,10 @@ namespace Dranetia.Phoenix.UI.Cell.Helpers
 
         public bool HasPlaybackPermission()
         {
-            // Playback is allowed only for a data source that is recorded; a cell without a data
-            // source never qualifies.
-            return VideoCellViewModel.DataSource != null && VideoCellViewModel.DataSource.Recorded;
+            // Playback is allowed only for a data source that is recorded, and only to a user whose
+            // system grants playback; a cell without a data source never qualifies.
+            return VideoCellViewModel.DataSource != null && VideoCellViewModel.DataSource.Recorded &&
+                (_securityManager.SerSystem?.HasPlaybackPermission ?? false);
         }
 
         /// <summary>
