@@ -321,11 +321,11 @@ namespace Dranetia.Phoenix.UI.Cell.Ptz.Mouse
                         }
                     }
                 }
-
-                // Recorded only when PTZ is available. Otherwise the loop keeps seeing a changed
-                // event and calls again with no delay.
-                this._lastMouseEventArgs = eventArgs;
             }
+
+            // Recorded even when PTZ is not available, or the loop would keep seeing a changed
+            // event and call again with no delay.
+            this._lastMouseEventArgs = eventArgs;
         }
 
         private void Swap(ref IMousePtzCapability capability, IMousePtzCapability newCapability)
