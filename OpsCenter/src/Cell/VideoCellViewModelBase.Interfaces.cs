@@ -654,15 +654,15 @@ namespace Dranetia.Phoenix.UI.Cell
         { }
 
         /// <summary>
-        /// The error is replaced only when video never showed and an error is already set.
-        /// IsCancelled is set and loading is finished with false in every case, so anything
-        /// awaiting the load stops waiting.
+        /// An error is set only when video never showed and no error is set yet, so an error
+        /// already set is kept. IsCancelled is set and loading is finished with false in every
+        /// case, so anything awaiting the load stops waiting.
         /// </summary>
         protected override void OnCellLoadFailure()
         {
             if (!_videoShowing.Task.IsCompleted)
             {
-                if (StreamErrorMessage != NoErrorStreamMessage.Instance)
+                if (StreamErrorMessage == NoErrorStreamMessage.Instance)
                 {
                     StreamErrorMessage = new AdHocStreamErrorMessage(Dranetia.Phoenix.DataTypes.Streaming.StreamError.NoCell);
                 }
