@@ -6,7 +6,14 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dranetia.Phoenix.Common.Model;
 using Dranetia.Phoenix.Common.Threading;
+using Dranetia.Phoenix.DataTypes.Streaming;
+using Dranetia.Phoenix.Interfaces.Streaming;
+using Dranetia.Phoenix.Shared.Util;
 using Dranetia.Phoenix.UI.Tab.TabMode;
+using Dranetia.Phoenix.UI.Util.DragDrop;
+using Dranetia.Serenity.Server;
+using Dranetia.Serenity.Transport;
+using GongSolutions.Wpf.DragDrop;
 using NSubstitute;
 using Xunit;
 
@@ -81,6 +88,35 @@ namespace OpsCenter.Tests
             {
                 SynchronizationContext.SetSynchronizationContext(context);
             }
+        }
+
+        [Fact]
+        public async Task Sources_dropped_together_on_the_sequence_list_keep_their_order()
+        {
+            string host = "sequence-" + Guid.NewGuid().ToString("N");
+            var store = SerenityStore.ForHost(host);
+            store.AddUser("operator", "pw");
+            var first = store.AddDataSource("Gate", 1);
+            var second = store.AddDataSource("Dock", 2);
+            await (await new SerClientFactory(null, new SerenitySerializer())
+                .CreateClientAsync(host, "operator", "pw", 443, true, "client")).GetSystemAsync();
+            var schedulers = Substitute.For<ISchedulerFactory>();
+            var tabMode = new SequenceTabModeModel();
+            var sequence = new SequenceTabModeViewModel(new SecurityManager(new SerRepository()), schedulers, tabMode, null, new CellSequencer(tabMode, schedulers)) { IsEditMode = true };
+            var drop = Substitute.For<IDropInfo>();
+            drop.InsertIndex.Returns(0);
+
+            sequence.DataSourcesDroppedCommand.Execute(new DataSourceArgs
+            {
+                DropInfo = drop,
+                LaunchDataSources = new List<IDataSourceStartInfo> { new DataSourceStartInfo(first.ID), new DataSourceStartInfo(second.ID) }
+            });
+            for (int i = 0; i < 100 && sequence.SequenceTabMode.DataSources.Count < 2; i++)
+            {
+                await Task.Delay(50);
+            }
+
+            Assert.Equal(new[] { "Gate", "Dock" }, Names(sequence.SequenceTabMode.DataSources));
         }
 
         private static string[] Names(IEnumerable<DataSourceModel> sources) => sources.Select(s => s.Name).ToArray();

@@ -365,11 +365,11 @@ namespace Dranetia.Phoenix.UI.Tab.TabMode
         {
             if (HandleAutoEditMode())
             {
+                // Each dropped source is inserted after the previous one, so a multi-drop at
+                // index 2 of A,B becomes 2,3 in drop order.
+                var insertIndex = args.DropInfo.InsertIndex;
                 foreach (IDataSourceStartInfo dataSourceStartInfo in args.LaunchDataSources)
                 {
-                    // Each dropped source is inserted after the previous one, so a multi-drop at
-                    // index 2 of A,B becomes 2,3 in drop order.
-                    var insertIndex = args.DropInfo.InsertIndex;
                     // The await lets the list change while lookups are in progress; a source the
                     // repository cannot find is skipped.
                     ISerDataSource serDataSource = await SecurityManager.Repository.GetDataSourceAsync(dataSourceStartInfo.ID);
