@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -9,8 +10,11 @@ using Dranetia.Phoenix.UI.Alerts.Models;
 using Dranetia.Phoenix.UI.Login;
 using Dranetia.Phoenix.UI.Login.Messages;
 using Dranetia.Phoenix.UI.Prime.PluginsList;
+using Dranetia.Phoenix.UI.Tab;
 using Dranetia.Phoenix.UI.Util.Workspace;
+using Dranetia.Serenity.Interfaces;
 using Dranetia.Serenity.Resources;
+using Dranetia.Serenity.Server;
 using Dranetia.Serenity.Transport;
 using NSubstitute;
 using TestSupport;
@@ -45,6 +49,31 @@ namespace OpsCenter.Tests
             }
 
             Assert.IsType<EventAlertModel>(alerts.Alerts.Find(gate.ID));
+        }
+
+        // An alert's video opened in its own window: launched again while that window is open, the window comes forward and
+        // stays tracked; once it is hidden, the next launch opens a new one.
+        [Fact]
+        public void An_alerts_own_video_window_is_reused_while_open_and_replaced_once_hidden()
+        {
+            var camera = SerenityStore.ForHost("video-" + Guid.NewGuid().ToString("N")).AddDataSource("Gate", 1);
+            var open = Substitute.For<ITabWindow>();
+            open.IsLoaded.Returns(true);
+            open.IsVisible.Returns(true);
+            var next = Substitute.For<ITabWindow>();
+            var sources = new List<ISerDataSource> { camera };
+            var workspace = Substitute.For<Dranetia.Phoenix.UI.Util.IWorkspaceManager>();
+            workspace.OpenNewTabWindow(sources, null, false, default, null).ReturnsForAnyArgs(open, next);
+            var helper = new LaunchAssociatedVideoHelper(workspace, null, null, null);
+            var state = helper.GetTabCellsPlaybackState(DateTime.UtcNow, false);
+
+            helper.LaunchAssociatedVideoInOwnWindow(sources, state, "alarm");
+            Assert.Same(open, helper.LaunchAssociatedVideoInOwnWindow(sources, state, "alarm").TabWindow);
+            Assert.Same(open, helper.LaunchAssociatedVideoInOwnWindow(sources, state, "alarm").TabWindow);
+            open.Received(2).Activate();
+
+            open.IsVisible.Returns(false);
+            Assert.Same(next, helper.LaunchAssociatedVideoInOwnWindow(sources, state, "alarm").TabWindow);
         }
 
         // The program hands a system's connection to the manager through the connection messages' aggregator.

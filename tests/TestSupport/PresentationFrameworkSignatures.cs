@@ -17,6 +17,8 @@ namespace TestSupport
             "System.Windows.Controls.TextBlock", "System.Windows.Controls.ListBox",
             // 029's bookmark list opens its add-bookmark popup from a context menu.
             "System.Windows.Controls.ContextMenu",
+            // 029's tab window interface (which the associated video test substitutes) names its dockable content.
+            "System.Windows.Controls.ContentControl",
         };
 
         private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation", "System.Windows.Controls.Orientation" };
@@ -36,6 +38,9 @@ namespace TestSupport
             var window = module.DefineType("System.Windows.Window", TypeAttributes.Public, frameworkElement.CreateType());
             Setter(window, "set_Owner", window);
             Setter(window, "set_Topmost", typeof(bool));
+            // 029's associated video helper watches the Closed event of a tab window that is a Window (none here).
+            Setter(window, "add_Closed", typeof(EventHandler));
+            Setter(window, "remove_Closed", typeof(EventHandler));
             var showDialog = window.DefineMethod("ShowDialog", MethodAttributes.Public, typeof(bool?), Type.EmptyTypes).GetILGenerator();
             showDialog.Emit(OpCodes.Ldc_I4_0);
             showDialog.Emit(OpCodes.Newobj, typeof(bool?).GetConstructor(new[] { typeof(bool) }));

@@ -28,7 +28,7 @@ namespace Dranetia.Phoenix.UI.Util.Workspace
 
         /// <summary>
         /// Maps a caller's window key to the tab window opened for it; entries leave on window
-        /// close or when the key is reused.
+        /// close or when the key is reused after its window was closed or hidden.
         /// </summary>
         public Dictionary<object, ITabWindow> TabWindows { get; } = new Dictionary<object, ITabWindow>();
 
@@ -95,8 +95,9 @@ namespace Dranetia.Phoenix.UI.Util.Workspace
         {
             var key = windowKey ?? Guid.NewGuid().ToString();
 
-            // A second call with a known key brings that window forward and drops its entry
-            // instead of opening another; the result then has no sources, layout or screen.
+            // A second call with a known key brings that window forward, if it is still shown,
+            // instead of opening another; the result then has no sources, layout or screen. A
+            // window no longer shown loses its entry, and a new one is opened below.
             if (TabWindows.ContainsKey(key))
             {
                 var tabWindowa = TabWindows[key];
@@ -104,14 +105,14 @@ namespace Dranetia.Phoenix.UI.Util.Workspace
                 if (tabWindowa.IsLoaded && tabWindowa.IsVisible)
                 {
                     tabWindowa.Activate();
+                    return new LaunchAssociatedVideoResult(tabWindowa, null, null, null);
                 }
 
                 TabWindows.Remove(key);
-                return new LaunchAssociatedVideoResult(tabWindowa, null, null, null);
             }
 
-            // The ContainsKey check is always true here because the branch above returns for any
-            // known key.
+            // The ContainsKey check is always true here because the branch above returns or
+            // drops the entry for any known key.
             if (serDataSources != null && serDataSources.Count > 0 && !TabWindows.ContainsKey(key))
             {
                 // Whether the window opens maximised depends on the show-normal key state at call
