@@ -5,9 +5,9 @@ namespace Dranetia.Phoenix.UI.Login.WindowsPerformanceSettings.Options
     public class ShowWindowContentsWhileDraggingOption : Win32PerformanceOption
     {
         /// <summary>
-        /// Unlike the other options, the optimal value here is on.
+        /// Like the other visual effects, the optimal value here is off (only the outline is dragged).
         /// </summary>
-        private const bool OPTIMAL_SHOWWINDOWCONTENTSWHILEDRAGGING = true;
+        private const bool OPTIMAL_SHOWWINDOWCONTENTSWHILEDRAGGING = false;
 
         protected override SPI GetOption
         {
