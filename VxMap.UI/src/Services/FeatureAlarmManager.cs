@@ -124,37 +124,37 @@ namespace VxMap.UI.Services
         }
 
         /// <summary>
-        /// Async void because it is called from an Rx subscription. Exceptions after the try are
-        /// caught and logged here. The icon updates above the try are outside it.
+        /// Async void because it is called from an Rx subscription. Its whole body, the icon updates
+        /// included, is in the try, so every exception is caught and logged here.
         /// </summary>
         private async void HandleEventForFeature(EventInfo eventInfo, bool canCenterOnAlarm)
         {
-            // Update the Access Point feature as it is on its own layer
-            if (eventInfo.IsAccessPoint)
-            {
-                var map = _mapModelBox.Item;
-                if (map == null) return;
-                
-                if (map.ContainsVxResource(eventInfo.AccessPointId))
-                {
-                    var iconName = await eventInfo.GetIconName();
-                    await Application.Current.Dispatcher.InvokeAsync(() => map.UpdateVxResource(eventInfo.AccessPointId, iconName));
-                }
-            }
-            // Update the Alarm Input feature as it is on its own layer
-            else if (eventInfo.IsAlarmInput)
-            {
-                var map = _mapModelBox.Item;
-                if (map == null) return;
-                if (map.ContainsVxResource(eventInfo.AlarmInputId))
-                {
-                    var iconName = await eventInfo.GetIconName();
-                    await Application.Current.Dispatcher.InvokeAsync(() => map.UpdateVxResource(eventInfo.AlarmInputId, iconName));
-                }
-            }
-
             try
             {
+                // Update the Access Point feature as it is on its own layer
+                if (eventInfo.IsAccessPoint)
+                {
+                    var map = _mapModelBox.Item;
+                    if (map == null) return;
+                
+                    if (map.ContainsVxResource(eventInfo.AccessPointId))
+                    {
+                        var iconName = await eventInfo.GetIconName();
+                        await Application.Current.Dispatcher.InvokeAsync(() => map.UpdateVxResource(eventInfo.AccessPointId, iconName));
+                    }
+                }
+                // Update the Alarm Input feature as it is on its own layer
+                else if (eventInfo.IsAlarmInput)
+                {
+                    var map = _mapModelBox.Item;
+                    if (map == null) return;
+                    if (map.ContainsVxResource(eventInfo.AlarmInputId))
+                    {
+                        var iconName = await eventInfo.GetIconName();
+                        await Application.Current.Dispatcher.InvokeAsync(() => map.UpdateVxResource(eventInfo.AlarmInputId, iconName));
+                    }
+                }
+
                 var datasourceid = eventInfo.DataSourceId;
 
                 var mapController = _mapControllerBox.Item;
