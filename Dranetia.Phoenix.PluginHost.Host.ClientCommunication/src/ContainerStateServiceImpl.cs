@@ -40,9 +40,12 @@ namespace Dranetia.Phoenix.PluginHost.Host.ClientCommunication
 		{
 			_logger.Debug( $@"Plugin wantsfull screen {request.IsEnabled}." );
 
-			// IsEnabled is logged but not passed on. Every request toggles full screen, so sending
-			// true twice switches it back off.
-			return SimpleResponse( () => { GetAssistant( context ).ToggleFullScreenInParentCell(); } );
+			// The cell only toggles, so it is toggled only when it is not already in the requested state.
+			return SimpleResponse( () =>
+			{
+				var assistant = GetAssistant( context );
+				if ( assistant.IsFullScreenInParentCell != request.IsEnabled ) assistant.ToggleFullScreenInParentCell();
+			} );
 		}
 
 		public Task<Response> EnableJoystickMode( EnableJoystickModeRequest request, ServerCallContext context )

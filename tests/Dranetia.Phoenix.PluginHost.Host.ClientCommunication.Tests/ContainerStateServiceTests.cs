@@ -45,6 +45,19 @@ namespace Dranetia.Phoenix.PluginHost.Host.ClientCommunication.Tests
         }
 
         [Fact]
+        public async Task FullScreenIsToggledOnlyWhenTheCellIsNotAlreadyInTheRequestedState()
+        {
+            var service = NewService();
+            _assistant.IsFullScreenInParentCell.Returns(true);
+
+            await service.EnableFullScreen(new EnableFullScreenRequest { IsEnabled = true }, null);
+            _assistant.DidNotReceive().ToggleFullScreenInParentCell();
+
+            await service.EnableFullScreen(new EnableFullScreenRequest { IsEnabled = false }, null);
+            _assistant.Received(1).ToggleFullScreenInParentCell();
+        }
+
+        [Fact]
         public async Task OverlayAnchorBecomesTheDockSideOrNoneWithNeutralSizes()
         {
             var service = NewService();

@@ -24,6 +24,8 @@ namespace Dranetia.Phoenix.PluginHost.Host
 
         TimeSpan PlaybackStateTimeInterval { get; set; }
 
+        bool IsFullScreenInParentCell { get; }
+
         void ToggleFullScreenInParentCell();
 
         void LaunchDataSources(List<IDataSourceStartInfo> dataSourcesToLaunch);

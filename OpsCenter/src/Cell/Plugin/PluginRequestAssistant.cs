@@ -292,6 +292,8 @@ namespace Dranetia.Phoenix.UI.Cell.Plugin {
       }
     }
 
+    public bool IsFullScreenInParentCell => _cell.IsMaximizedCellActivated;
+
     public void ToggleFullScreenInParentCell() {
       _fullScreenControl.ToggleFullScreen();
     }
