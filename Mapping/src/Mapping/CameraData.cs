@@ -267,9 +267,11 @@ namespace Mapping
                         this.CenterY += 20;
                     }
                 }
-                // Raised even when the value is unchanged. ActualCenterX and ActualCenterY get no
-                // notification here, so their bindings are not told they changed.
+                // Raised even when the value is unchanged, as are ActualCenterX and ActualCenterY,
+                // whose offset follows the selection.
                 this.OnPropertyChanged("IsSelected");
+                this.OnPropertyChanged("ActualCenterX");
+                this.OnPropertyChanged("ActualCenterY");
             }
         }
 
