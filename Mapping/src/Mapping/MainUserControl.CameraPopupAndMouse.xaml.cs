@@ -238,6 +238,24 @@ namespace Mapping
 
 			}
 
+			// check the status of the PTZ lock feature
+			if (toolTipCamera != null && toolTipCamera.LinkInfo != null)
+			{
+				if (toolTipCamera.CamType == CameraType.PTZ)
+				{
+					// With no PTZ controller there is nothing to query, so the camera is reported
+					// unlocked.
+					if (!string.IsNullOrEmpty(toolTipCamera.LinkInfo.ptz_controller))
+					{
+						toolTipCamera.IsPTZLocked = await GetPTZLockStatusAsync(toolTipCamera.LinkInfo.ptz_controller);
+					}
+					else
+					{
+						toolTipCamera.IsPTZLocked = false;
+					}
+				}
+			}
+
 			//Jira Id-4654 Custom tooltip work for statuses of camera from export properties 
 			// If status is already being set then don't set again as it takes time from the call
 			if (MapViewModel.Instance.Statuses.Count <= 0)
@@ -261,24 +279,6 @@ namespace Mapping
 			if (!this.ShouldShowThumbnailsInTooltip)
 			{
 				toolTipCamera.CanDisplayThumbnail = ShouldShowThumbnailsInTooltip;
-			}
-
-			// check the status of the PTZ lock feature
-			if (toolTipCamera != null && toolTipCamera.LinkInfo != null)
-			{
-				if (toolTipCamera.CamType == CameraType.PTZ)
-				{
-					// With no PTZ controller there is nothing to query, so the camera is reported
-					// unlocked.
-					if (!string.IsNullOrEmpty(toolTipCamera.LinkInfo.ptz_controller))
-					{
-						toolTipCamera.IsPTZLocked = await GetPTZLockStatusAsync(toolTipCamera.LinkInfo.ptz_controller);
-					}
-					else
-					{
-						toolTipCamera.IsPTZLocked = false;
-					}
-				}
 			}
 
 			if (!string.IsNullOrEmpty(toolTipCamera.SnapShotURL) && this.ShouldShowThumbnailsInTooltip)
