@@ -543,11 +543,11 @@ namespace Dranetia.Phoenix.DrareDor.Services
 
             if (assignedPrivilege != null)
             {
-                // This early return fires only when neither side is restricted and the request
-                // changes neither the exclude flag nor the priority. In that case there is
+                // This early return fires only when neither side is restricted, neither excludes
+                // restricted resources, and the priority is unchanged. In that case there is
                 // nothing to save and resources are not touched.
                 if (!permission.Privilege.Restricted && !assignedPrivilege.Restricted &&
-                    permission.Privilege.ExcludeRestricted == assignedPrivilege.ExcludeRestricted && permission.Privilege.Priority == assignedPrivilege.Priority)
+                    !permission.Privilege.ExcludeRestricted && !assignedPrivilege.ExcludeRestricted && permission.Privilege.Priority == assignedPrivilege.Priority)
                 {
                     return updated;
                 }
