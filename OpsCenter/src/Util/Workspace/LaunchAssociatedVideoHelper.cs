@@ -135,7 +135,7 @@ namespace Dranetia.Phoenix.UI.Util.Workspace
                 }
 
                 // Add is safe from duplicates because the key was checked above; a window that is
-                // not a Window keeps its entry until the key is used again.
+                // not a Window keeps its entry until the key is used again after it was closed or hidden.
                 TabWindows.Add(key, window);
                 return new LaunchAssociatedVideoResult(window, serDataSources, null, null);
             }
