@@ -9,6 +9,11 @@
 // attribute type is here too, with its one constructor. The video layer's immersive PTZ names a Color (a struct), 011's
 // PTZ the mouse events' arguments, the drag and drop stand-in's drop information a UIElement (a window's base) and the drop's effects.
 // 004's view models re-query their WPF RelayCommands through CommandManager.InvalidateRequerySuggested, which does nothing here.
+// 029's cell view model (CellViewModelBase) keeps a Cursor and a command typed by a RoutedEvent. Without them, the first
+// code that had Mono lay that class out (a substitute of 029's workspace manager, whose GetNextAvailableCell returns one)
+// left it failed for the rest of the run, and Mono then failed each class laid out later with a field of it (TabViewModel,
+// as a substitute of the monitor manager had it laid out, then a tab mode's view model): which test met that depended on
+// the order of the test classes, which changes from run to run.
 namespace TestSupport
 {
     using System;
@@ -23,6 +28,8 @@ namespace TestSupport
             "System.Windows.Input.MouseEventArgs", "System.Windows.Input.MouseButtonEventArgs", "System.Windows.Input.MouseWheelEventArgs",
             // 004's monitor walls tab keeps a command for its list's keys.
             "System.Windows.Input.KeyEventArgs",
+            // 029's cell view model (the type of a field of TabViewModel) keeps its drag cursor and a bubbling test command.
+            "System.Windows.Input.Cursor", "System.Windows.RoutedEvent",
         };
 
         private static readonly Lazy<Assembly> Assembly = new Lazy<Assembly>(() =>
