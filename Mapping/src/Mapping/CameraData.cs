@@ -134,6 +134,7 @@ namespace Mapping
             {
                 _CenterX = value;
                 this.OnPropertyChanged("CenterX");
+                this.OnPropertyChanged("ActualCenterX");
             }
         }
 
@@ -147,6 +148,7 @@ namespace Mapping
             {
                 _CenterY = value;
                 this.OnPropertyChanged("CenterY");
+                this.OnPropertyChanged("ActualCenterY");
             }
         }
 
@@ -267,11 +269,10 @@ namespace Mapping
                         this.CenterY += 20;
                     }
                 }
-                // Raised even when the value is unchanged, as are ActualCenterX and ActualCenterY,
-                // whose offset follows the selection.
+                // Raised even when the value is unchanged. ActualCenterX and ActualCenterY, whose
+                // offset follows the selection, are announced by the CenterX and CenterY setters,
+                // which a change of selection always goes through.
                 this.OnPropertyChanged("IsSelected");
-                this.OnPropertyChanged("ActualCenterX");
-                this.OnPropertyChanged("ActualCenterY");
             }
         }
 
