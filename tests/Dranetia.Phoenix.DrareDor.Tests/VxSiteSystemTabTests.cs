@@ -204,6 +204,13 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(((int?)3, (string)null), (response.PtzPresetNumber, response.PtzPresetName));
         }
 
+        // A response copied from none is a new response, not a custom script.
+        [Fact]
+        public void AResponseCopiedFromNoneIsANewResponse()
+        {
+            Assert.Equal(RuleResponseModel.RuleResponseType.NewResponse, new RuleResponseModel(null).ResponseType);
+        }
+
         // A rule whose two script responses were written without the app's action headers (by another client): the
         // rules tab loads each as its own custom script, and saving the rule again keeps both scripts.
         [Fact]

@@ -78,7 +78,7 @@ namespace Dranetia.Phoenix.DrareDor.Models
 		/// matter for its ResponseType. A null other gives a NewResponse whose source target is
 		/// None.
 		/// </summary>
-		public RuleResponseModel(RuleResponseModel other)
+		public RuleResponseModel(RuleResponseModel other) : this()
 		{
 			if (other != null)
 			{
