@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -15,6 +16,7 @@ using Dranetia.Phoenix.DrareDor.Services.WindowManager;
 using Dranetia.Phoenix.DrareDor.Tabs.Config;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices;
 using Dranetia.Phoenix.DrareDor.Tabs.ManageDevices.DeviceSettings.TrafficXpert;
+using Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels;
 using Dranetia.Phoenix.DrareDor.Tabs.VXSites;
 using Dranetia.Phoenix.DrareDor.Utils;
 using Dranetia.Phoenix.Shared.Util;
@@ -176,6 +178,21 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             var drawings = await _service.GetVxMapsDrawings();
 
             Assert.Equal("Floor 1", Assert.Single(drawings).Name);
+        }
+
+        // The raster map dialog's save: the dialog closes and hands the maps tab the saved map.
+        [Fact]
+        public async Task ARasterMapSavedFromItsDialogIsHandedBack()
+        {
+            var image = Path.GetTempFileName();
+            File.WriteAllBytes(image, new byte[] { 1, 2, 3 });
+            var dialog = new AddRasterMapDialogViewModel(Substitute.For<IGlobalWindowManager>(), new Dranetia.Phoenix.Common.Disk.FileIO(), _service)
+                { Name = "Floor 2", FilePath = image };
+
+            await dialog.SaveCommand.ExecuteAsync(Substitute.For<ICloseable>());
+            File.Delete(image);
+
+            Assert.Equal("Floor 2", dialog.SavedMap?.Name);
         }
     }
 }

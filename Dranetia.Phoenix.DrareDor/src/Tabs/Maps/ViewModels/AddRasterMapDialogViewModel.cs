@@ -87,6 +87,11 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Maps.ViewModels
                 // here removes it.
                 var result = await drawing.SetImage(FilePath, imageType);
                 success = result.IsSuccess;
+                if (success)
+                {
+                    await drawing.Refresh();
+                    SetSavedMapModel(drawing);
+                }
             }
             catch (Exception ex)
             {
