@@ -975,6 +975,9 @@ namespace Dranetia.Phoenix.DrareDor.Services
             catch (RpcException ex)
             {
                 HandleRpcException(ex, logException: true);
+                // The call failed before every response was read, so no host of the batch is
+                // known to have taken its settings.
+                failedIds.AddRange(configurations.Select(c => c.HostID).Distinct());
             }
 
             return failedIds;
@@ -1072,8 +1075,8 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 { AuthToken = UserAuthToken, HostId = id };
                 var reply = _serviceClient.GetConfig(request);
                 Draredor.ConfigSetting configSetting = null;
-                // Settings are read until the stream ends or a read fails. Both cases leave
-                // configSetting null.
+                // Settings are read until the stream ends. A failed read is thrown on to the RPC
+                // handler below.
                 do
                 {
                     try
@@ -1083,6 +1086,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     catch (Exception ex)
                     {
                         Log.Error("Reading Item from Stream failed", ex);
+                        throw;
                     }
 
                     if (configSetting != null)
@@ -1893,8 +1897,8 @@ namespace Dranetia.Phoenix.DrareDor.Services
         }
 
         /// <summary>
-        /// Streams file records lazily. The sequence ends at the end of the stream or at the first
-        /// read error.
+        /// Streams file records lazily. The sequence ends at the end of the stream; a read error is
+        /// thrown to the caller.
         /// </summary>
         private IEnumerable<FileInfoModel> GetAllFiles(AsyncServerStreamingCall<Draredor.FileInfo> reply)
         {
@@ -1908,6 +1912,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 catch (Exception ex)
                 {
                     Log.Error("Reading file details from Stream failed", ex);
+                    throw;
                 }
 
                 if (fileInfo != null)
@@ -1935,8 +1940,8 @@ namespace Dranetia.Phoenix.DrareDor.Services
             {
                 try
                 {
-                    // On logout without cancellation, the call is disposed but nothing is thrown.
-                    // The next read then returns null, which ends the loop.
+                    // On logout without cancellation, the call is disposed but nothing is thrown
+                    // here. The next read then fails on the disposed call, which ends the loop.
                     if (token.IsCancellationRequested || !IsLoggedIn)
                     {
                         reply.Dispose();
@@ -1952,6 +1957,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 catch (Exception ex)
                 {
                     Log.Error("Reading Device from Stream failed", ex);
+                    throw;
                 }
 
                 if (device != null)
@@ -1980,6 +1986,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 catch (Exception ex)
                 {
                     Log.Error("Reading Device from Stream failed", ex);
+                    throw;
                 }
 
                 if (site != null)
@@ -2011,6 +2018,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 catch (Exception ex)
                 {
                     Log.Error("Reading Device from Stream failed", ex);
+                    throw;
                 }
 
                 if (change != null)
@@ -2032,6 +2040,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 catch (Exception ex)
                 {
                     Log.Error("Reading Device from Stream failed", ex);
+                    throw;
                 }
 
                 if (response != null)
@@ -2080,6 +2089,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 catch (Exception ex)
                 {
                     Log.Error("Reading Device from Stream failed", ex);
+                    throw;
                 }
 
                 if (response != null)
@@ -2128,6 +2138,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 catch (Exception ex)
                 {
                     Log.Error("Reading report schema details from Stream failed", ex);
+                    throw;
                 }
 
                 if (response != null)
@@ -2149,6 +2160,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 catch (Exception ex)
                 {
                     Log.Error("Reading report template details from the Stream failed", ex);
+                    throw;
                 }
 
                 if (response != null)
@@ -2160,8 +2172,9 @@ namespace Dranetia.Phoenix.DrareDor.Services
         #endregion
 
         /// <summary>
-        /// Blocks on .Result until the next message arrives. It returns default(T) both at the end
-        /// of the stream and on any error, so every reader loop treats null as "stop".
+        /// Blocks until the next message arrives. It returns default(T) at the end of the stream;
+        /// an error is logged and thrown on (an RpcException as such), so no reader loop takes a
+        /// dropped connection for the end of the stream.
         /// </summary>
         private T ReadFromStream<T>(AsyncServerStreamingCall<T> streamedCollection)
         {
@@ -2170,7 +2183,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             {
                 // CancellationToken.None means only disposing the call can interrupt a waiting
                 // read.
-                if (streamedCollection.ResponseStream.MoveNext(CancellationToken.None).Result)
+                if (streamedCollection.ResponseStream.MoveNext(CancellationToken.None).GetAwaiter().GetResult())
                 {
                     deviceDetails = streamedCollection.ResponseStream.Current;
                 }
@@ -2178,13 +2191,14 @@ namespace Dranetia.Phoenix.DrareDor.Services
             catch (Exception ex)
             {
                 Log.Error("Reading Device from Stream failed", ex);
+                throw;
             }
             return deviceDetails;
         }
 
         /// <summary>
-        /// The async form of the reader above, with the same rule: default(T) means end of stream
-        /// or error.
+        /// The async form of the reader above, with the same rule: default(T) means end of stream;
+        /// an error is thrown on.
         /// </summary>
         private async Task<T> ReadFromStream<T>(IAsyncStreamReader<T> responseStream)
         {
@@ -2199,6 +2213,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             catch (Exception ex)
             {
                 Log.Error("Reading Device from Stream failed", ex);
+                throw;
             }
             return grpcDetails;
         }
