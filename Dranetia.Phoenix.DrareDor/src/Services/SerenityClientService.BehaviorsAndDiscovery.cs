@@ -278,6 +278,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
             catch (Exception e)
             {
                 Log.Error("An error was thrown when attempting to set confugrations", e);
+                throw;
             }
 
             return responses;

@@ -588,13 +588,13 @@ namespace Dranetia.Phoenix.DrareDor.Services
             {
                 var result = await this.SetConfigInternal(configurations);
                 // Only hosts whose response reports failure are listed. If the whole call throws,
-                // the error is only logged and an empty list is returned, so callers cannot tell
-                // this apart from full success.
+                // every host of the list is listed, as none is known to have taken its settings.
                 failedIds.AddRange(result.Where(c => !c.IsSuccess).Select(c => c.HostId));
             }
             catch (Exception ex)
             {
                 Log.WarnException(ex);
+                failedIds.AddRange(configurations.Select(c => c.HostID).Distinct());
             }
 
             return failedIds;
