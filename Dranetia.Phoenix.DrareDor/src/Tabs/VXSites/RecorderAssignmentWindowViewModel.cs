@@ -282,11 +282,19 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                 {
                     deviceIdsToAssign.Add(item.ID);
                 }
+                List<string> failedRecorders = new List<string>();
                 foreach (var item in SelectedRecorders)
                 {
-                    // Calls run one after another; a failure stops the rest, and earlier recorders
-                    // keep their assignments.
-                    await _serClient.AssignDeviceToDataStorage(item.StorageId, deviceIdsToAssign);
+                    // Calls run one after another; a recorder that refuses the devices is listed
+                    // for the user, and the others still get them.
+                    if (!await _serClient.AssignDeviceToDataStorage(item.StorageId, deviceIdsToAssign))
+                    {
+                        failedRecorders.Add(item.DisplayNameWithHost);
+                    }
+                }
+                if (failedRecorders.Count > 0)
+                {
+                    _windowMgr.ShowErrorDialogWithBulletedPoints(failedRecorders, Phoenix_Strings.DeviceRecorderAssignmentErrorTitle, Phoenix_Strings.DeviceRecorderAssignmentErrorMessage);
                 }
             }
             catch (Exception ex)
@@ -295,8 +303,8 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
             }
             finally
             {
-                // The window closes whether or not the assignment succeeded; failures show up only
-                // in the log.
+                // The window closes whether or not the assignment succeeded; a refused assignment
+                // has been shown by then, other failures only in the log.
                 if (closable != null)
                     closable.Close();
             }
