@@ -1480,12 +1480,12 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Rules.Responses
         }
 
         /// <summary>
-        /// Finalize for loading data source, this be only called once, since when user close the main window while loading is still not done
-        /// we will get an error
+        /// Finalize for loading data source, run at the end of each load. The completion source is set by the first load only: a
+        /// window loaded again refills the same collection, which the completed task already holds
         /// </summary>
         private void FinalizeDataSourceLoading()
         {
-            this._dataSourceLoadingCompletionSource.SetResult(this.DrareDorDataSourceModels);
+            this._dataSourceLoadingCompletionSource.TrySetResult(this.DrareDorDataSourceModels);
             this.NotifyPropertyChanged(nameof(this.SelectedResponse));
             this.NotifyPropertyChanged(nameof(this.IsSelectedRecordingSources));
             this.UpdateSelectedDataSource();
