@@ -624,8 +624,9 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
         }
 
         /// <summary>
-        /// A server clip takes priority over a local path. With neither, or with no extension,
-        /// nothing plays, but the status is still refreshed.
+        /// A server clip takes priority over a local path. With neither, with a local file that
+        /// can't be read (locked, say), or with no extension, nothing plays, but the status is
+        /// still refreshed.
         /// </summary>
         private async void ExecutePlayCustomAudioCommand()
         {
@@ -642,8 +643,15 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Events
             // Local audio
             else if (!string.IsNullOrWhiteSpace(CustomAudioFile) && File.Exists(CustomAudioFile))
             {
-                bytes = File.ReadAllBytes(CustomAudioFile);
-                extension = Path.GetExtension(CustomAudioFile);
+                try
+                {
+                    bytes = File.ReadAllBytes(CustomAudioFile);
+                    extension = Path.GetExtension(CustomAudioFile);
+                }
+                catch (Exception ex)
+                {
+                    Log.WarnException("Threw while attempting to read custom sound", ex);
+                }
             }
 
             if (bytes != null &&   !string.IsNullOrWhiteSpace(extension) )
