@@ -102,6 +102,24 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal(new[] { id }, await _client.SetConfig(new[] { new DeviceSettingValueModel(id, "fps", 25, setting) }));
         }
 
+        // The settings editor saves a batch on a toolbox device: the toolbox answers every setting, and only the
+        // one it refused lists the device as not set.
+        [Fact]
+        public async Task ABatchOfSettingsListsTheDeviceOnlyWhenASettingIsRefused()
+        {
+            _login.AuthToken = await _client.Login("admin", "secret");
+            var raw = new DrareDorService.DrareDorServiceClient(new Channel("127.0.0.1", _server.Ports.Single().BoundPort,
+                new SslCredentials(File.ReadAllText("ca.crt"))));
+            var id = raw.AddDevice(new AddDeviceRequest { AuthToken = _login.AuthToken, Host = "10.1.1.3", Username = "cam", Password = "pw" }).Id;
+            _toolbox.AddSettings(id, new[] { new ConfigSetting { Id = "fps", Name = "Frame rate", ValueInt32 = 30,
+                Schema = new ConfigSchema { AccessType = ConfigSchema.Types.AccessType.ReadWrite, MinValue = 1, MaxValue = 60 } } });
+            var setting = Assert.Single(_client.GetConfig(id));
+
+            Assert.Empty(await _client.SetConfig(new[] { new DeviceSettingValueModel(id, "fps", 25, setting) }));
+            Assert.Equal(new[] { id }, await _client.SetConfig(new[] { new DeviceSettingValueModel(id, "fps", 99, setting) }));
+            Assert.Equal(25, _client.GetConfig(id).Single().Values[id].Value);
+        }
+
         // The login state that UserLoginService keeps: only the token is read by the client service. The device settings
         // panel checks the workstation account first, which exists here (no prompt).
         private class LoginState : IUserLoginService

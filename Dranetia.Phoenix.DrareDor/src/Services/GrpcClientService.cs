@@ -963,10 +963,11 @@ namespace Dranetia.Phoenix.DrareDor.Services
                     }
 
                     await reply.RequestStream.CompleteAsync();
-                    // Each response returned here is counted as a failure, and its HostId is
-                    // collected. A batch that fully succeeds returns an empty list.
+                    // The server answers each setting; only an answer that carries an error counts
+                    // as a failure, and its HostId is collected. A batch that fully succeeds
+                    // returns an empty list.
                     var responses = await GetAllSetConfigResponse(reply.ResponseStream);
-                    foreach(var response in responses)
+                    foreach(var response in responses.Where(r => r.Error != null))
                     {
                         failedIds.Add(response.HostId);
                     }
