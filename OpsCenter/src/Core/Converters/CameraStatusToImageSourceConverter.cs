@@ -115,13 +115,14 @@ namespace Dranetia.Phoenix.UI.Core.Converters
             CameraStatusImageType convertType = CameraStatusImageType.Default;
 
             // The order of checks sets precedence: an alarm wins over everything except for light
-            // icons, then panoramic or immersive devices, then active, then a plain camera.
-            // Anything else falls back to the default icon.
+            // icons, then panoramic or immersive devices, then optical (PTZ) devices, then a plain
+            // camera. Anything else falls back to the default icon. Active only picks the image
+            // within the family.
             if (isAlarmed && destImageType != CameraStatusToImageSourceDestImageType.LightIcon)
                 convertType = CameraStatusImageType.Alarm;
             else if (deviceType == StreamingDeviceType.IrisImmersive || deviceType == StreamingDeviceType.Panoramic)
                 convertType = CameraStatusImageType.Immersive;
-            else if (isActive)
+            else if (deviceType == StreamingDeviceType.Optical)
                 convertType = CameraStatusImageType.Ptz;
             else if (deviceType == StreamingDeviceType.DeviceTypeCamera)
                 convertType = CameraStatusImageType.Fixed;
