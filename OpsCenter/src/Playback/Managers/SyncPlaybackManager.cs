@@ -304,7 +304,8 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
 
         /// <summary>
         /// Batch join: the group changed event and the restart happen once after all adds; the
-        /// first add past MAX_STREAMS returns early, skipping both.
+        /// first add past MAX_STREAMS ends the adds, and the views added so far are announced and
+        /// restarted.
         /// </summary>
         public async Task JoinSyncPlaybackGroup(IList<ICanDoPlayback> syncPlaybackItems)
         {
@@ -326,7 +327,7 @@ namespace Dranetia.Phoenix.UI.Playback.Managers
                     {
                         if (SyncPlaybackGroup.Count >= MAX_STREAMS)
                         {
-                            return;
+                            break;
                         }
 
                         if (syncPlaybackItem.TucsonController != null)
