@@ -352,12 +352,12 @@ namespace Dranetia.Phoenix.UI.Util.WindowManager
             // Keeps ShutdownIfAllWindowsClosed from exiting while every window is being closed.
             _stateInfo.UserLoginLogoutOperation = true;
 
-            // Monitors are unloaded outside the try, so a failure here skips the cleanup and the
-            // finally that reopens login.
-            await _monitorManager.Value.UnloadAsync();
-
             try
             {
+                // Monitors are unloaded inside the try, so a failure here still reaches the
+                // finally that reopens login.
+                await _monitorManager.Value.UnloadAsync();
+
                 // All window types are closed in parallel; the list is reused after Clear for the
                 // second batch.
                 var tasks = new List<Task>();
