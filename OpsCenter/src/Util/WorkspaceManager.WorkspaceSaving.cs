@@ -748,13 +748,13 @@ namespace Dranetia.Phoenix.UI.Util
 
         private async void PushClientWorkspaceEvents(string workspaceName, string situationType)
         {
-            // The event carries the user's UPN and this workstation's id, so other stations can
-            // tell who made the change and where.
-            var owner = (await _securityManager.SerSystem.GetUserAsync()).UPN;
-            var workspaceEvent =  new SerClientWorkspaceEvent(workspaceName, situationType, _loginManager.GetWorkstationId(), owner, DateTime.Now);
-
             try
             {
+                // The event carries the user's UPN and this workstation's id, so other stations can
+                // tell who made the change and where.
+                var owner = (await _securityManager.SerSystem.GetUserAsync()).UPN;
+                var workspaceEvent =  new SerClientWorkspaceEvent(workspaceName, situationType, _loginManager.GetWorkstationId(), owner, DateTime.Now);
+
                 await _securityManager.Repository.Events.AddClientEvent2(workspaceEvent);
             }
             catch (Exception ex)
