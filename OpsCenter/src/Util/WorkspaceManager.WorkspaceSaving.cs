@@ -765,11 +765,11 @@ namespace Dranetia.Phoenix.UI.Util
 
         private async void PushClientTabEvents(string tabName, string situationType)
         {
-            var owner = (await _securityManager.SerSystem.GetUserAsync()).UPN;
-            var tabEvent = new SerClientTabEvent(tabName, situationType, _loginManager.GetWorkstationId(), owner, DateTime.Now);
-
             try
             {
+                var owner = (await _securityManager.SerSystem.GetUserAsync()).UPN;
+                var tabEvent = new SerClientTabEvent(tabName, situationType, _loginManager.GetWorkstationId(), owner, DateTime.Now);
+
                 await _securityManager.Repository.Events.AddClientEvent2(tabEvent);
             }
             catch (Exception ex)
