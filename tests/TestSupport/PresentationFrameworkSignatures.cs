@@ -19,6 +19,8 @@ namespace TestSupport
             "System.Windows.Controls.ContextMenu",
             // 029's tab window interface (which the associated video test substitutes) names its dockable content.
             "System.Windows.Controls.ContentControl",
+            // 010's map view model keeps its map views (controls) in properties.
+            "System.Windows.Controls.Control",
         };
 
         private static readonly string[] EnumNames = { "System.Windows.WindowStartupLocation", "System.Windows.Controls.Orientation" };

@@ -532,7 +532,14 @@ namespace VxMap.UI.ViewModels
 
         private async void ExecuteGeoViewDoubleTappedCommand(object tappedObject)
         {
-            DeviceDoubleClicked(await MapModel.GetTappedObjectInfo(tappedObject));
+            try
+            {
+                DeviceDoubleClicked(await MapModel.GetTappedObjectInfo(tappedObject));
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(ex);
+            }
         }
 
         /// <summary>
