@@ -287,14 +287,14 @@ namespace VxMap.UI.Controls {
                 double xMid = width / 2;
                 double yMid = height / 2;
 
-                // get the difference between the lengths of the height/width to see what is larger, and based on that base our zoom factor.
+                // get the difference between the lengths of the height/width to see which is larger relative to its length, and based on that base our zoom factor.
                 double wDiff = width - paneWidth;
                 double hDiff = height - paneHeight;
 
                 double zoomFactor = 1.0;
                 // Adjust the zoom factor so it fits on the screen.
 
-                if (wDiff > hDiff) {
+                if (wDiff / width > hDiff / height) {
                     zoomFactor -= wDiff / width;
                 } else {
                     zoomFactor -= hDiff / height;
