@@ -523,7 +523,8 @@ namespace Mapping
         {
             if (selectedCameras.Any())
             {
-                await LaunchCameraConfigurationPage(selectedCameras);
+                // selectedCameras holds ids, as the stream launch above reads them; the page is looked up by name.
+                await LaunchCameraConfigurationPage(MapViewModel.Instance.AvailableCameras.Where(x => selectedCameras.Contains(x.Id)).Select(x => x.CameraName).ToList());
                 return;
             }
 
