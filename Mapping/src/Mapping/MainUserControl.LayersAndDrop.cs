@@ -330,6 +330,7 @@ namespace Mapping
             catch (Exception ex)
             {
                 Logger.Log("btnUpdateMap_Click", ex);
+                busyIndicator.IsBusy = false;
             }
         }
 
