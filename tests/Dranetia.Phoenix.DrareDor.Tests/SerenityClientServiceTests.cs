@@ -180,7 +180,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal("Floor 1", Assert.Single(drawings).Name);
         }
 
-        // The raster map dialog's save: the dialog closes and hands the maps tab the saved map.
+        // The raster map dialog's save: the dialog closes and hands back the saved map as SavedMap.
         [Fact]
         public async Task ARasterMapSavedFromItsDialogIsHandedBack()
         {

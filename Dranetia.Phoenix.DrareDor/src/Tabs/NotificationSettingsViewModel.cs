@@ -478,12 +478,19 @@ namespace Dranetia.Phoenix.DrareDor.Tabs
             }
             else if (!string.IsNullOrWhiteSpace(CustomAudioFile) && File.Exists(CustomAudioFile))
             {
-                binary = File.ReadAllBytes(CustomAudioFile);
-                fileExtension = Path.GetExtension(CustomAudioFile);
+                try
+                {
+                    binary = File.ReadAllBytes(CustomAudioFile);
+                    fileExtension = Path.GetExtension(CustomAudioFile);
+                }
+                catch (Exception e)
+                {
+                    Log.WarnException("Threw while attempting to read custom sound", e);
+                }
             }
 
-            // Nothing plays when neither a binary nor an existing file with an extension is
-            // available.
+            // Nothing plays when neither a binary nor a readable existing file with an extension
+            // is available.
             if (binary != null && !string.IsNullOrWhiteSpace(fileExtension))
             {
                 try

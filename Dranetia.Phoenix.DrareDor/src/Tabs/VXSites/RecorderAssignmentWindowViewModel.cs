@@ -282,19 +282,19 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.VXSites
                 {
                     deviceIdsToAssign.Add(item.ID);
                 }
-                List<string> failedRecorders = new List<string>();
+                bool assignmentRefused = false;
                 foreach (var item in SelectedRecorders)
                 {
-                    // Calls run one after another; a recorder that refuses the devices is listed
-                    // for the user, and the others still get them.
+                    // Calls run one after another; a recorder that refuses the devices doesn't stop
+                    // the others, and the user is told once all have been tried.
                     if (!await _serClient.AssignDeviceToDataStorage(item.StorageId, deviceIdsToAssign))
                     {
-                        failedRecorders.Add(item.DisplayNameWithHost);
+                        assignmentRefused = true;
                     }
                 }
-                if (failedRecorders.Count > 0)
+                if (assignmentRefused)
                 {
-                    _windowMgr.ShowErrorDialogWithBulletedPoints(failedRecorders, Phoenix_Strings.DeviceRecorderAssignmentErrorTitle, Phoenix_Strings.DeviceRecorderAssignmentErrorMessage);
+                    _windowMgr.ShowErrorDialog(Phoenix_Strings.DeviceRecorderAssignmentErrorTitle, Phoenix_Strings.DeviceRecorderAssignmentErrorMessage);
                 }
             }
             catch (Exception ex)
