@@ -399,7 +399,7 @@ namespace Dranetia.Phoenix.DrareDor.Services
                 {
                     HandleRpcException(ex, logException: true);
                 }
-                catch (TaskCanceledException)
+                catch (OperationCanceledException)
                 {
                     return;
                 }
