@@ -80,6 +80,22 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal("Failed to apply setting for Software", failed.Message);
         }
 
+        // The backup button pressed for a camera whose config the user may not read: the handler gets no config and throws,
+        // so the camera is answered as failed, not taken for one whose settings were backed up.
+        [Fact]
+        public async Task ABackupOfACameraWhoseConfigCannotBeHadIsAnsweredAsFailed()
+        {
+            _device.State.Returns("Online");
+            _device.HasConfigPermission.Returns(false);
+
+            var responses = await new SettingsProcessor(_system, new CancellationTokenSource()).SetConfig(new[] { Value("Backup|backup", true) });
+
+            var failed = Assert.Single(responses);
+            Assert.Equal("cam-1", failed.HostId);
+            Assert.False(failed.IsSuccess);
+            Assert.Equal("Failed to apply setting for Backup", failed.Message);
+        }
+
         private DeviceSettingValueModel Value(string settingId, object value) =>
             new DeviceSettingValueModel("cam-1", settingId, value, null) { ConfigItem = _model };
     }

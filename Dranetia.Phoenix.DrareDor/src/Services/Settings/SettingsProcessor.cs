@@ -251,9 +251,15 @@ namespace Dranetia.Phoenix.DrareDor.Services.Settings
                 }
                 catch (Exception ex)
                 {
-                    // When a handler throws, nothing is added for that category and the remaining
-                    // categories are still processed.
+                    // When a handler throws, that category gets a failure response like a failed
+                    // result, and the remaining categories are still processed.
                     Log.Error("Failed to fetch updated settings", ex);
+                    responses.Add(new ServiceResponse
+                    {
+                        HostId = hostInfo.HostId,
+                        IsSuccess = false,
+                        Message = $"Failed to apply setting for {kvp.Key}"
+                    });
                 }
             }
 
