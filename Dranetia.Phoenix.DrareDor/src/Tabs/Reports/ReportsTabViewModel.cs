@@ -1537,7 +1537,10 @@ namespace Dranetia.Phoenix.DrareDor.Tabs.Reports
                 // leaves none of that file's trailing bytes in place.
                 using (FileStream writeStream = File.Create(saveLocation))
                 {
-                    await _clientServiceRouter.WriteReportData(SelectedReportInfo, writeStream);
+                    if (!await _clientServiceRouter.WriteReportData(SelectedReportInfo, writeStream))
+                    {
+                        _globalWindowManager.ShowConfirmationDialog(new ConfirmationDialogViewModel(PhoenixStrings.SaveReportsTitle, PhoenixStrings.ReportDownloadFailureMessage));
+                    }
                 }
             }
             catch (Exception ex)
