@@ -80,8 +80,8 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Assert.Equal("Failed to apply setting for Software", failed.Message);
         }
 
-        // The backup button pressed for a camera whose config the user may not read: the handler gets no config and throws,
-        // so the camera is answered as failed, not taken for one whose settings were backed up.
+        // A backup run for a camera whose config can't be had by then (permission gone, or the fetch fails): the handler gets
+        // no config and throws, so the camera is answered as failed, not taken for one whose settings were backed up.
         [Fact]
         public async Task ABackupOfACameraWhoseConfigCannotBeHadIsAnsweredAsFailed()
         {

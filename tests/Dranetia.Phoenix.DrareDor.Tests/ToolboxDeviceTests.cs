@@ -67,6 +67,18 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             _windowManager.Received(1).ShowDiscoverSummaryWindow(request.DiscoverySummary);
         }
 
+        // A discovery the user cancels before its first device is read ends quietly, with nothing found.
+        [Fact]
+        public async Task ADiscoveryCancelledBeforeItsFirstReadEndsQuietly()
+        {
+            _login.AuthToken = await _client.Login("admin", "secret");
+            AddCamera("10.1.1.1");
+            var cts = new CancellationTokenSource();
+            cts.Cancel();
+
+            Assert.Empty(await _client.DiscoverDevices(true, true, null, cts));
+        }
+
         [Fact]
         public async Task AWatchedVxSiteIsMirroredItsLocalCameraLinkedAndASourceEnabledThroughTheToolboxIsEnabledThere()
         {
