@@ -55,6 +55,15 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             Directory.Delete(_folder, true);
         }
 
+        // A camera added to the toolbox (AddCamera) with one frame-rate setting: 30, from 1 to 60.
+        private string AddCameraWithFrameRate(string host)
+        {
+            var id = AddCamera(host);
+            _toolbox.AddSettings(id, new[] { new ConfigSetting { Id = "fps", Name = "Frame rate", ValueInt32 = 30,
+                Schema = new ConfigSchema { AccessType = ConfigSchema.Types.AccessType.ReadWrite, MinValue = 1, MaxValue = 60 } } });
+            return id;
+        }
+
         [Fact]
         public async Task LogsInListsTheLocalDevicesAndGetsAndSetsTheirSettings()
         {
@@ -62,11 +71,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
             _login.AuthToken = await _client.Login("admin", "secret");
             Assert.True(_client.IsLoggedIn);
 
-            var raw = new DrareDorService.DrareDorServiceClient(new Channel("127.0.0.1", _server.Ports.Single().BoundPort,
-                new SslCredentials(File.ReadAllText("ca.crt"))));
-            var id = raw.AddDevice(new AddDeviceRequest { AuthToken = _login.AuthToken, Host = "10.1.1.1", Username = "cam", Password = "pw" }).Id;
-            _toolbox.AddSettings(id, new[] { new ConfigSetting { Id = "fps", Name = "Frame rate", ValueInt32 = 30,
-                Schema = new ConfigSchema { AccessType = ConfigSchema.Types.AccessType.ReadWrite, MinValue = 1, MaxValue = 60 } } });
+            var id = AddCameraWithFrameRate("10.1.1.1");
 
             // As DeviceListManager reads it: the devices come in pages, through the dispatcher.
             var devices = new List<DrareDorDeviceModel>();
@@ -91,14 +96,11 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         public async Task ASettingSavedAfterTheSessionEndedIsReportedAsNotSet()
         {
             _login.AuthToken = await _client.Login("admin", "secret");
-            var raw = new DrareDorService.DrareDorServiceClient(new Channel("127.0.0.1", _server.Ports.Single().BoundPort,
-                new SslCredentials(File.ReadAllText("ca.crt"))));
-            var id = raw.AddDevice(new AddDeviceRequest { AuthToken = _login.AuthToken, Host = "10.1.1.2", Username = "cam", Password = "pw" }).Id;
-            _toolbox.AddSettings(id, new[] { new ConfigSetting { Id = "fps", Name = "Frame rate", ValueInt32 = 30,
-                Schema = new ConfigSchema { AccessType = ConfigSchema.Types.AccessType.ReadWrite, MinValue = 1, MaxValue = 60 } } });
+            var id = AddCameraWithFrameRate("10.1.1.2");
             var setting = Assert.Single(_client.GetConfig(id));
 
-            raw.Logout(new LogoutRequest { AuthToken = _login.AuthToken });
+            new DrareDorService.DrareDorServiceClient(new Channel("127.0.0.1", _server.Ports.Single().BoundPort,
+                new SslCredentials(File.ReadAllText("ca.crt")))).Logout(new LogoutRequest { AuthToken = _login.AuthToken });
             Assert.Equal(new[] { id }, await _client.SetConfig(new[] { new DeviceSettingValueModel(id, "fps", 25, setting) }));
         }
 
@@ -108,11 +110,7 @@ namespace Dranetia.Phoenix.DrareDor.Tests
         public async Task ABatchOfSettingsListsTheDeviceOnlyWhenASettingIsRefused()
         {
             _login.AuthToken = await _client.Login("admin", "secret");
-            var raw = new DrareDorService.DrareDorServiceClient(new Channel("127.0.0.1", _server.Ports.Single().BoundPort,
-                new SslCredentials(File.ReadAllText("ca.crt"))));
-            var id = raw.AddDevice(new AddDeviceRequest { AuthToken = _login.AuthToken, Host = "10.1.1.3", Username = "cam", Password = "pw" }).Id;
-            _toolbox.AddSettings(id, new[] { new ConfigSetting { Id = "fps", Name = "Frame rate", ValueInt32 = 30,
-                Schema = new ConfigSchema { AccessType = ConfigSchema.Types.AccessType.ReadWrite, MinValue = 1, MaxValue = 60 } } });
+            var id = AddCameraWithFrameRate("10.1.1.3");
             var setting = Assert.Single(_client.GetConfig(id));
 
             Assert.Empty(await _client.SetConfig(new[] { new DeviceSettingValueModel(id, "fps", 25, setting) }));
